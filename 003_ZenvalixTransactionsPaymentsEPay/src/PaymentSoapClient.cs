@@ -1,0 +1,464 @@
+namespace Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService {
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    public class PaymentSoapClient : System.ServiceModel.ClientBase<Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.PaymentSoap>, Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.PaymentSoap {
+        
+        /// <summary>
+        /// Initializes a new instance of the <see cref="PaymentSoapClient"/> class.
+        /// </summary>
+        public PaymentSoapClient() {
+        }
+        
+        /// <summary>
+        /// Initializes a new instance of the <see cref="PaymentSoapClient"/> class.
+        /// </summary>
+        /// <param name="endpointConfigurationName">Configuration name</param>
+        public PaymentSoapClient(string endpointConfigurationName) : 
+                base(endpointConfigurationName) {
+        }
+        
+        /// <summary>
+        /// Initializes a new instance of the <see cref="PaymentSoapClient"/> class.
+        /// </summary>
+        /// <param name="endpointConfigurationName">Configuration name</param>
+        /// <param name="remoteAddress">Remote address</param>
+        public PaymentSoapClient(string endpointConfigurationName, string remoteAddress) : 
+                base(endpointConfigurationName, remoteAddress) {
+        }
+        
+        /// <summary>
+        /// Initializes a new instance of the <see cref="PaymentSoapClient"/> class.
+        /// </summary>
+        /// <param name="endpointConfigurationName">Configuration name</param>
+        /// <param name="remoteAddress">Remote address</param>
+        public PaymentSoapClient(string endpointConfigurationName, System.ServiceModel.EndpointAddress remoteAddress) : 
+                base(endpointConfigurationName, remoteAddress) {
+        }
+        
+        /// <summary>
+        /// Initializes a new instance of the <see cref="PaymentSoapClient"/> class.
+        /// </summary>
+        /// <param name="binding">Binding</param>
+        /// <param name="remoteAddress">Remote address</param>
+        public PaymentSoapClient(System.ServiceModel.Channels.Binding binding, System.ServiceModel.EndpointAddress remoteAddress) : 
+                base(binding, remoteAddress) {
+        }
+        
+        [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+        Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.getPbsErrorResponse Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.PaymentSoap.getPbsError(Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.getPbsErrorRequest request) {
+            return base.Channel.getPbsError(request);
+        }
+        
+        public bool getPbsError(int merchantnumber, int language, int pbsresponsecode, string pwd, ref string pbsresponsestring, ref int epayresponse) {
+            Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.getPbsErrorRequest inValue = new Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.getPbsErrorRequest();
+            inValue.Body = new Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.getPbsErrorRequestBody();
+            inValue.Body.merchantnumber = merchantnumber;
+            inValue.Body.language = language;
+            inValue.Body.pbsresponsecode = pbsresponsecode;
+            inValue.Body.pwd = pwd;
+            inValue.Body.pbsresponsestring = pbsresponsestring;
+            inValue.Body.epayresponse = epayresponse;
+            Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.getPbsErrorResponse retVal = ((Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.PaymentSoap)(this)).getPbsError(inValue);
+            pbsresponsestring = retVal.Body.pbsresponsestring;
+            epayresponse = retVal.Body.epayresponse;
+            return retVal.Body.getPbsErrorResult;
+        }
+        
+        [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+        System.Threading.Tasks.Task<Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.getPbsErrorResponse> Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.PaymentSoap.getPbsErrorAsync(Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.getPbsErrorRequest request) {
+            return base.Channel.getPbsErrorAsync(request);
+        }
+        
+        public System.Threading.Tasks.Task<Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.getPbsErrorResponse> getPbsErrorAsync(int merchantnumber, int language, int pbsresponsecode, string pwd, string pbsresponsestring, int epayresponse) {
+            Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.getPbsErrorRequest inValue = new Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.getPbsErrorRequest();
+            inValue.Body = new Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.getPbsErrorRequestBody();
+            inValue.Body.merchantnumber = merchantnumber;
+            inValue.Body.language = language;
+            inValue.Body.pbsresponsecode = pbsresponsecode;
+            inValue.Body.pwd = pwd;
+            inValue.Body.pbsresponsestring = pbsresponsestring;
+            inValue.Body.epayresponse = epayresponse;
+            return ((Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.PaymentSoap)(this)).getPbsErrorAsync(inValue);
+        }
+        
+        [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+        Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.getEpayErrorResponse Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.PaymentSoap.getEpayError(Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.getEpayErrorRequest request) {
+            return base.Channel.getEpayError(request);
+        }
+        
+        public bool getEpayError(int merchantnumber, int language, int epayresponsecode, string pwd, ref string epayresponsestring, ref int epayresponse) {
+            Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.getEpayErrorRequest inValue = new Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.getEpayErrorRequest();
+            inValue.Body = new Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.getEpayErrorRequestBody();
+            inValue.Body.merchantnumber = merchantnumber;
+            inValue.Body.language = language;
+            inValue.Body.epayresponsecode = epayresponsecode;
+            inValue.Body.pwd = pwd;
+            inValue.Body.epayresponsestring = epayresponsestring;
+            inValue.Body.epayresponse = epayresponse;
+            Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.getEpayErrorResponse retVal = ((Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.PaymentSoap)(this)).getEpayError(inValue);
+            epayresponsestring = retVal.Body.epayresponsestring;
+            epayresponse = retVal.Body.epayresponse;
+            return retVal.Body.getEpayErrorResult;
+        }
+        
+        [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+        System.Threading.Tasks.Task<Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.getEpayErrorResponse> Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.PaymentSoap.getEpayErrorAsync(Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.getEpayErrorRequest request) {
+            return base.Channel.getEpayErrorAsync(request);
+        }
+        
+        public System.Threading.Tasks.Task<Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.getEpayErrorResponse> getEpayErrorAsync(int merchantnumber, int language, int epayresponsecode, string pwd, string epayresponsestring, int epayresponse) {
+            Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.getEpayErrorRequest inValue = new Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.getEpayErrorRequest();
+            inValue.Body = new Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.getEpayErrorRequestBody();
+            inValue.Body.merchantnumber = merchantnumber;
+            inValue.Body.language = language;
+            inValue.Body.epayresponsecode = epayresponsecode;
+            inValue.Body.pwd = pwd;
+            inValue.Body.epayresponsestring = epayresponsestring;
+            inValue.Body.epayresponse = epayresponse;
+            return ((Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.PaymentSoap)(this)).getEpayErrorAsync(inValue);
+        }
+        
+        [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+        Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.captureResponse Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.PaymentSoap.capture(Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.captureRequest request) {
+            return base.Channel.capture(request);
+        }
+        
+        public bool capture(int merchantnumber, long transactionid, int amount, string group, string pwd, ref int pbsResponse, ref int epayresponse) {
+            Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.captureRequest inValue = new Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.captureRequest();
+            inValue.Body = new Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.captureRequestBody();
+            inValue.Body.merchantnumber = merchantnumber;
+            inValue.Body.transactionid = transactionid;
+            inValue.Body.amount = amount;
+            inValue.Body.group = group;
+            inValue.Body.pwd = pwd;
+            inValue.Body.pbsResponse = pbsResponse;
+            inValue.Body.epayresponse = epayresponse;
+            Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.captureResponse retVal = ((Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.PaymentSoap)(this)).capture(inValue);
+            pbsResponse = retVal.Body.pbsResponse;
+            epayresponse = retVal.Body.epayresponse;
+            return retVal.Body.captureResult;
+        }
+        
+        [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+        System.Threading.Tasks.Task<Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.captureResponse> Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.PaymentSoap.captureAsync(Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.captureRequest request) {
+            return base.Channel.captureAsync(request);
+        }
+        
+        public System.Threading.Tasks.Task<Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.captureResponse> captureAsync(int merchantnumber, long transactionid, int amount, string group, string pwd, int pbsResponse, int epayresponse) {
+            Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.captureRequest inValue = new Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.captureRequest();
+            inValue.Body = new Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.captureRequestBody();
+            inValue.Body.merchantnumber = merchantnumber;
+            inValue.Body.transactionid = transactionid;
+            inValue.Body.amount = amount;
+            inValue.Body.group = group;
+            inValue.Body.pwd = pwd;
+            inValue.Body.pbsResponse = pbsResponse;
+            inValue.Body.epayresponse = epayresponse;
+            return ((Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.PaymentSoap)(this)).captureAsync(inValue);
+        }
+        
+        [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+        Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.move_as_capturedResponse Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.PaymentSoap.move_as_captured(Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.move_as_capturedRequest request) {
+            return base.Channel.move_as_captured(request);
+        }
+        
+        public bool move_as_captured(int merchantnumber, long transactionid, string group, string pwd, ref int epayresponse) {
+            Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.move_as_capturedRequest inValue = new Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.move_as_capturedRequest();
+            inValue.Body = new Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.move_as_capturedRequestBody();
+            inValue.Body.merchantnumber = merchantnumber;
+            inValue.Body.transactionid = transactionid;
+            inValue.Body.group = group;
+            inValue.Body.pwd = pwd;
+            inValue.Body.epayresponse = epayresponse;
+            Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.move_as_capturedResponse retVal = ((Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.PaymentSoap)(this)).move_as_captured(inValue);
+            epayresponse = retVal.Body.epayresponse;
+            return retVal.Body.move_as_capturedResult;
+        }
+        
+        [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+        System.Threading.Tasks.Task<Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.move_as_capturedResponse> Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.PaymentSoap.move_as_capturedAsync(Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.move_as_capturedRequest request) {
+            return base.Channel.move_as_capturedAsync(request);
+        }
+        
+        public System.Threading.Tasks.Task<Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.move_as_capturedResponse> move_as_capturedAsync(int merchantnumber, long transactionid, string group, string pwd, int epayresponse) {
+            Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.move_as_capturedRequest inValue = new Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.move_as_capturedRequest();
+            inValue.Body = new Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.move_as_capturedRequestBody();
+            inValue.Body.merchantnumber = merchantnumber;
+            inValue.Body.transactionid = transactionid;
+            inValue.Body.group = group;
+            inValue.Body.pwd = pwd;
+            inValue.Body.epayresponse = epayresponse;
+            return ((Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.PaymentSoap)(this)).move_as_capturedAsync(inValue);
+        }
+        
+        [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+        Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.deleteResponse Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.PaymentSoap.delete(Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.deleteRequest request) {
+            return base.Channel.delete(request);
+        }
+        
+        public bool delete(int merchantnumber, long transactionid, string group, string pwd, ref int epayresponse) {
+            Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.deleteRequest inValue = new Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.deleteRequest();
+            inValue.Body = new Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.deleteRequestBody();
+            inValue.Body.merchantnumber = merchantnumber;
+            inValue.Body.transactionid = transactionid;
+            inValue.Body.group = group;
+            inValue.Body.pwd = pwd;
+            inValue.Body.epayresponse = epayresponse;
+            Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.deleteResponse retVal = ((Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.PaymentSoap)(this)).delete(inValue);
+            epayresponse = retVal.Body.epayresponse;
+            return retVal.Body.deleteResult;
+        }
+        
+        [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+        System.Threading.Tasks.Task<Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.deleteResponse> Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.PaymentSoap.deleteAsync(Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.deleteRequest request) {
+            return base.Channel.deleteAsync(request);
+        }
+        
+        public System.Threading.Tasks.Task<Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.deleteResponse> deleteAsync(int merchantnumber, long transactionid, string group, string pwd, int epayresponse) {
+            Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.deleteRequest inValue = new Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.deleteRequest();
+            inValue.Body = new Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.deleteRequestBody();
+            inValue.Body.merchantnumber = merchantnumber;
+            inValue.Body.transactionid = transactionid;
+            inValue.Body.group = group;
+            inValue.Body.pwd = pwd;
+            inValue.Body.epayresponse = epayresponse;
+            return ((Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.PaymentSoap)(this)).deleteAsync(inValue);
+        }
+        
+        [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+        Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.creditResponse Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.PaymentSoap.credit(Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.creditRequest request) {
+            return base.Channel.credit(request);
+        }
+        
+        public bool credit(int merchantnumber, long transactionid, int amount, string group, string pwd, ref int pbsresponse, ref int epayresponse) {
+            Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.creditRequest inValue = new Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.creditRequest();
+            inValue.Body = new Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.creditRequestBody();
+            inValue.Body.merchantnumber = merchantnumber;
+            inValue.Body.transactionid = transactionid;
+            inValue.Body.amount = amount;
+            inValue.Body.group = group;
+            inValue.Body.pwd = pwd;
+            inValue.Body.pbsresponse = pbsresponse;
+            inValue.Body.epayresponse = epayresponse;
+            Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.creditResponse retVal = ((Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.PaymentSoap)(this)).credit(inValue);
+            pbsresponse = retVal.Body.pbsresponse;
+            epayresponse = retVal.Body.epayresponse;
+            return retVal.Body.creditResult;
+        }
+        
+        [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+        System.Threading.Tasks.Task<Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.creditResponse> Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.PaymentSoap.creditAsync(Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.creditRequest request) {
+            return base.Channel.creditAsync(request);
+        }
+        
+        public System.Threading.Tasks.Task<Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.creditResponse> creditAsync(int merchantnumber, long transactionid, int amount, string group, string pwd, int pbsresponse, int epayresponse) {
+            Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.creditRequest inValue = new Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.creditRequest();
+            inValue.Body = new Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.creditRequestBody();
+            inValue.Body.merchantnumber = merchantnumber;
+            inValue.Body.transactionid = transactionid;
+            inValue.Body.amount = amount;
+            inValue.Body.group = group;
+            inValue.Body.pwd = pwd;
+            inValue.Body.pbsresponse = pbsresponse;
+            inValue.Body.epayresponse = epayresponse;
+            return ((Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.PaymentSoap)(this)).creditAsync(inValue);
+        }
+        
+        [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+        Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.getcardtypeResponse Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.PaymentSoap.getcardtype(Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.getcardtypeRequest request) {
+            return base.Channel.getcardtype(request);
+        }
+        
+        public bool getcardtype(int merchantnumber, string cardnumber, ref int cardtypeid, ref string cardname, ref int epayresponse) {
+            Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.getcardtypeRequest inValue = new Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.getcardtypeRequest();
+            inValue.Body = new Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.getcardtypeRequestBody();
+            inValue.Body.merchantnumber = merchantnumber;
+            inValue.Body.cardnumber = cardnumber;
+            inValue.Body.cardtypeid = cardtypeid;
+            inValue.Body.cardname = cardname;
+            inValue.Body.epayresponse = epayresponse;
+            Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.getcardtypeResponse retVal = ((Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.PaymentSoap)(this)).getcardtype(inValue);
+            cardtypeid = retVal.Body.cardtypeid;
+            cardname = retVal.Body.cardname;
+            epayresponse = retVal.Body.epayresponse;
+            return retVal.Body.getcardtypeResult;
+        }
+        
+        [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+        System.Threading.Tasks.Task<Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.getcardtypeResponse> Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.PaymentSoap.getcardtypeAsync(Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.getcardtypeRequest request) {
+            return base.Channel.getcardtypeAsync(request);
+        }
+        
+        public System.Threading.Tasks.Task<Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.getcardtypeResponse> getcardtypeAsync(int merchantnumber, string cardnumber, int cardtypeid, string cardname, int epayresponse) {
+            Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.getcardtypeRequest inValue = new Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.getcardtypeRequest();
+            inValue.Body = new Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.getcardtypeRequestBody();
+            inValue.Body.merchantnumber = merchantnumber;
+            inValue.Body.cardnumber = cardnumber;
+            inValue.Body.cardtypeid = cardtypeid;
+            inValue.Body.cardname = cardname;
+            inValue.Body.epayresponse = epayresponse;
+            return ((Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.PaymentSoap)(this)).getcardtypeAsync(inValue);
+        }
+        
+        [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+        Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.gettransactionResponse Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.PaymentSoap.gettransaction(Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.gettransactionRequest request) {
+            return base.Channel.gettransaction(request);
+        }
+        
+        public bool gettransaction(int merchantnumber, long transactionid, string pwd, ref Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.TransactionInformationType transactionInformation, ref int epayresponse) {
+            Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.gettransactionRequest inValue = new Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.gettransactionRequest();
+            inValue.Body = new Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.gettransactionRequestBody();
+            inValue.Body.merchantnumber = merchantnumber;
+            inValue.Body.transactionid = transactionid;
+            inValue.Body.pwd = pwd;
+            inValue.Body.transactionInformation = transactionInformation;
+            inValue.Body.epayresponse = epayresponse;
+            Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.gettransactionResponse retVal = ((Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.PaymentSoap)(this)).gettransaction(inValue);
+            transactionInformation = retVal.Body.transactionInformation;
+            epayresponse = retVal.Body.epayresponse;
+            return retVal.Body.gettransactionResult;
+        }
+        
+        [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+        System.Threading.Tasks.Task<Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.gettransactionResponse> Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.PaymentSoap.gettransactionAsync(Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.gettransactionRequest request) {
+            return base.Channel.gettransactionAsync(request);
+        }
+        
+        public System.Threading.Tasks.Task<Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.gettransactionResponse> gettransactionAsync(int merchantnumber, long transactionid, string pwd, Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.TransactionInformationType transactionInformation, int epayresponse) {
+            Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.gettransactionRequest inValue = new Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.gettransactionRequest();
+            inValue.Body = new Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.gettransactionRequestBody();
+            inValue.Body.merchantnumber = merchantnumber;
+            inValue.Body.transactionid = transactionid;
+            inValue.Body.pwd = pwd;
+            inValue.Body.transactionInformation = transactionInformation;
+            inValue.Body.epayresponse = epayresponse;
+            return ((Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.PaymentSoap)(this)).gettransactionAsync(inValue);
+        }
+        
+        [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+        Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.gettransactionlistResponse Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.PaymentSoap.gettransactionlist(Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.gettransactionlistRequest request) {
+            return base.Channel.gettransactionlist(request);
+        }
+        
+        public bool gettransactionlist(int merchantnumber, Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.TransactionStatus status, System.DateTime searchdatestart, System.DateTime searchdateend, string searchorderid, string searchgroup, string pwd, ref Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.TransactionInformationType[] transactionInformationAry, ref int epayresponse) {
+            Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.gettransactionlistRequest inValue = new Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.gettransactionlistRequest();
+            inValue.Body = new Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.gettransactionlistRequestBody();
+            inValue.Body.merchantnumber = merchantnumber;
+            inValue.Body.status = status;
+            inValue.Body.searchdatestart = searchdatestart;
+            inValue.Body.searchdateend = searchdateend;
+            inValue.Body.searchorderid = searchorderid;
+            inValue.Body.searchgroup = searchgroup;
+            inValue.Body.pwd = pwd;
+            inValue.Body.transactionInformationAry = transactionInformationAry;
+            inValue.Body.epayresponse = epayresponse;
+            Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.gettransactionlistResponse retVal = ((Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.PaymentSoap)(this)).gettransactionlist(inValue);
+            transactionInformationAry = retVal.Body.transactionInformationAry;
+            epayresponse = retVal.Body.epayresponse;
+            return retVal.Body.gettransactionlistResult;
+        }
+        
+        [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+        System.Threading.Tasks.Task<Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.gettransactionlistResponse> Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.PaymentSoap.gettransactionlistAsync(Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.gettransactionlistRequest request) {
+            return base.Channel.gettransactionlistAsync(request);
+        }
+        
+        public System.Threading.Tasks.Task<Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.gettransactionlistResponse> gettransactionlistAsync(int merchantnumber, Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.TransactionStatus status, System.DateTime searchdatestart, System.DateTime searchdateend, string searchorderid, string searchgroup, string pwd, Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.TransactionInformationType[] transactionInformationAry, int epayresponse) {
+            Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.gettransactionlistRequest inValue = new Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.gettransactionlistRequest();
+            inValue.Body = new Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.gettransactionlistRequestBody();
+            inValue.Body.merchantnumber = merchantnumber;
+            inValue.Body.status = status;
+            inValue.Body.searchdatestart = searchdatestart;
+            inValue.Body.searchdateend = searchdateend;
+            inValue.Body.searchorderid = searchorderid;
+            inValue.Body.searchgroup = searchgroup;
+            inValue.Body.pwd = pwd;
+            inValue.Body.transactionInformationAry = transactionInformationAry;
+            inValue.Body.epayresponse = epayresponse;
+            return ((Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.PaymentSoap)(this)).gettransactionlistAsync(inValue);
+        }
+        
+        [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+        Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.getcardinfoResponse Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.PaymentSoap.getcardinfo(Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.getcardinfoRequest request) {
+            return base.Channel.getcardinfo(request);
+        }
+        
+        public bool getcardinfo(int merchantnumber, string cardno_prefix, int amount, int currency, ref int acquirer, ref int fee, ref Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.CardType cardtype, ref string cardtypetext, ref int epayresponse) {
+            Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.getcardinfoRequest inValue = new Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.getcardinfoRequest();
+            inValue.Body = new Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.getcardinfoRequestBody();
+            inValue.Body.merchantnumber = merchantnumber;
+            inValue.Body.cardno_prefix = cardno_prefix;
+            inValue.Body.amount = amount;
+            inValue.Body.currency = currency;
+            inValue.Body.acquirer = acquirer;
+            inValue.Body.fee = fee;
+            inValue.Body.cardtype = cardtype;
+            inValue.Body.cardtypetext = cardtypetext;
+            inValue.Body.epayresponse = epayresponse;
+            Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.getcardinfoResponse retVal = ((Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.PaymentSoap)(this)).getcardinfo(inValue);
+            acquirer = retVal.Body.acquirer;
+            fee = retVal.Body.fee;
+            cardtype = retVal.Body.cardtype;
+            cardtypetext = retVal.Body.cardtypetext;
+            epayresponse = retVal.Body.epayresponse;
+            return retVal.Body.getcardinfoResult;
+        }
+        
+        [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+        System.Threading.Tasks.Task<Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.getcardinfoResponse> Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.PaymentSoap.getcardinfoAsync(Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.getcardinfoRequest request) {
+            return base.Channel.getcardinfoAsync(request);
+        }
+        
+        public System.Threading.Tasks.Task<Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.getcardinfoResponse> getcardinfoAsync(int merchantnumber, string cardno_prefix, int amount, int currency, int acquirer, int fee, Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.CardType cardtype, string cardtypetext, int epayresponse) {
+            Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.getcardinfoRequest inValue = new Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.getcardinfoRequest();
+            inValue.Body = new Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.getcardinfoRequestBody();
+            inValue.Body.merchantnumber = merchantnumber;
+            inValue.Body.cardno_prefix = cardno_prefix;
+            inValue.Body.amount = amount;
+            inValue.Body.currency = currency;
+            inValue.Body.acquirer = acquirer;
+            inValue.Body.fee = fee;
+            inValue.Body.cardtype = cardtype;
+            inValue.Body.cardtypetext = cardtypetext;
+            inValue.Body.epayresponse = epayresponse;
+            return ((Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.PaymentSoap)(this)).getcardinfoAsync(inValue);
+        }
+        
+        [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+        Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.renewResponse Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.PaymentSoap.renew(Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.renewRequest request) {
+            return base.Channel.renew(request);
+        }
+        
+        public bool renew(int merchantnumber, long transactionid, string group, string pwd, ref int pbsResponse, ref int epayresponse) {
+            Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.renewRequest inValue = new Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.renewRequest();
+            inValue.Body = new Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.renewRequestBody();
+            inValue.Body.merchantnumber = merchantnumber;
+            inValue.Body.transactionid = transactionid;
+            inValue.Body.group = group;
+            inValue.Body.pwd = pwd;
+            inValue.Body.pbsResponse = pbsResponse;
+            inValue.Body.epayresponse = epayresponse;
+            Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.renewResponse retVal = ((Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.PaymentSoap)(this)).renew(inValue);
+            pbsResponse = retVal.Body.pbsResponse;
+            epayresponse = retVal.Body.epayresponse;
+            return retVal.Body.renewResult;
+        }
+        
+        [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+        System.Threading.Tasks.Task<Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.renewResponse> Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.PaymentSoap.renewAsync(Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.renewRequest request) {
+            return base.Channel.renewAsync(request);
+        }
+        
+        public System.Threading.Tasks.Task<Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.renewResponse> renewAsync(int merchantnumber, long transactionid, string group, string pwd, int pbsResponse, int epayresponse) {
+            Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.renewRequest inValue = new Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.renewRequest();
+            inValue.Body = new Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.renewRequestBody();
+            inValue.Body.merchantnumber = merchantnumber;
+            inValue.Body.transactionid = transactionid;
+            inValue.Body.group = group;
+            inValue.Body.pwd = pwd;
+            inValue.Body.pbsResponse = pbsResponse;
+            inValue.Body.epayresponse = epayresponse;
+            return ((Zenvalix.Transactions.Payments.EPay.EPay.EPayBackendService.PaymentSoap)(this)).renewAsync(inValue);
+        }
+    }
+}

@@ -1,0 +1,10 @@
+using ServiceStack.ServiceHost;
+
+namespace ZenvaLix.Web.Api.Services.Content
+{
+    /// <summary>
+    /// Request DTO for the content tree root; the route binds no parameters.
+    /// </summary>
+    [Route("/Content/Content/RootNode")]
+    public class ContentRootNode : IReturn<NodeItem> { }
+}

@@ -1,0 +1,9 @@
+using ZenvaLix.Tree;
+
+namespace ZenvaLix.Web.Api.Services.Nodes
+{
+	public interface ITreeNodeContentToTreeNodeConverter
+	{
+		NodeItem Convert(ITreeNodeContent node);
+	}
+}

@@ -1,0 +1,10 @@
+using ServiceStack.ServiceHost;
+
+namespace ZenvaLix.Web.Api.Services.Nodes
+{
+    /// <summary>
+    /// Request DTO for the navigation tree root; the route binds no parameters.
+    /// </summary>
+    [Route("/Tree/RootNode")]
+    public class RootNode : IReturn<NodeItem> { }
+}

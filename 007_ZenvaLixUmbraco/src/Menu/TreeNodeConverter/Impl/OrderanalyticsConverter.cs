@@ -1,0 +1,28 @@
+using System;
+using ZenvaLix.Tree;
+using umbraco.cms.presentation.Trees;
+using ZenvaLix.Umbraco.Menu.OptionHandlers;
+
+namespace ZenvaLix.Umbraco.Menu.TreeNodeConverter.Impl
+{
+    /// <summary>
+    /// The order analytics node opens a fixed page and loads children from its id.
+    /// </summary>
+    public class OrderanalyticsConverter : CommonConverter, ITreeNodeConverter
+    {
+        public OrderanalyticsConverter(IOptionHandler optionHandler, ITreeNodeConverterService treeNodeConverterService) : base(optionHandler, treeNodeConverterService)
+        {
+        }
+        public new bool Supports(ITreeNodeContent treeNodeContent)
+        {
+            return (treeNodeContent.NodeType == "orderanalytics");
+        }
+        public new XmlTreeNode Convert(UmbracoTree tree, XmlTreeNode node, ITreeNodeContent treeNodeContent)
+        {
+            node = base.Convert(tree, node, treeNodeContent);
+            node.Action = "javascript:openOrderAnalytics()";
+            node.Source = tree.GetVersionSafeTreeServiceUrl(node.NodeID);
+            return node;
+        }
+    }
+}

@@ -1,0 +1,33 @@
+using ZenvaLix.Tree;
+using ZenvaLix.Umbraco.Menu.OptionHandlers;
+using umbraco.cms.presentation.Trees;
+
+namespace ZenvaLix.Umbraco.Menu.TreeNodeConverter.Impl
+{
+    /// <summary>
+    /// Leaf node for one user group's security, found by name rather than by id.
+    /// </summary>
+    public class SettingsSecurityUserGroupConverter : CommonConverter , ITreeNodeConverter
+    {
+        public SettingsSecurityUserGroupConverter(IOptionHandler optionHandler, ITreeNodeConverterService treeNodeConverterService) : base(optionHandler, treeNodeConverterService)
+        {
+        }
+
+        public bool Supports(ITreeNodeContent treeNodeContent)
+        {
+            return treeNodeContent.NodeType == "settingsSecurityUserGroup";
+        }
+
+        public XmlTreeNode Convert(UmbracoTree tree, XmlTreeNode node, ITreeNodeContent treeNodeContent)
+        {
+            node = base.Convert(tree, node, treeNodeContent);
+
+            // Name goes inside single quotes unescaped; a quote in it ends the string early.
+            node.Action = string.Format("javascript:openUserGroupSecurity('{0}')", treeNodeContent.Name);
+
+            node.NodeType = "menu_settings_groupSecurity_root";
+
+            return node;
+        }
+    }
+}

@@ -1,0 +1,12 @@
+using System.Collections.Generic;
+
+namespace Zenvalix.SqlMultiReaderConnector.Interfaces
+{
+    public interface ISqlMultiReader
+    {
+        /// <summary>
+        /// Reads the next result set, mapping each row to T.
+        /// </summary>
+        IEnumerable<T> ReadNext<T>();
+    }
+}

@@ -1,0 +1,12 @@
+using Dapper;
+
+namespace Zenvalix.SqlMultiReaderConnector.Interfaces
+{
+    public interface ISqlMultiReaderConnector
+    {
+        /// <summary>
+        /// Returns an already open connection that the caller disposes.
+        /// </summary>
+        ISqlMultireaderConnection Open();
+    }
+}

@@ -1,0 +1,23 @@
+using System;
+using System.Collections.Generic;
+
+namespace ZenvaLix.Umbraco7.UaaS.Items
+{
+    /// <summary>
+    /// Shared payload for definition fields, matched across environments by Guid and tied to a data
+    /// type by DataTypeGuid.
+    /// </summary>
+    public abstract class BaseDefinitionFieldItem
+    {
+        public string Name { get; set; }
+        public bool DisplayOnSite { get; set; }
+        public bool Multilingual { get; set; }
+        public bool RenderInEditor { get; set; }
+        public bool Searchable { get; set; }
+        public bool Deleted { get; set; }
+        public int SortOrder { get; set; }
+        public Guid Guid { get; set; }
+        public Guid DataTypeGuid { get; set; }
+        public List<DefinitionFieldDescriptionItem> Descriptions { get; set; }
+    }
+}

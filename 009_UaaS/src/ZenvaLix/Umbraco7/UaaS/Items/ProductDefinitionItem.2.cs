@@ -1,0 +1,12 @@
+using System.Collections.Generic;
+
+namespace Zenvalix.Umbraco7.UaaS.Items
+{
+    /// <summary>
+    /// A product definition, carrying its own field type.
+    /// </summary>
+    public class ProductDefinitionItem : BaseDefinitionItem
+    {
+        public List<ProductDefinitionFieldItem> Fields { get; set; }
+    }
+}

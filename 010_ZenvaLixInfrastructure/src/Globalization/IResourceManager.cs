@@ -1,0 +1,14 @@
+using System.Globalization;
+
+namespace ZenvaLix.Infrastructure.Globalization
+{
+    /// <summary>
+    /// Looks up localized text by resource and key, optionally for a given culture.
+    /// </summary>
+    public interface IResourceManager
+    {
+        string GetLocalizedText(string resource, string key);
+
+        string GetLocalizedText(CultureInfo culture, string resource, string key);
+    }
+}

@@ -1,0 +1,16 @@
+using System;
+
+namespace ZenvaLix.Web.Shell.Sitefinity
+{
+    /// <summary>
+    /// Code-behind for the dashboard user control; page load does nothing.
+    /// </summary>
+    public class DashboardWrapper : System.Web.UI.UserControl
+    {
+        protected void Page_Load(object sender, EventArgs e)
+        {
+            
+        }
+
+    }
+}

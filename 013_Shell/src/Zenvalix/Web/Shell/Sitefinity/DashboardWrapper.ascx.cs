@@ -1,0 +1,16 @@
+using System;
+using System.Web;
+using System.Web.UI;
+
+namespace Zenvalix.Web.Shell.Sitefinity
+{
+    public partial class DashboardWrapper : UserControl
+    {
+        /// <summary>
+        /// Empty handler; this wrapper has no code-behind work.
+        /// </summary>
+        protected void Page_Load(object sender, EventArgs e)
+        {
+        }
+    }
+}

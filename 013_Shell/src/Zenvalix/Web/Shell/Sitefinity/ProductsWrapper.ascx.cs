@@ -1,0 +1,15 @@
+using System;
+using System.Web.UI;
+
+namespace Zenvalix.Web.Shell.Sitefinity
+{
+    public partial class ProductsWrapper : UserControl
+    {
+        /// <summary>
+        /// Empty handler; this wrapper has no code-behind work.
+        /// </summary>
+        protected void Page_Load(object sender, EventArgs e)
+        {
+        }
+    }
+}

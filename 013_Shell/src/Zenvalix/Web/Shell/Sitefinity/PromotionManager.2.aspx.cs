@@ -1,0 +1,15 @@
+using System;
+
+namespace ZenvaLix.Web.Shell.Sitefinity
+{
+    /// <summary>
+    /// Code-behind for the promotion page; the page load handler does nothing.
+    /// </summary>
+    public class PromotionManager : System.Web.UI.Page
+    {
+        protected void Page_Load(object sender, EventArgs e)
+        {
+            
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using System;
+
+namespace Zenvalix.Web.Shell.Sitefinity
+{
+    public partial class PromotionManager : System.Web.UI.Page
+    {
+        /// <summary>
+        /// Empty handler; this page has no code-behind work.
+        /// </summary>
+        protected void Page_Load(object sender, EventArgs e)
+        {
+        }
+    }
+}

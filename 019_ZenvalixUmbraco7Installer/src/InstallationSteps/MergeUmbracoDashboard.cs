@@ -1,0 +1,13 @@
+namespace Zenvalix.Umbraco7.Installer.InstallationSteps
+{
+    using Zenvalix.Installer;
+
+    public class MergeUmbracoDashboard : IInstallationStep
+    {
+        public void Execute()
+        {
+            // Adds the add-on's dashboard tabs to Dashboard.config.
+            new XmlMerger("~/Config/Dashboard.config", new Transformation("~/umbraco/Zenvalix/install/MergeUmbracoDashboard.config")).DoMerge();
+        }
+    }
+}

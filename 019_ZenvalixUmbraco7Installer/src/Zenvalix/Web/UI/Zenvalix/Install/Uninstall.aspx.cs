@@ -1,0 +1,14 @@
+using System;
+
+namespace Zenvalix.Web.UI.Zenvalix.Install
+{
+    public partial class Uninstall : System.Web.UI.Page
+    {
+        /// <summary>
+        /// The uninstall page runs no code on load and only renders its markup.
+        /// </summary>
+        protected void Page_Load(object sender, EventArgs e)
+        {
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace ZenvaLix.Catalog.Models
+{
+    public class DefinitionsForTypeQueryArgs
+    {
+        public string Type { get; set; }
+    }
+}

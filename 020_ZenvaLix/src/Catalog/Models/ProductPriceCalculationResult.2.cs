@@ -1,0 +1,11 @@
+namespace ZenvaLix.Catalog.Models
+{
+    public class ProductPriceCalculationResult
+    {
+        /// <summary>
+        /// Unit and total prices are Money values, so each carries its currency.
+        /// </summary>
+        public Money UnitPrice { get; set; }
+        public Money Total { get; set; }
+    }
+}

@@ -1,0 +1,40 @@
+using System;
+using System.Collections.Generic;
+using System.Dynamic;
+using ZenvaLix.Api;
+using ZenvaLix.Content.Constraints;
+
+namespace ZenvaLix.Catalog.Models
+{
+  /// <summary>
+  /// Custom property values of a product. Items and each item's Properties start empty. Selected is
+  /// not initialised and can be null.
+  /// </summary>
+  public class ProductPropertiesQueryResult
+  {
+    public ProductPropertiesQueryResult()
+    {
+      Items = new List<Item>();
+      Properties = new Dictionary<string, object>();
+    }
+
+    public List<Item> Items { get; set; }
+    public IDictionary<string, object> Properties { get; set; }
+
+    public class Item
+    {
+      public Item()
+      {
+        Properties = new Dictionary<string, object>();
+      }
+
+      public Guid ProductGuid { get; set; }
+      public string Value { get; set; }
+      public Guid DefinitionFieldGuid { get; set; }
+      public Dictionary<string, object> Properties { get; set; }
+      public string Name { get; set; }
+      public IList<Guid> Selected { get; set; }
+      public string Editor { get; set; }
+    }
+  }
+}

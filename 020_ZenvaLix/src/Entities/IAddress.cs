@@ -1,0 +1,33 @@
+using System.Linq;
+
+namespace ZenvaLix.Entities {
+    /// <summary>
+    /// Address fields shared by address entities. AddressId is read-only, and Countries is exposed
+    /// as a query.
+    /// </summary>
+    public interface IAddress {
+        int AddressId { get; }
+
+        string FirstName { get; set; }
+        string LastName { get; set; }
+        string EmailAddress { get; set; }
+        string PhoneNumber { get; set; }
+        string MobilePhoneNumber { get; set; }
+
+        string Line1 { get; set; }
+        string Line2 { get; set; }
+        string PostalCode { get; set; }
+        string City { get; set; }
+        string State { get; set; }
+
+        string Attention { get; set; }
+        string CompanyName { get; set; }
+
+        string AddressName { get; set; }
+
+        /// <summary>
+        /// Exposed as IQueryable, so callers can filter it further before it runs.
+        /// </summary>
+        IQueryable<Country> Countries { get; }
+    }
+}

@@ -1,0 +1,22 @@
+using System.Collections.Generic;
+
+namespace ZenvaLix.EntitiesV2.Maps
+{
+    public class CountryMap : BaseClassMap<Country>
+    {
+        public CountryMap()
+        {
+            this.Cache.ReadWrite();
+            // Countries are cached read-write in the TransactionFoundation region.
+            this.Cache.Region(Constants.Cache.Regions.TransactionFoundation);
+            this.Id((x => x.CountryId));
+            this.Map(x => x.Name).Not.Nullable();
+            this.Map(x => x.Culture).Not.Nullable();
+            this.Map(x => x.Deleted);
+            this.Map(x => x.Guid);
+            // Cascade all on a many-to-many reaches the shipping methods themselves, not just the
+            // link rows in zenvaLix_ShippingMethodCountry.
+            this.HasManyToMany(x => (IEnumerable<ShippingMethod>)x.ShippingMethods).AsSet().Cascade.All().Table("zenvaLix_ShippingMethodCountry");
+        }
+    }
+}

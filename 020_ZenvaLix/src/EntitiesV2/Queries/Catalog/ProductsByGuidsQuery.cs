@@ -1,0 +1,33 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using NHibernate;
+
+namespace ZenvaLix.EntitiesV2.Queries.Catalog
+{
+    public class ProductsByGuidsQuery : ICannedQuery<Product>
+    {
+        private readonly IList<Guid> _productGuids;
+
+        public ProductsByGuidsQuery(IList<Guid> productGuids)
+        {
+            _productGuids = productGuids;
+        }
+
+        /// <summary>
+        /// Unlike the id-based queries, there is no guard for a null or empty guid list before it
+        /// is bound to the "in" parameter.
+        /// </summary>
+        public IEnumerable<Product> Execute(ISession session)
+        {
+            // Results come back in the database's order, not the order of the given guids.
+            return session.CreateQuery(
+                    @"
+					select product from Product product 
+					where product.Guid in (:guids)
+				")
+                .SetParameterList("guids", _productGuids)
+                .Future<Product>().ToList();
+        }
+    }
+}

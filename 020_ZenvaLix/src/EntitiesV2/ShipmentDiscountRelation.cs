@@ -1,0 +1,180 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Linq.Expressions;
+using ZenvaLix.Infrastructure;
+using ZenvaLix.Internal;
+using ZenvaLix.Linq;
+using ZenvaLix.Licensing;
+using ZenvaLix.Extensions;
+
+
+namespace ZenvaLix.EntitiesV2
+{
+	public class ShipmentDiscountRelation:IEntity 
+		{
+			/// <summary>
+			/// Cached on first call; an instance hashed before it is saved keeps the hash of Id 0.
+			/// </summary>
+			private int? _hashCode;
+		internal static IRepository<ShipmentDiscountRelation> _repo;
+
+		/// <summary>
+		/// Don't use the Id field! You should use the specific id. The Id field is only for internal usage.
+		/// </summary>
+		public virtual int Id
+		{
+			get { return ShipmentDiscountRelationId; }
+		}
+
+		/// <summary>
+		/// Override Equals and GetHashCode to provide transient instance checking for NHibernate.
+		/// </summary>
+		public override int GetHashCode()
+		{
+			if (!_hashCode.HasValue)
+				_hashCode = Id.GetHashCode();
+
+			return _hashCode.Value;
+		}
+
+		/// <summary>
+		/// Override this method to provide transient instance equality checking for NHibernate.
+		/// </summary>
+		public override bool Equals(object obj)
+		{
+			ShipmentDiscountRelation other = obj as ShipmentDiscountRelation;
+
+			if (other == null)
+				return false;
+
+			// Only two unsaved instances, both with Id 0, fall back to reference equality.
+			var thisIsTransient = Object.Equals(other.Id, 0);
+			var otherIsTransient = Object.Equals(Id, 0);
+
+            if (thisIsTransient && otherIsTransient)
+                return ReferenceEquals(this, obj);
+
+            return Id.Equals(other.Id);
+		}
+
+		public static bool operator ==(ShipmentDiscountRelation x, ShipmentDiscountRelation y)
+		{
+		    if (ReferenceEquals(x, y)) {return true;}
+
+		    if ((object) x == null || (object) y == null)
+		    {
+		        return false;
+		    }
+
+		    return x.Equals(y);
+		}
+
+		public static bool operator !=(ShipmentDiscountRelation x, ShipmentDiscountRelation y)
+		{
+			return !(x == y);
+		}
+
+public virtual int ShipmentDiscountRelationId { get;  protected set; } 
+		/// <summary>
+		/// Helper method to load the repository with the correct type.
+		/// Internal so it is not serialized with the asbx service.
+		/// </summary>
+		internal static IRepository<ShipmentDiscountRelation> GetRepo()
+		{
+			if(_repo != null)
+				return _repo;
+
+			// The licence is checked on every call unless _repo has been set.
+			LicensingService.AuthenticateLicense();
+			return ObjectFactory.Instance.Resolve<IRepository<ShipmentDiscountRelation>>();
+		}
+
+		/// <summary>
+		/// Returns the element with the specified primarykey, or null if no element can be found.
+		/// 
+		/// <remarks>Get does not work when the PrimaryKey of the entity is an identity (auto incrementing),
+		/// because how GetById is implemented with NHibernate. Please use 'SingleOrDefault' instead.
+		/// More info here: http://sourceforge.net/p/nhibernate/mailman/message/2066600/</remarks>
+		/// <example>
+		/// Don't use this: ShipmentDiscountRelation.Get(1);
+		/// Do use this: ShipmentDiscountRelation.SingleOrDefault(x => x.ShipmentDiscountRelationId == 1);
+		/// </example>
+		/// </summary>
+		public static ShipmentDiscountRelation Get(object id)
+		{
+		    return GetRepo().Get(id);
+		}
+
+		/// <summary>
+		/// Perform an query filtering afterwards... e.g. ShipmentDiscountRelation.SingleOrDefault(o=> o.EmailAddress == "me@example.com");
+		/// </summary>
+		/// <param name="expression">The query. E.g. x => x.EmailAddress = 'me@example.com'</param>
+		public static ShipmentDiscountRelation SingleOrDefault(Expression<Func<ShipmentDiscountRelation, bool>> expression)
+		{
+		    return GetRepo().SingleOrDefault(expression);
+		}
+
+        /// <summary>
+        /// Perform an query filtering afterwards on all ... e.g. ShipmentDiscountRelation.FirstOrDefault(o=> o.EmailAddress == "me@example.com");
+        /// </summary>
+        /// <param name="expression">The query. E.g. x => x.EmailAddress = 'me@example.com'</param>
+        public static ShipmentDiscountRelation FirstOrDefault(Expression<Func<ShipmentDiscountRelation, bool>> expression)
+		{
+			return GetRepo().Select(expression).FirstOrDefault();
+		}
+
+		/// <summary>
+		/// Will return true if any entries matching the query in the .Find(query)
+		/// </summary>
+		public static bool Exists(Expression<Func<ShipmentDiscountRelation, bool>> expression)
+		{
+			return All().Any(expression);
+		}
+
+		/// <summary>
+		/// Query for results... e.g. ShipmentDiscountRelation.Find(o=> o.EmailAddress == "me@example.com");
+		/// </summary>
+		/// <param name="expression">The query. E.g. x => x.EmailAddress = 'me@example.com'</param>
+		public static IList<ShipmentDiscountRelation> Find(Expression<Func<ShipmentDiscountRelation, bool>> expression)
+		{
+			return GetRepo().Select(expression).ToList();
+		}
+
+		/// <summary>
+		/// Return the underlying IQueryable. Use this for linq queries  e.g ShipmentDiscountRelation.All().Where(shipmentDiscountRelation => shipmentDiscountRelation.SomeValue = "Value").Select(shipmentDiscountRelation => shipmentDiscountRelation.Id);
+		/// </summary>
+		public static IQueryable<ShipmentDiscountRelation> All()
+		{
+			return GetRepo().Select();
+		}
+
+		/// <summary>
+		/// Persist the instance
+		/// </summary>
+		public virtual void Save()
+		{
+			GetRepo().Save(this as ShipmentDiscountRelation);
+		}
+
+		/// <summary>
+		/// Delete the instance
+		/// </summary>
+		public virtual void Delete()
+		{
+			GetRepo().Delete(this as ShipmentDiscountRelation);
+		}
+
+		/// <summary>
+		/// Delete all ShipmentDiscountRelation instances with the specified expression
+		/// </summary>
+		public static void Delete(Expression<Func<ShipmentDiscountRelation, bool>> expression)
+		{
+			GetRepo().DeleteMany(expression);
+		}
+public virtual System.Guid Guid { get; set; } = System.Guid.NewGuid();
+		public ShipmentDiscountRelation()
+		{
+    }
+}
+}

@@ -1,0 +1,8 @@
+namespace ZenvaLix.Marketing.Awards{
+  /// <summary>
+  /// Placeholder type that carries documentation for this namespace.
+  /// </summary>
+  internal class NamespaceDoc
+  {
+  }
+}

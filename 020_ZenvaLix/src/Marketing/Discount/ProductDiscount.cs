@@ -1,0 +1,12 @@
+using ZenvaLix.EntitiesV2;
+
+namespace ZenvaLix.Marketing.Discount
+{
+    /// <summary>
+    /// Adds nothing beyond AbstractDiscount.
+    /// </summary>
+    public class ProductDiscount : AbstractDiscount 
+    {
+      
+    }
+}

@@ -1,0 +1,8 @@
+namespace ZenvaLix.Marketing
+{
+    /// <summary>
+    /// Holds no code; gives the namespace a documentation anchor.
+    /// </summary>
+    internal class NamespaceDoc
+    {}
+}

@@ -1,0 +1,9 @@
+namespace ZenvaLix
+{
+    /// <summary>
+    /// The namespace doc.
+    /// </summary>
+    internal class NamespaceDoc
+    {
+    }
+}

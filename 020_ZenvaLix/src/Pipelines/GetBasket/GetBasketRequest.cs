@@ -1,0 +1,15 @@
+using ZenvaLix.EntitiesV2;
+
+namespace ZenvaLix.Pipelines.GetBasket
+{
+    public class GetBasketRequest : PipelineRequest
+    {
+        public PriceGroup PriceGroup { get; set; }
+        public ProductCatalogGroup ProductCatalogGroup { get; set; }
+
+        /// <summary>
+        /// Create asks for a new basket when none exists.
+        /// </summary>
+        public bool Create { get; set; }
+    }
+}

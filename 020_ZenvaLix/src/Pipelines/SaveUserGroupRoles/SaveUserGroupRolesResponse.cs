@@ -1,0 +1,9 @@
+namespace ZenvaLix.Pipelines.SaveUserGroupRoles
+{
+    /// <summary>
+    /// Has no members yet.
+    /// </summary>
+    public class SaveUserGroupRolesResponse
+    {
+    }
+}

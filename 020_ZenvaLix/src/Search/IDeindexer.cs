@@ -1,0 +1,10 @@
+namespace ZenvaLix.Search
+{
+    public interface IDeindexer<T>
+    {
+        /// <summary>
+        /// Removes the subjects from the index.
+        /// </summary>
+        void Deindex(T subjects);
+    }
+}

@@ -1,0 +1,13 @@
+using System.Linq;
+using ZenvaLix.Documents;
+
+namespace ZenvaLix.Search
+{
+    public interface IGetFullTextSearchIndex
+    {
+        /// <summary>
+        /// Queryable view of the full-text index.
+        /// </summary>
+        IQueryable<SearchRecord> GetFullTextSearchIndex();
+    }
+}

@@ -1,0 +1,12 @@
+namespace ZenvaLix.Security
+{
+    public interface IAuthenticationService
+    {
+        bool IsAuthenticated();
+        /// <summary>
+        /// Asks the user to log in.
+        /// </summary>
+        void PromptForLogin();
+    }
+
+}

@@ -1,0 +1,7 @@
+namespace ZenvaLix.Security
+{
+    /// <summary>
+    /// Holds no code.
+    /// </summary>
+    internal class NamespaceDoc {}
+}

@@ -1,0 +1,6 @@
+namespace ZenvaLix.Transactions.Payments
+{
+    internal class NamespaceDoc
+    {
+    }
+}

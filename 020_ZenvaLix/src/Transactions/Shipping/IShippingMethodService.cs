@@ -1,0 +1,14 @@
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Runtime;
+
+namespace ZenvaLix.Transactions.Shipping
+{
+    /// <summary>
+    /// Calculates the shipping price for one shipment.
+    /// </summary>
+    public interface IShippingMethodService
+    {
+        /// <param name="shipment">The shipment.</param>
+        Money CalculateShippingPrice(Shipment shipment);
+    }
+}

@@ -1,0 +1,6 @@
+namespace ZenvaLix.Transactions.Shipping
+{
+    internal class NamespaceDoc
+    {
+    }
+}

@@ -1,0 +1,27 @@
+using System.Runtime.Serialization;
+
+namespace ZenvaLix.Web
+{
+    /// <summary>
+    /// Menu option of type Sort. The icon and the empty style class are fixed, and only the text
+    /// and action URL vary.
+    /// </summary>
+    [DataContract]
+    public class SortOptionItem : IOptionItem
+    {
+        [DataMember(Name="displayName")]
+        public string DisplayName { get; set; }
+
+        [DataMember(Name="optionType")]
+        public OptionType OptionType { get { return OptionType.Sort; } }
+
+        [DataMember(Name="cssClass")]
+        public string CssClass { get { return ""; } }
+
+        [DataMember(Name="icon")]
+        public string Icon { get { return "sort.png"; } }
+
+        [DataMember(Name="actionUrl")]
+        public string ActionUrl { get; set; }
+    }
+}

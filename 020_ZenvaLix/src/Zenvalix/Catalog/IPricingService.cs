@@ -1,0 +1,18 @@
+using System;
+using Zenvalix.EntitiesV2;
+
+namespace Zenvalix.Catalog
+{
+    /// <summary>
+    /// Kept for existing callers; new code should call IProductPriceCalculationService directly.
+    /// </summary>
+    [Obsolete("Use IProductPriceCalculationService instead.")]
+    public interface IPricingService
+    {
+        /// <summary>
+        /// Returns null when neither the product nor, for a variant, its parent has a quantity-1
+        /// price.
+        /// </summary>
+        Money GetProductPrice(Product product, PriceGroup priceGroup);
+    }
+}

@@ -1,0 +1,53 @@
+namespace Zenvalix.Marketing.Impl
+{
+	using System;
+	using Zenvalix.Exceptions;
+	using Zenvalix.Infrastructure;
+	using Zenvalix.Infrastructure.Components.Windsor;
+	using Zenvalix.Marketing;
+	using Zenvalix.Marketing.Targets;
+	using Zenvalix.EntitiesV2;
+	using Zenvalix.Security;
+	using Zenvalix.Security.Marketing;
+
+	public class CriteriaService : ICriteriaService
+	{
+		[Mandatory]
+		public IRepository<CampaignItem> PromotionRepository { get; set; }
+
+		[Mandatory]
+		public ISecurityService SecurityService { get; set; }
+
+		/// <summary>
+		/// Attaches a new condition component, resolved by nodeType, to the promotion with the
+		/// given Guid and returns the new component's Guid.
+		/// </summary>
+		public Guid AddToPromotion(Guid promotionGuid, string nodeType)
+		{
+			var promotion = PromotionRepository.SingleOrDefault(p => p.Guid == promotionGuid);
+
+			if (promotion == null)
+			{
+				throw new NotFoundException("The promotion does not exist.");
+			}
+
+			// Access follows the owning campaign; this check must run before anything is saved.
+			if (!SecurityService.CanAccessCampaign(promotion.Campaign))
+			{
+				throw new UnauthorizedException(string.Format("User does not have access to promotion: {0}", promotion.Guid));
+			}
+
+			// A resolved component that is not a Target entity is rejected the same way as one
+			// that was not found.
+			var target = ObjectFactory.Instance.Resolve<ITarget>(nodeType) as Zenvalix.EntitiesV2.Target;
+			if (target == null)
+			{
+				throw new ArgumentNullException("Component not found nodeType");
+			}
+			target.CampaignItem = promotion;
+			target.Save();
+
+			return target.Guid;
+		}
+	}
+}

@@ -1,0 +1,7 @@
+namespace PelbeRen.UI.Umbraco.ZenvaLix.Catalog
+{
+    public partial class EditProductReviewGroup
+    {
+        protected ProductReviewList ProductReviewList;
+    }
+}

@@ -1,0 +1,40 @@
+using System;
+using System.Web;
+using ZenvaLix.Catalog;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Infrastructure;
+
+namespace PelbeRen.UI.Umbraco.ZenvaLix.Catalog
+{
+    public class ProductReviewCommentHandler : IHttpHandler
+    {
+        public void ProcessRequest(HttpContext context)
+        {
+            string id = context.Request.QueryString["id"];
+            string action = context.Request.QueryString["action"];
+
+            int reviewId = Convert.ToInt32(id);
+
+            var review = ProductReviewComment.Get(reviewId);
+
+            if (action == global::ZenvaLix.Catalog.Status.ProductReviewStatusCode.Approved.ToString()) 
+            {
+                review.Approve();
+            }
+            else if (action == global::ZenvaLix.Catalog.Status.ProductReviewStatusCode.Unapproved.ToString())
+            {
+                review.Unapprove();
+            }
+
+            review.Save();
+
+            global::ZenvaLix.Catalog.ProductReviewService productReviewService = ObjectFactory.Instance.Resolve<global::ZenvaLix.Catalog.ProductReviewService>();
+            productReviewService.ExecuteProductReviewCommentPipeline(review);
+        }
+
+        public bool IsReusable
+        {
+            get { return false; }
+        }
+    }
+}

@@ -1,0 +1,8 @@
+using ZenvaLix.Marketing.CampaignItems;
+
+namespace PelbeRen.UI.Umbraco.ZenvaLix.Marketing.CampaignItems
+{
+    public partial class PercentageOffEditor
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace PelbeRen.Umbraco.ZenvaLix.Settings.Catalog {
+    
+    
+    public partial class EditDefinitionField {
+    }
+}

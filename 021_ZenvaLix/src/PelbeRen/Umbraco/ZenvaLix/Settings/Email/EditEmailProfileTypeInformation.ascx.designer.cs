@@ -1,0 +1,13 @@
+namespace PelbeRen.Umbraco.ZenvaLix.Settings.Email
+{
+	public partial class EditEmailProfileTypeInformation
+	{
+		protected global::System.Web.UI.WebControls.TextBox FromNameTextBox;
+
+		protected global::System.Web.UI.WebControls.TextBox FromAddressTextBox;
+
+		protected global::System.Web.UI.WebControls.TextBox CcAddressTextBox;
+
+		protected global::System.Web.UI.WebControls.TextBox BccAddressTextBox;
+	}
+}

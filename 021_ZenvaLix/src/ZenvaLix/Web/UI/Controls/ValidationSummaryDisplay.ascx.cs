@@ -1,0 +1,11 @@
+using System;
+
+namespace ZenvaLix.Web.UI.Controls
+{
+    public class ValidationSummaryDisplay : System.Web.UI.UserControl
+    {
+        protected void Page_Load(object sender, EventArgs e)
+        {
+        }
+    }
+}

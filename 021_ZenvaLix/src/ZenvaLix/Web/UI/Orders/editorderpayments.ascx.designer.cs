@@ -1,0 +1,7 @@
+namespace ZenvaLix.Web.UI.Orders
+{
+    public partial class EditOrderPayments
+    {
+        protected global::System.Web.UI.WebControls.Repeater PaymentRepeater;
+    }
+}

@@ -1,0 +1,13 @@
+namespace ZenvaLix.Web.UI.Umbraco.ZenvaLix.Marketing
+{
+    /// <summary>
+    /// Each member has an explicit value, so renaming or reordering members leaves the stored
+    /// numbers unchanged.
+    /// </summary>
+    internal enum TargetAwardType
+    {
+        Act = 0,
+        Advertise = 1,
+        Award = 2
+    }
+}

@@ -1,0 +1,9 @@
+namespace ZenvaLix.Web.UI.ZenvaLix.Marketing.Dialogs
+{
+    public partial class CreateCampaign
+    {
+        protected global::System.Web.UI.WebControls.TextBox NameTextBox;
+
+        protected global::System.Web.UI.WebControls.Button CreateButton;
+    }
+}

@@ -1,0 +1,7 @@
+namespace ZenvaLix.Web.UI.ZenvaLix.Marketing.UserControls
+{
+    public partial class EditCampaignItemMultilingualAd
+    {
+        protected global::System.Web.UI.WebControls.Panel PropertyPanel;
+    }
+}

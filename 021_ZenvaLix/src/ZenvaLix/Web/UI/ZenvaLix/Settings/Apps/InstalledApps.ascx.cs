@@ -1,0 +1,14 @@
+using System;
+
+namespace ZenvaLix.Web.UI.ZenvaLix.Settings.Apps
+{
+    /// <summary>
+    /// Host control for the installed apps tab. It has no server-side logic of its own.
+    /// </summary>
+    public class InstalledApps : System.Web.UI.UserControl
+    {
+        protected void Page_Load(object sender, EventArgs e)
+        {
+        }
+    }
+}

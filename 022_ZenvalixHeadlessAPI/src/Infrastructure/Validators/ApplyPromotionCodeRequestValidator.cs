@@ -1,0 +1,20 @@
+using FluentValidation;
+using Zenvalix.Headless.API.Models.V1.Request;
+using Zenvalix.Headless.FluentValidation.Extensions;
+
+namespace Zenvalix.Headless.API.Infrastructure.Validators
+{
+    /// <summary>
+    /// Culture code must be present and well formed; price group id must be a valid id.
+    /// </summary>
+    public class ApplyPromotionCodeRequestValidator : AbstractValidator<ApplyPromotionCodeRequest>
+    {
+        public ApplyPromotionCodeRequestValidator()
+        {
+            RuleFor(x => x.CultureCode).NotEmpty().WithMessage("CultureCode cannot be null or empty.")
+                .IsCultureCode().WithMessage("CultureCode is invalid.");
+
+            RuleFor(x => x.PriceGroupId).NotEmpty().IsValidId();
+        }
+    }
+}

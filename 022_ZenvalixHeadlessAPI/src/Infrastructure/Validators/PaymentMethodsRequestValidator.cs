@@ -1,0 +1,28 @@
+using FluentValidation;
+using Zenvalix.Headless.API.Models.V1.Request;
+using Zenvalix.Headless.FluentValidation.Extensions;
+
+namespace Zenvalix.Headless.API.Infrastructure.Validators
+{
+    /// <summary>
+    /// Payment methods are looked up per country and culture, with a bounded page size.
+    /// </summary>
+    public class PaymentMethodsRequestValidator : AbstractValidator<PaymentMethodsRequest>
+    {
+        public PaymentMethodsRequestValidator()
+        {
+            RuleFor(x => x.CountryId)
+                .NotEmpty()
+                .IsValidId();
+            
+            RuleFor(x => x.CultureCode)
+                .NotEmpty()
+                .IsCultureCode();
+
+            // Allowed range is 1 to 250 inclusive.
+            RuleFor(x => x.MaxItems)
+                .GreaterThan(0)
+                .LessThanOrEqualTo(250);
+        }
+    }
+}

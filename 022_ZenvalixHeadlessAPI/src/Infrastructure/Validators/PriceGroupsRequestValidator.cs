@@ -1,0 +1,24 @@
+using FluentValidation;
+using Zenvalix.Headless.API.Models.V1.Request;
+using Zenvalix.Headless.FluentValidation.Extensions;
+
+namespace Zenvalix.Headless.API.Infrastructure.Validators
+{
+    /// <summary>
+    /// Culture code is required here, unlike basket creation.
+    /// </summary>
+    public class PriceGroupsRequestValidator : AbstractValidator<PriceGroupsRequest>
+    {
+        public PriceGroupsRequestValidator()
+        {
+            RuleFor(x => x.CultureCode)
+                .NotEmpty()
+                .IsCultureCode();
+
+            // Allowed range is 1 to 250 inclusive.
+            RuleFor(x => x.MaxItems)
+                .GreaterThan(0)
+                .LessThanOrEqualTo(250);
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using System.ComponentModel.DataAnnotations;
+
+namespace Zenvalix.Headless.API.Models.V1.Request
+{
+    /// <summary>
+    /// Both fields are required, so requests lacking either fail model validation.
+    /// </summary>
+    public class DeleteBasketOrderPropertyRequest
+    {
+        [Required] public string CultureCode { get; set; }
+
+        [Required] public string PriceGroupId { get; set; }
+    }
+}

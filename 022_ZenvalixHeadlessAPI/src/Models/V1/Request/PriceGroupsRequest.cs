@@ -1,0 +1,16 @@
+using System.ComponentModel.DataAnnotations;
+
+namespace Zenvalix.Headless.API.Models.V1.Request
+{
+    /// <summary>
+    /// Only CultureCode is required; MaxItems defaults to 250 when omitted.
+    /// </summary>
+    public class PriceGroupsRequest
+    {
+        [Required] public string CultureCode { get; set; }
+
+        public int MaxItems { get; set; } = 250;
+
+        public string NextPagingToken { get; set; }
+    }
+}

@@ -1,0 +1,17 @@
+using System.ComponentModel.DataAnnotations;
+
+namespace Zenvalix.Headless.API.Models.V1.ViewModels
+{
+    /// <summary>
+    /// Currency billed on a basket or order.
+    /// </summary>
+    public class BillingCurrencyViewModel
+    {
+        [Required]
+        public int ExchangeRate { get; set; }
+        [Required]
+        public string Id { get; set; }
+        [Required]
+        public string IsoCode { get; set; }
+    }
+}

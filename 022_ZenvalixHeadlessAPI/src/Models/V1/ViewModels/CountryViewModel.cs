@@ -1,0 +1,17 @@
+using System.ComponentModel.DataAnnotations;
+
+namespace Zenvalix.Headless.API.Models.V1.ViewModels
+{
+    /// <summary>
+    /// Country with its culture code, identifier and name.
+    /// </summary>
+    public class CountryViewModel
+    {
+        [Required]
+        public string CultureCode { get; set; }
+        [Required]
+        public string Id { get; set; }
+        [Required]
+        public string Name { get; set; }
+    }
+}

@@ -1,0 +1,14 @@
+using System;
+using System.ComponentModel.DataAnnotations;
+
+namespace Zenvalix.Headless.API.Models.V1.ViewModels
+{
+    /// <summary>
+    /// Identifier of a newly created basket.
+    /// </summary>
+    public class CreateBasketViewModel
+    {
+        [Required]
+        public Guid BasketId { get; set; }
+    }
+}

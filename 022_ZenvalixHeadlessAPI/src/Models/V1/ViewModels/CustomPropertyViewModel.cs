@@ -1,0 +1,14 @@
+using System;
+
+namespace Zenvalix.Headless.API.Models.V1.ViewModels
+{
+    /// <summary>
+    /// Stored custom property, with its identifier.
+    /// </summary>
+    public class CustomPropertyViewModel
+    {
+        public Guid Id { get; set; }
+        public string Key { get; set; }
+        public string Value { get; set; }
+    }
+}

@@ -1,0 +1,15 @@
+using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations;
+
+namespace Zenvalix.Headless.API.Models.V1.ViewModels
+{
+    /// <summary>
+    /// One page of payment methods.
+    /// </summary>
+    public class PaymentMethodsViewModel
+    {
+        public string NextPagingToken { get; set; }
+        [Required]
+        public IReadOnlyCollection<PaymentMethodViewModel> PaymentMethods { get; set; }
+    }
+}

@@ -1,0 +1,13 @@
+using System;
+using System.ComponentModel.DataAnnotations;
+
+namespace Zenvalix.Headless.API.Models.V1.ViewModels
+{
+    public class PriceGroupViewModel
+    {
+        [Required]
+        public Guid Id { get; set; }
+        [Required]
+        public string Name { get; set; }
+    }
+}

@@ -1,0 +1,12 @@
+using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations;
+
+namespace Zenvalix.Headless.API.Models.V1.ViewModels
+{
+    public class PriceGroupsViewModel
+    {
+        public string PagingToken { get; set; }
+        [Required]
+        public IReadOnlyCollection<PriceGroupViewModel> PriceGroups { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Zenvalix.Headless.API.Models.V1.ViewModels
+{
+    public class PromotionCodeViewModel
+    {
+        public string Code { get; set; }
+    }
+}

@@ -1,0 +1,15 @@
+using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations;
+
+namespace Zenvalix.Headless.API.Models.V1.ViewModels
+{
+    /// <summary>
+    /// One page of shipping methods.
+    /// </summary>
+    public class ShippingMethodsViewModel
+    {
+        public string PagingToken { get; set; }
+        [Required]
+        public IReadOnlyCollection<ShippingMethodViewModel> ShippingMethods { get; set; }
+    }
+}

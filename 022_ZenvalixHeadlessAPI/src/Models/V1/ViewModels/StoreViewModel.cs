@@ -1,0 +1,16 @@
+using System.ComponentModel.DataAnnotations;
+
+namespace Zenvalix.Headless.API.Models.V1.ViewModels
+{
+    /// <summary>
+    /// Store identifier, name and optional description.
+    /// </summary>
+    public class StoreViewModel
+    {
+        public string Description { get; set; }
+        [Required]
+        public string Id { get; set; }
+        [Required]
+        public string Name { get; set; }
+    }
+}

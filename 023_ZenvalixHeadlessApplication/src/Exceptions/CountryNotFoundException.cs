@@ -1,0 +1,24 @@
+using System;
+using System.Diagnostics.CodeAnalysis;
+
+namespace Zenvalix.Headless.Application.Exceptions
+{
+    /// <summary>
+    /// Thrown when a country id does not resolve; every constructor of the base exception is
+    /// available.
+    /// </summary>
+    [Serializable]
+    [ExcludeFromCodeCoverage]
+    public sealed class CountryNotFoundException : Exception
+    {
+        public CountryNotFoundException()
+        { }
+
+        public CountryNotFoundException(string message) : base(message)
+        { }
+
+        public CountryNotFoundException(string message, Exception innerException) : base(message, innerException)
+        { }
+
+    }
+}

@@ -1,0 +1,16 @@
+using System;
+using System.Diagnostics.CodeAnalysis;
+
+namespace Zenvalix.Headless.Application.Exceptions
+{
+    /// <summary>
+    /// Thrown when a SKU or variant SKU does not resolve.
+    /// </summary>
+    [Serializable]
+    [ExcludeFromCodeCoverage]
+    public sealed class ProductNotFoundException : Exception
+    {
+        public ProductNotFoundException(string message) : base(message) { }
+        public ProductNotFoundException(string message, Exception innerException) : base(message, innerException) { }
+    }
+}

@@ -1,0 +1,12 @@
+using System.Web.Cors;
+
+namespace Zenvalix.Headless.Application
+{
+    /// <summary>
+    /// Lets the CORS attribute get a policy without building one itself.
+    /// </summary>
+    public interface ICorsPolicyProvider
+    {
+        CorsPolicy GetCorsPolicy();
+    }
+}

@@ -1,0 +1,16 @@
+using System;
+using System.Web;
+
+namespace Zenvalix.Headless.Application
+{
+    /// <summary>
+    /// Disposable, so whoever creates the accessor must release it.
+    /// </summary>
+    public interface IHttpContextAccessor : IDisposable
+    {
+        /// <summary>
+        /// Settable, so the current context can be assigned from outside.
+        /// </summary>
+        HttpContextBase HttpContext { get; set; }
+    }
+}

@@ -1,0 +1,12 @@
+using System.Security.Claims;
+
+namespace Zenvalix.Headless.Application
+{
+    /// <summary>
+    /// Gives the claims principal for the current caller.
+    /// </summary>
+    public interface IPrincipalProvider
+    {
+        ClaimsPrincipal Current { get; }
+    }
+}

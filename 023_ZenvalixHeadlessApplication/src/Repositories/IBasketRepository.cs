@@ -1,0 +1,15 @@
+using System;
+using System.Threading;
+
+namespace Zenvalix.Headless.Application.Repositories
+{
+    public interface IBasketRepository
+    {
+        /// <summary>
+        /// Looks up baskets by both id and legacy store id, so a basket in another store counts as
+        /// absent.
+        /// </summary>
+        bool Exists(Guid basketId, int legacyStoreId, CancellationToken cancellationToken);
+        bool HasBillingAddress(Guid basketId, int legacyStoreId, CancellationToken cancellationToken);
+    }
+}

@@ -1,0 +1,13 @@
+using System;
+using System.Threading;
+
+namespace Zenvalix.Headless.Application.Repositories
+{
+    public interface IPaymentMethodRepository
+    {
+        /// <summary>
+        /// A match requires the payment method to belong to the legacy store.
+        /// </summary>
+        bool Exists(Guid paymentMethodId, int legacyStoreId, CancellationToken cancellationToken);
+    }
+}

@@ -1,0 +1,16 @@
+using System;
+using System.Collections.Generic;
+using System.Threading;
+using Zenvalix.Headless.Domain.DTOs;
+
+namespace Zenvalix.Headless.Application.Repositories
+{
+    public interface IPriceGroupRepository
+    {
+        bool Exists(Guid priceGroupId, CancellationToken cancellationToken);
+        /// <summary>
+        /// Price groups are listed page by page for one legacy store.
+        /// </summary>
+        IReadOnlyCollection<PriceGroupDto> Get(int legacyStoreId, int page, int pageSize, CancellationToken cancellationToken);
+    }
+}

@@ -1,0 +1,13 @@
+using System;
+using System.Threading;
+
+namespace Zenvalix.Headless.Application.Repositories
+{
+    public interface IStoreRepository
+    {
+        /// <summary>
+        /// Stores are checked by their Guid.
+        /// </summary>
+        bool Exists(Guid storeId, CancellationToken cancellationToken);
+    }
+}

@@ -1,0 +1,15 @@
+using System;
+using System.Threading;
+using Zenvalix.Headless.Domain;
+
+namespace Zenvalix.Headless.Application.Services
+{
+    /// <summary>
+    /// Catalog lookups that go by store.
+    /// </summary>
+    public interface ICatalogService
+    {
+        bool Exists(Guid catalogId, Guid storeId, CancellationToken cancellationToken);
+        CatalogsOutput Get(CatalogsInput input, CancellationToken cancellationToken);
+    }
+}

@@ -1,0 +1,15 @@
+using System;
+using System.Threading;
+using Zenvalix.Headless.Domain;
+
+namespace Zenvalix.Headless.Application.Services
+{
+    /// <summary>
+    /// Country lookups and paged listings.
+    /// </summary>
+    public interface ICountryService
+    {
+        bool Exists(Guid countryId, CancellationToken cancellationToken);
+        CountriesOutput Get(CountriesInput input, CancellationToken cancellationToken);
+    }
+}

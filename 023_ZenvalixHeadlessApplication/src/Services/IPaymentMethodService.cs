@@ -1,0 +1,15 @@
+using System;
+using System.Threading;
+using Zenvalix.Headless.Domain;
+
+namespace Zenvalix.Headless.Application.Services
+{
+    /// <summary>
+    /// Payment method lookups scoped by store.
+    /// </summary>
+    public interface IPaymentMethodService
+    {
+        bool Exists(Guid paymentMethodId, Guid storeId, int legacyStoreId, CancellationToken cancellationToken);
+        PaymentMethodsOutput Get(PaymentMethodsInput paymentMethodsInput, CancellationToken token);
+    }
+}

@@ -1,0 +1,15 @@
+using System;
+using System.Threading;
+using Zenvalix.Headless.Domain;
+
+namespace Zenvalix.Headless.Application.Services
+{
+    /// <summary>
+    /// Price group lookups scoped by store.
+    /// </summary>
+    public interface IPriceGroupService
+    {
+        bool Exists(Guid priceGroupId, Guid storeId, CancellationToken cancellationToken);
+        PriceGroupsOutput Get(PriceGroupsInput input, CancellationToken cancellationToken);
+    }
+}

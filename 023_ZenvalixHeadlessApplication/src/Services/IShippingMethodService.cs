@@ -1,0 +1,15 @@
+using System;
+using System.Threading;
+using Zenvalix.Headless.Domain;
+
+namespace Zenvalix.Headless.Application.Services
+{
+    /// <summary>
+    /// Shipping method lookups by legacy store.
+    /// </summary>
+    public interface IShippingMethodService
+    {
+        bool Exists(Guid shippingMethodId, int legacyStoreId, CancellationToken cancellationToken);
+        ShippingMethodsOutput Get(ShippingMethodsInput input, CancellationToken token);
+    }
+}

@@ -1,0 +1,18 @@
+using System;
+using System.Threading;
+using Zenvalix.Headless.Domain;
+
+namespace Zenvalix.Headless.Application.Services.Pipelines
+{
+    /// <summary>
+    /// Adds a shipping address for a given shipping method and price group.
+    /// </summary>
+    public interface IAddShippingAddressPipeline
+    {
+        AddAddressOutput Execute(
+            Guid shippingMethodId,
+            Guid priceGroupId,
+            AddAddressInput input,
+            CancellationToken token);
+    }
+}

@@ -1,0 +1,13 @@
+using System.Threading;
+using Zenvalix.Headless.Domain;
+
+namespace Zenvalix.Headless.Application.Services.Pipelines
+{
+    /// <summary>
+    /// Step that adds an item to a basket.
+    /// </summary>
+    public interface IAddToBasketPipeline
+    {
+        AddToBasketOutput Execute(AddToBasketInput request, CancellationToken token);
+    }
+}

@@ -1,0 +1,12 @@
+using Zenvalix.Headless.Authentication.Authorization.Providers;
+
+namespace Zenvalix.Headless.Authentication.Authorization.Factories {
+    public interface IAuthorizationProviderFactory {
+        /// <summary>
+        /// An empty scheme asks whether the factory supplies a default provider.
+        /// </summary>
+        bool CanHandle(string authenticationScheme);
+        IAuthorizationProvider CreateAuthorizationProvider();
+
+    }
+}

@@ -1,0 +1,13 @@
+using System.Security.Claims;
+
+namespace Zenvalix.Headless.Authentication.Authorization
+{
+    /// <summary>
+    /// CanReadToken is checked before Validate; Validate returns null on failure.
+    /// </summary>
+    public interface ISecurityTokenValidator
+    {
+        bool CanReadToken(string securityToken);
+        SecurityToken Validate(string token, out Claim[] claims);
+    }
+}

@@ -1,0 +1,14 @@
+using System;
+
+namespace Zenvalix.Headless.Domain
+{
+    /// <summary>
+    /// Currency the basket or order is billed in, with an integer exchange rate.
+    /// </summary>
+    public class BillingCurrencyOutput
+    {
+        public int ExchangeRate { get; set; }
+        public Guid Id { get; set; }
+        public string IsoCode { get; set; }
+    }
+}

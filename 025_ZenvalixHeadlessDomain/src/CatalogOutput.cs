@@ -1,0 +1,15 @@
+using System;
+using System.Collections.Generic;
+
+namespace Zenvalix.Headless.Domain
+{
+    /// <summary>
+    /// Catalog as returned to API callers, with its entity properties.
+    /// </summary>
+    public class CatalogOutput
+    {
+        public Guid Id { get; set; }
+        public string Name { get; set; }
+        public IReadOnlyCollection<EntityPropertyOutput> EntityProperties { get; set; }
+    }
+}

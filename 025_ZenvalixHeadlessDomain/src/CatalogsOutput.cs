@@ -1,0 +1,13 @@
+using System.Collections.Generic;
+
+namespace Zenvalix.Headless.Domain
+{
+    /// <summary>
+    /// One page of catalogs. NextPagingToken is passed back to fetch the next page.
+    /// </summary>
+    public class CatalogsOutput 
+    {
+        public IReadOnlyCollection<CatalogOutput> Catalogs { get; set; }
+        public string NextPagingToken { get; set; }
+    }
+}

@@ -1,0 +1,13 @@
+using System;
+
+namespace Zenvalix.Headless.Domain
+{
+    /// <summary>
+    /// PaymentUrl is where the buyer is sent to complete the payment.
+    /// </summary>
+    public class CreatePaymentOutput
+    {
+        public Guid PaymentId { get; set; }
+        public string PaymentUrl { get; set; }
+    }
+}

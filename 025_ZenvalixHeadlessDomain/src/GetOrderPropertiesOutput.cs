@@ -1,0 +1,12 @@
+using System.Collections.Generic;
+
+namespace Zenvalix.Headless.Domain
+{
+    /// <summary>
+    /// Properties of a basket or of a line.
+    /// </summary>
+    public class GetOrderPropertiesOutput
+    {
+        public IReadOnlyCollection<OrderPropertyOutput> Properties { get; set; }
+    }
+}

@@ -1,0 +1,18 @@
+using Newtonsoft.Json;
+using Newtonsoft.Json.Converters;
+
+namespace Zenvalix.Headless.Domain
+{
+    /// <summary>
+    /// Serialized as the member name ("Code"), not as its number.
+    /// </summary>
+    [JsonConverter(typeof(StringEnumConverter))]
+    public enum OAuthResponseType
+    {
+        /// <summary>
+        /// First member, so it is the default value (0) for an unset field.
+        /// </summary>
+        Unknown,
+        Code
+    }
+}

@@ -1,0 +1,14 @@
+using System;
+
+namespace Zenvalix.Headless.Domain
+{
+    /// <summary>
+    /// A single key/value property with its own id.
+    /// </summary>
+    public class OrderPropertyOutput
+    {
+        public Guid Id { get; set; }
+        public string Key { get; set; }
+        public string Value { get; set; }
+    }
+}

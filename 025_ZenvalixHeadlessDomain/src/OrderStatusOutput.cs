@@ -1,0 +1,13 @@
+using System;
+
+namespace Zenvalix.Headless.Domain
+{
+    /// <summary>
+    /// Order status, by id and name.
+    /// </summary>
+    public class OrderStatusOutput
+    {
+        public Guid Id { get; set; }
+        public string Name { get; set; }
+    }
+}

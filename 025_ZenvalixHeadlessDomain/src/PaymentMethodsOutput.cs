@@ -1,0 +1,13 @@
+using System.Collections.Generic;
+
+namespace Zenvalix.Headless.Domain
+{
+    /// <summary>
+    /// One page of payment methods, with a token for the next page.
+    /// </summary>
+    public class PaymentMethodsOutput
+    {
+        public string NextPagingToken { get; set; }
+        public IReadOnlyCollection<PaymentMethodOutput> PaymentMethods { get; set; }
+    }
+}

@@ -1,0 +1,13 @@
+using System;
+
+namespace Zenvalix.Headless.Domain
+{
+    /// <summary>
+    /// Price group id and name.
+    /// </summary>
+    public class PriceGroupOutput 
+    {
+        public Guid Id { get; set; }
+        public string Name { get; set; }
+    }
+}

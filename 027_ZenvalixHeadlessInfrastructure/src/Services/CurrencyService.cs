@@ -1,0 +1,33 @@
+using System;
+using System.Threading;
+using AutoMapper;
+using AutoMapper.QueryableExtensions;
+using NHibernate.Linq;
+using Zenvalix.Headless.Application;
+using Zenvalix.Headless.Application.Repositories;
+using Zenvalix.Headless.Application.Services;
+using Zenvalix.Headless.Domain;
+using Zenvalix.Infrastructure;
+
+namespace Zenvalix.Headless.Infrastructure.Services
+{
+    public class CurrencyService : ICurrencyService
+    {
+        private readonly IAuthorizer _authorizer;
+        private readonly ICurrencyRepository _currencyRepository;
+
+        public CurrencyService(ICurrencyRepository currencyRepository, IAuthorizer authorizer)
+        {
+            _currencyRepository = currencyRepository;
+            _authorizer = authorizer;
+        }
+
+        public bool Exists(Guid storeId, string isoCode, CancellationToken cancellationToken)
+        {
+            _authorizer.RequireAuthenticated();
+            _authorizer.RequireClaim("clientId");
+            
+            return _currencyRepository.Exists(isoCode, cancellationToken);
+        }
+    }
+}

@@ -1,0 +1,21 @@
+using System.Threading;
+using Zenvalix.Headless.Application.Repositories;
+using Zenvalix.Headless.Application.Services;
+
+namespace Zenvalix.Headless.Infrastructure.Services
+{
+    public class ProductService : IProductService
+    {
+        private readonly IProductRepository _productRepository;
+
+        public ProductService(IProductRepository productRepository)
+        {
+            _productRepository = productRepository;
+        }
+
+        public bool Exists(string sku, string variantSku, CancellationToken cancellationToken)
+        {
+            return _productRepository.Exists(sku, variantSku, cancellationToken);
+        }
+    }
+}

@@ -1,0 +1,39 @@
+using NHibernate.Linq;
+using System.Linq;
+using Zenvalix.Catalog.Models;
+using EntityVoucherCode = Zenvalix.EntitiesV2.VoucherCode;
+
+namespace Zenvalix.NHibernate.Impl{
+    /// <summary>
+    /// Pages one campaign's promotion codes and returns the used and maximum-use sums over all of
+    /// the campaign's codes, not just the page.
+    /// </summary>
+    public class PromoCodesQuery : NHibernateQueryBase<PromoCodesQueryArgs, PromoCodesQueryResult>{
+        public override PromoCodesQueryResult Execute(PromoCodesQueryArgs args){
+            var query = SessionProvider.GetSession().Query<EntityVoucherCode>().Where(x => x.VoucherTarget.Guid == args.CriteriaGuid)
+                .WithOptions(f => f.SetCacheable(false));
+
+            // Despite its name, this sums MaxUses; an empty campaign yields a null sum, which the
+            // result maps to 0.
+            var totalUnused = query.ToFutureValue(x => x.Sum(f => f.MaxUses));
+
+            var totalUsed = query.ToFutureValue(x => x.Sum(f => f.NumberUsed));
+
+            // Futures are batched, so both sums and this page go to the database in one round trip
+            // when the first value is read.
+            var testFutureQuery = query.Skip(args.StartIndex).Take(args.Limit).ToFuture();
+
+            return new PromoCodesQueryResult {
+                TotalUsedCodes = totalUsed.Value ?? 0,
+                TotalUnusedCodes = totalUnused.Value ?? 0,
+                TotalCount = query.ToFuture().Count(),
+                Items = testFutureQuery.Select(x => new PromoCodesQueryResult.Item {
+                    Code = x.Code,
+                    Guid = x.Guid,
+                    Used = x.NumberUsed,
+                    MaxUses = x.MaxUses
+                })
+            };
+        }
+    }
+}

@@ -1,0 +1,17 @@
+using Zenvalix.EntitiesV2;
+
+namespace Zenvalix.Pipelines.Catalog.Admin.CategoryDelete
+{
+    /// <summary>
+    /// Deletes the category passed in by calling the entity's own Delete.
+    /// </summary>
+    public class DeleteCategoryTask : IPipelineTask<Category>
+    {
+        public PipelineExecutionResult Execute(Category subject)
+        {
+            subject.Delete();
+
+            return PipelineExecutionResult.Success;
+        }
+    }
+}

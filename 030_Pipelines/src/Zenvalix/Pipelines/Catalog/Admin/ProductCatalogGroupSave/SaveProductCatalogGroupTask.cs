@@ -1,0 +1,17 @@
+using Zenvalix.EntitiesV2;
+
+namespace Zenvalix.Pipelines.Catalog.Admin.ProductCatalogGroupSave
+{
+    /// <summary>
+    /// Persists the catalog group through the entity's own Save.
+    /// </summary>
+    public class SaveProductCatalogGroupTask : IPipelineTask<ProductCatalogGroup>
+    {       
+        public PipelineExecutionResult Execute(ProductCatalogGroup subject)
+        {
+            subject.Save();
+
+            return PipelineExecutionResult.Success;
+        }
+    }
+}

@@ -1,0 +1,17 @@
+using Zenvalix.EntitiesV2;
+
+namespace Zenvalix.Pipelines.Catalog.Admin.ProductDelete
+{
+    /// <summary>
+    /// Deletes the product that is passed in; the entity's own Delete does the work.
+    /// </summary>
+    public class DeleteProductTask : IPipelineTask<Product>
+    {        
+        public PipelineExecutionResult Execute(Product subject)
+        {
+            subject.Delete();
+
+            return PipelineExecutionResult.Success;
+        }
+    }
+}

@@ -1,0 +1,25 @@
+using Zenvalix.EntitiesV2;
+using Zenvalix.Infrastructure.Components.Windsor;
+using Zenvalix.Pipelines.UpdateCurrencyExchangeRates;
+
+namespace Zenvalix.Pipelines.Catalog.UpdateCurrencyExchangeRates
+{
+    /// <summary>
+    /// Appends every stored exchange rate to the response so that later tasks can find pairs that
+    /// already exist.
+    /// </summary>
+    public class LoadExistingCurrencyExchangeRatesTask : IPipelineTask<IPipelineArgs<UpdateCurrencyExchangeRatesRequest, UpdateCurrencyExchangeRatesResult>>
+    {
+        [Mandatory]
+        public IRepository<CurrencyExchangeRate> ExchangeRateRepository { get; set; }
+
+        public PipelineExecutionResult Execute(IPipelineArgs<UpdateCurrencyExchangeRatesRequest, UpdateCurrencyExchangeRatesResult> subject)
+        {
+            // Appends rather than replaces, so anything already in the list stays. No filter is
+            // applied, so rates of deleted currencies are included.
+            subject.Response.ExchangeRates.AddRange(ExchangeRateRepository.Select());
+
+            return PipelineExecutionResult.Success;
+        }
+    }
+}

@@ -1,0 +1,15 @@
+using ZenvaLix.Infrastructure.Globalization;
+using ZenvaLix.Infrastructure.Logging;
+
+namespace ZenvaLix.Pipelines.Globalization
+{
+    /// <summary>
+    /// Pipeline whose tasks all act on a Language; adds nothing beyond the base.
+    /// </summary>
+    public class LanguagePipeline : Pipeline<Language>
+    {
+        public LanguagePipeline(IPipelineTask<Language>[] tasks, ILoggingService loggingService) : base(tasks, loggingService)
+        {
+        }
+    }
+}

@@ -1,0 +1,13 @@
+using ZenvaLix.EntitiesV2;
+namespace ZenvaLix.Pipelines.ProductReviewComment
+{
+    /// <summary>
+    /// The given tasks make up this pipeline's steps for a review comment.
+    /// </summary>
+    public class ProductReviewCommentPipeline : Pipeline<EntitiesV2.ProductReviewComment>
+    {
+        public ProductReviewCommentPipeline(IPipelineTask<EntitiesV2.ProductReviewComment>[] tasks) : base(tasks)
+        {
+        }
+    }
+}

@@ -1,0 +1,25 @@
+using Zenvalix.EntitiesV2;
+using Zenvalix.Pipelines.SaveUserGroupRoles;
+using System.Linq;
+
+namespace Zenvalix.Pipelines.Settings.Security.Group
+{
+	/// <summary>
+	/// Pipeline task that clears all roles for a specified user/user group.
+	/// </summary>
+	public class ClearAllRolesForUserGroupTask : IPipelineTask<IPipelineArgs<SaveUserGroupRolesRequest, SaveUserGroupRolesResponse>>
+	{
+		public PipelineExecutionResult Execute(IPipelineArgs<SaveUserGroupRolesRequest, SaveUserGroupRolesResponse> subject)
+		{
+			// Takes the first role each round until empty, avoiding removal during enumeration of
+			// the roles collection.
+			while (subject.Request.EditingUserGroup.Roles.Count > 0)
+			{
+				var role = subject.Request.EditingUserGroup.Roles.First();
+				subject.Request.EditingUserGroup.RemoveRole(role);
+			}
+
+			return PipelineExecutionResult.Success;
+		}
+	}
+}

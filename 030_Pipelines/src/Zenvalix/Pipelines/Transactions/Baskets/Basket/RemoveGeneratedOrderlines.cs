@@ -1,0 +1,26 @@
+using System.Linq;
+using Zenvalix.EntitiesV2;
+using Zenvalix.Extensions;
+using Zenvalix.Pipelines;
+
+namespace Zenvalix.Pipelines.Transactions.Baskets.Basket
+{
+    class RemoveGeneratedOrderlines : IPipelineTask<PurchaseOrder>
+    {
+        /// <summary>
+        /// Executes the specified purchase order.
+        /// </summary>
+        /// <param name="purchaseOrder">The purchase order.</param>
+        /// <returns></returns>
+        public PipelineExecutionResult Execute(PurchaseOrder purchaseOrder)
+        {
+            // ToList copies the matches so the collection can be changed inside the loop.
+            foreach (OrderLine orderLine in purchaseOrder.OrderLines.Where(x => x.IsGenerated()).ToList())
+            {
+                purchaseOrder.OrderLines.Remove(orderLine);
+            }
+
+            return PipelineExecutionResult.Success;
+        }
+    }
+}

@@ -1,0 +1,16 @@
+using System;
+using Zenvalix.EntitiesV2;
+
+namespace Zenvalix.Pipelines.Transactions.Baskets.Checkout
+{
+    public class ClearBasketInformationTask : IPipelineTask<PurchaseOrder>
+    {
+        public PipelineExecutionResult Execute(PurchaseOrder purchaseOrder)
+        {
+            // An empty BasketId unlinks the order from its basket.
+            purchaseOrder.BasketId = Guid.Empty;
+
+            return PipelineExecutionResult.Success;
+        }
+    }
+}

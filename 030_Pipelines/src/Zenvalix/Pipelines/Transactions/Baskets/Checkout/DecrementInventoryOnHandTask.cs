@@ -1,0 +1,26 @@
+using Zenvalix.EntitiesV2;
+using Zenvalix.EntitiesV2.Enums;
+using Zenvalix.Infrastructure;
+using Zenvalix.Pipelines.Common;
+
+namespace Zenvalix.Pipelines.Transactions.Baskets.Checkout
+{
+    /// <summary>
+    /// Reduces stock for every order line through the shared inventory logic.
+    /// </summary>
+    public class DecrementInventoryOnHandTask : InventoryTask
+    {
+        public DecrementInventoryOnHandTask(IRepository<Product> productRepository)
+            : base(productRepository)
+        {
+        }
+
+        public override PipelineExecutionResult Execute(PurchaseOrder purchaseOrder)
+        {
+            // Modify the inventory
+            ModifyInventoryForAllOrderLines(purchaseOrder, true);
+            
+            return PipelineExecutionResult.Success;
+        }       
+    }
+}

@@ -1,0 +1,12 @@
+using Zenvalix.Search.Facets;
+
+namespace Zenvalix.Search.Extensions
+{
+    public static class FacetOptionsExtensions
+    {
+        public static bool IsRangeFacet(this FacetOptions facetOptions)
+        {
+            return facetOptions.Ranges != null;
+        }
+    }
+}

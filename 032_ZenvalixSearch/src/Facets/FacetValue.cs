@@ -1,0 +1,11 @@
+namespace Zenvalix.Search.Facets
+{
+    /// <summary>
+    /// A single facet value and how many hits carry it.
+    /// </summary>
+    public class FacetValue
+    {
+        public string Value { get; set; }
+        public uint Count { get; set; }
+    }
+}

@@ -1,0 +1,12 @@
+using Zenvalix.Search.Models;
+
+namespace Zenvalix.Search.Fetchers.PriceGroups
+{
+    /// <summary>
+    /// Adds the row id to the indexed model so a fetched row keeps its database id.
+    /// </summary>
+    public class FetchPriceGroup : PriceGroup
+    {
+        public int Id { get; set; }
+    }
+}

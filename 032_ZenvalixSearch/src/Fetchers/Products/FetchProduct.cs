@@ -1,0 +1,13 @@
+namespace Zenvalix.Search.Fetchers.Products
+{
+	/// <summary>
+	/// Product shape as it is read from the database. It adds the numeric row id and the image
+	/// media ids to the search model.
+	/// </summary>
+	internal class FetchProduct : Zenvalix.Search.Models.Product
+	{
+		public int					Id { get; set; }
+		public string				ThumbnailImageMediaId { get; set; }
+		public string				PrimaryImageMediaId { get; set; }
+	}
+}

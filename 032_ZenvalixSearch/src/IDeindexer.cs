@@ -1,0 +1,10 @@
+namespace Zenvalix.Search
+{
+    /// <summary>
+    /// Removes the given subjects from the index.
+    /// </summary>
+    public interface IDeindexer<T>
+    {
+        void Deindex(T subjects);
+    }
+}

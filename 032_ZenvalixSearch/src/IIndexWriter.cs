@@ -1,0 +1,15 @@
+using System.Collections.Generic;
+
+namespace Zenvalix.Search
+{
+    /// <summary>
+    /// Batches are untyped objects, so the writer must accept whatever the definition's fetcher
+    /// produced.
+    /// </summary>
+    public interface IIndexWriter
+    {
+        void AddBatch(IEnumerable<object> batch);
+        void DeleteBatch(IEnumerable<object> batch);
+        void UpdateBatch(IEnumerable<object> batch);
+    }
+}

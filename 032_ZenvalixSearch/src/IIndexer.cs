@@ -1,0 +1,10 @@
+namespace Zenvalix.Search
+{
+    public interface IIndexer<T>
+    {
+        /// <summary>
+        /// Writes one subject into the index.
+        /// </summary>
+        void Index(T subject);
+    }
+}

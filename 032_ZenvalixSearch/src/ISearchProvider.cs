@@ -1,0 +1,12 @@
+using System;
+
+namespace Zenvalix.Search
+{
+    public interface ISearchProvider
+    {
+        /// <summary>
+        /// Where the search backend lives.
+        /// </summary>
+        Uri Location { get; }
+    }
+}

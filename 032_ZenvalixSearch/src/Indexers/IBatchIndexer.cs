@@ -1,0 +1,14 @@
+using System;
+using System.Collections.Generic;
+
+namespace Zenvalix.Search.Indexers
+{
+    public interface IBatchIndexer
+    {
+        /// <summary>
+        /// Ids are processed in batches, each handed to indexAction with an open writer.
+        /// </summary>
+        void IndexInBatches<T>(Action<IIndexWriter, List<T>> indexAction,
+            IEnumerable<Guid> ids);
+    }
+}

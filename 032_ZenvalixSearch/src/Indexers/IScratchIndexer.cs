@@ -1,0 +1,10 @@
+namespace Zenvalix.Search.Indexers
+{
+    public interface IScratchIndexer
+    {
+        /// <summary>
+        /// Rebuilds the index from scratch.
+        /// </summary>
+        void Index();
+    }
+}

@@ -1,0 +1,21 @@
+using System;
+using System.Collections.Generic;
+using Zenvalix.Search.Extensions;
+
+namespace Zenvalix.Search.Indexers
+{
+    /// <summary>
+    /// Its message summarises all results, not just the failures.
+    /// </summary>
+    public class IndexingFailedException : Exception
+    {
+        private readonly IEnumerable<IndexResult> _results;
+
+        public IndexingFailedException(IEnumerable<IndexResult> results)
+        {
+            _results = results;
+        }
+
+        public override string Message => _results.Summarize();
+    }
+}

@@ -1,0 +1,16 @@
+using Zenvalix.Search.Models;
+
+namespace Zenvalix.Search.Slugs
+{
+    public interface ISlugService
+    {
+        /// <summary>
+        /// One slug per entity; URLs are assembled from these pieces.
+        /// </summary>
+        string GenerateSlug(ProductCatalog catalog);
+
+        string GenerateSlug(Category category);
+
+        string GenerateSlug(Product product);
+    }
+}

@@ -1,0 +1,22 @@
+using Lucene.Net.Facet;
+
+namespace Zenvalix.Search.Lucene.Extensions
+{
+    public static class IndexDefinitionExtensions
+    {
+        public static FacetsConfig GetFacetsConfig<T>(this IIndexDefinition<T> indexDefinition)  
+        {
+            var facetsConfig = new FacetsConfig();
+
+            foreach (var facet in indexDefinition.Facets)
+            {
+                // Every facet is marked multi-valued and counted per dimension; a facet indexed
+                // with a different config will not count consistently.
+                facetsConfig.SetRequireDimCount(facet.Key, true);
+                facetsConfig.SetMultiValued(facet.Key, true);
+            }
+
+            return facetsConfig;
+        }
+    }
+}

@@ -1,0 +1,48 @@
+using System;
+using System.Globalization;
+
+namespace Zenvalix.Search.Lucene.Indexers
+{
+    using Zenvalix.Infrastructure.Globalization;
+    using Zenvalix.Infrastructure.Logging;
+    using Zenvalix.Search.Lucene.Indexes;
+
+    public class IndexWriterFactory
+    {
+        private readonly ILocalizationContext _localizationContext;
+        private readonly ILoggingService _log;
+        private readonly string _basePath;
+
+        public IndexWriterFactory(string basePath, ILocalizationContext localizationContext, ILoggingService log)
+        {
+            _basePath = basePath;
+            _log = log;
+            _localizationContext = localizationContext;
+        }
+
+        /// <summary>
+        /// A null culture falls back to the current localization culture.
+        /// </summary>
+        public virtual IIndexWriter GetWriter<T>(IIndex<T> index, CultureInfo culture)
+        {
+            if (culture == null)
+            {
+                culture = _localizationContext.CurrentCulture;
+            }
+
+            var location = new LuceneIndexLocation<T>(_basePath, index, culture);
+            return new LuceneIndexWriter<T>(index.Definition, location, _log);
+        }
+
+        /// <summary>
+        /// Picks the GetWriter overload by the runtime types of index and culture; a null index or
+        /// culture throws before lookup, and InvalidOperationException is raised if nothing
+        /// matches.
+        /// </summary>
+        public virtual IIndexWriter GetWriter(object index, CultureInfo culture)
+        {
+            var writeMethod = GetType().GetMethod("GetWriter", new[] { index.GetType(), culture.GetType() }) ?? throw new InvalidOperationException("Failed to find the GetWriter method for this index type: " + index.GetType().FullName);
+            return (IIndexWriter)writeMethod.Invoke(this, new object[] { index, culture });
+        }
+    }
+}

@@ -1,0 +1,64 @@
+using System.Net;
+using System.Web.Http;
+using Zenvalix.EntitiesV2;
+using Zenvalix.Infrastructure;
+using Zenvalix.Pipelines;
+using Zenvalix.Security;
+using Zenvalix.Security.Marketing;
+using Zenvalix.SystemHttp.Attributes;
+
+namespace Zenvalix.SystemHttp.Controllers
+{
+    /// <summary>
+    /// Campaigns and their items both use the access check of the owning campaign.
+    /// </summary>
+    [IsAuthenticated]
+    [RoutePrefix("Zenvalixapi/Marketing")]
+    public class ZenvalixMarketingDeleteController : ApiController
+    {
+        [Route("Campaign/{campaignId}/delete")]
+        public IHttpActionResult DeleteCampaign(int campaignId)
+        {
+            var pipeline = ObjectFactory.Instance.Resolve<IPipeline<Campaign>>("DeleteCampaign");
+            var campaign = Campaign.Get(campaignId);
+
+            if (campaign == null)
+            {
+                return this.BadRequest($"Campaign with id {campaignId} was not found");
+            }
+
+            // The security service is resolved only after the campaign has been found.
+            var securityService = ObjectFactory.Instance.Resolve<ISecurityService>();
+            if (!securityService.CanAccessCampaign(campaign))
+            {
+                return StatusCode(HttpStatusCode.Forbidden);
+            }
+
+            pipeline.Execute(campaign);
+
+            return this.Ok();
+        }
+
+        [Route("CampaignItem/{campaignItemId}/delete")]
+        public IHttpActionResult DeleteCampaignItem(int campaignItemId)
+        { 
+            var pipeline = ObjectFactory.Instance.Resolve<IPipeline<CampaignItem>>("DeleteCampaignItem");
+            var campaignItem = CampaignItem.Get(campaignItemId);
+
+            if (campaignItem == null)
+            {
+                return this.BadRequest($"CampaignItem with id {campaignItemId} was not found");
+            }
+            var securityService = ObjectFactory.Instance.Resolve<ISecurityService>();
+            // Access to an item is decided by its parent campaign, not by the item itself.
+            if (!securityService.CanAccessCampaign(campaignItem.Campaign))
+            {
+                return StatusCode(HttpStatusCode.Forbidden);
+            }
+
+            pipeline.Execute(campaignItem);
+
+            return this.Ok();
+        }
+    }
+}

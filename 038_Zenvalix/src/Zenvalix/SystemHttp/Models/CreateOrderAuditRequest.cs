@@ -1,0 +1,10 @@
+namespace Zenvalix.SystemHttp.Models
+{
+    /// <summary>
+    /// Request body for adding an audit message to an order.
+    /// </summary>
+    public class CreateOrderAuditRequest
+    {
+        public string Message { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Zenvalix.SystemHttp.Models
+{
+    /// <summary>
+    /// Returns the Guid of the created order discount entry.
+    /// </summary>
+    public class CreateOrderDiscountResponse
+    {
+        public System.Guid Guid { get; set; }
+    }
+}

@@ -1,0 +1,13 @@
+namespace Zenvalix.Transactions.Payments.Adyen
+{
+  /// <summary>
+  /// Members carry implicit values from zero, so inserting or reordering shifts stored numbers.
+  /// </summary>
+  public enum AdyenPaymentFlowSelection
+  {
+    OnePage,
+    MultiplePage,
+    DirectoryLookup,
+    SkipSelect
+  }
+}

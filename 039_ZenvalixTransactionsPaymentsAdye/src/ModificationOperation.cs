@@ -1,0 +1,12 @@
+namespace Zenvalix.Transactions.Payments.Adyen
+{
+  /// <summary>
+  /// Implicit numbering: Capture is zero, so an unset field reads as Capture.
+  /// </summary>
+  public enum ModificationOperation
+  {
+    Capture,
+    Refund,
+    Cancel
+  }
+}

@@ -1,0 +1,29 @@
+using System;
+using System.Web.UI.WebControls;
+using ZenvaLix.BelvoTra.Reporting.WebControls;
+using ZenvaLix.EntitiesV2;
+using System.Web.Script.Serialization;
+using ZenvaLix.Infrastructure;
+using ZenvaLix.BelvoTra.Reporting.Helpers;
+using ZenvaLix.EntitiesV2.Constants.AuditLog;
+
+namespace ZenvaLix.BelvoTra.Reporting.UI.Umbraco.zenvaLix.BelvoTra
+{
+    public partial class ShoppingCart_BySku : ZenvaLixUserControl, INamed
+
+    {
+        protected void Page_Load(object sender, EventArgs e)
+        {
+            
+        }
+
+        public string Name
+        {
+            get
+            { return "By Sku"; }
+            set { }
+        }
+
+
+    }
+}

@@ -1,0 +1,40 @@
+using Zenvalix.Infrastructure.Components.Windsor;
+using Zenvalix.Infrastructure.Globalization;
+using Zenvalix.Tree;
+using Zenvalix.Web;
+using Zenvalix.Web.Models;
+
+namespace Zenvalix.Umbraco7.Content
+{
+    public class Umbraco7ImageNodeConverter : ITreeNodeContentToTreeNodeConverter
+    {
+        /// <summary>
+        /// Must be set by the container before Convert is called; it is used for the icon.
+        /// </summary>
+        [Mandatory]
+        public IResourceManager ResourceManager { get; set; }
+
+        /// <summary>
+        /// Copies the tree content as it is, translating only the icon to its localized form.
+        /// </summary>
+        public NodeItem Convert(ITreeNodeContent node)
+        {
+            return CreateNodeFromItem(node);
+        }
+
+        private NodeItem CreateNodeFromItem(ITreeNodeContent node)
+        {
+            return new NodeItem
+                {
+                    Id = node.ItemId,
+                    Name = node.Name,
+                    NodeType = node.NodeType,
+                    Icon = ResourceManager.GetLocalizedIcon(node.Icon),
+                    HasChildren = node.HasChildren,
+                    AutoLoad = node.AutoLoad,
+                    DimNode = false,
+                    ChildrenCount = node.ChildrenCount
+                };
+        }
+    }
+}

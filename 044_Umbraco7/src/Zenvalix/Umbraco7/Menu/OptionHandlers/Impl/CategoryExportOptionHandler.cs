@@ -1,0 +1,24 @@
+using umbraco.interfaces;
+using Zenvalix.Tree;
+using Zenvalix.Umbraco7.Menu.Actions;
+
+namespace Zenvalix.Umbraco7.Menu.OptionHandlers.Impl
+
+{
+    /// <summary>
+    /// Maps the "exportproducts" option to the product export action.
+    /// </summary>
+    public class CategoryExportOptionHandler : IOptionHandler
+    {
+        public bool Supports(ITreeNodeOption type)
+        {
+            // Exact, case-sensitive match.
+            return type.OptionType == "exportproducts";
+        }
+
+        public IAction GetAction(ITreeNodeOption type)
+        {
+            return CategoryExportAction.Instance;
+        }
+    }
+}

@@ -1,0 +1,23 @@
+using umbraco.interfaces;
+using Zenvalix.Tree;
+using Zenvalix.Umbraco7.Menu.Actions;
+
+namespace Zenvalix.Umbraco7.Menu.OptionHandlers.Impl
+{
+    /// <summary>
+    /// Responsible for providing an <see cref="IAction"/> that sorts the fields of a definition.
+    /// </summary>
+    public class DefinitionFieldsSortHandler : IOptionHandler
+    {
+        public bool Supports(ITreeNodeOption type)
+        {
+            // Exact match; "sortproductdefinitionfields" is a different option handled elsewhere.
+            return type.OptionType == "sortdefinitionfields";
+        }
+
+        public IAction GetAction(ITreeNodeOption type)
+        {
+            return DefinitionFieldsSortAction.Instance;
+        }
+    }
+}

@@ -1,0 +1,22 @@
+using umbraco.interfaces;
+using Zenvalix.Tree;
+using Zenvalix.Umbraco7.Menu.Actions;
+
+namespace Zenvalix.Umbraco7.Menu.OptionHandlers.Impl 
+{
+	/// <summary>
+	/// Responsible for providing the <see cref="CampaignSortAction"/> to the context menu
+	/// </summary>
+	public class PrioritizeCampaignsOptionHandler : IOptionHandler
+	{
+		public bool Supports(ITreeNodeOption type)
+		{
+			// Campaign prioritising is served by the campaign sort action.
+			return type.OptionType == "prioritizecampaigns";
+		}
+		public IAction GetAction(ITreeNodeOption type)
+		{
+			return CampaignSortAction.Instance;
+		}
+	}
+}

@@ -1,0 +1,15 @@
+using Zenvalix.Tree;
+using umbraco.interfaces;
+
+namespace Zenvalix.Umbraco7.Menu.OptionHandlers
+{
+    /// <summary>
+    /// Maps a tree node option to the back-office action that handles it.
+    /// </summary>
+    public interface IOptionHandler
+    {
+        bool Supports(ITreeNodeOption type);
+
+        IAction GetAction(ITreeNodeOption type);
+    }
+}

@@ -1,0 +1,31 @@
+using umbraco.interfaces;
+using Zenvalix.Infrastructure;
+
+namespace Zenvalix.Umbraco7.Menu.Tasks
+{
+    /// <summary>
+    /// Base for the tree menu tasks. The tree sets Alias, from which subclasses parse the id of the
+    /// item being acted on.
+    /// </summary>
+    public abstract class Task : ITask
+    {
+        private int _userId;
+
+        public abstract bool Save();
+        public abstract bool Delete();
+
+        public int ParentID { get; set; }
+        public int TypeID { get; set; }
+        public string Alias { get; set; }
+        /// <summary>
+        /// Write-only. The value is stored, but no shown member reads it.
+        /// </summary>
+        public int UserId
+        {
+            set
+            {
+                _userId = value;
+            }
+        }
+    }
+}

@@ -1,0 +1,35 @@
+using umbraco.cms.presentation.Trees;
+using Zenvalix.Tree;
+using Zenvalix.Umbraco7.Menu.OptionHandlers;
+
+namespace Zenvalix.Umbraco7.Menu.TreeNodeConverter.Impl
+{
+    /// <summary>
+    /// Maps the definitions settings folder to a node that shows the default page and loads its
+    /// children.
+    /// </summary>
+    public class SettingsDefinitionsConverter : CommonConverter
+    {
+        public SettingsDefinitionsConverter(IOptionHandler optionHandler, ITreeNodeConverterService treeNodeConverterService) : base(optionHandler, treeNodeConverterService)
+        {
+        }
+
+        public override bool Supports(ITreeNodeContent treeNodeContent)
+        {
+            return treeNodeContent.NodeType == "settingsDefinitions";
+        }
+
+        public override XmlTreeNode Convert(UmbracoTree tree, XmlTreeNode node, ITreeNodeContent treeNodeContent)
+        {
+            // The base conversion runs first, so the action and source below override it.
+            node = base.Convert(tree, node, treeNodeContent);
+
+            node.Action = "javascript:openDefaultPage()";
+            // The source is built from the node id that base.Convert assigned, so it must follow
+            // that call.
+            node.Source = tree.GetVersionSafeTreeServiceUrl(node.NodeID);
+
+            return node;
+        }
+    }
+}

@@ -1,0 +1,35 @@
+using umbraco.cms.presentation.Trees;
+using Zenvalix.Tree;
+using Zenvalix.Umbraco7.Menu.OptionHandlers;
+
+namespace Zenvalix.Umbraco7.Menu.TreeNodeConverter.Impl
+{
+    /// <summary>
+    /// Maps the email types folder to a root node that shows the default page and loads the email
+    /// types as children.
+    /// </summary>
+    public class SettingsEmailTypesConverter : CommonConverter
+    {
+        public SettingsEmailTypesConverter(IOptionHandler optionHandler, ITreeNodeConverterService treeNodeConverterService) : base(optionHandler, treeNodeConverterService)
+        {
+        }
+
+        public override bool Supports(ITreeNodeContent treeNodeContent)
+        {
+            return treeNodeContent.NodeType == "settingsEmailTypes";
+        }
+
+        public override XmlTreeNode Convert(UmbracoTree tree, XmlTreeNode node, ITreeNodeContent treeNodeContent)
+        {
+            // The base conversion runs first, so the values below override it.
+            node = base.Convert(tree, node, treeNodeContent);
+
+            node.Action = "javascript:openDefaultPage()";
+            node.NodeType = "settings_orders_emails_types_root";
+            // The source is built from the node id that base.Convert assigned, so it must follow
+            // that call.
+            node.Source = tree.GetVersionSafeTreeServiceUrl(node.NodeID);
+            return node;
+        }
+    }
+}

@@ -1,0 +1,34 @@
+using umbraco.cms.presentation.Trees;
+using Zenvalix.Tree;
+using Zenvalix.Umbraco7.Menu.OptionHandlers;
+
+namespace Zenvalix.Umbraco7.Menu.TreeNodeConverter.Impl
+{
+    /// <summary>
+    /// Maps a user under security settings to a leaf node, since no source is set, that opens that
+    /// user's security editor by name.
+    /// </summary>
+    public class SettingsSecurityUserConverter : CommonConverter
+    {
+        public SettingsSecurityUserConverter(IOptionHandler optionHandler, ITreeNodeConverterService treeNodeConverterService) : base(optionHandler, treeNodeConverterService)
+        {
+        }
+
+        public override bool Supports(ITreeNodeContent treeNodeContent)
+        {
+            return treeNodeContent.NodeType == "settingsSecurityUser";
+        }
+
+        public override XmlTreeNode Convert(UmbracoTree tree, XmlTreeNode node, ITreeNodeContent treeNodeContent)
+        {
+            // The base conversion runs first, so the action and node type below override it.
+            node = base.Convert(tree, node, treeNodeContent);
+
+            // The name is placed inside single quotes without escaping, so a quote in the name
+            // ends the string early. For example, "bob" gives openUserSecurity('bob').
+            node.Action = string.Format("javascript:openUserSecurity('{0}')", treeNodeContent.Name);
+            node.NodeType = "menu_settings_userSecurity_root";
+            return node;
+        }
+    }
+}

@@ -1,0 +1,16 @@
+using System;
+using Zenvalix.Tree;
+using umbraco.cms.presentation.Trees;
+
+namespace Zenvalix.Umbraco7.Menu.TreeNodeConverter
+{
+    /// <summary>
+    /// Turns shop tree content into a CMS XML tree node for the types it supports.
+    /// </summary>
+    public interface ITreeNodeConverter
+    {
+        bool Supports(ITreeNodeContent treeNodeContent);
+
+        XmlTreeNode Convert(UmbracoTree tree, XmlTreeNode node, ITreeNodeContent treeNodeContent);
+    }
+}
