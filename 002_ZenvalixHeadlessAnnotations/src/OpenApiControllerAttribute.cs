@@ -1,5 +1,5 @@
 using System;
-namespace Zenvalix.Headless.Annotations
+namespace ZenvaLix.Headless.Annotations
 {
     /// <summary>
     /// Applies to classes only; AllowMultiple defaults to false, so once per controller.

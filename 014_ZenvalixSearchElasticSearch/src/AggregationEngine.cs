@@ -2,10 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Nest;
-using Zenvalix.Search.Extensions;
-using Zenvalix.Search.Facets;
+using ZenvaLix.Search.Extensions;
+using ZenvaLix.Search.Facets;
 
-namespace Zenvalix.Search.ElasticSearch
+namespace ZenvaLix.Search.ElasticSearch
 {
     public class AggregationEngine
     {

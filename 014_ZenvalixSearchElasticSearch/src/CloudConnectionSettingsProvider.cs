@@ -2,10 +2,10 @@ using System;
 using System.Text;
 using Elasticsearch.Net;
 using Nest;
-using Zenvalix.Extensions;
-using Zenvalix.Search.ElasticSearch.Serialization;
+using ZenvaLix.Extensions;
+using ZenvaLix.Search.ElasticSearch.Serialization;
 
-namespace Zenvalix.Search.ElasticSearch
+namespace ZenvaLix.Search.ElasticSearch
 {
     public class CloudConnectionSettingsProvider : IConnectionSettingsProvider
     {

@@ -1,9 +1,9 @@
 using System;
 using Elasticsearch.Net;
 using Nest;
-using Zenvalix.Search.ElasticSearch.Serialization;
+using ZenvaLix.Search.ElasticSearch.Serialization;
 
-namespace Zenvalix.Search.ElasticSearch
+namespace ZenvaLix.Search.ElasticSearch
 {
     public class ConnectionSettings : Nest.ConnectionSettings
     {

@@ -1,11 +1,11 @@
 using System;
 using System.Globalization;
 using Nest;
-using Zenvalix.Infrastructure.Components.Windsor;
-using Zenvalix.Infrastructure.Logging;
-using Zenvalix.Search.NonGeneric;
+using ZenvaLix.Infrastructure.Components.Windsor;
+using ZenvaLix.Infrastructure.Logging;
+using ZenvaLix.Search.NonGeneric;
 
-namespace Zenvalix.Search.ElasticSearch
+namespace ZenvaLix.Search.ElasticSearch
 {
     public class Index<T> : IIndex<T>, IIndex
         where T : class

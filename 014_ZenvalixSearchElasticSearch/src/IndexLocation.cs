@@ -2,11 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
-using Zenvalix.Search.Extensions;
-using Zenvalix.Search.Models;
-using Zenvalix.Search.NonGeneric;
+using ZenvaLix.Search.Extensions;
+using ZenvaLix.Search.Models;
+using ZenvaLix.Search.NonGeneric;
 
-namespace Zenvalix.Search.ElasticSearch
+namespace ZenvaLix.Search.ElasticSearch
 {
     /// <summary>
     /// Derives index and alias names from the elements modelTypeName, indexDefinitionTypeName,
@@ -36,7 +36,7 @@ namespace Zenvalix.Search.ElasticSearch
 
         public new IndexLocation Index( NonGeneric.IIndex index )
         {
-            return new Zenvalix.Search.ElasticSearch.IndexLocation( base.Index( index ) );
+            return new ZenvaLix.Search.ElasticSearch.IndexLocation( base.Index( index ) );
         }
 
         public new IndexLocation Culture( CultureInfo culture )

@@ -2,15 +2,15 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
-using Zenvalix.Extensions;
-using Zenvalix.Search.ElasticSearch.Extensions;
-using Zenvalix.Search.ElasticSearch.Serialization;
-using Zenvalix.Search.Indexers;
-using Zenvalix.Search.NonGeneric;
+using ZenvaLix.Extensions;
+using ZenvaLix.Search.ElasticSearch.Extensions;
+using ZenvaLix.Search.ElasticSearch.Serialization;
+using ZenvaLix.Search.Indexers;
+using ZenvaLix.Search.NonGeneric;
 using Elasticsearch.Net;
 using Nest;
 
-namespace Zenvalix.Search.ElasticSearch
+namespace ZenvaLix.Search.ElasticSearch
 {
     /// <summary>
     /// Writes batches for one index into the per-culture index behind its write alias, creating the

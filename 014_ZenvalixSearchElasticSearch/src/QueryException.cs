@@ -1,7 +1,7 @@
 using System;
 using Elasticsearch.Net;
 
-namespace Zenvalix.Search.ElasticSearch
+namespace ZenvaLix.Search.ElasticSearch
 {
     /// <summary>
     /// Carries the failed response so callers can inspect its details.

@@ -5,19 +5,19 @@ using System.Linq;
 using System.Linq.Expressions;
 using Elasticsearch.Net;
 using Nest;
-using Zenvalix.Extensions;
-using Zenvalix.Infrastructure.Logging;
-using Zenvalix.Search.ElasticSearch.Extensions;
-using Zenvalix.Search.ElasticSearch.Extensions.ESMappings;
-using Zenvalix.Search.Extensions;
-using Zenvalix.Search.Facets;
-using Zenvalix.Search.NonGeneric;
-using Zenvalix.Search.Queries;
-using Zenvalix.Search.Queries.Ranges;
-using FacetValue = Zenvalix.Search.Facets.FacetValue;
-using Operator = Zenvalix.Search.Queries.Operator;
+using ZenvaLix.Extensions;
+using ZenvaLix.Infrastructure.Logging;
+using ZenvaLix.Search.ElasticSearch.Extensions;
+using ZenvaLix.Search.ElasticSearch.Extensions.ESMappings;
+using ZenvaLix.Search.Extensions;
+using ZenvaLix.Search.Facets;
+using ZenvaLix.Search.NonGeneric;
+using ZenvaLix.Search.Queries;
+using ZenvaLix.Search.Queries.Ranges;
+using FacetValue = ZenvaLix.Search.Facets.FacetValue;
+using Operator = ZenvaLix.Search.Queries.Operator;
 
-namespace Zenvalix.Search.ElasticSearch
+namespace ZenvaLix.Search.ElasticSearch
 {
     public class Search<T> : ISearch<T> , IRawSearch<T> where T : class
     {
@@ -204,7 +204,7 @@ namespace Zenvalix.Search.ElasticSearch
                         Boost = fts.Boost,
                         Slop = fts.Slop
                     };
-                case Zenvalix.Search.Queries.FuzzyQuery fuz:
+                case ZenvaLix.Search.Queries.FuzzyQuery fuz:
                     return new Nest.FuzzyQuery() 
                     { 
                         Field = fuz.FieldName, 
@@ -213,7 +213,7 @@ namespace Zenvalix.Search.ElasticSearch
                         Boost = fuz.Boost
                     };
 
-                case Zenvalix.Search.Queries.WildcardQuery wil:
+                case ZenvaLix.Search.Queries.WildcardQuery wil:
                     return new Nest.WildcardQuery() 
                     { 
                         Field = wil.FieldName, 
@@ -222,22 +222,22 @@ namespace Zenvalix.Search.ElasticSearch
                     };
                 // A field-less exists query says nothing about any field. ShouldExist matches
                 // every document, and the negated form matches none.
-                case Zenvalix.Search.Queries.ExistsQuery req when req.FieldName == null && req.ShouldExist:
+                case ZenvaLix.Search.Queries.ExistsQuery req when req.FieldName == null && req.ShouldExist:
                     return new MatchAllQuery();
-                case Zenvalix.Search.Queries.ExistsQuery req when req.FieldName == null && !req.ShouldExist:
+                case ZenvaLix.Search.Queries.ExistsQuery req when req.FieldName == null && !req.ShouldExist:
                     return new BoolQuery(){
                         MustNot = new QueryContainer[]{new MatchAllQuery()}
                     };
-                case Zenvalix.Search.Queries.ExistsQuery req when req.ShouldExist:
+                case ZenvaLix.Search.Queries.ExistsQuery req when req.ShouldExist:
                     return new BoolQuery(){
                         Must =  new QueryContainer[]{new Nest.ExistsQuery{ Field = req.FieldName }}
                     };
-                case Zenvalix.Search.Queries.ExistsQuery req when !req.ShouldExist:
+                case ZenvaLix.Search.Queries.ExistsQuery req when !req.ShouldExist:
                     return new BoolQuery()
                     {
                         MustNot =  new QueryContainer[]{new Nest.ExistsQuery{ Field = req.FieldName }}
                     };
-                case Zenvalix.Search.Queries.TermQuery tq:
+                case ZenvaLix.Search.Queries.TermQuery tq:
                     // An empty term is sent verbatim. Without that flag the client may drop a term
                     // query whose value is empty, which would change the query into match-all.
                     return new Nest.TermQuery() { Field = tq.FieldName, Value = TranslateBoolValue(tq.Term), IsVerbatim = tq.Term.Equals(string.Empty), Boost = tq.Boost};

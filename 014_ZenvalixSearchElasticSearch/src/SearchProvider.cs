@@ -1,16 +1,16 @@
 using System;
 using System.Linq;
-using Zenvalix.Infrastructure.Components.Windsor;
-using Zenvalix.Infrastructure.Logging;
-using Zenvalix.Search.ElasticSearch.Toggle;
-using Zenvalix.Search.Indexers;
-using Zenvalix.Search.Models;
-using Zenvalix.Search.NonGeneric;
+using ZenvaLix.Infrastructure.Components.Windsor;
+using ZenvaLix.Infrastructure.Logging;
+using ZenvaLix.Search.ElasticSearch.Toggle;
+using ZenvaLix.Search.Indexers;
+using ZenvaLix.Search.Models;
+using ZenvaLix.Search.NonGeneric;
 using Elasticsearch.Net;
 using Nest;
-using IIndex = Zenvalix.Search.NonGeneric.IIndex;
+using IIndex = ZenvaLix.Search.NonGeneric.IIndex;
 
-namespace Zenvalix.Search.ElasticSearch
+namespace ZenvaLix.Search.ElasticSearch
 {
     public class SearchProvider : ISearchProvider, IElasticSearchProvider
     {
@@ -27,7 +27,7 @@ namespace Zenvalix.Search.ElasticSearch
         [Mandatory] public ILoggingService Log { get; set; }
         [Mandatory] public ICultureClamp CultureClamp { get; set; }
 
-        public IIndex<T> GetIndex<T>( Zenvalix.Search.Index<T> source ) where T : class
+        public IIndex<T> GetIndex<T>( ZenvaLix.Search.Index<T> source ) where T : class
         {
             // Read locations carry no side, because reads go through the aliases.
             var location = new IndexLocation();

@@ -1,10 +1,10 @@
 using System;
 using Elasticsearch.Net;
 using Nest;
-using Zenvalix.Extensions;
-using Zenvalix.Search.ElasticSearch.Serialization;
+using ZenvaLix.Extensions;
+using ZenvaLix.Search.ElasticSearch.Serialization;
 
-namespace Zenvalix.Search.ElasticSearch
+namespace ZenvaLix.Search.ElasticSearch
 {
     /// <summary>
     /// Settings for a cluster reached through a single node at Uri.

@@ -3,14 +3,14 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Security;
 using System.Web;
-using Zenvalix.Content;
-using Zenvalix.Extensions;
-using Zenvalix.Infrastructure;
-using Zenvalix.Infrastructure.Components.Windsor;
-using Zenvalix.Search;
-using Zenvalix.Search.Models;
+using ZenvaLix.Content;
+using ZenvaLix.Extensions;
+using ZenvaLix.Infrastructure;
+using ZenvaLix.Infrastructure.Components.Windsor;
+using ZenvaLix.Search;
+using ZenvaLix.Search.Models;
 
-namespace Zenvalix.Api
+namespace ZenvaLix.Api
 {
     /// <summary>
     /// Figures out the current catalog, catalog group, category, product etc. based on cookies and query parameters etc. on the request.

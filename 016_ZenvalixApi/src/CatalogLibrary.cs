@@ -1,21 +1,21 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Zenvalix.Catalog;
-using Zenvalix.EntitiesV2;
-using Zenvalix.Extensions;
-using Zenvalix.Infrastructure.Components.Windsor;
-using Zenvalix.Search;
-using Zenvalix.Search.Facets;
-using Zenvalix.Search.Models;
-using Zenvalix.Search.Slugs;
-using Product = Zenvalix.Search.Models.Product;
-using ProductCatalog = Zenvalix.Search.Models.ProductCatalog;
-using Category = Zenvalix.Search.Models.Category;
-using PriceGroup = Zenvalix.Search.Models.PriceGroup;
-using Zenvalix.Catalog.Models;
+using ZenvaLix.Catalog;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Extensions;
+using ZenvaLix.Infrastructure.Components.Windsor;
+using ZenvaLix.Search;
+using ZenvaLix.Search.Facets;
+using ZenvaLix.Search.Models;
+using ZenvaLix.Search.Slugs;
+using Product = ZenvaLix.Search.Models.Product;
+using ProductCatalog = ZenvaLix.Search.Models.ProductCatalog;
+using Category = ZenvaLix.Search.Models.Category;
+using PriceGroup = ZenvaLix.Search.Models.PriceGroup;
+using ZenvaLix.Catalog.Models;
 
-namespace Zenvalix.Api
+namespace ZenvaLix.Api
 {
     public class CatalogLibrary : ICatalogLibrary
     {

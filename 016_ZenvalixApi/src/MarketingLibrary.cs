@@ -1,14 +1,14 @@
 using System.Collections.Generic;
 using System.Linq;
 using NHibernate.Linq;
-using Zenvalix.EntitiesV2;
-using Zenvalix.Marketing;
-using Zenvalix.Marketing.Awards;
-using Zenvalix.Marketing.Targets;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Marketing;
+using ZenvaLix.Marketing.Awards;
+using ZenvaLix.Marketing.Targets;
 
-namespace Zenvalix.Api
+namespace ZenvaLix.Api
 {
-	using Zenvalix.Search.Extensions;
+	using ZenvaLix.Search.Extensions;
 
 	public class MarketingLibrary : IMarketingLibrary
 	{

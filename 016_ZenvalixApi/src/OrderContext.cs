@@ -3,13 +3,13 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Web;
 
-using Zenvalix.Api.Order;
-using Zenvalix.EntitiesV2;
-using Zenvalix.Infrastructure.Components.Windsor;
-using Zenvalix.Pipelines;
-using Zenvalix.Pipelines.CreateBasket;
+using ZenvaLix.Api.Order;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Infrastructure.Components.Windsor;
+using ZenvaLix.Pipelines;
+using ZenvaLix.Pipelines.CreateBasket;
 
-namespace Zenvalix.Api
+namespace ZenvaLix.Api
 {
 	public class OrderContext : IOrderContext
 	{

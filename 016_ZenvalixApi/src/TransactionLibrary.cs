@@ -6,25 +6,25 @@ using System.Linq;
 using System.Net.Mail;
 using System.Web;
 using System.Web.UI;
-using Zenvalix.EntitiesV2;
-using Zenvalix.Extensions;
-using Zenvalix.Infrastructure;
-using Zenvalix.Infrastructure.Components.Windsor;
-using Zenvalix.Infrastructure.Globalization;
-using Zenvalix.Pipelines;
-using Zenvalix.Pipelines.AddAddress;
-using Zenvalix.Pipelines.AddToBasket;
-using Zenvalix.Pipelines.CreateShipment;
-using Zenvalix.Pipelines.RemoveShipment;
-using Zenvalix.Pipelines.UpdateLineItem;
-using Zenvalix.Security;
-using Zenvalix.Transactions;
-using Zenvalix.Transactions.Payments;
-using Zenvalix.Web;
-using Zenvalix.Xslt.Resources;
-using Zenvalix.Pipelines.GetProduct;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Extensions;
+using ZenvaLix.Infrastructure;
+using ZenvaLix.Infrastructure.Components.Windsor;
+using ZenvaLix.Infrastructure.Globalization;
+using ZenvaLix.Pipelines;
+using ZenvaLix.Pipelines.AddAddress;
+using ZenvaLix.Pipelines.AddToBasket;
+using ZenvaLix.Pipelines.CreateShipment;
+using ZenvaLix.Pipelines.RemoveShipment;
+using ZenvaLix.Pipelines.UpdateLineItem;
+using ZenvaLix.Security;
+using ZenvaLix.Transactions;
+using ZenvaLix.Transactions.Payments;
+using ZenvaLix.Web;
+using ZenvaLix.Xslt.Resources;
+using ZenvaLix.Pipelines.GetProduct;
 
-namespace Zenvalix.Api
+namespace ZenvaLix.Api
 {
     public class TransactionLibrary : ITransactionLibrary
     {
@@ -694,7 +694,7 @@ namespace Zenvalix.Api
         /// <summary>
 		/// Gets the enabled payment methods for the specified product catalog group.
 		/// </summary>
-		public virtual ICollection<PaymentMethod> GetPaymentMethods(Zenvalix.Search.Models.ProductCatalogGroup productCatalogGroup, Country country )
+		public virtual ICollection<PaymentMethod> GetPaymentMethods(ZenvaLix.Search.Models.ProductCatalogGroup productCatalogGroup, Country country )
 		{
 			
             return PaymentMethodRepository.Select().Where( x => 
@@ -940,7 +940,7 @@ namespace Zenvalix.Api
 		/// <param name="productCatalogGroup">Product catalog group</param>
 		/// <param name="country">The country to get shipping to.</param>
 		/// <returns>A collection of shipping methods</returns>
-		public virtual ICollection<ShippingMethod> GetShippingMethods(Zenvalix.Search.Models.ProductCatalogGroup productCatalogGroup, Country country)
+		public virtual ICollection<ShippingMethod> GetShippingMethods(ZenvaLix.Search.Models.ProductCatalogGroup productCatalogGroup, Country country)
 		{
 			return ShippingMethodRepository.Select( x => x.EligibleProductCatalogGroups.Any( pcg => pcg.Guid == productCatalogGroup.Guid ) && x.EligibleCountries.Any( y => y.CountryId == country.CountryId ) ).ToList();
 		}

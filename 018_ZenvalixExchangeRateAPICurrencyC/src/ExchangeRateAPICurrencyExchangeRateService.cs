@@ -1,11 +1,11 @@
 using System.IO;
 using System.Net;
 using Newtonsoft.Json.Linq;
-using Zenvalix.Catalog;
-using Zenvalix.Infrastructure.Components.Windsor;
-using Zenvalix.Infrastructure.Logging;
+using ZenvaLix.Catalog;
+using ZenvaLix.Infrastructure.Components.Windsor;
+using ZenvaLix.Infrastructure.Logging;
 
-namespace Zenvalix.ExchangeRateAPICurrencyConversion
+namespace ZenvaLix.ExchangeRateAPICurrencyConversion
 {
     public class ExchangeRateAPICurrencyExchangeRateService : ICurrencyExchangeRateService
     {

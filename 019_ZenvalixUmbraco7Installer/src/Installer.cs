@@ -6,11 +6,11 @@ using System.Net;
 using System.Reflection;
 using System.Web;
 using System.Web.Hosting;
-using Zenvalix.Installer;
-using Zenvalix.Installer.InstallerSteps;
-using Zenvalix.Umbraco7.Installer.InstallationSteps;
+using ZenvaLix.Installer;
+using ZenvaLix.Installer.InstallerSteps;
+using ZenvaLix.Umbraco7.Installer.InstallationSteps;
 
-namespace Zenvalix.Umbraco7.Installer
+namespace ZenvaLix.Umbraco7.Installer
 {
     /// <summary>
     /// HTTP module that tries the upgrade on each request until one attempt returns true. After

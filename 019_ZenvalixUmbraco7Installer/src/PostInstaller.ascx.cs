@@ -1,6 +1,6 @@
 using System;
 
-namespace Zenvalix.Umbraco7.Installer
+namespace ZenvaLix.Umbraco7.Installer
 {
     public partial class PostInstaller : System.Web.UI.UserControl
     {

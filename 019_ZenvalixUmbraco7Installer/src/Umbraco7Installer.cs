@@ -1,13 +1,13 @@
 using System.Collections.Generic;
-using Zenvalix.Installer;
+using ZenvaLix.Installer;
 
-namespace Zenvalix.Umbraco7.Installer
+namespace ZenvaLix.Umbraco7.Installer
 {
     /// <summary>
     /// Takes the steps and logger and runs them through the base Zenvalix installer, adding no
     /// behaviour of its own.
     /// </summary>
-    public class Umbraco7Installer : Zenvalix.Installer.Installer
+    public class Umbraco7Installer : ZenvaLix.Installer.Installer
     {
         public Umbraco7Installer(IList<IInstallationStep> umbraco7InstallationSteps, IInstallerLoggingService loggingService) : base(umbraco7InstallationSteps, loggingService)
         {

@@ -1,7 +1,7 @@
 using System.Web.Configuration;
-using Zenvalix.Installer;
+using ZenvaLix.Installer;
 
-namespace Zenvalix.Umbraco7.Installer
+namespace ZenvaLix.Umbraco7.Installer
 {
     public class UmbracoDatabaseAvailabilityService : IDatabaseAvailabilityService
     {

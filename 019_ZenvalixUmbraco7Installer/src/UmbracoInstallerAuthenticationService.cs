@@ -4,9 +4,9 @@ using System.Web;
 using System.Web.Security;
 using Umbraco.Core.Configuration;
 using Umbraco.Core.Security;
-using Zenvalix.Installer;
+using ZenvaLix.Installer;
 
-namespace Zenvalix.Umbraco7.Installer
+namespace ZenvaLix.Umbraco7.Installer
 {
     public class UmbracoInstallerAuthenticationService : IInstallerAuthenticationService
     {

@@ -2,10 +2,10 @@ using System;
 using System.Linq;
 using System.Text;
 using Umbraco.Core.Logging;
-using Zenvalix.Installer;
-using Zenvalix.Installer.Extensions;
+using ZenvaLix.Installer;
+using ZenvaLix.Installer.Extensions;
 
-namespace Zenvalix.Umbraco7.Installer
+namespace ZenvaLix.Umbraco7.Installer
 {
     public class UmbracoInstallerLoggingService : IInstallerLoggingService
     {

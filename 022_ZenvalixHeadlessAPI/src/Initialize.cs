@@ -1,7 +1,7 @@
-using Zenvalix.Pipelines;
-using Zenvalix.Pipelines.Initialization;
+using ZenvaLix.Pipelines;
+using ZenvaLix.Pipelines.Initialization;
 
-namespace Zenvalix.Headless.API
+namespace ZenvaLix.Headless.API
 {
     /// <summary>
     /// Pipeline task that hands start-up to Startup; it always reports success, even when the API

@@ -3,11 +3,11 @@ using System.Configuration;
 using System.Web.Http;
 using Castle.Windsor;
 using Microsoft.Web.Infrastructure.DynamicModuleHelper;
-using Zenvalix.Headless.API.Infrastructure.Extensions;
-using Zenvalix.Headless.API.Infrastructure.Middlewares;
-using Zenvalix.Infrastructure;
+using ZenvaLix.Headless.API.Infrastructure.Extensions;
+using ZenvaLix.Headless.API.Infrastructure.Middlewares;
+using ZenvaLix.Infrastructure;
 
-namespace Zenvalix.Headless.API
+namespace ZenvaLix.Headless.API
 {
     public static class Startup
     {

@@ -6,10 +6,10 @@ using System.Threading.Tasks;
 using System.Web.Cors;
 using System.Web.Http;
 using System.Web.Http.Cors;
-using Zenvalix.EntitiesV2;
-using Zenvalix.Infrastructure;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Infrastructure;
 
-namespace Zenvalix.Headless.Application
+namespace ZenvaLix.Headless.Application
 {
     [AttributeUsage(AttributeTargets.Class | AttributeTargets.Method)]
     public class CorsAttribute : Attribute, System.Web.Http.Cors.ICorsPolicyProvider

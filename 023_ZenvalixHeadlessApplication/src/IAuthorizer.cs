@@ -1,7 +1,7 @@
 using System;
 using System.Security.Claims;
 
-namespace Zenvalix.Headless.Application
+namespace ZenvaLix.Headless.Application
 {
     /// <summary>
     /// Claim queries and requirements on the current principal.

@@ -1,6 +1,6 @@
 using System.Web.Cors;
 
-namespace Zenvalix.Headless.Application
+namespace ZenvaLix.Headless.Application
 {
     /// <summary>
     /// Lets the CORS attribute get a policy without building one itself.

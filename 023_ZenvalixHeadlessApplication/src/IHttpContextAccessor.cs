@@ -1,7 +1,7 @@
 using System;
 using System.Web;
 
-namespace Zenvalix.Headless.Application
+namespace ZenvaLix.Headless.Application
 {
     /// <summary>
     /// Disposable, so whoever creates the accessor must release it.

@@ -1,6 +1,6 @@
 using System.Security.Claims;
 
-namespace Zenvalix.Headless.Application
+namespace ZenvaLix.Headless.Application
 {
     /// <summary>
     /// Gives the claims principal for the current caller.

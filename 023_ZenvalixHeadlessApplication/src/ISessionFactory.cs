@@ -1,6 +1,6 @@
 using NHibernate;
 
-namespace Zenvalix.Headless.Application
+namespace ZenvaLix.Headless.Application
 {
     /// <summary>
     /// Each call returns a new NHibernate session, which the caller must dispose.

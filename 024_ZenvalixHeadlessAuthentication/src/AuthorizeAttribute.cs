@@ -4,11 +4,11 @@ using System.Linq;
 using System.Security.Claims;
 using System.Web.Http;
 using System.Web.Http.Controllers;
-using Zenvalix.Headless.Authentication.Authorization.Factories;
-using Zenvalix.Headless.Authentication.Authorization.Providers;
-using Zenvalix.Infrastructure;
+using ZenvaLix.Headless.Authentication.Authorization.Factories;
+using ZenvaLix.Headless.Authentication.Authorization.Providers;
+using ZenvaLix.Infrastructure;
 
-namespace Zenvalix.Headless.Authentication
+namespace ZenvaLix.Headless.Authentication
 {
     /// <summary>
     /// Multiple uses are allowed, so each applied instance runs its own provider lookup and base

@@ -1,4 +1,4 @@
-namespace Zenvalix.Headless.Authentication {
+namespace ZenvaLix.Headless.Authentication {
     public static class Constants {
         public const string BASIC_SCHEME = "Basic";
         public const string BEARER_SCHEME = "Bearer";

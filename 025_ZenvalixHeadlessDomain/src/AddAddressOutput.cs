@@ -1,6 +1,6 @@
-using Zenvalix.EntitiesV2;
+using ZenvaLix.EntitiesV2;
 
-namespace Zenvalix.Headless.Domain
+namespace ZenvaLix.Headless.Domain
 {
     /// <summary>
     /// Result of adding an address to a basket. Success stays false unless it is set explicitly.

@@ -1,8 +1,8 @@
 using System;
 using System.Globalization;
-using Zenvalix.Headless.Common.Extensions;
+using ZenvaLix.Headless.Common.Extensions;
 
-namespace Zenvalix.Headless.Domain
+namespace ZenvaLix.Headless.Domain
 {
     /// <summary>
     /// The token identifier "Code" marks this container as an authorization code.

@@ -1,6 +1,6 @@
 using System;
 
-namespace Zenvalix.Headless.Domain
+namespace ZenvaLix.Headless.Domain
 {
     /// <summary>
     /// Paged catalog query. NextPagingToken continues from a previous page of results.

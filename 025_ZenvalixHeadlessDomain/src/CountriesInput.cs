@@ -1,4 +1,4 @@
-namespace Zenvalix.Headless.Domain
+namespace ZenvaLix.Headless.Domain
 {
     /// <summary>
     /// Paged country query. FilterOnStore limits the results to StoreId.

@@ -1,4 +1,4 @@
-namespace Zenvalix.Headless.Domain
+namespace ZenvaLix.Headless.Domain
 {
     /// <summary>
     /// Country as returned to callers. Its Id is a string, not a Guid.

@@ -1,7 +1,7 @@
 using System;
 using System.Globalization;
 
-namespace Zenvalix.Headless.Domain
+namespace ZenvaLix.Headless.Domain
 {
     /// <summary>
     /// Request to start a payment for a basket with the chosen method.

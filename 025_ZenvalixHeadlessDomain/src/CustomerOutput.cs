@@ -1,6 +1,6 @@
 using System;
 
-namespace Zenvalix.Headless.Domain
+namespace ZenvaLix.Headless.Domain
 {
     /// <summary>
     /// Customer details attached to a basket or an order.

@@ -1,6 +1,6 @@
 using System;
 
-namespace Zenvalix.Headless.Domain
+namespace ZenvaLix.Headless.Domain
 {
     /// <summary>
     /// Payment fee amount charged for a single price group.

@@ -1,6 +1,6 @@
 using System;
 
-namespace Zenvalix.Headless.Domain
+namespace ZenvaLix.Headless.Domain
 {
     /// <summary>
     /// Request for properties of a basket or of one of its lines.

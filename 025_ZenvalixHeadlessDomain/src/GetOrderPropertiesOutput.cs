@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-namespace Zenvalix.Headless.Domain
+namespace ZenvaLix.Headless.Domain
 {
     /// <summary>
     /// Properties of a basket or of a line.

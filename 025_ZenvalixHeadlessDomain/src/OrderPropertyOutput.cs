@@ -1,6 +1,6 @@
 using System;
 
-namespace Zenvalix.Headless.Domain
+namespace ZenvaLix.Headless.Domain
 {
     /// <summary>
     /// A single key/value property with its own id.

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-namespace Zenvalix.Headless.Domain
+namespace ZenvaLix.Headless.Domain
 {
     /// <summary>
     /// One page of payment methods, with a token for the next page.

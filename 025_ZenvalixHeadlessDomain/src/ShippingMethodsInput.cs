@@ -1,4 +1,4 @@
-namespace Zenvalix.Headless.Domain
+namespace ZenvaLix.Headless.Domain
 {
     /// <summary>
     /// Paged query for shipping methods.

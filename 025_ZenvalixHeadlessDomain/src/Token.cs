@@ -1,4 +1,4 @@
-namespace Zenvalix.Headless.Domain
+namespace ZenvaLix.Headless.Domain
 {
     /// <summary>
     /// An immutable token value and its expiry span.

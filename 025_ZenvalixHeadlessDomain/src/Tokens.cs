@@ -1,4 +1,4 @@
-namespace Zenvalix.Headless.Domain
+namespace ZenvaLix.Headless.Domain
 {
     /// <summary>
     /// An immutable pair of access and refresh tokens.

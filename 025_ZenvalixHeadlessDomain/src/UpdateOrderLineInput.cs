@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using Newtonsoft.Json.Linq;
 
-namespace Zenvalix.Headless.Domain
+namespace ZenvaLix.Headless.Domain
 {
     /// <summary>
     /// Request to change properties on one basket line.

@@ -1,7 +1,7 @@
 using FluentValidation;
-using Zenvalix.Infrastructure;
+using ZenvaLix.Infrastructure;
 
-namespace Zenvalix.Headless.FluentValidation
+namespace ZenvaLix.Headless.FluentValidation
 {
     public class ZenvalixValidatorFactory : ValidatorFactoryBase
     {

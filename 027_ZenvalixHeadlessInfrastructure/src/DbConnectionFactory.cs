@@ -2,12 +2,12 @@ using System.Data;
 using System.Threading;
 using System.Threading.Tasks;
 using NHibernate;
-using Zenvalix.Headless.Application.Repositories;
-using Zenvalix.Headless.SQL;
-using Zenvalix.Infrastructure;
-using Zenvalix.Infrastructure.Configuration;
+using ZenvaLix.Headless.Application.Repositories;
+using ZenvaLix.Headless.SQL;
+using ZenvaLix.Infrastructure;
+using ZenvaLix.Infrastructure.Configuration;
 
-namespace Zenvalix.Headless.Infrastructure
+namespace ZenvaLix.Headless.Infrastructure
 {
     /// <summary>
     /// Hands out connections that are already open. The caller owns each one and must dispose it.

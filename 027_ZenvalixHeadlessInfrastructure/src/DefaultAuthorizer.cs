@@ -2,10 +2,10 @@ using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using System.Security.Claims;
-using Zenvalix.Exceptions;
-using Zenvalix.Headless.Application;
+using ZenvaLix.Exceptions;
+using ZenvaLix.Headless.Application;
 
-namespace Zenvalix.Headless.Infrastructure
+namespace ZenvaLix.Headless.Infrastructure
 {
     [ExcludeFromCodeCoverage]
     public class DefaultAuthorizer : IAuthorizer

@@ -1,9 +1,9 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Security.Claims;
-using Zenvalix.Headless.Application;
+using ZenvaLix.Headless.Application;
 
-namespace Zenvalix.Headless.Infrastructure
+namespace ZenvaLix.Headless.Infrastructure
 {
     [ExcludeFromCodeCoverage]
     public class DefaultPrincipalProvider : IPrincipalProvider

@@ -1,4 +1,4 @@
-namespace Zenvalix.Headless.Infrastructure
+namespace ZenvaLix.Headless.Infrastructure
 {
     public static class HeadlessConstants
     {

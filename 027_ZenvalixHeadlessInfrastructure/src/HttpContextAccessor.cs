@@ -2,9 +2,9 @@ using System;
 using System.Collections.Concurrent;
 using System.Threading;
 using System.Web;
-using Zenvalix.Headless.Application;
+using ZenvaLix.Headless.Application;
 
-namespace Zenvalix.Headless.Infrastructure
+namespace ZenvaLix.Headless.Infrastructure
 {
     /// <summary>
     /// The store is static, so all instances share it. The key travels with the async flow through

@@ -1,9 +1,9 @@
 using System;
-using Zenvalix.EntitiesV2;
+using ZenvaLix.EntitiesV2;
 using NHibernate;
-using Zenvalix.Headless.Application;
+using ZenvaLix.Headless.Application;
 
-namespace Zenvalix.Headless.Infrastructure
+namespace ZenvaLix.Headless.Infrastructure
 {
     public class SessionFactory : ISessionFactory
     {

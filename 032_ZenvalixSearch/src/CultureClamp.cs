@@ -1,10 +1,10 @@
 using System;
 using System.Globalization;
 using System.Linq;
-using Zenvalix.Extensions;
-using Zenvalix.Infrastructure.Globalization;
+using ZenvaLix.Extensions;
+using ZenvaLix.Infrastructure.Globalization;
 
-namespace Zenvalix.Search
+namespace ZenvaLix.Search
 {
     /// <summary>
     /// Picks the culture a search runs in, falling back to the current culture or the configured

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
-using Zenvalix.Search.Facets;
+using ZenvaLix.Search.Facets;
 
-namespace Zenvalix.Search
+namespace ZenvaLix.Search
 {
     /// <summary>
     /// Facet settings for one field; the fluent methods return this so calls can be chained.

@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 
-namespace Zenvalix.Search
+namespace ZenvaLix.Search
 {
     public class FieldDefinition<T> : IFieldDefinition
     {

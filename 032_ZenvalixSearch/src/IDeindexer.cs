@@ -1,4 +1,4 @@
-namespace Zenvalix.Search
+namespace ZenvaLix.Search
 {
     /// <summary>
     /// Removes the given subjects from the index.

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 
-namespace Zenvalix.Search
+namespace ZenvaLix.Search
 {
     public interface IFetcher<T>
     {

@@ -1,6 +1,6 @@
 using System.Globalization;
 
-namespace Zenvalix.Search
+namespace ZenvaLix.Search
 {
     /// <summary>
     /// A null culture leaves the culture choice to the implementation; projections read stored

@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
-using Zenvalix.Search.Facets;
+using ZenvaLix.Search.Facets;
 
-namespace Zenvalix.Search
+namespace ZenvaLix.Search
 {
     /// <summary>
     /// Field names map to options, facet settings and types; GetId must yield the same value the id

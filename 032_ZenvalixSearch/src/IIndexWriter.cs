@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-namespace Zenvalix.Search
+namespace ZenvaLix.Search
 {
     /// <summary>
     /// Batches are untyped objects, so the writer must accept whatever the definition's fetcher

@@ -1,4 +1,4 @@
-namespace Zenvalix.Search
+namespace ZenvaLix.Search
 {
     public interface IIndexer<T>
     {

@@ -1,9 +1,9 @@
 using System;
 using System.Linq.Expressions;
-using Zenvalix.Search.Facets;
-using Zenvalix.Search.Models;
+using ZenvaLix.Search.Facets;
+using ZenvaLix.Search.Models;
 
-namespace Zenvalix.Search
+namespace ZenvaLix.Search
 {
     /// <summary>
     /// Calls chain and return the search itself, so Skip and Take apply to whatever ordering comes

@@ -1,7 +1,7 @@
 using System;
 using System.Linq.Expressions;
 
-namespace Zenvalix.Search
+namespace ZenvaLix.Search
 {
     public interface ISearch<T> : IRawSearch<T>
     {

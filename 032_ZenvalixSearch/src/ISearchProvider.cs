@@ -1,6 +1,6 @@
 using System;
 
-namespace Zenvalix.Search
+namespace ZenvaLix.Search
 {
     public interface ISearchProvider
     {

@@ -1,9 +1,9 @@
 using System;
 using System.Globalization;
-using Zenvalix.Infrastructure.Components.Windsor;
-using Zenvalix.Search.NonGeneric;
+using ZenvaLix.Infrastructure.Components.Windsor;
+using ZenvaLix.Search.NonGeneric;
 
-namespace Zenvalix.Search
+namespace ZenvaLix.Search
 {
     /// <summary>
     /// Thin wrapper: every query goes through the provider's own index for this instance, so

@@ -4,10 +4,10 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Xml.Linq;
-using Zenvalix.Search.Extensions;
-using Zenvalix.Search.Facets;
+using ZenvaLix.Search.Extensions;
+using ZenvaLix.Search.Facets;
 
-namespace Zenvalix.Search
+namespace ZenvaLix.Search
 {
     /// <summary>
     /// Represents the lucene definition to be used for fields, facets and so forth, from a given type.

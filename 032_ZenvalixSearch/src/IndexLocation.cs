@@ -1,9 +1,9 @@
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
-using Zenvalix.Search.Extensions;
+using ZenvaLix.Search.Extensions;
 
-namespace Zenvalix.Search
+namespace ZenvaLix.Search
 {
     /// <summary>
     /// Storage address of one index per culture; each builder method returns a new instance and

@@ -1,6 +1,6 @@
 using System;
 
-namespace Zenvalix.Search
+namespace ZenvaLix.Search
 {
     /// <summary>
     /// Flags: values combine bitwise, for example FullText | DontStore is 5.

@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 
-namespace Zenvalix.Search
+namespace ZenvaLix.Search
 {
     /// <summary>
     /// Each method returns its first argument unchanged, so in plain code a call equals its input.

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using Newtonsoft.Json;
 
-namespace Zenvalix.Search
+namespace ZenvaLix.Search
 {
     /// <summary>
     /// JsonObject makes Json.NET serialize the public properties, not enumerate the items as an
@@ -50,7 +50,7 @@ namespace Zenvalix.Search
     /// </summary>
     public class SearchCounter : IDisposable
     {
-        private readonly Zenvalix.Infrastructure.Logging.ILoggingService _log;
+        private readonly ZenvaLix.Infrastructure.Logging.ILoggingService _log;
         private readonly string _messageTemplate;
         private uint _hits;
 
@@ -60,7 +60,7 @@ namespace Zenvalix.Search
         /// </summary>
         internal static List<SearchCounter> AllCounters = new List<SearchCounter>();
 
-        public SearchCounter(Zenvalix.Infrastructure.Logging.ILoggingService log, string messageTemplate)
+        public SearchCounter(ZenvaLix.Infrastructure.Logging.ILoggingService log, string messageTemplate)
         {
             _log = log;
             _messageTemplate = messageTemplate;

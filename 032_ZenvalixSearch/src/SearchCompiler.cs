@@ -1,14 +1,14 @@
 using System;
 using System.Linq;
 using System.Linq.Expressions;
-using Zenvalix.Extensions;
-using Zenvalix.Search.Extensions;
-using Zenvalix.Search.Models;
-using Zenvalix.Search.NonGeneric;
-using Zenvalix.Search.Queries;
-using Zenvalix.Search.Queries.Partial;
+using ZenvaLix.Extensions;
+using ZenvaLix.Search.Extensions;
+using ZenvaLix.Search.Models;
+using ZenvaLix.Search.NonGeneric;
+using ZenvaLix.Search.Queries;
+using ZenvaLix.Search.Queries.Partial;
 
-namespace Zenvalix.Search
+namespace ZenvaLix.Search
 {
     public partial class SearchCompiler<T> where T : class
     {

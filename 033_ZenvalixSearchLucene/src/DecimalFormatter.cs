@@ -1,7 +1,7 @@
 using System;
 using System.Threading;
 
-namespace Zenvalix.Search.Lucene
+namespace ZenvaLix.Search.Lucene
 {
     public static class DecimalFormatter
     {

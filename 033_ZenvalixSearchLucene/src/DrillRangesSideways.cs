@@ -9,12 +9,12 @@ using Lucene.Net.Facet.Taxonomy;
 using Lucene.Net.Facet.Taxonomy.WriterCache;
 using Lucene.Net.Queries.Function;
 using Lucene.Net.Queries.Function.ValueSources;
-using Zenvalix.Search.Extensions;
-using Zenvalix.Search.Facets;
-using Zenvalix.Search.Lucene.Extensions;
-using Zenvalix.Search.Lucene.FacetIndexStrategies.Default.Sorting;
+using ZenvaLix.Search.Extensions;
+using ZenvaLix.Search.Facets;
+using ZenvaLix.Search.Lucene.Extensions;
+using ZenvaLix.Search.Lucene.FacetIndexStrategies.Default.Sorting;
 
-namespace Zenvalix.Search.Lucene
+namespace ZenvaLix.Search.Lucene
 {
     /// <summary>
     /// Drill-sideways search that counts defined range facets over value ranges and every other

@@ -7,9 +7,9 @@ using Lucene.Net.Search;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Zenvalix.Search.Extensions;
+using ZenvaLix.Search.Extensions;
 
-namespace Zenvalix.Search.Lucene
+namespace ZenvaLix.Search.Lucene
 {
     /// <summary>
     /// Drill-sideways counting in which facets whose options are range facets are counted over
@@ -20,7 +20,7 @@ namespace Zenvalix.Search.Lucene
         private readonly ILuceneIndexReader _indexReader;
         private readonly string _priceGroupName;
 
-        private readonly Dictionary<string, Zenvalix.Search.Facets.FacetOptions> _definitionFacets;
+        private readonly Dictionary<string, ZenvaLix.Search.Facets.FacetOptions> _definitionFacets;
 
         /// <summary>
         /// Rebuilt from _definitionFacets on every access, including once per sideways dimension.

@@ -1,7 +1,7 @@
 using System;
-using Zenvalix.Search.Lucene.Indexers;
+using ZenvaLix.Search.Lucene.Indexers;
 
-namespace Zenvalix.Search.Lucene
+namespace ZenvaLix.Search.Lucene
 {
     /// <summary>
     /// Lucene indexes are keps in two Directory per index.

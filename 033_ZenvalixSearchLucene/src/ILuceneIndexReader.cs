@@ -3,9 +3,9 @@ using System.Collections.Generic;
 using Lucene.Net.Documents;
 using Lucene.Net.Facet;
 using Lucene.Net.Search;
-using Zenvalix.Search.Facets;
+using ZenvaLix.Search.Facets;
 
-namespace Zenvalix.Search.Lucene
+namespace ZenvaLix.Search.Lucene
 {
     /// <summary>
     /// Index reader for a fixed version of a Lucene field.

@@ -1,4 +1,4 @@
-namespace Zenvalix.Search.Lucene
+namespace ZenvaLix.Search.Lucene
 {
     /// <summary>
     /// Setting interface for lucene specific properties.

@@ -5,12 +5,12 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using Lucene.Net.Store;
-using Zenvalix.Search.Extensions;
-using Zenvalix.Search.Lucene.Extensions;
-using Zenvalix.Search.Lucene.Toggle;
-using Zenvalix.Search.NonGeneric;
+using ZenvaLix.Search.Extensions;
+using ZenvaLix.Search.Lucene.Extensions;
+using ZenvaLix.Search.Lucene.Toggle;
+using ZenvaLix.Search.NonGeneric;
 
-namespace Zenvalix.Search.Lucene
+namespace ZenvaLix.Search.Lucene
 {
     /// <summary>
     /// Lucene-specific location that adds a toggle element so two index copies can live side by

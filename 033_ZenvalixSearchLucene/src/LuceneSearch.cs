@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using System.Linq.Expressions;
-using Zenvalix.Extensions;
+using ZenvaLix.Extensions;
 using Lucene.Net.Analysis;
 using Lucene.Net.Facet;
 using Lucene.Net.Facet.Taxonomy;
@@ -15,15 +15,15 @@ using Lucene.Net.Search.Suggest;
 using Lucene.Net.Search.Suggest.Analyzing;
 using Lucene.Net.Store;
 using Lucene.Net.Util;
-using Zenvalix.Infrastructure.Logging;
-using Zenvalix.Search.Extensions;
-using Zenvalix.Search.Facets;
-using Zenvalix.Search.Lucene.Extensions;
-using Zenvalix.Search.Lucene.Queries;
-using Range = Zenvalix.Search.Facets.Range;
+using ZenvaLix.Infrastructure.Logging;
+using ZenvaLix.Search.Extensions;
+using ZenvaLix.Search.Facets;
+using ZenvaLix.Search.Lucene.Extensions;
+using ZenvaLix.Search.Lucene.Queries;
+using Range = ZenvaLix.Search.Facets.Range;
 
 
-namespace Zenvalix.Search.Lucene
+namespace ZenvaLix.Search.Lucene
 {
     public partial class LuceneSearch<T> : ISearch<T>, IRawSearch<T>
     {

@@ -1,10 +1,10 @@
 using System;
 using Lucene.Net.Search.Suggest.Analyzing;
 using Lucene.Net.Store;
-using Zenvalix.Search.Lucene.Extensions;
-using Zenvalix.Search.Lucene.Indexes;
+using ZenvaLix.Search.Lucene.Extensions;
+using ZenvaLix.Search.Lucene.Indexes;
 
-namespace Zenvalix.Search.Lucene
+namespace ZenvaLix.Search.Lucene
 {
     /// <summary>
     /// Creates suggesters whose analyzer matches the culture of the index location, so suggestion

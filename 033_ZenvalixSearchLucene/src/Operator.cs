@@ -1,4 +1,4 @@
-namespace Zenvalix.Search.Lucene
+namespace ZenvaLix.Search.Lucene
 {
     // http://www.lucenetutorial.com/lucene-query-syntax.html
 

@@ -20,23 +20,23 @@ using Lucene.Net.Search.Suggest.Tst;
 using Lucene.Net.Store;
 using Lucene.Net.Util;
 using Lucene.Net.Util.Fst;
-using Zenvalix.Extensions;
-using Zenvalix.Infrastructure.Logging;
-using Zenvalix.Search.Extensions;
-using Zenvalix.Search.Facets;
-using Zenvalix.Search.Lucene.Queries;
-using Zenvalix.Search.NonGeneric;
-using Zenvalix.Search.Queries;
-using Zenvalix.Search.Queries.Ranges;
-using FuzzyQuery = Zenvalix.Search.Queries.FuzzyQuery;
-using Operator = Zenvalix.Search.Queries.Operator;
-using TermQuery = Zenvalix.Search.Queries.TermQuery;
-using WildcardQuery = Zenvalix.Search.Queries.WildcardQuery;
+using ZenvaLix.Extensions;
+using ZenvaLix.Infrastructure.Logging;
+using ZenvaLix.Search.Extensions;
+using ZenvaLix.Search.Facets;
+using ZenvaLix.Search.Lucene.Queries;
+using ZenvaLix.Search.NonGeneric;
+using ZenvaLix.Search.Queries;
+using ZenvaLix.Search.Queries.Ranges;
+using FuzzyQuery = ZenvaLix.Search.Queries.FuzzyQuery;
+using Operator = ZenvaLix.Search.Queries.Operator;
+using TermQuery = ZenvaLix.Search.Queries.TermQuery;
+using WildcardQuery = ZenvaLix.Search.Queries.WildcardQuery;
 using Query = Lucene.Net.Search.Query;
 using Occur = Lucene.Net.Search.Occur;
 using NumericRangeQuery = Lucene.Net.Search.NumericRangeQuery;
 
-namespace Zenvalix.Search.Lucene
+namespace ZenvaLix.Search.Lucene
 {
     public class Search<T> : ISearch<T>, IRawSearch<T>
             where T : class
@@ -308,13 +308,13 @@ namespace Zenvalix.Search.Lucene
             // document in any one of the chosen ranges matches. Labels that fail to parse are
             // skipped; if none parse the query has no clauses.
             var booleanQuery = new BooleanQuery(true);
-            Zenvalix.Search.Facets.Range range = default;
+            ZenvaLix.Search.Facets.Range range = default;
             
             foreach(var facetValue in facetValues)
             {
                 // range is passed by ref and reused, so it holds only the last parsed label; it is
                 // read only right after a successful parse.
-                if (Zenvalix.Search.Facets.Range.TryParseLabel(facetValue.ToString(), ref range))
+                if (ZenvaLix.Search.Facets.Range.TryParseLabel(facetValue.ToString(), ref range))
                 {
                     var query = new Queries.NumericRangeQuery()
                     {
@@ -548,7 +548,7 @@ namespace Zenvalix.Search.Lucene
             return bq;
         }
 
-        protected virtual Query TranslateToLuceneQuery(Zenvalix.Search.Queries.Query q)
+        protected virtual Query TranslateToLuceneQuery(ZenvaLix.Search.Queries.Query q)
         {
 
             switch (q)
@@ -568,13 +568,13 @@ namespace Zenvalix.Search.Lucene
                         Boost = btq.Boost
                     };
 
-                case Zenvalix.Search.Queries.Ranges.DateTimeRange dateTimeRange:
+                case ZenvaLix.Search.Queries.Ranges.DateTimeRange dateTimeRange:
                     return CreateDateTimeRangeQuery(dateTimeRange);
 
-                case Zenvalix.Search.Queries.Ranges.DecimalRange decimalRange:
+                case ZenvaLix.Search.Queries.Ranges.DecimalRange decimalRange:
                     return CreateDecimalRangeQuery(decimalRange);
 
-                case Zenvalix.Search.Queries.Ranges.DoubleRange doubleRange:
+                case ZenvaLix.Search.Queries.Ranges.DoubleRange doubleRange:
                     return NumericRangeQuery.NewDoubleRange(
                             doubleRange.FieldName,
                             doubleRange.From,
@@ -586,7 +586,7 @@ namespace Zenvalix.Search.Lucene
                             dest.Boost = doubleRange.Boost;
                         });
 
-                case Zenvalix.Search.Queries.Ranges.Int16Range int16Range:
+                case ZenvaLix.Search.Queries.Ranges.Int16Range int16Range:
                     return NumericRangeQuery.NewInt32Range(
                             int16Range.FieldName,
                             int16Range.From.HasValue ? (int?)int16Range.From : null,
@@ -598,7 +598,7 @@ namespace Zenvalix.Search.Lucene
                             dest.Boost = int16Range.Boost;
                         });
 
-                case Zenvalix.Search.Queries.Ranges.Int32Range int32Range:
+                case ZenvaLix.Search.Queries.Ranges.Int32Range int32Range:
                     return NumericRangeQuery.NewInt32Range(
                             int32Range.FieldName,
                             int32Range.From,
@@ -610,7 +610,7 @@ namespace Zenvalix.Search.Lucene
                             dest.Boost = int32Range.Boost;
                         });
 
-                case Zenvalix.Search.Queries.Ranges.Int64Range int64Range:
+                case ZenvaLix.Search.Queries.Ranges.Int64Range int64Range:
                     return NumericRangeQuery.NewInt64Range(
                             int64Range.FieldName,
                             int64Range.From,
@@ -622,7 +622,7 @@ namespace Zenvalix.Search.Lucene
                             dest.Boost = int64Range.Boost;
                         });
 
-                case Zenvalix.Search.Queries.Ranges.SingleRange singleRange:
+                case ZenvaLix.Search.Queries.Ranges.SingleRange singleRange:
                     return NumericRangeQuery.NewSingleRange(
                             singleRange.FieldName,
                             singleRange.From,
@@ -634,7 +634,7 @@ namespace Zenvalix.Search.Lucene
                             dest.Boost = singleRange.Boost;
                         });
 
-                case Zenvalix.Search.Queries.Ranges.StringRange stringRange:
+                case ZenvaLix.Search.Queries.Ranges.StringRange stringRange:
                     return new TermRangeQuery(stringRange.FieldName,
                             new BytesRef(stringRange.From),
                             new BytesRef(stringRange.To),
@@ -662,7 +662,7 @@ namespace Zenvalix.Search.Lucene
                         Boost = fuzzyQuery.Boost
                     };
 
-                case Zenvalix.Search.Queries.WildcardQuery wildcardQuery:
+                case ZenvaLix.Search.Queries.WildcardQuery wildcardQuery:
 
                     return new global::Lucene.Net.Search.WildcardQuery(
                         new Term(wildcardQuery.FieldName, wildcardQuery.Term.ToString()))
@@ -721,16 +721,16 @@ namespace Zenvalix.Search.Lucene
             }
         }
 
-        protected virtual Zenvalix.Search.Queries.Query TransformExistsQuery(ExistsQuery source)
+        protected virtual ZenvaLix.Search.Queries.Query TransformExistsQuery(ExistsQuery source)
         {
-            var occ = source.ShouldExist ? Zenvalix.Search.Queries.Occur.Must : Zenvalix.Search.Queries.Occur.MustNot;
+            var occ = source.ShouldExist ? ZenvaLix.Search.Queries.Occur.Must : ZenvaLix.Search.Queries.Occur.MustNot;
             var composite = new CompositeQuery();
 
             // A MustNot clause alone matches nothing, so a match-all Must is added first to make
             // "field is absent" return documents.
-            if (occ == Zenvalix.Search.Queries.Occur.MustNot)
+            if (occ == ZenvaLix.Search.Queries.Occur.MustNot)
             {
-                composite.Add(new AllDocsQuery(), Zenvalix.Search.Queries.Occur.Must);
+                composite.Add(new AllDocsQuery(), ZenvaLix.Search.Queries.Occur.Must);
             }
 
             var definition = _indexDefinition.GetFieldDefinition(source.FieldName);
@@ -739,7 +739,7 @@ namespace Zenvalix.Search.Lucene
             // matches any indexed value; other fields use a match-any wildcard.
             if (definition.Type.IsNumericOrDateTime())
             {
-                Zenvalix.Search.Queries.Query typedQuery;
+                ZenvaLix.Search.Queries.Query typedQuery;
                 switch (definition.Type)
                 {
                     case var type when type == typeof(short) || type == typeof(short?):
@@ -812,15 +812,15 @@ namespace Zenvalix.Search.Lucene
             return new BooleanClause(TranslateToLuceneQuery(arg.Query), TranslateOccur(arg.Occur));
         }
 
-        protected virtual Occur TranslateOccur(Zenvalix.Search.Queries.Occur occur)
+        protected virtual Occur TranslateOccur(ZenvaLix.Search.Queries.Occur occur)
         {
             switch (occur)
             {
-                case Zenvalix.Search.Queries.Occur.Must:
+                case ZenvaLix.Search.Queries.Occur.Must:
                     return Occur.MUST;
-                case Zenvalix.Search.Queries.Occur.MustNot:
+                case ZenvaLix.Search.Queries.Occur.MustNot:
                     return Occur.MUST_NOT;
-                case Zenvalix.Search.Queries.Occur.Should:
+                case ZenvaLix.Search.Queries.Occur.Should:
                     return Occur.SHOULD;
                 default:
                     throw new ArgumentOutOfRangeException(String.Format("Unknown value '{0}' for enum Occur.", occur));

@@ -1,12 +1,12 @@
 using System;
 using System.IO;
-using Zenvalix.Infrastructure.Components.Windsor;
-using Zenvalix.Infrastructure.Globalization;
-using Zenvalix.Infrastructure.Logging;
-using Zenvalix.Search.Lucene.Indexers;
-using Zenvalix.Search.Lucene.Toggle;
+using ZenvaLix.Infrastructure.Components.Windsor;
+using ZenvaLix.Infrastructure.Globalization;
+using ZenvaLix.Infrastructure.Logging;
+using ZenvaLix.Search.Lucene.Indexers;
+using ZenvaLix.Search.Lucene.Toggle;
 
-namespace Zenvalix.Search.Lucene
+namespace ZenvaLix.Search.Lucene
 {
     public class SearchProvider : ISearchProvider, IIndexToggle
     {

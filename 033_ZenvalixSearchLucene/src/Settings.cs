@@ -1,4 +1,4 @@
-namespace Zenvalix.Search.Lucene
+namespace ZenvaLix.Search.Lucene
 {
     /// <summary>
     /// Holds the index root; relative paths are resolved against the application base directory.

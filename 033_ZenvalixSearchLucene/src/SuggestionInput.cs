@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using Lucene.Net.Documents;
 using Lucene.Net.Util;
 
-namespace Zenvalix.Search.Lucene
+namespace ZenvaLix.Search.Lucene
 {
     public class SuggestionInput
     {

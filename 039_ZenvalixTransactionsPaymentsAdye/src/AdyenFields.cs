@@ -1,4 +1,4 @@
-namespace Zenvalix.Transactions.Payments.Adyen
+namespace ZenvaLix.Transactions.Payments.Adyen
 {
     /// <summary>
     /// Values are the literal form field names; the string, not the constant's name, is what gets

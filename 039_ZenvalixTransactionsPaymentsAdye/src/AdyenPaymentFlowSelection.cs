@@ -1,4 +1,4 @@
-namespace Zenvalix.Transactions.Payments.Adyen
+namespace ZenvaLix.Transactions.Payments.Adyen
 {
   /// <summary>
   /// Members carry implicit values from zero, so inserting or reordering shifts stored numbers.

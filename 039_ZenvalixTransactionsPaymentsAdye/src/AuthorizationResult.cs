@@ -1,4 +1,4 @@
-namespace Zenvalix.Transactions.Payments.Adyen
+namespace ZenvaLix.Transactions.Payments.Adyen
 {
   /// <summary>
   /// Values are implicit and order-dependent; append new outcomes at the end.

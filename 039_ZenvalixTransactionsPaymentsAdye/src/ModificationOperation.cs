@@ -1,4 +1,4 @@
-namespace Zenvalix.Transactions.Payments.Adyen
+namespace ZenvaLix.Transactions.Payments.Adyen
 {
   /// <summary>
   /// Implicit numbering: Capture is zero, so an unset field reads as Capture.

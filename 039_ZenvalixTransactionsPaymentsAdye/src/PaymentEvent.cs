@@ -1,4 +1,4 @@
-namespace Zenvalix.Transactions.Payments.Adyen
+namespace ZenvaLix.Transactions.Payments.Adyen
 {
   /// <summary>
   /// Values follow declaration order; reordering changes the number behind every later event.

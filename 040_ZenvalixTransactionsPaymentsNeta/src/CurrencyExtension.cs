@@ -1,8 +1,8 @@
 using System;
-using Zenvalix.EntitiesV2;
-using Zenvalix.Infrastructure;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Infrastructure;
 
-namespace Zenvalix.Transactions.Payments.Netaxept
+namespace ZenvaLix.Transactions.Payments.Netaxept
 {
     public static class CurrencyExtension
     {

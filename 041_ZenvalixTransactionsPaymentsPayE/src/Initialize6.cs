@@ -1,4 +1,4 @@
-namespace Zenvalix.Transactions.Payments.PayEx.PayEx.Test.PayExBackendService {
+namespace ZenvaLix.Transactions.Payments.PayEx.PayEx.Test.PayExBackendService {
     /// <remarks/>
     [System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "4.0.30319.33440")]
     [System.SerializableAttribute()]

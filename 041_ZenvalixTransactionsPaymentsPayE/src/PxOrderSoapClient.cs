@@ -1,4 +1,4 @@
-namespace Zenvalix.Transactions.Payments.PayEx.PayEx.Test.PayExBackendService {
+namespace ZenvaLix.Transactions.Payments.PayEx.PayEx.Test.PayExBackendService {
     using System.Diagnostics;
     using System.ServiceModel;
     using System.Threading.Tasks;

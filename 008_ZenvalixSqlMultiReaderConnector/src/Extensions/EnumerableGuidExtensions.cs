@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using Dapper;
 
-namespace Zenvalix.SqlMultiReaderConnector.Extensions
+namespace ZenvaLix.SqlMultiReaderConnector.Extensions
 {
     public static class EnumerableGuidExtensions
     {

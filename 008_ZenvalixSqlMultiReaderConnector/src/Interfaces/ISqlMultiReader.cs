@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-namespace Zenvalix.SqlMultiReaderConnector.Interfaces
+namespace ZenvaLix.SqlMultiReaderConnector.Interfaces
 {
     public interface ISqlMultiReader
     {

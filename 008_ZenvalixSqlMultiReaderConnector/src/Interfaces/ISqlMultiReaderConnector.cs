@@ -1,6 +1,6 @@
 using Dapper;
 
-namespace Zenvalix.SqlMultiReaderConnector.Interfaces
+namespace ZenvaLix.SqlMultiReaderConnector.Interfaces
 {
     public interface ISqlMultiReaderConnector
     {

@@ -1,6 +1,6 @@
 using System;
 
-namespace Zenvalix.SqlMultiReaderConnector.Interfaces
+namespace ZenvaLix.SqlMultiReaderConnector.Interfaces
 {
     public interface ISqlMultireaderConnection : IDisposable
     {

@@ -5,11 +5,11 @@ using System.Collections.Generic;
 using System.Dynamic;
 using System.Linq;
 using System.Reflection;
-using Zenvalix.Search.Extensions;
-using Zenvalix.Search.Models;
-using Zenvalix.Search.NonGeneric;
+using ZenvaLix.Search.Extensions;
+using ZenvaLix.Search.Models;
+using ZenvaLix.Search.NonGeneric;
 
-namespace Zenvalix.Search.ElasticSearch.Serialization
+namespace ZenvaLix.Search.ElasticSearch.Serialization
 {
     /// <summary>
     /// Converts a catalog record into a dynamic document whose included fields hold values of the

@@ -8,11 +8,11 @@ using System.Reflection;
 using System.Threading;
 using System.Threading.Tasks;
 using Elasticsearch.Net;
-using Zenvalix.Extensions;
-using Zenvalix.Search.Extensions;
-using Zenvalix.Search.Models;
+using ZenvaLix.Extensions;
+using ZenvaLix.Search.Extensions;
+using ZenvaLix.Search.Models;
 
-namespace Zenvalix.Search.ElasticSearch.Serialization
+namespace ZenvaLix.Search.ElasticSearch.Serialization
 {
     /// <summary>
     /// Serializer that can handle storing the arbitrary <see cref="Model.UserDefinedFields"/>

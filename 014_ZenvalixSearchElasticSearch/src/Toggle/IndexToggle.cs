@@ -1,11 +1,11 @@
 using System;
 using System.Linq;
-using Zenvalix.Search.Extensions;
-using Zenvalix.Search.Models;
-using Zenvalix.Infrastructure;
+using ZenvaLix.Search.Extensions;
+using ZenvaLix.Search.Models;
+using ZenvaLix.Infrastructure;
 using Nest;
 
-namespace Zenvalix.Search.ElasticSearch.Toggle {
+namespace ZenvaLix.Search.ElasticSearch.Toggle {
     public class IndexToggle : IIndexToggle
     {
         /// <summary>
@@ -17,7 +17,7 @@ namespace Zenvalix.Search.ElasticSearch.Toggle {
         /// <summary>
         /// The MetaIndex contains information about index states and so forth.
         /// </summary>
-        public     Zenvalix.Search.IIndex<Models.Meta> MetaIndex => ObjectFactory.Instance.Resolve<IIndex<Models.Meta>>();
+        public     ZenvaLix.Search.IIndex<Models.Meta> MetaIndex => ObjectFactory.Instance.Resolve<IIndex<Models.Meta>>();
         
         public IndexToggle()
         {

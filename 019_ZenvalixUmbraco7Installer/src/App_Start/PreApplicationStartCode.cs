@@ -1,4 +1,4 @@
-namespace Zenvalix.Umbraco7.Installer.App_Start
+namespace ZenvaLix.Umbraco7.Installer.App_Start
 { 
     public class PreApplicationStartCode 
     {

@@ -1,4 +1,4 @@
-namespace Zenvalix.Umbraco7.Installer.Extensions
+namespace ZenvaLix.Umbraco7.Installer.Extensions
 {
     using System.Linq;
     using System.Xml.Linq;

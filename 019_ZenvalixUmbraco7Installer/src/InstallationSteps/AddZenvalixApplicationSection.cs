@@ -1,6 +1,6 @@
-using Zenvalix.Installer;
+using ZenvaLix.Installer;
 
-namespace Zenvalix.Umbraco7.Installer.InstallationSteps
+namespace ZenvaLix.Umbraco7.Installer.InstallationSteps
 {
     /// <summary>
     /// Merges the add-on's section into applications.config. The false flag means the merge is not

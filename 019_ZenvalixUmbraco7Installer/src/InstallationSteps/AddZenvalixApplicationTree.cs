@@ -1,6 +1,6 @@
-using Zenvalix.Installer;
+using ZenvaLix.Installer;
 
-namespace Zenvalix.Umbraco7.Installer.InstallationSteps
+namespace ZenvaLix.Umbraco7.Installer.InstallationSteps
 {
     /// <summary>
     /// Merges the add-on's tree into trees.config, not limited to IIS integrated mode.

@@ -1,7 +1,7 @@
-using Zenvalix.Installer;
+using ZenvaLix.Installer;
 using umbraco.BusinessLogic;
 
-namespace Zenvalix.Umbraco7.Installer.InstallationSteps
+namespace ZenvaLix.Umbraco7.Installer.InstallationSteps
 {
     /// <summary>
     /// Gives a back-office user access to the add-on's section.

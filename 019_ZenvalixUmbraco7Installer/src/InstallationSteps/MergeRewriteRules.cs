@@ -1,8 +1,8 @@
 using System.IO;
 using System.Web;
-using Zenvalix.Installer;
+using ZenvaLix.Installer;
 
-namespace Zenvalix.Umbraco7.Installer.InstallationSteps
+namespace ZenvaLix.Umbraco7.Installer.InstallationSteps
 {
     public  class MergeRewriteRules : IInstallationStep
     {

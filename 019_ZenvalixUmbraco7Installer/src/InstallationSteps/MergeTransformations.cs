@@ -4,9 +4,9 @@ using System.Linq;
 using System.Web.Hosting;
 using System.Xml;
 using System.Xml.Linq;
-using Zenvalix.Installer;
+using ZenvaLix.Installer;
 
-namespace Zenvalix.Umbraco7.Installer.InstallationSteps
+namespace ZenvaLix.Umbraco7.Installer.InstallationSteps
 {
     /// <summary>
     /// Writes the add-on's connection string section into each per-environment transform, tagged

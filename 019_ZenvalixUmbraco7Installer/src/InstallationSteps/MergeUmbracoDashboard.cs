@@ -1,6 +1,6 @@
-namespace Zenvalix.Umbraco7.Installer.InstallationSteps
+namespace ZenvaLix.Umbraco7.Installer.InstallationSteps
 {
-    using Zenvalix.Installer;
+    using ZenvaLix.Installer;
 
     public class MergeUmbracoDashboard : IInstallationStep
     {

@@ -4,11 +4,11 @@ using System.Web.Hosting;
 using System.Xml;
 using umbraco.cms.businesslogic.packager.standardPackageActions;
 using umbraco.interfaces;
-using Zenvalix.Installer;
-using Zenvalix.Installer.Extensions;
+using ZenvaLix.Installer;
+using ZenvaLix.Installer.Extensions;
 using Umbraco.Core.Logging;
 
-namespace Zenvalix.Umbraco7.Installer.PackageActions
+namespace ZenvaLix.Umbraco7.Installer.PackageActions
 {
     public class DeleteDirectory : IPackageAction
     {

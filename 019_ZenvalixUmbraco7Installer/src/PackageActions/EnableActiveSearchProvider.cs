@@ -3,9 +3,9 @@ using System.Web.Hosting;
 using System.Xml;
 using umbraco.cms.businesslogic.packager.standardPackageActions;
 using umbraco.interfaces;
-using Zenvalix.Installer;
+using ZenvaLix.Installer;
 
-namespace Zenvalix.Umbraco7.Installer.PackageActions
+namespace ZenvaLix.Umbraco7.Installer.PackageActions
 {
     /// <summary>
     /// Chooses the search provider by moving app folders to and from names with a ".disabled"

@@ -4,10 +4,10 @@ using System.Web.Hosting;
 using System.Xml;
 using umbraco.cms.businesslogic.packager.standardPackageActions;
 using umbraco.interfaces;
-using Zenvalix.Installer.Extensions;
+using ZenvaLix.Installer.Extensions;
 using Umbraco.Core.Logging;
 
-namespace Zenvalix.Umbraco7.Installer.PackageActions
+namespace ZenvaLix.Umbraco7.Installer.PackageActions
 {
     public class FileBackup : IPackageAction
     {
@@ -25,7 +25,7 @@ namespace Zenvalix.Umbraco7.Installer.PackageActions
             var sourceFile = xmlData.GetAttributeValueFromNode("sourceFile");
             var absoluteSourceFile = HostingEnvironment.MapPath(sourceFile);
 
-            return new Zenvalix.Installer.FileBackup(new FileInfo(absoluteSourceFile)).Backup(ex => LogHelper.Error<FileBackup>(ex.Message, ex));
+            return new ZenvaLix.Installer.FileBackup(new FileInfo(absoluteSourceFile)).Backup(ex => LogHelper.Error<FileBackup>(ex.Message, ex));
         }
 
         public XmlNode SampleXml()

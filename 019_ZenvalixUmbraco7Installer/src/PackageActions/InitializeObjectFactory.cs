@@ -1,9 +1,9 @@
 using System.Xml;
 using umbraco.cms.businesslogic.packager.standardPackageActions;
 using umbraco.interfaces;
-using Zenvalix.Installer;
+using ZenvaLix.Installer;
 
-namespace Zenvalix.Umbraco7.Installer.PackageActions
+namespace ZenvaLix.Umbraco7.Installer.PackageActions
 {
     public class InitializeObjectFactory : IPackageAction
     {

@@ -4,10 +4,10 @@ using System.Web.Hosting;
 using System.Xml;
 using umbraco.cms.businesslogic.packager.standardPackageActions;
 using umbraco.interfaces;
-using Zenvalix.Installer;
+using ZenvaLix.Installer;
 using Umbraco.Core.Logging;
 
-namespace Zenvalix.Umbraco7.Installer.PackageActions
+namespace ZenvaLix.Umbraco7.Installer.PackageActions
 {
     public class InstallRewriteRules : IPackageAction
     {

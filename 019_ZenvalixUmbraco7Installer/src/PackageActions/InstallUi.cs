@@ -6,10 +6,10 @@ using System.Xml;
 using System.Xml.Linq;
 using umbraco.cms.businesslogic.packager.standardPackageActions;
 using umbraco.interfaces;
-using Zenvalix.Installer;
+using ZenvaLix.Installer;
 using Umbraco.Core.Logging;
 
-namespace Zenvalix.Umbraco7.Installer.PackageActions
+namespace ZenvaLix.Umbraco7.Installer.PackageActions
 {
     /// <summary>
     /// Install the ui's for Zenvalix Umbraco section.

@@ -3,7 +3,7 @@ using System.Configuration;
 using System.Linq;
 using System.Xml.Linq;
 
-namespace Zenvalix.Umbraco7.Installer.PackageActions
+namespace ZenvaLix.Umbraco7.Installer.PackageActions
 {
     /// <summary>
     /// Merges the add-on's language texts into a back-office language file by alias, and removes

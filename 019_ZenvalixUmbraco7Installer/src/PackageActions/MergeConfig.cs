@@ -3,14 +3,14 @@ using System.IO;
 using System.Web;
 using System.Web.Hosting;
 using System.Xml;
-using Zenvalix.Installer;
-using Zenvalix.Installer.Extensions;
+using ZenvaLix.Installer;
+using ZenvaLix.Installer.Extensions;
 using Umbraco.Core.Logging;
 using umbraco.BusinessLogic;
 using umbraco.cms.businesslogic.packager.standardPackageActions;
 using umbraco.interfaces;
 
-namespace Zenvalix.Umbraco7.Installer.PackageActions
+namespace ZenvaLix.Umbraco7.Installer.PackageActions
 {
     /// <summary>
     /// Package action that applies each listed transformation to the target config file.

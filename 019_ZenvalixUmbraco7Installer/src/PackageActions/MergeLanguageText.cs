@@ -7,9 +7,9 @@ using umbraco.cms.businesslogic.packager.standardPackageActions;
 using Umbraco.Core.Logging;
 using umbraco.BusinessLogic;
 using Umbraco.Core;
-using Zenvalix.Installer.Extensions;
+using ZenvaLix.Installer.Extensions;
 
-namespace Zenvalix.Umbraco7.Installer.PackageActions
+namespace ZenvaLix.Umbraco7.Installer.PackageActions
 {
     /// <summary>
     /// Package action that merges the add-on's language texts into a language file, and strips them

@@ -1,13 +1,13 @@
 using System;
 using System.Xml;
-using Zenvalix.Installer.Extensions;
+using ZenvaLix.Installer.Extensions;
 using umbraco.interfaces;
 using umbraco.cms.businesslogic.packager.standardPackageActions;
 using System.Web;
 using System.Web.Hosting;
 using Umbraco.Core.Logging;
 
-namespace Zenvalix.Umbraco7.Installer.PackageActions
+namespace ZenvaLix.Umbraco7.Installer.PackageActions
 {
     /// <summary>
     /// Package action that sets maxRequestLength on every httpRuntime element of the target config.

@@ -2,7 +2,7 @@ using System.Xml;
 using umbraco.cms.businesslogic.packager.standardPackageActions;
 using umbraco.interfaces;
 
-namespace Zenvalix.Umbraco7.Installer.PackageActions
+namespace ZenvaLix.Umbraco7.Installer.PackageActions
 {
     /// <summary>
     /// Wraps the standard addApplicationTree action so repeated installs leave a single tree entry.

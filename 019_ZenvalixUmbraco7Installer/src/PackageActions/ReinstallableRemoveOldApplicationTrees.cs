@@ -1,13 +1,13 @@
 using System;
 using System.IO;
 using System.Xml;
-using Zenvalix.Installer.Extensions;
+using ZenvaLix.Installer.Extensions;
 using umbraco.interfaces;
 using System.Web;
 using System.Web.Hosting;
 using Umbraco.Core.Logging;
 
-namespace Zenvalix.Umbraco7.Installer.PackageActions
+namespace ZenvaLix.Umbraco7.Installer.PackageActions
 {
     /// <summary>
     /// Removes every tree entry registered under the application "Zenvalix" from the given tree

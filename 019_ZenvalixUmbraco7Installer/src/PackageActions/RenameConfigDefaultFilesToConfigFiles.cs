@@ -1,15 +1,15 @@
 using System;
 using System.IO;
 using System.Xml;
-using Zenvalix.Installer;
-using Zenvalix.Installer.Extensions;
+using ZenvaLix.Installer;
+using ZenvaLix.Installer.Extensions;
 using umbraco.interfaces;
 using umbraco.cms.businesslogic.packager.standardPackageActions;
 using System.Web;
 using System.Web.Hosting;
 using Umbraco.Core.Logging;
 
-namespace Zenvalix.Umbraco7.Installer.PackageActions
+namespace ZenvaLix.Umbraco7.Installer.PackageActions
 {
     /// <summary>
     /// Package action that has ConfigFileRenamer rename files in the target directory.

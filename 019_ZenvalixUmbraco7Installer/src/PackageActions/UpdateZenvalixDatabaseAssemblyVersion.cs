@@ -1,5 +1,5 @@
-using Zenvalix.Installer;
-using Zenvalix.Installer.Extensions;
+using ZenvaLix.Installer;
+using ZenvaLix.Installer.Extensions;
 using Umbraco.Core;
 using Umbraco.Core.Logging;
 using umbraco.BusinessLogic;
@@ -8,7 +8,7 @@ using umbraco.interfaces;
 using System;
 using System.Xml;
 
-namespace Zenvalix.Umbraco7.Installer.PackageActions
+namespace ZenvaLix.Umbraco7.Installer.PackageActions
 {
     /// <summary>
     /// Package action that writes the add-on's runtime assembly version into the database.

@@ -1,14 +1,14 @@
 using System;
 using System.IO;
 using System.Xml;
-using Zenvalix.Installer;
-using Zenvalix.Installer.Extensions;
+using ZenvaLix.Installer;
+using ZenvaLix.Installer.Extensions;
 using Umbraco.Core.Logging;
 using umbraco.interfaces;
 using umbraco.cms.businesslogic.packager.standardPackageActions;
 using System.Web.Hosting;
 
-namespace Zenvalix.Umbraco7.Installer.PackageActions
+namespace ZenvaLix.Umbraco7.Installer.PackageActions
 {
 
     /// <summary>

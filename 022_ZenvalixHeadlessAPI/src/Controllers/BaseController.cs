@@ -1,4 +1,4 @@
-namespace Zenvalix.Headless.API.Controllers
+namespace ZenvaLix.Headless.API.Controllers
 {
     using System.Net;
     using System.Net.Http;
@@ -6,11 +6,11 @@ namespace Zenvalix.Headless.API.Controllers
     using System.Web.Http;
     using System.Web.Http.Results;
     using NSwag.Annotations;
-    using Zenvalix.Headless.API.Infrastructure.Filters;
-    using Zenvalix.Headless.API.Models.V1.ViewModels;
-    using Zenvalix.Headless.Application;
-    using Zenvalix.Headless.Mvc.Formatters;
-    using Zenvalix.Infrastructure;
+    using ZenvaLix.Headless.API.Infrastructure.Filters;
+    using ZenvaLix.Headless.API.Models.V1.ViewModels;
+    using ZenvaLix.Headless.Application;
+    using ZenvaLix.Headless.Mvc.Formatters;
+    using ZenvaLix.Infrastructure;
 
     /// <summary>
     /// Shared filters, JSON formatting, CORS and a documented 500 reply with ErrorsViewModel apply
@@ -75,7 +75,7 @@ namespace Zenvalix.Headless.API.Controllers
         /// Resolved again on each access from the object factory, so both hooks depend on it
         /// returning the same accessor within a request.
         /// </summary>
-        private Zenvalix.Headless.Application.IHttpContextAccessor ContextAccessor => ObjectFactory.Instance.Resolve<IHttpContextAccessor>();
+        private ZenvaLix.Headless.Application.IHttpContextAccessor ContextAccessor => ObjectFactory.Instance.Resolve<IHttpContextAccessor>();
 
         /// <summary>
         /// The accessor is disposed after the action so the request context does not carry over;

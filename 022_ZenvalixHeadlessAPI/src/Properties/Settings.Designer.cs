@@ -1,4 +1,4 @@
-namespace Zenvalix.Headless.API.Properties
+namespace ZenvaLix.Headless.API.Properties
 {
 
 

@@ -2,7 +2,7 @@ using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Runtime.Serialization;
 
-namespace Zenvalix.Headless.Application.Exceptions
+namespace ZenvaLix.Headless.Application.Exceptions
 {
     /// <summary>
     /// Not sealed, and it keeps the protected serialization constructor, so subclasses can be

@@ -4,7 +4,7 @@ using System.Net.Http;
 using System.Runtime.Serialization;
 using Newtonsoft.Json.Linq;
 
-namespace Zenvalix.Headless.Application.Exceptions
+namespace ZenvaLix.Headless.Application.Exceptions
 {
     /// <summary>
     /// Carries the HTTP status and an optional JSON error body, so callers can pass on the status

@@ -1,6 +1,6 @@
 using System;
 
-namespace Zenvalix.Headless.Application.Exceptions
+namespace ZenvaLix.Headless.Application.Exceptions
 {
     /// <summary>
     /// Thrown when a requested page size is not accepted.

@@ -1,6 +1,6 @@
 using System;
 
-namespace Zenvalix.Headless.Application.Exceptions
+namespace ZenvaLix.Headless.Application.Exceptions
 {
     /// <summary>
     /// Thrown when a paging token cannot be used to continue a listing.

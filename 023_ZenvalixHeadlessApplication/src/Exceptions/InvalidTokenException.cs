@@ -2,7 +2,7 @@ using System.Diagnostics.CodeAnalysis;
 using System;
 using System.Runtime.Serialization;
 
-namespace Zenvalix.Headless.Application.Exceptions
+namespace ZenvaLix.Headless.Application.Exceptions
 {
     /// <summary>
     /// Not sealed, with a protected serialization constructor; every constructor takes a message.

@@ -1,7 +1,7 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
 
-namespace Zenvalix.Headless.Application.Exceptions
+namespace ZenvaLix.Headless.Application.Exceptions
 {
     /// <summary>
     /// Thrown when an order property to read, change or delete is absent.

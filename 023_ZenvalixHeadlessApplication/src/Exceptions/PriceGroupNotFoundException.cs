@@ -1,6 +1,6 @@
 using System.Diagnostics.CodeAnalysis;
 
-namespace Zenvalix.Headless.Application.Exceptions
+namespace ZenvaLix.Headless.Application.Exceptions
 {
     /// <summary>
     /// Thrown when no price group matches the id.

@@ -1,7 +1,7 @@
 using System.Diagnostics.CodeAnalysis;
 using System;
 
-namespace Zenvalix.Headless.Application.Exceptions
+namespace ZenvaLix.Headless.Application.Exceptions
 {
     /// <summary>
     /// Thrown when a processing pipeline ends in a state its caller did not expect.

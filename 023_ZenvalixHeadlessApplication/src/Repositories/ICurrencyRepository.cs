@@ -1,6 +1,6 @@
 using System.Threading;
 
-namespace Zenvalix.Headless.Application.Repositories
+namespace ZenvaLix.Headless.Application.Repositories
 {
     /// <summary>
     /// Currencies are keyed by ISO code, not by id.

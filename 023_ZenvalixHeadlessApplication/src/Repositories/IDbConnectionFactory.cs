@@ -2,7 +2,7 @@ using System.Data;
 using System.Threading;
 using System.Threading.Tasks;
 
-namespace Zenvalix.Headless.Application.Repositories
+namespace ZenvaLix.Headless.Application.Repositories
 {
     /// <summary>
     /// Gives database connections in both sync and async form.

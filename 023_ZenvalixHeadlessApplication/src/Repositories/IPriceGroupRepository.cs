@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Threading;
-using Zenvalix.Headless.Domain.DTOs;
+using ZenvaLix.Headless.Domain.DTOs;
 
-namespace Zenvalix.Headless.Application.Repositories
+namespace ZenvaLix.Headless.Application.Repositories
 {
     public interface IPriceGroupRepository
     {

@@ -1,7 +1,7 @@
 using System;
 using System.Threading;
 
-namespace Zenvalix.Headless.Application.Repositories
+namespace ZenvaLix.Headless.Application.Repositories
 {
     public interface IShippingMethodRepository
     {

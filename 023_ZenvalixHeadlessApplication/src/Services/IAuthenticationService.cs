@@ -1,10 +1,10 @@
 using System.IdentityModel.Tokens.Jwt;
 using System.Threading;
 using System.Threading.Tasks;
-using Zenvalix.EntitiesV2;
-using Zenvalix.Headless.Domain;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Headless.Domain;
 
-namespace Zenvalix.Headless.Application.Services
+namespace ZenvaLix.Headless.Application.Services
 {
     /// <summary>
     /// Issues, decrypts, refreshes and validates authorization codes and tokens for a store client.

@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Threading;
-using Zenvalix.Headless.Domain;
+using ZenvaLix.Headless.Domain;
 
-namespace Zenvalix.Headless.Application.Services
+namespace ZenvaLix.Headless.Application.Services
 {
     /// <summary>
     /// Basket operations; each call takes both the store Guid and the legacy store id.

@@ -1,7 +1,7 @@
 using System;
 using System.Threading;
 
-namespace Zenvalix.Headless.Application.Services
+namespace ZenvaLix.Headless.Application.Services
 {
     /// <summary>
     /// A currency is checked by ISO code within a store.

@@ -1,9 +1,9 @@
 using System;
 using System.Globalization;
 using System.Threading;
-using Zenvalix.Headless.Domain;
+using ZenvaLix.Headless.Domain;
 
-namespace Zenvalix.Headless.Application.Services
+namespace ZenvaLix.Headless.Application.Services
 {
     /// <summary>
     /// Reads and changes order properties on a basket; a null lineId means the whole order rather

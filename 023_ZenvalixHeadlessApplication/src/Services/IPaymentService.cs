@@ -1,7 +1,7 @@
 using System.Threading;
-using Zenvalix.Headless.Domain;
+using ZenvaLix.Headless.Domain;
 
-namespace Zenvalix.Headless.Application.Services
+namespace ZenvaLix.Headless.Application.Services
 {
     /// <summary>
     /// Creates a payment for a basket.

@@ -1,6 +1,6 @@
 using System.Threading;
 
-namespace Zenvalix.Headless.Application.Services
+namespace ZenvaLix.Headless.Application.Services
 {
     /// <summary>
     /// Checks a product by SKU and variant SKU.

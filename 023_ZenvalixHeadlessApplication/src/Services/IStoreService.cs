@@ -1,7 +1,7 @@
 using System;
 using System.Threading;
 
-namespace Zenvalix.Headless.Application.Services
+namespace ZenvaLix.Headless.Application.Services
 {
     /// <summary>
     /// Checks that a store exists.

@@ -1,6 +1,6 @@
 using System.Security.Claims;
 
-namespace Zenvalix.Headless.Authentication.Authorization
+namespace ZenvaLix.Headless.Authentication.Authorization
 {
     /// <summary>
     /// CanReadToken is checked before Validate; Validate returns null on failure.

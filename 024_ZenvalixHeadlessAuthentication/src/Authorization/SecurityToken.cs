@@ -1,4 +1,4 @@
-namespace Zenvalix.Headless.Authentication.Authorization
+namespace ZenvaLix.Headless.Authentication.Authorization
 {
     /// <summary>
     /// Result of a successful validation; ClientId becomes the caller's identity.

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-namespace Zenvalix.Headless.Domain.DTOs
+namespace ZenvaLix.Headless.Domain.DTOs
 {
     /// <summary>
     /// Internal catalog shape. Guid becomes CatalogOutput.Id.

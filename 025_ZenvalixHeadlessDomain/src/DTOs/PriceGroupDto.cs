@@ -1,6 +1,6 @@
 using System;
 
-namespace Zenvalix.Headless.Domain.DTOs
+namespace ZenvaLix.Headless.Domain.DTOs
 {
     /// <summary>
     /// Internal price group shape, mapped to PriceGroupOutput.

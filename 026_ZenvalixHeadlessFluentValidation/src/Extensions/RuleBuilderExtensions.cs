@@ -1,7 +1,7 @@
 using FluentValidation;
-using Zenvalix.Headless.FluentValidation.Validators;
+using ZenvaLix.Headless.FluentValidation.Validators;
 
-namespace Zenvalix.Headless.FluentValidation.Extensions
+namespace ZenvaLix.Headless.FluentValidation.Extensions
 {
     /// <summary>
     /// Each rule captures default(TProperty), which is null for reference types, so the validators'

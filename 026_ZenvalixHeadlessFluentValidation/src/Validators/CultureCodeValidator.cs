@@ -2,7 +2,7 @@ using System.Collections;
 using System.Globalization;
 using FluentValidation.Validators;
 
-namespace Zenvalix.Headless.FluentValidation.Validators
+namespace ZenvaLix.Headless.FluentValidation.Validators
 {
     /// <summary>
     /// Rejects null and sequences; strings must name a culture, other values must not equal the

@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using FluentValidation.Validators;
 
-namespace Zenvalix.Headless.FluentValidation.Validators
+namespace ZenvaLix.Headless.FluentValidation.Validators
 {
     public class GuidValidator : PropertyValidator
     {

@@ -2,10 +2,10 @@ using Dapper;
 using System;
 using System.Data;
 using System.Threading;
-using Zenvalix.Headless.Application.Repositories;
-using Zenvalix.Headless.Common.Extensions;
+using ZenvaLix.Headless.Application.Repositories;
+using ZenvaLix.Headless.Common.Extensions;
 
-namespace Zenvalix.Headless.Infrastructure.Repositories
+namespace ZenvaLix.Headless.Infrastructure.Repositories
 {
     public class BasketRepository : IBasketRepository
     {

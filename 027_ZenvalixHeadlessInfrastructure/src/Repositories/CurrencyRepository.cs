@@ -1,10 +1,10 @@
 using System.Data;
 using System.Threading;
 using Dapper;
-using Zenvalix.Headless.Application.Repositories;
-using Zenvalix.Headless.Common.Extensions;
+using ZenvaLix.Headless.Application.Repositories;
+using ZenvaLix.Headless.Common.Extensions;
 
-namespace Zenvalix.Headless.Infrastructure.Repositories
+namespace ZenvaLix.Headless.Infrastructure.Repositories
 {
     public class CurrencyRepository : ICurrencyRepository
     {

@@ -2,9 +2,9 @@ using Dapper;
 using System;
 using System.Data;
 using System.Threading;
-using Zenvalix.Headless.Application.Repositories;
-using Zenvalix.Headless.Common.Extensions;
-namespace Zenvalix.Headless.Infrastructure.Repositories
+using ZenvaLix.Headless.Application.Repositories;
+using ZenvaLix.Headless.Common.Extensions;
+namespace ZenvaLix.Headless.Infrastructure.Repositories
 {
     public class PaymentMethodRepository : IPaymentMethodRepository
     {

@@ -3,10 +3,10 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Threading;
-using Zenvalix.Headless.Application.Repositories;
-using Zenvalix.Headless.Domain.DTOs;
+using ZenvaLix.Headless.Application.Repositories;
+using ZenvaLix.Headless.Domain.DTOs;
 
-namespace Zenvalix.Headless.Infrastructure.Repositories
+namespace ZenvaLix.Headless.Infrastructure.Repositories
 {
     public class PriceGroupRepository : IPriceGroupRepository
     {

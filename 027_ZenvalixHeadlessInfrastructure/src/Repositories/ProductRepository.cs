@@ -1,11 +1,11 @@
 using System.Data;
 using System.Threading;
-using Zenvalix.Headless.Application.Repositories;
-using Zenvalix.Headless.Common.Extensions;
-using Zenvalix.Headless.Domain.DTOs;
+using ZenvaLix.Headless.Application.Repositories;
+using ZenvaLix.Headless.Common.Extensions;
+using ZenvaLix.Headless.Domain.DTOs;
 using Dapper;
 
-namespace Zenvalix.Headless.Infrastructure.Repositories
+namespace ZenvaLix.Headless.Infrastructure.Repositories
 {
     public class ProductRepository : IProductRepository
     {

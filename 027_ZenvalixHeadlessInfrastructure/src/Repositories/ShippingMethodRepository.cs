@@ -1,10 +1,10 @@
 using Dapper;
 using System.Data;
 using System.Threading;
-using Zenvalix.Headless.Application.Repositories;
-using Zenvalix.Headless.Domain.DTOs;
+using ZenvaLix.Headless.Application.Repositories;
+using ZenvaLix.Headless.Domain.DTOs;
 
-namespace Zenvalix.Headless.Infrastructure.Repositories
+namespace ZenvaLix.Headless.Infrastructure.Repositories
 {
     public class ShippingMethodRepository : IShippingMethodRepository
     {

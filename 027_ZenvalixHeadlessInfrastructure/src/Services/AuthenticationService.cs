@@ -7,17 +7,17 @@ using System.Threading;
 using System.Threading.Tasks;
 using Microsoft.IdentityModel.Tokens;
 using NHibernate.Linq;
-using Zenvalix.EntitiesV2;
-using Zenvalix.Headless.Application;
-using Zenvalix.Headless.Application.Exceptions;
-using Zenvalix.Headless.Application.Services;
-using Zenvalix.Headless.Common.Extensions;
-using Zenvalix.Headless.Domain;
-using Zenvalix.Infrastructure;
-using Zenvalix.Infrastructure.Logging;
-using Zenvalix.Infrastructure.Runtime;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Headless.Application;
+using ZenvaLix.Headless.Application.Exceptions;
+using ZenvaLix.Headless.Application.Services;
+using ZenvaLix.Headless.Common.Extensions;
+using ZenvaLix.Headless.Domain;
+using ZenvaLix.Infrastructure;
+using ZenvaLix.Infrastructure.Logging;
+using ZenvaLix.Infrastructure.Runtime;
 
-namespace Zenvalix.Headless.Infrastructure.Services
+namespace ZenvaLix.Headless.Infrastructure.Services
 {
     public class AuthenticationService : IAuthenticationService
     {

@@ -5,20 +5,20 @@ using System.Linq;
 using System.Threading;
 using AutoMapper;
 using NHibernate.Linq;
-using Zenvalix.EntitiesV2;
-using Zenvalix.Headless.Application;
-using Zenvalix.Headless.Application.Exceptions;
-using Zenvalix.Headless.Application.Repositories;
-using Zenvalix.Headless.Application.Services;
-using Zenvalix.Headless.Application.Services.Pipelines;
-using Zenvalix.Headless.Common.Extensions;
-using Zenvalix.Headless.Domain;
-using Zenvalix.Infrastructure.Runtime;
-using Zenvalix.Pipelines;
-using Zenvalix.Pipelines.Basket;
-using Campaign = Zenvalix.EntitiesV2.Campaign;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Headless.Application;
+using ZenvaLix.Headless.Application.Exceptions;
+using ZenvaLix.Headless.Application.Repositories;
+using ZenvaLix.Headless.Application.Services;
+using ZenvaLix.Headless.Application.Services.Pipelines;
+using ZenvaLix.Headless.Common.Extensions;
+using ZenvaLix.Headless.Domain;
+using ZenvaLix.Infrastructure.Runtime;
+using ZenvaLix.Pipelines;
+using ZenvaLix.Pipelines.Basket;
+using Campaign = ZenvaLix.EntitiesV2.Campaign;
 
-namespace Zenvalix.Headless.Infrastructure.Services
+namespace ZenvaLix.Headless.Infrastructure.Services
 {
     public class BasketService : IBasketService
     {

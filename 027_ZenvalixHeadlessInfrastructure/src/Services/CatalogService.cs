@@ -2,16 +2,16 @@ using System;
 using System.Linq;
 using System.Threading;
 using AutoMapper;
-using Zenvalix.Headless.Application;
-using Zenvalix.Headless.Application.Exceptions;
-using Zenvalix.Headless.Application.Repositories;
-using Zenvalix.Headless.Application.Services;
-using Zenvalix.Headless.Common.Extensions;
-using Zenvalix.Headless.Common.TypedValue;
-using Zenvalix.Headless.Domain;
-using Zenvalix.Headless.Domain.DTOs;
+using ZenvaLix.Headless.Application;
+using ZenvaLix.Headless.Application.Exceptions;
+using ZenvaLix.Headless.Application.Repositories;
+using ZenvaLix.Headless.Application.Services;
+using ZenvaLix.Headless.Common.Extensions;
+using ZenvaLix.Headless.Common.TypedValue;
+using ZenvaLix.Headless.Domain;
+using ZenvaLix.Headless.Domain.DTOs;
 
-namespace Zenvalix.Headless.Infrastructure.Services
+namespace ZenvaLix.Headless.Infrastructure.Services
 {
     public class CatalogService : ICatalogService
     {

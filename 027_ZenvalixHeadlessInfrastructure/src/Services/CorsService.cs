@@ -6,11 +6,11 @@ using System.Web.Cors;
 using System.Web.Http.Controllers;
 using System.Web.Http.Routing;
 using System.Web.Routing;
-using Zenvalix.Headless.Application;
-using Zenvalix.Headless.Application.Services;
-using Zenvalix.Infrastructure;
+using ZenvaLix.Headless.Application;
+using ZenvaLix.Headless.Application.Services;
+using ZenvaLix.Infrastructure;
 
-namespace Zenvalix.Headless.Infrastructure.Services
+namespace ZenvaLix.Headless.Infrastructure.Services
 {
     /// <summary>
     /// This class is basically a copy of the deprecated EnableCorsAttribute. The EnableCorsAttribute is

@@ -3,18 +3,18 @@ using System.Linq;
 using System.Threading;
 using AutoMapper;
 using NHibernate.Linq;
-using Zenvalix.EntitiesV2;
-using Zenvalix.Headless.Application;
-using Zenvalix.Headless.Application.Exceptions;
-using Zenvalix.Headless.Application.Repositories;
-using Zenvalix.Headless.Application.Services;
-using Zenvalix.Headless.Common.Extensions;
-using Zenvalix.Headless.Common.TypedValue;
-using Zenvalix.Headless.Domain;
-using Zenvalix.Headless.Domain.DTOs;
-using Zenvalix.Infrastructure;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Headless.Application;
+using ZenvaLix.Headless.Application.Exceptions;
+using ZenvaLix.Headless.Application.Repositories;
+using ZenvaLix.Headless.Application.Services;
+using ZenvaLix.Headless.Common.Extensions;
+using ZenvaLix.Headless.Common.TypedValue;
+using ZenvaLix.Headless.Domain;
+using ZenvaLix.Headless.Domain.DTOs;
+using ZenvaLix.Infrastructure;
 
-namespace Zenvalix.Headless.Infrastructure.Services
+namespace ZenvaLix.Headless.Infrastructure.Services
 {
     public class CountryService : ICountryService
     {

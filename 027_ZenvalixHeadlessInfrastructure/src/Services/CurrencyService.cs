@@ -3,13 +3,13 @@ using System.Threading;
 using AutoMapper;
 using AutoMapper.QueryableExtensions;
 using NHibernate.Linq;
-using Zenvalix.Headless.Application;
-using Zenvalix.Headless.Application.Repositories;
-using Zenvalix.Headless.Application.Services;
-using Zenvalix.Headless.Domain;
-using Zenvalix.Infrastructure;
+using ZenvaLix.Headless.Application;
+using ZenvaLix.Headless.Application.Repositories;
+using ZenvaLix.Headless.Application.Services;
+using ZenvaLix.Headless.Domain;
+using ZenvaLix.Infrastructure;
 
-namespace Zenvalix.Headless.Infrastructure.Services
+namespace ZenvaLix.Headless.Infrastructure.Services
 {
     public class CurrencyService : ICurrencyService
     {

@@ -3,15 +3,15 @@ using AutoMapper;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
-using Zenvalix.Extensions;
-using Zenvalix.Headless.Application;
-using Zenvalix.Headless.Application.Exceptions;
-using Zenvalix.Headless.Application.Repositories;
-using Zenvalix.Headless.Application.Services;
-using Zenvalix.Headless.Application.Services.Pipelines;
-using Zenvalix.Headless.Domain;
+using ZenvaLix.Extensions;
+using ZenvaLix.Headless.Application;
+using ZenvaLix.Headless.Application.Exceptions;
+using ZenvaLix.Headless.Application.Repositories;
+using ZenvaLix.Headless.Application.Services;
+using ZenvaLix.Headless.Application.Services.Pipelines;
+using ZenvaLix.Headless.Domain;
 
-namespace Zenvalix.Headless.Infrastructure.Services
+namespace ZenvaLix.Headless.Infrastructure.Services
 {
     public class OrderService : IOrderService
     {

@@ -1,10 +1,10 @@
 using System.Threading;
-using Zenvalix.Headless.Application.Exceptions;
-using Zenvalix.Headless.Application.Services;
-using Zenvalix.Headless.Application.Services.Pipelines;
-using Zenvalix.Headless.Domain;
+using ZenvaLix.Headless.Application.Exceptions;
+using ZenvaLix.Headless.Application.Services;
+using ZenvaLix.Headless.Application.Services.Pipelines;
+using ZenvaLix.Headless.Domain;
 
-namespace Zenvalix.Headless.Infrastructure.Services
+namespace ZenvaLix.Headless.Infrastructure.Services
 {
     public class PaymentService : IPaymentService
     {

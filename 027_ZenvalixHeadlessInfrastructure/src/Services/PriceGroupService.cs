@@ -2,14 +2,14 @@ using System;
 using System.Linq;
 using System.Threading;
 using AutoMapper;
-using Zenvalix.Headless.Application;
-using Zenvalix.Headless.Application.Exceptions;
-using Zenvalix.Headless.Application.Repositories;
-using Zenvalix.Headless.Application.Services;
-using Zenvalix.Headless.Common.TypedValue;
-using Zenvalix.Headless.Domain;
+using ZenvaLix.Headless.Application;
+using ZenvaLix.Headless.Application.Exceptions;
+using ZenvaLix.Headless.Application.Repositories;
+using ZenvaLix.Headless.Application.Services;
+using ZenvaLix.Headless.Common.TypedValue;
+using ZenvaLix.Headless.Domain;
 
-namespace Zenvalix.Headless.Infrastructure.Services
+namespace ZenvaLix.Headless.Infrastructure.Services
 {
     public class PriceGroupService : IPriceGroupService
     {

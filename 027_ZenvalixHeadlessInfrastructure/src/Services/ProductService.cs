@@ -1,8 +1,8 @@
 using System.Threading;
-using Zenvalix.Headless.Application.Repositories;
-using Zenvalix.Headless.Application.Services;
+using ZenvaLix.Headless.Application.Repositories;
+using ZenvaLix.Headless.Application.Services;
 
-namespace Zenvalix.Headless.Infrastructure.Services
+namespace ZenvaLix.Headless.Infrastructure.Services
 {
     public class ProductService : IProductService
     {

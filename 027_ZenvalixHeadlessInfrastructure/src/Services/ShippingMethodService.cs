@@ -3,17 +3,17 @@ using System.Linq;
 using System.Threading;
 using AutoMapper;
 using NHibernate.Linq;
-using Zenvalix.Content;
-using Zenvalix.EntitiesV2;
-using Zenvalix.Headless.Application.Exceptions;
-using Zenvalix.Headless.Application.Repositories;
-using Zenvalix.Headless.Application.Services;
-using Zenvalix.Headless.Common.Extensions;
-using Zenvalix.Headless.Common.TypedValue;
-using Zenvalix.Headless.Domain;
-using ShippingMethod = Zenvalix.EntitiesV2.ShippingMethod;
+using ZenvaLix.Content;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Headless.Application.Exceptions;
+using ZenvaLix.Headless.Application.Repositories;
+using ZenvaLix.Headless.Application.Services;
+using ZenvaLix.Headless.Common.Extensions;
+using ZenvaLix.Headless.Common.TypedValue;
+using ZenvaLix.Headless.Domain;
+using ShippingMethod = ZenvaLix.EntitiesV2.ShippingMethod;
 
-namespace Zenvalix.Headless.Infrastructure.Services
+namespace ZenvaLix.Headless.Infrastructure.Services
 {
     public class ShippingMethodService : IShippingMethodService
     {

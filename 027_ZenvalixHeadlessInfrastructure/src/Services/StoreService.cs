@@ -1,10 +1,10 @@
 using System;
 using System.Threading;
-using Zenvalix.Headless.Application;
-using Zenvalix.Headless.Application.Repositories;
-using Zenvalix.Headless.Application.Services;
+using ZenvaLix.Headless.Application;
+using ZenvaLix.Headless.Application.Repositories;
+using ZenvaLix.Headless.Application.Services;
 
-namespace Zenvalix.Headless.Infrastructure.Services
+namespace ZenvaLix.Headless.Infrastructure.Services
 {
     public class StoreService : IStoreService
     {

@@ -2,7 +2,7 @@ using System;
 using System.Net.Http.Formatting;
 using System.Web.Http.Controllers;
 
-namespace Zenvalix.Headless.Mvc.Formatters
+namespace ZenvaLix.Headless.Mvc.Formatters
 {
     [AttributeUsage(AttributeTargets.Class)]
     internal class JsonFormatterAttribute : Attribute, IControllerConfiguration

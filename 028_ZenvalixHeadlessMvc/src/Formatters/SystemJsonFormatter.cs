@@ -1,7 +1,7 @@
 using System.Net.Http.Formatting;
 using Newtonsoft.Json.Serialization;
 
-namespace Zenvalix.Headless.Mvc.Formatters
+namespace ZenvaLix.Headless.Mvc.Formatters
 {
     /// <summary>
     /// A custom JSON media type formatter that serializes properties using camelCase naming.

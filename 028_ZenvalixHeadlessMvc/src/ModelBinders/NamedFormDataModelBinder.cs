@@ -6,7 +6,7 @@ using System.Runtime.Serialization;
 using System.Web.Http.Controllers;
 using System.Web.Http.ModelBinding;
 
-namespace Zenvalix.Headless.Mvc.ModelBinders
+namespace ZenvaLix.Headless.Mvc.ModelBinders
 {
     /// <summary>
     /// Builds a model from the raw form body, matching each property to the form field named by its

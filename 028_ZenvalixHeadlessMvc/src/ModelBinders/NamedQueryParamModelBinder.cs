@@ -7,7 +7,7 @@ using System.Web.Http.Controllers;
 using System.Web.Http.ModelBinding;
 using System.Web.Http.ValueProviders;
 
-namespace Zenvalix.Headless.Mvc.ModelBinders
+namespace ZenvaLix.Headless.Mvc.ModelBinders
 {
     /// <summary>
     /// Builds a model from the value provider using DataMember names as keys, so a query field like

@@ -1,8 +1,8 @@
 using System;
-using Zenvalix.Search.Extensions;
-using Zenvalix.Search.Models;
+using ZenvaLix.Search.Extensions;
+using ZenvaLix.Search.Models;
 
-namespace Zenvalix.Search.Definitions
+namespace ZenvaLix.Search.Definitions
 {
     public class DefaultProductCatalogGroupsIndexDefinition : IndexDefinition<ProductCatalogGroup>
     {

@@ -1,7 +1,7 @@
-using Zenvalix.Search.Extensions;
-using Zenvalix.Search.Models;
+using ZenvaLix.Search.Extensions;
+using ZenvaLix.Search.Models;
 
-namespace Zenvalix.Search.Definitions
+namespace ZenvaLix.Search.Definitions
 {
     public class DefaultProductsIndexDefinition : IndexDefinition<Product>
     {

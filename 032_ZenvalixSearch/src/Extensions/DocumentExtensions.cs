@@ -1,7 +1,7 @@
 using Lucene.Net.Documents;
 using Lucene.Net.Index;
 
-namespace Zenvalix.Search.Extensions
+namespace ZenvaLix.Search.Extensions
 {
     public static class DocumentExtensions
     {

@@ -1,7 +1,7 @@
 using System;
 using System.Linq.Expressions;
 
-namespace Zenvalix.Search.Extensions
+namespace ZenvaLix.Search.Extensions
 {
     public static class ExpressionExtensions
     {

@@ -1,6 +1,6 @@
 using System.Linq;
 
-namespace Zenvalix.Search.Extensions
+namespace ZenvaLix.Search.Extensions
 {
     public static class FacetDefinitionExtensions
     {

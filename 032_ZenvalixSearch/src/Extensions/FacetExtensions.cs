@@ -1,8 +1,8 @@
 using System.Collections.Generic;
 using System.Linq;
-using Zenvalix.Search.Facets;
+using ZenvaLix.Search.Facets;
 
-namespace Zenvalix.Search.Extensions
+namespace ZenvaLix.Search.Extensions
 {
     public static class FacetExtensions
     {

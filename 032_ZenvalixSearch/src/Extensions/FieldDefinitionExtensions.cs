@@ -1,8 +1,8 @@
 using System;
 using System.Linq.Expressions;
-using Zenvalix.Search.Facets;
+using ZenvaLix.Search.Facets;
 
-namespace Zenvalix.Search.Extensions
+namespace ZenvaLix.Search.Extensions
 {
     public static class FieldDefinitionExtensions
     {

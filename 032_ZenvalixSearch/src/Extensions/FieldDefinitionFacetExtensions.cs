@@ -1,9 +1,9 @@
 using System;
 using System.Linq.Expressions;
-using Zenvalix.Search.Facets;
-using Zenvalix.Search.Models;
+using ZenvaLix.Search.Facets;
+using ZenvaLix.Search.Models;
 
-namespace Zenvalix.Search.Extensions
+namespace ZenvaLix.Search.Extensions
 {
     public static class FieldDefinitionFacetExtensions
     {

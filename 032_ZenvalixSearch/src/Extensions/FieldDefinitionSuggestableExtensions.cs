@@ -1,8 +1,8 @@
 using System;
 using System.Linq.Expressions;
-using Zenvalix.Search.Models;
+using ZenvaLix.Search.Models;
 
-namespace Zenvalix.Search.Extensions
+namespace ZenvaLix.Search.Extensions
 {
     /// <summary>
     /// Registers the suggestion on the owning index and returns self, so chained field calls can

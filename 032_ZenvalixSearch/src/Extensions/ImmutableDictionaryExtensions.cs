@@ -1,8 +1,8 @@
 using System.Collections.Generic;
 using System.Linq;
-using Zenvalix.Extensions;
+using ZenvaLix.Extensions;
 
-namespace Zenvalix.Search.Extensions
+namespace ZenvaLix.Search.Extensions
 {
     public static class ImmutableDictionaryExtensions
     {

@@ -2,9 +2,9 @@ using Slugify;
 using System;
 using System.Linq.Expressions;
 using System.Reflection;
-using Zenvalix.Search.Facets;
+using ZenvaLix.Search.Facets;
 
-namespace Zenvalix.Search.Extensions
+namespace ZenvaLix.Search.Extensions
 {
     /// <summary>
     /// Fluent helpers that register fields, facets, ID, price and suggestion fields on an index

@@ -1,6 +1,6 @@
 using Newtonsoft.Json;
 
-namespace Zenvalix.Search.Extensions
+namespace ZenvaLix.Search.Extensions
 {
     public static class ObjectExtensions
     {

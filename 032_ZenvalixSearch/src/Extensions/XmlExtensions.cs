@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Linq;
 
-namespace Zenvalix.Search.Extensions
+namespace ZenvaLix.Search.Extensions
 {
     public static class XmlExtensions
     {

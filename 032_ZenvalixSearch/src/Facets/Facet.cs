@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-namespace Zenvalix.Search.Facets
+namespace ZenvaLix.Search.Facets
 {
     /// <summary>
     /// One facet of a search result, with the values found for it and their counts.

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-namespace Zenvalix.Search.Facets
+namespace ZenvaLix.Search.Facets
 {
     /// <summary>
     /// Maps each facet name to the values selected or found for it.

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-namespace Zenvalix.Search.Facets
+namespace ZenvaLix.Search.Facets
 {
     /// <summary>
     /// Per-facet settings; a non-null Ranges list makes the facet a range facet.

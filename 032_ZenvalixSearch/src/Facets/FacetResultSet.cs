@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-namespace Zenvalix.Search.Facets
+namespace ZenvaLix.Search.Facets
 {
     /// <summary>
     /// Result set that also carries the facets computed for the same query.

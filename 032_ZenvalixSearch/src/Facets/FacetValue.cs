@@ -1,4 +1,4 @@
-namespace Zenvalix.Search.Facets
+namespace ZenvaLix.Search.Facets
 {
     /// <summary>
     /// A single facet value and how many hits carry it.

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-namespace Zenvalix.Search.Facets
+namespace ZenvaLix.Search.Facets
 {
     public class RangeCalculator
     {

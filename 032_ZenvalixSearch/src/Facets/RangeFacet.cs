@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
 
-namespace Zenvalix.Search.Facets
+namespace ZenvaLix.Search.Facets
 {
     /// <summary>
     /// A numeric range, built from a label such as "0,5-0,9" or "(10 - 20)".

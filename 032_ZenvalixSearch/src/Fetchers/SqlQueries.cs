@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 
-namespace Zenvalix.Search.Fetchers
+namespace ZenvaLix.Search.Fetchers
 {
 	/// <summary>
 	/// Holds the batched SQL used to read catalog data for the search index. Each query first

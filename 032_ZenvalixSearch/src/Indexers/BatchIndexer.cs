@@ -2,12 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
-using Zenvalix.Infrastructure;
-using Zenvalix.Search.NonGeneric;
-using Zenvalix.Infrastructure.Components.Windsor;
-using Zenvalix.Infrastructure.Globalization;
+using ZenvaLix.Infrastructure;
+using ZenvaLix.Search.NonGeneric;
+using ZenvaLix.Infrastructure.Components.Windsor;
+using ZenvaLix.Infrastructure.Globalization;
 
-namespace Zenvalix.Search.Indexers
+namespace ZenvaLix.Search.Indexers
 {
     /// <summary>
     /// Upserts or deletes items in every index registered for a model type.

@@ -1,9 +1,9 @@
-using Zenvalix.EntitiesV2;
-using Zenvalix.Infrastructure.Components.Windsor;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Infrastructure.Components.Windsor;
 using System.Linq;
 using System.Collections.Generic;
 
-namespace Zenvalix.Search.Indexers
+namespace ZenvaLix.Search.Indexers
 {
     /// <summary>
     /// Queues catalog groups by Guid only. The batch indexer receives the Guids, and the writer
@@ -25,7 +25,7 @@ namespace Zenvalix.Search.Indexers
 
         public void Index(IEnumerable<ProductCatalogGroup> subjects)
         {
-            BatchIndexer.IndexInBatches<global::Zenvalix.Search.Models.ProductCatalogGroup>(
+            BatchIndexer.IndexInBatches<global::ZenvaLix.Search.Models.ProductCatalogGroup>(
                  (indexWriter, localizedItems) => { indexWriter.UpdateBatch(localizedItems); },
                  subjects.Select(c => c.Guid));
         }
@@ -38,7 +38,7 @@ namespace Zenvalix.Search.Indexers
         public void Deindex(IEnumerable<ProductCatalogGroup> subjects)
         {
             // ToList evaluates the Guid projection before the batch indexer gets it.
-            BatchIndexer.IndexInBatches<global::Zenvalix.Search.Models.ProductCatalogGroup>(
+            BatchIndexer.IndexInBatches<global::ZenvaLix.Search.Models.ProductCatalogGroup>(
                 (indexWriter, localizedItems) => { indexWriter.DeleteBatch(localizedItems);},
                 subjects.Select(p => p.Guid).ToList());
         }

@@ -1,10 +1,10 @@
 using System.Collections.Generic;
 using System.Linq;
-using Zenvalix.EntitiesV2;
-using Zenvalix.Extensions;
-using Zenvalix.Infrastructure.Components.Windsor;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Extensions;
+using ZenvaLix.Infrastructure.Components.Windsor;
 
-namespace Zenvalix.Search.Indexers
+namespace ZenvaLix.Search.Indexers
 {
     public class
         CatalogIndexer : IIndexer<ProductCatalog>, IDeindexer<ProductCatalog>,
@@ -24,13 +24,13 @@ namespace Zenvalix.Search.Indexers
             // a hidden catalog also removes it.
             var (catalogsToIndex, catalogsToDelete) = subjects.Divide(c => c.DisplayOnWebSite);
 
-            BatchIndexer.IndexInBatches<global::Zenvalix.Search.Models.ProductCatalog>(
+            BatchIndexer.IndexInBatches<global::ZenvaLix.Search.Models.ProductCatalog>(
                 (indexWriter, localizedItems) => { indexWriter.UpdateBatch(localizedItems); },
                 catalogsToIndex.Select(c => c.Guid));
 
             // The delete batch runs after the update batch, and each catalog lands in only one of
             // the two sets.
-            BatchIndexer.IndexInBatches<global::Zenvalix.Search.Models.ProductCatalog>(
+            BatchIndexer.IndexInBatches<global::ZenvaLix.Search.Models.ProductCatalog>(
                 (indexWriter, localizedItems) => { indexWriter.DeleteBatch(localizedItems); },
                 catalogsToDelete.Select(c => c.Guid));
         }
@@ -43,7 +43,7 @@ namespace Zenvalix.Search.Indexers
         public void Deindex(IEnumerable<ProductCatalog> subjects)
         {
             // Removes every given catalog whatever its DisplayOnWebSite value.
-            BatchIndexer.IndexInBatches<global::Zenvalix.Search.Models.ProductCatalog>(
+            BatchIndexer.IndexInBatches<global::ZenvaLix.Search.Models.ProductCatalog>(
                 (indexWriter, localizedItems) => { indexWriter.DeleteBatch(localizedItems);},
                 subjects.Select(p => p.Guid).ToList());
         }

@@ -1,14 +1,14 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Zenvalix.EntitiesV2;
-using Zenvalix.Extensions;
-using Zenvalix.Infrastructure.Components.Windsor;
-using Zenvalix.Search.Models;
-using UCategory = Zenvalix.Search.Models.Category;
-using UC = Zenvalix.EntitiesV2;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Extensions;
+using ZenvaLix.Infrastructure.Components.Windsor;
+using ZenvaLix.Search.Models;
+using UCategory = ZenvaLix.Search.Models.Category;
+using UC = ZenvaLix.EntitiesV2;
 
-namespace Zenvalix.Search.Indexers
+namespace ZenvaLix.Search.Indexers
 {
     /// <summary>
     /// Keeps category index entries in step: single-item calls go through the batch overloads.

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-namespace Zenvalix.Search.Indexers
+namespace ZenvaLix.Search.Indexers
 {
     public interface IBatchIndexer
     {

@@ -1,4 +1,4 @@
-namespace Zenvalix.Search.Indexers
+namespace ZenvaLix.Search.Indexers
 {
     public interface IScratchIndexer
     {

@@ -1,7 +1,7 @@
 using System;
-using Zenvalix.Search.NonGeneric;
+using ZenvaLix.Search.NonGeneric;
 
-namespace Zenvalix.Search.Indexers
+namespace ZenvaLix.Search.Indexers
 {
     public class IndexResult
     {

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 
-namespace Zenvalix.Search.Indexers
+namespace ZenvaLix.Search.Indexers
 {
     public static class IndexResultsExtensions
     {

@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
-using Zenvalix.Search.Extensions;
+using ZenvaLix.Search.Extensions;
 
-namespace Zenvalix.Search.Indexers
+namespace ZenvaLix.Search.Indexers
 {
     /// <summary>
     /// Its message summarises all results, not just the failures.

@@ -1,14 +1,14 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Zenvalix.EntitiesV2;
-using Zenvalix.Extensions;
-using Zenvalix.Infrastructure.Components.Windsor;
-using Zenvalix.Search.Models;
-using UPG = Zenvalix.Search.Models.PriceGroup;
-using PG = Zenvalix.EntitiesV2.PriceGroup;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Extensions;
+using ZenvaLix.Infrastructure.Components.Windsor;
+using ZenvaLix.Search.Models;
+using UPG = ZenvaLix.Search.Models.PriceGroup;
+using PG = ZenvaLix.EntitiesV2.PriceGroup;
 
-namespace Zenvalix.Search.Indexers
+namespace ZenvaLix.Search.Indexers
 {
     /// <summary>
     /// Single-item overloads wrap the item in an array and reuse the batch path.

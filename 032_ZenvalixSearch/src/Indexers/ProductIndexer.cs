@@ -1,14 +1,14 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Zenvalix.EntitiesV2;
-using Zenvalix.Extensions;
-using Zenvalix.Infrastructure.Components.Windsor;
-using Zenvalix.Search.Models;
-using Product = Zenvalix.EntitiesV2.Product;
-using UProduct = Zenvalix.Search.Models.Product;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Extensions;
+using ZenvaLix.Infrastructure.Components.Windsor;
+using ZenvaLix.Search.Models;
+using Product = ZenvaLix.EntitiesV2.Product;
+using UProduct = ZenvaLix.Search.Models.Product;
 
-namespace Zenvalix.Search.Indexers
+namespace ZenvaLix.Search.Indexers
 {
     public class ProductIndexer : IIndexer<Product>, IDeindexer<Product>, IIndexer<IEnumerable<Product>>, IDeindexer<IEnumerable<Product>>
     {

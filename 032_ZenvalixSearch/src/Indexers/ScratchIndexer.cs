@@ -3,14 +3,14 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Linq.Expressions;
-using Zenvalix.Extensions;
-using Zenvalix.Search.Models;
-using Zenvalix.Search.NonGeneric;
-using Zenvalix.Infrastructure.Components.Windsor;
-using Zenvalix.Infrastructure.Logging;
-using Zenvalix.Search.Extensions;
+using ZenvaLix.Extensions;
+using ZenvaLix.Search.Models;
+using ZenvaLix.Search.NonGeneric;
+using ZenvaLix.Infrastructure.Components.Windsor;
+using ZenvaLix.Infrastructure.Logging;
+using ZenvaLix.Search.Extensions;
 
-namespace Zenvalix.Search.Indexers
+namespace ZenvaLix.Search.Indexers
 {
     /// <summary>
     /// Rebuilds every domain index, then removes records that were not refreshed.
@@ -66,7 +66,7 @@ namespace Zenvalix.Search.Indexers
             });
         }
 
-        protected virtual void RemoveNotUpdatedRecordsFromAllIndices(DateTime currentUpdateTime, List<Guid> failedUpdates, Zenvalix.Extensions.LoggingServiceExtensions.TimedLogger timedLogger)
+        protected virtual void RemoveNotUpdatedRecordsFromAllIndices(DateTime currentUpdateTime, List<Guid> failedUpdates, ZenvaLix.Extensions.LoggingServiceExtensions.TimedLogger timedLogger)
         {
             var itemsDeleted = 0;
             foreach (var index in DomainIndexes)

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using Newtonsoft.Json;
 
-namespace Zenvalix.Search.Models
+namespace ZenvaLix.Search.Models
 {
     /// <summary>
     /// ProductCatalog holds the owning catalog's Guid, which UrlService checks against the catalog.

@@ -1,6 +1,6 @@
 using System;
 
-namespace Zenvalix.Search.Models
+namespace ZenvaLix.Search.Models
 {
     /// <summary>
     /// 	<para>

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using Newtonsoft.Json;
 
-namespace Zenvalix.Search.Models
+namespace ZenvaLix.Search.Models
 {
 	/// <summary>
 	/// Base for search models; values not backed by a property are kept in a string-keyed

@@ -1,6 +1,6 @@
 using Newtonsoft.Json;
 
-namespace Zenvalix.Search.Models
+namespace ZenvaLix.Search.Models
 {
     /// <summary>
     /// Properties only; these values are not converted or checked here.

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using Newtonsoft.Json;
 
-namespace Zenvalix.Search.Models
+namespace ZenvaLix.Search.Models
 {
     /// <summary>
     /// One type serves both products and variants. Variants holds the Guids that UrlService checks,

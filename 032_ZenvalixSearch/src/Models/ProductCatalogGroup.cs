@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using Newtonsoft.Json;
 
-namespace Zenvalix.Search.Models
+namespace ZenvaLix.Search.Models
 {
     /// <summary>
     /// Carries both an int ProductCatalogGroupId and the Guid inherited from Model; the indexers

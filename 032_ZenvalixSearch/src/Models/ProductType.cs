@@ -1,4 +1,4 @@
-namespace Zenvalix.Search.Models
+namespace ZenvaLix.Search.Models
 {
     public enum ProductType
     {

@@ -1,6 +1,6 @@
 using System.Dynamic;
 
-namespace Zenvalix.Search.Models
+namespace ZenvaLix.Search.Models
 {
     /// <summary>
     /// Lets a member be read by a name known only at runtime, ignoring case, by passing the binder

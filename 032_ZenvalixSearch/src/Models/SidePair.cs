@@ -1,4 +1,4 @@
-namespace Zenvalix.Search.Models
+namespace ZenvaLix.Search.Models
 {
     /// <summary>
     /// Records which side is read from and which is written to.

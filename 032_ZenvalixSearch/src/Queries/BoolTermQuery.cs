@@ -1,4 +1,4 @@
-namespace Zenvalix.Search.Queries
+namespace ZenvaLix.Search.Queries
 {
     /// <summary>
     /// A term query matching a field against a single boolean value.

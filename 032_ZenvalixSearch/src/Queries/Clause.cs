@@ -1,4 +1,4 @@
-namespace Zenvalix.Search.Queries
+namespace ZenvaLix.Search.Queries
 {
     /// <summary>
     /// Pairs a query with how it occurs inside a composite query.

@@ -1,4 +1,4 @@
-namespace Zenvalix.Search.Queries
+namespace ZenvaLix.Search.Queries
 {
     /// <summary>
     /// Term query matched as full text, with Slop allowing word distance.

@@ -1,4 +1,4 @@
-namespace Zenvalix.Search.Queries
+namespace ZenvaLix.Search.Queries
 {
     /// <summary>
     /// Term query that tolerates up to MaxEdits character edits.

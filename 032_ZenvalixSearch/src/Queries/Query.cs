@@ -1,4 +1,4 @@
-namespace Zenvalix.Search.Queries
+namespace ZenvaLix.Search.Queries
 {
     /// <summary>
     /// Null field and term mark a wildcard across all documents.

@@ -1,6 +1,6 @@
-using Zenvalix.Search.Models;
+using ZenvaLix.Search.Models;
 
-namespace Zenvalix.Search.Slugs
+namespace ZenvaLix.Search.Slugs
 {
     public interface ISlugService
     {

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
-using Zenvalix.Search.Models;
+using ZenvaLix.Search.Models;
 
-namespace Zenvalix.Search.Slugs
+namespace ZenvaLix.Search.Slugs
 {
     /// <summary>
     /// Overloads go from a catalog alone to catalog, category path, product and variant, each

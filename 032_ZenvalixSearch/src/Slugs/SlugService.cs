@@ -1,8 +1,8 @@
 using Slugify;
-using Zenvalix.Infrastructure.Components.Windsor;
-using Zenvalix.Search.Models;
+using ZenvaLix.Infrastructure.Components.Windsor;
+using ZenvaLix.Search.Models;
 
-namespace Zenvalix.Search.Slugs
+namespace ZenvaLix.Search.Slugs
 {
     /// <inheritdoc />
     public class SlugService : ISlugService

@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Zenvalix.Search.Models;
+using ZenvaLix.Search.Models;
 
-namespace Zenvalix.Search.Slugs
+namespace ZenvaLix.Search.Slugs
 {
     /// <summary>
     /// URLs are built as /catalog, /catalog/c/categories, /catalog/p/product and

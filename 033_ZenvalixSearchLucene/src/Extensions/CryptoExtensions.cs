@@ -1,4 +1,4 @@
-namespace Zenvalix.Search.Lucene.Extensions
+namespace ZenvaLix.Search.Lucene.Extensions
 {
     using System.IO;
     using System.Linq;

@@ -32,7 +32,7 @@ using System.Globalization;
 using Lucene.Net.Analysis;
 using LuceneVersion = Lucene.Net.Util.LuceneVersion;
 
-namespace Zenvalix.Search.Lucene.Extensions
+namespace ZenvaLix.Search.Lucene.Extensions
 {
     public static class CultureInfoExtensions
     {

@@ -1,6 +1,6 @@
 using Lucene.Net.Facet;
 
-namespace Zenvalix.Search.Lucene.Extensions
+namespace ZenvaLix.Search.Lucene.Extensions
 {
     public static class IndexDefinitionExtensions
     {

@@ -1,12 +1,12 @@
-using Zenvalix.Extensions;
-using Zenvalix.Infrastructure.Logging;
+using ZenvaLix.Extensions;
+using ZenvaLix.Infrastructure.Logging;
 using System;
 using System.Diagnostics;
 using System.Linq;
 using System.Reflection;
 using System.Text;
 
-namespace Zenvalix.Search.Lucene.Extensions
+namespace ZenvaLix.Search.Lucene.Extensions
 {
     public static class LoggingServiceExtensions
     {

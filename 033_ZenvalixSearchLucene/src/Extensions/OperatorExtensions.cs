@@ -1,9 +1,9 @@
 using System;
 using Lucene.Net.Search;
-using Zenvalix.Search.Extensions;
+using ZenvaLix.Search.Extensions;
 using System.Linq.Expressions;
 
-namespace Zenvalix.Search.Lucene.Extensions
+namespace ZenvaLix.Search.Lucene.Extensions
 {
     public static class OperatorExtensions
     {

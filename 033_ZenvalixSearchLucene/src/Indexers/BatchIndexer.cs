@@ -1,15 +1,15 @@
-namespace Zenvalix.Search.Lucene.Indexers
+namespace ZenvaLix.Search.Lucene.Indexers
 {
     using System;
     using System.Collections.Generic;
     using System.Globalization;
     using System.Linq;
-    using Zenvalix.Infrastructure;
-    using Zenvalix.Infrastructure.Components.Windsor;
-    using Zenvalix.Infrastructure.Globalization;
-    using Zenvalix.Infrastructure.Logging;
+    using ZenvaLix.Infrastructure;
+    using ZenvaLix.Infrastructure.Components.Windsor;
+    using ZenvaLix.Infrastructure.Globalization;
+    using ZenvaLix.Infrastructure.Logging;
 
-    public class BatchIndexer : Zenvalix.Search.Indexers.IBatchIndexer
+    public class BatchIndexer : ZenvaLix.Search.Indexers.IBatchIndexer
     {
         [Mandatory]
         public ILanguageService LanguageService { get; set; }

@@ -1,11 +1,11 @@
 using System;
 using System.Globalization;
 
-namespace Zenvalix.Search.Lucene.Indexers
+namespace ZenvaLix.Search.Lucene.Indexers
 {
-    using Zenvalix.Infrastructure.Globalization;
-    using Zenvalix.Infrastructure.Logging;
-    using Zenvalix.Search.Lucene.Indexes;
+    using ZenvaLix.Infrastructure.Globalization;
+    using ZenvaLix.Infrastructure.Logging;
+    using ZenvaLix.Search.Lucene.Indexes;
 
     public class IndexWriterFactory
     {

@@ -4,12 +4,12 @@ using System.Diagnostics;
 using System.Globalization;
 using System.Linq;
 using Lucene.Net.Index;
-using Zenvalix.Infrastructure;
-using Zenvalix.Infrastructure.Components.Windsor;
-using Zenvalix.Search.Indexers;
-using IndexWriterFactory = Zenvalix.Search.Lucene.Indexers.IndexWriterFactory;
+using ZenvaLix.Infrastructure;
+using ZenvaLix.Infrastructure.Components.Windsor;
+using ZenvaLix.Search.Indexers;
+using IndexWriterFactory = ZenvaLix.Search.Lucene.Indexers.IndexWriterFactory;
 
-namespace Zenvalix.Search.Lucene.Indexers
+namespace ZenvaLix.Search.Lucene.Indexers
 {
     /// <summary>
     /// Rebuilds every automatically indexed index from scratch on the standby side, then toggles it

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 
-namespace Zenvalix.Search.Lucene.Indexes
+namespace ZenvaLix.Search.Lucene.Indexes
 {
     public abstract class BaseIndexWriter : IIndexWriter
     {

@@ -1,14 +1,14 @@
 using System.Linq;
 using Lucene.Net.Facet.Taxonomy;
 using Lucene.Net.Index;
-using Zenvalix.Infrastructure.Globalization;
-using Zenvalix.Infrastructure.Logging;
-using Zenvalix.Search.Extensions;
-using Zenvalix.Search.Lucene.Serialization;
+using ZenvaLix.Infrastructure.Globalization;
+using ZenvaLix.Infrastructure.Logging;
+using ZenvaLix.Search.Extensions;
+using ZenvaLix.Search.Lucene.Serialization;
 
-namespace Zenvalix.Search.Lucene.Indexes
+namespace ZenvaLix.Search.Lucene.Indexes
 {
-    public class DiskIndex<T> : Zenvalix.Search.NonGeneric.IIndex, IIndex<T> where T : class
+    public class DiskIndex<T> : ZenvaLix.Search.NonGeneric.IIndex, IIndex<T> where T : class
     {
         public DiskIndex(IndexLocation location, IIndexDefinition<T> definition)
         {
@@ -16,9 +16,9 @@ namespace Zenvalix.Search.Lucene.Indexes
             Location = location.Index(this);
         }
 
-        Zenvalix.Search.NonGeneric.IFetcher Zenvalix.Search.NonGeneric.IIndex.Fetcher => Fetcher;
+        ZenvaLix.Search.NonGeneric.IFetcher ZenvaLix.Search.NonGeneric.IIndex.Fetcher => Fetcher;
 
-        Zenvalix.Search.NonGeneric.IIndexDefinition Zenvalix.Search.NonGeneric.IIndex.Definition => Definition;
+        ZenvaLix.Search.NonGeneric.IIndexDefinition ZenvaLix.Search.NonGeneric.IIndex.Definition => Definition;
 
         public IIndexDefinition<T> Definition { get; set; }
 

@@ -1,9 +1,9 @@
 using System;
 using System.Globalization;
 using Lucene.Net.Store;
-using Zenvalix.Search.Lucene.Toggle;
+using ZenvaLix.Search.Lucene.Toggle;
 
-namespace Zenvalix.Search.Lucene.Indexes
+namespace ZenvaLix.Search.Lucene.Indexes
 {
     /// <summary>
     /// IndexInfo

@@ -1,7 +1,7 @@
 using System;
 using Lucene.Net.Index;
 
-namespace Zenvalix.Search.Lucene.Indexes
+namespace ZenvaLix.Search.Lucene.Indexes
 {
     internal class IndexMissingError : Exception
     {

@@ -8,11 +8,11 @@ using Lucene.Net.Facet.Taxonomy;
 using Lucene.Net.Facet.Taxonomy.Directory;
 using Lucene.Net.Index;
 using Lucene.Net.Search;
-using Zenvalix.Search.Lucene.Extensions;
-using Zenvalix.Search.Lucene.Toggle;
+using ZenvaLix.Search.Lucene.Extensions;
+using ZenvaLix.Search.Lucene.Toggle;
 using Version = Lucene.Net.Util.LuceneVersion;
 
-namespace Zenvalix.Search.Lucene.Indexes
+namespace ZenvaLix.Search.Lucene.Indexes
 {
     /// <summary>
     /// One registry per index location, shared process-wide; readers and writers are opened lazily
@@ -20,8 +20,8 @@ namespace Zenvalix.Search.Lucene.Indexes
     /// </summary>
     public class LuceneClientRegistry
     {
-        private static readonly ConcurrentDictionary<Zenvalix.Search.IndexLocation, LuceneClientRegistry> Cache =
-                      new ConcurrentDictionary<Zenvalix.Search.IndexLocation, LuceneClientRegistry>();
+        private static readonly ConcurrentDictionary<ZenvaLix.Search.IndexLocation, LuceneClientRegistry> Cache =
+                      new ConcurrentDictionary<ZenvaLix.Search.IndexLocation, LuceneClientRegistry>();
 
         private readonly Lazy<SearcherTaxonomyManager> _searcherTaxonomyManager;
 
@@ -61,7 +61,7 @@ namespace Zenvalix.Search.Lucene.Indexes
             return Cache.GetOrAdd(location, l => new LuceneClientRegistry(location));
         }
 
-        public static void RefreshIfNeeded(Zenvalix.Search.IndexLocation location)
+        public static void RefreshIfNeeded(ZenvaLix.Search.IndexLocation location)
         {
             if (!Cache.TryGetValue(location, out var client)) return; 
             // Searchers never opened are left alone rather than created just to refresh them.

@@ -4,14 +4,14 @@ using System.Linq;
 using Lucene.Net.Facet.Taxonomy;
 using Lucene.Net.Index;
 using Lucene.Net.Search;
-using Zenvalix.Infrastructure;
-using Zenvalix.Infrastructure.Components.Windsor;
-using Zenvalix.Infrastructure.Globalization;
-using Zenvalix.Infrastructure.Logging;
-using Zenvalix.Search.Lucene.Indexes;
-using Zenvalix.Extensions;
+using ZenvaLix.Infrastructure;
+using ZenvaLix.Infrastructure.Components.Windsor;
+using ZenvaLix.Infrastructure.Globalization;
+using ZenvaLix.Infrastructure.Logging;
+using ZenvaLix.Search.Lucene.Indexes;
+using ZenvaLix.Extensions;
 
-namespace Zenvalix.Search.Lucene.Indexes
+namespace ZenvaLix.Search.Lucene.Indexes
 {
 	internal class LuceneIndexMissingError : Exception
 	{

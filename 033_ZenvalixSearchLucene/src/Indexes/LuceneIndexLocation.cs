@@ -2,10 +2,10 @@ using System.Globalization;
 using System.IO;
 using Lucene.Net.Store;
 using System;
-using Zenvalix.Search.Lucene.Extensions;
+using ZenvaLix.Search.Lucene.Extensions;
 using Directory = Lucene.Net.Store.Directory;
 
-namespace Zenvalix.Search.Lucene.Indexes
+namespace ZenvaLix.Search.Lucene.Indexes
 {
 	/// <summary>
 	/// Resolves one culture's index, taxonomy and suggestion folders and opens them as Lucene

@@ -11,12 +11,12 @@ using Lucene.Net.Facet;
 using Lucene.Net.Index;
 using Lucene.Net.Search;
 using Lucene.Net.Util;
-using Zenvalix.Search.Extensions;
-using Zenvalix.Search.Facets;
-using Zenvalix.Search.Lucene.Extensions;
-using Zenvalix.Search.Models;
+using ZenvaLix.Search.Extensions;
+using ZenvaLix.Search.Facets;
+using ZenvaLix.Search.Lucene.Extensions;
+using ZenvaLix.Search.Models;
 
-namespace Zenvalix.Search.Lucene.Indexes
+namespace ZenvaLix.Search.Lucene.Indexes
 {
     public class LuceneIndexReader<T> : ILuceneIndexReader
     {

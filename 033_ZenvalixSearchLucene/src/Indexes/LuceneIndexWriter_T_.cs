@@ -12,13 +12,13 @@ using Lucene.Net.Facet.Taxonomy;
 using Lucene.Net.Facet.Taxonomy.Directory;
 using Lucene.Net.Index;
 using Lucene.Net.Search;
-using Zenvalix.Extensions;
-using Zenvalix.Infrastructure.Logging;
-using Zenvalix.Search.Extensions;
-using Zenvalix.Search.Lucene.Extensions;
-using Zenvalix.Search.Models;
+using ZenvaLix.Extensions;
+using ZenvaLix.Infrastructure.Logging;
+using ZenvaLix.Search.Extensions;
+using ZenvaLix.Search.Lucene.Extensions;
+using ZenvaLix.Search.Models;
 
-namespace Zenvalix.Search.Lucene.Indexes
+namespace ZenvaLix.Search.Lucene.Indexes
 {
     public partial class LuceneIndexWriter<T> : BaseIndexWriter
     {

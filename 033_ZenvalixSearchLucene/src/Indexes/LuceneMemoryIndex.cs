@@ -1,10 +1,10 @@
-namespace Zenvalix.Search.Lucene.Indexes
+namespace ZenvaLix.Search.Lucene.Indexes
 {
     using System.Globalization;
     using global::Lucene.Net.Facet.Taxonomy;
     using global::Lucene.Net.Index;
     using global::Lucene.Net.Search;
-    using Zenvalix.Infrastructure.Logging;
+    using ZenvaLix.Infrastructure.Logging;
 
     /// <summary>
     /// Index over one fixed en-US location; every Find and FindRaw overload ignores its culture

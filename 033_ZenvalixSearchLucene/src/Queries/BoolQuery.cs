@@ -1,7 +1,7 @@
 using Lucene.Net.Index;
 using Lucene.Net.Search;
 
-namespace Zenvalix.Search.Lucene.Queries
+namespace ZenvaLix.Search.Lucene.Queries
 {
     /// <summary>
     /// Matches the exact text of bool.ToString(), "True" or "False", so the indexed value must use

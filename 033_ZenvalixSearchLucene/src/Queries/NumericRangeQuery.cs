@@ -2,9 +2,9 @@ using System;
 using System.Linq.Expressions;
 using Lucene.Net.Documents;
 using Lucene.Net.Search;
-using Zenvalix.Search.Extensions;
+using ZenvaLix.Search.Extensions;
 
-namespace Zenvalix.Search.Lucene.Queries
+namespace ZenvaLix.Search.Lucene.Queries
 {
   /// <summary>
   /// Holds the bounds as unevaluated expressions; GetNumericRangeQuery turns them into a concrete

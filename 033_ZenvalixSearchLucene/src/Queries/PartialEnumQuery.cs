@@ -1,6 +1,6 @@
 using Lucene.Net.Search;
 
-namespace Zenvalix.Search.Lucene.Queries
+namespace ZenvaLix.Search.Lucene.Queries
 {
     /// <summary>
     /// Carries a field name only; it has no matching logic of its own.

@@ -1,6 +1,6 @@
 using Lucene.Net.Search;
 
-namespace Zenvalix.Search.Lucene.Queries
+namespace ZenvaLix.Search.Lucene.Queries
 {
 	/// <summary>
 	/// Slop is the allowed word distance for phrase matching.

@@ -3,7 +3,7 @@ using Lucene.Net.Index;
 using Lucene.Net.Search;
 using System.Collections;
 
-namespace Zenvalix.Search.Lucene.Queries
+namespace ZenvaLix.Search.Lucene.Queries
 {
 
     public class PartialListQuery : Query

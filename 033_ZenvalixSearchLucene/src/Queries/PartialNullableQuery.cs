@@ -3,9 +3,9 @@ using System.Linq.Expressions;
 using Lucene.Net.Documents;
 using Lucene.Net.Index;
 using Lucene.Net.Search;
-using Zenvalix.Search.Extensions;
+using ZenvaLix.Search.Extensions;
 
-namespace Zenvalix.Search.Lucene.Queries
+namespace ZenvaLix.Search.Lucene.Queries
 {
 	/// <summary>
 	/// Placeholder query that only carries a value and its type; GetNullableQuery turns it into a

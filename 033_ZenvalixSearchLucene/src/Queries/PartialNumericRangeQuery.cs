@@ -2,9 +2,9 @@ using System;
 using System.Linq.Expressions;
 using Lucene.Net.Documents;
 using Lucene.Net.Search;
-using Zenvalix.Search.Extensions;
+using ZenvaLix.Search.Extensions;
 
-namespace Zenvalix.Search.Lucene.Queries
+namespace ZenvaLix.Search.Lucene.Queries
 {
 	/// <summary>
 	/// Bounds are kept as expressions and only evaluated when the field type is known.

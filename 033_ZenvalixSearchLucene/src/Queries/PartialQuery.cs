@@ -2,7 +2,7 @@ using System;
 using Lucene.Net.Index;
 using Lucene.Net.Search;
 
-namespace Zenvalix.Search.Lucene.Queries
+namespace ZenvaLix.Search.Lucene.Queries
 {
 	/// <summary>
 	/// Carries a field, value and operator for later translation; it is not executed as a Lucene

@@ -10,13 +10,13 @@ using Lucene.Net.Facet;
 using Lucene.Net.Index;
 using Lucene.Net.Search;
 using Lucene.Net.Util;
-using Zenvalix.Search.Extensions;
-using Zenvalix.Search.Lucene.Extensions;
-using Zenvalix.Search.Models;
-using Zenvalix.Search.NonGeneric;
+using ZenvaLix.Search.Extensions;
+using ZenvaLix.Search.Lucene.Extensions;
+using ZenvaLix.Search.Models;
+using ZenvaLix.Search.NonGeneric;
 using DateTools = Lucene.Net.Documents.DateTools;
 
-namespace Zenvalix.Search.Lucene.Serialization
+namespace ZenvaLix.Search.Lucene.Serialization
 {
     /// <summary>
     /// The Deserializer is responsible for transforming a Lucene.Net entity (<see cref="Document"/>) into a .NET model.

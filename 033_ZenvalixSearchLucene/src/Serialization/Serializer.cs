@@ -8,11 +8,11 @@ using System.Reflection;
 using Lucene.Net.Documents;
 using Lucene.Net.Facet;
 using Lucene.Net.Index;
-using Zenvalix.Extensions;
-using Zenvalix.Search.Extensions;
-using Zenvalix.Search.Models;
+using ZenvaLix.Extensions;
+using ZenvaLix.Search.Extensions;
+using ZenvaLix.Search.Models;
 
-namespace Zenvalix.Search.Lucene.Serialization
+namespace ZenvaLix.Search.Lucene.Serialization
 {
     public partial class Serializer
     {

@@ -2,7 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 
-namespace Zenvalix.Search.Lucene.Toggle
+namespace ZenvaLix.Search.Lucene.Toggle
 {
     public class FileBackedToggle : SimpleToggle
     {

@@ -1,4 +1,4 @@
-namespace Zenvalix.Search.Lucene.Toggle
+namespace ZenvaLix.Search.Lucene.Toggle
 {
     /// <summary>
     /// Configuration side - used in dual configuration scenarios such as index toggling and dead switch failover. 

@@ -1,4 +1,4 @@
-namespace Zenvalix.Search.Lucene.Toggle
+namespace ZenvaLix.Search.Lucene.Toggle
 {
   /// <summary>
   /// Pairs the index side used for reads with the side used for writes.

@@ -1,6 +1,6 @@
 using System;
 
-namespace Zenvalix.Search.Lucene.Toggle
+namespace ZenvaLix.Search.Lucene.Toggle
 {
     public class SimpleToggle
     {

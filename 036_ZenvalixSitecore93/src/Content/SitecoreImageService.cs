@@ -2,13 +2,13 @@ using System.Web;
 using Sitecore;
 using Sitecore.Data.Items;
 using Sitecore.Resources.Media;
-using Zenvalix.Infrastructure;
+using ZenvaLix.Infrastructure;
 
-namespace Zenvalix.Sitecore93.Content
+namespace ZenvaLix.Sitecore93.Content
 {
-    public class SitecoreImageService : Zenvalix.Sitecore.Content.SitecoreImageService
+    public class SitecoreImageService : ZenvaLix.Sitecore.Content.SitecoreImageService
     {
-        public SitecoreImageService(Zenvalix.Infrastructure.Logging.ILoggingService loggingService, Zenvalix.Sitecore.ISitecoreContext sitecoreContext) : base(loggingService, sitecoreContext)
+        public SitecoreImageService(ZenvaLix.Infrastructure.Logging.ILoggingService loggingService, ZenvaLix.Sitecore.ISitecoreContext sitecoreContext) : base(loggingService, sitecoreContext)
         {
         }
         protected override string GetMediaUrl(Item item)

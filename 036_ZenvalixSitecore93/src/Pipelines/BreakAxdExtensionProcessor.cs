@@ -2,7 +2,7 @@ using Sitecore.Pipelines.HttpRequest;
 using System.IO;
 using Sitecore.Diagnostics;
 
-namespace Zenvalix.Sitecore93.Pipelines
+namespace ZenvaLix.Sitecore93.Pipelines
 {
     public class BreakAxdExtensionProcessor : HttpRequestProcessor
     {

@@ -3,7 +3,7 @@ using System.Configuration;
 using ZenvaLix.EntitiesV2;
 using ZenvaLix.BelvoTra.Reporting.Helpers;
 
-namespace ZenvaLix.BelvoTra.Reporting.UI.Umbraco.zenvaLix.BelvoTra
+namespace ZenvaLix.BelvoTra.Reporting.UI.Umbraco.ZenvaLix.BelvoTra
 {
     public class BelvoTra : System.Web.UI.UserControl, INamed
     {

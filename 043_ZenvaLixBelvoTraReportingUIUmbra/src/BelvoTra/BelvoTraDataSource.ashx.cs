@@ -7,7 +7,7 @@ using ZenvaLix.BelvoTra.Reporting.Entities;
 using ZenvaLix.BelvoTra.Reporting.Interfaces;
 using ZenvaLix.BelvoTra.Reporting.Serialisers;
 
-namespace ZenvaLix.BelvoTra.Reporting.UI.Umbraco.zenvaLix.BelvoTra
+namespace ZenvaLix.BelvoTra.Reporting.UI.Umbraco.ZenvaLix.BelvoTra
 {
     /// <summary>
     /// Returns report rows as JSON for the method named in the query string. Session access is

@@ -7,7 +7,7 @@ using ZenvaLix.Infrastructure;
 using ZenvaLix.BelvoTra.Reporting.Helpers;
 using ZenvaLix.EntitiesV2.Constants.AuditLog;
 
-namespace ZenvaLix.BelvoTra.Reporting.UI.Umbraco.zenvaLix.BelvoTra
+namespace ZenvaLix.BelvoTra.Reporting.UI.Umbraco.ZenvaLix.BelvoTra
 {
     public partial class Customers_NewCustomers : ZenvaLixUserControl, INamed
 

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Web.UI;
 using ZenvaLix.BelvoTra.Reporting.Helpers;
 
-namespace ZenvaLix.BelvoTra.Reporting.UI.Umbraco.zenvaLix.BelvoTra
+namespace ZenvaLix.BelvoTra.Reporting.UI.Umbraco.ZenvaLix.BelvoTra
 {
     public partial class Install : Page
     {

@@ -3,7 +3,7 @@ using System.Web.Script.Serialization;
 using ZenvaLix.BelvoTra.Reporting.Helpers;
 
 
-namespace ZenvaLix.BelvoTra.Reporting.UI.Umbraco.zenvaLix.BelvoTra
+namespace ZenvaLix.BelvoTra.Reporting.UI.Umbraco.ZenvaLix.BelvoTra
 {
     public class SendDataToBelvoTra : IHttpHandler
     {

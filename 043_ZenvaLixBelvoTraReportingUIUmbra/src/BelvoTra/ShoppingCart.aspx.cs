@@ -9,7 +9,7 @@ using ZenvaLix.Presentation.Views.Products;
 using ZenvaLix.Presentation.Web.Pages;
 using ICommand = ZenvaLix.Presentation.Web.Pages.ICommand;
 
-namespace ZenvaLix.BelvoTra.Reporting.UI.Umbraco.zenvaLix.BelvoTra
+namespace ZenvaLix.BelvoTra.Reporting.UI.Umbraco.ZenvaLix.BelvoTra
 {
     /// <summary>
     /// Page that serves as its own analytics view; the presenter is given this instance through

@@ -4,7 +4,7 @@ using ZenvaLix.Presentation.Presenters.Analytics;
 using ZenvaLix.Presentation.Views.Analytics;
 using ZenvaLix.Presentation.Web.Pages;
 
-namespace ZenvaLix.BelvoTra.Reporting.UI.Umbraco.zenvaLix.BelvoTra
+namespace ZenvaLix.BelvoTra.Reporting.UI.Umbraco.ZenvaLix.BelvoTra
 {
     public partial class _default : EnsuredPresentedPage<OrderAnalyticsPresenter, IOrderAnalyticsView>, IOrderAnalyticsView, ITabView, ISection
     {

@@ -5,7 +5,7 @@ using ZenvaLix.Presentation.Web.Pages;
 using System.Web.UI.WebControls;
 using ZenvaLix.Infrastructure;
 
-namespace ZenvaLix.BelvoTra.Reporting.UI.Umbraco.zenvaLix.MasterPages
+namespace ZenvaLix.BelvoTra.Reporting.UI.Umbraco.ZenvaLix.MasterPages
 {
     public partial class zenvaLixBelvoTra : MasterPage
     {

@@ -5,7 +5,7 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using ZenvaLix.EntitiesV2;
 
-namespace ZenvaLix.BelvoTra.Reporting.UI.Umbraco.zenvaLix.Reporting
+namespace ZenvaLix.BelvoTra.Reporting.UI.Umbraco.ZenvaLix.Reporting
 {
     public partial class DataPopulate : System.Web.UI.Page
     {

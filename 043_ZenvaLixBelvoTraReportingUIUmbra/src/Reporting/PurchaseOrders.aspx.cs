@@ -4,7 +4,7 @@ using ZenvaLix.Presentation.Presenters.Analytics;
 using ZenvaLix.Presentation.Views.Analytics;
 using ZenvaLix.Presentation.Web.Pages;
 
-namespace ZenvaLix.BelvoTra.Reporting.UI.Umbraco.zenvaLix.Reporting
+namespace ZenvaLix.BelvoTra.Reporting.UI.Umbraco.ZenvaLix.Reporting
 {
     public partial class PurchaseOrders : EnsuredPresentedPage<OrderAnalyticsPresenter, IOrderAnalyticsView>, IOrderAnalyticsView, ITabView, ISection
     {

@@ -1,9 +1,9 @@
 using System.Data.SqlClient;
 using Dapper;
-using Zenvalix.SqlMultiReaderConnector.Interfaces;
+using ZenvaLix.SqlMultiReaderConnector.Interfaces;
 
 
-namespace Zenvalix.SqlMultiReaderConnector.Implementations.Dapper
+namespace ZenvaLix.SqlMultiReaderConnector.Implementations.Dapper
 {
     internal class SqlConnectionWrapper : ISqlMultireaderConnection
     {

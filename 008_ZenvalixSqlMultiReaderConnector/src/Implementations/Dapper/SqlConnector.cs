@@ -1,6 +1,6 @@
-using Zenvalix.Infrastructure.Configuration;
-using Zenvalix.SqlMultiReaderConnector.Interfaces;
-namespace Zenvalix.SqlMultiReaderConnector.Implementations.Dapper
+using ZenvaLix.Infrastructure.Configuration;
+using ZenvaLix.SqlMultiReaderConnector.Interfaces;
+namespace ZenvaLix.SqlMultiReaderConnector.Implementations.Dapper
 {
     /// <summary>
     /// Resolves the connection string on every Open, so configuration changes apply to later

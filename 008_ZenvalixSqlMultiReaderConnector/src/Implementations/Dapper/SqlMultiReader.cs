@@ -1,9 +1,9 @@
 using System.Collections.Generic;
 using Dapper;
-using Zenvalix.Infrastructure.Configuration;
-using Zenvalix.SqlMultiReaderConnector.Interfaces;
+using ZenvaLix.Infrastructure.Configuration;
+using ZenvaLix.SqlMultiReaderConnector.Interfaces;
 
-namespace Zenvalix.SqlMultiReaderConnector.Implementations.Dapper
+namespace ZenvaLix.SqlMultiReaderConnector.Implementations.Dapper
 {
     /// <summary>
     /// Wraps one Dapper grid; each ReadNext call consumes the next result set in order.

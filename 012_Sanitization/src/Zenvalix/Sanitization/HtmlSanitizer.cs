@@ -1,6 +1,6 @@
-using Zenvalix.Security;
+using ZenvaLix.Security;
 
-namespace Zenvalix.Sanitization
+namespace ZenvaLix.Sanitization
 {
     public class HtmlSanitizer: IHtmlSanitizer
     {

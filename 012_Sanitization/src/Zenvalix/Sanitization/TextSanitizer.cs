@@ -1,8 +1,8 @@
 using System.Web;
 using System.Web.Security.AntiXss;
-using Zenvalix.Security;
+using ZenvaLix.Security;
 
-namespace Zenvalix.Sanitization
+namespace ZenvaLix.Sanitization
 {
     public class TextSanitizer : ITextSanitizer
     {

@@ -1,7 +1,7 @@
 using System;
-using Zenvalix.EntitiesV2;
+using ZenvaLix.EntitiesV2;
 
-namespace Zenvalix.Catalog
+namespace ZenvaLix.Catalog
 {
     /// <summary>
     /// Kept for existing callers; new code should call IProductPriceCalculationService directly.

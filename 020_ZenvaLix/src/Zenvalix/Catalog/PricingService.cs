@@ -1,12 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Zenvalix.Catalog.Models;
-using Zenvalix.EntitiesV2;
-using Zenvalix.EntitiesV2.Querying;
-using Zenvalix.Infrastructure.Components.Windsor;
+using ZenvaLix.Catalog.Models;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.EntitiesV2.Querying;
+using ZenvaLix.Infrastructure.Components.Windsor;
 
-namespace Zenvalix.Catalog
+namespace ZenvaLix.Catalog
 {
     [Obsolete("Use IProductPriceCalculationService instead.")]
     public class PricingService : IPricingService

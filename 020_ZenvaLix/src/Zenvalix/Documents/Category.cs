@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-namespace Zenvalix.Documents
+namespace ZenvaLix.Documents
 {
     /// <summary>
     /// A category node: it can hold nested categories and refers to products by id rather than

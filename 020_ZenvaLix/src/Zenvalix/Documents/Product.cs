@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-namespace Zenvalix.Documents
+namespace ZenvaLix.Documents
 {
     /// <summary>
     /// A product document; variants are held as nested Product instances in Variants.

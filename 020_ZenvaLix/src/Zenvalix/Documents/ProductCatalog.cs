@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-namespace Zenvalix.Documents
+namespace ZenvaLix.Documents
 {
     /// <summary>
     /// A catalog document: top-level categories with their own nested trees, plus culture-aware

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Threading;
 
-namespace Zenvalix.Documents
+namespace ZenvaLix.Documents
 {
     /// <summary>
     /// Property values keyed first by culture code, then by property name; culture-neutral values

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-namespace Zenvalix.Documents
+namespace ZenvaLix.Documents
 {
     /// <summary>
     /// A flat search hit: identity, display name and icon, plus the item types it matches.

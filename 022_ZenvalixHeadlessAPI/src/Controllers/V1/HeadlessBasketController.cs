@@ -11,26 +11,26 @@ using System.Web.Http;
 using AutoMapper;
 using FluentValidation.Validators;
 using J2N.Collections.Generic.Extensions;
-using Zenvalix.Extensions;
-using Zenvalix.Infrastructure;
-using Zenvalix.Pipelines;
-using Zenvalix.Headless.API.Infrastructure.Helpers;
-using Zenvalix.Headless.API.Models.V1;
-using Zenvalix.Headless.API.Models.V1.Request;
-using Zenvalix.Headless.API.Models.V1.ViewModels;
-using Zenvalix.Headless.Application;
-using Zenvalix.Headless.Application.Exceptions;
-using Zenvalix.Headless.Application.Services;
-using Zenvalix.Headless.Application.Services.Pipelines;
-using Zenvalix.Headless.Authentication;
-using Zenvalix.Headless.Common.Extensions;
-using Zenvalix.Headless.Domain;
-using Zenvalix.Infrastructure.Logging;
-using Zenvalix.Headless.Mvc.ModelBinders;
+using ZenvaLix.Extensions;
+using ZenvaLix.Infrastructure;
+using ZenvaLix.Pipelines;
+using ZenvaLix.Headless.API.Infrastructure.Helpers;
+using ZenvaLix.Headless.API.Models.V1;
+using ZenvaLix.Headless.API.Models.V1.Request;
+using ZenvaLix.Headless.API.Models.V1.ViewModels;
+using ZenvaLix.Headless.Application;
+using ZenvaLix.Headless.Application.Exceptions;
+using ZenvaLix.Headless.Application.Services;
+using ZenvaLix.Headless.Application.Services.Pipelines;
+using ZenvaLix.Headless.Authentication;
+using ZenvaLix.Headless.Common.Extensions;
+using ZenvaLix.Headless.Domain;
+using ZenvaLix.Infrastructure.Logging;
+using ZenvaLix.Headless.Mvc.ModelBinders;
 using NSwag.Annotations;
-using AuthorizeAttribute = Zenvalix.Headless.Authentication.AuthorizeAttribute;
+using AuthorizeAttribute = ZenvaLix.Headless.Authentication.AuthorizeAttribute;
 
-namespace Zenvalix.Headless.API.Controllers.V1
+namespace ZenvaLix.Headless.API.Controllers.V1
 {
     [RoutePrefix("api/v1/baskets")]
     public class HeadlessBasketController : BaseController

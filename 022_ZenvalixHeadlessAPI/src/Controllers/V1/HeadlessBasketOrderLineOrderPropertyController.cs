@@ -1,31 +1,31 @@
 using AutoMapper;
 using NSwag.Annotations;
-using Zenvalix.Headless.API.Filters;
-using Zenvalix.Headless.API.Infrastructure.Helpers;
-using Zenvalix.Headless.API.Models.V1;
-using Zenvalix.Headless.API.Models.V1.Basket;
-using Zenvalix.Headless.API.Models.V1.Request;
-using Zenvalix.Headless.API.Models.V1.ViewModels;
-using Zenvalix.Headless.Application.Exceptions;
-using Zenvalix.Headless.Application.Parameters;
-using Zenvalix.Headless.Application.Services;
-using Zenvalix.Headless.Authentication;
-using Zenvalix.Headless.Common.Extensions;
-using Zenvalix.Headless.Domain;
-using Zenvalix.Headless.Mvc.ModelBinders;
-using Zenvalix.Infrastructure;
-using Zenvalix.Infrastructure.Logging;
+using ZenvaLix.Headless.API.Filters;
+using ZenvaLix.Headless.API.Infrastructure.Helpers;
+using ZenvaLix.Headless.API.Models.V1;
+using ZenvaLix.Headless.API.Models.V1.Basket;
+using ZenvaLix.Headless.API.Models.V1.Request;
+using ZenvaLix.Headless.API.Models.V1.ViewModels;
+using ZenvaLix.Headless.Application.Exceptions;
+using ZenvaLix.Headless.Application.Parameters;
+using ZenvaLix.Headless.Application.Services;
+using ZenvaLix.Headless.Authentication;
+using ZenvaLix.Headless.Common.Extensions;
+using ZenvaLix.Headless.Domain;
+using ZenvaLix.Headless.Mvc.ModelBinders;
+using ZenvaLix.Infrastructure;
+using ZenvaLix.Infrastructure.Logging;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Net;
 using System.Threading;
 using System.Web.Http;
-using Zenvalix.Extensions;
-using static Zenvalix.Headless.Mvc.ModelBinders.ClaimBinder;
-using AuthorizeAttribute = Zenvalix.Headless.Authentication.AuthorizeAttribute;
+using ZenvaLix.Extensions;
+using static ZenvaLix.Headless.Mvc.ModelBinders.ClaimBinder;
+using AuthorizeAttribute = ZenvaLix.Headless.Authentication.AuthorizeAttribute;
 
-namespace Zenvalix.Headless.API.Controllers.V1 {
+namespace ZenvaLix.Headless.API.Controllers.V1 {
     [RoutePrefix("api/v1/baskets")]
     public class HeadlessBasketOrderLineOrderPropertyController: BaseController {
         /// <summary>

@@ -1,4 +1,4 @@
-namespace Zenvalix.Headless.API.Controllers.V1
+namespace ZenvaLix.Headless.API.Controllers.V1
 {
     using AutoMapper;
     using NSwag.Annotations;
@@ -7,18 +7,18 @@ namespace Zenvalix.Headless.API.Controllers.V1
     using System.Net;
     using System.Threading;
     using System.Web.Http;
-    using Zenvalix.Extensions;
-    using Zenvalix.Headless.API.Infrastructure.Helpers;
-    using Zenvalix.Headless.API.Models.V1;
-    using Zenvalix.Headless.API.Models.V1.Request;
-    using Zenvalix.Headless.API.Models.V1.ViewModels;
-    using Zenvalix.Headless.Application.Exceptions;
-    using Zenvalix.Headless.Application.Services;
-    using Zenvalix.Headless.Authentication;
-    using Zenvalix.Headless.Common.Extensions;
-    using Zenvalix.Headless.Mvc.ModelBinders;
-    using Zenvalix.Infrastructure;
-    using Zenvalix.Infrastructure.Logging;
+    using ZenvaLix.Extensions;
+    using ZenvaLix.Headless.API.Infrastructure.Helpers;
+    using ZenvaLix.Headless.API.Models.V1;
+    using ZenvaLix.Headless.API.Models.V1.Request;
+    using ZenvaLix.Headless.API.Models.V1.ViewModels;
+    using ZenvaLix.Headless.Application.Exceptions;
+    using ZenvaLix.Headless.Application.Services;
+    using ZenvaLix.Headless.Authentication;
+    using ZenvaLix.Headless.Common.Extensions;
+    using ZenvaLix.Headless.Mvc.ModelBinders;
+    using ZenvaLix.Infrastructure;
+    using ZenvaLix.Infrastructure.Logging;
 
     /// <summary>
     /// Routes under api/v1/baskets for custom properties on a basket. Every action needs an

@@ -1,4 +1,4 @@
-namespace Zenvalix.Headless.API.Controllers.V1
+namespace ZenvaLix.Headless.API.Controllers.V1
 {
     using AutoMapper;
     using NSwag.Annotations;
@@ -6,14 +6,14 @@ namespace Zenvalix.Headless.API.Controllers.V1
     using System.Net;
     using System.Threading;
     using System.Web.Http;
-    using Zenvalix.Headless.API.Models.V1;
-    using Zenvalix.Headless.API.Models.V1.Request;
-    using Zenvalix.Headless.API.Models.V1.ViewModels;
-    using Zenvalix.Headless.Application.Services;
-    using Zenvalix.Headless.Authentication;
-    using Zenvalix.Headless.Mvc.ModelBinders;
-    using Zenvalix.Infrastructure;
-    using Zenvalix.Infrastructure.Logging;
+    using ZenvaLix.Headless.API.Models.V1;
+    using ZenvaLix.Headless.API.Models.V1.Request;
+    using ZenvaLix.Headless.API.Models.V1.ViewModels;
+    using ZenvaLix.Headless.Application.Services;
+    using ZenvaLix.Headless.Authentication;
+    using ZenvaLix.Headless.Mvc.ModelBinders;
+    using ZenvaLix.Infrastructure;
+    using ZenvaLix.Infrastructure.Logging;
 
     /// <summary>
     /// Lists product catalogs for the calling store, filtered by the price group in the query.

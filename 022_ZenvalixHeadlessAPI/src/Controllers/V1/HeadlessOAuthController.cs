@@ -11,22 +11,22 @@ using System.Threading.Tasks;
 using System.Web.Http;
 using System.Web.Http.ModelBinding;
 using NSwag.Annotations;
-using Zenvalix.Headless.Annotations;
-using Zenvalix.Headless.API.Infrastructure.Attributes;
-using Zenvalix.Headless.API.Infrastructure.Extensions;
-using Zenvalix.Headless.API.Models.V1.Request;
-using APILoggingService = Zenvalix.Infrastructure.Logging.ILoggingService;
-using AuthorizeAttribute = Zenvalix.Headless.Authentication.AuthorizeAttribute;
-using Zenvalix.Headless.API.Models.V1.ViewModels;
-using Zenvalix.Headless.Application;
-using Zenvalix.Headless.Application.Exceptions;
-using Zenvalix.Headless.Application.Services;
-using Zenvalix.Headless.Authentication;
-using Zenvalix.Headless.Common.Extensions;
-using Zenvalix.Headless.Domain;
-using Zenvalix.Headless.Mvc.ModelBinders;
+using ZenvaLix.Headless.Annotations;
+using ZenvaLix.Headless.API.Infrastructure.Attributes;
+using ZenvaLix.Headless.API.Infrastructure.Extensions;
+using ZenvaLix.Headless.API.Models.V1.Request;
+using APILoggingService = ZenvaLix.Infrastructure.Logging.ILoggingService;
+using AuthorizeAttribute = ZenvaLix.Headless.Authentication.AuthorizeAttribute;
+using ZenvaLix.Headless.API.Models.V1.ViewModels;
+using ZenvaLix.Headless.Application;
+using ZenvaLix.Headless.Application.Exceptions;
+using ZenvaLix.Headless.Application.Services;
+using ZenvaLix.Headless.Authentication;
+using ZenvaLix.Headless.Common.Extensions;
+using ZenvaLix.Headless.Domain;
+using ZenvaLix.Headless.Mvc.ModelBinders;
 
-namespace Zenvalix.Headless.API.Controllers.V1
+namespace ZenvaLix.Headless.API.Controllers.V1
 {
     /// <summary>
     ///   Provides functionality to initiate OAuth authorization.  
@@ -38,7 +38,7 @@ namespace Zenvalix.Headless.API.Controllers.V1
     {
         private readonly APILoggingService _logger;
         private readonly IAuthenticationService _authenticationService;
-        private readonly Zenvalix.Infrastructure.Runtime.ISystemClock _systemClock;
+        private readonly ZenvaLix.Infrastructure.Runtime.ISystemClock _systemClock;
         private readonly IAuthorizer _authorizer;
 
         /// <summary>
@@ -46,11 +46,11 @@ namespace Zenvalix.Headless.API.Controllers.V1
         /// </summary>
         public HeadlessOAuthController()
         {
-            _logger = Zenvalix.Infrastructure.ObjectFactory.Instance
+            _logger = ZenvaLix.Infrastructure.ObjectFactory.Instance
                 .Resolve<APILoggingService>();
-            _authenticationService = Zenvalix.Infrastructure.ObjectFactory.Instance.Resolve<IAuthenticationService>();
-            _systemClock = Zenvalix.Infrastructure.ObjectFactory.Instance.Resolve<Zenvalix.Infrastructure.Runtime.ISystemClock>();
-            _authorizer = Zenvalix.Infrastructure.ObjectFactory.Instance.Resolve<IAuthorizer>();
+            _authenticationService = ZenvaLix.Infrastructure.ObjectFactory.Instance.Resolve<IAuthenticationService>();
+            _systemClock = ZenvaLix.Infrastructure.ObjectFactory.Instance.Resolve<ZenvaLix.Infrastructure.Runtime.ISystemClock>();
+            _authorizer = ZenvaLix.Infrastructure.ObjectFactory.Instance.Resolve<IAuthorizer>();
         }
 
         /// <summary>

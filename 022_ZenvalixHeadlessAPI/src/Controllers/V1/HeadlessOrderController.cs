@@ -4,17 +4,17 @@ using System.Threading;
 using System.Web.Http;
 using AutoMapper;
 using NSwag.Annotations;
-using Zenvalix.Headless.Annotations;
-using Zenvalix.Headless.API.Models.V1.ViewModels;
-using APILoggingService = Zenvalix.Infrastructure.Logging.ILoggingService;
-using AuthorizeAttribute = Zenvalix.Headless.Authentication.AuthorizeAttribute;
-using Zenvalix.Headless.Application.Exceptions;
-using Zenvalix.Headless.Application.Services;
-using Zenvalix.Headless.Authentication;
-using Zenvalix.Headless.Domain;
-using Zenvalix.Headless.Mvc.ModelBinders;
+using ZenvaLix.Headless.Annotations;
+using ZenvaLix.Headless.API.Models.V1.ViewModels;
+using APILoggingService = ZenvaLix.Infrastructure.Logging.ILoggingService;
+using AuthorizeAttribute = ZenvaLix.Headless.Authentication.AuthorizeAttribute;
+using ZenvaLix.Headless.Application.Exceptions;
+using ZenvaLix.Headless.Application.Services;
+using ZenvaLix.Headless.Authentication;
+using ZenvaLix.Headless.Domain;
+using ZenvaLix.Headless.Mvc.ModelBinders;
 
-namespace Zenvalix.Headless.API.Controllers.V1
+namespace ZenvaLix.Headless.API.Controllers.V1
 {
     /// <summary>
     /// Order lookup is scoped to the authenticated store, using both the clientId and legacyStoreId
@@ -29,9 +29,9 @@ namespace Zenvalix.Headless.API.Controllers.V1
 
         public HeadlessOrderController()
         {
-            _orderService = Zenvalix.Infrastructure.ObjectFactory.Instance.Resolve<IOrderService>();
-            _mapper = Zenvalix.Infrastructure.ObjectFactory.Instance.Resolve<IMapper>();
-            _loggingService = Zenvalix.Infrastructure.ObjectFactory.Instance.Resolve<APILoggingService>();
+            _orderService = ZenvaLix.Infrastructure.ObjectFactory.Instance.Resolve<IOrderService>();
+            _mapper = ZenvaLix.Infrastructure.ObjectFactory.Instance.Resolve<IMapper>();
+            _loggingService = ZenvaLix.Infrastructure.ObjectFactory.Instance.Resolve<APILoggingService>();
         }
 
         [HttpGet]

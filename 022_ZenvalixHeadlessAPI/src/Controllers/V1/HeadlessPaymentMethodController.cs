@@ -4,18 +4,18 @@ using System.Threading;
 using System.Web.Http;
 using AutoMapper;
 using NSwag.Annotations;
-using Zenvalix.Headless.Annotations;
-using Zenvalix.Headless.API.Models.V1.Request;
-using Zenvalix.Headless.API.Models.V1.ViewModels;
-using APILoggingService = Zenvalix.Infrastructure.Logging.ILoggingService;
-using AuthorizeAttribute = Zenvalix.Headless.Authentication.AuthorizeAttribute;
-using Zenvalix.Headless.Application.Exceptions;
-using Zenvalix.Headless.Application.Services;
-using Zenvalix.Headless.Authentication;
-using Zenvalix.Headless.Domain;
-using Zenvalix.Headless.Mvc.ModelBinders;
+using ZenvaLix.Headless.Annotations;
+using ZenvaLix.Headless.API.Models.V1.Request;
+using ZenvaLix.Headless.API.Models.V1.ViewModels;
+using APILoggingService = ZenvaLix.Infrastructure.Logging.ILoggingService;
+using AuthorizeAttribute = ZenvaLix.Headless.Authentication.AuthorizeAttribute;
+using ZenvaLix.Headless.Application.Exceptions;
+using ZenvaLix.Headless.Application.Services;
+using ZenvaLix.Headless.Authentication;
+using ZenvaLix.Headless.Domain;
+using ZenvaLix.Headless.Mvc.ModelBinders;
 
-namespace Zenvalix.Headless.API.Controllers.V1
+namespace ZenvaLix.Headless.API.Controllers.V1
 {
     /// <summary>
     /// Payment method listing is filtered by country, optionally by price group, and scoped to the
@@ -32,9 +32,9 @@ namespace Zenvalix.Headless.API.Controllers.V1
 
         public HeadlessPaymentMethodController()
         {
-            _mapper = Zenvalix.Infrastructure.ObjectFactory.Instance.Resolve<IMapper>();
-            _loggingService = Zenvalix.Infrastructure.ObjectFactory.Instance.Resolve<APILoggingService>();
-            _paymentMethodService = Zenvalix.Infrastructure.ObjectFactory.Instance.Resolve<IPaymentMethodService>();
+            _mapper = ZenvaLix.Infrastructure.ObjectFactory.Instance.Resolve<IMapper>();
+            _loggingService = ZenvaLix.Infrastructure.ObjectFactory.Instance.Resolve<APILoggingService>();
+            _paymentMethodService = ZenvaLix.Infrastructure.ObjectFactory.Instance.Resolve<IPaymentMethodService>();
         }
 
         [HttpGet]

@@ -3,19 +3,19 @@ using System.Net;
 using System.Threading;
 using System.Web.Http;
 using AutoMapper;
-using Zenvalix.Headless.API.Models.V1.Request;
-using Zenvalix.Headless.API.Models.V1.ViewModels;
-using Zenvalix.Headless.Application.Exceptions;
-using Zenvalix.Headless.Application.Services;
-using Zenvalix.Headless.Authentication;
-using Zenvalix.Headless.Domain;
-using Zenvalix.Headless.Mvc.ModelBinders;
-using Zenvalix.Infrastructure;
-using Zenvalix.Infrastructure.Logging;
+using ZenvaLix.Headless.API.Models.V1.Request;
+using ZenvaLix.Headless.API.Models.V1.ViewModels;
+using ZenvaLix.Headless.Application.Exceptions;
+using ZenvaLix.Headless.Application.Services;
+using ZenvaLix.Headless.Authentication;
+using ZenvaLix.Headless.Domain;
+using ZenvaLix.Headless.Mvc.ModelBinders;
+using ZenvaLix.Infrastructure;
+using ZenvaLix.Infrastructure.Logging;
 using NSwag.Annotations;
-using AuthorizeAttribute = Zenvalix.Headless.Authentication.AuthorizeAttribute;
+using AuthorizeAttribute = ZenvaLix.Headless.Authentication.AuthorizeAttribute;
 
-namespace Zenvalix.Headless.API.Controllers.V1
+namespace ZenvaLix.Headless.API.Controllers.V1
 {
     /// <summary>
     /// Every route in this controller sits under api/v1/shipping-methods, so the single action

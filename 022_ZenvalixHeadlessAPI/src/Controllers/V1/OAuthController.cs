@@ -11,24 +11,24 @@ using System.Threading.Tasks;
 using System.Web.Http;
 using System.Web.Http.ModelBinding;
 using AutoMapper;
-using Zenvalix.Headless.API.Infrastructure.Extensions;
-using Zenvalix.Headless.API.Models.V1.Request;
-using Zenvalix.Headless.API.Models.V1.ViewModels;
-using Zenvalix.Headless.Application;
-using Zenvalix.Headless.Application.Exceptions;
-using Zenvalix.Headless.Application.Services;
-using Zenvalix.Headless.Authentication;
-using Zenvalix.Headless.Common.Extensions;
-using Zenvalix.Headless.Domain;
-using Zenvalix.Headless.Mvc.ModelBinders;
-using Zenvalix.Infrastructure;
-using Zenvalix.Infrastructure.Logging;
-using Zenvalix.Infrastructure.Runtime;
+using ZenvaLix.Headless.API.Infrastructure.Extensions;
+using ZenvaLix.Headless.API.Models.V1.Request;
+using ZenvaLix.Headless.API.Models.V1.ViewModels;
+using ZenvaLix.Headless.Application;
+using ZenvaLix.Headless.Application.Exceptions;
+using ZenvaLix.Headless.Application.Services;
+using ZenvaLix.Headless.Authentication;
+using ZenvaLix.Headless.Common.Extensions;
+using ZenvaLix.Headless.Domain;
+using ZenvaLix.Headless.Mvc.ModelBinders;
+using ZenvaLix.Infrastructure;
+using ZenvaLix.Infrastructure.Logging;
+using ZenvaLix.Infrastructure.Runtime;
 using NSwag.Annotations;
-using AuthorizeAttribute = Zenvalix.Headless.Authentication.AuthorizeAttribute;
-using OpenApiControllerAttribute = Zenvalix.Headless.Annotations.OpenApiControllerAttribute;
+using AuthorizeAttribute = ZenvaLix.Headless.Authentication.AuthorizeAttribute;
+using OpenApiControllerAttribute = ZenvaLix.Headless.Annotations.OpenApiControllerAttribute;
 
-namespace Zenvalix.Headless.API.Controllers.V1
+namespace ZenvaLix.Headless.API.Controllers.V1
 {
     /// <summary>
     /// Sign-in endpoints: connect issues a short-lived code, token exchanges it or a refresh token

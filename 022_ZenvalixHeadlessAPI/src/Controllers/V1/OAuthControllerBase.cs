@@ -1,16 +1,16 @@
-using Zenvalix.Headless.API.Models.V1.Request;
-using Zenvalix.Headless.API.Models.V1.ViewModels;
-using Zenvalix.Headless.Application.Exceptions;
-using Zenvalix.Headless.Common.Extensions;
-using Zenvalix.Infrastructure;
-using Zenvalix.Infrastructure.Logging;
+using ZenvaLix.Headless.API.Models.V1.Request;
+using ZenvaLix.Headless.API.Models.V1.ViewModels;
+using ZenvaLix.Headless.Application.Exceptions;
+using ZenvaLix.Headless.Common.Extensions;
+using ZenvaLix.Infrastructure;
+using ZenvaLix.Infrastructure.Logging;
 using System;
 using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Runtime.Serialization;
 using System.Web.Http;
 
-namespace Zenvalix.Headless.API.Controllers.V1
+namespace ZenvaLix.Headless.API.Controllers.V1
 {
     /// <summary>
     /// Shared helpers that build OAuth-style error replies, as JSON or as HTML, all with status

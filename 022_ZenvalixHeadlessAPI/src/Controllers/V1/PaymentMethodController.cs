@@ -3,18 +3,18 @@ using System.Runtime.InteropServices;
 using System.Threading;
 using System.Web.Http;
 using AutoMapper;
-using Zenvalix.Headless.API.Models.V1.Request;
-using Zenvalix.Headless.API.Models.V1.ViewModels;
-using Zenvalix.Headless.Application.Exceptions;
-using Zenvalix.Headless.Application.Services;
-using Zenvalix.Headless.Authentication;
-using Zenvalix.Headless.Domain;
-using Zenvalix.Headless.Mvc.ModelBinders.ClaimBinder;
-using Zenvalix.Infrastructure;
-using Zenvalix.Infrastructure.Logging;
+using ZenvaLix.Headless.API.Models.V1.Request;
+using ZenvaLix.Headless.API.Models.V1.ViewModels;
+using ZenvaLix.Headless.Application.Exceptions;
+using ZenvaLix.Headless.Application.Services;
+using ZenvaLix.Headless.Authentication;
+using ZenvaLix.Headless.Domain;
+using ZenvaLix.Headless.Mvc.ModelBinders.ClaimBinder;
+using ZenvaLix.Infrastructure;
+using ZenvaLix.Infrastructure.Logging;
 using NSwag.Annotations;
 
-namespace Zenvalix.Headless.API.Controllers.V1
+namespace ZenvaLix.Headless.API.Controllers.V1
 {
     [RoutePrefix("api/v1/payment-methods")]
     public class PaymentMethodController : BaseController
@@ -38,7 +38,7 @@ namespace Zenvalix.Headless.API.Controllers.V1
         /// storeId comes from the "clientId" claim of the authenticated token and is hidden from
         /// the OpenAPI document, so a caller cannot choose another store.
         /// </summary>
-        [Zenvalix.Headless.Authentication.Authorize]
+        [ZenvaLix.Headless.Authentication.Authorize]
         [HttpGet]
         [Route("")]
         [OpenApiOperation("getPaymentMethods", "Get Payment Methods", "Get the available payment methods")]

@@ -2,17 +2,17 @@ using System;
 using System.Threading;
 using System.Web.Http;
 using AutoMapper;
-using Zenvalix.Headless.API.Models.V1.Request;
-using Zenvalix.Headless.API.Models.V1.ViewModels;
-using Zenvalix.Headless.Application.Services;
-using Zenvalix.Headless.Authentication;
-using Zenvalix.Headless.Domain;
-using Zenvalix.Headless.Mvc.ModelBinders.ClaimBinder;
-using Zenvalix.Infrastructure;
-using Zenvalix.Infrastructure.Logging;
+using ZenvaLix.Headless.API.Models.V1.Request;
+using ZenvaLix.Headless.API.Models.V1.ViewModels;
+using ZenvaLix.Headless.Application.Services;
+using ZenvaLix.Headless.Authentication;
+using ZenvaLix.Headless.Domain;
+using ZenvaLix.Headless.Mvc.ModelBinders.ClaimBinder;
+using ZenvaLix.Infrastructure;
+using ZenvaLix.Infrastructure.Logging;
 using NSwag.Annotations;
 
-namespace Zenvalix.Headless.API.Controllers.V1
+namespace ZenvaLix.Headless.API.Controllers.V1
 {
     [RoutePrefix("api/v1/price-groups")]
     public class PriceGroupController : BaseController
@@ -36,7 +36,7 @@ namespace Zenvalix.Headless.API.Controllers.V1
         /// Both store identifiers come from token claims and are hidden from OpenAPI. legacyStoreId
         /// is the integer claim "legacyStoreId", and storeId is the GUID claim "clientId".
         /// </summary>
-        [Zenvalix.Headless.Authentication.Authorize]
+        [ZenvaLix.Headless.Authentication.Authorize]
         [HttpGet]
         [Route("")]
         [OpenApiOperation("getPriceGroups", "Get Price Groups", "Get the available price groups")]

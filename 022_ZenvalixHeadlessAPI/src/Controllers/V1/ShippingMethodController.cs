@@ -3,18 +3,18 @@ using System.Runtime.InteropServices;
 using System.Threading;
 using System.Web.Http;
 using AutoMapper;
-using Zenvalix.Headless.API.Models.V1.Request;
-using Zenvalix.Headless.API.Models.V1.ViewModels;
-using Zenvalix.Headless.Application.Exceptions;
-using Zenvalix.Headless.Application.Services;
-using Zenvalix.Headless.Authentication;
-using Zenvalix.Headless.Domain;
-using Zenvalix.Headless.Mvc.ModelBinders.ClaimBinder;
-using Zenvalix.Infrastructure;
-using Zenvalix.Infrastructure.Logging;
+using ZenvaLix.Headless.API.Models.V1.Request;
+using ZenvaLix.Headless.API.Models.V1.ViewModels;
+using ZenvaLix.Headless.Application.Exceptions;
+using ZenvaLix.Headless.Application.Services;
+using ZenvaLix.Headless.Authentication;
+using ZenvaLix.Headless.Domain;
+using ZenvaLix.Headless.Mvc.ModelBinders.ClaimBinder;
+using ZenvaLix.Infrastructure;
+using ZenvaLix.Infrastructure.Logging;
 using NSwag.Annotations;
 
-namespace Zenvalix.Headless.API.Controllers.V1
+namespace ZenvaLix.Headless.API.Controllers.V1
 {
     [RoutePrefix("api/v1/shipping-methods")]
     public class ShippingMethodController : BaseController
@@ -33,7 +33,7 @@ namespace Zenvalix.Headless.API.Controllers.V1
             _shippingMethodService = ObjectFactory.Instance.Resolve<IShippingMethodService>();
         }
 
-        [Zenvalix.Headless.Authentication.Authorize]
+        [ZenvaLix.Headless.Authentication.Authorize]
         [HttpGet]
         [Route("")]
         [OpenApiOperation("getShippingMethods", "Get Shipping Methods", "Get the available shipping methods")]

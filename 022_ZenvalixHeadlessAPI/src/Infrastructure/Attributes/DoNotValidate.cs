@@ -1,4 +1,4 @@
-namespace Zenvalix.Headless.API.Infrastructure.Attributes
+namespace ZenvaLix.Headless.API.Infrastructure.Attributes
 {
     using System;
     

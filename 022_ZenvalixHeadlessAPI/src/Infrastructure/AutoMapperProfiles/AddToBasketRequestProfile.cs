@@ -1,8 +1,8 @@
 using AutoMapper;
-using Zenvalix.Headless.API.Models.V1.Request;
-using Zenvalix.Headless.Domain;
+using ZenvaLix.Headless.API.Models.V1.Request;
+using ZenvaLix.Headless.Domain;
 
-namespace Zenvalix.Headless.API.Infrastructure.AutoMapperProfiles
+namespace ZenvaLix.Headless.API.Infrastructure.AutoMapperProfiles
 {
     /// <summary>
     /// Profile turning an add-to-basket request into the domain input.

@@ -1,9 +1,9 @@
 using System;
 using AutoMapper;
-using Zenvalix.Headless.API.Models.V1.Request;
-using Zenvalix.Headless.Domain;
+using ZenvaLix.Headless.API.Models.V1.Request;
+using ZenvaLix.Headless.Domain;
 
-namespace Zenvalix.Headless.API.Infrastructure.AutoMapperProfiles
+namespace ZenvaLix.Headless.API.Infrastructure.AutoMapperProfiles
 {
     public class CatalogsInputProfile : Profile
     {

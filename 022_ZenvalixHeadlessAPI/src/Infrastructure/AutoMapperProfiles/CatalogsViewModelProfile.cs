@@ -1,8 +1,8 @@
 using AutoMapper;
-using Zenvalix.Headless.API.Models.V1.ViewModels;
-using Zenvalix.Headless.Domain;
+using ZenvaLix.Headless.API.Models.V1.ViewModels;
+using ZenvaLix.Headless.Domain;
 
-namespace Zenvalix.Headless.API.Infrastructure.AutoMapperProfiles
+namespace ZenvaLix.Headless.API.Infrastructure.AutoMapperProfiles
 {
     public class CatalogsViewModelProfile:Profile
     {

@@ -1,8 +1,8 @@
 using AutoMapper;
-using Zenvalix.Headless.API.Models.V1.ViewModels;
-using Zenvalix.Headless.Domain;
+using ZenvaLix.Headless.API.Models.V1.ViewModels;
+using ZenvaLix.Headless.Domain;
 
-namespace Zenvalix.Headless.API.Infrastructure.AutoMapperProfiles
+namespace ZenvaLix.Headless.API.Infrastructure.AutoMapperProfiles
 {
     /// <summary>
     /// Builds the compact basket summary from a purchase order and from the result of each basket
@@ -16,7 +16,7 @@ namespace Zenvalix.Headless.API.Infrastructure.AutoMapperProfiles
             // whatever the MiniBasketViewModel constructor gives them; any caller filling them
             // must do so after mapping. Ignoring them explicitly also keeps configuration
             // validation passing for these unmapped members.
-            CreateMap<Zenvalix.EntitiesV2.PurchaseOrder, MiniBasketViewModel>()
+            CreateMap<ZenvaLix.EntitiesV2.PurchaseOrder, MiniBasketViewModel>()
                 .ForMember(dest => dest.Id, opt => opt.MapFrom(src => src.BasketId))
                 .ForMember(dest => dest.CustomProperties, opt => opt.Ignore())
                 .ForMember(dest => dest.CultureCode, opt => opt.MapFrom(src => src.CultureCode))
@@ -96,7 +96,7 @@ namespace Zenvalix.Headless.API.Infrastructure.AutoMapperProfiles
             // This map is never applied by the basket maps here, because they ignore
             // CustomProperties, so callers that want properties must map and assign them
             // separately.
-            CreateMap<Zenvalix.EntitiesV2.OrderProperty, CustomPropertyViewModel>()
+            CreateMap<ZenvaLix.EntitiesV2.OrderProperty, CustomPropertyViewModel>()
                 .ForMember(dest => dest.Id, opt => opt.MapFrom(src => src.Guid))
                 .ForMember(dest => dest.Key, opt => opt.MapFrom(src => src.Key))
                 .ForMember(dest => dest.Value, opt => opt.MapFrom(src => src.Value));

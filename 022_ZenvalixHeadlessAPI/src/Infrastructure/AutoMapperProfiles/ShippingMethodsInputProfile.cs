@@ -1,8 +1,8 @@
-namespace Zenvalix.Headless.API.Infrastructure.AutoMapperProfiles
+namespace ZenvaLix.Headless.API.Infrastructure.AutoMapperProfiles
 {
     using AutoMapper;
-    using Zenvalix.Headless.API.Models.V1.Request;
-    using Zenvalix.Headless.Domain;
+    using ZenvaLix.Headless.API.Models.V1.Request;
+    using ZenvaLix.Headless.Domain;
     
     public class ShippingMethodsInputProfile : Profile
     {

@@ -1,8 +1,8 @@
-namespace Zenvalix.Headless.API.Infrastructure.AutoMapperProfiles
+namespace ZenvaLix.Headless.API.Infrastructure.AutoMapperProfiles
 {
     using AutoMapper;
-    using Zenvalix.Headless.API.Models.V1.ViewModels;
-    using Zenvalix.Headless.Domain;
+    using ZenvaLix.Headless.API.Models.V1.ViewModels;
+    using ZenvaLix.Headless.Domain;
 
     public class ShippingMethodsViewModelProfile : Profile
     {

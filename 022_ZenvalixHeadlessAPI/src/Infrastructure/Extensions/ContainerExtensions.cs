@@ -7,21 +7,21 @@ using AutoMapper.Configuration;
 using Castle.MicroKernel.Registration;
 using Castle.Windsor;
 using FluentValidation;
-using Zenvalix.Headless.API.Infrastructure.Helpers;
-using Zenvalix.Headless.API.Infrastructure.SecurityTokenValidators;
-using Zenvalix.Headless.Application;
-using Zenvalix.Headless.Application.Repositories;
-using Zenvalix.Headless.Application.Services;
-using Zenvalix.Headless.Application.Services.Pipelines;
-using Zenvalix.Headless.Authentication.Authorization;
-using Zenvalix.Headless.Authentication.Authorization.Factories;
-using Zenvalix.Headless.FluentValidation;
-using Zenvalix.Headless.Infrastructure;
-using Zenvalix.Headless.Infrastructure.Repositories;
-using Zenvalix.Headless.Infrastructure.Services;
-using Zenvalix.Headless.Infrastructure.Services.Pipelines;
+using ZenvaLix.Headless.API.Infrastructure.Helpers;
+using ZenvaLix.Headless.API.Infrastructure.SecurityTokenValidators;
+using ZenvaLix.Headless.Application;
+using ZenvaLix.Headless.Application.Repositories;
+using ZenvaLix.Headless.Application.Services;
+using ZenvaLix.Headless.Application.Services.Pipelines;
+using ZenvaLix.Headless.Authentication.Authorization;
+using ZenvaLix.Headless.Authentication.Authorization.Factories;
+using ZenvaLix.Headless.FluentValidation;
+using ZenvaLix.Headless.Infrastructure;
+using ZenvaLix.Headless.Infrastructure.Repositories;
+using ZenvaLix.Headless.Infrastructure.Services;
+using ZenvaLix.Headless.Infrastructure.Services.Pipelines;
 
-namespace Zenvalix.Headless.API.Infrastructure.Extensions
+namespace ZenvaLix.Headless.API.Infrastructure.Extensions
 {
     /// <summary>
     /// Registers the storefront API's services in the Windsor container. Lifestyles matter:

@@ -1,11 +1,11 @@
 using System;
 using System.Configuration;
 using System.Web;
-using Zenvalix.Headless.API.Infrastructure.Middlewares;
-using Zenvalix.Infrastructure;
-using Zenvalix.Infrastructure.Logging;
+using ZenvaLix.Headless.API.Infrastructure.Middlewares;
+using ZenvaLix.Infrastructure;
+using ZenvaLix.Infrastructure.Logging;
 
-namespace Zenvalix.Headless.API.Infrastructure.Extensions
+namespace ZenvaLix.Headless.API.Infrastructure.Extensions
 {
     /// <summary>
     /// The purpose of this class is to

@@ -1,8 +1,8 @@
 using System;
 using System.Linq;
-using Zenvalix.EntitiesV2;
+using ZenvaLix.EntitiesV2;
 
-namespace Zenvalix.Headless.API.Infrastructure.Extensions
+namespace ZenvaLix.Headless.API.Infrastructure.Extensions
 {
     /// <summary>
     /// Checks a login redirect address against the redirect patterns allowed for a catalog group.

@@ -4,7 +4,7 @@ using System.Threading.Tasks;
 using System.Web.Http.Controllers;
 using System.Web.Http.Filters;
 
-namespace Zenvalix.Headless.API.Infrastructure.Filters
+namespace ZenvaLix.Headless.API.Infrastructure.Filters
 {
     internal class DefaultModelFilter : ActionFilterAttribute
     {

@@ -4,15 +4,15 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Web.Http.Controllers;
 using System.Web.Http.Filters;
-using Zenvalix.Headless.API.Infrastructure.Attributes;
-using Zenvalix.Headless.Common.Extensions;
+using ZenvaLix.Headless.API.Infrastructure.Attributes;
+using ZenvaLix.Headless.Common.Extensions;
 using FluentValidation;
 using FluentValidation.Results;
 using Newtonsoft.Json;
-using Zenvalix.Headless.API.Models.V1.ViewModels;
-using Zenvalix.Infrastructure;
+using ZenvaLix.Headless.API.Models.V1.ViewModels;
+using ZenvaLix.Infrastructure;
 
-namespace Zenvalix.Headless.API.Infrastructure.Filters
+namespace ZenvaLix.Headless.API.Infrastructure.Filters
 {
     internal class ValidationFilter : ActionFilterAttribute
     {

@@ -1,11 +1,11 @@
 using AutoMapper;
-using Zenvalix.EntitiesV2;
-using Zenvalix.Headless.API.Models.V1.ViewModels;
-using Zenvalix.Infrastructure;
-using Zenvalix.PXM;
-using Zenvalix.Pipelines;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Headless.API.Models.V1.ViewModels;
+using ZenvaLix.Infrastructure;
+using ZenvaLix.PXM;
+using ZenvaLix.Pipelines;
 
-namespace Zenvalix.Headless.API.Infrastructure.Helpers
+namespace ZenvaLix.Headless.API.Infrastructure.Helpers
 {
     /// <summary>
     /// Turns a purchase order into the short basket summary sent back to the client.

@@ -1,12 +1,12 @@
 using AutoMapper;
 using System.Collections.Generic;
 using System.Linq;
-using Zenvalix.EntitiesV2;
-using Zenvalix.Headless.API.Models.V1.ViewModels;
-using Zenvalix.Headless.Domain;
-using Zenvalix.Infrastructure;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Headless.API.Models.V1.ViewModels;
+using ZenvaLix.Headless.Domain;
+using ZenvaLix.Infrastructure;
 
-namespace Zenvalix.Headless.API.Infrastructure.Helpers
+namespace ZenvaLix.Headless.API.Infrastructure.Helpers
 {
     /// <summary>
     /// Turns a basket into its compact summary, mapping lines and properties separately from the

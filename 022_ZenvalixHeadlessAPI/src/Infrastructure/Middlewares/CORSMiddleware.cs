@@ -3,13 +3,13 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Web;
 using System.Web.Cors;
-using Zenvalix.Extensions;
-using Zenvalix.Headless.Application;
-using Zenvalix.Headless.Application.Services;
-using Zenvalix.Headless.Common.Disposeables;
-using Zenvalix.Infrastructure;
+using ZenvaLix.Extensions;
+using ZenvaLix.Headless.Application;
+using ZenvaLix.Headless.Application.Services;
+using ZenvaLix.Headless.Common.Disposeables;
+using ZenvaLix.Infrastructure;
 
-namespace Zenvalix.Headless.API.Infrastructure.Middlewares
+namespace ZenvaLix.Headless.API.Infrastructure.Middlewares
 {
     /// <summary>
     /// Answers cross-origin requests on BeginRequest, so preflight responses are written before any

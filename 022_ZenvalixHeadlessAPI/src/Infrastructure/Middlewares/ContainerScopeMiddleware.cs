@@ -1,7 +1,7 @@
 using System.Web;
-using Zenvalix.Headless.API.Infrastructure.Extensions;
+using ZenvaLix.Headless.API.Infrastructure.Extensions;
 
-namespace Zenvalix.Headless.API.Infrastructure.Middlewares
+namespace ZenvaLix.Headless.API.Infrastructure.Middlewares
 {
     using Castle.MicroKernel.Lifestyle;
     using System;

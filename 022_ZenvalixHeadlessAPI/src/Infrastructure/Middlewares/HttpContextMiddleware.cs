@@ -1,10 +1,10 @@
 using System;
 using System.Web;
-using Zenvalix.Headless.Application;
-using Zenvalix.Headless.Common.Disposeables;
-using Zenvalix.Infrastructure;
+using ZenvaLix.Headless.Application;
+using ZenvaLix.Headless.Common.Disposeables;
+using ZenvaLix.Infrastructure;
 
-namespace Zenvalix.Headless.API.Infrastructure.Middlewares
+namespace ZenvaLix.Headless.API.Infrastructure.Middlewares
 {
     /// <summary>
     /// Keeps the current request available through the accessor for the span of each request.

@@ -1,10 +1,10 @@
 using System;
 using System.Security.Claims;
-using Zenvalix.Headless.Application.Exceptions;
-using Zenvalix.Headless.Application.Services;
-using Zenvalix.Headless.Authentication.Authorization;
+using ZenvaLix.Headless.Application.Exceptions;
+using ZenvaLix.Headless.Application.Services;
+using ZenvaLix.Headless.Authentication.Authorization;
 
-namespace Zenvalix.Headless.API.Infrastructure.SecurityTokenValidators
+namespace ZenvaLix.Headless.API.Infrastructure.SecurityTokenValidators
 {
     /// <summary>
     /// Reads basic credentials, a base64 string of "clientId:secret", and checks the secret against

@@ -4,10 +4,10 @@ using System.Linq;
 using System.Security.Claims;
 using System.Text;
 using System.Threading;
-using Zenvalix.Headless.Application.Services;
-using Zenvalix.Headless.Authentication.Authorization;
+using ZenvaLix.Headless.Application.Services;
+using ZenvaLix.Headless.Authentication.Authorization;
 
-namespace Zenvalix.Headless.API.Infrastructure.SecurityTokenValidators
+namespace ZenvaLix.Headless.API.Infrastructure.SecurityTokenValidators
 {
     /// <summary>
     /// Validates signed tokens through the authentication service and exposes their claims.

@@ -1,7 +1,7 @@
 using FluentValidation;
-using Zenvalix.Headless.API.Models.V1.Request;
+using ZenvaLix.Headless.API.Models.V1.Request;
 
-namespace Zenvalix.Headless.API.Infrastructure.Validators
+namespace ZenvaLix.Headless.API.Infrastructure.Validators
 {
     /// <summary>
     /// Applies the shared address rules to the whole request object rather than to a nested

@@ -1,9 +1,9 @@
 using FluentValidation;
-using Zenvalix.Headless.API.Models.V1.Request;
-using Zenvalix.Headless.Common.Extensions;
-using Zenvalix.Headless.FluentValidation.Extensions;
+using ZenvaLix.Headless.API.Models.V1.Request;
+using ZenvaLix.Headless.Common.Extensions;
+using ZenvaLix.Headless.FluentValidation.Extensions;
 
-namespace Zenvalix.Headless.API.Infrastructure.Validators
+namespace ZenvaLix.Headless.API.Infrastructure.Validators
 {
     public class AddToBasketRequestValidator : AbstractValidator<AddToBasketRequest>
     {

@@ -1,8 +1,8 @@
 using FluentValidation;
-using Zenvalix.Headless.API.Models.V1.Request;
-using Zenvalix.Headless.FluentValidation.Extensions;
+using ZenvaLix.Headless.API.Models.V1.Request;
+using ZenvaLix.Headless.FluentValidation.Extensions;
 
-namespace Zenvalix.Headless.API.Infrastructure.Validators
+namespace ZenvaLix.Headless.API.Infrastructure.Validators
 {
     /// <summary>
     /// Rules for a catalog listing request; each property is checked on its own, so one request can

@@ -1,10 +1,10 @@
 using FluentValidation;
 using FluentValidation.Validators;
-using Zenvalix.Headless.API.Models.V1.Request;
-using Zenvalix.Headless.Common.Extensions;
-using Zenvalix.Headless.FluentValidation.Extensions;
+using ZenvaLix.Headless.API.Models.V1.Request;
+using ZenvaLix.Headless.Common.Extensions;
+using ZenvaLix.Headless.FluentValidation.Extensions;
 
-namespace Zenvalix.Headless.API.Infrastructure.Validators
+namespace ZenvaLix.Headless.API.Infrastructure.Validators
 {
     /// <summary>
     /// Rules for creating a basket; culture code and custom properties are optional.

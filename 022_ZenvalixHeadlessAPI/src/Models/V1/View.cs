@@ -1,7 +1,7 @@
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 
-namespace Zenvalix.Headless.API.Models.V1
+namespace ZenvaLix.Headless.API.Models.V1
 {
     /// <summary>
     /// StringEnumConverter writes names such as "MiniBasket" instead of numbers, so renaming a

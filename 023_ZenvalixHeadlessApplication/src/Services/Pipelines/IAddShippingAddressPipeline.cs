@@ -1,8 +1,8 @@
 using System;
 using System.Threading;
-using Zenvalix.Headless.Domain;
+using ZenvaLix.Headless.Domain;
 
-namespace Zenvalix.Headless.Application.Services.Pipelines
+namespace ZenvaLix.Headless.Application.Services.Pipelines
 {
     /// <summary>
     /// Adds a shipping address for a given shipping method and price group.

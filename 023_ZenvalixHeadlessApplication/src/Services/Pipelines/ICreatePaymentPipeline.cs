@@ -1,7 +1,7 @@
 using System.Threading;
-using Zenvalix.Headless.Domain;
+using ZenvaLix.Headless.Domain;
 
-namespace Zenvalix.Headless.Application.Services.Pipelines
+namespace ZenvaLix.Headless.Application.Services.Pipelines
 {
     /// <summary>
     /// Step that creates a payment.

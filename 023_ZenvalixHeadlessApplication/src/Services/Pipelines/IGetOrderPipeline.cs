@@ -1,8 +1,8 @@
 using System;
 using System.Threading;
-using Zenvalix.EntitiesV2;
+using ZenvaLix.EntitiesV2;
 
-namespace Zenvalix.Headless.Application.Services.Pipelines
+namespace ZenvaLix.Headless.Application.Services.Pipelines
 {
     /// <summary>
     /// Loads an order as a PurchaseOrder entity.

@@ -1,7 +1,7 @@
 using System;
-using Zenvalix.Headless.Authentication.Authorization.Providers;
+using ZenvaLix.Headless.Authentication.Authorization.Providers;
 
-namespace Zenvalix.Headless.Authentication.Authorization.Factories
+namespace ZenvaLix.Headless.Authentication.Authorization.Factories
 {
     public class BasicAuthenticationProviderFactory : IAuthorizationProviderFactory
     {

@@ -1,6 +1,6 @@
-using Zenvalix.Headless.Authentication.Authorization.Providers;
+using ZenvaLix.Headless.Authentication.Authorization.Providers;
 
-namespace Zenvalix.Headless.Authentication.Authorization.Factories {
+namespace ZenvaLix.Headless.Authentication.Authorization.Factories {
     public interface IAuthorizationProviderFactory {
         /// <summary>
         /// An empty scheme asks whether the factory supplies a default provider.

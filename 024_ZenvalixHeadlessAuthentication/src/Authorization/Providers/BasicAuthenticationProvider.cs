@@ -1,9 +1,9 @@
 using System;
 using System.Net.Http;
 using System.Security.Claims;
-using Zenvalix.Headless.Common.Extensions;
+using ZenvaLix.Headless.Common.Extensions;
 
-namespace Zenvalix.Headless.Authentication.Authorization.Providers
+namespace ZenvaLix.Headless.Authentication.Authorization.Providers
 {
     public class BasicAuthenticationProvider : IAuthorizationProvider
     {

@@ -1,7 +1,7 @@
 using System.Net.Http;
 using System.Security.Claims;
 
-namespace Zenvalix.Headless.Authentication.Authorization.Providers
+namespace ZenvaLix.Headless.Authentication.Authorization.Providers
 {
     public interface IAuthorizationProvider
     {

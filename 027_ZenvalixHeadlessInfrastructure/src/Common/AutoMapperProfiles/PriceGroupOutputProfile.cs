@@ -1,8 +1,8 @@
 using AutoMapper;
-using Zenvalix.Headless.Domain;
-using Zenvalix.Headless.Domain.DTOs;
+using ZenvaLix.Headless.Domain;
+using ZenvaLix.Headless.Domain.DTOs;
 
-namespace Zenvalix.Headless.Infrastructure.Common.AutoMapperProfiles
+namespace ZenvaLix.Headless.Infrastructure.Common.AutoMapperProfiles
 {
     public class PriceGroupOutputProfile : Profile
     {

@@ -1,8 +1,8 @@
 using AutoMapper;
-using Zenvalix.EntitiesV2;
-using Zenvalix.Headless.Domain;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Headless.Domain;
 
-namespace Zenvalix.Headless.Infrastructure.Common.AutoMapperProfiles
+namespace ZenvaLix.Headless.Infrastructure.Common.AutoMapperProfiles
 {
     public class ShippingMethodOutputProfile : Profile
     {

@@ -3,14 +3,14 @@ using System.Linq;
 using System.Threading;
 using AutoMapper;
 using NHibernate.Linq;
-using Zenvalix.EntitiesV2;
-using Zenvalix.Headless.Application.Exceptions;
-using Zenvalix.Headless.Application.Services.Pipelines;
-using Zenvalix.Headless.Domain;
-using Zenvalix.Pipelines;
-using Zenvalix.Pipelines.AddAddress;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Headless.Application.Exceptions;
+using ZenvaLix.Headless.Application.Services.Pipelines;
+using ZenvaLix.Headless.Domain;
+using ZenvaLix.Pipelines;
+using ZenvaLix.Pipelines.AddAddress;
 
-namespace Zenvalix.Headless.Infrastructure.Services.Pipelines
+namespace ZenvaLix.Headless.Infrastructure.Services.Pipelines
 {
     public class AddAddressLegacyPipeline : IAddAddressPipeline
     {

@@ -1,18 +1,18 @@
 using AutoMapper;
 using System;
-using Zenvalix.EntitiesV2;
+using ZenvaLix.EntitiesV2;
 using System.Linq;
 using System.Threading;
 using NHibernate.Linq;
-using Zenvalix.Headless.Application.Exceptions;
-using Zenvalix.Headless.Application.Extensions;
-using Zenvalix.Headless.Application.Services.Pipelines;
-using Zenvalix.Headless.Domain;
-using Zenvalix.Pipelines;
-using Zenvalix.Pipelines.Basket;
-using Zenvalix.Pipelines.CreateShipment;
+using ZenvaLix.Headless.Application.Exceptions;
+using ZenvaLix.Headless.Application.Extensions;
+using ZenvaLix.Headless.Application.Services.Pipelines;
+using ZenvaLix.Headless.Domain;
+using ZenvaLix.Pipelines;
+using ZenvaLix.Pipelines.Basket;
+using ZenvaLix.Pipelines.CreateShipment;
 
-namespace Zenvalix.Headless.Infrastructure.Services.Pipelines
+namespace ZenvaLix.Headless.Infrastructure.Services.Pipelines
 {
     public class AddShippingAddressLegacyPipeline : IAddShippingAddressPipeline
     {

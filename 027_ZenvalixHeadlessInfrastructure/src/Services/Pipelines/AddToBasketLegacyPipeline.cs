@@ -1,15 +1,15 @@
 using NHibernate.Linq;
 
-namespace Zenvalix.Headless.Infrastructure.Services.Pipelines
+namespace ZenvaLix.Headless.Infrastructure.Services.Pipelines
 {
     using Application.Exceptions;
     using Application.Services.Pipelines;
     using Domain;
     using EntitiesV2;
-    using Zenvalix.Pipelines;
-    using Zenvalix.Pipelines.AddToBasket;
-    using Zenvalix.Pipelines.Basket;
-    using Zenvalix.Pipelines.UpdateLineItem;
+    using ZenvaLix.Pipelines;
+    using ZenvaLix.Pipelines.AddToBasket;
+    using ZenvaLix.Pipelines.Basket;
+    using ZenvaLix.Pipelines.UpdateLineItem;
     using System;
     using System.Linq;
     using System.Threading;

@@ -1,13 +1,13 @@
 using NHibernate.Linq;
 
-namespace Zenvalix.Headless.Infrastructure.Services.Pipelines
+namespace ZenvaLix.Headless.Infrastructure.Services.Pipelines
 {
     using Application.Exceptions;
     using Application.Services.Pipelines;
     using Domain;
     using EntitiesV2;
-    using Zenvalix.Pipelines;
-    using Zenvalix.Pipelines.CreateBasket;
+    using ZenvaLix.Pipelines;
+    using ZenvaLix.Pipelines.CreateBasket;
     using System;
     using System.Linq;
     using System.Threading;

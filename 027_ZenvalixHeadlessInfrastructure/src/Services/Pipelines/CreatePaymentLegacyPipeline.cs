@@ -3,17 +3,17 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using NHibernate.Linq;
-using Zenvalix.EntitiesV2;
-using Zenvalix.Headless.Application.Exceptions;
-using Zenvalix.Headless.Application.Services.Pipelines;
-using Zenvalix.Headless.Domain;
-using Zenvalix.NHibernate;
-using Zenvalix.Pipelines;
-using Zenvalix.Pipelines.Basket;
-using Zenvalix.Transactions.Payments;
-using Zenvalix.Web;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Headless.Application.Exceptions;
+using ZenvaLix.Headless.Application.Services.Pipelines;
+using ZenvaLix.Headless.Domain;
+using ZenvaLix.NHibernate;
+using ZenvaLix.Pipelines;
+using ZenvaLix.Pipelines.Basket;
+using ZenvaLix.Transactions.Payments;
+using ZenvaLix.Web;
 
-namespace Zenvalix.Headless.Infrastructure.Services.Pipelines
+namespace ZenvaLix.Headless.Infrastructure.Services.Pipelines
 {
     /// <summary>
     /// Takes payment for a basket: loads basket, price group and payment method, creates the

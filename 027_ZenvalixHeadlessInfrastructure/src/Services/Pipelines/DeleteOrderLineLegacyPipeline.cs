@@ -2,16 +2,16 @@ using System;
 using System.Linq;
 using System.Threading;
 using NHibernate.Linq;
-using Zenvalix.EntitiesV2;
-using Zenvalix.Headless.Application.Exceptions;
-using Zenvalix.Headless.Application.Services.Pipelines;
-using Zenvalix.Headless.Domain;
-using Zenvalix.NHibernate;
-using Zenvalix.Pipelines;
-using Zenvalix.Pipelines.Basket;
-using Zenvalix.Pipelines.UpdateLineItem;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Headless.Application.Exceptions;
+using ZenvaLix.Headless.Application.Services.Pipelines;
+using ZenvaLix.Headless.Domain;
+using ZenvaLix.NHibernate;
+using ZenvaLix.Pipelines;
+using ZenvaLix.Pipelines.Basket;
+using ZenvaLix.Pipelines.UpdateLineItem;
 
-namespace Zenvalix.Headless.Infrastructure.Services.Pipelines
+namespace ZenvaLix.Headless.Infrastructure.Services.Pipelines
 {
     /// <summary>
     /// Removes one line from a basket through the update-line-item pipeline, then recalculates the

@@ -1,15 +1,15 @@
 using System;
 using System.Linq;
 using System.Threading;
-using Zenvalix.Api;
-using Zenvalix.EntitiesV2;
-using Zenvalix.Headless.Application.Exceptions;
-using Zenvalix.Headless.Application.Services.Pipelines;
-using Zenvalix.NHibernate;
-using Zenvalix.Pipelines;
-using Zenvalix.Pipelines.GetBasket;
+using ZenvaLix.Api;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Headless.Application.Exceptions;
+using ZenvaLix.Headless.Application.Services.Pipelines;
+using ZenvaLix.NHibernate;
+using ZenvaLix.Pipelines;
+using ZenvaLix.Pipelines.GetBasket;
 
-namespace Zenvalix.Headless.Infrastructure.Services.Pipelines
+namespace ZenvaLix.Headless.Infrastructure.Services.Pipelines
 {
     /// <summary>
     /// Loads a basket by id through the get-basket pipeline, without ever creating one.

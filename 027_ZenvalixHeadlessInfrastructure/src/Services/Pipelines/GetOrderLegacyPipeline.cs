@@ -1,12 +1,12 @@
 using System;
 using System.Linq;
 using System.Threading;
-using Zenvalix.EntitiesV2;
-using Zenvalix.Headless.Application.Exceptions;
-using Zenvalix.Headless.Application.Services.Pipelines;
-using Zenvalix.NHibernate;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Headless.Application.Exceptions;
+using ZenvaLix.Headless.Application.Services.Pipelines;
+using ZenvaLix.NHibernate;
 
-namespace Zenvalix.Headless.Infrastructure.Services.Pipelines
+namespace ZenvaLix.Headless.Infrastructure.Services.Pipelines
 {
     /// <summary>
     /// Loads a placed order by its OrderGuid straight from the repository.

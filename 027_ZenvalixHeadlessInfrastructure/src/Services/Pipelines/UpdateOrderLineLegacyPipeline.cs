@@ -4,15 +4,15 @@ using System.Linq;
 using System.Threading;
 using NHibernate.Linq;
 using Newtonsoft.Json.Linq;
-using Zenvalix.EntitiesV2;
-using Zenvalix.Headless.Application.Exceptions;
-using Zenvalix.Headless.Application.Services.Pipelines;
-using Zenvalix.Headless.Common.Extensions;
-using Zenvalix.Headless.Domain;
-using Zenvalix.Pipelines;
-using Zenvalix.Pipelines.Basket;
-using Zenvalix.Pipelines.UpdateLineItem;
-namespace Zenvalix.Headless.Infrastructure.Services.Pipelines
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Headless.Application.Exceptions;
+using ZenvaLix.Headless.Application.Services.Pipelines;
+using ZenvaLix.Headless.Common.Extensions;
+using ZenvaLix.Headless.Domain;
+using ZenvaLix.Pipelines;
+using ZenvaLix.Pipelines.Basket;
+using ZenvaLix.Pipelines.UpdateLineItem;
+namespace ZenvaLix.Headless.Infrastructure.Services.Pipelines
 {
     public class UpdateOrderLineLegacyPipeline : IUpdateOrderLinePipeline
     {

@@ -7,7 +7,7 @@ using System.Web.Http;
 using System.Web.Http.Controllers;
 using System.Web.Http.ValueProviders;
 
-namespace Zenvalix.Headless.Mvc.ModelBinders.ClaimBinder
+namespace ZenvaLix.Headless.Mvc.ModelBinders.ClaimBinder
 {
     /// <summary>
     /// Processes the Claims in the identity.

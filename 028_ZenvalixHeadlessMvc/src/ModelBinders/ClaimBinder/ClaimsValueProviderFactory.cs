@@ -2,7 +2,7 @@ using System.Security.Claims;
 using System.Web.Http.Controllers;
 using System.Web.Http.ValueProviders;
 
-namespace Zenvalix.Headless.Mvc.ModelBinders.ClaimBinder
+namespace ZenvaLix.Headless.Mvc.ModelBinders.ClaimBinder
 {
     /// <summary>
     /// Processes the Identity Claims as value providers.

@@ -4,7 +4,7 @@ using System.Web.Http;
 using System.Web.Http.ModelBinding;
 using System.Web.Http.ValueProviders;
 
-namespace Zenvalix.Headless.Mvc.ModelBinders.ClaimBinder
+namespace ZenvaLix.Headless.Mvc.ModelBinders.ClaimBinder
 {
     /// <summary>
     /// Custom HTTP Model Binding Attribute. This tells the model binding to use the provider in the specified controller method parameter.

@@ -1,4 +1,4 @@
-namespace Zenvalix.Search.Fetchers.Categories
+namespace ZenvaLix.Search.Fetchers.Categories
 {
     /// <summary>
     /// Batched category query returning five result sets in order: base, products, child

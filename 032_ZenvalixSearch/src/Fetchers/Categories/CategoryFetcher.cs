@@ -3,15 +3,15 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Globalization;
 using Dapper;
-using Zenvalix.Content;
-using Zenvalix.Infrastructure.Globalization;
-using Zenvalix.Search.Fetchers.Categories;
-using Zenvalix.Search.Models;
-using Zenvalix.Search.Slugs;
-using Zenvalix.SqlMultiReaderConnector.Extensions;
-using Zenvalix.SqlMultiReaderConnector.Interfaces;
-using Zenvalix.Search.Extensions;
-namespace Zenvalix.Search.Fetchers.Categories {
+using ZenvaLix.Content;
+using ZenvaLix.Infrastructure.Globalization;
+using ZenvaLix.Search.Fetchers.Categories;
+using ZenvaLix.Search.Models;
+using ZenvaLix.Search.Slugs;
+using ZenvaLix.SqlMultiReaderConnector.Extensions;
+using ZenvaLix.SqlMultiReaderConnector.Interfaces;
+using ZenvaLix.Search.Extensions;
+namespace ZenvaLix.Search.Fetchers.Categories {
     
     public class CategoryFetcher : IFetcher<Category> {
 
@@ -20,7 +20,7 @@ namespace Zenvalix.Search.Fetchers.Categories {
         private readonly ISqlMultiReaderConnector _sqlMultiReaderConnector;
         private readonly ISlugService _slugService;
 
-        public CategoryFetcher(IImageService imageService, ISqlMultiReaderConnector sqlMultiReaderConnector, Zenvalix.Infrastructure.Globalization.ILanguageService languageService, ISlugService slugService) {
+        public CategoryFetcher(IImageService imageService, ISqlMultiReaderConnector sqlMultiReaderConnector, ZenvaLix.Infrastructure.Globalization.ILanguageService languageService, ISlugService slugService) {
             _imageService = imageService;
             _sqlMultiReaderConnector = sqlMultiReaderConnector;
             _languageService = languageService;

@@ -1,12 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using Zenvalix.Content;
-using Zenvalix.Infrastructure.Components.Windsor;
-using Zenvalix.Search.Exceptions;
-using Zenvalix.Search.Models;
+using ZenvaLix.Content;
+using ZenvaLix.Infrastructure.Components.Windsor;
+using ZenvaLix.Search.Exceptions;
+using ZenvaLix.Search.Models;
 
-namespace Zenvalix.Search.Fetchers.Categories
+namespace ZenvaLix.Search.Fetchers.Categories
 {
     /// <summary>
     /// Sets ImageMediaUrl on categories from their ImageMediaId. Only the culture-neutral pass does

@@ -1,12 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using Zenvalix.Infrastructure.Components.Windsor;
-using Zenvalix.Search.Exceptions;
-using Zenvalix.Search.Models;
-using Zenvalix.Search.Slugs;
+using ZenvaLix.Infrastructure.Components.Windsor;
+using ZenvaLix.Search.Exceptions;
+using ZenvaLix.Search.Models;
+using ZenvaLix.Search.Slugs;
 
-namespace Zenvalix.Search.Fetchers.Categories
+namespace ZenvaLix.Search.Fetchers.Categories
 {
     /// <summary>
     /// Sets slugs only in the per-culture pass, because slugs come from localized items.

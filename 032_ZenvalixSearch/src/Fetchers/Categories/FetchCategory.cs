@@ -1,6 +1,6 @@
-using Zenvalix.Search.Models;
+using ZenvaLix.Search.Models;
 
-namespace Zenvalix.Search.Fetchers.Categories
+namespace ZenvaLix.Search.Fetchers.Categories
 {
     /// <summary>
     /// Adds the numeric Id and image media ID that fetching needs on top of the shared category

@@ -1,6 +1,6 @@
-using Zenvalix.Search.Models;
+using ZenvaLix.Search.Models;
 
-namespace Zenvalix.Search.Fetchers.PriceGroups
+namespace ZenvaLix.Search.Fetchers.PriceGroups
 {
     /// <summary>
     /// Adds the row id to the indexed model so a fetched row keeps its database id.

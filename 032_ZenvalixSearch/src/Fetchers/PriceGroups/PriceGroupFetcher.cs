@@ -2,13 +2,13 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
-using Zenvalix.Infrastructure.Globalization;
-using Zenvalix.Search.Extensions;
-using Zenvalix.Search.Models;
-using Zenvalix.SqlMultiReaderConnector.Extensions;
-using Zenvalix.SqlMultiReaderConnector.Interfaces;
+using ZenvaLix.Infrastructure.Globalization;
+using ZenvaLix.Search.Extensions;
+using ZenvaLix.Search.Models;
+using ZenvaLix.SqlMultiReaderConnector.Extensions;
+using ZenvaLix.SqlMultiReaderConnector.Interfaces;
 
-namespace Zenvalix.Search.Fetchers.PriceGroups
+namespace ZenvaLix.Search.Fetchers.PriceGroups
 {
     /// <summary>
     /// Yields price groups page by page, each copied once per configured language.

@@ -1,4 +1,4 @@
-namespace Zenvalix.Search.Fetchers.PriceGroups
+namespace ZenvaLix.Search.Fetchers.PriceGroups
 {
     public class PriceGroupQuery
     {

@@ -1,8 +1,8 @@
 using System.Collections.Generic;
 using System.Linq;
-using Zenvalix.SqlMultiReaderConnector.Interfaces;
+using ZenvaLix.SqlMultiReaderConnector.Interfaces;
 
-namespace Zenvalix.Search.Fetchers.ProductCatalogGroups
+namespace ZenvaLix.Search.Fetchers.ProductCatalogGroups
 {
     /// <summary>
     /// Holds one batch of catalog group data, read from a single multi-result query.

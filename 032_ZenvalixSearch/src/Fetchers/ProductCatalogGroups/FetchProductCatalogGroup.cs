@@ -1,6 +1,6 @@
-using Zenvalix.Search.Models;
+using ZenvaLix.Search.Models;
 
-namespace Zenvalix.Search.Fetchers.ProductCatalogGroups
+namespace ZenvaLix.Search.Fetchers.ProductCatalogGroups
 {
 	/// <summary>
 	/// Catalog-group record that also carries the numeric database key alongside the inherited

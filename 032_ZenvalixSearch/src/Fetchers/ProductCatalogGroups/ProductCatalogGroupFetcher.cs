@@ -1,13 +1,13 @@
-namespace Zenvalix.Search.Fetchers.ProductCatalogGroups
+namespace ZenvaLix.Search.Fetchers.ProductCatalogGroups
 {
     using System;
     using System.Collections.Generic;
     using System.Linq;
-    using Zenvalix.Infrastructure.Globalization;
-    using Zenvalix.Search.Extensions;
-    using Zenvalix.Search.Models;
-    using Zenvalix.SqlMultiReaderConnector.Extensions;
-    using Zenvalix.SqlMultiReaderConnector.Interfaces;
+    using ZenvaLix.Infrastructure.Globalization;
+    using ZenvaLix.Search.Extensions;
+    using ZenvaLix.Search.Models;
+    using ZenvaLix.SqlMultiReaderConnector.Extensions;
+    using ZenvaLix.SqlMultiReaderConnector.Interfaces;
 
     /// <summary>
     /// Yields groups a page at a time, each group keyed by culture, with catalog ids and custom
@@ -25,7 +25,7 @@ namespace Zenvalix.Search.Fetchers.ProductCatalogGroups
             this._languageService = languageService;
         }
 
-        public IEnumerable<IEnumerable<IDictionary<System.Globalization.CultureInfo, Zenvalix.Search.Models.ProductCatalogGroup>>> InBatches(
+        public IEnumerable<IEnumerable<IDictionary<System.Globalization.CultureInfo, ZenvaLix.Search.Models.ProductCatalogGroup>>> InBatches(
             IEnumerable<Guid> ids = null, uint batchSize = 300)
         {
             var pageNumber = 0;
@@ -159,7 +159,7 @@ namespace Zenvalix.Search.Fetchers.ProductCatalogGroups
 
                             PopulateEntityWithUserDefinedFields(productCatalogGroup,userDefinedFields);
 
-                            return allCultures.ToDictionary<System.Globalization.CultureInfo, System.Globalization.CultureInfo, Zenvalix.Search.Models.ProductCatalogGroup>(culture => culture, culture =>
+                            return allCultures.ToDictionary<System.Globalization.CultureInfo, System.Globalization.CultureInfo, ZenvaLix.Search.Models.ProductCatalogGroup>(culture => culture, culture =>
                             {
                                 // Each culture gets its own deep copy, so one culture's values
                                 // never leak into another's dictionary entry.

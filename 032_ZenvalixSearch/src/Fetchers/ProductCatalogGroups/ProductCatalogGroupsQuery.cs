@@ -1,4 +1,4 @@
-namespace Zenvalix.Search.Fetchers.ProductCatalogGroups
+namespace ZenvaLix.Search.Fetchers.ProductCatalogGroups
 {
     public class ProductCatalogGroupsQuery
     {

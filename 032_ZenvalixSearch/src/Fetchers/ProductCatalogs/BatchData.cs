@@ -1,9 +1,9 @@
 using System;
 using System.Linq;
 using System.Collections.Generic;
-using Zenvalix.SqlMultiReaderConnector.Interfaces;
+using ZenvaLix.SqlMultiReaderConnector.Interfaces;
 
-namespace Zenvalix.Search.Fetchers.ProductCatalogs
+namespace ZenvaLix.Search.Fetchers.ProductCatalogs
 {
     public class BatchData
     {

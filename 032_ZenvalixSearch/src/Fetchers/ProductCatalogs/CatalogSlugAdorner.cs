@@ -1,12 +1,12 @@
 using System;
 using System.Globalization;
 using System.Collections.Generic;
-using Zenvalix.Infrastructure.Components.Windsor;
-using Zenvalix.Search.Exceptions;
-using Zenvalix.Search.Models;
-using Zenvalix.Search.Slugs;
+using ZenvaLix.Infrastructure.Components.Windsor;
+using ZenvaLix.Search.Exceptions;
+using ZenvaLix.Search.Models;
+using ZenvaLix.Search.Slugs;
 
-namespace Zenvalix.Search.Fetchers.ProductCatalogs
+namespace ZenvaLix.Search.Fetchers.ProductCatalogs
 {
     public class CatalogSlugAdorner : IAdorn<ProductCatalog>
     {

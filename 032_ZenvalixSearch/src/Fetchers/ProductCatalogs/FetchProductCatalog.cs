@@ -1,6 +1,6 @@
-using Zenvalix.Search.Models;
+using ZenvaLix.Search.Models;
 
-namespace Zenvalix.Search.Fetchers.ProductCatalogs
+namespace ZenvaLix.Search.Fetchers.ProductCatalogs
 {
     /// <summary>
     /// Catalogue model with the database row id added, used for matching fetched rows.

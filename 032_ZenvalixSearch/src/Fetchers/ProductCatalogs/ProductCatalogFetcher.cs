@@ -4,14 +4,14 @@ using System.Globalization;
 using System.Linq;
 using System.Linq.Expressions;
 using Newtonsoft.Json;
-using Zenvalix.Infrastructure.Globalization;
-using Zenvalix.Search.Extensions;
-using Zenvalix.Search.Models;
-using Zenvalix.Search.Slugs;
-using Zenvalix.SqlMultiReaderConnector.Extensions;
-using Zenvalix.SqlMultiReaderConnector.Interfaces;
+using ZenvaLix.Infrastructure.Globalization;
+using ZenvaLix.Search.Extensions;
+using ZenvaLix.Search.Models;
+using ZenvaLix.Search.Slugs;
+using ZenvaLix.SqlMultiReaderConnector.Extensions;
+using ZenvaLix.SqlMultiReaderConnector.Interfaces;
 
-namespace Zenvalix.Search.Fetchers.ProductCatalogs
+namespace ZenvaLix.Search.Fetchers.ProductCatalogs
 {
 	public class ProductCatalogFetcher : IFetcher<ProductCatalog>
 	{

@@ -1,6 +1,6 @@
 using System;
 
-namespace Zenvalix.Search.Fetchers.ProductCatalogs
+namespace ZenvaLix.Search.Fetchers.ProductCatalogs
 {
 	/// <summary>
 	/// Loads one page of product catalogs and returns five result sets in order: base rows,

@@ -1,9 +1,9 @@
 using System;
 using System.Linq;
 using System.Collections.Generic;
-using Zenvalix.SqlMultiReaderConnector.Interfaces;
+using ZenvaLix.SqlMultiReaderConnector.Interfaces;
 
-namespace Zenvalix.Search.Fetchers.Products
+namespace ZenvaLix.Search.Fetchers.Products
 {
     public class BatchData
     {

@@ -2,15 +2,15 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
-using Zenvalix.Content;
-using Zenvalix.Infrastructure.Globalization;
-using Zenvalix.Search.Extensions;
-using Zenvalix.Search.Models;
-using Zenvalix.Search.Slugs;
-using Zenvalix.SqlMultiReaderConnector.Extensions;
-using Zenvalix.SqlMultiReaderConnector.Interfaces;
+using ZenvaLix.Content;
+using ZenvaLix.Infrastructure.Globalization;
+using ZenvaLix.Search.Extensions;
+using ZenvaLix.Search.Models;
+using ZenvaLix.Search.Slugs;
+using ZenvaLix.SqlMultiReaderConnector.Extensions;
+using ZenvaLix.SqlMultiReaderConnector.Interfaces;
 
-namespace Zenvalix.Search.Fetchers.Products
+namespace ZenvaLix.Search.Fetchers.Products
 {
 	public class ProductFetcher : IFetcher<Product>
 	{

@@ -1,12 +1,12 @@
 using System;
 using System.Globalization;
 using System.Collections.Generic;
-using Zenvalix.Content;
-using Zenvalix.Infrastructure.Components.Windsor;
-using Zenvalix.Search.Exceptions;
-using Zenvalix.Search.Models;
+using ZenvaLix.Content;
+using ZenvaLix.Infrastructure.Components.Windsor;
+using ZenvaLix.Search.Exceptions;
+using ZenvaLix.Search.Models;
 
-namespace Zenvalix.Search.Fetchers.Products
+namespace ZenvaLix.Search.Fetchers.Products
 {
     public class ProductImagesAdorner : IAdorn<Product>
     {

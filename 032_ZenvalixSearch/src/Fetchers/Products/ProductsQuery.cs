@@ -1,4 +1,4 @@
-namespace Zenvalix.Search.Fetchers.Products
+namespace ZenvaLix.Search.Fetchers.Products
 {
     public class ProductsQuery
     {

@@ -1,4 +1,4 @@
-namespace Zenvalix.Search.Queries.Partial
+namespace ZenvaLix.Search.Queries.Partial
 {
     /// <summary>
     /// Partial query on an enum field, named by FieldName.

@@ -1,4 +1,4 @@
-namespace Zenvalix.Search.Queries.Partial
+namespace ZenvaLix.Search.Queries.Partial
 {
     /// <summary>
     /// Partial full-text query; Slop is unsigned, so it is never negative.

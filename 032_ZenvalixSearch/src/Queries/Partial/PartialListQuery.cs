@@ -1,9 +1,9 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Zenvalix.Search.Queries.Ranges;
+using ZenvaLix.Search.Queries.Ranges;
 
-namespace Zenvalix.Search.Queries.Partial
+namespace ZenvaLix.Search.Queries.Partial
 {
     /// <summary>
     /// Turns a list of values into an OR of exact matches.

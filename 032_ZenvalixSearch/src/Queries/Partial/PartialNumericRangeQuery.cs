@@ -1,9 +1,9 @@
 using System.Linq.Expressions;
-using Zenvalix.Infrastructure;
-using Zenvalix.Search.Extensions;
-using Zenvalix.Search.Queries.Ranges;
+using ZenvaLix.Infrastructure;
+using ZenvaLix.Search.Extensions;
+using ZenvaLix.Search.Queries.Ranges;
 
-namespace Zenvalix.Search.Queries.Partial
+namespace ZenvaLix.Search.Queries.Partial
 {
     /// <summary>
     /// Range between two expressions, evaluated to the target type.

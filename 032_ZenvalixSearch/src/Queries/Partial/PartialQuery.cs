@@ -1,6 +1,6 @@
 using System;
 
-namespace Zenvalix.Search.Queries.Partial
+namespace ZenvaLix.Search.Queries.Partial
 {
     public enum Operator { Equal, NotEqual, Greater, GreatherEqual, Less, LessEqual };
 

@@ -1,6 +1,6 @@
 using System;
 
-namespace Zenvalix.Search.Queries.Ranges
+namespace ZenvaLix.Search.Queries.Ranges
 {
     /// <summary>
     /// Date range; a null bound leaves that side open.

@@ -1,4 +1,4 @@
-namespace Zenvalix.Search.Queries.Ranges
+namespace ZenvaLix.Search.Queries.Ranges
 {
     /// <summary>
     /// Double range; a null bound leaves that side open.

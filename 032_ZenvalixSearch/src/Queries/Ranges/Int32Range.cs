@@ -1,4 +1,4 @@
-namespace Zenvalix.Search.Queries.Ranges
+namespace ZenvaLix.Search.Queries.Ranges
 {
     /// <summary>
     /// Int range; a null bound leaves that side open.

@@ -1,4 +1,4 @@
-namespace Zenvalix.Search.Queries.Ranges
+namespace ZenvaLix.Search.Queries.Ranges
 {
     /// <summary>
     /// Bounded range over a field; the Include flags decide whether each bound matches itself.

@@ -1,4 +1,4 @@
-namespace Zenvalix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService {
+namespace ZenvaLix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService {
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.Runtime.Serialization.DataContractAttribute(Name="ProcessResponse", Namespace="http://schemas.datacontract.org/2004/07/BBS.EPayment.ServiceLibrary")]
@@ -440,57 +440,57 @@ namespace Zenvalix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendServic
     public interface INetaxept {
         
         [System.ServiceModel.OperationContractAttribute(Action="http://BBS.EPayment/INetaxept/Register", ReplyAction="http://BBS.EPayment/INetaxept/RegisterResponse")]
-        [System.ServiceModel.FaultContractAttribute(typeof(Zenvalix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.BBSException), Action="http://BBS.EPayment/INetaxept/RegisterBBSExceptionFault", Name="BBSException", Namespace="http://schemas.datacontract.org/2004/07/BBS.EPayment.ServiceLibrary")]
-        [System.ServiceModel.FaultContractAttribute(typeof(Zenvalix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.AuthenticationException), Action="http://BBS.EPayment/INetaxept/RegisterAuthenticationExceptionFault", Name="AuthenticationException", Namespace="http://schemas.datacontract.org/2004/07/BBS.EPayment.ServiceLibrary")]
-        [System.ServiceModel.FaultContractAttribute(typeof(Zenvalix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.MerchantTranslationException), Action="http://BBS.EPayment/INetaxept/RegisterMerchantTranslationExceptionFault", Name="MerchantTranslationException", Namespace="http://schemas.datacontract.org/2004/07/BBS.EPayment.ServiceLibrary")]
-        [System.ServiceModel.FaultContractAttribute(typeof(Zenvalix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.UniqueTransactionIdException), Action="http://BBS.EPayment/INetaxept/RegisterUniqueTransactionIdExceptionFault", Name="UniqueTransactionIdException", Namespace="http://schemas.datacontract.org/2004/07/BBS.EPayment.ServiceLibrary")]
-        [System.ServiceModel.FaultContractAttribute(typeof(Zenvalix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.GenericError), Action="http://BBS.EPayment/INetaxept/RegisterGenericErrorFault", Name="GenericError", Namespace="http://schemas.datacontract.org/2004/07/BBS.EPayment.ServiceLibrary")]
-        [System.ServiceModel.FaultContractAttribute(typeof(Zenvalix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.ValidationException), Action="http://BBS.EPayment/INetaxept/RegisterValidationExceptionFault", Name="ValidationException", Namespace="http://schemas.datacontract.org/2004/07/BBS.EPayment.ServiceLibrary")]
-        [System.ServiceModel.FaultContractAttribute(typeof(Zenvalix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.SecurityException), Action="http://BBS.EPayment/INetaxept/RegisterSecurityExceptionFault", Name="SecurityException", Namespace="http://schemas.datacontract.org/2004/07/BBS.EPayment.ServiceLibrary")]
-        Zenvalix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.RegisterResponse Register(string merchantId, string token, Zenvalix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.RegisterRequest request);
+        [System.ServiceModel.FaultContractAttribute(typeof(ZenvaLix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.BBSException), Action="http://BBS.EPayment/INetaxept/RegisterBBSExceptionFault", Name="BBSException", Namespace="http://schemas.datacontract.org/2004/07/BBS.EPayment.ServiceLibrary")]
+        [System.ServiceModel.FaultContractAttribute(typeof(ZenvaLix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.AuthenticationException), Action="http://BBS.EPayment/INetaxept/RegisterAuthenticationExceptionFault", Name="AuthenticationException", Namespace="http://schemas.datacontract.org/2004/07/BBS.EPayment.ServiceLibrary")]
+        [System.ServiceModel.FaultContractAttribute(typeof(ZenvaLix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.MerchantTranslationException), Action="http://BBS.EPayment/INetaxept/RegisterMerchantTranslationExceptionFault", Name="MerchantTranslationException", Namespace="http://schemas.datacontract.org/2004/07/BBS.EPayment.ServiceLibrary")]
+        [System.ServiceModel.FaultContractAttribute(typeof(ZenvaLix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.UniqueTransactionIdException), Action="http://BBS.EPayment/INetaxept/RegisterUniqueTransactionIdExceptionFault", Name="UniqueTransactionIdException", Namespace="http://schemas.datacontract.org/2004/07/BBS.EPayment.ServiceLibrary")]
+        [System.ServiceModel.FaultContractAttribute(typeof(ZenvaLix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.GenericError), Action="http://BBS.EPayment/INetaxept/RegisterGenericErrorFault", Name="GenericError", Namespace="http://schemas.datacontract.org/2004/07/BBS.EPayment.ServiceLibrary")]
+        [System.ServiceModel.FaultContractAttribute(typeof(ZenvaLix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.ValidationException), Action="http://BBS.EPayment/INetaxept/RegisterValidationExceptionFault", Name="ValidationException", Namespace="http://schemas.datacontract.org/2004/07/BBS.EPayment.ServiceLibrary")]
+        [System.ServiceModel.FaultContractAttribute(typeof(ZenvaLix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.SecurityException), Action="http://BBS.EPayment/INetaxept/RegisterSecurityExceptionFault", Name="SecurityException", Namespace="http://schemas.datacontract.org/2004/07/BBS.EPayment.ServiceLibrary")]
+        ZenvaLix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.RegisterResponse Register(string merchantId, string token, ZenvaLix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.RegisterRequest request);
         
         [System.ServiceModel.OperationContractAttribute(Action="http://BBS.EPayment/INetaxept/Register", ReplyAction="http://BBS.EPayment/INetaxept/RegisterResponse")]
-        System.Threading.Tasks.Task<Zenvalix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.RegisterResponse> RegisterAsync(string merchantId, string token, Zenvalix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.RegisterRequest request);
+        System.Threading.Tasks.Task<ZenvaLix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.RegisterResponse> RegisterAsync(string merchantId, string token, ZenvaLix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.RegisterRequest request);
         
         [System.ServiceModel.OperationContractAttribute(Action="http://BBS.EPayment/INetaxept/Query", ReplyAction="http://BBS.EPayment/INetaxept/QueryResponse")]
-        [System.ServiceModel.FaultContractAttribute(typeof(Zenvalix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.QueryException), Action="http://BBS.EPayment/INetaxept/QueryQueryExceptionFault", Name="QueryException", Namespace="http://schemas.datacontract.org/2004/07/BBS.EPayment.ServiceLibrary")]
-        [System.ServiceModel.FaultContractAttribute(typeof(Zenvalix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.AuthenticationException), Action="http://BBS.EPayment/INetaxept/QueryAuthenticationExceptionFault", Name="AuthenticationException", Namespace="http://schemas.datacontract.org/2004/07/BBS.EPayment.ServiceLibrary")]
-        Zenvalix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.QueryResponse Query(string merchantId, string token, Zenvalix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.QueryRequest request);
+        [System.ServiceModel.FaultContractAttribute(typeof(ZenvaLix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.QueryException), Action="http://BBS.EPayment/INetaxept/QueryQueryExceptionFault", Name="QueryException", Namespace="http://schemas.datacontract.org/2004/07/BBS.EPayment.ServiceLibrary")]
+        [System.ServiceModel.FaultContractAttribute(typeof(ZenvaLix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.AuthenticationException), Action="http://BBS.EPayment/INetaxept/QueryAuthenticationExceptionFault", Name="AuthenticationException", Namespace="http://schemas.datacontract.org/2004/07/BBS.EPayment.ServiceLibrary")]
+        ZenvaLix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.QueryResponse Query(string merchantId, string token, ZenvaLix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.QueryRequest request);
         
         [System.ServiceModel.OperationContractAttribute(Action="http://BBS.EPayment/INetaxept/Query", ReplyAction="http://BBS.EPayment/INetaxept/QueryResponse")]
-        System.Threading.Tasks.Task<Zenvalix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.QueryResponse> QueryAsync(string merchantId, string token, Zenvalix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.QueryRequest request);
+        System.Threading.Tasks.Task<ZenvaLix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.QueryResponse> QueryAsync(string merchantId, string token, ZenvaLix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.QueryRequest request);
         
         [System.ServiceModel.OperationContractAttribute(Action="http://BBS.EPayment/INetaxept/Process", ReplyAction="http://BBS.EPayment/INetaxept/ProcessResponse")]
-        [System.ServiceModel.FaultContractAttribute(typeof(Zenvalix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.BBSException), Action="http://BBS.EPayment/INetaxept/ProcessBBSExceptionFault", Name="BBSException", Namespace="http://schemas.datacontract.org/2004/07/BBS.EPayment.ServiceLibrary")]
-        [System.ServiceModel.FaultContractAttribute(typeof(Zenvalix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.MerchantTranslationException), Action="http://BBS.EPayment/INetaxept/ProcessMerchantTranslationExceptionFault", Name="MerchantTranslationException", Namespace="http://schemas.datacontract.org/2004/07/BBS.EPayment.ServiceLibrary")]
-        [System.ServiceModel.FaultContractAttribute(typeof(Zenvalix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.AuthenticationException), Action="http://BBS.EPayment/INetaxept/ProcessAuthenticationExceptionFault", Name="AuthenticationException", Namespace="http://schemas.datacontract.org/2004/07/BBS.EPayment.ServiceLibrary")]
-        [System.ServiceModel.FaultContractAttribute(typeof(Zenvalix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.GenericError), Action="http://BBS.EPayment/INetaxept/ProcessGenericErrorFault", Name="GenericError", Namespace="http://schemas.datacontract.org/2004/07/BBS.EPayment.ServiceLibrary")]
-        [System.ServiceModel.FaultContractAttribute(typeof(Zenvalix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.NotSupportedException), Action="http://BBS.EPayment/INetaxept/ProcessNotSupportedExceptionFault", Name="NotSupportedException", Namespace="http://schemas.datacontract.org/2004/07/BBS.EPayment.ServiceLibrary")]
-        [System.ServiceModel.FaultContractAttribute(typeof(Zenvalix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.ValidationException), Action="http://BBS.EPayment/INetaxept/ProcessValidationExceptionFault", Name="ValidationException", Namespace="http://schemas.datacontract.org/2004/07/BBS.EPayment.ServiceLibrary")]
-        Zenvalix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.ProcessResponse Process(string merchantId, string token, Zenvalix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.ProcessRequest request);
+        [System.ServiceModel.FaultContractAttribute(typeof(ZenvaLix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.BBSException), Action="http://BBS.EPayment/INetaxept/ProcessBBSExceptionFault", Name="BBSException", Namespace="http://schemas.datacontract.org/2004/07/BBS.EPayment.ServiceLibrary")]
+        [System.ServiceModel.FaultContractAttribute(typeof(ZenvaLix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.MerchantTranslationException), Action="http://BBS.EPayment/INetaxept/ProcessMerchantTranslationExceptionFault", Name="MerchantTranslationException", Namespace="http://schemas.datacontract.org/2004/07/BBS.EPayment.ServiceLibrary")]
+        [System.ServiceModel.FaultContractAttribute(typeof(ZenvaLix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.AuthenticationException), Action="http://BBS.EPayment/INetaxept/ProcessAuthenticationExceptionFault", Name="AuthenticationException", Namespace="http://schemas.datacontract.org/2004/07/BBS.EPayment.ServiceLibrary")]
+        [System.ServiceModel.FaultContractAttribute(typeof(ZenvaLix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.GenericError), Action="http://BBS.EPayment/INetaxept/ProcessGenericErrorFault", Name="GenericError", Namespace="http://schemas.datacontract.org/2004/07/BBS.EPayment.ServiceLibrary")]
+        [System.ServiceModel.FaultContractAttribute(typeof(ZenvaLix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.NotSupportedException), Action="http://BBS.EPayment/INetaxept/ProcessNotSupportedExceptionFault", Name="NotSupportedException", Namespace="http://schemas.datacontract.org/2004/07/BBS.EPayment.ServiceLibrary")]
+        [System.ServiceModel.FaultContractAttribute(typeof(ZenvaLix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.ValidationException), Action="http://BBS.EPayment/INetaxept/ProcessValidationExceptionFault", Name="ValidationException", Namespace="http://schemas.datacontract.org/2004/07/BBS.EPayment.ServiceLibrary")]
+        ZenvaLix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.ProcessResponse Process(string merchantId, string token, ZenvaLix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.ProcessRequest request);
         
         [System.ServiceModel.OperationContractAttribute(Action="http://BBS.EPayment/INetaxept/Process", ReplyAction="http://BBS.EPayment/INetaxept/ProcessResponse")]
-        System.Threading.Tasks.Task<Zenvalix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.ProcessResponse> ProcessAsync(string merchantId, string token, Zenvalix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.ProcessRequest request);
+        System.Threading.Tasks.Task<ZenvaLix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.ProcessResponse> ProcessAsync(string merchantId, string token, ZenvaLix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.ProcessRequest request);
         
         [System.ServiceModel.OperationContractAttribute(Action="http://BBS.EPayment/INetaxept/Batch", ReplyAction="http://BBS.EPayment/INetaxept/BatchResponse")]
-        [System.ServiceModel.FaultContractAttribute(typeof(Zenvalix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.MerchantTranslationException), Action="http://BBS.EPayment/INetaxept/BatchMerchantTranslationExceptionFault", Name="MerchantTranslationException", Namespace="http://schemas.datacontract.org/2004/07/BBS.EPayment.ServiceLibrary")]
-        [System.ServiceModel.FaultContractAttribute(typeof(Zenvalix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.AuthenticationException), Action="http://BBS.EPayment/INetaxept/BatchAuthenticationExceptionFault", Name="AuthenticationException", Namespace="http://schemas.datacontract.org/2004/07/BBS.EPayment.ServiceLibrary")]
-        [System.ServiceModel.FaultContractAttribute(typeof(Zenvalix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.GenericError), Action="http://BBS.EPayment/INetaxept/BatchGenericErrorFault", Name="GenericError", Namespace="http://schemas.datacontract.org/2004/07/BBS.EPayment.ServiceLibrary")]
-        Zenvalix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.ProcessResponse[] Batch(string merchantId, string token, Zenvalix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.ProcessRequest[] requests);
+        [System.ServiceModel.FaultContractAttribute(typeof(ZenvaLix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.MerchantTranslationException), Action="http://BBS.EPayment/INetaxept/BatchMerchantTranslationExceptionFault", Name="MerchantTranslationException", Namespace="http://schemas.datacontract.org/2004/07/BBS.EPayment.ServiceLibrary")]
+        [System.ServiceModel.FaultContractAttribute(typeof(ZenvaLix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.AuthenticationException), Action="http://BBS.EPayment/INetaxept/BatchAuthenticationExceptionFault", Name="AuthenticationException", Namespace="http://schemas.datacontract.org/2004/07/BBS.EPayment.ServiceLibrary")]
+        [System.ServiceModel.FaultContractAttribute(typeof(ZenvaLix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.GenericError), Action="http://BBS.EPayment/INetaxept/BatchGenericErrorFault", Name="GenericError", Namespace="http://schemas.datacontract.org/2004/07/BBS.EPayment.ServiceLibrary")]
+        ZenvaLix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.ProcessResponse[] Batch(string merchantId, string token, ZenvaLix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.ProcessRequest[] requests);
         
         [System.ServiceModel.OperationContractAttribute(Action="http://BBS.EPayment/INetaxept/Batch", ReplyAction="http://BBS.EPayment/INetaxept/BatchResponse")]
-        System.Threading.Tasks.Task<Zenvalix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.ProcessResponse[]> BatchAsync(string merchantId, string token, Zenvalix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.ProcessRequest[] requests);
+        System.Threading.Tasks.Task<ZenvaLix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.ProcessResponse[]> BatchAsync(string merchantId, string token, ZenvaLix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.ProcessRequest[] requests);
         
         [System.ServiceModel.OperationContractAttribute(Action="http://BBS.EPayment/INetaxept/Recon", ReplyAction="http://BBS.EPayment/INetaxept/ReconResponse")]
-        [System.ServiceModel.FaultContractAttribute(typeof(Zenvalix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.AuthenticationException), Action="http://BBS.EPayment/INetaxept/ReconAuthenticationExceptionFault", Name="AuthenticationException", Namespace="http://schemas.datacontract.org/2004/07/BBS.EPayment.ServiceLibrary")]
-        [System.ServiceModel.FaultContractAttribute(typeof(Zenvalix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.MerchantTranslationException), Action="http://BBS.EPayment/INetaxept/ReconMerchantTranslationExceptionFault", Name="MerchantTranslationException", Namespace="http://schemas.datacontract.org/2004/07/BBS.EPayment.ServiceLibrary")]
-        [System.ServiceModel.FaultContractAttribute(typeof(Zenvalix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.GenericError), Action="http://BBS.EPayment/INetaxept/ReconGenericErrorFault", Name="GenericError", Namespace="http://schemas.datacontract.org/2004/07/BBS.EPayment.ServiceLibrary")]
-        [System.ServiceModel.FaultContractAttribute(typeof(Zenvalix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.ValidationException), Action="http://BBS.EPayment/INetaxept/ReconValidationExceptionFault", Name="ValidationException", Namespace="http://schemas.datacontract.org/2004/07/BBS.EPayment.ServiceLibrary")]
-        [System.ServiceModel.FaultContractAttribute(typeof(Zenvalix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.SecurityException), Action="http://BBS.EPayment/INetaxept/ReconSecurityExceptionFault", Name="SecurityException", Namespace="http://schemas.datacontract.org/2004/07/BBS.EPayment.ServiceLibrary")]
-        Zenvalix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.ReconResponse Recon(string merchantId, string token, Zenvalix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.ReconRequest request);
+        [System.ServiceModel.FaultContractAttribute(typeof(ZenvaLix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.AuthenticationException), Action="http://BBS.EPayment/INetaxept/ReconAuthenticationExceptionFault", Name="AuthenticationException", Namespace="http://schemas.datacontract.org/2004/07/BBS.EPayment.ServiceLibrary")]
+        [System.ServiceModel.FaultContractAttribute(typeof(ZenvaLix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.MerchantTranslationException), Action="http://BBS.EPayment/INetaxept/ReconMerchantTranslationExceptionFault", Name="MerchantTranslationException", Namespace="http://schemas.datacontract.org/2004/07/BBS.EPayment.ServiceLibrary")]
+        [System.ServiceModel.FaultContractAttribute(typeof(ZenvaLix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.GenericError), Action="http://BBS.EPayment/INetaxept/ReconGenericErrorFault", Name="GenericError", Namespace="http://schemas.datacontract.org/2004/07/BBS.EPayment.ServiceLibrary")]
+        [System.ServiceModel.FaultContractAttribute(typeof(ZenvaLix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.ValidationException), Action="http://BBS.EPayment/INetaxept/ReconValidationExceptionFault", Name="ValidationException", Namespace="http://schemas.datacontract.org/2004/07/BBS.EPayment.ServiceLibrary")]
+        [System.ServiceModel.FaultContractAttribute(typeof(ZenvaLix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.SecurityException), Action="http://BBS.EPayment/INetaxept/ReconSecurityExceptionFault", Name="SecurityException", Namespace="http://schemas.datacontract.org/2004/07/BBS.EPayment.ServiceLibrary")]
+        ZenvaLix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.ReconResponse Recon(string merchantId, string token, ZenvaLix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.ReconRequest request);
         
         [System.ServiceModel.OperationContractAttribute(Action="http://BBS.EPayment/INetaxept/Recon", ReplyAction="http://BBS.EPayment/INetaxept/ReconResponse")]
-        System.Threading.Tasks.Task<Zenvalix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.ReconResponse> ReconAsync(string merchantId, string token, Zenvalix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.ReconRequest request);
+        System.Threading.Tasks.Task<ZenvaLix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.ReconResponse> ReconAsync(string merchantId, string token, ZenvaLix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.ReconRequest request);
         
         [System.ServiceModel.OperationContractAttribute(Action="http://BBS.EPayment/INetaxept/CheckAvailability", ReplyAction="http://BBS.EPayment/INetaxept/CheckAvailabilityResponse")]
         string CheckAvailability();
@@ -501,7 +501,7 @@ namespace Zenvalix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendServic
     
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
-    public class NetaxeptClient : System.ServiceModel.ClientBase<Zenvalix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.INetaxept>, Zenvalix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.INetaxept {
+    public class NetaxeptClient : System.ServiceModel.ClientBase<ZenvaLix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.INetaxept>, ZenvaLix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.INetaxept {
         
         public NetaxeptClient() {
         }
@@ -522,43 +522,43 @@ namespace Zenvalix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendServic
                 base(binding, remoteAddress) {
         }
         
-        public Zenvalix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.RegisterResponse Register(string merchantId, string token, Zenvalix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.RegisterRequest request) {
+        public ZenvaLix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.RegisterResponse Register(string merchantId, string token, ZenvaLix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.RegisterRequest request) {
             return base.Channel.Register(merchantId, token, request);
         }
         
-        public System.Threading.Tasks.Task<Zenvalix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.RegisterResponse> RegisterAsync(string merchantId, string token, Zenvalix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.RegisterRequest request) {
+        public System.Threading.Tasks.Task<ZenvaLix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.RegisterResponse> RegisterAsync(string merchantId, string token, ZenvaLix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.RegisterRequest request) {
             return base.Channel.RegisterAsync(merchantId, token, request);
         }
         
-        public Zenvalix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.QueryResponse Query(string merchantId, string token, Zenvalix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.QueryRequest request) {
+        public ZenvaLix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.QueryResponse Query(string merchantId, string token, ZenvaLix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.QueryRequest request) {
             return base.Channel.Query(merchantId, token, request);
         }
         
-        public System.Threading.Tasks.Task<Zenvalix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.QueryResponse> QueryAsync(string merchantId, string token, Zenvalix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.QueryRequest request) {
+        public System.Threading.Tasks.Task<ZenvaLix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.QueryResponse> QueryAsync(string merchantId, string token, ZenvaLix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.QueryRequest request) {
             return base.Channel.QueryAsync(merchantId, token, request);
         }
         
-        public Zenvalix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.ProcessResponse Process(string merchantId, string token, Zenvalix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.ProcessRequest request) {
+        public ZenvaLix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.ProcessResponse Process(string merchantId, string token, ZenvaLix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.ProcessRequest request) {
             return base.Channel.Process(merchantId, token, request);
         }
         
-        public System.Threading.Tasks.Task<Zenvalix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.ProcessResponse> ProcessAsync(string merchantId, string token, Zenvalix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.ProcessRequest request) {
+        public System.Threading.Tasks.Task<ZenvaLix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.ProcessResponse> ProcessAsync(string merchantId, string token, ZenvaLix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.ProcessRequest request) {
             return base.Channel.ProcessAsync(merchantId, token, request);
         }
         
-        public Zenvalix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.ProcessResponse[] Batch(string merchantId, string token, Zenvalix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.ProcessRequest[] requests) {
+        public ZenvaLix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.ProcessResponse[] Batch(string merchantId, string token, ZenvaLix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.ProcessRequest[] requests) {
             return base.Channel.Batch(merchantId, token, requests);
         }
         
-        public System.Threading.Tasks.Task<Zenvalix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.ProcessResponse[]> BatchAsync(string merchantId, string token, Zenvalix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.ProcessRequest[] requests) {
+        public System.Threading.Tasks.Task<ZenvaLix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.ProcessResponse[]> BatchAsync(string merchantId, string token, ZenvaLix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.ProcessRequest[] requests) {
             return base.Channel.BatchAsync(merchantId, token, requests);
         }
         
-        public Zenvalix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.ReconResponse Recon(string merchantId, string token, Zenvalix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.ReconRequest request) {
+        public ZenvaLix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.ReconResponse Recon(string merchantId, string token, ZenvaLix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.ReconRequest request) {
             return base.Channel.Recon(merchantId, token, request);
         }
         
-        public System.Threading.Tasks.Task<Zenvalix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.ReconResponse> ReconAsync(string merchantId, string token, Zenvalix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.ReconRequest request) {
+        public System.Threading.Tasks.Task<ZenvaLix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.ReconResponse> ReconAsync(string merchantId, string token, ZenvaLix.Transactions.Payments.Netaxept.Netaxept.NetaxeptBackendService.ReconRequest request) {
             return base.Channel.ReconAsync(merchantId, token, request);
         }
         

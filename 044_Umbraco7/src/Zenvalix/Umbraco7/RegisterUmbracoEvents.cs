@@ -1,13 +1,13 @@
-namespace Zenvalix.Umbraco7
+namespace ZenvaLix.Umbraco7
 {
     using Umbraco.Core;
     using Umbraco.Core.Logging;
-    using Zenvalix.Extensions;
-    using Zenvalix.Infrastructure;
+    using ZenvaLix.Extensions;
+    using ZenvaLix.Infrastructure;
     using Umbraco.Web.UI.Pages;
-    using Zenvalix.Pipelines;
+    using ZenvaLix.Pipelines;
     using Infrastructure.Globalization;
-    using Zenvalix.Umbraco7.Umbraco77Compatability;
+    using ZenvaLix.Umbraco7.Umbraco77Compatability;
 
     /// <summary>
     /// Hooked up under both Umbraco startup contracts, so either discovery path can call in; the

@@ -1,4 +1,4 @@
-namespace Zenvalix.Umbraco7
+namespace ZenvaLix.Umbraco7
 {
     /// <summary>
     /// String keys shared with the back-office tree and media XML; changing a value breaks any

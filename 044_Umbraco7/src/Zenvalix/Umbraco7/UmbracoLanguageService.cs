@@ -1,7 +1,7 @@
-namespace Zenvalix.Umbraco7{
+namespace ZenvaLix.Umbraco7{
     using System.Collections.Generic;
     using System.Linq;
-    using Zenvalix.Infrastructure.Globalization;
+    using ZenvaLix.Infrastructure.Globalization;
 
     /// <summary>
     /// Maps every Umbraco language to the store's Language as name plus culture alias, the same

@@ -1,4 +1,4 @@
-namespace Zenvalix.Umbraco8
+namespace ZenvaLix.Umbraco8
 {
     public static class Constants
     {

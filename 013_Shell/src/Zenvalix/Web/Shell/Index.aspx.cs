@@ -1,6 +1,6 @@
 using System;
 
-namespace Zenvalix.Web.Shell
+namespace ZenvaLix.Web.Shell
 {
     public partial class Index : System.Web.UI.Page
     {

@@ -2,13 +2,13 @@ using System;
 using System.Collections.Generic;
 using System.Dynamic;
 using System.Linq;
-using Zenvalix.Catalog.EntityMetadata;
-using Zenvalix.Extensions;
-using Zenvalix.Infrastructure;
-using Zenvalix.Search.Definitions;
-using Zenvalix.SystemHttp.Mappers;
+using ZenvaLix.Catalog.EntityMetadata;
+using ZenvaLix.Extensions;
+using ZenvaLix.Infrastructure;
+using ZenvaLix.Search.Definitions;
+using ZenvaLix.SystemHttp.Mappers;
 
-namespace Zenvalix.Catalog.Models
+namespace ZenvaLix.Catalog.Models
 {
     public class ProductDataMapper : EntityDataMapper
     {

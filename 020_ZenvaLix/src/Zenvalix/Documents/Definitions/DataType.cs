@@ -2,7 +2,7 @@ using System;
 
 using System.Collections.Generic;
 
-namespace Zenvalix.Documents.Definitions
+namespace ZenvaLix.Documents.Definitions
 {
     /// <summary>
     /// A data type with its allowed pre-values; each pre-value carries its own property list.

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-namespace Zenvalix.Documents.Definitions
+namespace ZenvaLix.Documents.Definitions
 {
     /// <summary>
     /// A definition: a list of fields and the names of the definitions it derives from.

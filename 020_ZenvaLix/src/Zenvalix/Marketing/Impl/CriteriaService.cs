@@ -1,14 +1,14 @@
-namespace Zenvalix.Marketing.Impl
+namespace ZenvaLix.Marketing.Impl
 {
 	using System;
-	using Zenvalix.Exceptions;
-	using Zenvalix.Infrastructure;
-	using Zenvalix.Infrastructure.Components.Windsor;
-	using Zenvalix.Marketing;
-	using Zenvalix.Marketing.Targets;
-	using Zenvalix.EntitiesV2;
-	using Zenvalix.Security;
-	using Zenvalix.Security.Marketing;
+	using ZenvaLix.Exceptions;
+	using ZenvaLix.Infrastructure;
+	using ZenvaLix.Infrastructure.Components.Windsor;
+	using ZenvaLix.Marketing;
+	using ZenvaLix.Marketing.Targets;
+	using ZenvaLix.EntitiesV2;
+	using ZenvaLix.Security;
+	using ZenvaLix.Security.Marketing;
 
 	public class CriteriaService : ICriteriaService
 	{
@@ -39,7 +39,7 @@ namespace Zenvalix.Marketing.Impl
 
 			// A resolved component that is not a Target entity is rejected the same way as one
 			// that was not found.
-			var target = ObjectFactory.Instance.Resolve<ITarget>(nodeType) as Zenvalix.EntitiesV2.Target;
+			var target = ObjectFactory.Instance.Resolve<ITarget>(nodeType) as ZenvaLix.EntitiesV2.Target;
 			if (target == null)
 			{
 				throw new ArgumentNullException("Component not found nodeType");

@@ -1,9 +1,9 @@
 using System;
 using System.Linq;
-using Zenvalix.Marketing.Models;
-using Zenvalix.SystemHttp.Mappers;
+using ZenvaLix.Marketing.Models;
+using ZenvaLix.SystemHttp.Mappers;
 
-namespace Zenvalix.Marketing.Mappers
+namespace ZenvaLix.Marketing.Mappers
 {
     /// <summary>
     /// Fills a campaign's built-in values for the generic form, each as a Value plus the fixed

@@ -1,15 +1,15 @@
-using Zenvalix.Catalog.Models;
-using Zenvalix.Infrastructure;
-using Zenvalix.Marketing.Models;
-using Zenvalix.Security;
+using ZenvaLix.Catalog.Models;
+using ZenvaLix.Infrastructure;
+using ZenvaLix.Marketing.Models;
+using ZenvaLix.Security;
 
-namespace Zenvalix.Marketing.Mappers
+namespace ZenvaLix.Marketing.Mappers
 {
     using System;
     using System.Collections.Generic;
     using System.Linq;
-    using Zenvalix.SystemHttp.Mappers;
-    using Zenvalix.Security.Marketing;
+    using ZenvaLix.SystemHttp.Mappers;
+    using ZenvaLix.Security.Marketing;
 
     /// <summary>
     /// Describes the editor, label and validation of each built-in campaign field, using the same

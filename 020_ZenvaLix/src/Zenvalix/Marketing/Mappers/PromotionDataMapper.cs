@@ -1,13 +1,13 @@
 using System;
-using Zenvalix.Catalog.Models;
-using Zenvalix.Infrastructure;
-using Zenvalix.Query;
-using Zenvalix.Search;
-using Zenvalix.Search.Extensions;
-using Zenvalix.Search.Models;
-using Zenvalix.Search.Slugs;
+using ZenvaLix.Catalog.Models;
+using ZenvaLix.Infrastructure;
+using ZenvaLix.Query;
+using ZenvaLix.Search;
+using ZenvaLix.Search.Extensions;
+using ZenvaLix.Search.Models;
+using ZenvaLix.Search.Slugs;
 
-namespace Zenvalix.Marketing.Mappers
+namespace ZenvaLix.Marketing.Mappers
 {
     public static class PromotionDataMapper
     {

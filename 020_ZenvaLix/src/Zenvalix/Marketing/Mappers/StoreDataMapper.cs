@@ -1,8 +1,8 @@
 using System;
 using System.Dynamic;
-using Zenvalix.Catalog.Models;
+using ZenvaLix.Catalog.Models;
 using System.ComponentModel;
-namespace Zenvalix.Marketing.Mappers
+namespace ZenvaLix.Marketing.Mappers
 {
     /// <summary>
     /// Writes each shop setting onto a dynamic view object as an anonymous object carrying a fixed

@@ -1,17 +1,17 @@
-namespace Zenvalix.Marketing.SpecificServices
+namespace ZenvaLix.Marketing.SpecificServices
 {
 	using System;
 
-	using Zenvalix.Exceptions;
-	using Zenvalix.Infrastructure;
-	using Zenvalix.Infrastructure.Components.Windsor;
+	using ZenvaLix.Exceptions;
+	using ZenvaLix.Infrastructure;
+	using ZenvaLix.Infrastructure.Components.Windsor;
 
-	using Zenvalix.Marketing.Awards;
-	using Zenvalix.Marketing.Perks;
-	using Zenvalix.EntitiesV2;
+	using ZenvaLix.Marketing.Awards;
+	using ZenvaLix.Marketing.Perks;
+	using ZenvaLix.EntitiesV2;
 
-	using Zenvalix.Security;
-	using Zenvalix.Security.Marketing;
+	using ZenvaLix.Security;
+	using ZenvaLix.Security.Marketing;
 
 	public class AddDiscountToPromotionService : IAddDiscountToPromotionService
 	{
@@ -43,7 +43,7 @@ namespace Zenvalix.Marketing.SpecificServices
 
 			// A resolved component that is not an Award entity is rejected the same way as one
 			// that was not found.
-			var award = ObjectFactory.Instance.Resolve<IAward>(nodeType) as Zenvalix.EntitiesV2.Award;
+			var award = ObjectFactory.Instance.Resolve<IAward>(nodeType) as ZenvaLix.EntitiesV2.Award;
 			if (award == null)
 			{
 				throw new ArgumentNullException("Component not found nodeType");

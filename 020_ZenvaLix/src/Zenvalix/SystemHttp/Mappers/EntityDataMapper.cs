@@ -1,14 +1,14 @@
-namespace Zenvalix.SystemHttp.Mappers
+namespace ZenvaLix.SystemHttp.Mappers
 {
   using Newtonsoft.Json.Linq;
   using System;
   using System.Dynamic;
   using System.Linq;
   using System.Collections.Generic;
-  using Zenvalix.Content;
-  using Zenvalix.Extensions;
-  using Zenvalix.Infrastructure;
-  using Zenvalix.Marketing.Models;
+  using ZenvaLix.Content;
+  using ZenvaLix.Extensions;
+  using ZenvaLix.Infrastructure;
+  using ZenvaLix.Marketing.Models;
 
   /// <summary>
   /// Resolves its services on each property access, so callers can construct it without wiring
@@ -29,7 +29,7 @@ namespace Zenvalix.SystemHttp.Mappers
     /// <summary>
     /// Used for mapping entity meta data retrieved via the API routes
     /// </summary>
-    public object AddMeta(object entity, Zenvalix.Catalog.Models.EntityMetaBase item, string entityType, string legacyUrl = null, string legacyParentUrl = null, int? childCount = null, string path = null)
+    public object AddMeta(object entity, ZenvaLix.Catalog.Models.EntityMetaBase item, string entityType, string legacyUrl = null, string legacyParentUrl = null, int? childCount = null, string path = null)
     {
       ((dynamic)entity).Meta = new
       {
@@ -58,7 +58,7 @@ namespace Zenvalix.SystemHttp.Mappers
     /// Api endpoints needs to return statically type = ExpandoObject 
     /// this is done to support ODATA and giving easier data access to properties with no knowledge of the definitions
     /// </summary>
-    public virtual ExpandoObject AddProperties(object storeData, IEnumerable<Zenvalix.Catalog.Models.DynamicPropertyBase> items)
+    public virtual ExpandoObject AddProperties(object storeData, IEnumerable<ZenvaLix.Catalog.Models.DynamicPropertyBase> items)
     {
       // Properties are written into storeData as a dictionary, so it must be an ExpandoObject or
       // another string-keyed dictionary; any other type leaves data null.

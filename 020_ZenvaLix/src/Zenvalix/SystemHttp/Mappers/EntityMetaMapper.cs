@@ -1,9 +1,9 @@
-namespace Zenvalix.SystemHttp.Mappers
+namespace ZenvaLix.SystemHttp.Mappers
 {
     using System.Collections.Generic;
     using System.Linq;
-    using Zenvalix.Catalog.Models;
-    using Zenvalix.Marketing.Models;
+    using ZenvaLix.Catalog.Models;
+    using ZenvaLix.Marketing.Models;
 
     public class EntityMetaMapper
     {

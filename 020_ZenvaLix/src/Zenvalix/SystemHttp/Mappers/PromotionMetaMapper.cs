@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
-using Zenvalix.Catalog.Models;
-using Zenvalix.Marketing.Models;
+using ZenvaLix.Catalog.Models;
+using ZenvaLix.Marketing.Models;
 
-namespace Zenvalix.SystemHttp.Mappers
+namespace ZenvaLix.SystemHttp.Mappers
 {
     /// <summary>
     /// Overrides the generic field metadata for promotions: each entry replaces whatever the base

@@ -1,13 +1,13 @@
 using System.Collections.Generic;
 using System.Linq;
-using Zenvalix.Catalog.Models;
-using Zenvalix.Content;
-using Zenvalix.EntitiesV2;
-using Zenvalix.Infrastructure;
-using Zenvalix.Marketing.Models;
-using Zenvalix.Security;
+using ZenvaLix.Catalog.Models;
+using ZenvaLix.Content;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Infrastructure;
+using ZenvaLix.Marketing.Models;
+using ZenvaLix.Security;
 
-namespace Zenvalix.SystemHttp.Mappers
+namespace ZenvaLix.SystemHttp.Mappers
 {
     /// <summary>
     /// Field metadata for stores. Besides fixed fields it fills choice lists from repositories and

@@ -3,10 +3,10 @@ using System.Diagnostics.CodeAnalysis;
 using System.Runtime.Serialization;
 using FluentValidation;
 using Newtonsoft.Json;
-using Zenvalix.Headless.Domain;
-using Zenvalix.Headless.FluentValidation.Extensions;
+using ZenvaLix.Headless.Domain;
+using ZenvaLix.Headless.FluentValidation.Extensions;
 
-namespace Zenvalix.Headless.API.Models.V1.Request
+namespace ZenvaLix.Headless.API.Models.V1.Request
 {
     /// <summary>
     /// FluentValidation rules that run alongside the Required attributes on ConnectRequest.

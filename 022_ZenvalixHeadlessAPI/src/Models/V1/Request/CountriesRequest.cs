@@ -1,4 +1,4 @@
-namespace Zenvalix.Headless.API.Models.V1.Request
+namespace ZenvaLix.Headless.API.Models.V1.Request
 {
     /// <summary>
     /// Paging query for countries.

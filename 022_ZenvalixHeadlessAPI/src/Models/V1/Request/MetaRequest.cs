@@ -1,6 +1,6 @@
 using FluentValidation;
 
-namespace Zenvalix.Headless.API.Models.V1.Request
+namespace ZenvaLix.Headless.API.Models.V1.Request
 {
     public class MetaRequest
     {

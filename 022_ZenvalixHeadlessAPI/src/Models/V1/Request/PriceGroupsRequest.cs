@@ -1,6 +1,6 @@
 using System.ComponentModel.DataAnnotations;
 
-namespace Zenvalix.Headless.API.Models.V1.Request
+namespace ZenvaLix.Headless.API.Models.V1.Request
 {
     /// <summary>
     /// Only CultureCode is required; MaxItems defaults to 250 when omitted.

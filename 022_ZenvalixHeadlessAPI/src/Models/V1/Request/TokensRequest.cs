@@ -3,9 +3,9 @@ using System.ComponentModel.DataAnnotations;
 using System.Runtime.Serialization;
 using FluentValidation;
 using Newtonsoft.Json;
-using Zenvalix.Headless.Common.Extensions;
+using ZenvaLix.Headless.Common.Extensions;
 
-namespace Zenvalix.Headless.API.Models.V1.Request
+namespace ZenvaLix.Headless.API.Models.V1.Request
 {
     [ExcludeFromCodeCoverage]
     public class TokensRequest

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-namespace Zenvalix.Headless.API.Models.V1.ViewModels
+namespace ZenvaLix.Headless.API.Models.V1.ViewModels
 {
     /// <summary>
     /// Wrapper around a list of custom properties.

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
 using Newtonsoft.Json;
 
-namespace Zenvalix.Headless.API.Models.V1.ViewModels
+namespace ZenvaLix.Headless.API.Models.V1.ViewModels
 {
     /// <summary>
     /// Error response body, serialized as "errors".

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-namespace Zenvalix.Headless.API.Models.V1.ViewModels
+namespace ZenvaLix.Headless.API.Models.V1.ViewModels
 {
     /// <summary>
     /// Full basket: the mini basket fields plus addresses, currency, customer, discounts and

@@ -2,7 +2,7 @@ using System.ComponentModel.DataAnnotations;
 using System.Diagnostics.CodeAnalysis;
 using Newtonsoft.Json;
 
-namespace Zenvalix.Headless.API.Models.V1.ViewModels
+namespace ZenvaLix.Headless.API.Models.V1.ViewModels
 {
     /// <summary>
     /// Token response; field names follow the OAuth token response.

@@ -1,6 +1,6 @@
 using System;
 
-namespace Zenvalix.Headless.API.Models.V1.ViewModels
+namespace ZenvaLix.Headless.API.Models.V1.ViewModels
 {
     /// <summary>
     /// Culture-specific payment method property value.

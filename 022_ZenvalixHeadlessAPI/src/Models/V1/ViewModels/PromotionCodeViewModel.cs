@@ -1,4 +1,4 @@
-namespace Zenvalix.Headless.API.Models.V1.ViewModels
+namespace ZenvaLix.Headless.API.Models.V1.ViewModels
 {
     public class PromotionCodeViewModel
     {

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-namespace Zenvalix.Headless.API.Models.V1.ViewModels
+namespace ZenvaLix.Headless.API.Models.V1.ViewModels
 {
     public class PromotionCodesViewModel
     {

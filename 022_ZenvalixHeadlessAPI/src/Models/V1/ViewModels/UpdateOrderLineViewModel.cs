@@ -1,6 +1,6 @@
 using System.ComponentModel.DataAnnotations;
 
-namespace Zenvalix.Headless.API.Models.V1.ViewModels
+namespace ZenvaLix.Headless.API.Models.V1.ViewModels
 {
     /// <summary>
     /// Result of updating an order line, with the updated mini basket.

@@ -4,9 +4,9 @@ using System.Linq;
 using System.Linq.Expressions;
 using NHibernate.Type;
 using NHibernate.Util;
-using Zenvalix.EntitiesV2;
+using ZenvaLix.EntitiesV2;
 
-namespace Zenvalix.NHibernate.Extensions
+namespace ZenvaLix.NHibernate.Extensions
 {
     public static class ProductQueryableExtensions
     {

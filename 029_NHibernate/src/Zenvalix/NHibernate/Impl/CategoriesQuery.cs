@@ -1,10 +1,10 @@
 using NHibernate.Linq;
 using System.Linq;
-using Constants = Zenvalix.Constants;
-using Zenvalix.Api;
-using Zenvalix.Catalog.Models;
+using Constants = ZenvaLix.Constants;
+using ZenvaLix.Api;
+using ZenvaLix.Catalog.Models;
 
-namespace Zenvalix.NHibernate.Impl
+namespace ZenvaLix.NHibernate.Impl
 {
   public class CategoriesQuery : NHibernateQueryBase<CategoriesQueryArgs, CategoriesQueryResult>
   {

@@ -1,10 +1,10 @@
 using NHibernate.Linq;
 using System.Collections.Generic;
 using System.Linq;
-using Zenvalix.Catalog.Models;
-using Zenvalix.EntitiesV2;
+using ZenvaLix.Catalog.Models;
+using ZenvaLix.EntitiesV2;
 
-namespace Zenvalix.NHibernate.Impl
+namespace ZenvaLix.NHibernate.Impl
 {
     /// <summary>
     /// Sums order totals and counts completed orders per store and billing currency for the given

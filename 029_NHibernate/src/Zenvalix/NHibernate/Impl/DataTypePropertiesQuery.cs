@@ -1,10 +1,10 @@
 using System;
 using System.Linq;
-using Zenvalix.Catalog.Models;
-using Zenvalix.EntitiesV2;
-using Zenvalix.Infrastructure.Components.Windsor;
+using ZenvaLix.Catalog.Models;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Infrastructure.Components.Windsor;
 
-namespace Zenvalix.NHibernate.Impl
+namespace ZenvaLix.NHibernate.Impl
 {
     /// <summary>
     /// Reads a data type's properties; a data type with no definition still yields one

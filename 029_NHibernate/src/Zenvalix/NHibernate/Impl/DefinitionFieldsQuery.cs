@@ -2,11 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using NHibernate.Linq;
-using Zenvalix.Catalog.Models;
-using Zenvalix.Transactions;
-using Zenvalix.EntitiesV2;
+using ZenvaLix.Catalog.Models;
+using ZenvaLix.Transactions;
+using ZenvaLix.EntitiesV2;
 
-namespace Zenvalix.NHibernate.Impl 
+namespace ZenvaLix.NHibernate.Impl 
 {
     /// <summary>
     /// Lists the fields a definition offers, its own and those inherited through parent

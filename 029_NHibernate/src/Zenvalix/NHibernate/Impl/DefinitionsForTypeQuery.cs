@@ -1,9 +1,9 @@
 using System.Linq;
 using NHibernate.Linq;
-using Zenvalix.Catalog.Models;
-using Zenvalix.EntitiesV2;
+using ZenvaLix.Catalog.Models;
+using ZenvaLix.EntitiesV2;
 
-namespace Zenvalix.NHibernate.Impl
+namespace ZenvaLix.NHibernate.Impl
 {
     /// <summary>
     /// Returns the non-deleted definitions of one type as guid and name pairs.

@@ -1,14 +1,14 @@
 using NHibernate.Linq;
 using System.Linq;
-using Zenvalix;
-using Zenvalix.Api;
-using Zenvalix.Catalog.Models;
-using Zenvalix.EntitiesV2;
-using Zenvalix.Infrastructure.Components.Windsor;
-using Zenvalix.Security;
-using Zenvalix.Security.Default;
+using ZenvaLix;
+using ZenvaLix.Api;
+using ZenvaLix.Catalog.Models;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Infrastructure.Components.Windsor;
+using ZenvaLix.Security;
+using ZenvaLix.Security.Default;
 
-namespace Zenvalix.NHibernate.Impl
+namespace ZenvaLix.NHibernate.Impl
 {
   public class EntitiesPropertiesQuery : NHibernateQueryBase<EntitiesPropertiesQueryArgs, EntitiesPropertiesQueryResult>
   {

@@ -3,11 +3,11 @@ using System.Collections.Generic;
 using System.Linq;
 using NHibernate;
 using NHibernate.Linq;
-using Zenvalix.Catalog.Models;
-using Zenvalix.Data.NHibernate;
-using Zenvalix.EntitiesV2;
+using ZenvaLix.Catalog.Models;
+using ZenvaLix.Data.NHibernate;
+using ZenvaLix.EntitiesV2;
 
-namespace Zenvalix.NHibernate.Impl
+namespace ZenvaLix.NHibernate.Impl
 {
     /// <summary>
     /// Builds every definition of the requested type with its own and inherited fields, localized

@@ -1,14 +1,14 @@
 using System.Linq;
 using NHibernate.Linq;
-using Zenvalix.Catalog.Models;
-using Zenvalix.EntitiesV2;
-using Zenvalix.Extensions;
-using Zenvalix.Infrastructure.Components;
-using Zenvalix.Infrastructure.Components.Windsor;
-using Zenvalix.Infrastructure.Globalization;
-using Zenvalix.Security.Default;
+using ZenvaLix.Catalog.Models;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Extensions;
+using ZenvaLix.Infrastructure.Components;
+using ZenvaLix.Infrastructure.Components.Windsor;
+using ZenvaLix.Infrastructure.Globalization;
+using ZenvaLix.Security.Default;
 
-namespace Zenvalix.NHibernate.Impl
+namespace ZenvaLix.NHibernate.Impl
 {
     public class EntityPropertiesQuery : NHibernateQueryBase<EntityPropertiesQueryArgs, EntityPropertiesQueryResult>
     {
@@ -17,7 +17,7 @@ namespace Zenvalix.NHibernate.Impl
         [Mandatory]
         public IQuery<DefinitionFieldsQueryArgs, DefinitionFieldsQueryResult> DefinitionFieldsQuery { get; set; }
         [Mandatory]
-        public Zenvalix.Security.ISecurityService SecurityService { get; set; }
+        public ZenvaLix.Security.ISecurityService SecurityService { get; set; }
 
 
         public override EntityPropertiesQueryResult Execute(EntityPropertiesQueryArgs args)

@@ -1,11 +1,11 @@
 using System.Collections.Generic;
 using System.Linq;
-using Zenvalix.Catalog.Models;
-using Zenvalix.EntitiesV2;
+using ZenvaLix.Catalog.Models;
+using ZenvaLix.EntitiesV2;
 using NHibernate.Linq;
-using Zenvalix.Infrastructure;
+using ZenvaLix.Infrastructure;
 
-namespace Zenvalix.NHibernate.Impl
+namespace ZenvaLix.NHibernate.Impl
 {
     /// <summary>
     /// Loads the stored exchange rates between two currencies.

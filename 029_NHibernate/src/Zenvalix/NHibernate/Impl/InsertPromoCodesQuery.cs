@@ -2,13 +2,13 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
-using Zenvalix.Catalog.Models;
-using Zenvalix.Infrastructure.Components.Windsor;
-using Zenvalix.Infrastructure.Configuration;
-using Zenvalix.NHibernate;
-using Zenvalix.NHibernate.Impl;
+using ZenvaLix.Catalog.Models;
+using ZenvaLix.Infrastructure.Components.Windsor;
+using ZenvaLix.Infrastructure.Configuration;
+using ZenvaLix.NHibernate;
+using ZenvaLix.NHibernate.Impl;
 
-namespace Zenvalix.NHibernate.Impl
+namespace ZenvaLix.NHibernate.Impl
 {
 	/// <summary>
 	/// Bulk-inserts one voucher code row per requested promo code for a single voucher target. It

@@ -1,7 +1,7 @@
-namespace Zenvalix.NHibernate.Impl
+namespace ZenvaLix.NHibernate.Impl
 {
     using NHibernate;
-    using Zenvalix.EntitiesV2;
+    using ZenvaLix.EntitiesV2;
 
     /// <summary>
     /// Renumbers active campaign priorities to 1..n, but only when two active campaigns share a

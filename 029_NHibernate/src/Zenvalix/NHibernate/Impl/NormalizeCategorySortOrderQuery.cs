@@ -1,7 +1,7 @@
 using NHibernate;
-using Zenvalix.EntitiesV2;
+using ZenvaLix.EntitiesV2;
 
-namespace Zenvalix.NHibernate.Impl
+namespace ZenvaLix.NHibernate.Impl
 {
     public class NormalizeCategorySortOrderQuery :
         NHibernateQueryBase<bool>

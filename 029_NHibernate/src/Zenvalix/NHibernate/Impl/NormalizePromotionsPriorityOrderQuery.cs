@@ -1,7 +1,7 @@
-namespace Zenvalix.NHibernate.Impl
+namespace ZenvaLix.NHibernate.Impl
 {
     using NHibernate;
-    using Zenvalix.EntitiesV2;
+    using ZenvaLix.EntitiesV2;
 
     /// <summary>
     /// Renumbers active campaign items to 1..n within each campaign, but only when a campaign holds

@@ -2,18 +2,18 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using NHibernate.Linq;
-using Zenvalix.Api;
-using Zenvalix.Api.Security;
-using Zenvalix.Catalog.Models;
-using Zenvalix.Content;
-using Zenvalix.EntitiesV2;
-using Zenvalix.Extensions;
-using Zenvalix.Infrastructure;
-using Zenvalix.Infrastructure.Components.Windsor;
-using Zenvalix.Infrastructure.Globalization;
-using Zenvalix.Infrastructure.Runtime;
+using ZenvaLix.Api;
+using ZenvaLix.Api.Security;
+using ZenvaLix.Catalog.Models;
+using ZenvaLix.Content;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Extensions;
+using ZenvaLix.Infrastructure;
+using ZenvaLix.Infrastructure.Components.Windsor;
+using ZenvaLix.Infrastructure.Globalization;
+using ZenvaLix.Infrastructure.Runtime;
 
-namespace Zenvalix.NHibernate.Impl
+namespace ZenvaLix.NHibernate.Impl
 {
     public class OptionsAndSelectedValuesQuery :
         NHibernateQueryBase<OptionsAndSelectedValuesQueryArgs,OptionsAndSelectedValuesQueryResult> 

@@ -1,11 +1,11 @@
 using System.Linq;
 using NHibernate.Linq;
-using Zenvalix.Catalog.Models;
-using Zenvalix.EntitiesV2;
-using Zenvalix.Infrastructure.Components.Windsor;
-using Zenvalix.Security;
+using ZenvaLix.Catalog.Models;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Infrastructure.Components.Windsor;
+using ZenvaLix.Security;
 
-namespace Zenvalix.NHibernate.Impl
+namespace ZenvaLix.NHibernate.Impl
 {
     /// <summary>
     /// Lists the non-deleted price groups the current user may access, for a catalog the user may

@@ -2,15 +2,15 @@ using NHibernate.Linq;
 using System;
 using System.Linq;
 using System.Linq.Expressions;
-using Zenvalix.Catalog.Models;
-using Zenvalix.Content;
-using Zenvalix.EntitiesV2;
-using Zenvalix.Infrastructure.Components.Windsor;
-using Zenvalix.Content;
-using Zenvalix.Security;
-using Zenvalix.Security.Default;
+using ZenvaLix.Catalog.Models;
+using ZenvaLix.Content;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Infrastructure.Components.Windsor;
+using ZenvaLix.Content;
+using ZenvaLix.Security;
+using ZenvaLix.Security.Default;
 
-namespace Zenvalix.NHibernate.Impl
+namespace ZenvaLix.NHibernate.Impl
 {
     /// <summary>
     /// Reads one product's built-in properties by Guid, then adds image names and links from the
@@ -39,7 +39,7 @@ namespace Zenvalix.NHibernate.Impl
                 {
                     // Results are kept in the CatalogFoundation cache region, so repeated loads of
                     // the same product may skip the database.
-                    queryOptions.SetCacheable(true).SetCacheRegion(Zenvalix.Constants.Cache.Regions.CatalogFoundation);
+                    queryOptions.SetCacheable(true).SetCacheRegion(ZenvaLix.Constants.Cache.Regions.CatalogFoundation);
                 })
                 .Where(product => product.Guid == args.ProductGuid);
 

@@ -1,12 +1,12 @@
 using System.Linq;
 using NHibernate.Linq;
-using Zenvalix.Catalog.Models;
-using Zenvalix.EntitiesV2;
-using Zenvalix.Infrastructure.Components.Windsor;
-using Zenvalix.Security;
-using Zenvalix.Security.Default;
+using ZenvaLix.Catalog.Models;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Infrastructure.Components.Windsor;
+using ZenvaLix.Security;
+using ZenvaLix.Security.Default;
 
-namespace Zenvalix.NHibernate.Impl
+namespace ZenvaLix.NHibernate.Impl
 {
     /// <summary>
     /// Builds the built-in property values of one product catalog, filtered by the current user's

@@ -1,13 +1,13 @@
 using System;
 using System.Linq;
-using Zenvalix.Catalog.Models;
-using Zenvalix.EntitiesV2;
-using Zenvalix.Infrastructure.Components.Windsor;
-using Zenvalix.Infrastructure.Globalization;
-using Zenvalix.Security;
-using Zenvalix.Security.Default;
+using ZenvaLix.Catalog.Models;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Infrastructure.Components.Windsor;
+using ZenvaLix.Infrastructure.Globalization;
+using ZenvaLix.Security;
+using ZenvaLix.Security.Default;
 
-namespace Zenvalix.NHibernate.Impl
+namespace ZenvaLix.NHibernate.Impl
 {
     /// <summary>
     /// Reads a product catalog's extra properties by handing the catalog's definition to the

@@ -1,13 +1,13 @@
-namespace Zenvalix.NHibernate.Impl
+namespace ZenvaLix.NHibernate.Impl
 {
     using System;
     using System.Collections.Generic;
     using System.Linq;
     using global::NHibernate;
     using global::NHibernate.Linq;
-    using Zenvalix.Catalog.Models;
-    using Zenvalix.EntitiesV2;
-    using Constants = Zenvalix.EntitiesV2.Constants;
+    using ZenvaLix.Catalog.Models;
+    using ZenvaLix.EntitiesV2;
+    using Constants = ZenvaLix.EntitiesV2.Constants;
 
     /// <summary>
     /// Loads every product definition with its fields, including fields inherited through parent

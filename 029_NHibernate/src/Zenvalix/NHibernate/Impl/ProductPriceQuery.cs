@@ -1,10 +1,10 @@
-namespace Zenvalix.NHibernate.Impl
+namespace ZenvaLix.NHibernate.Impl
 {
     using System;
     using System.Collections.Generic;
     using System.Linq;
     using global::NHibernate.Transform;
-    using Zenvalix.Catalog.Models;
+    using ZenvaLix.Catalog.Models;
 
     /// <summary>
     /// Loads prices for every combination of the requested products and price groups. A product can

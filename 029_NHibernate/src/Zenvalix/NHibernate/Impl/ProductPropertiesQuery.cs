@@ -3,11 +3,11 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Expressions;
 using NHibernate.Linq;
-using Zenvalix.Catalog.Models;
-using Zenvalix.EntitiesV2;
-using Zenvalix.Querying.Queries;
+using ZenvaLix.Catalog.Models;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Querying.Queries;
 
-namespace Zenvalix.NHibernate.Impl
+namespace ZenvaLix.NHibernate.Impl
 {
     /// <summary>
     /// Returns a product's custom field values, both shared and for one culture, keeping only
@@ -19,7 +19,7 @@ namespace Zenvalix.NHibernate.Impl
         {
             // Shared values come only from non-multilingual fields, and fields marked deleted are
             // excluded.
-            var productPropertiesFuture = SessionProvider.GetSession().Query<Zenvalix.EntitiesV2.ProductProperty>()
+            var productPropertiesFuture = SessionProvider.GetSession().Query<ZenvaLix.EntitiesV2.ProductProperty>()
                 .WithOptions(query => query.SetCacheable(true))
                 .Where(productProperty => args.ProductGuid == productProperty.Product.Guid
                                               && !productProperty.ProductDefinitionField.Deleted

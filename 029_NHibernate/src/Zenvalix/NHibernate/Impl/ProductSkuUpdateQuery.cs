@@ -1,10 +1,10 @@
-namespace Zenvalix.NHibernate.Impl
+namespace ZenvaLix.NHibernate.Impl
 {
     using System;
-    using Zenvalix.Catalog.Models;
-    using Zenvalix.Exceptions;
-    using Zenvalix.Infrastructure.Components.Windsor;
-    using Zenvalix.Infrastructure.Logging;
+    using ZenvaLix.Catalog.Models;
+    using ZenvaLix.Exceptions;
+    using ZenvaLix.Infrastructure.Components.Windsor;
+    using ZenvaLix.Infrastructure.Logging;
 
     /// <summary>
     /// Writes a new SKU to a product family's variants and to the product itself inside one

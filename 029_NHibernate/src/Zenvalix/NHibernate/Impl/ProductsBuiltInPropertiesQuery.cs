@@ -3,20 +3,20 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Expressions;
-using Zenvalix.Catalog.Models;
-using Zenvalix.EntitiesV2;
-using Zenvalix.Extensions;
-using Constants = Zenvalix.Catalog.Constants;
-using Zenvalix.Content;
-using Zenvalix.Infrastructure.Components.Windsor;
-using Zenvalix.Infrastructure.Data;
-using Zenvalix.Infrastructure.Runtime;
-using Zenvalix.Infrastructure.Configuration;
-using Zenvalix.Infrastructure;
-using Zenvalix.Security;
-using Zenvalix.Security.Default;
+using ZenvaLix.Catalog.Models;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Extensions;
+using Constants = ZenvaLix.Catalog.Constants;
+using ZenvaLix.Content;
+using ZenvaLix.Infrastructure.Components.Windsor;
+using ZenvaLix.Infrastructure.Data;
+using ZenvaLix.Infrastructure.Runtime;
+using ZenvaLix.Infrastructure.Configuration;
+using ZenvaLix.Infrastructure;
+using ZenvaLix.Security;
+using ZenvaLix.Security.Default;
 
-namespace Zenvalix.NHibernate.Impl
+namespace ZenvaLix.NHibernate.Impl
 {
     public class ProductsBuiltInPropertiesQuery : NHibernateQueryBase<ProductsBuiltInPropertiesQueryArgs, ProductsBuiltInPropertiesQueryResult>
     {

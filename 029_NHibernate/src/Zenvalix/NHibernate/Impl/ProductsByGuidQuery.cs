@@ -1,10 +1,10 @@
 using System;
 using System.Linq;
-using Zenvalix.NHibernate;
-using Zenvalix.Catalog.Models;
-using Zenvalix.EntitiesV2;
+using ZenvaLix.NHibernate;
+using ZenvaLix.Catalog.Models;
+using ZenvaLix.EntitiesV2;
 
-namespace Zenvalix.NHibernate.Impl
+namespace ZenvaLix.NHibernate.Impl
 {
     /// <summary>
     /// Loads the products whose Guid is in the requested list, in one HQL query with the list bound

@@ -3,11 +3,11 @@ using System.Collections.Generic;
 using System.Linq;
 using NHibernate;
 using NHibernate.Transform;
-using Zenvalix.Catalog.Models;
-using Zenvalix.EntitiesV2;
-using Zenvalix.Querying.Queries;
+using ZenvaLix.Catalog.Models;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Querying.Queries;
 
-namespace Zenvalix.NHibernate.Impl
+namespace ZenvaLix.NHibernate.Impl
 {
     public class ProductsUnitPriceQuery : NHibernateQueryBase<ProductsUnitPriceQueryArgs, ProductsUnitPriceQueryResult>
     {

@@ -1,9 +1,9 @@
 using NHibernate.Linq;
 using System.Linq;
-using Zenvalix.Catalog.Models;
-using EntityVoucherCode = Zenvalix.EntitiesV2.VoucherCode;
+using ZenvaLix.Catalog.Models;
+using EntityVoucherCode = ZenvaLix.EntitiesV2.VoucherCode;
 
-namespace Zenvalix.NHibernate.Impl{
+namespace ZenvaLix.NHibernate.Impl{
     /// <summary>
     /// Pages one campaign's promotion codes and returns the used and maximum-use sums over all of
     /// the campaign's codes, not just the page.

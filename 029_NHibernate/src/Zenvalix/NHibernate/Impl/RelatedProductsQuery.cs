@@ -3,18 +3,18 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Expressions;
-using Zenvalix.Catalog.Models;
-using Zenvalix.Extensions;
-using Zenvalix.Infrastructure.Components.Windsor;
-using Zenvalix.Security;
-using Zenvalix.Security.Default;
-using Constants = Zenvalix.Constants;
-using EntityProduct = Zenvalix.EntitiesV2.Product;
-using EntityProductPrice = Zenvalix.EntitiesV2.ProductPrice;
-using EntityProductRelation = Zenvalix.EntitiesV2.ProductRelation;
-using EntityProductRelationType = Zenvalix.EntitiesV2.ProductRelationType;
+using ZenvaLix.Catalog.Models;
+using ZenvaLix.Extensions;
+using ZenvaLix.Infrastructure.Components.Windsor;
+using ZenvaLix.Security;
+using ZenvaLix.Security.Default;
+using Constants = ZenvaLix.Constants;
+using EntityProduct = ZenvaLix.EntitiesV2.Product;
+using EntityProductPrice = ZenvaLix.EntitiesV2.ProductPrice;
+using EntityProductRelation = ZenvaLix.EntitiesV2.ProductRelation;
+using EntityProductRelationType = ZenvaLix.EntitiesV2.ProductRelationType;
 
-namespace Zenvalix.NHibernate.Impl
+namespace ZenvaLix.NHibernate.Impl
 {
     public class RelatedProductsQuery : NHibernateQueryBase<RelatedProductsQueryArgs, RelatedProductsQueryResult>
     {

@@ -1,10 +1,10 @@
 using NHibernate.Linq;
 using System.Collections.Generic;
 using System.Linq;
-using Zenvalix.Marketing.Models;
-using EntityVoucherCode = Zenvalix.EntitiesV2.VoucherCode;
+using ZenvaLix.Marketing.Models;
+using EntityVoucherCode = ZenvaLix.EntitiesV2.VoucherCode;
 
-namespace Zenvalix.NHibernate.Impl{
+namespace ZenvaLix.NHibernate.Impl{
 
     /// <summary>
     /// Returns the codes of one campaign that still have uses left.

@@ -1,7 +1,7 @@
-using Zenvalix.Infrastructure.Logging;
-using Zenvalix.Pipelines.SaveEmailProfile;
+using ZenvaLix.Infrastructure.Logging;
+using ZenvaLix.Pipelines.SaveEmailProfile;
 
-namespace Zenvalix.Pipelines.Settings
+namespace ZenvaLix.Pipelines.Settings
 {
     /// <summary>
     /// Pipeline used to validate and save the <see cref="SaveEmailProfileInformationRequest.EmailProfile"/>.

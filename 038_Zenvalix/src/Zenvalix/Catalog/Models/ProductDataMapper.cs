@@ -1,11 +1,11 @@
 using System;
 using System.Linq;
-using Zenvalix.EntitiesV2;
-using Zenvalix.Extensions;
-using Zenvalix.SystemHttp.Mappers;
-using Zenvalix.Web.ApiV2.Models;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Extensions;
+using ZenvaLix.SystemHttp.Mappers;
+using ZenvaLix.Web.ApiV2.Models;
 
-namespace Zenvalix.Catalog.Models
+namespace ZenvaLix.Catalog.Models
 {
     public class ProductDataMapper : EntityDataMapper
     {

@@ -1,7 +1,7 @@
 using System;
 using System.Web;
 
-namespace Zenvalix.Catalog.Models
+namespace ZenvaLix.Catalog.Models
 {
     public static class PromotionDataMapper
     {
@@ -19,16 +19,16 @@ namespace Zenvalix.Catalog.Models
             promotion.ModifiedOn = new { Value = item.ModifiedOn, FieldId = new Guid("783E165B-9086-4597-ABE8-97CD3C19729F") };
             promotion.Guid = new { Value = item.Guid, FieldId = new Guid("10BF307E-E7A6-4401-A845-ABD16231D0F2") };
             promotion.Enabled = new { Value = item.Enabled, FieldId = new Guid("0F03F64F-4DA6-4F93-935A-2B765D7E2EE8") };
-            promotion.AnyTargetAdvertises = new { Value = item.AnyTargetAdvertises, FieldId = new Guid(Zenvalix.Constants.FieldIds.Promotion.AnyTargetAdvertises) };
+            promotion.AnyTargetAdvertises = new { Value = item.AnyTargetAdvertises, FieldId = new Guid(ZenvaLix.Constants.FieldIds.Promotion.AnyTargetAdvertises) };
             // The flag is stored as a one-element Values array holding a GUID string, not as a
             // bool Value; true maps to the all-ones GUID and false to the all-zero GUID.
             promotion.AnyTargetAppliesAwards = new
             {
                 Values = new[] { item.AnyTargetAppliesAward ? "11111111-1111-1111-1111-111111111111" : "00000000-0000-0000-0000-000000000000" },
-                FieldId = new Guid(Zenvalix.Constants.FieldIds.Promotion.AnyTargetAppliesAwards)
+                FieldId = new Guid(ZenvaLix.Constants.FieldIds.Promotion.AnyTargetAppliesAwards)
             };
-            promotion.AllowNextCampaignItems = new { Value = item.AllowNextCampaignItems, FieldId = new Guid(Zenvalix.Constants.FieldIds.Promotion.AllowNextCampaignItems) };
-            promotion.Priority = new { Value = item.Priority, FieldId = new Guid(Zenvalix.Constants.FieldIds.Promotion.Priority) };
+            promotion.AllowNextCampaignItems = new { Value = item.AllowNextCampaignItems, FieldId = new Guid(ZenvaLix.Constants.FieldIds.Promotion.AllowNextCampaignItems) };
+            promotion.Priority = new { Value = item.Priority, FieldId = new Guid(ZenvaLix.Constants.FieldIds.Promotion.Priority) };
             // Definition carries both its name as Value and its Guid in References, and throws if
             // item.Definition is null.
             promotion.Definition = new

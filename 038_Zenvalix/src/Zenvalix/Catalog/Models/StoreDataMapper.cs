@@ -1,8 +1,8 @@
 using System;
-using Zenvalix.EntitiesV2;
-using Zenvalix.Infrastructure.Globalization;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Infrastructure.Globalization;
 
-namespace Zenvalix.Catalog.Models
+namespace ZenvaLix.Catalog.Models
 {
     public class StoreDataMapper
     {

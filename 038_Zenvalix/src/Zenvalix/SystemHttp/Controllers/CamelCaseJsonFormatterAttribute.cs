@@ -2,7 +2,7 @@ using Newtonsoft.Json.Serialization;
 using System.Net.Http.Formatting;
 using System.Web.Http.Controllers;
 
-namespace Zenvalix.SystemHttp.Controllers
+namespace ZenvaLix.SystemHttp.Controllers
 {
     [System.AttributeUsage(System.AttributeTargets.Class |
     System.AttributeTargets.Method, AllowMultiple = true)]

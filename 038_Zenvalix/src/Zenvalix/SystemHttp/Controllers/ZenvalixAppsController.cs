@@ -3,19 +3,19 @@ using System.Collections.Generic;
 using System.Web;
 using System.Web.Configuration;
     using System.Web.Http;
-using Zenvalix.Apps;
-using Zenvalix.Extensions;
-using Zenvalix.Infrastructure;
-using Zenvalix.Pipelines;
-using Zenvalix.Pipelines.GetAllInstalledAppManifests;
-using Zenvalix.Pipelines.InstallApp;
-using Zenvalix.Pipelines.UploadApp;
-using Zenvalix.SystemHttp.Attributes;
-using Zenvalix.SystemHttp.Models;
-using Zenvalix.EntitiesV2;
-using Zenvalix.Pipelines.UninstallApp;
+using ZenvaLix.Apps;
+using ZenvaLix.Extensions;
+using ZenvaLix.Infrastructure;
+using ZenvaLix.Pipelines;
+using ZenvaLix.Pipelines.GetAllInstalledAppManifests;
+using ZenvaLix.Pipelines.InstallApp;
+using ZenvaLix.Pipelines.UploadApp;
+using ZenvaLix.SystemHttp.Attributes;
+using ZenvaLix.SystemHttp.Models;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Pipelines.UninstallApp;
 
-namespace Zenvalix.SystemHttp.Controllers
+namespace ZenvaLix.SystemHttp.Controllers
 {
     /// <summary>
     /// Every action here requires an authenticated user in the settings role, checked by the class
@@ -64,9 +64,9 @@ namespace Zenvalix.SystemHttp.Controllers
             // Upload and install must use the same folder, because install reads the file that
             // upload left there.
             const string tempStorage = @"~\App_Data\TEMP\";
-            var pipeline = ObjectFactory.Instance.Resolve<IPipeline<IPipelineArgs<Zenvalix.Pipelines.UploadApp.UploadAppRequest, UploadAppResponse>>>();
+            var pipeline = ObjectFactory.Instance.Resolve<IPipeline<IPipelineArgs<ZenvaLix.Pipelines.UploadApp.UploadAppRequest, UploadAppResponse>>>();
             var args = new UploadAppPipelineArgs(
-                new Zenvalix.Pipelines.UploadApp.UploadAppRequest(
+                new ZenvaLix.Pipelines.UploadApp.UploadAppRequest(
                     request.App,
                     HttpContext.Current.Server.MapPath(tempStorage)),
                 new UploadAppResponse());

@@ -4,20 +4,20 @@ using System.Diagnostics;
 using System.Linq;
 using System.Linq.Expressions;
 using System.Web.Http;
-using Zenvalix.Documents;
-using Zenvalix.EntitiesV2;
-using Zenvalix.EntitiesV2.Queries;
-using Zenvalix.EntitiesV2.Queries.Catalog;
-using Zenvalix.Infrastructure;
-using Zenvalix.SystemHttp.Attributes;
-using Zenvalix.SystemHttp.Models;
-using Zenvalix.Security;
-using Zenvalix.Security.Default;
-using Zenvalix.Web.Models;
-using Category = Zenvalix.EntitiesV2.Category;
-using Product = Zenvalix.EntitiesV2.Product;
+using ZenvaLix.Documents;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.EntitiesV2.Queries;
+using ZenvaLix.EntitiesV2.Queries.Catalog;
+using ZenvaLix.Infrastructure;
+using ZenvaLix.SystemHttp.Attributes;
+using ZenvaLix.SystemHttp.Models;
+using ZenvaLix.Security;
+using ZenvaLix.Security.Default;
+using ZenvaLix.Web.Models;
+using Category = ZenvaLix.EntitiesV2.Category;
+using Product = ZenvaLix.EntitiesV2.Product;
 
-namespace Zenvalix.SystemHttp.Controllers
+namespace ZenvaLix.SystemHttp.Controllers
 {
     [RoutePrefix("Zenvalixapi/ProductCatalogSearch")]
     [IsAuthenticated]
@@ -175,7 +175,7 @@ namespace Zenvalix.SystemHttp.Controllers
             };
         }
 
-        private NodeItem ConvertProductToNodeItem(Zenvalix.Documents.Product product, IList<CategoryTreeView> categoriesAvailable)
+        private NodeItem ConvertProductToNodeItem(ZenvaLix.Documents.Product product, IList<CategoryTreeView> categoriesAvailable)
         {
             return new NodeItem()
             {

@@ -4,13 +4,13 @@ using System.Linq;
 using System.Web.Http;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
-using Zenvalix.Infrastructure;
-using Zenvalix.SystemHttp.Attributes;
-using Zenvalix.Tree;
-using Zenvalix.Web;
-using Zenvalix.Web.Models;
+using ZenvaLix.Infrastructure;
+using ZenvaLix.SystemHttp.Attributes;
+using ZenvaLix.Tree;
+using ZenvaLix.Web;
+using ZenvaLix.Web.Models;
 
-namespace Zenvalix.SystemHttp.Controllers
+namespace ZenvaLix.SystemHttp.Controllers
 {
     /// <summary>
     /// Authentication is required here but no role, so any signed-in user can browse the tree.
@@ -47,7 +47,7 @@ namespace Zenvalix.SystemHttp.Controllers
         [Route("ImageUrl/{nodeId}")]
         public IHttpActionResult GetImage(string nodeId)
         {
-            var imageService = ObjectFactory.Instance.Resolve<Zenvalix.Content.IImageService>();
+            var imageService = ObjectFactory.Instance.Resolve<ZenvaLix.Content.IImageService>();
             var content = imageService.GetImage(nodeId);
             return Ok(new { url = content.Url });
         }

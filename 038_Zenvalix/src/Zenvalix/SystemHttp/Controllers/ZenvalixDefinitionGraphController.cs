@@ -1,10 +1,10 @@
 using System.Web.Http;
-using Zenvalix.Infrastructure;
-using Zenvalix.Services;
-using Zenvalix.SystemHttp.Attributes;
-using Zenvalix.EntitiesV2;
+using ZenvaLix.Infrastructure;
+using ZenvaLix.Services;
+using ZenvaLix.SystemHttp.Attributes;
+using ZenvaLix.EntitiesV2;
 
-namespace Zenvalix.SystemHttp.Controllers
+namespace ZenvaLix.SystemHttp.Controllers
 {
     /// <summary>
     /// Definition graphs are restricted to the settings role.

@@ -3,11 +3,11 @@ using System.Reflection;
 using System.Resources;
 using System.Threading;
 using System.Web.Http;
-using Zenvalix.Infrastructure;
-using Zenvalix.SystemHttp.Attributes;
-using Zenvalix.Security;
+using ZenvaLix.Infrastructure;
+using ZenvaLix.SystemHttp.Attributes;
+using ZenvaLix.Security;
 
-namespace Zenvalix.SystemHttp.Controllers
+namespace ZenvaLix.SystemHttp.Controllers
 {
 	[IsAuthenticated]
 	[RoutePrefix("Zenvalixapi/Localization")]

@@ -1,13 +1,13 @@
 using System.Net;
 using System.Web.Http;
-using Zenvalix.EntitiesV2;
-using Zenvalix.Infrastructure;
-using Zenvalix.Pipelines;
-using Zenvalix.Security;
-using Zenvalix.Security.Marketing;
-using Zenvalix.SystemHttp.Attributes;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Infrastructure;
+using ZenvaLix.Pipelines;
+using ZenvaLix.Security;
+using ZenvaLix.Security.Marketing;
+using ZenvaLix.SystemHttp.Attributes;
 
-namespace Zenvalix.SystemHttp.Controllers
+namespace ZenvaLix.SystemHttp.Controllers
 {
     /// <summary>
     /// Campaigns and their items both use the access check of the owning campaign.

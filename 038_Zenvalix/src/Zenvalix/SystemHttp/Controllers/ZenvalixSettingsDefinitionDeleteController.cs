@@ -1,11 +1,11 @@
 using System.Web.Http;
-using Zenvalix.EntitiesV2;
-using Zenvalix.EntitiesV2.Definitions;
-using Zenvalix.Infrastructure;
-using Zenvalix.Pipelines;
-using Zenvalix.SystemHttp.Attributes;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.EntitiesV2.Definitions;
+using ZenvaLix.Infrastructure;
+using ZenvaLix.Pipelines;
+using ZenvaLix.SystemHttp.Attributes;
 
-namespace Zenvalix.SystemHttp.Controllers
+namespace ZenvaLix.SystemHttp.Controllers
 {
     [IsAuthenticated]
     [RoutePrefix("Zenvalixapi/Settings/Definitions")]

@@ -1,13 +1,13 @@
 using System.Web;
 using System.Web.Http;
-using Zenvalix.EntitiesV2;
-using Zenvalix.Infrastructure;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Infrastructure;
 using System.Net.Http;
-using Zenvalix.SystemHttp.Attributes;
+using ZenvaLix.SystemHttp.Attributes;
 using System;
-using Zenvalix.Pipelines;
+using ZenvaLix.Pipelines;
 
-namespace Zenvalix.SystemHttp.Controllers
+namespace ZenvaLix.SystemHttp.Controllers
 {
   [RoutePrefix("Zenvalixapi/Settings/Email")]
   [IsAuthenticated, IsInRole(typeof(SettingsRole))]

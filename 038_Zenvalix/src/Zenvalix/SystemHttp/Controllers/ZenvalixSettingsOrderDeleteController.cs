@@ -1,12 +1,12 @@
 using System.Web;
 using System.Web.Http;
-using Zenvalix.EntitiesV2;
-using Zenvalix.Infrastructure;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Infrastructure;
 using System.Net.Http;
-using Zenvalix.SystemHttp.Attributes;
-using Zenvalix.Pipelines;
+using ZenvaLix.SystemHttp.Attributes;
+using ZenvaLix.Pipelines;
 
-namespace Zenvalix.SystemHttp.Controllers
+namespace ZenvaLix.SystemHttp.Controllers
 {
   [RoutePrefix("Zenvalixapi/Settings/Orders")]
   [IsAuthenticated, IsInRole(typeof(SettingsRole))]

@@ -1,20 +1,20 @@
 using System.Web;
 using System.Web.Http;
-using Zenvalix.EntitiesV2;
-using Zenvalix.Infrastructure;
-using Zenvalix.Security;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Infrastructure;
+using ZenvaLix.Security;
 using System.IO;
 using System.Security;
-using Zenvalix.Extensions;
+using ZenvaLix.Extensions;
 using System.Net.Http;
-using Zenvalix.SystemHttp.Attributes;
+using ZenvaLix.SystemHttp.Attributes;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Zenvalix.Synchronization;
+using ZenvaLix.Synchronization;
 using System.Data;
 
-namespace Zenvalix.SystemHttp.Controllers
+namespace ZenvaLix.SystemHttp.Controllers
 {
   [RoutePrefix("Zenvalixapi/Synchronization")]
   [IsAuthenticated]

@@ -4,18 +4,18 @@ using System.Diagnostics;
 using System.Linq.Expressions;
 using System.Web.Http;
 using System.Linq;
-using Zenvalix.EntitiesV2;
-using Zenvalix.EntitiesV2.Queries;
-using Zenvalix.EntitiesV2.Queries.Catalog;
-using Zenvalix.Infrastructure;
-using Zenvalix.SystemHttp.Attributes;
-using Zenvalix.SystemHttp.Models;
-using Zenvalix.Security;
-using Zenvalix.Security.Default;
-using Zenvalix.Web.Models;
-using Product = Zenvalix.EntitiesV2.Product;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.EntitiesV2.Queries;
+using ZenvaLix.EntitiesV2.Queries.Catalog;
+using ZenvaLix.Infrastructure;
+using ZenvaLix.SystemHttp.Attributes;
+using ZenvaLix.SystemHttp.Models;
+using ZenvaLix.Security;
+using ZenvaLix.Security.Default;
+using ZenvaLix.Web.Models;
+using Product = ZenvaLix.EntitiesV2.Product;
 
-namespace Zenvalix.SystemHttp.Controllers
+namespace ZenvaLix.SystemHttp.Controllers
 {
     [RoutePrefix("Zenvalixapi/Widgets")]
     [IsAuthenticated]
@@ -35,7 +35,7 @@ namespace Zenvalix.SystemHttp.Controllers
 
             IList<CategoryTreeView> categoriesForCatalogs = catalogRepository.Select(new CategoryIdsInProductCatalogsQuery(productCatalog)).ToList();
 
-            Zenvalix.Documents.Product[] documents = new Zenvalix.Documents.Product[]{};
+            ZenvaLix.Documents.Product[] documents = new ZenvaLix.Documents.Product[]{};
             
             SearchResult result = new SearchResult()
             {
@@ -55,7 +55,7 @@ namespace Zenvalix.SystemHttp.Controllers
             return Ok(result);
         }
         
-        private NodeItem ConvertProductToNodeItem(Zenvalix.Documents.Product product, IList<CategoryTreeView> categoriesAvailable)
+        private NodeItem ConvertProductToNodeItem(ZenvaLix.Documents.Product product, IList<CategoryTreeView> categoriesAvailable)
         {
             return new NodeItem()
             {

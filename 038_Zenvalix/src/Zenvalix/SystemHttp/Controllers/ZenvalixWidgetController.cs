@@ -5,14 +5,14 @@ using System.Net.Http;
 using System.Web;
 using System.Web.Http;
 using System.Web.SessionState;
-using Zenvalix.EntitiesV2;
-using Zenvalix.Infrastructure;
-using Zenvalix.Presentation.UI;
-using Zenvalix.Security;
-using Zenvalix.SystemHttp.Attributes; 
-using Zenvalix.SystemHttp.Models;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Infrastructure;
+using ZenvaLix.Presentation.UI;
+using ZenvaLix.Security;
+using ZenvaLix.SystemHttp.Attributes; 
+using ZenvaLix.SystemHttp.Models;
 
-namespace Zenvalix.SystemHttp.Controllers
+namespace ZenvaLix.SystemHttp.Controllers
 {
     [RoutePrefix("Zenvalixapi/Widgets")]
     [IsAuthenticated]

@@ -3,18 +3,18 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net.Http;
 using System.Web.Http;
-using Zenvalix.EntitiesV2;
-using Zenvalix.EntitiesV2.Queries;
-using Zenvalix.EntitiesV2.Queries.Orders;
-using Zenvalix.Extensions;
-using Zenvalix.Infrastructure;
-using Zenvalix.Security;
-using Zenvalix.Security.Default;
-using Zenvalix.Security.Transactions;
-using Zenvalix.SystemHttp.Attributes;
-using Zenvalix.SystemHttp.Models;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.EntitiesV2.Queries;
+using ZenvaLix.EntitiesV2.Queries.Orders;
+using ZenvaLix.Extensions;
+using ZenvaLix.Infrastructure;
+using ZenvaLix.Security;
+using ZenvaLix.Security.Default;
+using ZenvaLix.Security.Transactions;
+using ZenvaLix.SystemHttp.Attributes;
+using ZenvaLix.SystemHttp.Models;
 
-namespace Zenvalix.SystemHttp.Controllers
+namespace ZenvaLix.SystemHttp.Controllers
 {
 	[RoutePrefix("Zenvalixapi/Widgets")]
 	[IsAuthenticated]

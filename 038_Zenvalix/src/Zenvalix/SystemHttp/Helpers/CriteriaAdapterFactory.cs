@@ -1,11 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Zenvalix.Infrastructure;
-using Zenvalix.Marketing.Targets;
-using Zenvalix.SystemHttp.Infrastructure.Adapters;
+using ZenvaLix.Infrastructure;
+using ZenvaLix.Marketing.Targets;
+using ZenvaLix.SystemHttp.Infrastructure.Adapters;
 
-namespace Zenvalix.SystemHttp.Helpers
+namespace ZenvaLix.SystemHttp.Helpers
 {
     /// <summary>
     /// Picks the criterion adapter that matches a target type, out of all ICriterionAdapter
@@ -38,6 +38,6 @@ namespace Zenvalix.SystemHttp.Helpers
         /// <summary>
         /// The adapters are resolved once per factory instance, when it is constructed.
         /// </summary>
-        private IList<ICriterionAdapter> CriteriaAdapters { get; } = Zenvalix.Infrastructure.ObjectFactory.Instance.ResolveAll<ICriterionAdapter>();
+        private IList<ICriterionAdapter> CriteriaAdapters { get; } = ZenvaLix.Infrastructure.ObjectFactory.Instance.ResolveAll<ICriterionAdapter>();
     }
 }

@@ -4,7 +4,7 @@ using System.Web.Http.ModelBinding;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
-namespace Zenvalix.SystemHttp.Helpers
+namespace ZenvaLix.SystemHttp.Helpers
 {
     /// <summary>
     ///     This class handles binding of the Field values received from the FE, i.e. it will convert a string into Json

@@ -1,15 +1,15 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Zenvalix.Infrastructure;
-using Zenvalix.Infrastructure.Logging;
-using Zenvalix.SystemHttp.Infrastructure.Adapters;
+using ZenvaLix.Infrastructure;
+using ZenvaLix.Infrastructure.Logging;
+using ZenvaLix.SystemHttp.Infrastructure.Adapters;
 
-namespace Zenvalix.SystemHttp.Helpers
+namespace ZenvaLix.SystemHttp.Helpers
 {
     public class DiscountAdapterFactory : IDiscountAdapterFactory
     {
-        [Zenvalix.Infrastructure.Components.Windsor.Mandatory]
+        [ZenvaLix.Infrastructure.Components.Windsor.Mandatory]
         public ILoggingService LoggingService { get; set; }
 
         /// <summary>

@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
-using Zenvalix.SystemHttp.Infrastructure.Adapters;
+using ZenvaLix.SystemHttp.Infrastructure.Adapters;
 
-namespace Zenvalix.SystemHttp.Helpers
+namespace ZenvaLix.SystemHttp.Helpers
 {
     /// <summary>
     /// Looks up the adapters that handle each discount type.

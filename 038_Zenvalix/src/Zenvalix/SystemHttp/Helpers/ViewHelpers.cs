@@ -1,7 +1,7 @@
 using Newtonsoft.Json;
 using Newtonsoft.Json.Serialization;
 
-namespace Zenvalix.SystemHttp.Helpers
+namespace ZenvaLix.SystemHttp.Helpers
 {
     /// <summary>
     /// Shared JSON settings for views.

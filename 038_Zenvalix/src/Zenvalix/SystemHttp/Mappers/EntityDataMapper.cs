@@ -2,12 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Dynamic;
 using System.Linq;
-using Zenvalix.Catalog.Models;
-using Zenvalix.Content;
-using Zenvalix.Extensions;
-using Zenvalix.SystemHttp.Models;
+using ZenvaLix.Catalog.Models;
+using ZenvaLix.Content;
+using ZenvaLix.Extensions;
+using ZenvaLix.SystemHttp.Models;
 
-namespace Zenvalix.SystemHttp.Mappers
+namespace ZenvaLix.SystemHttp.Mappers
 {
     /// <summary>
     /// Builds response data for catalogue items: audit details under Meta and one entry per custom
@@ -19,8 +19,8 @@ namespace Zenvalix.SystemHttp.Mappers
         /// Resolved from the container on every access, so each use may get a fresh instance
         /// depending on its registered lifestyle.
         /// </summary>
-        public IImageService ImageService => Zenvalix.Infrastructure.ObjectFactory.Instance.Resolve<IImageService>();
-        public IContentService ContentService => Zenvalix.Infrastructure.ObjectFactory.Instance.Resolve<IContentService>();
+        public IImageService ImageService => ZenvaLix.Infrastructure.ObjectFactory.Instance.Resolve<IImageService>();
+        public IContentService ContentService => ZenvaLix.Infrastructure.ObjectFactory.Instance.Resolve<IContentService>();
 
         public dynamic AddMeta(dynamic entity, EntityMetaBase item, string entityType, string legacyUrl = null, string legacyParentUrl = null)
         {

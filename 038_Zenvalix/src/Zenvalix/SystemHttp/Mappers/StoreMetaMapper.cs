@@ -1,14 +1,14 @@
 using System;
-using Zenvalix.Content;
-using Zenvalix.EntitiesV2;
-using Zenvalix.Infrastructure;
-using Zenvalix.Catalog.Models;
-using Zenvalix.Security;
+using ZenvaLix.Content;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Infrastructure;
+using ZenvaLix.Catalog.Models;
+using ZenvaLix.Security;
 using System.Collections.Generic;
 using System.Linq;
-using Zenvalix.SystemHttp.Models;
+using ZenvaLix.SystemHttp.Models;
 
-namespace Zenvalix.SystemHttp.Mappers
+namespace ZenvaLix.SystemHttp.Mappers
 {
     public class StoreMetaMapper : EntityMetaMapper
     {

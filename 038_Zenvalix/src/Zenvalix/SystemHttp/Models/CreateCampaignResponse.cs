@@ -1,6 +1,6 @@
 using System.Runtime.Serialization;
 
-namespace Zenvalix.SystemHttp.Models
+namespace ZenvaLix.SystemHttp.Models
 {
     /// <summary>
     /// Serialized names are fixed by DataMember, independent of the property names.

@@ -1,4 +1,4 @@
-namespace Zenvalix.SystemHttp.Models
+namespace ZenvaLix.SystemHttp.Models
 {
     /// <summary>
     /// Request body for adding an audit message to an order.

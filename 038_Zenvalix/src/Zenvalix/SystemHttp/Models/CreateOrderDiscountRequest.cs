@@ -1,4 +1,4 @@
-namespace Zenvalix.SystemHttp.Models
+namespace ZenvaLix.SystemHttp.Models
 {
     /// <summary>
     /// Request body for recording a discount applied to an order.

@@ -1,4 +1,4 @@
-namespace Zenvalix.SystemHttp.Models
+namespace ZenvaLix.SystemHttp.Models
 {
     /// <summary>
     /// Returns the Guid of the created order discount entry.

@@ -1,6 +1,6 @@
 using System.Runtime.Serialization;
 
-namespace Zenvalix.SystemHttp.Models
+namespace ZenvaLix.SystemHttp.Models
 {
     /// <summary>
     /// DataMember names fix the JSON keys for each price group entry.

@@ -1,9 +1,9 @@
 using FluentValidation;
 using System.Linq;
-using Zenvalix.EntitiesV2;
-using Zenvalix.Infrastructure.Components.Windsor;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Infrastructure.Components.Windsor;
 
-namespace Zenvalix.SystemHttp.Validators
+namespace ZenvaLix.SystemHttp.Validators
 {
     public class CampaignValidator : AbstractValidator<Campaign>
     {

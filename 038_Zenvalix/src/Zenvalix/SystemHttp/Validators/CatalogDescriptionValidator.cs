@@ -1,8 +1,8 @@
 using System;
 using FluentValidation;
-using Zenvalix.EntitiesV2;
+using ZenvaLix.EntitiesV2;
 
-namespace Zenvalix.SystemHttp.Validators
+namespace ZenvaLix.SystemHttp.Validators
 {
     public class CatalogDescriptionValidator : AbstractValidator<ProductCatalogDescription>
     {

@@ -1,10 +1,10 @@
 using System;
 using System.Linq;
-using Zenvalix.EntitiesV2;
+using ZenvaLix.EntitiesV2;
 using FluentValidation;
-using Zenvalix.Infrastructure.Components.Windsor;
+using ZenvaLix.Infrastructure.Components.Windsor;
 
-namespace Zenvalix.SystemHttp.Validators
+namespace ZenvaLix.SystemHttp.Validators
 {
     /// <summary>
     /// Validates a catalog and each of its descriptions. Name uniqueness is checked against the

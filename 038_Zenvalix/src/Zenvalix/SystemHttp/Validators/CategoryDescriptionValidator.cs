@@ -1,7 +1,7 @@
-using Zenvalix.EntitiesV2;
+using ZenvaLix.EntitiesV2;
 using FluentValidation;
 
-namespace Zenvalix.SystemHttp.Validators
+namespace ZenvaLix.SystemHttp.Validators
 {
     /// <summary>
     /// Validates one per-language category description. Each display-name failure carries a

@@ -1,9 +1,9 @@
 using System.Linq;
-using Zenvalix.EntitiesV2;
+using ZenvaLix.EntitiesV2;
 using FluentValidation;
-using Zenvalix.Infrastructure.Components.Windsor;
+using ZenvaLix.Infrastructure.Components.Windsor;
 
-namespace Zenvalix.SystemHttp.Validators
+namespace ZenvaLix.SystemHttp.Validators
 {
     public class CategoryValidator : AbstractValidator<Category>
     {

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-namespace Zenvalix.SystemHttp.Validators
+namespace ZenvaLix.SystemHttp.Validators
 {
     /// <summary>
     /// Carries validation errors grouped by key, each key holding its list of messages.

@@ -1,7 +1,7 @@
-using Zenvalix.EntitiesV2;
+using ZenvaLix.EntitiesV2;
 using FluentValidation;
 
-namespace Zenvalix.SystemHttp.Validators
+namespace ZenvaLix.SystemHttp.Validators
 {
     public class ProductDescriptionValidator : AbstractValidator<ProductDescription>
     {

@@ -1,6 +1,6 @@
 #pragma warning disable 1591
 
-namespace Zenvalix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService {
+namespace ZenvaLix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService {
     
     
     [System.Diagnostics.DebuggerStepThroughAttribute()]
@@ -705,102 +705,102 @@ namespace Zenvalix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapServic
     public interface PaymentPortType {
         
         [System.ServiceModel.OperationContractAttribute(Action="", ReplyAction="*")]
-        [System.ServiceModel.FaultContractAttribute(typeof(Zenvalix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.ServiceException), Action="", Name="ServiceException")]
+        [System.ServiceModel.FaultContractAttribute(typeof(ZenvaLix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.ServiceException), Action="", Name="ServiceException")]
         [return: System.ServiceModel.MessageParameterAttribute(Name="paymentResult")]
-        Zenvalix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.PaymentResult authorise(Zenvalix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.PaymentRequest paymentRequest);
-        
-        [System.ServiceModel.OperationContractAttribute(Action="", ReplyAction="*")]
-        [return: System.ServiceModel.MessageParameterAttribute(Name="paymentResult")]
-        System.Threading.Tasks.Task<Zenvalix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.PaymentResult> authoriseAsync(Zenvalix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.PaymentRequest paymentRequest);
-        
-        [System.ServiceModel.OperationContractAttribute(Action="", ReplyAction="*")]
-        [System.ServiceModel.FaultContractAttribute(typeof(Zenvalix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.ServiceException), Action="", Name="ServiceException")]
-        [return: System.ServiceModel.MessageParameterAttribute(Name="paymentResult")]
-        Zenvalix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.PaymentResult authorise3d(Zenvalix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.PaymentRequest3d paymentRequest3d);
+        ZenvaLix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.PaymentResult authorise(ZenvaLix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.PaymentRequest paymentRequest);
         
         [System.ServiceModel.OperationContractAttribute(Action="", ReplyAction="*")]
         [return: System.ServiceModel.MessageParameterAttribute(Name="paymentResult")]
-        System.Threading.Tasks.Task<Zenvalix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.PaymentResult> authorise3dAsync(Zenvalix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.PaymentRequest3d paymentRequest3d);
+        System.Threading.Tasks.Task<ZenvaLix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.PaymentResult> authoriseAsync(ZenvaLix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.PaymentRequest paymentRequest);
         
         [System.ServiceModel.OperationContractAttribute(Action="", ReplyAction="*")]
-        [System.ServiceModel.FaultContractAttribute(typeof(Zenvalix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.ServiceException), Action="", Name="ServiceException")]
-        Zenvalix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.ModificationResult authoriseReferral(Zenvalix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.ModificationRequest modificationRequest);
+        [System.ServiceModel.FaultContractAttribute(typeof(ZenvaLix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.ServiceException), Action="", Name="ServiceException")]
+        [return: System.ServiceModel.MessageParameterAttribute(Name="paymentResult")]
+        ZenvaLix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.PaymentResult authorise3d(ZenvaLix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.PaymentRequest3d paymentRequest3d);
         
         [System.ServiceModel.OperationContractAttribute(Action="", ReplyAction="*")]
-        System.Threading.Tasks.Task<Zenvalix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.ModificationResult> authoriseReferralAsync(Zenvalix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.ModificationRequest modificationRequest);
+        [return: System.ServiceModel.MessageParameterAttribute(Name="paymentResult")]
+        System.Threading.Tasks.Task<ZenvaLix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.PaymentResult> authorise3dAsync(ZenvaLix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.PaymentRequest3d paymentRequest3d);
         
         [System.ServiceModel.OperationContractAttribute(Action="", ReplyAction="*")]
-        [System.ServiceModel.FaultContractAttribute(typeof(Zenvalix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.ServiceException), Action="", Name="ServiceException")]
+        [System.ServiceModel.FaultContractAttribute(typeof(ZenvaLix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.ServiceException), Action="", Name="ServiceException")]
+        ZenvaLix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.ModificationResult authoriseReferral(ZenvaLix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.ModificationRequest modificationRequest);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="", ReplyAction="*")]
+        System.Threading.Tasks.Task<ZenvaLix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.ModificationResult> authoriseReferralAsync(ZenvaLix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.ModificationRequest modificationRequest);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="", ReplyAction="*")]
+        [System.ServiceModel.FaultContractAttribute(typeof(ZenvaLix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.ServiceException), Action="", Name="ServiceException")]
         [return: System.ServiceModel.MessageParameterAttribute(Name="response")]
-        Zenvalix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.BalanceCheckResult balanceCheck(Zenvalix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.BalanceCheckRequest request);
-        
-        [System.ServiceModel.OperationContractAttribute(Action="", ReplyAction="*")]
-        [return: System.ServiceModel.MessageParameterAttribute(Name="response")]
-        System.Threading.Tasks.Task<Zenvalix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.BalanceCheckResult> balanceCheckAsync(Zenvalix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.BalanceCheckRequest request);
-        
-        [System.ServiceModel.OperationContractAttribute(Action="", ReplyAction="*")]
-        [System.ServiceModel.FaultContractAttribute(typeof(Zenvalix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.ServiceException), Action="", Name="ServiceException")]
-        Zenvalix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.ModificationResult cancel(Zenvalix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.ModificationRequest modificationRequest);
-        
-        [System.ServiceModel.OperationContractAttribute(Action="", ReplyAction="*")]
-        System.Threading.Tasks.Task<Zenvalix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.ModificationResult> cancelAsync(Zenvalix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.ModificationRequest modificationRequest);
-        
-        [System.ServiceModel.OperationContractAttribute(Action="", ReplyAction="*")]
-        [System.ServiceModel.FaultContractAttribute(typeof(Zenvalix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.ServiceException), Action="", Name="ServiceException")]
-        Zenvalix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.ModificationResult cancelOrRefund(Zenvalix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.ModificationRequest modificationRequest);
-        
-        [System.ServiceModel.OperationContractAttribute(Action="", ReplyAction="*")]
-        System.Threading.Tasks.Task<Zenvalix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.ModificationResult> cancelOrRefundAsync(Zenvalix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.ModificationRequest modificationRequest);
-        
-        [System.ServiceModel.OperationContractAttribute(Action="", ReplyAction="*")]
-        [System.ServiceModel.FaultContractAttribute(typeof(Zenvalix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.ServiceException), Action="", Name="ServiceException")]
-        Zenvalix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.ModificationResult capture(Zenvalix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.ModificationRequest modificationRequest);
-        
-        [System.ServiceModel.OperationContractAttribute(Action="", ReplyAction="*")]
-        System.Threading.Tasks.Task<Zenvalix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.ModificationResult> captureAsync(Zenvalix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.ModificationRequest modificationRequest);
-        
-        [System.ServiceModel.OperationContractAttribute(Action="", ReplyAction="*")]
-        [System.ServiceModel.FaultContractAttribute(typeof(Zenvalix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.ServiceException), Action="", Name="ServiceException")]
-        [return: System.ServiceModel.MessageParameterAttribute(Name="paymentResult")]
-        Zenvalix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.PaymentResult checkFraud(Zenvalix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.PaymentRequest paymentRequest);
-        
-        [System.ServiceModel.OperationContractAttribute(Action="", ReplyAction="*")]
-        [return: System.ServiceModel.MessageParameterAttribute(Name="paymentResult")]
-        System.Threading.Tasks.Task<Zenvalix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.PaymentResult> checkFraudAsync(Zenvalix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.PaymentRequest paymentRequest);
-        
-        [System.ServiceModel.OperationContractAttribute(Action="", ReplyAction="*")]
-        [System.ServiceModel.FaultContractAttribute(typeof(Zenvalix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.ServiceException), Action="", Name="ServiceException")]
-        [return: System.ServiceModel.MessageParameterAttribute(Name="response")]
-        Zenvalix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.DirectDebitResponse directdebit(Zenvalix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.DirectDebitRequest request);
+        ZenvaLix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.BalanceCheckResult balanceCheck(ZenvaLix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.BalanceCheckRequest request);
         
         [System.ServiceModel.OperationContractAttribute(Action="", ReplyAction="*")]
         [return: System.ServiceModel.MessageParameterAttribute(Name="response")]
-        System.Threading.Tasks.Task<Zenvalix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.DirectDebitResponse> directdebitAsync(Zenvalix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.DirectDebitRequest request);
+        System.Threading.Tasks.Task<ZenvaLix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.BalanceCheckResult> balanceCheckAsync(ZenvaLix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.BalanceCheckRequest request);
         
         [System.ServiceModel.OperationContractAttribute(Action="", ReplyAction="*")]
-        [System.ServiceModel.FaultContractAttribute(typeof(Zenvalix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.ServiceException), Action="", Name="ServiceException")]
+        [System.ServiceModel.FaultContractAttribute(typeof(ZenvaLix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.ServiceException), Action="", Name="ServiceException")]
+        ZenvaLix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.ModificationResult cancel(ZenvaLix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.ModificationRequest modificationRequest);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="", ReplyAction="*")]
+        System.Threading.Tasks.Task<ZenvaLix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.ModificationResult> cancelAsync(ZenvaLix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.ModificationRequest modificationRequest);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="", ReplyAction="*")]
+        [System.ServiceModel.FaultContractAttribute(typeof(ZenvaLix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.ServiceException), Action="", Name="ServiceException")]
+        ZenvaLix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.ModificationResult cancelOrRefund(ZenvaLix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.ModificationRequest modificationRequest);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="", ReplyAction="*")]
+        System.Threading.Tasks.Task<ZenvaLix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.ModificationResult> cancelOrRefundAsync(ZenvaLix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.ModificationRequest modificationRequest);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="", ReplyAction="*")]
+        [System.ServiceModel.FaultContractAttribute(typeof(ZenvaLix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.ServiceException), Action="", Name="ServiceException")]
+        ZenvaLix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.ModificationResult capture(ZenvaLix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.ModificationRequest modificationRequest);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="", ReplyAction="*")]
+        System.Threading.Tasks.Task<ZenvaLix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.ModificationResult> captureAsync(ZenvaLix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.ModificationRequest modificationRequest);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="", ReplyAction="*")]
+        [System.ServiceModel.FaultContractAttribute(typeof(ZenvaLix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.ServiceException), Action="", Name="ServiceException")]
+        [return: System.ServiceModel.MessageParameterAttribute(Name="paymentResult")]
+        ZenvaLix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.PaymentResult checkFraud(ZenvaLix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.PaymentRequest paymentRequest);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="", ReplyAction="*")]
+        [return: System.ServiceModel.MessageParameterAttribute(Name="paymentResult")]
+        System.Threading.Tasks.Task<ZenvaLix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.PaymentResult> checkFraudAsync(ZenvaLix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.PaymentRequest paymentRequest);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="", ReplyAction="*")]
+        [System.ServiceModel.FaultContractAttribute(typeof(ZenvaLix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.ServiceException), Action="", Name="ServiceException")]
+        [return: System.ServiceModel.MessageParameterAttribute(Name="response")]
+        ZenvaLix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.DirectDebitResponse directdebit(ZenvaLix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.DirectDebitRequest request);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="", ReplyAction="*")]
+        [return: System.ServiceModel.MessageParameterAttribute(Name="response")]
+        System.Threading.Tasks.Task<ZenvaLix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.DirectDebitResponse> directdebitAsync(ZenvaLix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.DirectDebitRequest request);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="", ReplyAction="*")]
+        [System.ServiceModel.FaultContractAttribute(typeof(ZenvaLix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.ServiceException), Action="", Name="ServiceException")]
         [return: System.ServiceModel.MessageParameterAttribute(Name="result")]
-        Zenvalix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.FundTransferResult fundTransfer(Zenvalix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.FundTransferRequest request);
+        ZenvaLix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.FundTransferResult fundTransfer(ZenvaLix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.FundTransferRequest request);
         
         [System.ServiceModel.OperationContractAttribute(Action="", ReplyAction="*")]
         [return: System.ServiceModel.MessageParameterAttribute(Name="result")]
-        System.Threading.Tasks.Task<Zenvalix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.FundTransferResult> fundTransferAsync(Zenvalix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.FundTransferRequest request);
+        System.Threading.Tasks.Task<ZenvaLix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.FundTransferResult> fundTransferAsync(ZenvaLix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.FundTransferRequest request);
         
         [System.ServiceModel.OperationContractAttribute(Action="", ReplyAction="*")]
-        [System.ServiceModel.FaultContractAttribute(typeof(Zenvalix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.ServiceException), Action="", Name="ServiceException")]
-        Zenvalix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.ModificationResult refund(Zenvalix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.ModificationRequest modificationRequest);
+        [System.ServiceModel.FaultContractAttribute(typeof(ZenvaLix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.ServiceException), Action="", Name="ServiceException")]
+        ZenvaLix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.ModificationResult refund(ZenvaLix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.ModificationRequest modificationRequest);
         
         [System.ServiceModel.OperationContractAttribute(Action="", ReplyAction="*")]
-        System.Threading.Tasks.Task<Zenvalix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.ModificationResult> refundAsync(Zenvalix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.ModificationRequest modificationRequest);
+        System.Threading.Tasks.Task<ZenvaLix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.ModificationResult> refundAsync(ZenvaLix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.ModificationRequest modificationRequest);
         
         [System.ServiceModel.OperationContractAttribute(Action="", ReplyAction="*")]
-        [System.ServiceModel.FaultContractAttribute(typeof(Zenvalix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.ServiceException), Action="", Name="ServiceException")]
+        [System.ServiceModel.FaultContractAttribute(typeof(ZenvaLix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.ServiceException), Action="", Name="ServiceException")]
         [return: System.ServiceModel.MessageParameterAttribute(Name="result")]
-        Zenvalix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.PaymentResult refundWithData(Zenvalix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.PaymentRequest request);
+        ZenvaLix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.PaymentResult refundWithData(ZenvaLix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.PaymentRequest request);
         
         [System.ServiceModel.OperationContractAttribute(Action="", ReplyAction="*")]
         [return: System.ServiceModel.MessageParameterAttribute(Name="result")]
-        System.Threading.Tasks.Task<Zenvalix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.PaymentResult> refundWithDataAsync(Zenvalix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.PaymentRequest request);
+        System.Threading.Tasks.Task<ZenvaLix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.PaymentResult> refundWithDataAsync(ZenvaLix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.PaymentRequest request);
     }
     
     [System.Diagnostics.DebuggerStepThroughAttribute()]
@@ -826,99 +826,99 @@ namespace Zenvalix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapServic
                 base(binding, remoteAddress) {
         }
         
-        public Zenvalix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.PaymentResult authorise(Zenvalix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.PaymentRequest paymentRequest) {
+        public ZenvaLix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.PaymentResult authorise(ZenvaLix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.PaymentRequest paymentRequest) {
             return base.Channel.authorise(paymentRequest);
         }
         
-        public System.Threading.Tasks.Task<Zenvalix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.PaymentResult> authoriseAsync(Zenvalix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.PaymentRequest paymentRequest) {
+        public System.Threading.Tasks.Task<ZenvaLix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.PaymentResult> authoriseAsync(ZenvaLix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.PaymentRequest paymentRequest) {
             return base.Channel.authoriseAsync(paymentRequest);
         }
         
-        public Zenvalix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.PaymentResult authorise3d(Zenvalix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.PaymentRequest3d paymentRequest3d) {
+        public ZenvaLix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.PaymentResult authorise3d(ZenvaLix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.PaymentRequest3d paymentRequest3d) {
             return base.Channel.authorise3d(paymentRequest3d);
         }
         
-        public System.Threading.Tasks.Task<Zenvalix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.PaymentResult> authorise3dAsync(Zenvalix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.PaymentRequest3d paymentRequest3d) {
+        public System.Threading.Tasks.Task<ZenvaLix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.PaymentResult> authorise3dAsync(ZenvaLix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.PaymentRequest3d paymentRequest3d) {
             return base.Channel.authorise3dAsync(paymentRequest3d);
         }
         
-        public Zenvalix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.ModificationResult authoriseReferral(Zenvalix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.ModificationRequest modificationRequest) {
+        public ZenvaLix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.ModificationResult authoriseReferral(ZenvaLix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.ModificationRequest modificationRequest) {
             return base.Channel.authoriseReferral(modificationRequest);
         }
         
-        public System.Threading.Tasks.Task<Zenvalix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.ModificationResult> authoriseReferralAsync(Zenvalix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.ModificationRequest modificationRequest) {
+        public System.Threading.Tasks.Task<ZenvaLix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.ModificationResult> authoriseReferralAsync(ZenvaLix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.ModificationRequest modificationRequest) {
             return base.Channel.authoriseReferralAsync(modificationRequest);
         }
         
-        public Zenvalix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.BalanceCheckResult balanceCheck(Zenvalix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.BalanceCheckRequest request) {
+        public ZenvaLix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.BalanceCheckResult balanceCheck(ZenvaLix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.BalanceCheckRequest request) {
             return base.Channel.balanceCheck(request);
         }
         
-        public System.Threading.Tasks.Task<Zenvalix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.BalanceCheckResult> balanceCheckAsync(Zenvalix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.BalanceCheckRequest request) {
+        public System.Threading.Tasks.Task<ZenvaLix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.BalanceCheckResult> balanceCheckAsync(ZenvaLix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.BalanceCheckRequest request) {
             return base.Channel.balanceCheckAsync(request);
         }
         
-        public Zenvalix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.ModificationResult cancel(Zenvalix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.ModificationRequest modificationRequest) {
+        public ZenvaLix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.ModificationResult cancel(ZenvaLix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.ModificationRequest modificationRequest) {
             return base.Channel.cancel(modificationRequest);
         }
         
-        public System.Threading.Tasks.Task<Zenvalix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.ModificationResult> cancelAsync(Zenvalix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.ModificationRequest modificationRequest) {
+        public System.Threading.Tasks.Task<ZenvaLix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.ModificationResult> cancelAsync(ZenvaLix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.ModificationRequest modificationRequest) {
             return base.Channel.cancelAsync(modificationRequest);
         }
         
-        public Zenvalix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.ModificationResult cancelOrRefund(Zenvalix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.ModificationRequest modificationRequest) {
+        public ZenvaLix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.ModificationResult cancelOrRefund(ZenvaLix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.ModificationRequest modificationRequest) {
             return base.Channel.cancelOrRefund(modificationRequest);
         }
         
-        public System.Threading.Tasks.Task<Zenvalix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.ModificationResult> cancelOrRefundAsync(Zenvalix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.ModificationRequest modificationRequest) {
+        public System.Threading.Tasks.Task<ZenvaLix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.ModificationResult> cancelOrRefundAsync(ZenvaLix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.ModificationRequest modificationRequest) {
             return base.Channel.cancelOrRefundAsync(modificationRequest);
         }
         
-        public Zenvalix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.ModificationResult capture(Zenvalix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.ModificationRequest modificationRequest) {
+        public ZenvaLix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.ModificationResult capture(ZenvaLix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.ModificationRequest modificationRequest) {
             return base.Channel.capture(modificationRequest);
         }
         
-        public System.Threading.Tasks.Task<Zenvalix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.ModificationResult> captureAsync(Zenvalix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.ModificationRequest modificationRequest) {
+        public System.Threading.Tasks.Task<ZenvaLix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.ModificationResult> captureAsync(ZenvaLix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.ModificationRequest modificationRequest) {
             return base.Channel.captureAsync(modificationRequest);
         }
         
-        public Zenvalix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.PaymentResult checkFraud(Zenvalix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.PaymentRequest paymentRequest) {
+        public ZenvaLix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.PaymentResult checkFraud(ZenvaLix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.PaymentRequest paymentRequest) {
             return base.Channel.checkFraud(paymentRequest);
         }
         
-        public System.Threading.Tasks.Task<Zenvalix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.PaymentResult> checkFraudAsync(Zenvalix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.PaymentRequest paymentRequest) {
+        public System.Threading.Tasks.Task<ZenvaLix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.PaymentResult> checkFraudAsync(ZenvaLix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.PaymentRequest paymentRequest) {
             return base.Channel.checkFraudAsync(paymentRequest);
         }
         
-        public Zenvalix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.DirectDebitResponse directdebit(Zenvalix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.DirectDebitRequest request) {
+        public ZenvaLix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.DirectDebitResponse directdebit(ZenvaLix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.DirectDebitRequest request) {
             return base.Channel.directdebit(request);
         }
         
-        public System.Threading.Tasks.Task<Zenvalix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.DirectDebitResponse> directdebitAsync(Zenvalix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.DirectDebitRequest request) {
+        public System.Threading.Tasks.Task<ZenvaLix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.DirectDebitResponse> directdebitAsync(ZenvaLix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.DirectDebitRequest request) {
             return base.Channel.directdebitAsync(request);
         }
         
-        public Zenvalix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.FundTransferResult fundTransfer(Zenvalix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.FundTransferRequest request) {
+        public ZenvaLix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.FundTransferResult fundTransfer(ZenvaLix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.FundTransferRequest request) {
             return base.Channel.fundTransfer(request);
         }
         
-        public System.Threading.Tasks.Task<Zenvalix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.FundTransferResult> fundTransferAsync(Zenvalix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.FundTransferRequest request) {
+        public System.Threading.Tasks.Task<ZenvaLix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.FundTransferResult> fundTransferAsync(ZenvaLix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.FundTransferRequest request) {
             return base.Channel.fundTransferAsync(request);
         }
         
-        public Zenvalix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.ModificationResult refund(Zenvalix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.ModificationRequest modificationRequest) {
+        public ZenvaLix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.ModificationResult refund(ZenvaLix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.ModificationRequest modificationRequest) {
             return base.Channel.refund(modificationRequest);
         }
         
-        public System.Threading.Tasks.Task<Zenvalix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.ModificationResult> refundAsync(Zenvalix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.ModificationRequest modificationRequest) {
+        public System.Threading.Tasks.Task<ZenvaLix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.ModificationResult> refundAsync(ZenvaLix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.ModificationRequest modificationRequest) {
             return base.Channel.refundAsync(modificationRequest);
         }
         
-        public Zenvalix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.PaymentResult refundWithData(Zenvalix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.PaymentRequest request) {
+        public ZenvaLix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.PaymentResult refundWithData(ZenvaLix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.PaymentRequest request) {
             return base.Channel.refundWithData(request);
         }
         
-        public System.Threading.Tasks.Task<Zenvalix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.PaymentResult> refundWithDataAsync(Zenvalix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.PaymentRequest request) {
+        public System.Threading.Tasks.Task<ZenvaLix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.PaymentResult> refundWithDataAsync(ZenvaLix.Transactions.Payments.Adyen.Adyen.Test.ModificationSoapService.PaymentRequest request) {
             return base.Channel.refundWithDataAsync(request);
         }
     }

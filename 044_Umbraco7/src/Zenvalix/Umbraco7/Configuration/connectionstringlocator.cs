@@ -1,8 +1,8 @@
 using System.Configuration;
 
-namespace Zenvalix.Umbraco7.Configuration
+namespace ZenvaLix.Umbraco7.Configuration
 {
-    public class ConnectionStringLocator : Zenvalix.Infrastructure.Configuration.ConnectionStringLocator
+    public class ConnectionStringLocator : ZenvaLix.Infrastructure.Configuration.ConnectionStringLocator
     {
         public override string LocateConnectionString()
         {

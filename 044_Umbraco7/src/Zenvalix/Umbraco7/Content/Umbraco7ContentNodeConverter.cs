@@ -1,15 +1,15 @@
 using System.Linq;
-using Zenvalix.Infrastructure.Components.Windsor;
-using Zenvalix.Infrastructure.Globalization;
-using Zenvalix.Web;
-using Zenvalix.Web.Models;
+using ZenvaLix.Infrastructure.Components.Windsor;
+using ZenvaLix.Infrastructure.Globalization;
+using ZenvaLix.Web;
+using ZenvaLix.Web.Models;
 using Umbraco.Core;
 using Umbraco.Core.Models;
-using Zenvalix.Content;
-using Zenvalix.Tree;
+using ZenvaLix.Content;
+using ZenvaLix.Tree;
 using umbraco.BusinessLogic;
 
-namespace Zenvalix.Umbraco7.Content
+namespace ZenvaLix.Umbraco7.Content
 {
   public class Umbraco7ContentNodeConverter : ITreeNodeContentToTreeNodeConverter
   {

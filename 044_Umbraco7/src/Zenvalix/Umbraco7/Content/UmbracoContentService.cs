@@ -2,7 +2,7 @@ using System;
 using System.Web;
 using System.Web.Security;
 using System.Xml.XPath;
-using Zenvalix.Content;
+using ZenvaLix.Content;
 using umbraco;
 using Umbraco.Core;
 using Umbraco.Core.Models;
@@ -16,7 +16,7 @@ using Umbraco.Web.Routing;
 using umbraco.cms.businesslogic.web;
 using umbracoContent = umbraco.cms.businesslogic.Content;
 
-namespace Zenvalix.Umbraco7.Content
+namespace ZenvaLix.Umbraco7.Content
 {
     public class UmbracoContentService : IContentService
     {
@@ -24,7 +24,7 @@ namespace Zenvalix.Umbraco7.Content
         /// The CMS only has integer ids, so a non-numeric id throws instead of returning a
         /// placeholder.
         /// </summary>
-        public Zenvalix.Content.Content GetContent(string contentId)
+        public ZenvaLix.Content.Content GetContent(string contentId)
         {
       var mediaId = 0;
       if (!Int32.TryParse(contentId, out mediaId))
@@ -33,11 +33,11 @@ namespace Zenvalix.Umbraco7.Content
       }
       var content = ApplicationContext.Current.Services.ContentService.GetById(Convert.ToInt32(mediaId));
       if (content == null)
-        return new Zenvalix.Content.Content { Id = contentId, Name = "Not found", Url = "/404", Icon = string.Empty };
+        return new ZenvaLix.Content.Content { Id = contentId, Name = "Not found", Url = "/404", Icon = string.Empty };
 
 
       // The friendly URL is resolved from the parsed int, not from the original string.
-      return new Zenvalix.Content.Content { Id = contentId, Name = content.Name, Url = library.NiceUrl(mediaId), Icon = content.ContentType.Icon };
+      return new ZenvaLix.Content.Content { Id = contentId, Name = content.Name, Url = library.NiceUrl(mediaId), Icon = content.ContentType.Icon };
         }
     }
 }

@@ -3,11 +3,11 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Web;
-using Zenvalix.Content;
+using ZenvaLix.Content;
 using umbraco.cms.businesslogic.web;
 using Domain = umbraco.cms.businesslogic.web.Domain;
 
-namespace Zenvalix.Umbraco7.Content
+namespace ZenvaLix.Umbraco7.Content
 {
     public class UmbracoDomainService : IDomainService
     {
@@ -34,19 +34,19 @@ namespace Zenvalix.Umbraco7.Content
             return Domain.GetDomains().ToList();
         }
 
-        public virtual IEnumerable<Zenvalix.Content.Domain> GetDomains()
+        public virtual IEnumerable<ZenvaLix.Content.Domain> GetDomains()
         {
             return UmbracoDomains
                 .Select(CreateDomain);
         }
 
-        public virtual Zenvalix.Content.Domain GetDomain(int domainId)
+        public virtual ZenvaLix.Content.Domain GetDomain(int domainId)
         {
             var umbracoDomain = GetUmbracoDomainInstance(domainId);
             return CreateDomain(umbracoDomain);
         }
 
-        public virtual Zenvalix.Content.Domain GetDomain(string domainName)
+        public virtual ZenvaLix.Content.Domain GetDomain(string domainName)
         {
             var umbracoDomain = GetUmbracoDomainInstance(domainName);
             if (umbracoDomain == null)
@@ -58,7 +58,7 @@ namespace Zenvalix.Umbraco7.Content
         /// Wildcard entries are skipped; the remaining domains must share the request host and are
         /// sorted shortest name first.
         /// </summary>
-        public virtual Zenvalix.Content.Domain GetCurrentDomain()
+        public virtual ZenvaLix.Content.Domain GetCurrentDomain()
         {
             var result = GetDomains()
               .Where(x => !x.DomainName.Contains('*') && new UriBuilder(x.DomainName).Host == HttpContext.Current.Request.Url.Host)
@@ -80,10 +80,10 @@ namespace Zenvalix.Umbraco7.Content
             return result.FirstOrDefault();
         }
 
-        protected virtual Zenvalix.Content.Domain CreateDomain(umbraco.cms.businesslogic.web.Domain domain)
+        protected virtual ZenvaLix.Content.Domain CreateDomain(umbraco.cms.businesslogic.web.Domain domain)
         {
             // Throws if the domain's language has no valid culture alias.
-            return new Zenvalix.Content.Domain(domain.Id.ToString(),
+            return new ZenvaLix.Content.Domain(domain.Id.ToString(),
                 domain.Name,
                 new CultureInfo(domain.Language.CultureAlias));
         }

@@ -1,12 +1,12 @@
 using System;
 using System.Web;
 using System.Web.Script.Serialization;
-using Zenvalix.Content;
-using Zenvalix.Infrastructure.Logging;
+using ZenvaLix.Content;
+using ZenvaLix.Infrastructure.Logging;
 using Umbraco.Core;
 using Umbraco.Core.Models;
 
-namespace Zenvalix.Umbraco7.Content
+namespace ZenvaLix.Umbraco7.Content
 {
     public class UmbracoImageService : IImageService
     {
@@ -17,7 +17,7 @@ namespace Zenvalix.Umbraco7.Content
             _loggingService = loggingService;
         }
 
-        public Zenvalix.Content.Content GetImage(string id)
+        public ZenvaLix.Content.Content GetImage(string id)
         {
             int mediaId;
 
@@ -26,7 +26,7 @@ namespace Zenvalix.Umbraco7.Content
                 return ImageNotFound(id);
 
             // media id only supports ints,
-            var image = new Zenvalix.Content.Content();
+            var image = new ZenvaLix.Content.Content();
             try
             {
                 var media = ApplicationContext.Current.Services.MediaService.GetById(Convert.ToInt32(id));
@@ -104,8 +104,8 @@ namespace Zenvalix.Umbraco7.Content
             return Constants.ImagePicker.File;
         }
 
-        Zenvalix.Content.Content ImageNotFound(string id){
-            return new Zenvalix.Content.Content{
+        ZenvaLix.Content.Content ImageNotFound(string id){
+            return new ZenvaLix.Content.Content{
                 Id = id,
                 Name = "image_not_found.jpg",
                 Url = VirtualPathUtility.ToAbsolute("~/umbraco/Zenvalix/images/ui/image-not-found.png"),

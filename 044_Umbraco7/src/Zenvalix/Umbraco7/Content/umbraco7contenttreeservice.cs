@@ -1,15 +1,15 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Zenvalix.Content;
-using Zenvalix.Security;
-using Zenvalix.Tree;
-using Zenvalix.Tree.Impl;
+using ZenvaLix.Content;
+using ZenvaLix.Security;
+using ZenvaLix.Tree;
+using ZenvaLix.Tree.Impl;
 using umbraco.BusinessLogic;
 using Umbraco.Core;
 using Umbraco.Core.Models;
 
-namespace Zenvalix.Umbraco7.Content
+namespace ZenvaLix.Umbraco7.Content
 {
     public class Umbraco7ContentTreeService : ITreeContentService
     {
@@ -26,7 +26,7 @@ namespace Zenvalix.Umbraco7.Content
         {
             var startNodeId = (new umbraco.BusinessLogic.User(_userService.GetCurrentUser().UserName)).StartNodeId;
             
-            ITreeNodeContent root = new Zenvalix.Tree.Impl.TreeNodeContent("root", startNodeId)
+            ITreeNodeContent root = new ZenvaLix.Tree.Impl.TreeNodeContent("root", startNodeId)
             {
                 AutoLoad = true,
                 HasChildren = true

@@ -1,10 +1,10 @@
-using Zenvalix.Infrastructure.Components.Windsor;
-using Zenvalix.Infrastructure.Globalization;
-using Zenvalix.Tree;
-using Zenvalix.Web;
-using Zenvalix.Web.Models;
+using ZenvaLix.Infrastructure.Components.Windsor;
+using ZenvaLix.Infrastructure.Globalization;
+using ZenvaLix.Tree;
+using ZenvaLix.Web;
+using ZenvaLix.Web.Models;
 
-namespace Zenvalix.Umbraco7.Content
+namespace ZenvaLix.Umbraco7.Content
 {
     public class Umbraco7ImageNodeConverter : ITreeNodeContentToTreeNodeConverter
     {

@@ -1,16 +1,16 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Zenvalix.Content;
-using Zenvalix.Security;
-using Zenvalix.Tree;
-using Zenvalix.Tree.Impl;
+using ZenvaLix.Content;
+using ZenvaLix.Security;
+using ZenvaLix.Tree;
+using ZenvaLix.Tree.Impl;
 using umbraco.BusinessLogic;
 using Umbraco.Core;
 using Umbraco.Core.Models;
 using Umbraco.Core.Models.EntityBase;
 
-namespace Zenvalix.Umbraco7.Content
+namespace ZenvaLix.Umbraco7.Content
 {
     public class Umbraco7ImageTreeService : ITreeContentService
     {
@@ -25,7 +25,7 @@ namespace Zenvalix.Umbraco7.Content
             // Starts from the user's media start node, not the content start node.
             var startNodeId = (new umbraco.BusinessLogic.User(_userService.GetCurrentUser().UserName)).StartMediaId;
             
-            ITreeNodeContent root = new Zenvalix.Tree.Impl.TreeNodeContent("root", startNodeId)
+            ITreeNodeContent root = new ZenvaLix.Tree.Impl.TreeNodeContent("root", startNodeId)
             {
                 AutoLoad = true
             };

@@ -1,18 +1,18 @@
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
-using Zenvalix.Tree;
+using ZenvaLix.Tree;
 
-namespace Zenvalix.Umbraco7.Impl
+namespace ZenvaLix.Umbraco7.Impl
 {
-    using Zenvalix.Tree.Impl;
-    using Zenvalix.Tree.Impl.Providers;
-    using Zenvalix.Security.Marketing;
+    using ZenvaLix.Tree.Impl;
+    using ZenvaLix.Tree.Impl.Providers;
+    using ZenvaLix.Security.Marketing;
 
     /// <summary>
     /// Replaces the catalog tree with a single leaf that opens the catalogs view.
     /// </summary>
-    public class CatalogsSectionProvider : Zenvalix.Tree.Impl.Providers.CatalogsSectionProvider
+    public class CatalogsSectionProvider : ZenvaLix.Tree.Impl.Providers.CatalogsSectionProvider
     {
         protected override IList<ITreeNodeContent> BuildCatalogsRootNode()
         {
@@ -32,7 +32,7 @@ namespace Zenvalix.Umbraco7.Impl
         }
     }
 
-    public class ProductsSectionProvider : Zenvalix.Tree.Impl.Providers.ProductsSectionProvider
+    public class ProductsSectionProvider : ZenvaLix.Tree.Impl.Providers.ProductsSectionProvider
     {
         /// <summary>
         /// Any node type or id gives the same single products entry.
@@ -56,9 +56,9 @@ namespace Zenvalix.Umbraco7.Impl
         }
     }
 
-    public class PromotionsSectionProvider : Zenvalix.Tree.Impl.Providers.PromotionsSectionProvider
+    public class PromotionsSectionProvider : ZenvaLix.Tree.Impl.Providers.PromotionsSectionProvider
     {
-        public PromotionsSectionProvider(Zenvalix.Security.IUserService userService, Zenvalix.Security.ISecurityService securityService) : base(userService, securityService) { }
+        public PromotionsSectionProvider(ZenvaLix.Security.IUserService userService, ZenvaLix.Security.ISecurityService securityService) : base(userService, securityService) { }
 
         public override IList<ITreeNodeContent> GetChildren(string nodeType, string id)
         {
@@ -88,7 +88,7 @@ namespace Zenvalix.Umbraco7.Impl
     /// Built on the catalogs provider and uses the same node id, -6, with a different label and
     /// target view.
     /// </summary>
-    public class StoresSectionProvider : Zenvalix.Tree.Impl.Providers.CatalogsSectionProvider
+    public class StoresSectionProvider : ZenvaLix.Tree.Impl.Providers.CatalogsSectionProvider
     {
         protected override IList<ITreeNodeContent> BuildCatalogsRootNode()
         {

@@ -1,11 +1,11 @@
-namespace Zenvalix.Umbraco7.Impl
+namespace ZenvaLix.Umbraco7.Impl
 {
     using System.Collections.Generic;
-    using Zenvalix.Security;
-    using Zenvalix.Tree;
-    using Zenvalix.Tree.Impl;
-    using Zenvalix.Security.Marketing;
-    using Providers = Zenvalix.Tree.Impl.Providers;
+    using ZenvaLix.Security;
+    using ZenvaLix.Tree;
+    using ZenvaLix.Tree.Impl;
+    using ZenvaLix.Security.Marketing;
+    using Providers = ZenvaLix.Tree.Impl.Providers;
     using System;
 
     /// <summary>

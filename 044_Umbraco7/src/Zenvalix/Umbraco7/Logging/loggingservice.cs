@@ -1,10 +1,10 @@
 using System;
 using System.Linq;
-using Zenvalix.Infrastructure.Logging;
-using Zenvalix.Infrastructure.Logging.Capturing;
+using ZenvaLix.Infrastructure.Logging;
+using ZenvaLix.Infrastructure.Logging.Capturing;
 using Umbraco.Core.Logging;
 
-namespace Zenvalix.Umbraco7.Logging
+namespace ZenvaLix.Umbraco7.Logging
 {
     /// <summary>
     /// Sends the shop's log calls to the CMS log helper, keyed by the type argument T.

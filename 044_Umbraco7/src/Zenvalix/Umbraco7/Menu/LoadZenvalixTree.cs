@@ -2,16 +2,16 @@ using System;
 using System.Linq;
 using System.Text;
 using umbraco.cms.presentation.Trees;
-using Zenvalix.Infrastructure;
-using Zenvalix.Presentation.Web.Pages;
-using Zenvalix.Presentation.Menu;
-using Zenvalix.Tree;
-using Zenvalix.Umbraco7.Logging;
-using Zenvalix.Umbraco7.Menu.Extensions;
-using Zenvalix.Umbraco7.Menu.TreeNodeConverter;
-using Zenvalix.Umbraco7.UI;
+using ZenvaLix.Infrastructure;
+using ZenvaLix.Presentation.Web.Pages;
+using ZenvaLix.Presentation.Menu;
+using ZenvaLix.Tree;
+using ZenvaLix.Umbraco7.Logging;
+using ZenvaLix.Umbraco7.Menu.Extensions;
+using ZenvaLix.Umbraco7.Menu.TreeNodeConverter;
+using ZenvaLix.Umbraco7.UI;
 
-namespace Zenvalix.Umbraco7.Menu
+namespace ZenvaLix.Umbraco7.Menu
 {
     /// <summary>
     /// Umbraco tree for the e-commerce section: renders child nodes from the tree content service

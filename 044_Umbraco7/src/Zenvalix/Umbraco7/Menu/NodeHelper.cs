@@ -1,7 +1,7 @@
-namespace Zenvalix.Umbraco7.Menu
+namespace ZenvaLix.Umbraco7.Menu
 {
     using System;
-    using Zenvalix.Presentation.Menu;
+    using ZenvaLix.Presentation.Menu;
 
     /// <summary>
     /// Reads the numeric id that follows the first underscore of a node key.

@@ -5,12 +5,12 @@ using System.Web;
 using umbraco.BusinessLogic;
 using umbraco.cms.presentation.Trees;
 using umbraco.uicontrols;
-using Zenvalix.Infrastructure;
-using Zenvalix.Presentation.Menu;
-using Zenvalix.Presentation.Web.Pages;
-using Zenvalix.Umbraco7.Logging;
+using ZenvaLix.Infrastructure;
+using ZenvaLix.Presentation.Menu;
+using ZenvaLix.Presentation.Web.Pages;
+using ZenvaLix.Umbraco7.Logging;
 
-namespace Zenvalix.Umbraco7.Menu
+namespace ZenvaLix.Umbraco7.Menu
 {
     /// <summary>
     /// Base for the section's trees; sets the back-office culture on construction so the localized

@@ -1,4 +1,4 @@
-namespace Zenvalix.Umbraco7.Model
+namespace ZenvaLix.Umbraco7.Model
 {
     /// <summary>
     /// Holds only the display name of an Umbraco user type or user group.

@@ -1,10 +1,10 @@
-namespace Zenvalix.Umbraco7.Providers {
-    using Zenvalix.EntitiesV2;
-    using Zenvalix.EntitiesV2.Queries.Catalog;
-    using Zenvalix.Security;
-    using Zenvalix.Tree;
-    using Zenvalix.Tree.Impl;
-    using Zenvalix.Tree.Impl.Providers;
+namespace ZenvaLix.Umbraco7.Providers {
+    using ZenvaLix.EntitiesV2;
+    using ZenvaLix.EntitiesV2.Queries.Catalog;
+    using ZenvaLix.Security;
+    using ZenvaLix.Tree;
+    using ZenvaLix.Tree.Impl;
+    using ZenvaLix.Tree.Impl.Providers;
 
     /// <summary>
     /// Catalog tree provider that builds the context menu for category nodes.

@@ -1,7 +1,7 @@
 using System.Web;
-using Zenvalix.Security;
+using ZenvaLix.Security;
 
-namespace Zenvalix.Umbraco7.Security
+namespace ZenvaLix.Umbraco7.Security
 {
     /// <summary>
     /// Signed in means the user service can return a current user.

@@ -1,9 +1,9 @@
-namespace Zenvalix.Umbraco7.Security {
+namespace ZenvaLix.Umbraco7.Security {
     using System.Collections.Generic;
     using System.Linq;
     using System.Web.Security;
-    using Zenvalix.EntitiesV2;
-    using Zenvalix.Security;
+    using ZenvaLix.EntitiesV2;
+    using ZenvaLix.Security;
 
     /// <summary>
     /// Maps the CMS's site members, member groups and member types onto the shop's own entities,

@@ -1,16 +1,16 @@
-using Zenvalix.Infrastructure.Components.Windsor;
-using Zenvalix.Infrastructure.Environment;
+using ZenvaLix.Infrastructure.Components.Windsor;
+using ZenvaLix.Infrastructure.Environment;
 using Umbraco.Core.Configuration;
 using Umbraco.Core.Security;
 
-namespace Zenvalix.Umbraco7.Security
+namespace ZenvaLix.Umbraco7.Security
 {
    using System;
     using System.Security.Cryptography;
     using System.Security.Principal;
     using System.Web;
     using System.Web.Security;
-    using Zenvalix.Security;
+    using ZenvaLix.Security;
 
     /// <summary>
     /// Resolves the name for auditing: the back-office cookie user in a web request, otherwise the

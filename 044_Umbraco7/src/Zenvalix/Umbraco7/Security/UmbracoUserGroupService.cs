@@ -1,10 +1,10 @@
-namespace Zenvalix.Umbraco7.Security {
+namespace ZenvaLix.Umbraco7.Security {
     using System;
     using System.Collections.Generic;
     using System.Linq;
-    using Zenvalix.EntitiesV2;
-    using Zenvalix.Security;
-    using Zenvalix.Umbraco7.Umbraco77Compatability;
+    using ZenvaLix.EntitiesV2;
+    using ZenvaLix.Security;
+    using ZenvaLix.Umbraco7.Umbraco77Compatability;
 
     /// <summary>
     /// Back-office user types are mirrored as shop user groups, keyed by type name in ExternalId.

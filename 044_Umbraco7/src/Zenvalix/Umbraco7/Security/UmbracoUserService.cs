@@ -1,6 +1,6 @@
-using Zenvalix.Infrastructure.Components.Windsor;
+using ZenvaLix.Infrastructure.Components.Windsor;
 
-namespace Zenvalix.Umbraco7.Security
+namespace ZenvaLix.Umbraco7.Security
 {
     using System;
     using System.Collections.Generic;
@@ -10,10 +10,10 @@ namespace Zenvalix.Umbraco7.Security
     using System.Web.Security;
     using global::Umbraco.Core;
     using global::Umbraco.Core.Configuration;
-    using Zenvalix.EntitiesV2;
-    using Zenvalix.Infrastructure.Environment;
-    using Zenvalix.Security;
-    using Zenvalix.Umbraco7.Umbraco77Compatability;
+    using ZenvaLix.EntitiesV2;
+    using ZenvaLix.Infrastructure.Environment;
+    using ZenvaLix.Security;
+    using ZenvaLix.Umbraco7.Umbraco77Compatability;
 
     /// <summary>
     /// Mirrors back-office users into shop users keyed by the CMS user id, and caches the current

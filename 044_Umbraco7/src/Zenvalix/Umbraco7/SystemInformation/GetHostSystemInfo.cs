@@ -1,10 +1,10 @@
 using System.Linq;
 
-namespace Zenvalix.Umbraco7.SystemInformation
+namespace ZenvaLix.Umbraco7.SystemInformation
 {
     using System;
-    using Zenvalix;
-    using Zenvalix.SystemInformation;
+    using ZenvaLix;
+    using ZenvaLix.SystemInformation;
 
     public class GetHostSystemInfo : IGetHostSystemInfo
     {

@@ -1,4 +1,4 @@
-namespace Zenvalix.Umbraco7.UI
+namespace ZenvaLix.Umbraco7.UI
 {
     using System.Text;
 

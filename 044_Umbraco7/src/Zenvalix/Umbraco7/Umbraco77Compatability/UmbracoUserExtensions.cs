@@ -2,11 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
-using Zenvalix.Umbraco7.Model;
+using ZenvaLix.Umbraco7.Model;
 using umbraco.BusinessLogic.Actions;
 using Umbraco.Core;
 
-namespace Zenvalix.Umbraco7.Umbraco77Compatability
+namespace ZenvaLix.Umbraco7.Umbraco77Compatability
 {
     using System.Reflection;
     using Umbraco.Web;

@@ -1,6 +1,6 @@
-namespace Zenvalix.Umbraco7.Web
+namespace ZenvaLix.Umbraco7.Web
 {
-    using Zenvalix.Presentation.Web.Pages;
+    using ZenvaLix.Presentation.Web.Pages;
     using Umbraco.Web.UI.Pages;
 
     /// <summary>

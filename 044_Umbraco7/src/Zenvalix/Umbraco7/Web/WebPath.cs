@@ -1,8 +1,8 @@
-namespace Zenvalix.Umbraco7.Web
+namespace ZenvaLix.Umbraco7.Web
 {
     using System.Configuration;
     using System.Web;
-    using Zenvalix.Presentation.Web;
+    using ZenvaLix.Presentation.Web;
 
     /// <summary>
     /// Prefixes local URLs with the app folder below the configured Umbraco path.

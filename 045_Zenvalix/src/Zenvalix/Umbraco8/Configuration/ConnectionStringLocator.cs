@@ -1,9 +1,9 @@
-using Zenvalix.Infrastructure.Configuration;
+using ZenvaLix.Infrastructure.Configuration;
 using System.Configuration;
 
-namespace Zenvalix.Umbraco8.Configuration
+namespace ZenvaLix.Umbraco8.Configuration
 {
-    public class ConnectionStringLocator : Zenvalix.Infrastructure.Configuration.ConnectionStringLocator
+    public class ConnectionStringLocator : ZenvaLix.Infrastructure.Configuration.ConnectionStringLocator
     {
         /// <summary>
         /// Only the "umbracoDbDSN" entry is looked up; an empty or missing value throws rather than

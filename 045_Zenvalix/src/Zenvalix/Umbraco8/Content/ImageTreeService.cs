@@ -1,14 +1,14 @@
-using Zenvalix.Tree;
-using Zenvalix.Tree.Impl;
+using ZenvaLix.Tree;
+using ZenvaLix.Tree.Impl;
 using System.Collections.Generic;
 using System.Linq;
 using Umbraco.Core.Composing;
 using Umbraco.Core.Models;
 using Umbraco.Core.Services;
-using Zenvalix.Infrastructure.Components.Windsor;
-using Zenvalix.Security;
+using ZenvaLix.Infrastructure.Components.Windsor;
+using ZenvaLix.Security;
 
-namespace Zenvalix.Umbraco8.Content
+namespace ZenvaLix.Umbraco8.Content
 {
     /// <summary>
     /// Serves the media image-picker tree, limiting folders to the current back-office user's start
@@ -17,7 +17,7 @@ namespace Zenvalix.Umbraco8.Content
     public class ImageTreeService : ITreeContentService
     {
         [Mandatory]
-        public Zenvalix.Security.IUserService UserService { get; set; }
+        public ZenvaLix.Security.IUserService UserService { get; set; }
         /// <summary>
         /// Umbraco's user service, distinct from the Zenvalix UserService property, which only
         /// supplies the external id used to look the user up here.

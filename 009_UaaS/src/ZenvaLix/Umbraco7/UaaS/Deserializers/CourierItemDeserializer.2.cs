@@ -1,9 +1,9 @@
 using System;
-using Zenvalix.Infrastructure.Logging;
+using ZenvaLix.Infrastructure.Logging;
 using Umbraco.Courier.Core;
 using Umbraco.Courier.Core.Serialization;
 
-namespace Zenvalix.Umbraco7.UaaS.Deserializers
+namespace ZenvaLix.Umbraco7.UaaS.Deserializers
 {
 	/// <summary>
 	/// Deserializes raw item bytes into T for the providers; logs every call and every failure.

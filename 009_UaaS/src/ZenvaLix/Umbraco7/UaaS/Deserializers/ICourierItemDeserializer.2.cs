@@ -1,6 +1,6 @@
 using Umbraco.Courier.Core;
 
-namespace Zenvalix.Umbraco7.UaaS.Deserializers
+namespace ZenvaLix.Umbraco7.UaaS.Deserializers
 {
     /// <summary>
     /// Turns the serialised bytes for an item identifier back into an item.

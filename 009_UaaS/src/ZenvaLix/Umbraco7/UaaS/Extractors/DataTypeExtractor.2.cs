@@ -1,11 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Zenvalix.EntitiesV2;
-using Zenvalix.Umbraco7.UaaS.Items;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Umbraco7.UaaS.Items;
 using Umbraco.Courier.Core;
 
-namespace Zenvalix.Umbraco7.UaaS.Extractors
+namespace ZenvaLix.Umbraco7.UaaS.Extractors
 {
     /// <summary>
     /// Writes incoming DataTypeItems into the shop. Every other item type is passed through

@@ -1,6 +1,6 @@
 using Umbraco.Courier.Core;
 
-namespace Zenvalix.Umbraco7.UaaS.Extractors
+namespace ZenvaLix.Umbraco7.UaaS.Extractors
 {
     public interface IExtractor
     {

@@ -1,11 +1,11 @@
-using Zenvalix.EntitiesV2;
-using Zenvalix.Umbraco7.UaaS.Items;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Umbraco7.UaaS.Items;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Umbraco.Courier.Core;
 
-namespace Zenvalix.Umbraco7.UaaS.Extractors
+namespace ZenvaLix.Umbraco7.UaaS.Extractors
 {
     /// <summary>
     /// Writes incoming product definition items into the store database; any other item type is

@@ -1,10 +1,10 @@
 using System;
 using System.Linq;
-using Zenvalix.EntitiesV2;
-using Zenvalix.Umbraco7.UaaS.Items;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Umbraco7.UaaS.Items;
 using Umbraco.Courier.Core;
 
-namespace Zenvalix.Umbraco7.UaaS.Extractors
+namespace ZenvaLix.Umbraco7.UaaS.Extractors
 {
     /// <summary>
     /// Writes incoming product items into the store database; any other item type is passed through

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using Umbraco.Courier.Core;
 
-namespace Zenvalix.Umbraco7.UaaS.Items
+namespace ZenvaLix.Umbraco7.UaaS.Items
 {
     /// <summary>
     /// Definition data shared by definitions and product definitions. ParentDefinitions holds the

@@ -1,4 +1,4 @@
-namespace Zenvalix.Umbraco7.UaaS.Items
+namespace ZenvaLix.Umbraco7.UaaS.Items
 {
     /// <summary>
     /// Text for an enum option in one culture, keyed by CultureCode.

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-namespace Zenvalix.Umbraco7.UaaS.Items
+namespace ZenvaLix.Umbraco7.UaaS.Items
 {
     /// <summary>
     /// One option of a data type. Its Guid is used to match it against the existing options when

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using Umbraco.Courier.Core;
 
-namespace Zenvalix.Umbraco7.UaaS.Items
+namespace ZenvaLix.Umbraco7.UaaS.Items
 {
     /// <summary>
     /// A data type as transferred, together with its options. Guid is the key that matches it to an

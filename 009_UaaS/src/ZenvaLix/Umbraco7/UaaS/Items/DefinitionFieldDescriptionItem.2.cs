@@ -1,4 +1,4 @@
-namespace Zenvalix.Umbraco7.UaaS.Items
+namespace ZenvaLix.Umbraco7.UaaS.Items
 {
     /// <summary>
     /// Text for a definition field in one culture, keyed by CultureCode.

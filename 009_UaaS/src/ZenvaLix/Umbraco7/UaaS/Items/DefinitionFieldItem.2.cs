@@ -1,4 +1,4 @@
-namespace Zenvalix.Umbraco7.UaaS.Items
+namespace ZenvaLix.Umbraco7.UaaS.Items
 {
     /// <summary>
     /// A field of a plain definition, with no extra data of its own.

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-namespace Zenvalix.Umbraco7.UaaS.Items
+namespace ZenvaLix.Umbraco7.UaaS.Items
 {
     /// <summary>
     /// DefinitionTypeId is resolved through DefinitionType.Get when the item is extracted.

@@ -1,7 +1,7 @@
-using Zenvalix.EntitiesV2;
+using ZenvaLix.EntitiesV2;
 using Umbraco.Courier.Core;
 
-namespace Zenvalix.Umbraco7.UaaS.Items
+namespace ZenvaLix.Umbraco7.UaaS.Items
 {
     /// <summary>
     /// Builds deployment dependencies for catalogue entities.

@@ -1,8 +1,8 @@
-using Zenvalix.EntitiesV2;
+using ZenvaLix.EntitiesV2;
 using Umbraco.Courier.Core;
-using Zenvalix.Umbraco7.UaaS.Providers;
+using ZenvaLix.Umbraco7.UaaS.Providers;
 
-namespace Zenvalix.Umbraco7.UaaS.Items
+namespace ZenvaLix.Umbraco7.UaaS.Items
 {
     /// <summary>
     /// Builds item identifiers that hold the entity Guid as a string and the provider id for its

@@ -1,4 +1,4 @@
-namespace Zenvalix.Umbraco7.UaaS.Items
+namespace ZenvaLix.Umbraco7.UaaS.Items
 {
     /// <summary>
     /// Adds the flags that belong only to product definition fields.

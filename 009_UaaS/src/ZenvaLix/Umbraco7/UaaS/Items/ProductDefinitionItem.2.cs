@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-namespace Zenvalix.Umbraco7.UaaS.Items
+namespace ZenvaLix.Umbraco7.UaaS.Items
 {
     /// <summary>
     /// A product definition, carrying its own field type.

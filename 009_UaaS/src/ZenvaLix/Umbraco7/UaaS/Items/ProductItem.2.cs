@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using Umbraco.Courier.Core;
 
-namespace Zenvalix.Umbraco7.UaaS.Items
+namespace ZenvaLix.Umbraco7.UaaS.Items
 {
     /// <summary>
     /// A product as transferred. Its definition, parent and categories are held as Guids rather

@@ -1,10 +1,10 @@
 using System;
 using System.Linq;
-using Zenvalix.EntitiesV2;
+using ZenvaLix.EntitiesV2;
 using Umbraco.Courier.Core;
-using Zenvalix.Umbraco7.UaaS.Items;
+using ZenvaLix.Umbraco7.UaaS.Items;
 
-namespace Zenvalix.Umbraco7.UaaS.Packers
+namespace ZenvaLix.Umbraco7.UaaS.Packers
 {
 	/// <summary>
 	/// Packs a non-built-in data type, with its enum values and their descriptions, into a

@@ -1,7 +1,7 @@
 using Umbraco.Courier.Core;
 using Umbraco.Courier.Core.Helpers;
 
-namespace Zenvalix.Umbraco7.UaaS.Packers
+namespace ZenvaLix.Umbraco7.UaaS.Packers
 {
     public interface IPacker
     {

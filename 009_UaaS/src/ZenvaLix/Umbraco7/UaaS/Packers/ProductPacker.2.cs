@@ -1,11 +1,11 @@
 using System;
 using System.Linq;
 using Umbraco.Courier.Core;
-using Zenvalix.EntitiesV2;
-using Zenvalix.Umbraco7.UaaS.Items;
-using Zenvalix.Umbraco7.UaaS.Providers;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Umbraco7.UaaS.Items;
+using ZenvaLix.Umbraco7.UaaS.Providers;
 
-namespace Zenvalix.Umbraco7.UaaS.Packers
+namespace ZenvaLix.Umbraco7.UaaS.Packers
 {
     /// <summary>
     /// Turns a shop product into a transferable ProductItem, with the product's definition and

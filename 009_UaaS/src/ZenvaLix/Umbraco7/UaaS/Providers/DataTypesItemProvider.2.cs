@@ -1,13 +1,13 @@
 using System;
-using Zenvalix.Infrastructure;
-using Zenvalix.Infrastructure.Configuration;
-using Zenvalix.Pipelines;
-using Zenvalix.Umbraco7.UaaS.Deserializers;
+using ZenvaLix.Infrastructure;
+using ZenvaLix.Infrastructure.Configuration;
+using ZenvaLix.Pipelines;
+using ZenvaLix.Umbraco7.UaaS.Deserializers;
 using Umbraco.Courier.Core;
 using Umbraco.Courier.ItemProviders;
 using Umbraco.Courier.RepositoryProviders;
 
-namespace Zenvalix.Umbraco7.UaaS.Providers
+namespace ZenvaLix.Umbraco7.UaaS.Providers
 {
 	/// <summary>
 	/// Provider for data types; each operation resolves its handler from the container by a fixed

@@ -1,6 +1,6 @@
 using System;
 
-namespace Zenvalix.Umbraco7.UaaS.Providers
+namespace ZenvaLix.Umbraco7.UaaS.Providers
 {
 	/// <summary>
 	/// Fixed provider identifiers; changing one orphans items packed under the old value.

@@ -1,7 +1,7 @@
 using Umbraco.Courier.Core;
 using Umbraco.Courier.Core.Enums;
 
-namespace Zenvalix.Umbraco7.UaaS.Resolvers
+namespace ZenvaLix.Umbraco7.UaaS.Resolvers
 {
     public interface ICourierItemResolver
     {

@@ -3,7 +3,7 @@ using Umbraco.Courier.Core;
 using Umbraco.Courier.ItemProviders;
 using Umbraco.Courier.Core.Enums;
 
-namespace Zenvalix.Umbraco7.UaaS.Resolvers
+namespace ZenvaLix.Umbraco7.UaaS.Resolvers
 {
     /// <summary>
     /// Adds every product chosen in a "uc.picker" property as a dependency of the content item that
@@ -56,7 +56,7 @@ namespace Zenvalix.Umbraco7.UaaS.Resolvers
 
                 foreach (var id in products)
                 {
-                    var product = Zenvalix.EntitiesV2.Product.Get(id);
+                    var product = ZenvaLix.EntitiesV2.Product.Get(id);
                     item.Dependencies.Add(new Dependency("Zenvalix_Product: " + product.Guid, product.Guid.ToString(), Providers.ItemProviderIds.ItemProviderProductId));
                 }
             }

@@ -1,10 +1,10 @@
 using Umbraco.Courier.DataResolvers;
 using Umbraco.Courier.Core;
 using Umbraco.Courier.Core.Enums;
-using Zenvalix.Infrastructure;
-using Zenvalix.Infrastructure.Configuration;
+using ZenvaLix.Infrastructure;
+using ZenvaLix.Infrastructure.Configuration;
 
-namespace Zenvalix.Umbraco7.UaaS.Resolvers
+namespace ZenvaLix.Umbraco7.UaaS.Resolvers
 {
     /// <summary>
     /// Resolves the "UaaS.Resolver.Product" resolver from the container for each call and hands the

@@ -1,7 +1,7 @@
 using Umbraco.Courier.Core;
 using Umbraco.Courier.Core.Helpers;
 
-namespace Zenvalix.Umbraco7.UaaS.Signals
+namespace ZenvaLix.Umbraco7.UaaS.Signals
 {
     public interface IItemChangedSignaller
     {

@@ -1,7 +1,7 @@
 using Umbraco.Courier.Core;
 using Concorde.CacheHandler.Managers;
 
-namespace Zenvalix.Umbraco7.UaaS.Signals
+namespace ZenvaLix.Umbraco7.UaaS.Signals
 {
     /// <summary>
     /// Passes item change notices on to the cache event manager. When no manager is available, the

@@ -1,13 +1,13 @@
-using Zenvalix.EntitiesV2;
-using Zenvalix.EntitiesV2.Definitions;
-using Zenvalix.Pipelines;
-using Zenvalix.Umbraco7.Managers;
-using Zenvalix.Umbraco7.UaaS.Deserializers;
-using Zenvalix.Umbraco7.UaaS.Exceptions;
-using Zenvalix.Umbraco7.UaaS.Items;
-using Zenvalix.Umbraco7.UaaS.Signals;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.EntitiesV2.Definitions;
+using ZenvaLix.Pipelines;
+using ZenvaLix.Umbraco7.Managers;
+using ZenvaLix.Umbraco7.UaaS.Deserializers;
+using ZenvaLix.Umbraco7.UaaS.Exceptions;
+using ZenvaLix.Umbraco7.UaaS.Items;
+using ZenvaLix.Umbraco7.UaaS.Signals;
 
-namespace Zenvalix.Umbraco7.UaaS.Tasks
+namespace ZenvaLix.Umbraco7.UaaS.Tasks
 {
 	/// <summary>
 	/// Pipeline step that marks a saved definition as changed, choosing the item kind by runtime

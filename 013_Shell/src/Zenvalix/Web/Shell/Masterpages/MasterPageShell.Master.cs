@@ -1,11 +1,11 @@
 using System;
 
-namespace Zenvalix.Web.Shell.Masterpages
+namespace ZenvaLix.Web.Shell.Masterpages
 {
     using System.Web.UI;
     using System.Web.UI.WebControls;
 
-    using Zenvalix.Web.Shell.Web.Controls;
+    using ZenvaLix.Web.Shell.Web.Controls;
 
     public partial class MasterPageShell : MasterPage 
     {

@@ -3,7 +3,7 @@ using System.Web;
 using System.Web.UI;
 using System.Web.UI.HtmlControls;
 
-namespace Zenvalix.Web.Shell.Sitefinity
+namespace ZenvaLix.Web.Shell.Sitefinity
 {
     /// <summary>
     /// Code-behind for the catalog page; it adds no behaviour beyond the base Page.

@@ -3,7 +3,7 @@ using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 
-namespace Zenvalix.Web.Shell.Sitefinity
+namespace ZenvaLix.Web.Shell.Sitefinity
 {
     /// <summary>
     /// Code-behind for the embeddable control; it adds no behaviour beyond the base UserControl.

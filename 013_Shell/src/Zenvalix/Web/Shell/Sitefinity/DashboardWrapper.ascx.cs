@@ -2,7 +2,7 @@ using System;
 using System.Web;
 using System.Web.UI;
 
-namespace Zenvalix.Web.Shell.Sitefinity
+namespace ZenvaLix.Web.Shell.Sitefinity
 {
     public partial class DashboardWrapper : UserControl
     {

@@ -1,6 +1,6 @@
 using System;
 
-namespace Zenvalix.Web.Shell.Sitefinity
+namespace ZenvaLix.Web.Shell.Sitefinity
 {
     public partial class OrderManager : System.Web.UI.Page
     {

@@ -1,6 +1,6 @@
 using System;
 
-namespace Zenvalix.Web.Shell.Sitefinity
+namespace ZenvaLix.Web.Shell.Sitefinity
 {
     public partial class SettingsManager : System.Web.UI.Page
     {

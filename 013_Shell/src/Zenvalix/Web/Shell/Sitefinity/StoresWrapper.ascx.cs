@@ -1,7 +1,7 @@
 using System;
 using System.Web.UI;
 
-namespace Zenvalix.Web.Shell.Sitefinity
+namespace ZenvaLix.Web.Shell.Sitefinity
 {
     public partial class StoresWrapper : UserControl
     {

@@ -1,6 +1,6 @@
 using System;
 
-namespace Zenvalix.Web.Shell.Umbraco
+namespace ZenvaLix.Web.Shell.Umbraco
 {
     public partial class Index : System.Web.UI.Page
     {

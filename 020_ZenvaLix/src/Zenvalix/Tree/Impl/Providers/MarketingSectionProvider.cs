@@ -1,15 +1,15 @@
-namespace Zenvalix.Tree.Impl.Providers
+namespace ZenvaLix.Tree.Impl.Providers
 {
 	using System;
 	using System.Collections.Generic;
 	using System.Globalization;
 	using System.Linq;
-	using Zenvalix.EntitiesV2;
-	using Zenvalix.Impl;
-	using Zenvalix.Security;
-	using Zenvalix.Security.Marketing;
-	using Zenvalix.Security.Default;
-	using Zenvalix.Globalization;
+	using ZenvaLix.EntitiesV2;
+	using ZenvaLix.Impl;
+	using ZenvaLix.Security;
+	using ZenvaLix.Security.Marketing;
+	using ZenvaLix.Security.Default;
+	using ZenvaLix.Globalization;
 
 	/// <summary>
 	/// Supplies admin tree children for the marketing section: the root entry, store-level nodes,

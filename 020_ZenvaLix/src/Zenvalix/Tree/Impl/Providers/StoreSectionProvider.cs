@@ -2,11 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
-using Zenvalix.EntitiesV2;
-using Zenvalix.Security;
-using Zenvalix.Security.Default;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Security;
+using ZenvaLix.Security.Default;
 
-namespace Zenvalix.Tree.Impl.Providers
+namespace ZenvaLix.Tree.Impl.Providers
 {
     /// <summary>
     /// Supplies the store section of the navigation tree: a single "catalog" node under the root,

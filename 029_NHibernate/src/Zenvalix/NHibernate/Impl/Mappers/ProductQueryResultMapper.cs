@@ -2,12 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
-using Zenvalix.Catalog.Models;
-using Zenvalix.Content;
-using Zenvalix.EntitiesV2;
-using Zenvalix.Infrastructure;
+using ZenvaLix.Catalog.Models;
+using ZenvaLix.Content;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Infrastructure;
 
-namespace Zenvalix.NHibernate.Impl.Mappers
+namespace ZenvaLix.NHibernate.Impl.Mappers
 {
     /// <summary>
     /// Maps product entities and their custom property rows into back office models, and fills

@@ -1,7 +1,7 @@
 using System.Linq;
-using Zenvalix.EntitiesV2;
+using ZenvaLix.EntitiesV2;
 
-namespace Zenvalix.NHibernate.Impl.QueryBuilder
+namespace ZenvaLix.NHibernate.Impl.QueryBuilder
 {
     /// <summary>
     /// Abstraction on queryable instances

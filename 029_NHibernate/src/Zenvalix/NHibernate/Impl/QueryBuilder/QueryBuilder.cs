@@ -1,9 +1,9 @@
 using System.Linq;
-using Zenvalix.EntitiesV2;
-using Zenvalix.Infrastructure.Components.Windsor;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Infrastructure.Components.Windsor;
 using NHibernate.Linq;
 
-namespace Zenvalix.NHibernate.Impl.QueryBuilder
+namespace ZenvaLix.NHibernate.Impl.QueryBuilder
 {
     /// <summary>
     /// Base querybuilder for all entity types, the entities that inherits from this should set the default where clause, order by, default value etc.

@@ -1,17 +1,17 @@
-namespace Zenvalix.NHibernate.Impl.Services
+namespace ZenvaLix.NHibernate.Impl.Services
 {
-    using Zenvalix.Catalog.Models;
-    using Zenvalix.EntitiesV2;
-    using Zenvalix.Exceptions;
-    using Zenvalix.Extensions;
-    using Zenvalix.Infrastructure.Components.Windsor;
-    using Zenvalix.Infrastructure.Runtime;
-    using Zenvalix.Marketing;
-    using Zenvalix.Marketing.Models;
-    using Zenvalix.NHibernate.Impl.QueryBuilder;
-    using Zenvalix.Pipelines;
-    using Zenvalix.Security;
-    using Zenvalix.Security.Marketing;
+    using ZenvaLix.Catalog.Models;
+    using ZenvaLix.EntitiesV2;
+    using ZenvaLix.Exceptions;
+    using ZenvaLix.Extensions;
+    using ZenvaLix.Infrastructure.Components.Windsor;
+    using ZenvaLix.Infrastructure.Runtime;
+    using ZenvaLix.Marketing;
+    using ZenvaLix.Marketing.Models;
+    using ZenvaLix.NHibernate.Impl.QueryBuilder;
+    using ZenvaLix.Pipelines;
+    using ZenvaLix.Security;
+    using ZenvaLix.Security.Marketing;
     using System;
     using System.Collections.Generic;
     using System.Linq;

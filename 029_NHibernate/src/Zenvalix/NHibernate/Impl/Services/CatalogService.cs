@@ -1,18 +1,18 @@
 using System;
 using System.Data;
 using System.Linq;
-using Zenvalix.Catalog;
-using Zenvalix.Catalog.Models;
-using Zenvalix.EntitiesV2;
-using Zenvalix.Extensions;
-using Zenvalix.Infrastructure.Components.Windsor;
-using Zenvalix.Infrastructure.Globalization;
-using Zenvalix.Marketing.Models;
-using Zenvalix.NHibernate.Impl.QueryBuilder;
-using Zenvalix.Security;
+using ZenvaLix.Catalog;
+using ZenvaLix.Catalog.Models;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Extensions;
+using ZenvaLix.Infrastructure.Components.Windsor;
+using ZenvaLix.Infrastructure.Globalization;
+using ZenvaLix.Marketing.Models;
+using ZenvaLix.NHibernate.Impl.QueryBuilder;
+using ZenvaLix.Security;
 using NHibernate.Linq;
 
-namespace Zenvalix.NHibernate.Impl.Services
+namespace ZenvaLix.NHibernate.Impl.Services
 {
     /// <summary>
     /// Serves the catalog lookups for the promotion editor: a paged, searchable list of catalogs

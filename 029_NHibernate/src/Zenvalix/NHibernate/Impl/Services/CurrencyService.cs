@@ -1,12 +1,12 @@
 using System;
 using System.Linq;
-using Zenvalix.EntitiesV2;
-using Zenvalix.Extensions;
-using Zenvalix.Infrastructure;
-using Zenvalix.Transactions.Currencies;
-using Zenvalix.Transactions.Currencies.Models;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Extensions;
+using ZenvaLix.Infrastructure;
+using ZenvaLix.Transactions.Currencies;
+using ZenvaLix.Transactions.Currencies.Models;
 
-namespace Zenvalix.NHibernate.Impl.Services
+namespace ZenvaLix.NHibernate.Impl.Services
 {
     /// <summary>
     /// Lists the active currencies, searchable by ISO code and paged.

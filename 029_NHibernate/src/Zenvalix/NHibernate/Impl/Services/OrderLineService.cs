@@ -4,19 +4,19 @@ using System.Data;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using NHibernate.Linq;
-using Zenvalix.Catalog;
-using Zenvalix.Catalog.Models;
-using Zenvalix.EntitiesV2;
-using Zenvalix.Exceptions;
-using Zenvalix.Extensions;
-using Zenvalix.Infrastructure.Components.Windsor;
-using Zenvalix.Marketing.Impl;
-using Zenvalix.Marketing.Models;
-using Zenvalix.NHibernate.Impl.QueryBuilder;
-using Zenvalix.Security;
-using Zenvalix.Security.Default;
+using ZenvaLix.Catalog;
+using ZenvaLix.Catalog.Models;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Exceptions;
+using ZenvaLix.Extensions;
+using ZenvaLix.Infrastructure.Components.Windsor;
+using ZenvaLix.Marketing.Impl;
+using ZenvaLix.Marketing.Models;
+using ZenvaLix.NHibernate.Impl.QueryBuilder;
+using ZenvaLix.Security;
+using ZenvaLix.Security.Default;
 
-namespace Zenvalix.NHibernate.Impl.Services
+namespace ZenvaLix.NHibernate.Impl.Services
 {
     /// <summary>
     /// Provides the product lookups for promotion targets and discount awards, and checks language

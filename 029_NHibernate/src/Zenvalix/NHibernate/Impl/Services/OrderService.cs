@@ -4,40 +4,40 @@ using System.Globalization;
 using System.Linq;
 using Newtonsoft.Json.Linq;
 using NHibernate.Linq;
-using Zenvalix.Catalog.Models;
-using Zenvalix.EntitiesV2;
-using Zenvalix.Exceptions;
-using Zenvalix.Extensions;
-using Zenvalix.Infrastructure;
-using Zenvalix.Infrastructure.Components.Windsor;
-using Zenvalix.Infrastructure.Logging;
-using Zenvalix.Infrastructure.Runtime;
-using Zenvalix.Lazy;
-using Zenvalix.Marketing.Models;
-using Zenvalix.NHibernate.Impl.QueryBuilder;
-using Zenvalix.Pipelines;
-using Zenvalix.Pipelines.AddToBasket;
-using Zenvalix.Pipelines.Default;
-using Zenvalix.Pipelines.UpdateLineItem;
-using Zenvalix.Search.Extensions;
-using Zenvalix.Security;
-using Zenvalix.Security.Default;
-using Zenvalix.Security.Transactions;
-using Zenvalix.Transactions;
-using Zenvalix.Transactions.Orders;
-using Zenvalix.Transactions.Orders.Models;
-using Zenvalix.Transactions.Payments;
-using Zenvalix.Utils;
-using Zenvalix.Orders.Models;
-using Address = Zenvalix.Transactions.Orders.Models.Address;
-using Discount = Zenvalix.Transactions.Orders.Models.Discount;
-using OrderLine = Zenvalix.EntitiesV2.OrderLine;
-using OrderStatusAudit = Zenvalix.EntitiesV2.OrderStatusAudit;
-using PriceGroup = Zenvalix.EntitiesV2.PriceGroup;
-using Product = Zenvalix.EntitiesV2.Product;
-using Shipment = Zenvalix.EntitiesV2.Shipment;
+using ZenvaLix.Catalog.Models;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Exceptions;
+using ZenvaLix.Extensions;
+using ZenvaLix.Infrastructure;
+using ZenvaLix.Infrastructure.Components.Windsor;
+using ZenvaLix.Infrastructure.Logging;
+using ZenvaLix.Infrastructure.Runtime;
+using ZenvaLix.Lazy;
+using ZenvaLix.Marketing.Models;
+using ZenvaLix.NHibernate.Impl.QueryBuilder;
+using ZenvaLix.Pipelines;
+using ZenvaLix.Pipelines.AddToBasket;
+using ZenvaLix.Pipelines.Default;
+using ZenvaLix.Pipelines.UpdateLineItem;
+using ZenvaLix.Search.Extensions;
+using ZenvaLix.Security;
+using ZenvaLix.Security.Default;
+using ZenvaLix.Security.Transactions;
+using ZenvaLix.Transactions;
+using ZenvaLix.Transactions.Orders;
+using ZenvaLix.Transactions.Orders.Models;
+using ZenvaLix.Transactions.Payments;
+using ZenvaLix.Utils;
+using ZenvaLix.Orders.Models;
+using Address = ZenvaLix.Transactions.Orders.Models.Address;
+using Discount = ZenvaLix.Transactions.Orders.Models.Discount;
+using OrderLine = ZenvaLix.EntitiesV2.OrderLine;
+using OrderStatusAudit = ZenvaLix.EntitiesV2.OrderStatusAudit;
+using PriceGroup = ZenvaLix.EntitiesV2.PriceGroup;
+using Product = ZenvaLix.EntitiesV2.Product;
+using Shipment = ZenvaLix.EntitiesV2.Shipment;
 
-namespace Zenvalix.NHibernate.Impl.Services
+namespace ZenvaLix.NHibernate.Impl.Services
 {
     /// <summary>
     /// Back-office service for purchase orders. Before any change it checks that the store exists
@@ -984,7 +984,7 @@ namespace Zenvalix.NHibernate.Impl.Services
 
             // TotalCount counts every discount on the order, while ResultCount counts only the
             // ones matching the search term.
-            var query = QueryBuilder.GetQuery<Zenvalix.EntitiesV2.Discount>().Where(x => x.PurchaseOrder.Guid == order.Guid);
+            var query = QueryBuilder.GetQuery<ZenvaLix.EntitiesV2.Discount>().Where(x => x.PurchaseOrder.Guid == order.Guid);
 
             var countFuture = query.ToFutureValue(x => x.Count());
 
@@ -1029,7 +1029,7 @@ namespace Zenvalix.NHibernate.Impl.Services
 
             var order = AuthorizeAndLoadOrder(request.OrderGuid, true);
 
-            var discount = new Zenvalix.EntitiesV2.Discount
+            var discount = new ZenvaLix.EntitiesV2.Discount
             {
                 CampaignName = request.CampaignName,
                 Description = request.Description,
@@ -1044,7 +1044,7 @@ namespace Zenvalix.NHibernate.Impl.Services
 
             order.AddDiscount(discount);
 
-            var auditEntry = new Zenvalix.EntitiesV2.OrderStatusAudit
+            var auditEntry = new ZenvaLix.EntitiesV2.OrderStatusAudit
             {
                 NewOrderStatus = order.OrderStatus,
                 PurchaseOrder = order,
@@ -1059,14 +1059,14 @@ namespace Zenvalix.NHibernate.Impl.Services
             return new CreateOrderDiscountResponse { OrderDiscountGuid = discount.Guid };
         }
 
-        public GetOrderResourceResponse<Zenvalix.Transactions.Orders.Models.PriceGroup> GetOrderPriceGroups(GetOrderResourceRequest request)
+        public GetOrderResourceResponse<ZenvaLix.Transactions.Orders.Models.PriceGroup> GetOrderPriceGroups(GetOrderResourceRequest request)
         {
             var order = AuthorizeAndLoadOrder(request.OrderGuid);
 
             // Only non-deleted price groups in the order's billing currency are offered, so added
             // lines are priced in the currency the order is billed in.
             var query =
-                QueryBuilder.GetQuery<Zenvalix.EntitiesV2.PriceGroup>()
+                QueryBuilder.GetQuery<ZenvaLix.EntitiesV2.PriceGroup>()
                     .Where(x => x.Currency.Guid == order.BillingCurrency.Guid && !x.Deleted);
 
             var countFuture = query.ToFutureValue(x => x.Count());
@@ -1074,10 +1074,10 @@ namespace Zenvalix.NHibernate.Impl.Services
             query = ApplyPriceGroupsSearchTerm(query, request.SearchTerm);
 
             var pagination =
-                query.Select(priceGroup => new Zenvalix.Transactions.Orders.Models.PriceGroup() { Name = priceGroup.Name, Guid = priceGroup.Guid })
+                query.Select(priceGroup => new ZenvaLix.Transactions.Orders.Models.PriceGroup() { Name = priceGroup.Name, Guid = priceGroup.Guid })
                     .Paginate(request.StartAt, request.Limit);
 
-            var resultSet = new GetOrderResourceResponse<Zenvalix.Transactions.Orders.Models.PriceGroup>
+            var resultSet = new GetOrderResourceResponse<ZenvaLix.Transactions.Orders.Models.PriceGroup>
             {
                 Items = pagination.Items.ToArray(),
                 TotalCount = countFuture.Value,
@@ -1105,7 +1105,7 @@ namespace Zenvalix.NHibernate.Impl.Services
         public GetOrderResourceResponse<OrderStatusAudit> GetOrderAudits(GetOrderResourceRequest request)
         {
             var order = AuthorizeAndLoadOrder(request.OrderGuid);
-            var query = QueryBuilder.GetQuery<Zenvalix.EntitiesV2.OrderStatusAudit>().Where(ol => ol.PurchaseOrder.Guid == order.Guid);
+            var query = QueryBuilder.GetQuery<ZenvaLix.EntitiesV2.OrderStatusAudit>().Where(ol => ol.PurchaseOrder.Guid == order.Guid);
 
             var countFuture = query.ToFutureValue(x => x.Count());
 
@@ -1126,7 +1126,7 @@ namespace Zenvalix.NHibernate.Impl.Services
 	    public GetOrderResourceResponse<Payment> GetOrderPayments(GetOrderResourceRequest request)
 	    {
 		    var order = AuthorizeAndLoadOrder(request.OrderGuid);
-		    var query = QueryBuilder.GetQuery<Zenvalix.EntitiesV2.Payment>()
+		    var query = QueryBuilder.GetQuery<ZenvaLix.EntitiesV2.Payment>()
 			    				.Where(ol => ol.PurchaseOrder.Guid == order.Guid);
 
 			var countFuture = query.ToFutureValue(x => x.Count());
@@ -1219,7 +1219,7 @@ namespace Zenvalix.NHibernate.Impl.Services
                 throw new UnauthorizedException($"User is not authorized to edit order with GUID: {order.Guid}");
             }
 
-            var auditEntry = new Zenvalix.EntitiesV2.OrderStatusAudit
+            var auditEntry = new ZenvaLix.EntitiesV2.OrderStatusAudit
             {
                 NewOrderStatus = order.OrderStatus,
                 Message = request.Message,
@@ -1233,7 +1233,7 @@ namespace Zenvalix.NHibernate.Impl.Services
             return new CreateOrderAuditResponse {AuditGuid = auditEntry.Guid};
         }
 
-        public GetOrderResourceResponse<Zenvalix.Transactions.Orders.Models.Shipment> GetOrderShipments(GetOrderResourceRequest request)
+        public GetOrderResourceResponse<ZenvaLix.Transactions.Orders.Models.Shipment> GetOrderShipments(GetOrderResourceRequest request)
         {
             if (request == null)
             {
@@ -1242,13 +1242,13 @@ namespace Zenvalix.NHibernate.Impl.Services
 
             var order = AuthorizeAndLoadOrder(request.OrderGuid);
 
-            var query = QueryBuilder.GetQuery<Zenvalix.EntitiesV2.Shipment>().Where(x => x.PurchaseOrder.Guid == order.Guid);
+            var query = QueryBuilder.GetQuery<ZenvaLix.EntitiesV2.Shipment>().Where(x => x.PurchaseOrder.Guid == order.Guid);
 
             var countFuture = query.ToFutureValue(x => x.Count());
 
             query = ApplyShipmentsSearchTerm(query, request.SearchTerm);
 
-            var pagination = query.Select(shipment => new Zenvalix.Transactions.Orders.Models.Shipment
+            var pagination = query.Select(shipment => new ZenvaLix.Transactions.Orders.Models.Shipment
             {
                 FirstName = shipment.ShipmentAddress.FirstName,
                 LastName = shipment.ShipmentAddress.LastName,
@@ -1273,7 +1273,7 @@ namespace Zenvalix.NHibernate.Impl.Services
                 TrackAndTrace = shipment.TrackAndTrace,
             }).Paginate(request.StartAt, request.Limit);
 
-            var resultSet = new GetOrderResourceResponse<Zenvalix.Transactions.Orders.Models.Shipment>
+            var resultSet = new GetOrderResourceResponse<ZenvaLix.Transactions.Orders.Models.Shipment>
             {
                 Items = pagination.Items.ToArray(),
                 TotalCount = countFuture.Value,
@@ -1292,7 +1292,7 @@ namespace Zenvalix.NHibernate.Impl.Services
             return query.Where(x => x.ShipmentName.Contains(searchTerm) || x.ShippingMethod.Name.Contains(searchTerm) ||
                                     x.DeliveryNote.Contains(searchTerm) || x.TrackAndTrace.Contains(searchTerm));
         }
-        private IQueryable<Zenvalix.EntitiesV2.Discount> ApplyDiscountsSearchTerm(IQueryable<Zenvalix.EntitiesV2.Discount> query, string searchTerm)
+        private IQueryable<ZenvaLix.EntitiesV2.Discount> ApplyDiscountsSearchTerm(IQueryable<ZenvaLix.EntitiesV2.Discount> query, string searchTerm)
         {
             if (string.IsNullOrWhiteSpace(searchTerm))
             {
@@ -1303,7 +1303,7 @@ namespace Zenvalix.NHibernate.Impl.Services
                                     x.Description.Contains(searchTerm));
         }
 
-        private IQueryable<Zenvalix.EntitiesV2.OrderStatusAudit> ApplyAuditsSearchTerm(IQueryable<Zenvalix.EntitiesV2.OrderStatusAudit> query, string searchTerm)
+        private IQueryable<ZenvaLix.EntitiesV2.OrderStatusAudit> ApplyAuditsSearchTerm(IQueryable<ZenvaLix.EntitiesV2.OrderStatusAudit> query, string searchTerm)
         {
             if (string.IsNullOrWhiteSpace(searchTerm))
             {
@@ -1313,7 +1313,7 @@ namespace Zenvalix.NHibernate.Impl.Services
             return query.Where(x => x.Message.Contains(searchTerm) || x.NewOrderStatus.Name.Contains(searchTerm));
         }
 
-	    private IQueryable<Zenvalix.EntitiesV2.Payment> ApplyPaymentsSearchTerm(IQueryable<Zenvalix.EntitiesV2.Payment> query, string searchTerm)
+	    private IQueryable<ZenvaLix.EntitiesV2.Payment> ApplyPaymentsSearchTerm(IQueryable<ZenvaLix.EntitiesV2.Payment> query, string searchTerm)
 	    {
 		    if (string.IsNullOrWhiteSpace(searchTerm))
 		    {
@@ -1327,7 +1327,7 @@ namespace Zenvalix.NHibernate.Impl.Services
 		/// An empty order Guid yields an empty page without any lookup. Only read access to the
 		/// order's store is required.
 		/// </summary>
-		public virtual GetOrderResourceResponse<Zenvalix.Transactions.Orders.Models.OrderLine> GetOrderLines(GetOrderResourceRequest request)
+		public virtual GetOrderResourceResponse<ZenvaLix.Transactions.Orders.Models.OrderLine> GetOrderLines(GetOrderResourceRequest request)
         {
             if (request == null)
             {
@@ -1335,9 +1335,9 @@ namespace Zenvalix.NHibernate.Impl.Services
             }
             
             if (request.OrderGuid == Guid.Empty)
-	            return new GetOrderResourceResponse<Zenvalix.Transactions.Orders.Models.OrderLine>()
+	            return new GetOrderResourceResponse<ZenvaLix.Transactions.Orders.Models.OrderLine>()
 	            {
-		            Items = new Zenvalix.Transactions.Orders.Models.OrderLine[] { },
+		            Items = new ZenvaLix.Transactions.Orders.Models.OrderLine[] { },
 		            TotalCount = 0,
 		            ResultCount = 0
 	            };
@@ -1360,7 +1360,7 @@ namespace Zenvalix.NHibernate.Impl.Services
                                          .Where(ol => ol.PurchaseOrder.Guid == order.Guid)
                                          .Paginate(request.StartAt, request.Limit);
 
-            var resultSet = new GetOrderResourceResponse<Zenvalix.Transactions.Orders.Models.OrderLine>
+            var resultSet = new GetOrderResourceResponse<ZenvaLix.Transactions.Orders.Models.OrderLine>
             {
                 Items = pagination.Items.Select(MapTo).ToArray(),
                 TotalCount = pagination.TotalCount,
@@ -1370,7 +1370,7 @@ namespace Zenvalix.NHibernate.Impl.Services
             return resultSet;
         }
 
-        public virtual Zenvalix.Transactions.Orders.Models.OrderLine GetOrderLine(GetOrderLineRequest request)
+        public virtual ZenvaLix.Transactions.Orders.Models.OrderLine GetOrderLine(GetOrderLineRequest request)
         {
             if (request == null)
             {
@@ -1543,14 +1543,14 @@ namespace Zenvalix.NHibernate.Impl.Services
 			};
 		}
 	    
-        private Zenvalix.Transactions.Orders.Models.OrderLine MapTo(OrderLine orderLine)
+        private ZenvaLix.Transactions.Orders.Models.OrderLine MapTo(OrderLine orderLine)
         {
             if (orderLine == null)
             {
                 return null;
             }
 
-            return new Zenvalix.Transactions.Orders.Models.OrderLine
+            return new ZenvaLix.Transactions.Orders.Models.OrderLine
             {
 				Definition = new SelectableField() { Guid = "FFD3DBDB-3636-4A8F-851C-C85160E8E49E", Name = "OrderLineDefinition" },
                 Guid = orderLine.Guid,

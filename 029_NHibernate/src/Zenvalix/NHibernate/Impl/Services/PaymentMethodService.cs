@@ -1,18 +1,18 @@
 using System;
 using System.Linq;
-using Zenvalix.Catalog.Models;
-using Zenvalix.EntitiesV2;
-using Zenvalix.Exceptions;
-using Zenvalix.Extensions;
-using Zenvalix.Infrastructure;
-using Zenvalix.Infrastructure.Components.Windsor;
-using Zenvalix.Pipelines;
-using Zenvalix.Security;
-using Zenvalix.Security.Default;
-using Zenvalix.Transactions.PaymentMethods;
-using Zenvalix.Transactions.PaymentMethods.Models;
+using ZenvaLix.Catalog.Models;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Exceptions;
+using ZenvaLix.Extensions;
+using ZenvaLix.Infrastructure;
+using ZenvaLix.Infrastructure.Components.Windsor;
+using ZenvaLix.Pipelines;
+using ZenvaLix.Security;
+using ZenvaLix.Security.Default;
+using ZenvaLix.Transactions.PaymentMethods;
+using ZenvaLix.Transactions.PaymentMethods.Models;
 
-namespace Zenvalix.NHibernate.Impl.Services {
+namespace ZenvaLix.NHibernate.Impl.Services {
     public class PaymentMethodService : IPaymentMethodService {
         [Mandatory]
         public ISecurityService SecurityService { get; set; }

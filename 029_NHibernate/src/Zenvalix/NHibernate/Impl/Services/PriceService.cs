@@ -1,12 +1,12 @@
 using System;
 using System.Linq;
-using Zenvalix.Catalog;
-using Zenvalix.Catalog.Models;
-using Zenvalix.Infrastructure.Components.Windsor;
-using Zenvalix.Security;
-using Zenvalix.Security.Default;
+using ZenvaLix.Catalog;
+using ZenvaLix.Catalog.Models;
+using ZenvaLix.Infrastructure.Components.Windsor;
+using ZenvaLix.Security;
+using ZenvaLix.Security.Default;
 
-namespace Zenvalix.NHibernate.Impl.Services {
+namespace ZenvaLix.NHibernate.Impl.Services {
     public class PriceService : IPriceService {
 
         [Mandatory]

@@ -3,21 +3,21 @@ using System.Globalization;
 using System.Linq;
 using NHibernate;
 using NHibernate.Linq;
-using Zenvalix.Catalog;
-using Zenvalix.Catalog.Models;
-using Zenvalix.EntitiesV2;
-using Zenvalix.Exceptions;
-using Zenvalix.Infrastructure.Components.Windsor;
-using Zenvalix.Infrastructure.Globalization;
-using Zenvalix.NHibernate.Extensions;
-using Zenvalix.NHibernate.Impl.Mappers;
-using Zenvalix.NHibernate.Impl.QueryBuilder;
-using Zenvalix.Security;
-using Zenvalix.Security.Default;
-using Zenvalix.Marketing.Models;
-using Zenvalix.Extensions;
+using ZenvaLix.Catalog;
+using ZenvaLix.Catalog.Models;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Exceptions;
+using ZenvaLix.Infrastructure.Components.Windsor;
+using ZenvaLix.Infrastructure.Globalization;
+using ZenvaLix.NHibernate.Extensions;
+using ZenvaLix.NHibernate.Impl.Mappers;
+using ZenvaLix.NHibernate.Impl.QueryBuilder;
+using ZenvaLix.Security;
+using ZenvaLix.Security.Default;
+using ZenvaLix.Marketing.Models;
+using ZenvaLix.Extensions;
 
-namespace Zenvalix.NHibernate.Impl.Services {
+namespace ZenvaLix.NHibernate.Impl.Services {
     public class ProductService : IProductService {
 
         private const string MISSING_LANGUAGE = "Missing language permissions";

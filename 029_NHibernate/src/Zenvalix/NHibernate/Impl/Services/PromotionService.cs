@@ -1,14 +1,14 @@
 using System;
 using System.Linq;
-using Zenvalix.EntitiesV2;
-using Zenvalix.Extensions;
-using Zenvalix.Infrastructure;
-using Zenvalix.Marketing;
-using Zenvalix.Marketing.Models;
-using Zenvalix.NHibernate.Impl.Repositories;
-using Zenvalix.Exceptions;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Extensions;
+using ZenvaLix.Infrastructure;
+using ZenvaLix.Marketing;
+using ZenvaLix.Marketing.Models;
+using ZenvaLix.NHibernate.Impl.Repositories;
+using ZenvaLix.Exceptions;
 
-namespace Zenvalix.NHibernate.Impl.Services {
+namespace ZenvaLix.NHibernate.Impl.Services {
     public class PromotionService : IPromotionService {
 
         public IRepository<CampaignItem> PromotionRepository = ObjectFactory.Instance.Resolve<IRepository<CampaignItem>>();

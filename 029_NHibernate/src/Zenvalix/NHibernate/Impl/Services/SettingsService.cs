@@ -4,22 +4,22 @@ using System.Linq;
 using Newtonsoft.Json.Linq;
 using NHibernate;
 using NHibernate.Linq;
-using Zenvalix.Catalog.Models;
-using Zenvalix.EntitiesV2;
-using Zenvalix.Exceptions;
-using Zenvalix.Extensions;
-using Zenvalix.Infrastructure;
-using Zenvalix.Infrastructure.Components.Windsor;
-using Zenvalix.Infrastructure.Logging;
-using Zenvalix.Pipelines;
-using Zenvalix.Security;
-using Zenvalix.Services;
-using Zenvalix.Services.Models;
-using Zenvalix.NHibernate.Impl.QueryBuilder;
-using Zenvalix.Security.Default;
-using Zenvalix.Settings.Models;
+using ZenvaLix.Catalog.Models;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Exceptions;
+using ZenvaLix.Extensions;
+using ZenvaLix.Infrastructure;
+using ZenvaLix.Infrastructure.Components.Windsor;
+using ZenvaLix.Infrastructure.Logging;
+using ZenvaLix.Pipelines;
+using ZenvaLix.Security;
+using ZenvaLix.Services;
+using ZenvaLix.Services.Models;
+using ZenvaLix.NHibernate.Impl.QueryBuilder;
+using ZenvaLix.Security.Default;
+using ZenvaLix.Settings.Models;
 
-namespace Zenvalix.NHibernate.Impl.Services
+namespace ZenvaLix.NHibernate.Impl.Services
 {
     /// <summary>
     /// Provides API access and redirect url settings for the ProductCatalogGroup entities using NHibernate.

@@ -1,12 +1,12 @@
-namespace Zenvalix.NHibernate.Impl.Services
+namespace ZenvaLix.NHibernate.Impl.Services
 {
     using System;
     using System.Linq;
     using NHibernate;
-    using Zenvalix.EntitiesV2;
-    using Zenvalix.Marketing;
-    using Zenvalix.Infrastructure.Components.Windsor;
-    using Zenvalix.Infrastructure.Logging;
+    using ZenvaLix.EntitiesV2;
+    using ZenvaLix.Marketing;
+    using ZenvaLix.Infrastructure.Components.Windsor;
+    using ZenvaLix.Infrastructure.Logging;
 
     /// <summary>
     /// Service that can be used to re-arrange sort-oder/priority in checkouts and basket line uses cases

@@ -1,7 +1,7 @@
-using Zenvalix.Infrastructure.Logging;
-using Zenvalix.Pipelines.GetProduct;
+using ZenvaLix.Infrastructure.Logging;
+using ZenvaLix.Pipelines.GetProduct;
 
-namespace Zenvalix.Pipelines.Catalog.GetProduct
+namespace ZenvaLix.Pipelines.Catalog.GetProduct
 {
     /// <summary>
     /// Runs the product lookup tasks, which the container supplies, in the order they are given,

@@ -1,9 +1,9 @@
 using System.Linq;
-using Zenvalix.EntitiesV2;
-using Zenvalix.Pipelines.GetProduct;
-using Zenvalix.Pipelines.Resources;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Pipelines.GetProduct;
+using ZenvaLix.Pipelines.Resources;
 
-namespace Zenvalix.Pipelines.Catalog.GetProduct
+namespace ZenvaLix.Pipelines.Catalog.GetProduct
 {
     /// <summary>
     /// Looks up a product or one of its variants from the request's identifier and puts it on the

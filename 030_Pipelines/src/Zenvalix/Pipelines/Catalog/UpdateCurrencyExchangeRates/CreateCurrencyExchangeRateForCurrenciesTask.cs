@@ -1,9 +1,9 @@
 using System.Linq;
-using Zenvalix.EntitiesV2;
-using Zenvalix.Infrastructure.Components.Windsor;
-using Zenvalix.Pipelines.UpdateCurrencyExchangeRates;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Infrastructure.Components.Windsor;
+using ZenvaLix.Pipelines.UpdateCurrencyExchangeRates;
 
-namespace Zenvalix.Pipelines.Catalog.UpdateCurrencyExchangeRates
+namespace ZenvaLix.Pipelines.Catalog.UpdateCurrencyExchangeRates
 {
     /// <summary>
     /// Adds a zero-rate exchange rate for each pair of non-deleted currencies that the response

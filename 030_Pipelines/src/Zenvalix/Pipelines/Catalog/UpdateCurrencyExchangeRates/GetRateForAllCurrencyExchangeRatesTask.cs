@@ -1,8 +1,8 @@
-using Zenvalix.Catalog;
-using Zenvalix.Infrastructure.Components.Windsor;
-using Zenvalix.Pipelines.UpdateCurrencyExchangeRates;
+using ZenvaLix.Catalog;
+using ZenvaLix.Infrastructure.Components.Windsor;
+using ZenvaLix.Pipelines.UpdateCurrencyExchangeRates;
 
-namespace Zenvalix.Pipelines.Catalog.UpdateCurrencyExchangeRates
+namespace ZenvaLix.Pipelines.Catalog.UpdateCurrencyExchangeRates
 {
     /// <summary>
     /// Fills Rate on every exchange rate in the response from the exchange rate service.

@@ -1,8 +1,8 @@
-using Zenvalix.EntitiesV2;
-using Zenvalix.Infrastructure.Components.Windsor;
-using Zenvalix.Pipelines.UpdateCurrencyExchangeRates;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Infrastructure.Components.Windsor;
+using ZenvaLix.Pipelines.UpdateCurrencyExchangeRates;
 
-namespace Zenvalix.Pipelines.Catalog.UpdateCurrencyExchangeRates
+namespace ZenvaLix.Pipelines.Catalog.UpdateCurrencyExchangeRates
 {
     /// <summary>
     /// Appends every stored exchange rate to the response so that later tasks can find pairs that

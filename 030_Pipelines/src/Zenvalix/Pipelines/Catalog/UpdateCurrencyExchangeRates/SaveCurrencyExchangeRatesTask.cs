@@ -1,8 +1,8 @@
-using Zenvalix.EntitiesV2;
-using Zenvalix.Infrastructure.Components.Windsor;
-using Zenvalix.Pipelines.UpdateCurrencyExchangeRates;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Infrastructure.Components.Windsor;
+using ZenvaLix.Pipelines.UpdateCurrencyExchangeRates;
 
-namespace Zenvalix.Pipelines.Catalog.UpdateCurrencyExchangeRates
+namespace ZenvaLix.Pipelines.Catalog.UpdateCurrencyExchangeRates
 {
     /// <summary>
     /// Saves the whole exchange rate list from the response, both the loaded rates and the newly

@@ -1,7 +1,7 @@
-using Zenvalix.EntitiesV2;
-using Zenvalix.Pipelines.SaveUserRoles;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Pipelines.SaveUserRoles;
 
-namespace Zenvalix.Pipelines.Settings.Security
+namespace ZenvaLix.Pipelines.Settings.Security
 {
 	/// <summary>
 	/// Pipeline task that adds a user to the roles specified.

@@ -1,8 +1,8 @@
 using System.Linq;
-using Zenvalix.EntitiesV2;
-using Zenvalix.Pipelines.SaveUserRoles;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Pipelines.SaveUserRoles;
 
-namespace Zenvalix.Pipelines.Settings.Security
+namespace ZenvaLix.Pipelines.Settings.Security
 {
 	/// <summary>
 	/// Pipeline task that clears all roles for a specified user.

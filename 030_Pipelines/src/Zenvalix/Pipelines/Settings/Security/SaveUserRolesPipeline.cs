@@ -1,8 +1,8 @@
-using Zenvalix.EntitiesV2;
-using Zenvalix.Pipelines.SaveUserRoles;
-using Zenvalix.Infrastructure.Logging;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Pipelines.SaveUserRoles;
+using ZenvaLix.Infrastructure.Logging;
 
-namespace Zenvalix.Pipelines.Settings.Security
+namespace ZenvaLix.Pipelines.Settings.Security
 {
 	/// <summary>
 	/// Pipeline for modifying what roles a user belongs to.

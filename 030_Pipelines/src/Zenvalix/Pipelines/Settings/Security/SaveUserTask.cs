@@ -1,6 +1,6 @@
-using Zenvalix.Pipelines.SaveUserRoles;
+using ZenvaLix.Pipelines.SaveUserRoles;
 
-namespace Zenvalix.Pipelines.Settings.Security
+namespace ZenvaLix.Pipelines.Settings.Security
 {
 	/// <summary>
 	/// Pipeline task that saves the user found in the pipeline arguments for users-roles pipelines.

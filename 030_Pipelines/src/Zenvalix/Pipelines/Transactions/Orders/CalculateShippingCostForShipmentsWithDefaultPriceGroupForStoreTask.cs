@@ -1,9 +1,9 @@
 using System.Linq;
-using Zenvalix.EntitiesV2;
-using Zenvalix.Transactions;
-using Zenvalix.Transactions.Shipping;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Transactions;
+using ZenvaLix.Transactions.Shipping;
 
-namespace Zenvalix.Pipelines.Transactions.Orders
+namespace ZenvaLix.Pipelines.Transactions.Orders
 {
     /// <summary>
     /// Sets each shipment's price from the price group of the first shipping method priced in the

@@ -1,9 +1,9 @@
 using System.Linq;
-using Zenvalix.Catalog;
-using Zenvalix.EntitiesV2;
-using Zenvalix.Transactions;
+using ZenvaLix.Catalog;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Transactions;
 
-namespace Zenvalix.Pipelines.Transactions.Orders
+namespace ZenvaLix.Pipelines.Transactions.Orders
 {
     /// <summary>
     /// Sets each shipment's tax and tax rate from the price group of the first shipping method that

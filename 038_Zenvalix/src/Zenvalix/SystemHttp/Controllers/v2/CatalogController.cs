@@ -14,24 +14,24 @@ using FluentValidation;
 using FluentValidation.Results;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using Zenvalix.Catalog;
-using Zenvalix.Catalog.Models;
-using Zenvalix.Content;
-using Zenvalix.EntitiesV2;
-using Zenvalix.Exceptions;
-using Zenvalix.Extensions;
-using Zenvalix.Infrastructure;
-using Zenvalix.Pipelines;
-using Zenvalix.Security;
-using Zenvalix.Security.Default;
-using Zenvalix.SystemHttp.Attributes;
-using Zenvalix.SystemHttp.Helpers;
-using Zenvalix.SystemHttp.Models;
-using Zenvalix.SystemHttp.Validators;
-using Definition = Zenvalix.EntitiesV2.Definition;
-using ValidationException = Zenvalix.Exceptions.ValidationException;
+using ZenvaLix.Catalog;
+using ZenvaLix.Catalog.Models;
+using ZenvaLix.Content;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Exceptions;
+using ZenvaLix.Extensions;
+using ZenvaLix.Infrastructure;
+using ZenvaLix.Pipelines;
+using ZenvaLix.Security;
+using ZenvaLix.Security.Default;
+using ZenvaLix.SystemHttp.Attributes;
+using ZenvaLix.SystemHttp.Helpers;
+using ZenvaLix.SystemHttp.Models;
+using ZenvaLix.SystemHttp.Validators;
+using Definition = ZenvaLix.EntitiesV2.Definition;
+using ValidationException = ZenvaLix.Exceptions.ValidationException;
 
-namespace Zenvalix.SystemHttp.Controllers.v2
+namespace ZenvaLix.SystemHttp.Controllers.v2
 {
     [IsAuthenticated]
     [EnsureUserCulture]
@@ -374,7 +374,7 @@ namespace Zenvalix.SystemHttp.Controllers.v2
             try
             {
                 // create catalog must validate the request before save
-                var newCatalog = CatalogCreator.CreateNewCatalog(new Zenvalix.Catalog.Models.CreateCatalogRequest()
+                var newCatalog = CatalogCreator.CreateNewCatalog(new ZenvaLix.Catalog.Models.CreateCatalogRequest()
                 {
                     Name = createCatalogRequest.Name,
                     DefinitionGuid = createCatalogRequest.DefinitionGuid,
@@ -625,7 +625,7 @@ namespace Zenvalix.SystemHttp.Controllers.v2
 
             foreach (var fieldValue in dynamicPropertiesService.GetDynamicPropertiesForType(type, entityGuid, str, definition, totalCount))
             {
-                IList<Zenvalix.Catalog.Models.DynamicProperty> dynamicPropertiesForType = DynamicPropertiesService.GetDynamicPropertiesForType("datatypes", fieldValue.DataTypeGuid, cultureCode, new Guid?(), int.MaxValue);
+                IList<ZenvaLix.Catalog.Models.DynamicProperty> dynamicPropertiesForType = DynamicPropertiesService.GetDynamicPropertiesForType("datatypes", fieldValue.DataTypeGuid, cultureCode, new Guid?(), int.MaxValue);
 
                 dynamic expandoObject = new System.Dynamic.ExpandoObject();
                 // Single throws unless the data type has exactly one property displayed as

@@ -15,23 +15,23 @@ using System.Web.Http.Results;
 using FluentValidation;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using Zenvalix.SystemHttp.Attributes;
-using Zenvalix.SystemHttp.Helpers;
-using Zenvalix.SystemHttp.Models;
-using Zenvalix.SystemHttp.Validators;
-using Zenvalix.EntitiesV2;
-using Zenvalix.Exceptions;
-using Zenvalix.Catalog;
-using Zenvalix.Catalog.Models;
-using Zenvalix.Content;
-using Zenvalix.Extensions;
-using Zenvalix.Infrastructure;
-using Zenvalix.Pipelines;
-using Zenvalix.Security.Default;
-using Definition = Zenvalix.EntitiesV2.Definition;
-using ValidationException = Zenvalix.Exceptions.ValidationException;
+using ZenvaLix.SystemHttp.Attributes;
+using ZenvaLix.SystemHttp.Helpers;
+using ZenvaLix.SystemHttp.Models;
+using ZenvaLix.SystemHttp.Validators;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Exceptions;
+using ZenvaLix.Catalog;
+using ZenvaLix.Catalog.Models;
+using ZenvaLix.Content;
+using ZenvaLix.Extensions;
+using ZenvaLix.Infrastructure;
+using ZenvaLix.Pipelines;
+using ZenvaLix.Security.Default;
+using Definition = ZenvaLix.EntitiesV2.Definition;
+using ValidationException = ZenvaLix.Exceptions.ValidationException;
 
-namespace Zenvalix.SystemHttp.Controllers.v2
+namespace ZenvaLix.SystemHttp.Controllers.v2
 {
     [IsAuthenticated]
     [EnsureUserCulture]

@@ -1,9 +1,9 @@
 using System.Web.Http;
-using Zenvalix.Dashboard;
-using Zenvalix.Infrastructure;
-using Zenvalix.SystemHttp.Attributes;
+using ZenvaLix.Dashboard;
+using ZenvaLix.Infrastructure;
+using ZenvaLix.SystemHttp.Attributes;
 
-namespace Zenvalix.SystemHttp.Controllers.v2
+namespace ZenvaLix.SystemHttp.Controllers.v2
 {
     [IsAuthenticated]
     [EnsureUserCulture]

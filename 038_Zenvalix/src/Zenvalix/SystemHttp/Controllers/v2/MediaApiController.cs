@@ -3,16 +3,16 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net.Http;
 using System.Web.Http;
-using Zenvalix.Infrastructure;
-using Zenvalix.Content;
-using Zenvalix.Web;
-using Zenvalix.Extensions;
-using Zenvalix.Web.Models;
+using ZenvaLix.Infrastructure;
+using ZenvaLix.Content;
+using ZenvaLix.Web;
+using ZenvaLix.Extensions;
+using ZenvaLix.Web.Models;
 using Newtonsoft.Json;
-using Zenvalix.SystemHttp.Attributes;
+using ZenvaLix.SystemHttp.Attributes;
 using Newtonsoft.Json.Converters;
 
-namespace Zenvalix.SystemHttp.Controllers.v2
+namespace ZenvaLix.SystemHttp.Controllers.v2
 {
     [IsAuthenticated, EnsureUserCulture]
     [RoutePrefix("Zenvalixapi/v2/media")]

@@ -2,16 +2,16 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Web.Http;
-using Zenvalix.Catalog.Models;
-using Zenvalix.EntitiesV2;
-using Zenvalix.Infrastructure;
-using Zenvalix.Security;
-using Zenvalix.Security.Analytics;
-using Zenvalix.SystemHttp.Attributes;
-using Zenvalix.SystemHttp.Models;
-using Zenvalix.Transactions;
+using ZenvaLix.Catalog.Models;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Infrastructure;
+using ZenvaLix.Security;
+using ZenvaLix.Security.Analytics;
+using ZenvaLix.SystemHttp.Attributes;
+using ZenvaLix.SystemHttp.Models;
+using ZenvaLix.Transactions;
 
-namespace Zenvalix.SystemHttp.Controllers.v2
+namespace ZenvaLix.SystemHttp.Controllers.v2
 {
     [IsAuthenticated]
     [EnsureUserCulture]

@@ -2,15 +2,15 @@ using System;
 using System.Linq;
 using System.Web;
 using System.Web.Http;
-using Zenvalix.Api;
-using Zenvalix.Api.Extensions;
-using Zenvalix.Catalog.Models;
-using Zenvalix.Infrastructure;
-using Zenvalix.SystemHttp.Attributes;
-using Zenvalix.SystemHttp.Extensions;
-using Zenvalix.SystemHttp.Models.v2.Catalog;
+using ZenvaLix.Api;
+using ZenvaLix.Api.Extensions;
+using ZenvaLix.Catalog.Models;
+using ZenvaLix.Infrastructure;
+using ZenvaLix.SystemHttp.Attributes;
+using ZenvaLix.SystemHttp.Extensions;
+using ZenvaLix.SystemHttp.Models.v2.Catalog;
 
-namespace Zenvalix.SystemHttp.Controllers.v2
+namespace ZenvaLix.SystemHttp.Controllers.v2
 {
     public partial class ProductController : ApiController
     {

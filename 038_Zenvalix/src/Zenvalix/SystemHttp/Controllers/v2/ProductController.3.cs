@@ -4,24 +4,24 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Web.Http;
 using System.Web.Http.Results;
-using Zenvalix.Catalog.Models;
-using Zenvalix.EntitiesV2;
+using ZenvaLix.Catalog.Models;
+using ZenvaLix.EntitiesV2;
 
-using Zenvalix.SystemHttp.Models;
-using Definition = Zenvalix.SystemHttp.Models.Definition;
+using ZenvaLix.SystemHttp.Models;
+using Definition = ZenvaLix.SystemHttp.Models.Definition;
 using Guid = System.Guid;
-using CategoryDefinition = Zenvalix.SystemHttp.Models.CategoryDefinition;
-using Zenvalix.SystemHttp.Validators;
-using Zenvalix.SystemHttp.Helpers;
+using CategoryDefinition = ZenvaLix.SystemHttp.Models.CategoryDefinition;
+using ZenvaLix.SystemHttp.Validators;
+using ZenvaLix.SystemHttp.Helpers;
 using Newtonsoft.Json.Linq;
 using System;
 using System.Net.Http;
 using System.Text;
 using System.Net;
-using Zenvalix.Exceptions;
+using ZenvaLix.Exceptions;
 using Newtonsoft.Json;
 
-namespace Zenvalix.SystemHttp.Controllers.v2
+namespace ZenvaLix.SystemHttp.Controllers.v2
 {
 	public partial class ProductController : ApiController
 	{

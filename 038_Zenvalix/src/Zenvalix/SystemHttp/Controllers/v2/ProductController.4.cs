@@ -9,20 +9,20 @@ using System.Net.Http;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using FluentValidation;
-using Zenvalix.EntitiesV2;
-using Zenvalix.EntitiesV2.Definitions;
-using Zenvalix.Exceptions;
-using Zenvalix.Security;
-using Zenvalix.Extensions;
-using Zenvalix.Pipelines;
-using Zenvalix.Security.Default;
-using Zenvalix.SystemHttp.Validators;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.EntitiesV2.Definitions;
+using ZenvaLix.Exceptions;
+using ZenvaLix.Security;
+using ZenvaLix.Extensions;
+using ZenvaLix.Pipelines;
+using ZenvaLix.Security.Default;
+using ZenvaLix.SystemHttp.Validators;
 using FluentValidation.Results;
-using Zenvalix.SystemHttp.Helpers;
-using Zenvalix.SystemHttp.Attributes;
-using ValidationException = Zenvalix.Exceptions.ValidationException;
+using ZenvaLix.SystemHttp.Helpers;
+using ZenvaLix.SystemHttp.Attributes;
+using ValidationException = ZenvaLix.Exceptions.ValidationException;
 
-namespace Zenvalix.SystemHttp.Controllers.v2
+namespace ZenvaLix.SystemHttp.Controllers.v2
 {
     public partial class ProductController : ApiController
     {

@@ -6,19 +6,19 @@ using System.Net;
 using System.Net.Http;
 using System.Threading.Tasks;
 using System.Web.Http;
-using Zenvalix.Catalog;
-using Zenvalix.Catalog.Models;
-using Zenvalix.EntitiesV2;
-using Zenvalix.Exceptions;
-using Zenvalix.Infrastructure;
-using Zenvalix.Pipelines;
-using Zenvalix.Security;
-using Zenvalix.Security.Default;
-using Zenvalix.SystemHttp.Models;
-using ValidationException = Zenvalix.Exceptions.ValidationException;
-using ViewHelpers = Zenvalix.SystemHttp.Helpers.ViewHelpers;
+using ZenvaLix.Catalog;
+using ZenvaLix.Catalog.Models;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Exceptions;
+using ZenvaLix.Infrastructure;
+using ZenvaLix.Pipelines;
+using ZenvaLix.Security;
+using ZenvaLix.Security.Default;
+using ZenvaLix.SystemHttp.Models;
+using ValidationException = ZenvaLix.Exceptions.ValidationException;
+using ViewHelpers = ZenvaLix.SystemHttp.Helpers.ViewHelpers;
 
-namespace Zenvalix.SystemHttp.Controllers.v2
+namespace ZenvaLix.SystemHttp.Controllers.v2
 {
     public partial class ProductController : ApiController
     {

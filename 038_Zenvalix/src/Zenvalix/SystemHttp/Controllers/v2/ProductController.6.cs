@@ -7,17 +7,17 @@ using System.Net.Http;
 using System.Transactions;
 using System.Threading.Tasks;
 using System.Web.Http;
-using Zenvalix.Exceptions;
-using Zenvalix.Extensions;
-using Zenvalix.Services;
-using Zenvalix.Linq;
-using Zenvalix.Search.Extensions;
-using Zenvalix.SystemHttp.Models;
-using EntitiesV2 = Zenvalix.EntitiesV2;
-using Zenvalix.Catalog.Models;
-using Zenvalix.Pipelines;
+using ZenvaLix.Exceptions;
+using ZenvaLix.Extensions;
+using ZenvaLix.Services;
+using ZenvaLix.Linq;
+using ZenvaLix.Search.Extensions;
+using ZenvaLix.SystemHttp.Models;
+using EntitiesV2 = ZenvaLix.EntitiesV2;
+using ZenvaLix.Catalog.Models;
+using ZenvaLix.Pipelines;
 
-namespace Zenvalix.SystemHttp.Controllers.v2
+namespace ZenvaLix.SystemHttp.Controllers.v2
 {
     public partial class ProductController : ApiController
     {

@@ -6,28 +6,28 @@ using System.Net.Http;
 using System.Threading.Tasks;
 using System.Transactions;
 using System.Web.Http;
-using Zenvalix.Catalog;
-using Zenvalix.Catalog.Models;
-using Zenvalix.Exceptions;
-using Zenvalix.Extensions;
-using Zenvalix.Presentation.Url;
-using Zenvalix.Security;
-using Zenvalix.Security.Default;
-using Zenvalix.SystemHttp.Attributes;
-using Zenvalix.SystemHttp.Helpers;
-using Zenvalix.SystemHttp.Models;
-using Zenvalix.Infrastructure;
+using ZenvaLix.Catalog;
+using ZenvaLix.Catalog.Models;
+using ZenvaLix.Exceptions;
+using ZenvaLix.Extensions;
+using ZenvaLix.Presentation.Url;
+using ZenvaLix.Security;
+using ZenvaLix.Security.Default;
+using ZenvaLix.SystemHttp.Attributes;
+using ZenvaLix.SystemHttp.Helpers;
+using ZenvaLix.SystemHttp.Models;
+using ZenvaLix.Infrastructure;
 using System.Net;
 using Newtonsoft.Json.Linq;
-using PriceGroup = Zenvalix.EntitiesV2.PriceGroup;
-using Product = Zenvalix.EntitiesV2.Product;
-using ProductCatalog = Zenvalix.EntitiesV2.ProductCatalog;
-using ProductCatalogGroup = Zenvalix.EntitiesV2.ProductCatalogGroup;
-using ProductPrice = Zenvalix.EntitiesV2.ProductPrice;
-using ProductRelation = Zenvalix.EntitiesV2.ProductRelation;
-using ProductRelationType = Zenvalix.EntitiesV2.ProductRelationType;
+using PriceGroup = ZenvaLix.EntitiesV2.PriceGroup;
+using Product = ZenvaLix.EntitiesV2.Product;
+using ProductCatalog = ZenvaLix.EntitiesV2.ProductCatalog;
+using ProductCatalogGroup = ZenvaLix.EntitiesV2.ProductCatalogGroup;
+using ProductPrice = ZenvaLix.EntitiesV2.ProductPrice;
+using ProductRelation = ZenvaLix.EntitiesV2.ProductRelation;
+using ProductRelationType = ZenvaLix.EntitiesV2.ProductRelationType;
 
-namespace Zenvalix.SystemHttp.Controllers.v2
+namespace ZenvaLix.SystemHttp.Controllers.v2
 {
     public partial class ProductController : ApiController
     {

@@ -8,13 +8,13 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Web.Http;
 using System.Web.Http.Results;
-using Zenvalix.Catalog.Models;
-using Zenvalix.Exceptions;
-using Zenvalix.Security.Default;
-using Zenvalix.SystemHttp.Attributes;
-using Zenvalix.SystemHttp.Helpers;
+using ZenvaLix.Catalog.Models;
+using ZenvaLix.Exceptions;
+using ZenvaLix.Security.Default;
+using ZenvaLix.SystemHttp.Attributes;
+using ZenvaLix.SystemHttp.Helpers;
 
-namespace Zenvalix.SystemHttp.Controllers.v2
+namespace ZenvaLix.SystemHttp.Controllers.v2
 {
     [RoutePrefix("Zenvalixapi/v2/products")]
     [IsAuthenticated]

@@ -1,6 +1,6 @@
 using System.Web.Http;
 
-namespace Zenvalix.SystemHttp.Controllers.v2
+namespace ZenvaLix.SystemHttp.Controllers.v2
 {
     public partial class ProductController : ApiController
     {

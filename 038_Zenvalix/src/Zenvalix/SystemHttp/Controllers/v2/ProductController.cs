@@ -4,26 +4,26 @@ using System.Collections.Generic;
 using System.Dynamic;
 using System.Linq;
 using System.Web.Http;
-using Zenvalix.Api;
-using Zenvalix.Catalog;
-using Zenvalix.Catalog.Models;
-using Zenvalix.Content;
-using Zenvalix.EntitiesV2;
-using Zenvalix.Extensions;
-using Zenvalix.Infrastructure;
-using Zenvalix.Infrastructure.Globalization;
-using Zenvalix.Infrastructure.Runtime;
-using Zenvalix.Pipelines;
-using Zenvalix.Security;
-using Zenvalix.SystemHttp.Attributes;
-using Zenvalix.SystemHttp.Helpers;
-using Zenvalix.SystemHttp.Models;
-using Zenvalix.SystemHttp.Models.RequestModels;
-using Zenvalix.SystemHttp.Validation;
-using Product = Zenvalix.EntitiesV2.Product;
-using PropertyResponseModel = Zenvalix.Catalog.Models.ProductPropertiesQueryResult.Item;
+using ZenvaLix.Api;
+using ZenvaLix.Catalog;
+using ZenvaLix.Catalog.Models;
+using ZenvaLix.Content;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Extensions;
+using ZenvaLix.Infrastructure;
+using ZenvaLix.Infrastructure.Globalization;
+using ZenvaLix.Infrastructure.Runtime;
+using ZenvaLix.Pipelines;
+using ZenvaLix.Security;
+using ZenvaLix.SystemHttp.Attributes;
+using ZenvaLix.SystemHttp.Helpers;
+using ZenvaLix.SystemHttp.Models;
+using ZenvaLix.SystemHttp.Models.RequestModels;
+using ZenvaLix.SystemHttp.Validation;
+using Product = ZenvaLix.EntitiesV2.Product;
+using PropertyResponseModel = ZenvaLix.Catalog.Models.ProductPropertiesQueryResult.Item;
 
-namespace Zenvalix.SystemHttp.Controllers.v2
+namespace ZenvaLix.SystemHttp.Controllers.v2
 {
   /// <summary>
   /// API controller for managing products and variants.
@@ -177,7 +177,7 @@ namespace Zenvalix.SystemHttp.Controllers.v2
           // alone while Selected keeps every id. An empty value gives no ids, and FirstOrDefault
           // then passes null to GetImage.
           string[] mediaGuidValues = property.Value.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
-          Zenvalix.Content.Content image = ImageService.GetImage(mediaGuidValues.FirstOrDefault());
+          ZenvaLix.Content.Content image = ImageService.GetImage(mediaGuidValues.FirstOrDefault());
 
           productValue.Selected = mediaGuidValues.Compact().ToArray();
           productValue.Url = image.Url;
@@ -200,7 +200,7 @@ namespace Zenvalix.SystemHttp.Controllers.v2
           // null, Name and Url are simply left off this property's object, while Selected is still
           // filled.
           string[] linkedContent = property.Value.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
-          Zenvalix.Content.Content content = ContentService.GetContent(linkedContent.FirstOrDefault());
+          ZenvaLix.Content.Content content = ContentService.GetContent(linkedContent.FirstOrDefault());
 
           if (content != null)
           {

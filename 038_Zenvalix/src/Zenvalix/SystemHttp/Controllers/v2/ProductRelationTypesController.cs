@@ -4,13 +4,13 @@ using System.Linq;
 using System.Net.Http;
 using System.Web.Http;
 using FluentValidation.Results;
-using Zenvalix.EntitiesV2;
-using Zenvalix.Infrastructure;
-using Zenvalix.Persistence;
-using Zenvalix.SystemHttp.Attributes;
-using Zenvalix.SystemHttp.Models;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Infrastructure;
+using ZenvaLix.Persistence;
+using ZenvaLix.SystemHttp.Attributes;
+using ZenvaLix.SystemHttp.Models;
 
-namespace Zenvalix.SystemHttp.Controllers.v2
+namespace ZenvaLix.SystemHttp.Controllers.v2
 {
     /// <summary>
     /// Requests must be authenticated, and the user's culture is applied before the action runs.

@@ -3,16 +3,16 @@ using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Web.Http;
-using Zenvalix.Extensions;
-using Zenvalix.Infrastructure;
-using Zenvalix.Infrastructure.Globalization;
-using Zenvalix.Security;
-using Zenvalix.Security.Default;
-using Zenvalix.SystemHttp.Attributes;
-using Zenvalix.SystemHttp.Models;
-using Zenvalix.SystemInformation;
+using ZenvaLix.Extensions;
+using ZenvaLix.Infrastructure;
+using ZenvaLix.Infrastructure.Globalization;
+using ZenvaLix.Security;
+using ZenvaLix.Security.Default;
+using ZenvaLix.SystemHttp.Attributes;
+using ZenvaLix.SystemHttp.Models;
+using ZenvaLix.SystemInformation;
 
-namespace Zenvalix.SystemHttp.Controllers.v2
+namespace ZenvaLix.SystemHttp.Controllers.v2
 {
     [RoutePrefix("Zenvalixapi/v2/system")]
     [IsAuthenticated]

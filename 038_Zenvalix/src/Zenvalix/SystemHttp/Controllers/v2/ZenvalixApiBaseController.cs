@@ -6,12 +6,12 @@ using System.Threading.Tasks;
 using System.Web.Http;
 using System.Web.Http.Results;
 using Newtonsoft.Json;
-using Zenvalix.Infrastructure;
-using Zenvalix.Security;
-using Zenvalix.SystemHttp.Helpers;
-using Zenvalix.SystemHttp.Validators;
+using ZenvaLix.Infrastructure;
+using ZenvaLix.Security;
+using ZenvaLix.SystemHttp.Helpers;
+using ZenvaLix.SystemHttp.Validators;
 
-namespace Zenvalix.SystemHttp.Controllers.v2
+namespace ZenvaLix.SystemHttp.Controllers.v2
 {
 
     /// <summary>
@@ -43,15 +43,15 @@ namespace Zenvalix.SystemHttp.Controllers.v2
 
                 return new ResponseMessageResult(response);
             }
-            catch (Zenvalix.Exceptions.ValidationException ex)
+            catch (ZenvaLix.Exceptions.ValidationException ex)
             {
                 return new BadRequestErrorMessageResult(ex.Message, this);
             }
-            catch (Zenvalix.Exceptions.NotFoundException ex)
+            catch (ZenvaLix.Exceptions.NotFoundException ex)
             {
                 return ResponseMessage(Request.CreateErrorResponse(HttpStatusCode.NotFound, ex.Message));
             }
-            catch (Zenvalix.Exceptions.UnauthorizedException ex)
+            catch (ZenvaLix.Exceptions.UnauthorizedException ex)
             {
                 return ResponseMessage(Request.CreateErrorResponse(HttpStatusCode.Unauthorized, ex.Message));
             }
@@ -87,15 +87,15 @@ namespace Zenvalix.SystemHttp.Controllers.v2
 
                 return new ResponseMessageResult(response);
             }
-            catch (Zenvalix.Exceptions.ValidationException ex)
+            catch (ZenvaLix.Exceptions.ValidationException ex)
             {
                 return new BadRequestErrorMessageResult(ex.Message, this);
             }
-            catch (Zenvalix.Exceptions.NotFoundException ex)
+            catch (ZenvaLix.Exceptions.NotFoundException ex)
             {
                 return ResponseMessage(Request.CreateErrorResponse(HttpStatusCode.NotFound, ex.Message));
             }
-            catch (Zenvalix.Exceptions.UnauthorizedException ex)
+            catch (ZenvaLix.Exceptions.UnauthorizedException ex)
             {
                 return ResponseMessage(Request.CreateErrorResponse(HttpStatusCode.Unauthorized, ex.Message));
             }

@@ -13,29 +13,29 @@ using System.Web.Http.Results;
 using Castle.Core.Internal;
 using FluentValidation;
 using FluentValidation.Results;
-using Zenvalix.Api;
-using Zenvalix.Catalog. Models;
-using Zenvalix.EntitiesV2;
-using Zenvalix.Extensions;
-using Zenvalix.Infrastructure;
-using Zenvalix.Marketing;
-using Zenvalix.Marketing.Models;
-using Zenvalix.Mappers;
-using Zenvalix.Pipelines;
-using Zenvalix.Security.Marketing;
-using Zenvalix.SystemHttp.Attributes;
-using Zenvalix.SystemHttp.Helpers;
-using Zenvalix.SystemHttp.Mappers;
-using Zenvalix.SystemHttp.Models;
-using Zenvalix.SystemHttp.Validators;
-using Zenvalix.Exceptions;
+using ZenvaLix.Api;
+using ZenvaLix.Catalog. Models;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Extensions;
+using ZenvaLix.Infrastructure;
+using ZenvaLix.Marketing;
+using ZenvaLix.Marketing.Models;
+using ZenvaLix.Mappers;
+using ZenvaLix.Pipelines;
+using ZenvaLix.Security.Marketing;
+using ZenvaLix.SystemHttp.Attributes;
+using ZenvaLix.SystemHttp.Helpers;
+using ZenvaLix.SystemHttp.Mappers;
+using ZenvaLix.SystemHttp.Models;
+using ZenvaLix.SystemHttp.Validators;
+using ZenvaLix.Exceptions;
 using System.Globalization;
-using Zenvalix.Infrastructure.Runtime;
-using Zenvalix.Marketing.Models.Definition;
+using ZenvaLix.Infrastructure.Runtime;
+using ZenvaLix.Marketing.Models.Definition;
 using Newtonsoft.Json.Linq;
-using ValidationException = Zenvalix.Exceptions.ValidationException;
+using ValidationException = ZenvaLix.Exceptions.ValidationException;
 
-namespace Zenvalix.SystemHttp.Controllers.v2
+namespace ZenvaLix.SystemHttp.Controllers.v2
 {
     [IsAuthenticated]
     [EnsureUserCulture]
@@ -56,7 +56,7 @@ namespace Zenvalix.SystemHttp.Controllers.v2
 	{
 		get
 		{
-			IQuery<CampaignItemBuiltInPropertiesQueryArgs, CampaignItemBuiltInPropertiesQueryResult> query = ObjectFactory.Instance.Resolve<global::Zenvalix.Infrastructure.IQuery<CampaignItemBuiltInPropertiesQueryArgs, CampaignItemBuiltInPropertiesQueryResult>>();
+			IQuery<CampaignItemBuiltInPropertiesQueryArgs, CampaignItemBuiltInPropertiesQueryResult> query = ObjectFactory.Instance.Resolve<global::ZenvaLix.Infrastructure.IQuery<CampaignItemBuiltInPropertiesQueryArgs, CampaignItemBuiltInPropertiesQueryResult>>();
 			return query;
 		}
 	}
@@ -64,7 +64,7 @@ namespace Zenvalix.SystemHttp.Controllers.v2
 	{
 		get
 		{
-			IQuery<CampaignItemsPropertiesQueryArgs, CampaignItemsPropertiesQueryResult> query = ObjectFactory.Instance.Resolve<global::Zenvalix.Infrastructure.IQuery<CampaignItemsPropertiesQueryArgs, CampaignItemsPropertiesQueryResult>>();
+			IQuery<CampaignItemsPropertiesQueryArgs, CampaignItemsPropertiesQueryResult> query = ObjectFactory.Instance.Resolve<global::ZenvaLix.Infrastructure.IQuery<CampaignItemsPropertiesQueryArgs, CampaignItemsPropertiesQueryResult>>();
 			return query;
 		}
 	}
@@ -93,14 +93,14 @@ namespace Zenvalix.SystemHttp.Controllers.v2
 	{
 		get
 		{
-			return ObjectFactory.Instance.Resolve <global::Zenvalix.Infrastructure.IQuery<bool>>("NormalizeCampaignsPriorityOrderQuery");
+			return ObjectFactory.Instance.Resolve <global::ZenvaLix.Infrastructure.IQuery<bool>>("NormalizeCampaignsPriorityOrderQuery");
 		}
 	}
 	public IQuery<bool> NormalizePromotionsPriorityOrderQuery
 	{
 		get
 		{
-			return ObjectFactory.Instance.Resolve <global::Zenvalix.Infrastructure.IQuery<bool>>("NormalizePromotionsPriorityOrderQuery");
+			return ObjectFactory.Instance.Resolve <global::ZenvaLix.Infrastructure.IQuery<bool>>("NormalizePromotionsPriorityOrderQuery");
 		}
 	}
 	public IPathService PathService

@@ -1,4 +1,4 @@
-namespace Zenvalix.SystemHttp.Controllers.v2
+namespace ZenvaLix.SystemHttp.Controllers.v2
 {
     using System;
     using System.Collections.Generic;

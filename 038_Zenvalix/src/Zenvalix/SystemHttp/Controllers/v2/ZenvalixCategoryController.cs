@@ -7,25 +7,25 @@ using System.Net;
 using System.Net.Http;
 using System.Threading.Tasks;
 using System.Web.Http;
-using Zenvalix.Catalog;
-using Zenvalix.Catalog.Impl;
-using Zenvalix.Catalog.Models;
-using Zenvalix.Content;
-using Zenvalix.EntitiesV2;
-using Zenvalix.Exceptions;
-using Zenvalix.Extensions;
-using Zenvalix.Infrastructure;
-using Zenvalix.Infrastructure.Querying;
-using Zenvalix.Infrastructure.Runtime;
-using Zenvalix.Pipelines;
-using Zenvalix.Security;
-using Zenvalix.Security.Default;
-using Zenvalix.SystemHttp.Attributes;
-using Zenvalix.SystemHttp.Helpers;
-using Zenvalix.SystemHttp.Models;
-using Zenvalix.SystemHttp.Validators;
+using ZenvaLix.Catalog;
+using ZenvaLix.Catalog.Impl;
+using ZenvaLix.Catalog.Models;
+using ZenvaLix.Content;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Exceptions;
+using ZenvaLix.Extensions;
+using ZenvaLix.Infrastructure;
+using ZenvaLix.Infrastructure.Querying;
+using ZenvaLix.Infrastructure.Runtime;
+using ZenvaLix.Pipelines;
+using ZenvaLix.Security;
+using ZenvaLix.Security.Default;
+using ZenvaLix.SystemHttp.Attributes;
+using ZenvaLix.SystemHttp.Helpers;
+using ZenvaLix.SystemHttp.Models;
+using ZenvaLix.SystemHttp.Validators;
 
-namespace Zenvalix.SystemHttp.Controllers.v2 {
+namespace ZenvaLix.SystemHttp.Controllers.v2 {
     [IsAuthenticated]
     [EnsureUserCulture]
     [RoutePrefix("Zenvalixapi/v2/categories")]
@@ -544,7 +544,7 @@ namespace Zenvalix.SystemHttp.Controllers.v2 {
                 // A missing "selected" counts as an empty selection, so the required check below
                 // relies only on value.
                 var selected = property.Value["selected"] != null ? property.Value["selected"].ToObject<Newtonsoft.Json.Linq.JArray>() : new Newtonsoft.Json.Linq.JArray();
-                var value = Zenvalix.Catalog.Impl.PropertyExtensions.GetUnparsedValue(property)["value"];
+                var value = ZenvaLix.Catalog.Impl.PropertyExtensions.GetUnparsedValue(property)["value"];
 
                 var df = category.Definition.GetDefinitionFields().OfType<DefinitionField>().Single(df2 => df2.Guid == guid);
                 // Only non-nullable data types need a value. An empty string with no selection
@@ -574,7 +574,7 @@ namespace Zenvalix.SystemHttp.Controllers.v2 {
                 var propertyCultureCode = cultureCode;
                 if (df.Multilingual) {
                     if (cultureCode == null) {
-                        throw new Zenvalix.Exceptions.ValidationException("cultureCode must be given when updating multilingual properties");
+                        throw new ZenvaLix.Exceptions.ValidationException("cultureCode must be given when updating multilingual properties");
                     }
                 }
                 else {

@@ -4,14 +4,14 @@ using System.Collections.Generic;
 using System.Web.Http;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
-using Zenvalix.Content;
-using Zenvalix.SystemHttp.Attributes;
-using Zenvalix.Infrastructure;
-using Zenvalix.Extensions;
-using Zenvalix.Web;
-using Zenvalix.Web.Models;
+using ZenvaLix.Content;
+using ZenvaLix.SystemHttp.Attributes;
+using ZenvaLix.Infrastructure;
+using ZenvaLix.Extensions;
+using ZenvaLix.Web;
+using ZenvaLix.Web.Models;
 
-namespace Zenvalix.SystemHttp.Controllers.v2
+namespace ZenvaLix.SystemHttp.Controllers.v2
 {
     [IsAuthenticated]
     [EnsureUserCulture]

@@ -1,9 +1,9 @@
 using System.Linq;
 using System.Web.Http;
-using Zenvalix.Infrastructure;
-using Zenvalix.SystemHttp.Attributes;
+using ZenvaLix.Infrastructure;
+using ZenvaLix.SystemHttp.Attributes;
 
-namespace Zenvalix.SystemHttp.Controllers.v2
+namespace ZenvaLix.SystemHttp.Controllers.v2
 {
     [IsAuthenticated]
     [EnsureUserCulture]
@@ -14,7 +14,7 @@ namespace Zenvalix.SystemHttp.Controllers.v2
         [Route("")]
         public IHttpActionResult Index()
         {
-            var currencyRepository = ObjectFactory.Instance.Resolve<Zenvalix.EntitiesV2.IRepository<Zenvalix.EntitiesV2.Currency>>();
+            var currencyRepository = ObjectFactory.Instance.Resolve<ZenvaLix.EntitiesV2.IRepository<ZenvaLix.EntitiesV2.Currency>>();
 
             // Lists only currencies not flagged Deleted, sending the ISO code as the display name.
             var currencies = currencyRepository.Select(x => !x.Deleted).Select(x => new { id = x.Guid, name = x.ISOCode }).ToList();

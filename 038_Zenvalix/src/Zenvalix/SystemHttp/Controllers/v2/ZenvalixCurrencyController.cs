@@ -5,18 +5,18 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Web.Http;
-using Zenvalix.Api;
-using Zenvalix.Catalog.Models;
-using Zenvalix.Exceptions;
-using Zenvalix.Infrastructure;
-using Zenvalix.SystemHttp.Attributes;
-using Zenvalix.SystemHttp.Helpers;
-using Zenvalix.Transactions.Currencies;
-using Zenvalix.Transactions.Currencies.Models;
+using ZenvaLix.Api;
+using ZenvaLix.Catalog.Models;
+using ZenvaLix.Exceptions;
+using ZenvaLix.Infrastructure;
+using ZenvaLix.SystemHttp.Attributes;
+using ZenvaLix.SystemHttp.Helpers;
+using ZenvaLix.Transactions.Currencies;
+using ZenvaLix.Transactions.Currencies.Models;
 
 #endregion
 
-namespace Zenvalix.SystemHttp.Controllers.v2
+namespace ZenvaLix.SystemHttp.Controllers.v2
 {
     [IsAuthenticated]
     [EnsureUserCulture]

@@ -1,11 +1,11 @@
 using System;
 using System.Web.Http;
-using Zenvalix.SystemHttp.Attributes;
-using Zenvalix.Infrastructure;
-using Zenvalix.Dashboard.Models;
-using Zenvalix.Dashboard;
+using ZenvaLix.SystemHttp.Attributes;
+using ZenvaLix.Infrastructure;
+using ZenvaLix.Dashboard.Models;
+using ZenvaLix.Dashboard;
 
-namespace Zenvalix.SystemHttp.Controllers.v2
+namespace ZenvaLix.SystemHttp.Controllers.v2
 {
     /// <summary>
     /// Requests from callers who are not signed in are stopped by this attribute before Index runs;

@@ -3,14 +3,14 @@ using System.Linq;
 using System.Web.Http;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
-using Zenvalix.Content;
-using Zenvalix.Extensions;
-using Zenvalix.Infrastructure;
-using Zenvalix.SystemHttp.Attributes;
-using Zenvalix.Web;
-using Zenvalix.Web.Models;
+using ZenvaLix.Content;
+using ZenvaLix.Extensions;
+using ZenvaLix.Infrastructure;
+using ZenvaLix.SystemHttp.Attributes;
+using ZenvaLix.Web;
+using ZenvaLix.Web.Models;
 
-namespace Zenvalix.SystemHttp.Controllers.v2
+namespace ZenvaLix.SystemHttp.Controllers.v2
 {
     /// <summary>
     /// Serves the image picker tree; every action requires authentication.

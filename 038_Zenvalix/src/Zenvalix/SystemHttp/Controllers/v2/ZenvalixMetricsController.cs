@@ -3,23 +3,23 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Web;
 using System.Web.Http;
-using Zenvalix.Search.Models;
-using Zenvalix.Search.Querying;
-using Zenvalix.Search.Slugs;
-using Zenvalix.Search;
-using Zenvalix.Infrastructure;
-using Zenvalix.EntitiesV2;
-using Zenvalix.Search.Extensions;
-using Zenvalix.SystemHttp.Attributes;
-using Zenvalix.IO.Extensions;
-using Zenvalix.Security;
-using Zenvalix.Catalog.Models;
-using Zenvalix.Extensions;
-using Zenvalix.Transactions;
-using Zenvalix.SystemHttp.Models;
-using Zenvalix.Security.Analytics;
+using ZenvaLix.Search.Models;
+using ZenvaLix.Search.Querying;
+using ZenvaLix.Search.Slugs;
+using ZenvaLix.Search;
+using ZenvaLix.Infrastructure;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Search.Extensions;
+using ZenvaLix.SystemHttp.Attributes;
+using ZenvaLix.IO.Extensions;
+using ZenvaLix.Security;
+using ZenvaLix.Catalog.Models;
+using ZenvaLix.Extensions;
+using ZenvaLix.Transactions;
+using ZenvaLix.SystemHttp.Models;
+using ZenvaLix.Security.Analytics;
 
-namespace Zenvalix.SystemHttp.Controllers.v2
+namespace ZenvaLix.SystemHttp.Controllers.v2
 {
     [IsAuthenticated]
     [EnsureUserCulture]

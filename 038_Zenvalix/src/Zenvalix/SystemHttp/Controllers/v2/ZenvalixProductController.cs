@@ -1,24 +1,24 @@
 using FluentValidation;
-using Zenvalix.Catalog;
-using Zenvalix.Catalog.Impl;
-using Zenvalix.Catalog.Models;
-using Zenvalix.Content;
-using Zenvalix.EntitiesV2;
-using Zenvalix.EntitiesV2.Definitions;
-using Zenvalix.Exceptions;
-using Zenvalix.Extensions;
-using Zenvalix.Infrastructure;
-using Zenvalix.Infrastructure.Globalization;
-using Zenvalix.Infrastructure.Runtime;
-using Zenvalix.Pipelines;
-using Zenvalix.Security;
-using Zenvalix.Security.Default;
-using Zenvalix.SystemHttp.Attributes;
-using Zenvalix.SystemHttp.Controllers.v2;
-using Zenvalix.SystemHttp.Helpers;
-using Zenvalix.SystemHttp.Mappers;
-using Zenvalix.SystemHttp.Models;
-using Zenvalix.SystemHttp.Validators;
+using ZenvaLix.Catalog;
+using ZenvaLix.Catalog.Impl;
+using ZenvaLix.Catalog.Models;
+using ZenvaLix.Content;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.EntitiesV2.Definitions;
+using ZenvaLix.Exceptions;
+using ZenvaLix.Extensions;
+using ZenvaLix.Infrastructure;
+using ZenvaLix.Infrastructure.Globalization;
+using ZenvaLix.Infrastructure.Runtime;
+using ZenvaLix.Pipelines;
+using ZenvaLix.Security;
+using ZenvaLix.Security.Default;
+using ZenvaLix.SystemHttp.Attributes;
+using ZenvaLix.SystemHttp.Controllers.v2;
+using ZenvaLix.SystemHttp.Helpers;
+using ZenvaLix.SystemHttp.Mappers;
+using ZenvaLix.SystemHttp.Models;
+using ZenvaLix.SystemHttp.Validators;
 using Castle.Core.Internal;
 using System;
 using System.Collections.Generic;
@@ -32,16 +32,16 @@ using System.Threading.Tasks;
 using System.Transactions;
 using System.Web.Http;
 using System.Web.Http.Results;
-using CreateProductRequest = Zenvalix.Catalog.Models.CreateProductRequest;
-using CreateProductResponse = Zenvalix.Catalog.Models.CreateProductResponse;
-using CreateVariantRequest = Zenvalix.Catalog.Models.CreateVariantRequest;
-using CreateVariantResponse = Zenvalix.Catalog.Models.CreateVariantResponse;
-using ProductDefinitionsAndDefinitionFieldsQueryResult = Zenvalix.Catalog.Models.ProductDefinitionsAndDefinitionFieldsQueryResult;
-using ValidationException = Zenvalix.Exceptions.ValidationException;
-using Definition = Zenvalix.SystemHttp.Models.Definition;
-using DefinitionField = Zenvalix.SystemHttp.Models.DefinitionField;
+using CreateProductRequest = ZenvaLix.Catalog.Models.CreateProductRequest;
+using CreateProductResponse = ZenvaLix.Catalog.Models.CreateProductResponse;
+using CreateVariantRequest = ZenvaLix.Catalog.Models.CreateVariantRequest;
+using CreateVariantResponse = ZenvaLix.Catalog.Models.CreateVariantResponse;
+using ProductDefinitionsAndDefinitionFieldsQueryResult = ZenvaLix.Catalog.Models.ProductDefinitionsAndDefinitionFieldsQueryResult;
+using ValidationException = ZenvaLix.Exceptions.ValidationException;
+using Definition = ZenvaLix.SystemHttp.Models.Definition;
+using DefinitionField = ZenvaLix.SystemHttp.Models.DefinitionField;
 
-namespace Zenvalix.SystemHttp.Controllers.v2
+namespace ZenvaLix.SystemHttp.Controllers.v2
 {
     /// <summary>
     /// Product Controller

@@ -1,10 +1,10 @@
 using System.Linq;
 using System.Web.Http;
-using Zenvalix.EntitiesV2;
-using Zenvalix.Infrastructure;
-using Zenvalix.SystemHttp.Attributes;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Infrastructure;
+using ZenvaLix.SystemHttp.Attributes;
 
-namespace Zenvalix.SystemHttp.Controllers.v2
+namespace ZenvaLix.SystemHttp.Controllers.v2
 {
     [IsAuthenticated]
     [EnsureUserCulture]

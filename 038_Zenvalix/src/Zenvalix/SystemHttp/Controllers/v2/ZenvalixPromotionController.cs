@@ -1,4 +1,4 @@
-namespace Zenvalix.SystemHttp.Controllers.v2
+namespace ZenvaLix.SystemHttp.Controllers.v2
 {
     using Newtonsoft.Json.Linq;
     using System;
@@ -13,36 +13,36 @@ namespace Zenvalix.SystemHttp.Controllers.v2
     using System.Transactions;
     using System.Web.Http;
     using System.Web.Http.Results;
-    using Zenvalix.Catalog;
-    using Zenvalix.Catalog.Impl;
-    using Zenvalix.Catalog.Models;
-    using Zenvalix.EntitiesV2;
-    using Zenvalix.EntitiesV2.Definitions;
-    using Zenvalix.Exceptions;
-    using Zenvalix.Extensions;
-    using Zenvalix.Infrastructure;
-    using Zenvalix.Infrastructure.Globalization;
-    using Zenvalix.Infrastructure.Runtime;
-    using Zenvalix.Marketing;
-    using Zenvalix.Marketing.Awards;
-    using Zenvalix.Marketing.Awards.AwardResolvers;
-    using Zenvalix.Marketing.Models;
-    using Zenvalix.Marketing.SpecificServices;
-    using Zenvalix.Marketing.Targets;
-    using Zenvalix.Pipelines;
-    using Zenvalix.Security;
-    using Zenvalix.Security.Default;
-    using Zenvalix.Security.Marketing;
-    using Zenvalix.SystemHttp.Attributes;
-    using Zenvalix.SystemHttp.Helpers;
-    using Zenvalix.SystemHttp.Infrastructure.Adapters;
-    using Zenvalix.SystemHttp.Mappers;
-    using Zenvalix.SystemHttp.Models;
-    using Zenvalix.SystemHttp.Models.Mappers;
-    using Zenvalix.SystemHttp.Validators;
-    using CreatePromotionRequest = Zenvalix.SystemHttp.Models.CreatePromotionRequest;
-    using Definition = Zenvalix.SystemHttp.Models.Definition;
-    using DefinitionField = Zenvalix.SystemHttp.Models.DefinitionField;
+    using ZenvaLix.Catalog;
+    using ZenvaLix.Catalog.Impl;
+    using ZenvaLix.Catalog.Models;
+    using ZenvaLix.EntitiesV2;
+    using ZenvaLix.EntitiesV2.Definitions;
+    using ZenvaLix.Exceptions;
+    using ZenvaLix.Extensions;
+    using ZenvaLix.Infrastructure;
+    using ZenvaLix.Infrastructure.Globalization;
+    using ZenvaLix.Infrastructure.Runtime;
+    using ZenvaLix.Marketing;
+    using ZenvaLix.Marketing.Awards;
+    using ZenvaLix.Marketing.Awards.AwardResolvers;
+    using ZenvaLix.Marketing.Models;
+    using ZenvaLix.Marketing.SpecificServices;
+    using ZenvaLix.Marketing.Targets;
+    using ZenvaLix.Pipelines;
+    using ZenvaLix.Security;
+    using ZenvaLix.Security.Default;
+    using ZenvaLix.Security.Marketing;
+    using ZenvaLix.SystemHttp.Attributes;
+    using ZenvaLix.SystemHttp.Helpers;
+    using ZenvaLix.SystemHttp.Infrastructure.Adapters;
+    using ZenvaLix.SystemHttp.Mappers;
+    using ZenvaLix.SystemHttp.Models;
+    using ZenvaLix.SystemHttp.Models.Mappers;
+    using ZenvaLix.SystemHttp.Validators;
+    using CreatePromotionRequest = ZenvaLix.SystemHttp.Models.CreatePromotionRequest;
+    using Definition = ZenvaLix.SystemHttp.Models.Definition;
+    using DefinitionField = ZenvaLix.SystemHttp.Models.DefinitionField;
 
     [IsAuthenticated, EnsureUserCulture, System.Web.Http.RoutePrefix("Zenvalixapi/v2/promotions")]
     public class ZenvalixPromotionController : ZenvalixApiBaseController

@@ -5,21 +5,21 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Web.Http;
-using Zenvalix.Catalog.Models;
-using Zenvalix.Content;
-using Zenvalix.EntitiesV2;
-using Zenvalix.Exceptions;
-using Zenvalix.Extensions;
-using Zenvalix.Infrastructure;
-using Zenvalix.Infrastructure.Runtime;
-using Zenvalix.Querying;
-using Zenvalix.Security;
-using Zenvalix.Security.Default;
-using Zenvalix.SystemHttp.Attributes;
-using Zenvalix.SystemHttp.Helpers;
-using Zenvalix.SystemHttp.Models;
+using ZenvaLix.Catalog.Models;
+using ZenvaLix.Content;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Exceptions;
+using ZenvaLix.Extensions;
+using ZenvaLix.Infrastructure;
+using ZenvaLix.Infrastructure.Runtime;
+using ZenvaLix.Querying;
+using ZenvaLix.Security;
+using ZenvaLix.Security.Default;
+using ZenvaLix.SystemHttp.Attributes;
+using ZenvaLix.SystemHttp.Helpers;
+using ZenvaLix.SystemHttp.Models;
 
-namespace Zenvalix.SystemHttp.Controllers.v2
+namespace ZenvaLix.SystemHttp.Controllers.v2
 {
 	[IsAuthenticated]
 	[EnsureUserCulture]

@@ -8,31 +8,31 @@ using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using System.Transactions;
 using System.Web.Http;
-using Zenvalix.Catalog;
-using Zenvalix.Catalog.Impl;
-using Zenvalix.Catalog.Models;
-using Zenvalix.Exceptions;
-using Zenvalix.EntitiesV2;
-using Zenvalix.Extensions;
-using Zenvalix.Infrastructure;
-using Zenvalix.Infrastructure.Globalization;
-using Zenvalix.Pipelines;
-using Zenvalix.Security;
-using Zenvalix.Security.Default;
-using Zenvalix.SystemHttp.Attributes;
-using Zenvalix.SystemHttp.Helpers;
-using Zenvalix.SystemHttp.Mappers;
-using Zenvalix.SystemHttp.Models;
-using Zenvalix.SystemHttp.Validators;
+using ZenvaLix.Catalog;
+using ZenvaLix.Catalog.Impl;
+using ZenvaLix.Catalog.Models;
+using ZenvaLix.Exceptions;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Extensions;
+using ZenvaLix.Infrastructure;
+using ZenvaLix.Infrastructure.Globalization;
+using ZenvaLix.Pipelines;
+using ZenvaLix.Security;
+using ZenvaLix.Security.Default;
+using ZenvaLix.SystemHttp.Attributes;
+using ZenvaLix.SystemHttp.Helpers;
+using ZenvaLix.SystemHttp.Mappers;
+using ZenvaLix.SystemHttp.Models;
+using ZenvaLix.SystemHttp.Validators;
 using FluentValidation;
 using FluentValidation.Results;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using Definition = Zenvalix.EntitiesV2.Definition;
-using DefinitionField = Zenvalix.EntitiesV2.DefinitionField;
-using ValidationException = Zenvalix.Exceptions.ValidationException;
+using Definition = ZenvaLix.EntitiesV2.Definition;
+using DefinitionField = ZenvaLix.EntitiesV2.DefinitionField;
+using ValidationException = ZenvaLix.Exceptions.ValidationException;
 
-namespace Zenvalix.SystemHttp.Controllers.v2 {
+namespace ZenvaLix.SystemHttp.Controllers.v2 {
 	[IsAuthenticated]
 	[EnsureUserCulture]
 	[RoutePrefix("Zenvalixapi/v2/stores")]

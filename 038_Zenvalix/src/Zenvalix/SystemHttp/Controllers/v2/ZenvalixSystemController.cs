@@ -2,18 +2,18 @@ using System;
 using System.Linq;
 using System.Web;
 using System.Web.Http;
-using Zenvalix.Extensions;
-using Zenvalix.Infrastructure;
-using Zenvalix.SystemHttp.Attributes;
+using ZenvaLix.Extensions;
+using ZenvaLix.Infrastructure;
+using ZenvaLix.SystemHttp.Attributes;
 using System.Net;
 using System.Net.Http;
-using Zenvalix.Infrastructure.Globalization;
-using Zenvalix.Security;
-using Zenvalix.Security.Default;
-using Zenvalix.SystemHttp.Models;
-using Zenvalix.EntitiesV2;
+using ZenvaLix.Infrastructure.Globalization;
+using ZenvaLix.Security;
+using ZenvaLix.Security.Default;
+using ZenvaLix.SystemHttp.Models;
+using ZenvaLix.EntitiesV2;
 
-namespace Zenvalix.SystemHttp.Controllers.v2
+namespace ZenvaLix.SystemHttp.Controllers.v2
 {
     /// <summary>
     /// Every action requires an authenticated user and runs with the user's culture applied.

@@ -2,9 +2,9 @@ using Newtonsoft.Json.Linq;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Zenvalix.Extensions;
+using ZenvaLix.Extensions;
 
-namespace Zenvalix.SystemHttp.Infrastructure.Adapters
+namespace ZenvaLix.SystemHttp.Infrastructure.Adapters
 {
     internal static class AdapterValidator
     {

@@ -6,7 +6,7 @@ using System.Web.Http.Controllers;
 using System.Web.Http.ModelBinding;
 using System.Web.Http.ModelBinding.Binders;
 
-namespace Zenvalix.SystemHttp.Infrastructure.ModelBinders
+namespace ZenvaLix.SystemHttp.Infrastructure.ModelBinders
 {
     /// <summary>
     /// The default binder does not convert empty strings to lists, which is

@@ -1,9 +1,9 @@
-using Zenvalix;
-using Zenvalix.Presentation.Web;
-using Zenvalix.Presentation.UI;
-using Zenvalix.Umbraco7.Web;
+using ZenvaLix;
+using ZenvaLix.Presentation.Web;
+using ZenvaLix.Presentation.UI;
+using ZenvaLix.Umbraco7.Web;
 
-namespace Zenvalix.Umbraco7.Menu.Actions
+namespace ZenvaLix.Umbraco7.Menu.Actions
 {
     /// <summary>
     /// The default supertype of all Umbraco actions.

@@ -1,4 +1,4 @@
-namespace Zenvalix.Umbraco7.Menu.Actions
+namespace ZenvaLix.Umbraco7.Menu.Actions
 {
     /// <summary>
     /// The default supertype for sort actions.

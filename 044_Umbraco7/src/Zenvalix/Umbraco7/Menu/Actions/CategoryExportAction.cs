@@ -1,7 +1,7 @@
 using System.Text;
 using umbraco.interfaces;
 
-namespace Zenvalix.Umbraco7.Menu.Actions
+namespace ZenvaLix.Umbraco7.Menu.Actions
 {
     /// <summary>
     /// Downloads a file of products for a category; it is not a sort action, so it declares its own

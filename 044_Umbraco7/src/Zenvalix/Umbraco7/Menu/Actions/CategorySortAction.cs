@@ -1,11 +1,11 @@
 using System.Text;
 using umbraco.interfaces;
-using Zenvalix.Infrastructure;
-using Zenvalix.Presentation.Web;
-using Zenvalix.Umbraco7.Web;
-using Zenvalix.Extensions;
+using ZenvaLix.Infrastructure;
+using ZenvaLix.Presentation.Web;
+using ZenvaLix.Umbraco7.Web;
+using ZenvaLix.Extensions;
 
-namespace Zenvalix.Umbraco7.Menu.Actions
+namespace ZenvaLix.Umbraco7.Menu.Actions
 {
     /// <summary>
     /// Responsible for performing a sorting of the sub categories of a category

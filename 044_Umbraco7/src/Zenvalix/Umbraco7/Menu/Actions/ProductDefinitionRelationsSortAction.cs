@@ -1,7 +1,7 @@
 using System.Text;
 using umbraco.interfaces;
 
-namespace Zenvalix.Umbraco7.Menu.Actions
+namespace ZenvaLix.Umbraco7.Menu.Actions
 {
 	/// <summary>
 	/// Responsible for sorting the parent definitions of a product definition

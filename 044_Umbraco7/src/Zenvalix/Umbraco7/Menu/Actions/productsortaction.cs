@@ -1,14 +1,14 @@
 using System.Text;
 
-using Zenvalix.Content;
-using Zenvalix.Infrastructure;
-using Zenvalix.Presentation;
-using Zenvalix.Presentation.Web;
-using Zenvalix.Security;
-using Zenvalix.Extensions;
+using ZenvaLix.Content;
+using ZenvaLix.Infrastructure;
+using ZenvaLix.Presentation;
+using ZenvaLix.Presentation.Web;
+using ZenvaLix.Security;
+using ZenvaLix.Extensions;
 using umbraco.interfaces;
 
-namespace Zenvalix.Umbraco7.Menu.Actions {
+namespace ZenvaLix.Umbraco7.Menu.Actions {
     /// <summary>
     /// A singleton back-office tree action that opens the product sort dialog for the selected
     /// node.

@@ -1,7 +1,7 @@
-using Zenvalix.Extensions;
-using Zenvalix.Umbraco7.Web;
+using ZenvaLix.Extensions;
+using ZenvaLix.Umbraco7.Web;
 
-namespace Zenvalix.Umbraco7.Menu.Extensions
+namespace ZenvaLix.Umbraco7.Menu.Extensions
 {
     /// <summary>
     /// Builds icon paths and script fragments that point the right-hand content frame of the back

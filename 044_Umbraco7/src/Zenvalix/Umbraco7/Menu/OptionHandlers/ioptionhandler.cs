@@ -1,7 +1,7 @@
-using Zenvalix.Tree;
+using ZenvaLix.Tree;
 using umbraco.interfaces;
 
-namespace Zenvalix.Umbraco7.Menu.OptionHandlers
+namespace ZenvaLix.Umbraco7.Menu.OptionHandlers
 {
     /// <summary>
     /// Maps a tree node option to the back-office action that handles it.

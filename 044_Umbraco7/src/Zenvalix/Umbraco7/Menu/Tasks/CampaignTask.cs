@@ -1,7 +1,7 @@
 using System;
 using System.Web.UI;
 
-namespace Zenvalix.Umbraco7.Menu.Tasks
+namespace ZenvaLix.Umbraco7.Menu.Tasks
 {
     using EntitiesV2;
     using Infrastructure;

@@ -1,6 +1,6 @@
 using System;
 
-namespace Zenvalix.Umbraco7.Menu.Tasks
+namespace ZenvaLix.Umbraco7.Menu.Tasks
 {
     using EntitiesV2;
     using EntitiesV2.Definitions;

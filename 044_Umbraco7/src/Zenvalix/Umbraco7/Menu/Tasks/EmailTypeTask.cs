@@ -1,9 +1,9 @@
 using System;
 using umbraco.interfaces;
-using Zenvalix.Infrastructure;
-using Zenvalix.Pipelines;
+using ZenvaLix.Infrastructure;
+using ZenvaLix.Pipelines;
 
-namespace Zenvalix.Umbraco7.Menu.Tasks
+namespace ZenvaLix.Umbraco7.Menu.Tasks
 {
     /// <summary>
     /// Delete task for an email type tree item. The item id is read from the alias the tree sets on

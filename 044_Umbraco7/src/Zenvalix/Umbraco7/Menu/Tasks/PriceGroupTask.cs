@@ -1,9 +1,9 @@
 using System;
-using Zenvalix.EntitiesV2;
-using Zenvalix.Infrastructure;
-using Zenvalix.Pipelines;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Infrastructure;
+using ZenvaLix.Pipelines;
 
-namespace Zenvalix.Umbraco7.Menu.Tasks
+namespace ZenvaLix.Umbraco7.Menu.Tasks
 {
     /// <summary>
     /// Delete task for a price group under catalog settings, keyed by an alias of the form

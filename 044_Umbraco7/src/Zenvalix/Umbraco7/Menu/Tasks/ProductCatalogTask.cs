@@ -1,9 +1,9 @@
 using System;
 using umbraco.interfaces;
-using Zenvalix.Infrastructure;
-using Zenvalix.Pipelines;
+using ZenvaLix.Infrastructure;
+using ZenvaLix.Pipelines;
 
-namespace Zenvalix.Umbraco7.Menu.Tasks
+namespace ZenvaLix.Umbraco7.Menu.Tasks
 {
     /// <summary>
     /// Delete task for a product catalog item. A removal goes through the "DeleteProductCatalog"

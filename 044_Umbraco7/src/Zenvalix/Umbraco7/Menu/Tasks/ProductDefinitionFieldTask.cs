@@ -1,11 +1,11 @@
 using System;
 using umbraco.cms.businesslogic;
 using umbraco.interfaces;
-using Zenvalix.Infrastructure;
-using Zenvalix.Pipelines;
+using ZenvaLix.Infrastructure;
+using ZenvaLix.Pipelines;
 
 
-namespace Zenvalix.Umbraco7.Menu.Tasks
+namespace ZenvaLix.Umbraco7.Menu.Tasks
 {
     /// <summary>
     /// Delete task for a product definition field. The field id is taken from an alias of the form

@@ -1,9 +1,9 @@
 using umbraco.interfaces;
 using System;
-using Zenvalix.Infrastructure;
-using Zenvalix.Pipelines;
+using ZenvaLix.Infrastructure;
+using ZenvaLix.Pipelines;
 
-namespace Zenvalix.Umbraco7.Menu.Tasks
+namespace ZenvaLix.Umbraco7.Menu.Tasks
 {
     /// <summary>
     /// Delete task for a shipping method tree item. The id comes from an alias of the form

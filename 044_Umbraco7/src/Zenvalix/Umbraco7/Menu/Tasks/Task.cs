@@ -1,7 +1,7 @@
 using umbraco.interfaces;
-using Zenvalix.Infrastructure;
+using ZenvaLix.Infrastructure;
 
-namespace Zenvalix.Umbraco7.Menu.Tasks
+namespace ZenvaLix.Umbraco7.Menu.Tasks
 {
     /// <summary>
     /// Base for the tree menu tasks. The tree sets Alias, from which subclasses parse the id of the

@@ -1,8 +1,8 @@
 using System;
-using Zenvalix.Tree;
+using ZenvaLix.Tree;
 using umbraco.cms.presentation.Trees;
 
-namespace Zenvalix.Umbraco7.Menu.TreeNodeConverter
+namespace ZenvaLix.Umbraco7.Menu.TreeNodeConverter
 {
     /// <summary>
     /// Turns shop tree content into a CMS XML tree node for the types it supports.

@@ -1,7 +1,7 @@
 using System.Web;
-using Zenvalix.Infrastructure.Components.Windsor;
+using ZenvaLix.Infrastructure.Components.Windsor;
 
-namespace Zenvalix.Umbraco7.Menu.TreeNodeConverter
+namespace ZenvaLix.Umbraco7.Menu.TreeNodeConverter
 {
     /// <summary>
     /// Builds an identifier for a tree node from its type and entity id.

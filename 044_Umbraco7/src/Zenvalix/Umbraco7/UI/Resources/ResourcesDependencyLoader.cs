@@ -1,7 +1,7 @@
-namespace Zenvalix.Umbraco7.UI.Resources{
+namespace ZenvaLix.Umbraco7.UI.Resources{
     using System.Web;
     using ClientDependency.Core.Controls;
-    using Zenvalix.Presentation.Web;
+    using ZenvaLix.Presentation.Web;
 
     /// <summary>
     /// Registers the named path roots that the resource attributes use to resolve their file

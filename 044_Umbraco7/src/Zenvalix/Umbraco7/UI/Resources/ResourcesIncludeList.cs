@@ -1,10 +1,10 @@
-namespace Zenvalix.Umbraco7.UI.Resources
+namespace ZenvaLix.Umbraco7.UI.Resources
 {
     using ClientDependency.Core;
     using System.Web.UI;
     using ClientDependency.Core.Controls;
-    using Zenvalix.Presentation.UI.Resources;
-    using Zenvalix.Presentation.UI;
+    using ZenvaLix.Presentation.UI.Resources;
+    using ZenvaLix.Presentation.UI;
 
     // The Priority values set the order scripts load in, lower first. jQuery and NamespaceManager
     // share 0, so they load ahead of jQuery UI, and the Umbraco helpers load before the client

@@ -1,7 +1,7 @@
-using Zenvalix.Presentation.UI.Resources;
+using ZenvaLix.Presentation.UI.Resources;
 using System;
 
-namespace Zenvalix.Web.Shell.Web.Controls
+namespace ZenvaLix.Web.Shell.Web.Controls
 {
     using ClientDependency.Core.Controls;
     using System.Web.UI;
@@ -17,7 +17,7 @@ namespace Zenvalix.Web.Shell.Web.Controls
             base.OnInit(e);
 
             var resourceControl =
-                Zenvalix.Infrastructure.ObjectFactory.Instance.Resolve<IResourcesControls>(
+                ZenvaLix.Infrastructure.ObjectFactory.Instance.Resolve<IResourcesControls>(
                     "controls.shell");
 
             ClientDependencyLoader cdl;
@@ -26,7 +26,7 @@ namespace Zenvalix.Web.Shell.Web.Controls
             // first reuses it instead of adding a second one.
             if (Context.Items["ClientDependencyLoader"] == null)
             {
-                cdl = Zenvalix.Infrastructure.ObjectFactory.Instance.Resolve<ClientDependencyLoader>();
+                cdl = ZenvaLix.Infrastructure.ObjectFactory.Instance.Resolve<ClientDependencyLoader>();
 
                 Context.Items["ClientDependencyLoader"] = cdl;
 

@@ -1,6 +1,6 @@
 using System;
 
-namespace Zenvalix.Web.UI.Zenvalix.Install
+namespace ZenvaLix.Web.UI.ZenvaLix.Install
 {
     public partial class InstallPage : System.Web.UI.Page
     {

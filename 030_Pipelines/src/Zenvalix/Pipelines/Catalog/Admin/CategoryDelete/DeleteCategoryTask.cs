@@ -1,6 +1,6 @@
-using Zenvalix.EntitiesV2;
+using ZenvaLix.EntitiesV2;
 
-namespace Zenvalix.Pipelines.Catalog.Admin.CategoryDelete
+namespace ZenvaLix.Pipelines.Catalog.Admin.CategoryDelete
 {
     /// <summary>
     /// Deletes the category passed in by calling the entity's own Delete.

@@ -1,6 +1,6 @@
-using Zenvalix.EntitiesV2;
+using ZenvaLix.EntitiesV2;
 
-namespace Zenvalix.Pipelines.Catalog.Admin.CategorySave
+namespace ZenvaLix.Pipelines.Catalog.Admin.CategorySave
 {
     /// <summary>
     /// Persists the category through the entity's own Save.

@@ -1,7 +1,7 @@
-using Zenvalix.EntitiesV2;
-using Zenvalix.EntitiesV2.Revisions;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.EntitiesV2.Revisions;
 
-namespace Zenvalix.Pipelines.Catalog.Admin.CategorySave
+namespace ZenvaLix.Pipelines.Catalog.Admin.CategorySave
 {
     /// <summary>
     /// Stamps audit modified data on the category. It does not persist the change.

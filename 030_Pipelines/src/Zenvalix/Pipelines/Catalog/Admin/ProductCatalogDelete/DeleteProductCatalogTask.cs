@@ -1,6 +1,6 @@
-using Zenvalix.EntitiesV2;
+using ZenvaLix.EntitiesV2;
 
-namespace Zenvalix.Pipelines.Catalog.Admin.ProductCatalogDelete
+namespace ZenvaLix.Pipelines.Catalog.Admin.ProductCatalogDelete
 {
     /// <summary>
     /// Deletes the catalog passed in by calling the entity's own Delete.

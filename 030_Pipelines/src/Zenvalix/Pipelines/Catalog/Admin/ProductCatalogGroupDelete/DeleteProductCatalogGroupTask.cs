@@ -1,6 +1,6 @@
-using Zenvalix.EntitiesV2;
+using ZenvaLix.EntitiesV2;
 
-namespace Zenvalix.Pipelines.Catalog.Admin.ProductCatalogGroupDelete
+namespace ZenvaLix.Pipelines.Catalog.Admin.ProductCatalogGroupDelete
 {
     /// <summary>
     /// Deletes the catalog group passed in by calling the entity's own Delete.

@@ -1,6 +1,6 @@
-using Zenvalix.EntitiesV2;
+using ZenvaLix.EntitiesV2;
 
-namespace Zenvalix.Pipelines.Catalog.Admin.ProductCatalogGroupDelete
+namespace ZenvaLix.Pipelines.Catalog.Admin.ProductCatalogGroupDelete
 {
     /// <summary>
     /// This pipeline task will execute all of the configured product catalog delete pipelines for 

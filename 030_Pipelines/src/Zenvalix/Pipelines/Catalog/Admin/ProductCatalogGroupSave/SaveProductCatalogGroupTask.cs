@@ -1,6 +1,6 @@
-using Zenvalix.EntitiesV2;
+using ZenvaLix.EntitiesV2;
 
-namespace Zenvalix.Pipelines.Catalog.Admin.ProductCatalogGroupSave
+namespace ZenvaLix.Pipelines.Catalog.Admin.ProductCatalogGroupSave
 {
     /// <summary>
     /// Persists the catalog group through the entity's own Save.

@@ -1,7 +1,7 @@
-using Zenvalix.EntitiesV2;
-using Zenvalix.EntitiesV2.Revisions;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.EntitiesV2.Revisions;
 
-namespace Zenvalix.Pipelines.Catalog.Admin.ProductCatalogGroupSave
+namespace ZenvaLix.Pipelines.Catalog.Admin.ProductCatalogGroupSave
 {
     /// <summary>
     /// Stamps audit modified data on the catalog group. Persisting it is left to a later save task.

@@ -1,6 +1,6 @@
-using Zenvalix.EntitiesV2;
+using ZenvaLix.EntitiesV2;
 
-namespace Zenvalix.Pipelines.Catalog.Admin.ProductCatalogSave
+namespace ZenvaLix.Pipelines.Catalog.Admin.ProductCatalogSave
 {
     /// <summary>
     /// Persists the catalog through the entity's own Save.

@@ -1,7 +1,7 @@
-using Zenvalix.EntitiesV2;
-using Zenvalix.EntitiesV2.Revisions;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.EntitiesV2.Revisions;
 
-namespace Zenvalix.Pipelines.Catalog.Admin.ProductCatalogSave
+namespace ZenvaLix.Pipelines.Catalog.Admin.ProductCatalogSave
 {
     /// <summary>
     /// Stamps audit modified data on the catalog. It changes the entity only and does not persist

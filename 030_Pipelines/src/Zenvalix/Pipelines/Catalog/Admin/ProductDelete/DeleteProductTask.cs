@@ -1,6 +1,6 @@
-using Zenvalix.EntitiesV2;
+using ZenvaLix.EntitiesV2;
 
-namespace Zenvalix.Pipelines.Catalog.Admin.ProductDelete
+namespace ZenvaLix.Pipelines.Catalog.Admin.ProductDelete
 {
     /// <summary>
     /// Deletes the product that is passed in; the entity's own Delete does the work.

@@ -1,6 +1,6 @@
-using Zenvalix.EntitiesV2;
+using ZenvaLix.EntitiesV2;
 
-namespace Zenvalix.Pipelines.Catalog.Admin.ProductSave
+namespace ZenvaLix.Pipelines.Catalog.Admin.ProductSave
 {
     /// <summary>
     /// Persists the product through the injected repository.

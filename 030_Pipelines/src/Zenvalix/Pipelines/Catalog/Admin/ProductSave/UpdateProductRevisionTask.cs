@@ -1,7 +1,7 @@
-using Zenvalix.EntitiesV2;
-using Zenvalix.EntitiesV2.Revisions;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.EntitiesV2.Revisions;
 
-namespace Zenvalix.Pipelines.Catalog.Admin.ProductSave
+namespace ZenvaLix.Pipelines.Catalog.Admin.ProductSave
 {
     /// <summary>
     /// Stamps audit modified data on the product and on each of its variants.

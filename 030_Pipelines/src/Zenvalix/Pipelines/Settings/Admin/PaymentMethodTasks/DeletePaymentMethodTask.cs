@@ -1,7 +1,7 @@
-using Zenvalix.EntitiesV2;
-using Zenvalix.Pipelines;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Pipelines;
 
-namespace Zenvalix.Pipelines.Settings.Admin.PaymentMethodTasks
+namespace ZenvaLix.Pipelines.Settings.Admin.PaymentMethodTasks
 {
     /// <summary>
     /// Pipeline task used to Delete a <see cref="PaymentMethod"/> from the Zenvalix database.

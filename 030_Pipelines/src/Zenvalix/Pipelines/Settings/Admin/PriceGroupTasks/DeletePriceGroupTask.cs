@@ -1,6 +1,6 @@
-using Zenvalix.EntitiesV2;
+using ZenvaLix.EntitiesV2;
 
-namespace Zenvalix.Pipelines.Settings.Admin.PriceGroupTasks
+namespace ZenvaLix.Pipelines.Settings.Admin.PriceGroupTasks
 {
     /// <summary>
     /// Pipeline task used to Delete <see cref="PriceGroup"/>'s to Zenvalix database.

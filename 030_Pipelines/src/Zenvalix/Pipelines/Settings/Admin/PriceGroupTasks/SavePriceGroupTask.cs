@@ -1,7 +1,7 @@
-using Zenvalix.EntitiesV2;
-using Zenvalix.Pipelines;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Pipelines;
 
-namespace Zenvalix.Pipelines.Settings.Admin.PriceGroupTasks
+namespace ZenvaLix.Pipelines.Settings.Admin.PriceGroupTasks
 {
     /// <summary>
     /// Pipeline task used to save <see cref="PriceGroup"/>'s to Zenvalix database.

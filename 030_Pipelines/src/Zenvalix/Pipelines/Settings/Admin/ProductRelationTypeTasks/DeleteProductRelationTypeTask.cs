@@ -1,7 +1,7 @@
-using Zenvalix.EntitiesV2;
-using Zenvalix.Pipelines;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Pipelines;
 
-namespace Zenvalix.Pipelines.Settings.Admin.ProductRelationTypeTasks
+namespace ZenvaLix.Pipelines.Settings.Admin.ProductRelationTypeTasks
 {
     /// <summary>
     /// Pipeline task used to Delete <see cref="ProductRelationType"/> to Zenvalix database.

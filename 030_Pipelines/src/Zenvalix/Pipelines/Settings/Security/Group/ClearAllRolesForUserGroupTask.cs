@@ -1,8 +1,8 @@
-using Zenvalix.EntitiesV2;
-using Zenvalix.Pipelines.SaveUserGroupRoles;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Pipelines.SaveUserGroupRoles;
 using System.Linq;
 
-namespace Zenvalix.Pipelines.Settings.Security.Group
+namespace ZenvaLix.Pipelines.Settings.Security.Group
 {
 	/// <summary>
 	/// Pipeline task that clears all roles for a specified user/user group.

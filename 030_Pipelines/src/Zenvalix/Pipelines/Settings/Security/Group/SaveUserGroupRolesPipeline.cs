@@ -1,8 +1,8 @@
-using Zenvalix.EntitiesV2;
-using Zenvalix.Pipelines.SaveUserGroupRoles;
-using Zenvalix.Infrastructure.Logging;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Pipelines.SaveUserGroupRoles;
+using ZenvaLix.Infrastructure.Logging;
 
-namespace Zenvalix.Pipelines.Settings.Security.Group
+namespace ZenvaLix.Pipelines.Settings.Security.Group
 {
 	/// <summary>
 	/// Pipeline for modifying what roles a user group belongs to.

@@ -1,6 +1,6 @@
-using Zenvalix.Pipelines.SaveUserGroupRoles;
+using ZenvaLix.Pipelines.SaveUserGroupRoles;
 
-namespace Zenvalix.Pipelines.Settings.Security.Group
+namespace ZenvaLix.Pipelines.Settings.Security.Group
 {
     /// <summary>
     /// Pipeline task that saves the user/user group found in the pipeline arguments for users-roles pipelines.

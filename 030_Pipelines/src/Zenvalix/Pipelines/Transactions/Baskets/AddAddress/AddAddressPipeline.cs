@@ -1,7 +1,7 @@
-using Zenvalix.Infrastructure.Logging;
-using Zenvalix.Pipelines.AddAddress;
+using ZenvaLix.Infrastructure.Logging;
+using ZenvaLix.Pipelines.AddAddress;
 
-namespace Zenvalix.Pipelines.Transactions.Baskets.AddAddress
+namespace ZenvaLix.Pipelines.Transactions.Baskets.AddAddress
 {
     /// <summary>
     /// Pipeline used to add a <see cref="AddAddressRequest.AddressName"/> to the current basket. Basket will be created if none exists.

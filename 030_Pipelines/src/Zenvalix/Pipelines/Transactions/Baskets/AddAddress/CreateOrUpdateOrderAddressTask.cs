@@ -1,7 +1,7 @@
-using Zenvalix.EntitiesV2;
-using Zenvalix.Pipelines.AddAddress;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Pipelines.AddAddress;
 
-namespace Zenvalix.Pipelines.Transactions.Baskets.AddAddress
+namespace ZenvaLix.Pipelines.Transactions.Baskets.AddAddress
 {
     /// <summary>
     /// A pipeline task responsible for adding a new <see cref="OrderAddress"/> to the <see cref="PurchaseOrder"/>.

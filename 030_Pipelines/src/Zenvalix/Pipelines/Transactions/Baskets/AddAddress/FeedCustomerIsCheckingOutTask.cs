@@ -1,16 +1,16 @@
 using System;
 using System.Linq;
-using Zenvalix.Constants;
-using Zenvalix.Dashboard;
-using Zenvalix.Dashboard.Models;
-using Zenvalix.EntitiesV2;
-using Zenvalix.Infrastructure;
-using Zenvalix.Infrastructure.Components.Windsor;
-using Zenvalix.Infrastructure.Globalization;
-using Zenvalix.Infrastructure.Runtime;
-using Zenvalix.Pipelines.AddAddress;
+using ZenvaLix.Constants;
+using ZenvaLix.Dashboard;
+using ZenvaLix.Dashboard.Models;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Infrastructure;
+using ZenvaLix.Infrastructure.Components.Windsor;
+using ZenvaLix.Infrastructure.Globalization;
+using ZenvaLix.Infrastructure.Runtime;
+using ZenvaLix.Pipelines.AddAddress;
 
-namespace Zenvalix.Pipelines.Transactions.Baskets.AddAddress
+namespace ZenvaLix.Pipelines.Transactions.Baskets.AddAddress
 {
     public class FeedCustomerIsCheckingOutTask : IPipelineTask<IPipelineArgs<AddAddressRequest, AddAddressResult>>
     {

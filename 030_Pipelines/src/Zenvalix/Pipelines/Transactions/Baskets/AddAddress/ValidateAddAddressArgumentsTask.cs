@@ -1,8 +1,8 @@
 using System;
-using Zenvalix.EntitiesV2;
-using Zenvalix.Pipelines.AddAddress;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Pipelines.AddAddress;
 
-namespace Zenvalix.Pipelines.Transactions.Baskets.AddAddress
+namespace ZenvaLix.Pipelines.Transactions.Baskets.AddAddress
 {
     /// <summary>
     /// A pipeline task to validate <see cref="AddAddressRequest"/>. If invalid throws exception.

@@ -1,9 +1,9 @@
-using Zenvalix.EntitiesV2;
-using Zenvalix.Extensions;
-using Zenvalix.Infrastructure;
-using Zenvalix.Pipelines.AddToBasket;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Extensions;
+using ZenvaLix.Infrastructure;
+using ZenvaLix.Pipelines.AddToBasket;
 
-namespace Zenvalix.Pipelines.Transactions.Baskets.AddToBasket
+namespace ZenvaLix.Pipelines.Transactions.Baskets.AddToBasket
 {
     public class AddNewOrderLineToOrderTask : IPipelineTask<IPipelineArgs<AddToBasketRequest, AddToBasketResponse>>
     {

@@ -1,7 +1,7 @@
-using Zenvalix.Infrastructure.Logging;
-using Zenvalix.Pipelines.AddToBasket;
+using ZenvaLix.Infrastructure.Logging;
+using ZenvaLix.Pipelines.AddToBasket;
 
-namespace Zenvalix.Pipelines.Transactions.Baskets.AddToBasket
+namespace ZenvaLix.Pipelines.Transactions.Baskets.AddToBasket
 {
     /// <summary>
     /// A pipeline used to add a product template to the current basket. Basket will be created if none exists.

@@ -1,13 +1,13 @@
 using System;
 using System.Linq;
-using Zenvalix.EntitiesV2;
-using Zenvalix.Extensions;
-using Zenvalix.Infrastructure;
-using Zenvalix.Catalog;
-using Zenvalix.Pipelines.AddToBasket;
-using Zenvalix.Catalog.Models;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Extensions;
+using ZenvaLix.Infrastructure;
+using ZenvaLix.Catalog;
+using ZenvaLix.Pipelines.AddToBasket;
+using ZenvaLix.Catalog.Models;
 
-namespace Zenvalix.Pipelines.Transactions.Baskets.AddToBasket
+namespace ZenvaLix.Pipelines.Transactions.Baskets.AddToBasket
 {
     /// <summary>
     /// A pipeline task to set a price for the item added to basket.

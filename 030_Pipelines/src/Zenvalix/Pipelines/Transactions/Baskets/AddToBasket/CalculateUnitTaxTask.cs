@@ -1,9 +1,9 @@
-using Zenvalix.Catalog;
-using Zenvalix.Extensions;
-using Zenvalix.Infrastructure;
-using Zenvalix.Pipelines.AddToBasket;
+using ZenvaLix.Catalog;
+using ZenvaLix.Extensions;
+using ZenvaLix.Infrastructure;
+using ZenvaLix.Pipelines.AddToBasket;
 
-namespace Zenvalix.Pipelines.Transactions.Baskets.AddToBasket
+namespace ZenvaLix.Pipelines.Transactions.Baskets.AddToBasket
 {
     public class CalculateUnitTaxTask : IPipelineTask<IPipelineArgs<AddToBasketRequest, AddToBasketResponse>>
     {

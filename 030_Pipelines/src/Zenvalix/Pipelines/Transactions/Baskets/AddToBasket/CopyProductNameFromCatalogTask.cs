@@ -1,10 +1,10 @@
-using Zenvalix.EntitiesV2;
-using Zenvalix.Extensions;
-using Zenvalix.Infrastructure.Globalization;
-using Zenvalix.Pipelines.AddToBasket;
-using Zenvalix.Infrastructure;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Extensions;
+using ZenvaLix.Infrastructure.Globalization;
+using ZenvaLix.Pipelines.AddToBasket;
+using ZenvaLix.Infrastructure;
 
-namespace Zenvalix.Pipelines.Transactions.Baskets.AddToBasket
+namespace ZenvaLix.Pipelines.Transactions.Baskets.AddToBasket
 {
     public class CopyProductNameFromCatalogTask : IPipelineTask<IPipelineArgs<AddToBasketRequest, AddToBasketResponse>>
     {

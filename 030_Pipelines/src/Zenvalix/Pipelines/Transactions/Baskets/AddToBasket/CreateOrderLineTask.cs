@@ -1,8 +1,8 @@
 using System;
-using Zenvalix.EntitiesV2;
-using Zenvalix.Pipelines.AddToBasket;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Pipelines.AddToBasket;
 
-namespace Zenvalix.Pipelines.Transactions.Baskets.AddToBasket
+namespace ZenvaLix.Pipelines.Transactions.Baskets.AddToBasket
 {
     public class CreateOrderLineTask : IPipelineTask<IPipelineArgs<AddToBasketRequest, AddToBasketResponse>>
     {

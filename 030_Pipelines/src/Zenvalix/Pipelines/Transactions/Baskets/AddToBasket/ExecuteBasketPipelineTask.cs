@@ -1,7 +1,7 @@
-using Zenvalix.EntitiesV2;
-using Zenvalix.Pipelines.AddToBasket;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Pipelines.AddToBasket;
 
-namespace Zenvalix.Pipelines.Transactions.Baskets.AddToBasket
+namespace ZenvaLix.Pipelines.Transactions.Baskets.AddToBasket
 {
     public class ExecuteBasketPipelineTask : IPipelineTask<IPipelineArgs<AddToBasketRequest, AddToBasketResponse>>
     {

@@ -1,7 +1,7 @@
-using Zenvalix.Pipelines;
-using Zenvalix.Pipelines.AddToBasket;
+using ZenvaLix.Pipelines;
+using ZenvaLix.Pipelines.AddToBasket;
 
-namespace Zenvalix.Pipelines.Transactions.Baskets.AddToBasket
+namespace ZenvaLix.Pipelines.Transactions.Baskets.AddToBasket
 {
     public class IncrementQuantityTask : IPipelineTask<IPipelineArgs<AddToBasketRequest, AddToBasketResponse>>
     {

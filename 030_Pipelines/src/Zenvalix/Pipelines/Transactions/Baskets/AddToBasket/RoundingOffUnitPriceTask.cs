@@ -1,8 +1,8 @@
-using Zenvalix.Pipelines;
-using Zenvalix.Pipelines.AddToBasket;
-using Zenvalix.Transactions;
+using ZenvaLix.Pipelines;
+using ZenvaLix.Pipelines.AddToBasket;
+using ZenvaLix.Transactions;
 
-namespace Zenvalix.Pipelines.Transactions.Baskets.AddToBasket
+namespace ZenvaLix.Pipelines.Transactions.Baskets.AddToBasket
 {
     /// <summary>
     /// A Pipeline Task that will round off product unit price based on currency rounding rule while adding a product to basket.

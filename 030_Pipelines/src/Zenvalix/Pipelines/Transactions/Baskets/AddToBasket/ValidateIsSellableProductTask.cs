@@ -1,9 +1,9 @@
 using System;
-using Zenvalix.EntitiesV2;
-using Zenvalix.Pipelines.AddToBasket;
-using Zenvalix.Pipelines.Resources;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Pipelines.AddToBasket;
+using ZenvaLix.Pipelines.Resources;
 
-namespace Zenvalix.Pipelines.Transactions.Baskets.AddToBasket
+namespace ZenvaLix.Pipelines.Transactions.Baskets.AddToBasket
 {
     /// <summary>
     /// A pipeline task that ensures that the product is a sellable product before insertion in the basket.

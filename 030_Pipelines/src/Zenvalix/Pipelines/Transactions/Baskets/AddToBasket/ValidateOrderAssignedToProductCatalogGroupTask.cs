@@ -1,7 +1,7 @@
 using System.Configuration;
-using Zenvalix.Pipelines.AddToBasket;
+using ZenvaLix.Pipelines.AddToBasket;
 
-namespace Zenvalix.Pipelines.Transactions.Baskets.AddToBasket
+namespace ZenvaLix.Pipelines.Transactions.Baskets.AddToBasket
 {
     /// <summary>
     /// A pipeline task to validate that a product catalog group is assigned to the order.

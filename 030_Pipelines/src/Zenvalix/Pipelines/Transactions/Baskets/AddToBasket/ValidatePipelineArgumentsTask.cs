@@ -1,7 +1,7 @@
-using Zenvalix.Pipelines.AddToBasket;
-using Zenvalix.Infrastructure;
+using ZenvaLix.Pipelines.AddToBasket;
+using ZenvaLix.Infrastructure;
 
-namespace Zenvalix.Pipelines.Transactions.Baskets.AddToBasket
+namespace ZenvaLix.Pipelines.Transactions.Baskets.AddToBasket
 {
     /// <summary>
     /// A pipeline task to validate that all relevant pipeline arguments passed in AddToBasketPipeline are set. Otherwise exception is thrown.

@@ -1,7 +1,7 @@
-  using Zenvalix.EntitiesV2;
-using Zenvalix.Marketing;
+  using ZenvaLix.EntitiesV2;
+using ZenvaLix.Marketing;
 
-namespace Zenvalix.Pipelines.Transactions.Baskets.Basket
+namespace ZenvaLix.Pipelines.Transactions.Baskets.Basket
 {  
   public class ApplyAwardsTask : IPipelineTask<PurchaseOrder>
   {

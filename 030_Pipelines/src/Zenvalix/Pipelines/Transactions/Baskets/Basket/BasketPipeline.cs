@@ -1,7 +1,7 @@
-using Zenvalix.EntitiesV2;
-using Zenvalix.Infrastructure.Logging;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Infrastructure.Logging;
 
-namespace Zenvalix.Pipelines.Transactions.Baskets.Basket
+namespace ZenvaLix.Pipelines.Transactions.Baskets.Basket
 {
 	public class BasketPipeline : Pipeline<PurchaseOrder>
   {

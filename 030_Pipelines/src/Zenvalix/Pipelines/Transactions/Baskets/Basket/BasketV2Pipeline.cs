@@ -1,7 +1,7 @@
-using Zenvalix.Infrastructure.Logging;
-using Zenvalix.Pipelines.Basket;
+using ZenvaLix.Infrastructure.Logging;
+using ZenvaLix.Pipelines.Basket;
 
-namespace Zenvalix.Pipelines.Transactions.Baskets.Basket
+namespace ZenvaLix.Pipelines.Transactions.Baskets.Basket
 {
     /// <summary>
     /// Experimental pipeline, please do not use, this will be obsoleted in the future

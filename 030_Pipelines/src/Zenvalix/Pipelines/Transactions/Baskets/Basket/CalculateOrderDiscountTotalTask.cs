@@ -1,8 +1,8 @@
   using System.Linq;
-using Zenvalix.EntitiesV2;
-using Zenvalix.Transactions;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Transactions;
 
-namespace Zenvalix.Pipelines.Transactions.Baskets.Basket
+namespace ZenvaLix.Pipelines.Transactions.Baskets.Basket
 {  
   public class CalculateOrderDiscountTotalTask : IPipelineTask<PurchaseOrder>
   {

@@ -1,7 +1,7 @@
   using System;
-using Zenvalix.EntitiesV2;
+using ZenvaLix.EntitiesV2;
 
-namespace Zenvalix.Pipelines.Transactions.Baskets.Basket
+namespace ZenvaLix.Pipelines.Transactions.Baskets.Basket
 {  
   public class CalculateOrderLineTaxRateTask : IPipelineTask<PurchaseOrder>
   {

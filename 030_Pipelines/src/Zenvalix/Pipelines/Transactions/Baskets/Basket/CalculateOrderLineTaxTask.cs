@@ -1,10 +1,10 @@
   using System.Linq;
-using Zenvalix.Catalog;
-using Zenvalix.EntitiesV2;
-using Zenvalix.EntitiesV2.Queries.Orders;
-using Zenvalix.Transactions;
+using ZenvaLix.Catalog;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.EntitiesV2.Queries.Orders;
+using ZenvaLix.Transactions;
 
-namespace Zenvalix.Pipelines.Transactions.Baskets.Basket
+namespace ZenvaLix.Pipelines.Transactions.Baskets.Basket
 {  
   public class CalculateOrderLineTaxTask : IPipelineTask<PurchaseOrder>
   {

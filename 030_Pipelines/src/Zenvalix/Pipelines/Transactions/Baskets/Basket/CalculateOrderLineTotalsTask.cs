@@ -1,7 +1,7 @@
-  using Zenvalix.EntitiesV2;
-using Zenvalix.Transactions;
+  using ZenvaLix.EntitiesV2;
+using ZenvaLix.Transactions;
 
-namespace Zenvalix.Pipelines.Transactions.Baskets.Basket
+namespace ZenvaLix.Pipelines.Transactions.Baskets.Basket
 {  
   public class CalculateOrderLineTotalsTask : IPipelineTask<PurchaseOrder>
   {

@@ -1,9 +1,9 @@
   using System.Linq;
-using Zenvalix.EntitiesV2;
-using Zenvalix.Extensions;
-using Zenvalix.Transactions;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Extensions;
+using ZenvaLix.Transactions;
 
-namespace Zenvalix.Pipelines.Transactions.Baskets.Basket
+namespace ZenvaLix.Pipelines.Transactions.Baskets.Basket
 {
   public class CalculateOrderLinesUnitDiscountsTask : IPipelineTask<PurchaseOrder>
   {

@@ -1,9 +1,9 @@
-using Zenvalix.EntitiesV2;
-using Zenvalix.Pipelines;
-using Zenvalix.Pipelines.Transactions.Baskets.Basket.Extensions;
-using Zenvalix.Transactions;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Pipelines;
+using ZenvaLix.Pipelines.Transactions.Baskets.Basket.Extensions;
+using ZenvaLix.Transactions;
 
-namespace Zenvalix.Pipelines.Transactions.Baskets.Basket
+namespace ZenvaLix.Pipelines.Transactions.Baskets.Basket
 {
     public class CalculatePaymentTotalTask : IPipelineTask<PurchaseOrder>
     {

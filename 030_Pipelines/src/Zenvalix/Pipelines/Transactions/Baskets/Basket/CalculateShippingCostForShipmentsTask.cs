@@ -1,11 +1,11 @@
 using System.Linq;
-using Zenvalix.Api;
-using Zenvalix.EntitiesV2;
-using Zenvalix.Infrastructure.Components.Windsor;
-using Zenvalix.Pipelines;
-using Zenvalix.Transactions;
+using ZenvaLix.Api;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Infrastructure.Components.Windsor;
+using ZenvaLix.Pipelines;
+using ZenvaLix.Transactions;
 
-namespace Zenvalix.Pipelines.Transactions.Baskets.Basket
+namespace ZenvaLix.Pipelines.Transactions.Baskets.Basket
 {
     public class CalculateShippingCostForShipmentsTask : IPipelineTask<PurchaseOrder>
     {

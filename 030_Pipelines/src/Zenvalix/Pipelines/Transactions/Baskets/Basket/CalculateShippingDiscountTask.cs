@@ -1,11 +1,11 @@
 using System.Linq;
-using Zenvalix.EntitiesV2;
-using Zenvalix.Extensions;
-using Zenvalix.Pipelines;
-using Zenvalix.Pipelines.Transactions.Baskets.Basket.Extensions;
-using Zenvalix.Transactions;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Extensions;
+using ZenvaLix.Pipelines;
+using ZenvaLix.Pipelines.Transactions.Baskets.Basket.Extensions;
+using ZenvaLix.Transactions;
 
-namespace Zenvalix.Pipelines.Transactions.Baskets.Basket
+namespace ZenvaLix.Pipelines.Transactions.Baskets.Basket
 {
     /// <summary>
     /// Calculate Shipping discounts

@@ -1,11 +1,11 @@
 using System.Linq;
-using Zenvalix.Catalog;
-using Zenvalix.EntitiesV2;
-using Zenvalix.Infrastructure.Components.Windsor;
-using Zenvalix.Pipelines;
-using Zenvalix.Transactions;
+using ZenvaLix.Catalog;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Infrastructure.Components.Windsor;
+using ZenvaLix.Pipelines;
+using ZenvaLix.Transactions;
 
-namespace Zenvalix.Pipelines.Transactions.Baskets.Basket
+namespace ZenvaLix.Pipelines.Transactions.Baskets.Basket
 {
     public class CalculateShippingTaxForShipmentsTask : IPipelineTask<PurchaseOrder>
     {
@@ -17,7 +17,7 @@ namespace Zenvalix.Pipelines.Transactions.Baskets.Basket
         private ITaxService TaxService { get; set; }
 
         [Mandatory]
-        public Zenvalix.Api.ICatalogContext CatalogContext { get; set; }
+        public ZenvaLix.Api.ICatalogContext CatalogContext { get; set; }
 
         public CalculateShippingTaxForShipmentsTask(ITaxService taxService, IRoundingService roundingService)
         {

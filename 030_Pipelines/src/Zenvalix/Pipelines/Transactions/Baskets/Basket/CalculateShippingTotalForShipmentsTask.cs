@@ -1,8 +1,8 @@
-using Zenvalix.EntitiesV2;
-using Zenvalix.Pipelines;
-using Zenvalix.Transactions;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Pipelines;
+using ZenvaLix.Transactions;
 
-namespace Zenvalix.Pipelines.Transactions.Baskets.Basket
+namespace ZenvaLix.Pipelines.Transactions.Baskets.Basket
 {
     public class CalculateShippingTotalForShipmentsTask : IPipelineTask<PurchaseOrder>
     {

@@ -1,9 +1,9 @@
-using Zenvalix.EntitiesV2;
-using Zenvalix.Extensions;
-using Zenvalix.Pipelines;
-using Zenvalix.Transactions;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Extensions;
+using ZenvaLix.Pipelines;
+using ZenvaLix.Transactions;
 
-namespace Zenvalix.Pipelines.Transactions.Baskets.Basket
+namespace ZenvaLix.Pipelines.Transactions.Baskets.Basket
 {
     public class CalculateShippingTotalTask : IPipelineTask<PurchaseOrder>
     {

@@ -1,8 +1,8 @@
-using Zenvalix.EntitiesV2;
-using Zenvalix.Pipelines;
-using Zenvalix.Pipelines.Transactions.Baskets.Basket.Extensions;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Pipelines;
+using ZenvaLix.Pipelines.Transactions.Baskets.Basket.Extensions;
 
-namespace Zenvalix.Pipelines.Transactions.Baskets.Basket
+namespace ZenvaLix.Pipelines.Transactions.Baskets.Basket
 {
     public class CleanUpTask : IPipelineTask<PurchaseOrder>
     {

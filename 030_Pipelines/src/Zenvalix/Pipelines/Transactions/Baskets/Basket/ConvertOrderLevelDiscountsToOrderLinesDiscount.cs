@@ -1,8 +1,8 @@
 using System.Linq;
-using Zenvalix.EntitiesV2;
-using Zenvalix.Pipelines;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Pipelines;
 
-namespace Zenvalix.Pipelines.Transactions.Baskets.Basket
+namespace ZenvaLix.Pipelines.Transactions.Baskets.Basket
 {
     /// <summary>
     /// Adds order level discounts to all orderlines.

@@ -1,9 +1,9 @@
 using System.Collections.Generic;
 using System.Linq;
-using Zenvalix.EntitiesV2;
-using Zenvalix.Pipelines;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Pipelines;
 
-namespace Zenvalix.Pipelines.Transactions.Baskets.Basket
+namespace ZenvaLix.Pipelines.Transactions.Baskets.Basket
 {
     public class DecrementPaymentsTask : IPipelineTask<PurchaseOrder>
     {

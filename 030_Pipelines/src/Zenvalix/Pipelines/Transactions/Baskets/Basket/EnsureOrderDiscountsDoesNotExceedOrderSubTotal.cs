@@ -1,6 +1,6 @@
-  using Zenvalix.EntitiesV2;
+  using ZenvaLix.EntitiesV2;
 
-namespace Zenvalix.Pipelines.Transactions.Baskets.Basket
+namespace ZenvaLix.Pipelines.Transactions.Baskets.Basket
 {  
   public class EnsureOrderDiscountsDoesNotExceedOrderSubTotal : IPipelineTask<PurchaseOrder>
   {

@@ -1,9 +1,9 @@
 using System.Linq;
-using Zenvalix.EntitiesV2;
-using Zenvalix.Extensions;
-using Zenvalix.Pipelines;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Extensions;
+using ZenvaLix.Pipelines;
 
-namespace Zenvalix.Pipelines.Transactions.Baskets.Basket
+namespace ZenvaLix.Pipelines.Transactions.Baskets.Basket
 {
     class RemoveGeneratedOrderlines : IPipelineTask<PurchaseOrder>
     {

@@ -1,8 +1,8 @@
 using System;
-using Zenvalix.EntitiesV2;
-using Zenvalix.Transactions;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Transactions;
 
-namespace Zenvalix.Pipelines.Transactions.Baskets.Checkout
+namespace ZenvaLix.Pipelines.Transactions.Baskets.Checkout
 {
     /// <summary>
     /// Used to assign an order number to a purchase order.

@@ -1,7 +1,7 @@
-using Zenvalix.EntitiesV2;
-using Zenvalix.Infrastructure.Logging;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Infrastructure.Logging;
 
-namespace Zenvalix.Pipelines.Transactions.Baskets.Checkout
+namespace ZenvaLix.Pipelines.Transactions.Baskets.Checkout
 {
     /// <summary>
     /// Runs the injected checkout tasks as one pipeline over the purchase order, with logging.

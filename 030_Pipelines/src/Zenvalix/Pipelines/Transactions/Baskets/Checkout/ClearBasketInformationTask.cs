@@ -1,7 +1,7 @@
 using System;
-using Zenvalix.EntitiesV2;
+using ZenvaLix.EntitiesV2;
 
-namespace Zenvalix.Pipelines.Transactions.Baskets.Checkout
+namespace ZenvaLix.Pipelines.Transactions.Baskets.Checkout
 {
     public class ClearBasketInformationTask : IPipelineTask<PurchaseOrder>
     {

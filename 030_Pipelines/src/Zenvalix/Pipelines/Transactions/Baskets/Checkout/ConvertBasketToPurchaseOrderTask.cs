@@ -1,9 +1,9 @@
 using System;
 using System.Linq;
-using Zenvalix.EntitiesV2;
-using Zenvalix.EntitiesV2.Enums;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.EntitiesV2.Enums;
 
-namespace Zenvalix.Pipelines.Transactions.Baskets.Checkout
+namespace ZenvaLix.Pipelines.Transactions.Baskets.Checkout
 {
     public class ConvertBasketToPurchaseOrderTask : IPipelineTask<PurchaseOrder>
     {

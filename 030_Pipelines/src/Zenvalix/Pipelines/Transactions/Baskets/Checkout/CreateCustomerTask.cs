@@ -1,10 +1,10 @@
 using System;
 using System.Linq;
-using Zenvalix.EntitiesV2;
-using Zenvalix.Pipelines.CreateCustomer;
-using Zenvalix.Security;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Pipelines.CreateCustomer;
+using ZenvaLix.Security;
 
-namespace Zenvalix.Pipelines.Transactions.Baskets.Checkout
+namespace ZenvaLix.Pipelines.Transactions.Baskets.Checkout
 {
     /// <summary>
     /// Attaches a customer to the order at checkout: the logged-in member's customer first, then

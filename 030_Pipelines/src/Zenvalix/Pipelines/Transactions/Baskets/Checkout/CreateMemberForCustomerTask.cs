@@ -1,10 +1,10 @@
   using System.Web.Security;
-using Zenvalix.EntitiesV2;
-using Zenvalix.Infrastructure;
-using Zenvalix.Pipelines.CreateMember;
-using Zenvalix.Security;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Infrastructure;
+using ZenvaLix.Pipelines.CreateMember;
+using ZenvaLix.Security;
 
-namespace Zenvalix.Pipelines.Transactions.Baskets.Checkout
+namespace ZenvaLix.Pipelines.Transactions.Baskets.Checkout
 {
   public class CreateMemberForCustomerTask : IPipelineTask<PurchaseOrder>
   {

@@ -1,9 +1,9 @@
-using Zenvalix.EntitiesV2;
-using Zenvalix.EntitiesV2.Enums;
-using Zenvalix.Infrastructure;
-using Zenvalix.Pipelines.Common;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.EntitiesV2.Enums;
+using ZenvaLix.Infrastructure;
+using ZenvaLix.Pipelines.Common;
 
-namespace Zenvalix.Pipelines.Transactions.Baskets.Checkout
+namespace ZenvaLix.Pipelines.Transactions.Baskets.Checkout
 {
     /// <summary>
     /// Reduces stock for every order line through the shared inventory logic.

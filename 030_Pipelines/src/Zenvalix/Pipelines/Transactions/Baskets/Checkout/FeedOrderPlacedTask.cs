@@ -1,14 +1,14 @@
 using System.Linq;
-using Zenvalix.Constants;
-using Zenvalix.Dashboard;
-using Zenvalix.Dashboard.Models;
-using Zenvalix.EntitiesV2;
-using Zenvalix.Infrastructure.Components.Windsor;
-using Zenvalix.Infrastructure.Globalization;
-using Zenvalix.Infrastructure.Runtime;
-using Role = Zenvalix.EntitiesV2.Role;
+using ZenvaLix.Constants;
+using ZenvaLix.Dashboard;
+using ZenvaLix.Dashboard.Models;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Infrastructure.Components.Windsor;
+using ZenvaLix.Infrastructure.Globalization;
+using ZenvaLix.Infrastructure.Runtime;
+using Role = ZenvaLix.EntitiesV2.Role;
 
-namespace Zenvalix.Pipelines.Transactions.Baskets.Checkout
+namespace ZenvaLix.Pipelines.Transactions.Baskets.Checkout
 {
     /// <summary>
     /// Posts a dashboard notice linking to the backend edit page of the placed order.

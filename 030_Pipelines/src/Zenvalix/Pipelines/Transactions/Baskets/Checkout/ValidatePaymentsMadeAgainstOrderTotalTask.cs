@@ -1,9 +1,9 @@
 using System;
 using System.Linq;
 using System.Security;
-using Zenvalix.EntitiesV2;
+using ZenvaLix.EntitiesV2;
 
-namespace Zenvalix.Pipelines.Transactions.Baskets.Checkout
+namespace ZenvaLix.Pipelines.Transactions.Baskets.Checkout
 {
     /// <summary>
     /// Validates that the payments submitted in the order adds the order total. Throws

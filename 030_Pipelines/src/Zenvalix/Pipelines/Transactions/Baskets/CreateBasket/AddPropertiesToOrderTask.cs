@@ -1,7 +1,7 @@
-using Zenvalix.EntitiesV2;
-using Zenvalix.Pipelines.CreateBasket;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Pipelines.CreateBasket;
 
-namespace Zenvalix.Pipelines.Transactions.Baskets.CreateBasket
+namespace ZenvaLix.Pipelines.Transactions.Baskets.CreateBasket
 {
     /// <summary>
     /// Copies the configured property keys onto the new basket.

@@ -1,6 +1,6 @@
-using Zenvalix.Pipelines.CreateBasket;
+using ZenvaLix.Pipelines.CreateBasket;
 
-namespace Zenvalix.Pipelines.Transactions.Baskets.CreateBasket
+namespace ZenvaLix.Pipelines.Transactions.Baskets.CreateBasket
 {
     /// <summary>
     /// Runs the basket creation tasks in the order they are passed in.

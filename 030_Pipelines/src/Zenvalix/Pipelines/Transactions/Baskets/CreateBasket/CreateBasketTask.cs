@@ -1,11 +1,11 @@
 using System;
-using Zenvalix.EntitiesV2;
-using Zenvalix.EntitiesV2.Enums;
-using Zenvalix.Infrastructure;
-using Zenvalix.Infrastructure.Globalization;
-using Zenvalix.Pipelines.CreateBasket;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.EntitiesV2.Enums;
+using ZenvaLix.Infrastructure;
+using ZenvaLix.Infrastructure.Globalization;
+using ZenvaLix.Pipelines.CreateBasket;
 
-namespace Zenvalix.Pipelines.Transactions.Baskets.CreateBasket
+namespace ZenvaLix.Pipelines.Transactions.Baskets.CreateBasket
 {
     /// <summary>
     /// Creates a new basket for the requested product catalog group and currency.

@@ -1,10 +1,10 @@
 using System;
 using System.Web;
-using Zenvalix.EntitiesV2;
-using Zenvalix.Pipelines.CreateBasket;
-using Zenvalix.Settings;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Pipelines.CreateBasket;
+using ZenvaLix.Settings;
 
-namespace Zenvalix.Pipelines.Transactions.Baskets.CreateBasket
+namespace ZenvaLix.Pipelines.Transactions.Baskets.CreateBasket
 {
     /// <summary>
     /// Stores the new basket's id in the basketid cookie, which expires after the configured number

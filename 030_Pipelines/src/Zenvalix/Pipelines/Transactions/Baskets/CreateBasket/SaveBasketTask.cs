@@ -1,8 +1,8 @@
-using Zenvalix.EntitiesV2;
-using Zenvalix.Infrastructure;
-using Zenvalix.Pipelines.CreateBasket;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Infrastructure;
+using ZenvaLix.Pipelines.CreateBasket;
 
-namespace Zenvalix.Pipelines.Transactions.Baskets.CreateBasket
+namespace ZenvaLix.Pipelines.Transactions.Baskets.CreateBasket
 {
     /// <summary>
     /// Pipeline step that persists the basket built earlier in the create-basket pipeline, so it

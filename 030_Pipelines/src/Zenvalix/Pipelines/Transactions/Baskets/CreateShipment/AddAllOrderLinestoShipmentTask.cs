@@ -1,6 +1,6 @@
-using Zenvalix.Pipelines.CreateShipment;
+using ZenvaLix.Pipelines.CreateShipment;
 
-namespace Zenvalix.Pipelines.Transactions.Baskets.CreateShipment
+namespace ZenvaLix.Pipelines.Transactions.Baskets.CreateShipment
 {
     /// <summary>
     /// Adds every order line to the shipment created earlier in this pipeline, so it must run after

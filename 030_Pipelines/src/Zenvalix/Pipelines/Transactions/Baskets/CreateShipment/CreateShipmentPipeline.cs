@@ -1,7 +1,7 @@
-using Zenvalix.Infrastructure.Logging;
-using Zenvalix.Pipelines.CreateShipment;
+using ZenvaLix.Infrastructure.Logging;
+using ZenvaLix.Pipelines.CreateShipment;
 
-namespace Zenvalix.Pipelines.Transactions.Baskets.CreateShipment
+namespace ZenvaLix.Pipelines.Transactions.Baskets.CreateShipment
 {
     /// <summary>
     /// Runs the shipment creation tasks in the order they are passed in.

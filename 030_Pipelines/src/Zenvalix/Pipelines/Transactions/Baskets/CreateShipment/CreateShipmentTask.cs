@@ -1,12 +1,12 @@
 using System;
 using System.Linq;
-using Zenvalix.Api;
-using Zenvalix.EntitiesV2;
-using Zenvalix.Infrastructure.Components.Windsor;
-using Zenvalix.Infrastructure.Globalization;
-using Zenvalix.Pipelines.CreateShipment;
+using ZenvaLix.Api;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Infrastructure.Components.Windsor;
+using ZenvaLix.Infrastructure.Globalization;
+using ZenvaLix.Pipelines.CreateShipment;
 
-namespace Zenvalix.Pipelines.Transactions.Baskets.CreateShipment
+namespace ZenvaLix.Pipelines.Transactions.Baskets.CreateShipment
 {
     /// <summary>
     /// Creates or overwrites a shipment on the order with a localized name, a delivery note and the

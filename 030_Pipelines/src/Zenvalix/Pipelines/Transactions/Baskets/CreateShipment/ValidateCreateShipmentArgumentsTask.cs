@@ -1,7 +1,7 @@
 using System;
-using Zenvalix.Pipelines.CreateShipment;
+using ZenvaLix.Pipelines.CreateShipment;
 
-namespace Zenvalix.Pipelines.Transactions.Baskets.CreateShipment
+namespace ZenvaLix.Pipelines.Transactions.Baskets.CreateShipment
 {
     /// <summary>
     /// Requires the request, the response, the shipping method, the purchase order and the shipping

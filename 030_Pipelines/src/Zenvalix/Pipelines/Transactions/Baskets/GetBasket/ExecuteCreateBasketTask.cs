@@ -1,7 +1,7 @@
-using Zenvalix.Pipelines.CreateBasket;
-using Zenvalix.Pipelines.GetBasket;
+using ZenvaLix.Pipelines.CreateBasket;
+using ZenvaLix.Pipelines.GetBasket;
 
-namespace Zenvalix.Pipelines.Transactions.Baskets.GetBasket
+namespace ZenvaLix.Pipelines.Transactions.Baskets.GetBasket
 {
     /// <summary>
     /// Creates a basket only when no earlier task found one and the request asks for creation.

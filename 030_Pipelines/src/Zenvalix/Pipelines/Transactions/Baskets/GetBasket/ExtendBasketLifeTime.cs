@@ -1,9 +1,9 @@
 using System;
 using System.Web;
-using Zenvalix.Pipelines.GetBasket;
-using Zenvalix.Settings;
+using ZenvaLix.Pipelines.GetBasket;
+using ZenvaLix.Settings;
 
-namespace Zenvalix.Pipelines.Transactions.Baskets.GetBasket
+namespace ZenvaLix.Pipelines.Transactions.Baskets.GetBasket
 {
     /// <summary>
     /// Writes or refreshes the basketid cookie so the basket outlives the current request.

@@ -1,6 +1,6 @@
-using Zenvalix.Pipelines.GetBasket;
+using ZenvaLix.Pipelines.GetBasket;
 
-namespace Zenvalix.Pipelines.Transactions.Baskets.GetBasket
+namespace ZenvaLix.Pipelines.Transactions.Baskets.GetBasket
 {
     /// <summary>
     /// Runs the basket lookup tasks in the order they are passed in.

@@ -1,10 +1,10 @@
 using System;
 using System.Linq;
 using System.Web;
-using Zenvalix.EntitiesV2;
-using Zenvalix.Pipelines.GetBasket;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Pipelines.GetBasket;
 
-namespace Zenvalix.Pipelines.Transactions.Baskets.GetBasket
+namespace ZenvaLix.Pipelines.Transactions.Baskets.GetBasket
 {
     /// <summary>
     /// Loads the basket whose id is held in the basketid cookie.
@@ -38,7 +38,7 @@ namespace Zenvalix.Pipelines.Transactions.Baskets.GetBasket
 
         private PurchaseOrder GetPurchaseOrder(Guid basketId)
         {
-            return _orderRepository.Select(new Zenvalix.EntitiesV2.Queries.Orders.SingleBasketQuery(basketId)).FirstOrDefault();
+            return _orderRepository.Select(new ZenvaLix.EntitiesV2.Queries.Orders.SingleBasketQuery(basketId)).FirstOrDefault();
         }
 
         private Guid GetBasketId()

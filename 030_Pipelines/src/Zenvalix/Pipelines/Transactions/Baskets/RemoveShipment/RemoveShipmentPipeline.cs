@@ -1,7 +1,7 @@
-using Zenvalix.Infrastructure.Logging;
-using Zenvalix.Pipelines.RemoveShipment;
+using ZenvaLix.Infrastructure.Logging;
+using ZenvaLix.Pipelines.RemoveShipment;
 
-namespace Zenvalix.Pipelines.Transactions.Baskets.RemoveShipment
+namespace ZenvaLix.Pipelines.Transactions.Baskets.RemoveShipment
 {
     /// <summary>
     /// Runs the shipment removal tasks in the order they are passed in.

@@ -1,7 +1,7 @@
-using Zenvalix.EntitiesV2;
-using Zenvalix.Pipelines.RemoveShipment;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Pipelines.RemoveShipment;
 
-namespace Zenvalix.Pipelines.Transactions.Baskets.RemoveShipment
+namespace ZenvaLix.Pipelines.Transactions.Baskets.RemoveShipment
 {
     /// <summary>
     /// Detaches the shipment from its order and returns the order in the response.

@@ -1,7 +1,7 @@
 using System;
-using Zenvalix.Pipelines.RemoveShipment;
+using ZenvaLix.Pipelines.RemoveShipment;
 
-namespace Zenvalix.Pipelines.Transactions.Baskets.RemoveShipment
+namespace ZenvaLix.Pipelines.Transactions.Baskets.RemoveShipment
 {
     /// <summary>
     /// Checks that the request, the response, the purchase order and the shipment are all present

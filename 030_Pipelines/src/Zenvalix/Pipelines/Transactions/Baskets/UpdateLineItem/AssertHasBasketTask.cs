@@ -1,9 +1,9 @@
 using System;
-using Zenvalix.Api;
-using Zenvalix.Pipelines.UpdateLineItem;
-using Zenvalix.Xslt.Resources;
+using ZenvaLix.Api;
+using ZenvaLix.Pipelines.UpdateLineItem;
+using ZenvaLix.Xslt.Resources;
 
-namespace Zenvalix.Pipelines.Transactions.Baskets.UpdateLineItem
+namespace ZenvaLix.Pipelines.Transactions.Baskets.UpdateLineItem
 {
     /// <summary>
     /// Stops the update with an exception when the current order context has no basket.

@@ -1,6 +1,6 @@
-using Zenvalix.Pipelines.UpdateLineItem;
+using ZenvaLix.Pipelines.UpdateLineItem;
 
-namespace Zenvalix.Pipelines.Transactions.Baskets.UpdateLineItem
+namespace ZenvaLix.Pipelines.Transactions.Baskets.UpdateLineItem
 {
     /// <summary>
     /// Removes the line from its order when the requested quantity is zero or negative.

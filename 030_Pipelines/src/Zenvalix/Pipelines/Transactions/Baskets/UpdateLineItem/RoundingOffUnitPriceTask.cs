@@ -1,7 +1,7 @@
-using Zenvalix.Pipelines.UpdateLineItem;
-using Zenvalix.Transactions;
+using ZenvaLix.Pipelines.UpdateLineItem;
+using ZenvaLix.Transactions;
 
-namespace Zenvalix.Pipelines.Transactions.Baskets.UpdateLineItem
+namespace ZenvaLix.Pipelines.Transactions.Baskets.UpdateLineItem
 {
     /// <summary>
     /// Rounds the line's unit price in place. Lines with a quantity of zero or less are skipped,

@@ -1,7 +1,7 @@
-using Zenvalix.EntitiesV2;
-using Zenvalix.Pipelines.UpdateLineItem;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Pipelines.UpdateLineItem;
 
-namespace Zenvalix.Pipelines.Transactions.Baskets.UpdateLineItem
+namespace ZenvaLix.Pipelines.Transactions.Baskets.UpdateLineItem
 {
     /// <summary>
     /// Saves the whole purchase order that owns the line, so it also persists removals made earlier

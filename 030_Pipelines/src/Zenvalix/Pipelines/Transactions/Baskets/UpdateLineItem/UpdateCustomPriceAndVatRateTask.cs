@@ -1,10 +1,10 @@
-using Zenvalix.Constants;
-using Zenvalix.EntitiesV2;
-using Zenvalix.Pipelines.UpdateLineItem;
-using Zenvalix.Xslt.Resources;
+using ZenvaLix.Constants;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Pipelines.UpdateLineItem;
+using ZenvaLix.Xslt.Resources;
 using System;
 
-namespace Zenvalix.Pipelines.Transactions.Baskets.UpdateLineItem
+namespace ZenvaLix.Pipelines.Transactions.Baskets.UpdateLineItem
 {
     /// <summary>
     /// Applies a custom price and VAT rate to a line; a null value leaves that field as it is.
@@ -29,15 +29,15 @@ namespace Zenvalix.Pipelines.Transactions.Baskets.UpdateLineItem
                 subject.Request.OrderLine.Price = subject.Request.Price.Value;
                 // Updates the flag if the property already exists, which avoids adding a second
                 // property with the same key.
-                if (subject.Request.OrderLine[Zenvalix.Constants.Transactions.HasCustomPrice] != null)
+                if (subject.Request.OrderLine[ZenvaLix.Constants.Transactions.HasCustomPrice] != null)
                 {
-                    subject.Request.OrderLine[Zenvalix.Constants.Transactions.HasCustomPrice] = true.ToString();
+                    subject.Request.OrderLine[ZenvaLix.Constants.Transactions.HasCustomPrice] = true.ToString();
                 }
                 else
                 {
                     subject.Request.OrderLine.AddOrderProperty(new OrderProperty()
                     {
-                        Key = Zenvalix.Constants.Transactions.HasCustomPrice,
+                        Key = ZenvaLix.Constants.Transactions.HasCustomPrice,
                         Value = true.ToString()
                     });
                 }

@@ -1,7 +1,7 @@
-using Zenvalix.Infrastructure.Logging;
-using Zenvalix.Pipelines.UpdateLineItem;
+using ZenvaLix.Infrastructure.Logging;
+using ZenvaLix.Pipelines.UpdateLineItem;
 
-namespace Zenvalix.Pipelines.Transactions.Baskets.UpdateLineItem
+namespace ZenvaLix.Pipelines.Transactions.Baskets.UpdateLineItem
 {
     /// <summary>
     /// Runs the line item update tasks in the order they are passed in.

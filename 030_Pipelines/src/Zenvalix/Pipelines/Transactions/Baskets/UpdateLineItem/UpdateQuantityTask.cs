@@ -1,6 +1,6 @@
-using Zenvalix.Pipelines.UpdateLineItem;
+using ZenvaLix.Pipelines.UpdateLineItem;
 
-namespace Zenvalix.Pipelines.Transactions.Baskets.UpdateLineItem
+namespace ZenvaLix.Pipelines.Transactions.Baskets.UpdateLineItem
 {
     /// <summary>
     /// Quantities of zero or less are not written, because the line is removed instead.

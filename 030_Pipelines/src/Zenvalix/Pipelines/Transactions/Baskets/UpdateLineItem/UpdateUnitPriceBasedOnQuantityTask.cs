@@ -1,14 +1,14 @@
 using System.Collections.Generic;
 using System.Linq;
-using Zenvalix.Api;
-using Zenvalix.Catalog;
-using Zenvalix.Catalog.Models;
-using Zenvalix.Constants;
-using Zenvalix.EntitiesV2;
-using Zenvalix.EntitiesV2.Queries;
-using Zenvalix.Pipelines.UpdateLineItem;
+using ZenvaLix.Api;
+using ZenvaLix.Catalog;
+using ZenvaLix.Catalog.Models;
+using ZenvaLix.Constants;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.EntitiesV2.Queries;
+using ZenvaLix.Pipelines.UpdateLineItem;
 
-namespace Zenvalix.Pipelines.Transactions.Baskets.UpdateLineItem
+namespace ZenvaLix.Pipelines.Transactions.Baskets.UpdateLineItem
 {
     /// <summary>
     /// Sets a line's unit price from the quantity-based price of its product in the current price
@@ -61,9 +61,9 @@ namespace Zenvalix.Pipelines.Transactions.Baskets.UpdateLineItem
         {
             // The property is stored as a string, so only the exact text of true.ToString() counts
             // as a custom price.
-            if (subject.Request.OrderLine[Zenvalix.Constants.Transactions.HasCustomPrice] != null)
+            if (subject.Request.OrderLine[ZenvaLix.Constants.Transactions.HasCustomPrice] != null)
             {
-                return subject.Request.OrderLine[Zenvalix.Constants.Transactions.HasCustomPrice] == true.ToString();
+                return subject.Request.OrderLine[ZenvaLix.Constants.Transactions.HasCustomPrice] == true.ToString();
             }
             return false;
         }

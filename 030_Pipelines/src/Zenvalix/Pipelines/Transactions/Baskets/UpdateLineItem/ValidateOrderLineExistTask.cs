@@ -1,8 +1,8 @@
 using System;
-using Zenvalix.Pipelines.Resources;
-using Zenvalix.Pipelines.UpdateLineItem;
+using ZenvaLix.Pipelines.Resources;
+using ZenvaLix.Pipelines.UpdateLineItem;
 
-namespace Zenvalix.Pipelines.Transactions.Baskets.UpdateLineItem
+namespace ZenvaLix.Pipelines.Transactions.Baskets.UpdateLineItem
 {
     /// <summary>
     /// Fails the update when the request carries no order line.

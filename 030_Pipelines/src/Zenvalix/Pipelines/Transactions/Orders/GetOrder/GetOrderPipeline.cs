@@ -1,7 +1,7 @@
-using Zenvalix.Infrastructure.Logging;
-using Zenvalix.Pipelines.GetOrder;
+using ZenvaLix.Infrastructure.Logging;
+using ZenvaLix.Pipelines.GetOrder;
 
-namespace Zenvalix.Pipelines.Transactions.Orders.GetOrder
+namespace ZenvaLix.Pipelines.Transactions.Orders.GetOrder
 {
     /// <summary>
     /// Runs the given tasks in order to load an order into the response.

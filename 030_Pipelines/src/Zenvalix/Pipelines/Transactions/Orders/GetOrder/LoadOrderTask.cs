@@ -1,18 +1,18 @@
-using Zenvalix.Api;
-using Zenvalix.EntitiesV2;
-using Zenvalix.EntitiesV2.Queries.Orders;
-using Zenvalix.Infrastructure;
-using Zenvalix.Security;
-using Zenvalix.Xslt.Resources;
+using ZenvaLix.Api;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.EntitiesV2.Queries.Orders;
+using ZenvaLix.Infrastructure;
+using ZenvaLix.Security;
+using ZenvaLix.Xslt.Resources;
 using System;
 using System.Configuration;
 using System.Linq;
 using System.Web;
 
-namespace Zenvalix.Pipelines.Transactions.Orders.GetOrder
+namespace ZenvaLix.Pipelines.Transactions.Orders.GetOrder
 {
     public class LoadOrderTask :
-        IPipelineTask<IPipelineArgs<Zenvalix.Pipelines.GetOrder.GetOrderRequest, Zenvalix.Pipelines.GetOrder.GetOrderResponse>>
+        IPipelineTask<IPipelineArgs<ZenvaLix.Pipelines.GetOrder.GetOrderRequest, ZenvaLix.Pipelines.GetOrder.GetOrderResponse>>
     {
         private readonly IMemberService _memberService;
         private readonly IRepository<PurchaseOrder> _orderRepository;
@@ -29,7 +29,7 @@ namespace Zenvalix.Pipelines.Transactions.Orders.GetOrder
         /// Executes the specified subject.
         /// </summary>
         /// <param name="subject">The subject.</param>
-        public PipelineExecutionResult Execute(IPipelineArgs<Zenvalix.Pipelines.GetOrder.GetOrderRequest, Zenvalix.Pipelines.GetOrder.GetOrderResponse> subject)
+        public PipelineExecutionResult Execute(IPipelineArgs<ZenvaLix.Pipelines.GetOrder.GetOrderRequest, ZenvaLix.Pipelines.GetOrder.GetOrderResponse> subject)
         {
             // At least one of id or number is needed; when both are given, an order matching
             // either one is returned.
@@ -52,7 +52,7 @@ namespace Zenvalix.Pipelines.Transactions.Orders.GetOrder
             // logged-in member.
             if (subject.Request.ValidateForCurrentMember && !_memberService.IsLoggedIn())
             {
-                throw new ArgumentException(Zenvalix.Xslt.Resources.ErrorMessages.NoMemberLoggedOn);
+                throw new ArgumentException(ZenvaLix.Xslt.Resources.ErrorMessages.NoMemberLoggedOn);
             }
             var purchaseOrder = GetPurchaseOrder(subject.Request.OrderId, subject.Request.OrderNumber);
 

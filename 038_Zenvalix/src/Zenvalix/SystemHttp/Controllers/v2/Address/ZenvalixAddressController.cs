@@ -3,13 +3,13 @@ using System.Threading.Tasks;
 using System.Web.Http;
 using System.Web.Http.Results;
 using System.Collections.Generic;
-using Zenvalix.Catalog.Models;
-using Zenvalix.Marketing.Models;
-using Zenvalix.Mappers;
-using Zenvalix.SystemHttp.Attributes;
-using Zenvalix.SystemHttp.Helpers;
+using ZenvaLix.Catalog.Models;
+using ZenvaLix.Marketing.Models;
+using ZenvaLix.Mappers;
+using ZenvaLix.SystemHttp.Attributes;
+using ZenvaLix.SystemHttp.Helpers;
 
-namespace Zenvalix.SystemHttp.Controllers.v2.Address
+namespace ZenvaLix.SystemHttp.Controllers.v2.Address
 {
     /// <summary>
     /// Every action needs a signed-in user and runs under the user's culture.

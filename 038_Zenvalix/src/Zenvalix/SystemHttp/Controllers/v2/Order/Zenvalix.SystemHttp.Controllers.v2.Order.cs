@@ -2,27 +2,27 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net.Http;
 using Castle.Core.Internal;
-using Zenvalix.Extensions;
-using Zenvalix.Security.Transactions;
+using ZenvaLix.Extensions;
+using ZenvaLix.Security.Transactions;
 
-namespace Zenvalix.SystemHttp.Controllers.v2.Order
+namespace ZenvaLix.SystemHttp.Controllers.v2.Order
 {
-    [Zenvalix.SystemHttp.Attributes.IsAuthenticated]
-    [Zenvalix.SystemHttp.Attributes.EnsureUserCulture]
+    [ZenvaLix.SystemHttp.Attributes.IsAuthenticated]
+    [ZenvaLix.SystemHttp.Attributes.EnsureUserCulture]
     [System.Web.Http.RoutePrefix("Zenvalixapi/v2/orders")]
-    public class ZenvalixOrderController : Zenvalix.SystemHttp.Controllers.v2.ZenvalixApiBaseController
+    public class ZenvalixOrderController : ZenvaLix.SystemHttp.Controllers.v2.ZenvalixApiBaseController
     {
         /// <summary>
         /// The service is resolved from the object factory on each access, not held in a field, so
         /// every use gets whatever instance the container hands out.
         /// </summary>
-        public Zenvalix.Infrastructure.Logging.ILoggingService LoggerService { get { return Zenvalix.Infrastructure.ObjectFactory.Instance.Resolve<Zenvalix.Infrastructure.Logging.ILoggingService>(); } }
-        public Zenvalix.Transactions.Orders.IOrderService OrderService { get { return Zenvalix.Infrastructure.ObjectFactory.Instance.Resolve<Zenvalix.Transactions.Orders.IOrderService>(); } }
-        public Zenvalix.Infrastructure.Runtime.IPathService PathService { get { return Zenvalix.Infrastructure.ObjectFactory.Instance.Resolve<Zenvalix.Infrastructure.Runtime.IPathService>(); } }
+        public ZenvaLix.Infrastructure.Logging.ILoggingService LoggerService { get { return ZenvaLix.Infrastructure.ObjectFactory.Instance.Resolve<ZenvaLix.Infrastructure.Logging.ILoggingService>(); } }
+        public ZenvaLix.Transactions.Orders.IOrderService OrderService { get { return ZenvaLix.Infrastructure.ObjectFactory.Instance.Resolve<ZenvaLix.Transactions.Orders.IOrderService>(); } }
+        public ZenvaLix.Infrastructure.Runtime.IPathService PathService { get { return ZenvaLix.Infrastructure.ObjectFactory.Instance.Resolve<ZenvaLix.Infrastructure.Runtime.IPathService>(); } }
         
         [System.Web.Http.Route("{cultureCode}")]
         [System.Web.Http.HttpPost]
-        public async System.Threading.Tasks.Task<System.Web.Http.IHttpActionResult> CreateOrder ([System.Web.Http.FromBody] Zenvalix.Transactions.Orders.Models.CreateOrderRequest createOrderRequest, [System.Web.Http.FromUri] string cultureCode)
+        public async System.Threading.Tasks.Task<System.Web.Http.IHttpActionResult> CreateOrder ([System.Web.Http.FromBody] ZenvaLix.Transactions.Orders.Models.CreateOrderRequest createOrderRequest, [System.Web.Http.FromUri] string cultureCode)
         {
             // Order creation, unlike the read endpoints, refuses an unparseable culture, because
             // the parsed CultureInfo is stored on the new order.
@@ -41,7 +41,7 @@ namespace Zenvalix.SystemHttp.Controllers.v2.Order
                 // the body.
                 createOrderRequest.Culture = cultureInfo;
                 var result = OrderService.Create(createOrderRequest);
-                return new System.Web.Http.Results.ResponseMessageResult(await Json(result, Zenvalix.SystemHttp.Helpers.ViewHelpers.CamelCase).ExecuteAsync(System.Threading.CancellationToken.None));
+                return new System.Web.Http.Results.ResponseMessageResult(await Json(result, ZenvaLix.SystemHttp.Helpers.ViewHelpers.CamelCase).ExecuteAsync(System.Threading.CancellationToken.None));
             });
         }
         
@@ -49,12 +49,12 @@ namespace Zenvalix.SystemHttp.Controllers.v2.Order
         /// This is virtual so derived controllers can add rules. The base rule only requires a
         /// non-blank order number, which means null, empty or whitespace is rejected.
         /// </summary>
-        protected virtual void ValidateCreateOrderRequest(Zenvalix.Transactions.Orders.Models.CreateOrderRequest createOrderRequest)
+        protected virtual void ValidateCreateOrderRequest(ZenvaLix.Transactions.Orders.Models.CreateOrderRequest createOrderRequest)
         {
             // must have an order number
             if (string.IsNullOrWhiteSpace(createOrderRequest.OrderNumber))
             {
-                throw new Zenvalix.Exceptions.ValidationException("An order must have an order number");
+                throw new ZenvaLix.Exceptions.ValidationException("An order must have an order number");
             }
 
             var store = createOrderRequest.Store;
@@ -92,9 +92,9 @@ namespace Zenvalix.SystemHttp.Controllers.v2.Order
                 var orderGetResult = OrderService.GetOrder(orderGuid);
 
                 // Get order status
-                var orderRequest = new global::Zenvalix.Transactions.Orders.Models.GetOrderStatusRequest(orderGuid, orderGetResult.Store.Guid, startAt, limit);
+                var orderRequest = new global::ZenvaLix.Transactions.Orders.Models.GetOrderStatusRequest(orderGuid, orderGetResult.Store.Guid, startAt, limit);
                 var orderStatusList = OrderService.GetAllowedStatusesExisting(orderRequest);
-                var response = await Json(orderStatusList.OrderStatuses, Zenvalix.SystemHttp.Helpers.ViewHelpers.CamelCase).ExecuteAsync(System.Threading.CancellationToken.None);
+                var response = await Json(orderStatusList.OrderStatuses, ZenvaLix.SystemHttp.Helpers.ViewHelpers.CamelCase).ExecuteAsync(System.Threading.CancellationToken.None);
                 // Paging clients read the full count from this header because the body holds only
                 // the requested slice of statuses.
                 response.Headers.Add("X-total-count", orderStatusList.TotalCount.ToString());
@@ -127,7 +127,7 @@ namespace Zenvalix.SystemHttp.Controllers.v2.Order
                 // consistent paging values.
                 if (store == null)
                 {
-                    var noStoreResponse = await Json(System.Array.Empty<object>(), Zenvalix.SystemHttp.Helpers.ViewHelpers.CamelCase).ExecuteAsync(System.Threading.CancellationToken.None);
+                    var noStoreResponse = await Json(System.Array.Empty<object>(), ZenvaLix.SystemHttp.Helpers.ViewHelpers.CamelCase).ExecuteAsync(System.Threading.CancellationToken.None);
                     noStoreResponse.Headers.Add("X-total-count", "0");
                     noStoreResponse.Headers.Add("X-result-count", "0");
                     return new System.Web.Http.Results.ResponseMessageResult(noStoreResponse);
@@ -136,20 +136,20 @@ namespace Zenvalix.SystemHttp.Controllers.v2.Order
                 // Both bounds are converted to UTC before the query. A DateTime with Kind
                 // Unspecified is treated as local time by ToUniversalTime, so the server's time
                 // zone shifts unzoned dates from the query string.
-                var request = new Zenvalix.Orders.Models.GetAllOrdersRequest(limit, startAt, searchTerm, store.Value, statuses, from?.ToUniversalTime(), to?.ToUniversalTime());
+                var request = new ZenvaLix.Orders.Models.GetAllOrdersRequest(limit, startAt, searchTerm, store.Value, statuses, from?.ToUniversalTime(), to?.ToUniversalTime());
                 var response = OrderService.GetMany(request);
                 var dataItems = new System.Collections.Generic.List<dynamic>();
-                var dataMapper = new Zenvalix.Mappers.EntityDataMapper();
+                var dataMapper = new ZenvaLix.Mappers.EntityDataMapper();
                 foreach (var order in response.Orders)
                 {
                     System.Dynamic.ExpandoObject data = new System.Dynamic.ExpandoObject();
 
                     data = dataMapper.AddMeta(data, order, "order");
-                    data = new Zenvalix.Mappers.OrderDataMapper().AddBuiltInProperties(data, order);
+                    data = new ZenvaLix.Mappers.OrderDataMapper().AddBuiltInProperties(data, order);
                     dataItems.Add(data);
                 }
 
-                var result = await Json(dataItems, Zenvalix.SystemHttp.Helpers.ViewHelpers.CamelCase).ExecuteAsync(System.Threading.CancellationToken.None);
+                var result = await Json(dataItems, ZenvaLix.SystemHttp.Helpers.ViewHelpers.CamelCase).ExecuteAsync(System.Threading.CancellationToken.None);
                 // X-total-count carries response.TotalCount and X-result-count carries
                 // FilteredTotalCount. Both go out even when the page body is shorter than either
                 // count.
@@ -175,7 +175,7 @@ namespace Zenvalix.SystemHttp.Controllers.v2.Order
                 var request = OrderService.GetOrder(orderGuid);
                 System.Dynamic.ExpandoObject data = new System.Dynamic.ExpandoObject();
 
-                var mapper = new Zenvalix.Mappers.EntityDataMapper();
+                var mapper = new ZenvaLix.Mappers.EntityDataMapper();
                 var path = PathService.GetPath();
                 // Substring(1) drops the first character of the path before the edit page link is
                 // appended. An empty path would throw here, and that exception is translated by
@@ -184,8 +184,8 @@ namespace Zenvalix.SystemHttp.Controllers.v2.Order
                 // Unlike the list endpoint, this is the only AddMeta call that passes a URL, so a
                 // single order carries a link to its edit page.
                 data = mapper.AddMeta(data, request.Order, "order", url);
-                data = new Zenvalix.Mappers.OrderDataMapper().AddBuiltInProperties(data, request.Order);
-                return new System.Web.Http.Results.ResponseMessageResult(await Json((System.Dynamic.ExpandoObject)data, Zenvalix.SystemHttp.Helpers.ViewHelpers.CamelCase).ExecuteAsync(System.Threading.CancellationToken.None));
+                data = new ZenvaLix.Mappers.OrderDataMapper().AddBuiltInProperties(data, request.Order);
+                return new System.Web.Http.Results.ResponseMessageResult(await Json((System.Dynamic.ExpandoObject)data, ZenvaLix.SystemHttp.Helpers.ViewHelpers.CamelCase).ExecuteAsync(System.Threading.CancellationToken.None));
             });
         }
         
@@ -211,14 +211,14 @@ namespace Zenvalix.SystemHttp.Controllers.v2.Order
 
             return await TranslatingExceptionToHttpStatusAsync(async () =>
             {
-                var response = OrderService.GetAllowedStatuses(new global::Zenvalix.Transactions.Orders.Models.GetOrderStatusNewRequest()
+                var response = OrderService.GetAllowedStatuses(new global::ZenvaLix.Transactions.Orders.Models.GetOrderStatusNewRequest()
                 {
                     IsInitialOrder = initial,
                     StartAt = startAt,
                     Limit = limit,
                 });
                 
-                var result =  await Json(response.OrderStatuses, Zenvalix.SystemHttp.Helpers.ViewHelpers.CamelCase).ExecuteAsync(System.Threading.CancellationToken.None);
+                var result =  await Json(response.OrderStatuses, ZenvaLix.SystemHttp.Helpers.ViewHelpers.CamelCase).ExecuteAsync(System.Threading.CancellationToken.None);
                 result.Headers.Add("X-total-count", response.TotalCount.ToString());
                 return new System.Web.Http.Results.ResponseMessageResult(result);
             });
@@ -249,7 +249,7 @@ namespace Zenvalix.SystemHttp.Controllers.v2.Order
             // This uses the synchronous translating wrapper because nothing here is awaited.
             return TranslatingExceptionToHttpStatus(() =>
             {
-                var getOrderRequest = new Zenvalix.Transactions.Orders.Models.UpdateOrdersRequest()
+                var getOrderRequest = new ZenvaLix.Transactions.Orders.Models.UpdateOrdersRequest()
                 {
                     OrderGuids = guids.ToList(),
                     Request = request
@@ -259,7 +259,7 @@ namespace Zenvalix.SystemHttp.Controllers.v2.Order
                 // the caller has to inspect each entry.
                 var response = OrderService.Update(getOrderRequest);
 
-                return Json<System.Collections.Generic.IReadOnlyCollection<Zenvalix.Catalog.Models.OperationResponse>>(response, Zenvalix.SystemHttp.Helpers.ViewHelpers.CamelCase);
+                return Json<System.Collections.Generic.IReadOnlyCollection<ZenvaLix.Catalog.Models.OperationResponse>>(response, ZenvaLix.SystemHttp.Helpers.ViewHelpers.CamelCase);
             });
         }
 
@@ -279,7 +279,7 @@ namespace Zenvalix.SystemHttp.Controllers.v2.Order
                 var response = OrderService.GetOrderBilling(request);
                 
                 var dataItems = new System.Collections.Generic.List<IDictionary<string, object>>();
-                var dataMapper = new Zenvalix.Mappers.AddressDataMapper();
+                var dataMapper = new ZenvaLix.Mappers.AddressDataMapper();
                 // Only the first billing address is mapped, even if the service returns several.
                 // If Items is empty, FirstOrDefault passes null to the mapper. If the response or
                 // Items is null, the body is an empty array.
@@ -288,7 +288,7 @@ namespace Zenvalix.SystemHttp.Controllers.v2.Order
                     dataItems.Add(dataMapper.AddBuiltInProperties(new System.Collections.Generic.Dictionary<string, object>(),response.Items.FirstOrDefault()));
                 }
 
-                return new System.Web.Http.Results.ResponseMessageResult(await Json(dataItems, Zenvalix.SystemHttp.Helpers.ViewHelpers.CamelCase).ExecuteAsync(System.Threading.CancellationToken.None));
+                return new System.Web.Http.Results.ResponseMessageResult(await Json(dataItems, ZenvaLix.SystemHttp.Helpers.ViewHelpers.CamelCase).ExecuteAsync(System.Threading.CancellationToken.None));
             });
         }
 
@@ -304,7 +304,7 @@ namespace Zenvalix.SystemHttp.Controllers.v2.Order
 
             return TranslatingExceptionToHttpStatus(() =>
             {
-                var updateBillingRequest = new Zenvalix.Marketing.Models.UpdateBillingRequest(orderGuid, request);
+                var updateBillingRequest = new ZenvaLix.Marketing.Models.UpdateBillingRequest(orderGuid, request);
 
                 OrderService.UpdateBilling(updateBillingRequest);
 
@@ -329,7 +329,7 @@ namespace Zenvalix.SystemHttp.Controllers.v2.Order
             // the two must be kept in step.
             return Json(new[]
             {
-                new Zenvalix.SystemHttp.Models.Definition() { Guid = new System.Guid("6D6D7911-3B95-4409-AF4B-FDDB6E66DFC4"), Name = "OrderDefinition"}
+                new ZenvaLix.SystemHttp.Models.Definition() { Guid = new System.Guid("6D6D7911-3B95-4409-AF4B-FDDB6E66DFC4"), Name = "OrderDefinition"}
             });
         }
         
@@ -347,16 +347,16 @@ namespace Zenvalix.SystemHttp.Controllers.v2.Order
                 // The list is declared dynamic so that AddRange binds at runtime to whatever
                 // sequence type MapDefinitions returns.
                 dynamic dataItems = new System.Collections.Generic.List<dynamic>();
-                var definitionQuery = new Zenvalix.Catalog.Models.EntityDefinitionsAndDefinitionFieldsQueryResult();
-                definitionQuery.Items.Add(new Zenvalix.Catalog.Models.EntityDefinitionsAndDefinitionFieldsQueryResult.Item
+                var definitionQuery = new ZenvaLix.Catalog.Models.EntityDefinitionsAndDefinitionFieldsQueryResult();
+                definitionQuery.Items.Add(new ZenvaLix.Catalog.Models.EntityDefinitionsAndDefinitionFieldsQueryResult.Item
                 {
                     DefinitionName = "OrderDefinition",
                     DefinitionGuid = new System.Guid("6D6D7911-3B95-4409-AF4B-FDDB6E66DFC4")
                 });
-                var mappedDefinitions = new Zenvalix.SystemHttp.Mappers.OrderMetaMapper().MapDefinitions(definitionQuery);
+                var mappedDefinitions = new ZenvaLix.SystemHttp.Mappers.OrderMetaMapper().MapDefinitions(definitionQuery);
                 dataItems.AddRange(mappedDefinitions);
 
-                System.Net.Http.HttpResponseMessage response = await Json(dataItems, Zenvalix.SystemHttp.Helpers.ViewHelpers.CamelCase).ExecuteAsync(System.Threading.CancellationToken.None);
+                System.Net.Http.HttpResponseMessage response = await Json(dataItems, ZenvaLix.SystemHttp.Helpers.ViewHelpers.CamelCase).ExecuteAsync(System.Threading.CancellationToken.None);
                 return new System.Web.Http.Results.ResponseMessageResult(response);
             });
         }
@@ -384,7 +384,7 @@ namespace Zenvalix.SystemHttp.Controllers.v2.Order
                 var dataItems = new System.Collections.Generic.List<IDictionary<string, object>>();
                 var totalCount = 0;
                 var resultCount = 0;
-                var mapper = new Zenvalix.Mappers.OrderAuditsDataMapper();
+                var mapper = new ZenvaLix.Mappers.OrderAuditsDataMapper();
                 // A null response still yields a 200 with an empty array and both count headers
                 // set to 0.
                 if(response != null)
@@ -394,7 +394,7 @@ namespace Zenvalix.SystemHttp.Controllers.v2.Order
                     resultCount = response.ResultCount;
                 }
 
-                var result = await Json(dataItems, Zenvalix.SystemHttp.Helpers.ViewHelpers.CamelCase).ExecuteAsync(System.Threading.CancellationToken.None);
+                var result = await Json(dataItems, ZenvaLix.SystemHttp.Helpers.ViewHelpers.CamelCase).ExecuteAsync(System.Threading.CancellationToken.None);
                 result.Headers.Add("X-total-count", totalCount.ToString());
                 result.Headers.Add("X-result-count", resultCount.ToString());
                 return new System.Web.Http.Results.ResponseMessageResult(result);
@@ -407,16 +407,16 @@ namespace Zenvalix.SystemHttp.Controllers.v2.Order
         {
             return await TranslatingExceptionToHttpStatusAsync(async () =>
             {
-                var dataItems = new System.Collections.Generic.List<System.Collections.Generic.Dictionary<string, Zenvalix.Marketing.Models.DefinitionField>>();
-                var definitionQuery = new Zenvalix.Catalog.Models.EntityDefinitionsAndDefinitionFieldsQueryResult();
-                definitionQuery.Items.Add(new Zenvalix.Catalog.Models.EntityDefinitionsAndDefinitionFieldsQueryResult.Item
+                var dataItems = new System.Collections.Generic.List<System.Collections.Generic.Dictionary<string, ZenvaLix.Marketing.Models.DefinitionField>>();
+                var definitionQuery = new ZenvaLix.Catalog.Models.EntityDefinitionsAndDefinitionFieldsQueryResult();
+                definitionQuery.Items.Add(new ZenvaLix.Catalog.Models.EntityDefinitionsAndDefinitionFieldsQueryResult.Item
                 {
                     DefinitionName = "AuditDefinition",
                     DefinitionGuid = new System.Guid("76D2AE95-E141-4327-BE3B-26F703427E7E")
                 });
-                var mappedDefinitions = new Zenvalix.Mappers.AuditMetaMapper().MapDefinitions(definitionQuery);
+                var mappedDefinitions = new ZenvaLix.Mappers.AuditMetaMapper().MapDefinitions(definitionQuery);
                 dataItems.AddRange(mappedDefinitions);
-                var json = await Json(dataItems, Zenvalix.SystemHttp.Helpers.ViewHelpers.CamelCase).ExecuteAsync(System.Threading.CancellationToken.None);
+                var json = await Json(dataItems, ZenvaLix.SystemHttp.Helpers.ViewHelpers.CamelCase).ExecuteAsync(System.Threading.CancellationToken.None);
                 // Definitions do not depend on the user or the order, so the response is marked
                 // publicly cacheable. Any change to the mapped fields can stay stale in shared
                 // caches.
@@ -427,20 +427,20 @@ namespace Zenvalix.SystemHttp.Controllers.v2.Order
         
         [System.Web.Http.Route("{orderGuid:guid}/audits/{cultureCode}")]
         [System.Web.Http.HttpPost]
-        public async System.Threading.Tasks.Task<System.Web.Http.IHttpActionResult> CreateOrderAudit([System.Web.Http.FromUri] System.Guid orderGuid, [System.Web.Http.FromUri] string cultureCode, [System.Web.Http.FromBody] Zenvalix.SystemHttp.Models.CreateOrderAuditRequest request)
+        public async System.Threading.Tasks.Task<System.Web.Http.IHttpActionResult> CreateOrderAudit([System.Web.Http.FromUri] System.Guid orderGuid, [System.Web.Http.FromUri] string cultureCode, [System.Web.Http.FromBody] ZenvaLix.SystemHttp.Models.CreateOrderAuditRequest request)
         {
             return await base.TranslatingExceptionToHttpStatusAsync(async () =>
             {
-                var createOrderAuditRequest = new Zenvalix.Transactions.Orders.Models.CreateOrderAuditRequest()
+                var createOrderAuditRequest = new ZenvaLix.Transactions.Orders.Models.CreateOrderAuditRequest()
                 {
                     OrderGuid = orderGuid,
                     Message = request.Message
                 };
 
                 var response = OrderService.CreateOrderAudit(createOrderAuditRequest);
-                var finalResult = new Zenvalix.SystemHttp.Models.CreateOrderAuditResponse { Guid = response.AuditGuid };
+                var finalResult = new ZenvaLix.SystemHttp.Models.CreateOrderAuditResponse { Guid = response.AuditGuid };
 
-                return new System.Web.Http.Results.ResponseMessageResult(await Json(finalResult, Zenvalix.SystemHttp.Helpers.ViewHelpers.CamelCase).ExecuteAsync(System.Threading.CancellationToken.None));
+                return new System.Web.Http.Results.ResponseMessageResult(await Json(finalResult, ZenvaLix.SystemHttp.Helpers.ViewHelpers.CamelCase).ExecuteAsync(System.Threading.CancellationToken.None));
             });
         }
         
@@ -450,7 +450,7 @@ namespace Zenvalix.SystemHttp.Controllers.v2.Order
         {
             return await base.TranslatingExceptionToHttpStatusAsync(async () =>
             {
-                var deleteOrderLinesRequest = new Zenvalix.Transactions.Orders.Models.DeleteOrderLineRequest()
+                var deleteOrderLinesRequest = new ZenvaLix.Transactions.Orders.Models.DeleteOrderLineRequest()
                 {
                     OrderGuid = orderGuid,
                     OrderLinesGuids = orderLinesGuids.ToArray()
@@ -458,18 +458,18 @@ namespace Zenvalix.SystemHttp.Controllers.v2.Order
                 
                 var response = OrderService.DeleteOrderLines(deleteOrderLinesRequest);
                 
-                return new System.Web.Http.Results.ResponseMessageResult(await Json(response, Zenvalix.SystemHttp.Helpers.ViewHelpers.CamelCase).ExecuteAsync(System.Threading.CancellationToken.None));
+                return new System.Web.Http.Results.ResponseMessageResult(await Json(response, ZenvaLix.SystemHttp.Helpers.ViewHelpers.CamelCase).ExecuteAsync(System.Threading.CancellationToken.None));
 
             });
         }
         
         [System.Web.Http.Route("{orderGuid:guid}/orderLines/{cultureCode}")]
         [System.Web.Http.HttpPost]
-        public async System.Threading.Tasks.Task<System.Web.Http.IHttpActionResult> AddOrderLines([System.Web.Http.FromUri] System.Guid orderGuid, [System.Web.Http.FromUri] string cultureCode, [System.Web.Http.FromBody] Zenvalix.Transactions.Orders.Models.CreateOrderLineRequest request)
+        public async System.Threading.Tasks.Task<System.Web.Http.IHttpActionResult> AddOrderLines([System.Web.Http.FromUri] System.Guid orderGuid, [System.Web.Http.FromUri] string cultureCode, [System.Web.Http.FromBody] ZenvaLix.Transactions.Orders.Models.CreateOrderLineRequest request)
         {
             return await base.TranslatingExceptionToHttpStatusAsync(async () =>
             {
-                var orderLineRequest = new Zenvalix.Transactions.Orders.Models.CreateOrderLineRequest()
+                var orderLineRequest = new ZenvaLix.Transactions.Orders.Models.CreateOrderLineRequest()
                 {
                     OrderGuid = orderGuid,
                     ProductGuids = request?.ProductGuids.ToArray(),
@@ -477,7 +477,7 @@ namespace Zenvalix.SystemHttp.Controllers.v2.Order
                 };
                 var response = OrderService.AddOrderLines(orderLineRequest);
                 
-                return new System.Web.Http.Results.ResponseMessageResult(await Json(response, Zenvalix.SystemHttp.Helpers.ViewHelpers.CamelCase).ExecuteAsync(System.Threading.CancellationToken.None));
+                return new System.Web.Http.Results.ResponseMessageResult(await Json(response, ZenvaLix.SystemHttp.Helpers.ViewHelpers.CamelCase).ExecuteAsync(System.Threading.CancellationToken.None));
             });
         }
         
@@ -495,7 +495,7 @@ namespace Zenvalix.SystemHttp.Controllers.v2.Order
             {
                 // Note the argument order: the line guid comes before the order guid, which is the
                 // reverse of the route.
-                var updateOrderLineRequest = new Zenvalix.Marketing.Models.UpdateOrderLineRequest(orderlineGuid, orderGuid, request);
+                var updateOrderLineRequest = new ZenvaLix.Marketing.Models.UpdateOrderLineRequest(orderlineGuid, orderGuid, request);
 
                 OrderService.Update(updateOrderLineRequest);
 
@@ -524,17 +524,17 @@ namespace Zenvalix.SystemHttp.Controllers.v2.Order
                 var orderLinesResponse = OrderService.GetOrderLines(request);
 
                 var dataItems = new System.Collections.Generic.List<dynamic>();
-                var dataMapper = new Zenvalix.Mappers.EntityDataMapper();
+                var dataMapper = new ZenvaLix.Mappers.EntityDataMapper();
                 foreach (var orderLine in orderLinesResponse.Items)
                 {
                     System.Dynamic.ExpandoObject data = new System.Dynamic.ExpandoObject();
 
                     data = dataMapper.AddMeta(data, orderLine, "orderLine");
-                    data = new Zenvalix.Mappers.OrderLineDataMapper().AddBuiltInProperties(data, orderLine);
+                    data = new ZenvaLix.Mappers.OrderLineDataMapper().AddBuiltInProperties(data, orderLine);
                     dataItems.Add(data);
                 }
 
-                var result = await Json(dataItems, Zenvalix.SystemHttp.Helpers.ViewHelpers.CamelCase).ExecuteAsync(System.Threading.CancellationToken.None);
+                var result = await Json(dataItems, ZenvaLix.SystemHttp.Helpers.ViewHelpers.CamelCase).ExecuteAsync(System.Threading.CancellationToken.None);
                 result.Headers.Add("X-total-count", orderLinesResponse.TotalCount.ToString());
                 // The currency ISO code goes in a header, so the line amounts in the body are read
                 // in that currency.
@@ -562,12 +562,12 @@ namespace Zenvalix.SystemHttp.Controllers.v2.Order
                 };
                 var response = OrderService.GetOrderLine(request);
                 
-                var dataMapper = new Zenvalix.Mappers.EntityDataMapper();
+                var dataMapper = new ZenvaLix.Mappers.EntityDataMapper();
                 System.Dynamic.ExpandoObject data = new System.Dynamic.ExpandoObject();
                 data = dataMapper.AddMeta(data, response, "orderLine");
-                data = new Zenvalix.Mappers.OrderLineDataMapper().AddBuiltInProperties(data, response);
+                data = new ZenvaLix.Mappers.OrderLineDataMapper().AddBuiltInProperties(data, response);
 
-                return new System.Web.Http.Results.ResponseMessageResult(await Json(data, Zenvalix.SystemHttp.Helpers.ViewHelpers.CamelCase).ExecuteAsync(System.Threading.CancellationToken.None));
+                return new System.Web.Http.Results.ResponseMessageResult(await Json(data, ZenvaLix.SystemHttp.Helpers.ViewHelpers.CamelCase).ExecuteAsync(System.Threading.CancellationToken.None));
             });
         }
         
@@ -580,16 +580,16 @@ namespace Zenvalix.SystemHttp.Controllers.v2.Order
                 // This authorization runs inside the wrapper, so the UnauthorizedException it
                 // throws is translated into the HTTP response.
                 AuthorizeOrdersAccess();
-                var dataItems = new System.Collections.Generic.List<System.Collections.Generic.Dictionary<string, Zenvalix.Marketing.Models.DefinitionField>>();
-                var definitionQuery = new Zenvalix.Catalog.Models.EntityDefinitionsAndDefinitionFieldsQueryResult();
-                definitionQuery.Items.Add(new Zenvalix.Catalog.Models.EntityDefinitionsAndDefinitionFieldsQueryResult.Item
+                var dataItems = new System.Collections.Generic.List<System.Collections.Generic.Dictionary<string, ZenvaLix.Marketing.Models.DefinitionField>>();
+                var definitionQuery = new ZenvaLix.Catalog.Models.EntityDefinitionsAndDefinitionFieldsQueryResult();
+                definitionQuery.Items.Add(new ZenvaLix.Catalog.Models.EntityDefinitionsAndDefinitionFieldsQueryResult.Item
                 {
                     DefinitionName = "OrderLineDefinition",
                     DefinitionGuid = new System.Guid("FFD3DBDB-3636-4A8F-851C-C85160E8E49E")
                 });
-                var mappedDefinitions = new Zenvalix.Mappers.OrderlineMetaMapper().MapDefinitions(definitionQuery);
+                var mappedDefinitions = new ZenvaLix.Mappers.OrderlineMetaMapper().MapDefinitions(definitionQuery);
                 dataItems.AddRange(mappedDefinitions);
-                var json = await Json(dataItems, Zenvalix.SystemHttp.Helpers.ViewHelpers.CamelCase).ExecuteAsync(System.Threading.CancellationToken.None);
+                var json = await Json(dataItems, ZenvaLix.SystemHttp.Helpers.ViewHelpers.CamelCase).ExecuteAsync(System.Threading.CancellationToken.None);
                 json.Headers.CacheControl = new System.Net.Http.Headers.CacheControlHeaderValue {Public = true};
                 return new System.Web.Http.Results.ResponseMessageResult(json);
             });
@@ -602,15 +602,15 @@ namespace Zenvalix.SystemHttp.Controllers.v2.Order
             return await TranslatingExceptionToHttpStatusAsync(async () =>
             {
                 AuthorizeOrdersAccess();
-                var dataItems = new System.Collections.Generic.List<Zenvalix.SystemHttp.Models.Definition>()
+                var dataItems = new System.Collections.Generic.List<ZenvaLix.SystemHttp.Models.Definition>()
                 {
-                    new Zenvalix.SystemHttp.Models.Definition()
+                    new ZenvaLix.SystemHttp.Models.Definition()
                     {
                         Guid = new System.Guid("FFD3DBDB-3636-4A8F-851C-C85160E8E49E"),
                         Name = "OrderLineDefinition"
                     }
                 };
-                return new System.Web.Http.Results.ResponseMessageResult(await Json(dataItems, Zenvalix.SystemHttp.Helpers.ViewHelpers.CamelCase).ExecuteAsync(System.Threading.CancellationToken.None));
+                return new System.Web.Http.Results.ResponseMessageResult(await Json(dataItems, ZenvaLix.SystemHttp.Helpers.ViewHelpers.CamelCase).ExecuteAsync(System.Threading.CancellationToken.None));
             });
         }
         
@@ -623,7 +623,7 @@ namespace Zenvalix.SystemHttp.Controllers.v2.Order
         {
             if (!SecurityService.UserCanAccessOrdersForAnyProductCatalogGroup())
             {
-                throw new Zenvalix.Exceptions.UnauthorizedException("Current user does not have sufficient permissions to access order information.");
+                throw new ZenvaLix.Exceptions.UnauthorizedException("Current user does not have sufficient permissions to access order information.");
             }
         }
         
@@ -633,16 +633,16 @@ namespace Zenvalix.SystemHttp.Controllers.v2.Order
         {
             return await TranslatingExceptionToHttpStatusAsync(async () =>
             {
-                var dataItems = new System.Collections.Generic.List<System.Collections.Generic.Dictionary<string, Zenvalix.Marketing.Models.DefinitionField>>();
-                var definitionQuery = new Zenvalix.Catalog.Models.EntityDefinitionsAndDefinitionFieldsQueryResult();
-                definitionQuery.Items.Add(new Zenvalix.Catalog.Models.EntityDefinitionsAndDefinitionFieldsQueryResult.Item
+                var dataItems = new System.Collections.Generic.List<System.Collections.Generic.Dictionary<string, ZenvaLix.Marketing.Models.DefinitionField>>();
+                var definitionQuery = new ZenvaLix.Catalog.Models.EntityDefinitionsAndDefinitionFieldsQueryResult();
+                definitionQuery.Items.Add(new ZenvaLix.Catalog.Models.EntityDefinitionsAndDefinitionFieldsQueryResult.Item
                 {
                     DefinitionName = "DiscountDefinition",
                     DefinitionGuid = new System.Guid("B0B45521-5AF3-4C5F-9F30-DFA1F9893E78")
                 });
-                var mappedDefinitions = new Zenvalix.Mappers.DiscountMetaMapper().MapDefinitions(definitionQuery);
+                var mappedDefinitions = new ZenvaLix.Mappers.DiscountMetaMapper().MapDefinitions(definitionQuery);
                 dataItems.AddRange(mappedDefinitions);
-                var json = await Json(dataItems, Zenvalix.SystemHttp.Helpers.ViewHelpers.CamelCase).ExecuteAsync(System.Threading.CancellationToken.None);
+                var json = await Json(dataItems, ZenvaLix.SystemHttp.Helpers.ViewHelpers.CamelCase).ExecuteAsync(System.Threading.CancellationToken.None);
                 json.Headers.CacheControl = new System.Net.Http.Headers.CacheControlHeaderValue {Public = true};
                 return new System.Web.Http.Results.ResponseMessageResult(json);
             });
@@ -674,7 +674,7 @@ namespace Zenvalix.SystemHttp.Controllers.v2.Order
                 var resultCount = 0;
                 // If the service returns nothing, X-currency is sent as an empty string.
                 var currencyISOCode = "";
-                var mapper = new Zenvalix.Mappers.OrderDiscountsDataMapper();
+                var mapper = new ZenvaLix.Mappers.OrderDiscountsDataMapper();
                 if(response != null)
                 {
                     dataItems.AddRange(response.Items.Select(discount => mapper.AddBuiltInProperties(new System.Collections.Generic.Dictionary<string, object>(), discount)));
@@ -683,7 +683,7 @@ namespace Zenvalix.SystemHttp.Controllers.v2.Order
                     currencyISOCode = response.CurrencyISOCode;
                 }
                 
-                var result = await Json(dataItems, Zenvalix.SystemHttp.Helpers.ViewHelpers.CamelCase).ExecuteAsync(System.Threading.CancellationToken.None);
+                var result = await Json(dataItems, ZenvaLix.SystemHttp.Helpers.ViewHelpers.CamelCase).ExecuteAsync(System.Threading.CancellationToken.None);
                 result.Headers.Add("X-total-count", totalCount.ToString());
                 result.Headers.Add("X-result-count", resultCount.ToString());
                 result.Headers.Add("X-currency", currencyISOCode);
@@ -693,7 +693,7 @@ namespace Zenvalix.SystemHttp.Controllers.v2.Order
         
         [System.Web.Http.Route("{orderGuid:guid}/discounts/{cultureCode}")]
         [System.Web.Http.HttpPost]
-        public async System.Threading.Tasks.Task<System.Web.Http.IHttpActionResult> CreateOrderDiscount([System.Web.Http.FromUri] System.Guid orderGuid, [System.Web.Http.FromUri] string cultureCode, [System.Web.Http.FromBody] Zenvalix.SystemHttp.Models.CreateOrderDiscountRequest request)
+        public async System.Threading.Tasks.Task<System.Web.Http.IHttpActionResult> CreateOrderDiscount([System.Web.Http.FromUri] System.Guid orderGuid, [System.Web.Http.FromUri] string cultureCode, [System.Web.Http.FromBody] ZenvaLix.SystemHttp.Models.CreateOrderDiscountRequest request)
         {
             return await base.TranslatingExceptionToHttpStatusAsync(async () =>
             {
@@ -718,7 +718,7 @@ namespace Zenvalix.SystemHttp.Controllers.v2.Order
                     throw new System.ArgumentException($"Amount should be between {922337203685477M} and - {922337203685477M}");
                 }
 
-                var createOrderDiscountRequest = new Zenvalix.Transactions.Orders.Models.CreateOrderDiscountRequest()
+                var createOrderDiscountRequest = new ZenvaLix.Transactions.Orders.Models.CreateOrderDiscountRequest()
                 {
                     OrderGuid = orderGuid,
                     AmountOffTotal = request.Amount,
@@ -728,8 +728,8 @@ namespace Zenvalix.SystemHttp.Controllers.v2.Order
                 };
 
                 var response = OrderService.CreateOrderDiscount(createOrderDiscountRequest);
-                var finalResult = new Zenvalix.SystemHttp.Models.CreateOrderDiscountResponse { Guid = response.OrderDiscountGuid };
-                return new System.Web.Http.Results.ResponseMessageResult(await Json(finalResult, Zenvalix.SystemHttp.Helpers.ViewHelpers.CamelCase).ExecuteAsync(System.Threading.CancellationToken.None));
+                var finalResult = new ZenvaLix.SystemHttp.Models.CreateOrderDiscountResponse { Guid = response.OrderDiscountGuid };
+                return new System.Web.Http.Results.ResponseMessageResult(await Json(finalResult, ZenvaLix.SystemHttp.Helpers.ViewHelpers.CamelCase).ExecuteAsync(System.Threading.CancellationToken.None));
             });
         }
         
@@ -739,7 +739,7 @@ namespace Zenvalix.SystemHttp.Controllers.v2.Order
         {
             return await base.TranslatingExceptionToHttpStatusAsync(async () =>
             {
-                var deleteDiscountRequest = new Zenvalix.Transactions.Orders.Models.DeleteDiscountRequest()
+                var deleteDiscountRequest = new ZenvaLix.Transactions.Orders.Models.DeleteDiscountRequest()
                 {
                     OrderGuid = orderGuid,
                     DiscountGuids = discountGuids.ToArray()
@@ -747,7 +747,7 @@ namespace Zenvalix.SystemHttp.Controllers.v2.Order
                 
                 var response = OrderService.DeleteDiscounts(deleteDiscountRequest);
                 
-                return new System.Web.Http.Results.ResponseMessageResult(await Json(response, Zenvalix.SystemHttp.Helpers.ViewHelpers.CamelCase).ExecuteAsync(System.Threading.CancellationToken.None));
+                return new System.Web.Http.Results.ResponseMessageResult(await Json(response, ZenvaLix.SystemHttp.Helpers.ViewHelpers.CamelCase).ExecuteAsync(System.Threading.CancellationToken.None));
             });
         }
         
@@ -774,7 +774,7 @@ namespace Zenvalix.SystemHttp.Controllers.v2.Order
                 var dataItems = new System.Collections.Generic.List<IDictionary<string, object>>();
                 var totalCount = 0;
                 var resultCount = 0;
-                var mapper = new Zenvalix.Mappers.OrderPaymentsDataMapper();
+                var mapper = new ZenvaLix.Mappers.OrderPaymentsDataMapper();
                 if(response != null)
                 {
                     // Each payment is mapped into a fresh dictionary, so no state is shared
@@ -784,7 +784,7 @@ namespace Zenvalix.SystemHttp.Controllers.v2.Order
                     resultCount = response.ResultCount;
                 }
                 
-                var result = await Json(dataItems, Zenvalix.SystemHttp.Helpers.ViewHelpers.CamelCase).ExecuteAsync(System.Threading.CancellationToken.None);
+                var result = await Json(dataItems, ZenvaLix.SystemHttp.Helpers.ViewHelpers.CamelCase).ExecuteAsync(System.Threading.CancellationToken.None);
                 result.Headers.Add("X-total-count", totalCount.ToString());
                 result.Headers.Add("X-result-count", resultCount.ToString());
                 return new System.Web.Http.Results.ResponseMessageResult(result);
@@ -797,16 +797,16 @@ namespace Zenvalix.SystemHttp.Controllers.v2.Order
         {
             return await TranslatingExceptionToHttpStatusAsync(async () =>
             {
-                var dataItems = new System.Collections.Generic.List<System.Collections.Generic.Dictionary<string, Zenvalix.Marketing.Models.DefinitionField>>();
-                var definitionQuery = new Zenvalix.Catalog.Models.EntityDefinitionsAndDefinitionFieldsQueryResult();
-                definitionQuery.Items.Add(new Zenvalix.Catalog.Models.EntityDefinitionsAndDefinitionFieldsQueryResult.Item
+                var dataItems = new System.Collections.Generic.List<System.Collections.Generic.Dictionary<string, ZenvaLix.Marketing.Models.DefinitionField>>();
+                var definitionQuery = new ZenvaLix.Catalog.Models.EntityDefinitionsAndDefinitionFieldsQueryResult();
+                definitionQuery.Items.Add(new ZenvaLix.Catalog.Models.EntityDefinitionsAndDefinitionFieldsQueryResult.Item
                 {
                     DefinitionName = "PaymentDefinition",
                     DefinitionGuid = new System.Guid("76D2AE95-E141-4327-BE3B-26F703427E7E")
                 });
-                var mappedDefinitions = new Zenvalix.Mappers.PaymentMetaMapper().MapDefinitions(definitionQuery);
+                var mappedDefinitions = new ZenvaLix.Mappers.PaymentMetaMapper().MapDefinitions(definitionQuery);
                 dataItems.AddRange(mappedDefinitions);
-                var json = await Json(dataItems, Zenvalix.SystemHttp.Helpers.ViewHelpers.CamelCase).ExecuteAsync(System.Threading.CancellationToken.None);
+                var json = await Json(dataItems, ZenvaLix.SystemHttp.Helpers.ViewHelpers.CamelCase).ExecuteAsync(System.Threading.CancellationToken.None);
                 json.Headers.CacheControl = new System.Net.Http.Headers.CacheControlHeaderValue {Public = true};
                 return new System.Web.Http.Results.ResponseMessageResult(json);
             });
@@ -832,14 +832,14 @@ namespace Zenvalix.SystemHttp.Controllers.v2.Order
                 };
                 var response = OrderService.GetOrderPriceGroups(request);
 
-                var dataItems = new System.Collections.Generic.List<Zenvalix.SystemHttp.Models.GetOrderPriceGroupsResponse>();
+                var dataItems = new System.Collections.Generic.List<ZenvaLix.SystemHttp.Models.GetOrderPriceGroupsResponse>();
                 var totalCount = 0;
                 var resultCount = 0;
                 if(response != null)
                 {
                     // Only Name and Guid are exposed for each price group. Any other fields on the
                     // service item are dropped.
-                    dataItems.AddRange(response.Items.Select(x => new Zenvalix.SystemHttp.Models.GetOrderPriceGroupsResponse
+                    dataItems.AddRange(response.Items.Select(x => new ZenvaLix.SystemHttp.Models.GetOrderPriceGroupsResponse
                     {
                         Name = x.Name,
                         Guid = x.Guid,
@@ -848,7 +848,7 @@ namespace Zenvalix.SystemHttp.Controllers.v2.Order
                     resultCount = response.ResultCount;
                 }
 
-                var result = await Json(dataItems, Zenvalix.SystemHttp.Helpers.ViewHelpers.CamelCase).ExecuteAsync(System.Threading.CancellationToken.None);
+                var result = await Json(dataItems, ZenvaLix.SystemHttp.Helpers.ViewHelpers.CamelCase).ExecuteAsync(System.Threading.CancellationToken.None);
                 result.Headers.Add("X-total-count", totalCount.ToString());
                 result.Headers.Add("X-result-count", resultCount.ToString());
                 return new System.Web.Http.Results.ResponseMessageResult(result);
@@ -861,16 +861,16 @@ namespace Zenvalix.SystemHttp.Controllers.v2.Order
         {
             return await TranslatingExceptionToHttpStatusAsync(async () =>
             {
-                var dataItems = new System.Collections.Generic.List<System.Collections.Generic.Dictionary<string, Zenvalix.Marketing.Models.DefinitionField>>();
-                var definitionQuery = new Zenvalix.Catalog.Models.EntityDefinitionsAndDefinitionFieldsQueryResult();
-                definitionQuery.Items.Add(new Zenvalix.Catalog.Models.EntityDefinitionsAndDefinitionFieldsQueryResult.Item
+                var dataItems = new System.Collections.Generic.List<System.Collections.Generic.Dictionary<string, ZenvaLix.Marketing.Models.DefinitionField>>();
+                var definitionQuery = new ZenvaLix.Catalog.Models.EntityDefinitionsAndDefinitionFieldsQueryResult();
+                definitionQuery.Items.Add(new ZenvaLix.Catalog.Models.EntityDefinitionsAndDefinitionFieldsQueryResult.Item
                 {
                     DefinitionName = "ShipmentDefinition",
                     DefinitionGuid = new System.Guid("D296B6AE-CB4E-42E6-AC53-9ADE3D80F364")
                 });
-                var mappedDefinitions = new Zenvalix.Mappers.ShipmentMetaMapper().MapDefinitions(definitionQuery);
+                var mappedDefinitions = new ZenvaLix.Mappers.ShipmentMetaMapper().MapDefinitions(definitionQuery);
                 dataItems.AddRange(mappedDefinitions);
-                var json = await Json(dataItems, Zenvalix.SystemHttp.Helpers.ViewHelpers.CamelCase).ExecuteAsync(System.Threading.CancellationToken.None);
+                var json = await Json(dataItems, ZenvaLix.SystemHttp.Helpers.ViewHelpers.CamelCase).ExecuteAsync(System.Threading.CancellationToken.None);
                 json.Headers.CacheControl = new System.Net.Http.Headers.CacheControlHeaderValue {Public = true};
                 return new System.Web.Http.Results.ResponseMessageResult(json);
             });
@@ -900,7 +900,7 @@ namespace Zenvalix.SystemHttp.Controllers.v2.Order
                 var dataItems = new System.Collections.Generic.List<IDictionary<string, object>>();
                 var totalCount = 0;
                 var resultCount = 0;
-                var mapper = new Zenvalix.Mappers.OrderShipmentsDataMapper();
+                var mapper = new ZenvaLix.Mappers.OrderShipmentsDataMapper();
                 if(response != null)
                 {
                     dataItems.AddRange(response.Items.Select(shipment => mapper.AddBuiltInProperties(new System.Collections.Generic.Dictionary<string, object>(), shipment)));
@@ -908,7 +908,7 @@ namespace Zenvalix.SystemHttp.Controllers.v2.Order
                     resultCount = response.ResultCount;
                 }
 
-                var result = await Json(dataItems, Zenvalix.SystemHttp.Helpers.ViewHelpers.CamelCase).ExecuteAsync(System.Threading.CancellationToken.None);
+                var result = await Json(dataItems, ZenvaLix.SystemHttp.Helpers.ViewHelpers.CamelCase).ExecuteAsync(System.Threading.CancellationToken.None);
                 result.Headers.Add("X-total-count", totalCount.ToString());
                 result.Headers.Add("X-result-count", resultCount.ToString());
                 return new System.Web.Http.Results.ResponseMessageResult(result);
@@ -929,7 +929,7 @@ namespace Zenvalix.SystemHttp.Controllers.v2.Order
             {
                 // The shipment is addressed by order guid alone, so the patch applies to whatever
                 // shipment the service resolves for the order.
-                var updateShipmentRequest = new Zenvalix.Marketing.Models.UpdateShipmentRequest(orderGuid, request);
+                var updateShipmentRequest = new ZenvaLix.Marketing.Models.UpdateShipmentRequest(orderGuid, request);
 
                 OrderService.UpdateShipment(updateShipmentRequest);
 

@@ -4,19 +4,19 @@ using System.Globalization;
 using System.Web.Http;
 using System.Web.Http.Results;
 using System.Threading.Tasks;
-using Zenvalix.Infrastructure;
-using Zenvalix.Security.Default;
-using Zenvalix.SystemHttp.Attributes;
-using Zenvalix.SystemHttp.Helpers;
-using Zenvalix.Extensions;
-using Zenvalix.Mappers;
-using Zenvalix.Transactions.PaymentMethods;
-using Zenvalix.Transactions.PaymentMethods.Models;
-using Zenvalix.Catalog.Models;
-using Zenvalix.Marketing.Models;
-using Zenvalix.SystemHttp.Models;
+using ZenvaLix.Infrastructure;
+using ZenvaLix.Security.Default;
+using ZenvaLix.SystemHttp.Attributes;
+using ZenvaLix.SystemHttp.Helpers;
+using ZenvaLix.Extensions;
+using ZenvaLix.Mappers;
+using ZenvaLix.Transactions.PaymentMethods;
+using ZenvaLix.Transactions.PaymentMethods.Models;
+using ZenvaLix.Catalog.Models;
+using ZenvaLix.Marketing.Models;
+using ZenvaLix.SystemHttp.Models;
 
-namespace Zenvalix.SystemHttp.Controllers.v2.PaymentMethods
+namespace ZenvaLix.SystemHttp.Controllers.v2.PaymentMethods
 {
     [EnsureUserCulture]
     [IsAuthenticated]

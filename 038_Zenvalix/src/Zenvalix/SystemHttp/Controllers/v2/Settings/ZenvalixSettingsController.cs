@@ -8,24 +8,24 @@ using System.Net.Http.Headers;
 using System.Threading.Tasks;
 using System.Web.Http;
 using System.Web.Http.Results;
-using Zenvalix.Catalog.Models;
-using Zenvalix.EntitiesV2;
-using Zenvalix.Extensions;
-using Zenvalix.Infrastructure.Configuration;
-using Zenvalix.Marketing.Models;
-using Zenvalix.Mappers;
-using Zenvalix.Search;
-using Zenvalix.Services;
-using Zenvalix.Services.Models;
-using Zenvalix.SystemHttp.Attributes;
-using Zenvalix.SystemHttp.Helpers;
-using Zenvalix.SystemHttp.Models;
-using Zenvalix.SystemHttp.Validators;
+using ZenvaLix.Catalog.Models;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Extensions;
+using ZenvaLix.Infrastructure.Configuration;
+using ZenvaLix.Marketing.Models;
+using ZenvaLix.Mappers;
+using ZenvaLix.Search;
+using ZenvaLix.Services;
+using ZenvaLix.Services.Models;
+using ZenvaLix.SystemHttp.Attributes;
+using ZenvaLix.SystemHttp.Helpers;
+using ZenvaLix.SystemHttp.Models;
+using ZenvaLix.SystemHttp.Validators;
 using Newtonsoft.Json.Linq;
-using Zenvalix.Settings.Models;
-using Zenvalix.SystemHttp.Mappers;
+using ZenvaLix.Settings.Models;
+using ZenvaLix.SystemHttp.Mappers;
 
-namespace Zenvalix.SystemHttp.Controllers.v2.Settings
+namespace ZenvaLix.SystemHttp.Controllers.v2.Settings
 {
     [IsAuthenticated]
     [EnsureUserCulture]
@@ -296,7 +296,7 @@ namespace Zenvalix.SystemHttp.Controllers.v2.Settings
         {
             get
             {
-                return Zenvalix.Infrastructure.ObjectFactory.Instance.Resolve<ISettingsService>();
+                return ZenvaLix.Infrastructure.ObjectFactory.Instance.Resolve<ISettingsService>();
             }
         }
 
@@ -304,7 +304,7 @@ namespace Zenvalix.SystemHttp.Controllers.v2.Settings
         {
             get
             {
-                return Zenvalix.Infrastructure.ObjectFactory.Instance.Resolve<IRepository<ProductCatalogGroup>>();
+                return ZenvaLix.Infrastructure.ObjectFactory.Instance.Resolve<IRepository<ProductCatalogGroup>>();
             }
         }
 
@@ -312,7 +312,7 @@ namespace Zenvalix.SystemHttp.Controllers.v2.Settings
         {
             get
             {
-                return Zenvalix.Infrastructure.ObjectFactory.Instance.Resolve<AbstractValidator<ProductCatalogGroup>>();
+                return ZenvaLix.Infrastructure.ObjectFactory.Instance.Resolve<AbstractValidator<ProductCatalogGroup>>();
             }
         }
         

@@ -2,13 +2,13 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Newtonsoft.Json.Linq;
-using Zenvalix.EntitiesV2;
-using Zenvalix.Exceptions;
-using Zenvalix.Extensions;
-using Zenvalix.SystemHttp.Mappers;
-using Zenvalix.SystemHttp.Models;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Exceptions;
+using ZenvaLix.Extensions;
+using ZenvaLix.SystemHttp.Mappers;
+using ZenvaLix.SystemHttp.Models;
 
-namespace Zenvalix.SystemHttp.Infrastructure.Adapters.Impl
+namespace ZenvaLix.SystemHttp.Infrastructure.Adapters.Impl
 {
     /// <summary>
     /// Exposes a fixed amount off each order line as definition and data, and applies patch

@@ -2,14 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Newtonsoft.Json.Linq;
-using Zenvalix.EntitiesV2;
-using Zenvalix.Exceptions;
-using Zenvalix.Extensions;
-using Zenvalix.Infrastructure.Components.Windsor;
-using Zenvalix.SystemHttp.Mappers;
-using Zenvalix.SystemHttp.Models;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Exceptions;
+using ZenvaLix.Extensions;
+using ZenvaLix.Infrastructure.Components.Windsor;
+using ZenvaLix.SystemHttp.Mappers;
+using ZenvaLix.SystemHttp.Models;
 
-namespace Zenvalix.SystemHttp.Infrastructure.Adapters.Impl
+namespace ZenvaLix.SystemHttp.Infrastructure.Adapters.Impl
 {
     /// <summary>
     /// Describes, reads and patches a dynamic order-property condition on a promotion, which

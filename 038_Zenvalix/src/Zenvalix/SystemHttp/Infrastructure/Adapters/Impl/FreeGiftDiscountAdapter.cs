@@ -1,12 +1,12 @@
 using System;
 using System.Collections.Generic;
 using Newtonsoft.Json.Linq;
-using Zenvalix.EntitiesV2;
-using Zenvalix.Marketing.Awards;
-using Zenvalix.SystemHttp.Mappers;
-using Zenvalix.SystemHttp.Models;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Marketing.Awards;
+using ZenvaLix.SystemHttp.Mappers;
+using ZenvaLix.SystemHttp.Models;
 
-namespace Zenvalix.SystemHttp.Infrastructure.Adapters.Impl
+namespace ZenvaLix.SystemHttp.Infrastructure.Adapters.Impl
 {
     /// <summary>
     /// Describes and reads a FreeGiftAward, identified by product Sku and VariantSku; patching is

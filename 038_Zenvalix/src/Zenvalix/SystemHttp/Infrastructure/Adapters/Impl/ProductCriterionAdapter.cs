@@ -1,16 +1,16 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Zenvalix.EntitiesV2;
-using Zenvalix.Exceptions;
-using Zenvalix.Infrastructure.Components.Windsor;
-using Zenvalix.SystemHttp.Models;
-using Zenvalix.Marketing.Targets;
-using Zenvalix.SystemHttp.Mappers;
-using Zenvalix.Extensions;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Exceptions;
+using ZenvaLix.Infrastructure.Components.Windsor;
+using ZenvaLix.SystemHttp.Models;
+using ZenvaLix.Marketing.Targets;
+using ZenvaLix.SystemHttp.Mappers;
+using ZenvaLix.Extensions;
 using Newtonsoft.Json.Linq;
 
-namespace Zenvalix.SystemHttp.Infrastructure.Adapters.Impl
+namespace ZenvaLix.SystemHttp.Infrastructure.Adapters.Impl
 {
     /// <summary>
     /// Adapter for product criteria. It describes the editor fields, reads ProductTarget rows for a

@@ -1,15 +1,15 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Zenvalix.EntitiesV2;
-using Zenvalix.Exceptions;
-using Zenvalix.Infrastructure.Components.Windsor;
-using Zenvalix.SystemHttp.Models;
-using Zenvalix.Marketing.Targets;
-using Zenvalix.SystemHttp.Mappers;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Exceptions;
+using ZenvaLix.Infrastructure.Components.Windsor;
+using ZenvaLix.SystemHttp.Models;
+using ZenvaLix.Marketing.Targets;
+using ZenvaLix.SystemHttp.Mappers;
 using Newtonsoft.Json.Linq;
 
-namespace Zenvalix.SystemHttp.Infrastructure.Adapters.Impl
+namespace ZenvaLix.SystemHttp.Infrastructure.Adapters.Impl
 {
     /// <summary>
     /// Adapter for promo-code criteria. It reads VoucherTarget rows and does not support updates.

@@ -1,8 +1,8 @@
 using umbraco.interfaces;
-using Zenvalix.Tree;
-using Zenvalix.Umbraco7.Menu.Actions;
+using ZenvaLix.Tree;
+using ZenvaLix.Umbraco7.Menu.Actions;
 
-namespace Zenvalix.Umbraco7.Menu.OptionHandlers.Impl
+namespace ZenvaLix.Umbraco7.Menu.OptionHandlers.Impl
 {
     /// <summary>
     /// Responsible for providing an <see cref="IAction"/> that sorts the fields of a definition.

@@ -1,8 +1,8 @@
 using umbraco.BusinessLogic.Actions;
 using umbraco.interfaces;
-using Zenvalix.Tree;
+using ZenvaLix.Tree;
 
-namespace Zenvalix.Umbraco7.Menu.OptionHandlers.Impl
+namespace ZenvaLix.Umbraco7.Menu.OptionHandlers.Impl
 {
     /// <summary>
     /// Responsible for providing the <see cref="ActionDelete"/> to the context menu

@@ -1,9 +1,9 @@
 using System.Collections.Generic;
 using System.Linq;
 using umbraco.interfaces;
-using Zenvalix.Tree;
+using ZenvaLix.Tree;
 
-namespace Zenvalix.Umbraco7.Menu.OptionHandlers.Impl
+namespace ZenvaLix.Umbraco7.Menu.OptionHandlers.Impl
 {
     /// <summary>
     /// Composite handler; the first handler in list order that supports an option wins, so

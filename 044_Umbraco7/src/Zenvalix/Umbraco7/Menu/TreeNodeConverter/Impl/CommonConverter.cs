@@ -4,12 +4,12 @@ using umbraco.cms.presentation;
 using umbraco.cms.presentation.Trees;
 using umbraco.interfaces;
 using System.Linq;
-using Zenvalix.Infrastructure.Components.Windsor;
-using Zenvalix.Infrastructure.Globalization;
-using Zenvalix.Tree;
-using Zenvalix.Umbraco7.Menu.OptionHandlers;
+using ZenvaLix.Infrastructure.Components.Windsor;
+using ZenvaLix.Infrastructure.Globalization;
+using ZenvaLix.Tree;
+using ZenvaLix.Umbraco7.Menu.OptionHandlers;
 
-namespace Zenvalix.Umbraco7.Menu.TreeNodeConverter.Impl
+namespace ZenvaLix.Umbraco7.Menu.TreeNodeConverter.Impl
 {
     /// <summary>
     /// Base converter. It maps tree content onto an Umbraco XmlTreeNode with its icon, id, menu,

@@ -2,10 +2,10 @@ using umbraco.cms.businesslogic;
 using umbraco.cms.presentation;
 using umbraco.cms.presentation.Trees;
 using umbraco.interfaces;
-using Zenvalix.Tree;
-using Zenvalix.Umbraco7.Menu.OptionHandlers;
+using ZenvaLix.Tree;
+using ZenvaLix.Umbraco7.Menu.OptionHandlers;
 
-namespace Zenvalix.Umbraco7.Menu.TreeNodeConverter.Impl
+namespace ZenvaLix.Umbraco7.Menu.TreeNodeConverter.Impl
 {
     /// <summary>
     /// Converter for country nodes under order settings. It opens the country editor for the item

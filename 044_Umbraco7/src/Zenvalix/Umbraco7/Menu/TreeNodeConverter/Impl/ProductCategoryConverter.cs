@@ -1,9 +1,9 @@
 using umbraco.cms.presentation.Trees;
-using Zenvalix.Tree;
-using Zenvalix.Umbraco7.Menu.OptionHandlers;
+using ZenvaLix.Tree;
+using ZenvaLix.Umbraco7.Menu.OptionHandlers;
 using SystemConverter = System.Convert;
 
-namespace Zenvalix.Umbraco7.Menu.TreeNodeConverter.Impl
+namespace ZenvaLix.Umbraco7.Menu.TreeNodeConverter.Impl
 {
     /// <summary>
     /// Handles both the "productCategory" and "category" item types, and gives every category a

@@ -1,8 +1,8 @@
 using umbraco.cms.presentation.Trees;
-using Zenvalix.Tree;
-using Zenvalix.Umbraco7.Menu.OptionHandlers;
+using ZenvaLix.Tree;
+using ZenvaLix.Umbraco7.Menu.OptionHandlers;
 
-namespace Zenvalix.Umbraco7.Menu.TreeNodeConverter.Impl
+namespace ZenvaLix.Umbraco7.Menu.TreeNodeConverter.Impl
 {
     /// <summary>
     /// Maps the top settings item to a node with the fixed id "Settings", which opens the settings

@@ -3,10 +3,10 @@ using umbraco.cms.businesslogic;
 using umbraco.cms.presentation;
 using umbraco.cms.presentation.Trees;
 using umbraco.interfaces;
-using Zenvalix.Tree;
-using Zenvalix.Umbraco7.Menu.OptionHandlers;
+using ZenvaLix.Tree;
+using ZenvaLix.Umbraco7.Menu.OptionHandlers;
 
-namespace Zenvalix.Umbraco7.Menu.TreeNodeConverter.Impl
+namespace ZenvaLix.Umbraco7.Menu.TreeNodeConverter.Impl
 {
     /// <summary>
     /// Converter for data type enum nodes. Unlike the data type converter, it keeps whatever source

@@ -1,9 +1,9 @@
 using System.Collections.Generic;
 using System.Linq;
 using umbraco.cms.presentation.Trees;
-using Zenvalix.Tree;
+using ZenvaLix.Tree;
 
-namespace Zenvalix.Umbraco7.Menu.TreeNodeConverter.Impl
+namespace ZenvaLix.Umbraco7.Menu.TreeNodeConverter.Impl
 {
     /// <summary>
     /// Composite converter that hands each entry to the first registered converter claiming its

@@ -1,4 +1,4 @@
-namespace Zenvalix.Umbraco7.Menu.TreeNodeConverter.Impl
+namespace ZenvaLix.Umbraco7.Menu.TreeNodeConverter.Impl
 {
     public class TreeNodeConverterService : ITreeNodeConverterService
     {

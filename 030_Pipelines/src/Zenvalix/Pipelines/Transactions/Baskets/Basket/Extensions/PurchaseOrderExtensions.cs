@@ -1,9 +1,9 @@
 using System.Globalization;
 using System.Linq;
-using Zenvalix.EntitiesV2;
-using Zenvalix.Extensions;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Extensions;
 
-namespace Zenvalix.Pipelines.Transactions.Baskets.Basket.Extensions
+namespace ZenvaLix.Pipelines.Transactions.Baskets.Basket.Extensions
 {
     public static class PurchaseOrderExtensions
     {

@@ -1,9 +1,9 @@
-namespace Zenvalix.Transactions.Payments.PayEx.PayEx.PayExBackendService {
+namespace ZenvaLix.Transactions.Payments.PayEx.PayEx.PayExBackendService {
     
     
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
-    public class PxOrderSoapClient : System.ServiceModel.ClientBase<Zenvalix.Transactions.Payments.PayEx.PayEx.PayExBackendService.PxOrderSoap>, Zenvalix.Transactions.Payments.PayEx.PayEx.PayExBackendService.PxOrderSoap {
+    public class PxOrderSoapClient : System.ServiceModel.ClientBase<ZenvaLix.Transactions.Payments.PayEx.PayEx.PayExBackendService.PxOrderSoap>, ZenvaLix.Transactions.Payments.PayEx.PayEx.PayExBackendService.PxOrderSoap {
         
         public PxOrderSoapClient() {
         }
@@ -33,12 +33,12 @@ namespace Zenvalix.Transactions.Payments.PayEx.PayEx.PayExBackendService {
         }
         
         [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
-        Zenvalix.Transactions.Payments.PayEx.PayEx.PayExBackendService.Initialize21 Zenvalix.Transactions.Payments.PayEx.PayEx.PayExBackendService.PxOrderSoap.Initialize(Zenvalix.Transactions.Payments.PayEx.PayEx.PayExBackendService.Initialize2 request) {
+        ZenvaLix.Transactions.Payments.PayEx.PayEx.PayExBackendService.Initialize21 ZenvaLix.Transactions.Payments.PayEx.PayEx.PayExBackendService.PxOrderSoap.Initialize(ZenvaLix.Transactions.Payments.PayEx.PayEx.PayExBackendService.Initialize2 request) {
             return base.Channel.Initialize(request);
         }
         
         public string Initialize(long accountNumber, string orderType, string purchaseOperation, int autoRenew, string view, int period, string orderID, string productNumber, string subscriptionNumber, int price, string priceArgList, int vat, string description, string returnURL, int checkPeriod, string externalID, int initialDiscount, string expireDate, int expireDateType, string hash) {
-            Zenvalix.Transactions.Payments.PayEx.PayEx.PayExBackendService.Initialize2 inValue = new Zenvalix.Transactions.Payments.PayEx.PayEx.PayExBackendService.Initialize2();
+            ZenvaLix.Transactions.Payments.PayEx.PayEx.PayExBackendService.Initialize2 inValue = new ZenvaLix.Transactions.Payments.PayEx.PayEx.PayExBackendService.Initialize2();
             inValue.accountNumber = accountNumber;
             inValue.orderType = orderType;
             inValue.purchaseOperation = purchaseOperation;
@@ -59,17 +59,17 @@ namespace Zenvalix.Transactions.Payments.PayEx.PayEx.PayExBackendService {
             inValue.expireDate = expireDate;
             inValue.expireDateType = expireDateType;
             inValue.hash = hash;
-            Zenvalix.Transactions.Payments.PayEx.PayEx.PayExBackendService.Initialize21 retVal = ((Zenvalix.Transactions.Payments.PayEx.PayEx.PayExBackendService.PxOrderSoap)(this)).Initialize(inValue);
+            ZenvaLix.Transactions.Payments.PayEx.PayEx.PayExBackendService.Initialize21 retVal = ((ZenvaLix.Transactions.Payments.PayEx.PayEx.PayExBackendService.PxOrderSoap)(this)).Initialize(inValue);
             return retVal.Initialize2Result;
         }
         
         [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
-        System.Threading.Tasks.Task<Zenvalix.Transactions.Payments.PayEx.PayEx.PayExBackendService.Initialize21> Zenvalix.Transactions.Payments.PayEx.PayEx.PayExBackendService.PxOrderSoap.InitializeAsync(Zenvalix.Transactions.Payments.PayEx.PayEx.PayExBackendService.Initialize2 request) {
+        System.Threading.Tasks.Task<ZenvaLix.Transactions.Payments.PayEx.PayEx.PayExBackendService.Initialize21> ZenvaLix.Transactions.Payments.PayEx.PayEx.PayExBackendService.PxOrderSoap.InitializeAsync(ZenvaLix.Transactions.Payments.PayEx.PayEx.PayExBackendService.Initialize2 request) {
             return base.Channel.InitializeAsync(request);
         }
         
-        public System.Threading.Tasks.Task<Zenvalix.Transactions.Payments.PayEx.PayEx.PayExBackendService.Initialize21> InitializeAsync(long accountNumber, string orderType, string purchaseOperation, int autoRenew, string view, int period, string orderID, string productNumber, string subscriptionNumber, int price, string priceArgList, int vat, string description, string returnURL, int checkPeriod, string externalID, int initialDiscount, string expireDate, int expireDateType, string hash) {
-            Zenvalix.Transactions.Payments.PayEx.PayEx.PayExBackendService.Initialize2 inValue = new Zenvalix.Transactions.Payments.PayEx.PayEx.PayExBackendService.Initialize2();
+        public System.Threading.Tasks.Task<ZenvaLix.Transactions.Payments.PayEx.PayEx.PayExBackendService.Initialize21> InitializeAsync(long accountNumber, string orderType, string purchaseOperation, int autoRenew, string view, int period, string orderID, string productNumber, string subscriptionNumber, int price, string priceArgList, int vat, string description, string returnURL, int checkPeriod, string externalID, int initialDiscount, string expireDate, int expireDateType, string hash) {
+            ZenvaLix.Transactions.Payments.PayEx.PayEx.PayExBackendService.Initialize2 inValue = new ZenvaLix.Transactions.Payments.PayEx.PayEx.PayExBackendService.Initialize2();
             inValue.accountNumber = accountNumber;
             inValue.orderType = orderType;
             inValue.purchaseOperation = purchaseOperation;
@@ -90,7 +90,7 @@ namespace Zenvalix.Transactions.Payments.PayEx.PayEx.PayExBackendService {
             inValue.expireDate = expireDate;
             inValue.expireDateType = expireDateType;
             inValue.hash = hash;
-            return ((Zenvalix.Transactions.Payments.PayEx.PayEx.PayExBackendService.PxOrderSoap)(this)).InitializeAsync(inValue);
+            return ((ZenvaLix.Transactions.Payments.PayEx.PayEx.PayExBackendService.PxOrderSoap)(this)).InitializeAsync(inValue);
         }
         
         public string Initialize3(long accountNumber, string purchaseOperation, string orderType, int period, int price, string priceArgList, int vat, string orderID, string productNumber, string description, string clientIPAddress, string externalID, string returnUrl, string view, int viewType, string hash) {
@@ -126,12 +126,12 @@ namespace Zenvalix.Transactions.Payments.PayEx.PayEx.PayExBackendService {
         }
         
         [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
-        Zenvalix.Transactions.Payments.PayEx.PayEx.PayExBackendService.InitializeResponse Zenvalix.Transactions.Payments.PayEx.PayEx.PayExBackendService.PxOrderSoap.Initialize1(Zenvalix.Transactions.Payments.PayEx.PayEx.PayExBackendService.InitializeRequest request) {
+        ZenvaLix.Transactions.Payments.PayEx.PayEx.PayExBackendService.InitializeResponse ZenvaLix.Transactions.Payments.PayEx.PayEx.PayExBackendService.PxOrderSoap.Initialize1(ZenvaLix.Transactions.Payments.PayEx.PayEx.PayExBackendService.InitializeRequest request) {
             return base.Channel.Initialize1(request);
         }
         
         public string Initialize1(long accountNumber, string orderType, string purchaseOperation, int autoRenew, string view, int period, string orderID, string productNumber, string subscriptionNumber, int price, string priceArgList, int vat, string description, string returnURL, int checkPeriod, string externalID, string hash) {
-            Zenvalix.Transactions.Payments.PayEx.PayEx.PayExBackendService.InitializeRequest inValue = new Zenvalix.Transactions.Payments.PayEx.PayEx.PayExBackendService.InitializeRequest();
+            ZenvaLix.Transactions.Payments.PayEx.PayEx.PayExBackendService.InitializeRequest inValue = new ZenvaLix.Transactions.Payments.PayEx.PayEx.PayExBackendService.InitializeRequest();
             inValue.accountNumber = accountNumber;
             inValue.orderType = orderType;
             inValue.purchaseOperation = purchaseOperation;
@@ -149,17 +149,17 @@ namespace Zenvalix.Transactions.Payments.PayEx.PayEx.PayExBackendService {
             inValue.checkPeriod = checkPeriod;
             inValue.externalID = externalID;
             inValue.hash = hash;
-            Zenvalix.Transactions.Payments.PayEx.PayEx.PayExBackendService.InitializeResponse retVal = ((Zenvalix.Transactions.Payments.PayEx.PayEx.PayExBackendService.PxOrderSoap)(this)).Initialize1(inValue);
+            ZenvaLix.Transactions.Payments.PayEx.PayEx.PayExBackendService.InitializeResponse retVal = ((ZenvaLix.Transactions.Payments.PayEx.PayEx.PayExBackendService.PxOrderSoap)(this)).Initialize1(inValue);
             return retVal.InitializeResult;
         }
         
         [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
-        System.Threading.Tasks.Task<Zenvalix.Transactions.Payments.PayEx.PayEx.PayExBackendService.InitializeResponse> Zenvalix.Transactions.Payments.PayEx.PayEx.PayExBackendService.PxOrderSoap.Initialize1Async(Zenvalix.Transactions.Payments.PayEx.PayEx.PayExBackendService.InitializeRequest request) {
+        System.Threading.Tasks.Task<ZenvaLix.Transactions.Payments.PayEx.PayEx.PayExBackendService.InitializeResponse> ZenvaLix.Transactions.Payments.PayEx.PayEx.PayExBackendService.PxOrderSoap.Initialize1Async(ZenvaLix.Transactions.Payments.PayEx.PayEx.PayExBackendService.InitializeRequest request) {
             return base.Channel.Initialize1Async(request);
         }
         
-        public System.Threading.Tasks.Task<Zenvalix.Transactions.Payments.PayEx.PayEx.PayExBackendService.InitializeResponse> Initialize1Async(long accountNumber, string orderType, string purchaseOperation, int autoRenew, string view, int period, string orderID, string productNumber, string subscriptionNumber, int price, string priceArgList, int vat, string description, string returnURL, int checkPeriod, string externalID, string hash) {
-            Zenvalix.Transactions.Payments.PayEx.PayEx.PayExBackendService.InitializeRequest inValue = new Zenvalix.Transactions.Payments.PayEx.PayEx.PayExBackendService.InitializeRequest();
+        public System.Threading.Tasks.Task<ZenvaLix.Transactions.Payments.PayEx.PayEx.PayExBackendService.InitializeResponse> Initialize1Async(long accountNumber, string orderType, string purchaseOperation, int autoRenew, string view, int period, string orderID, string productNumber, string subscriptionNumber, int price, string priceArgList, int vat, string description, string returnURL, int checkPeriod, string externalID, string hash) {
+            ZenvaLix.Transactions.Payments.PayEx.PayEx.PayExBackendService.InitializeRequest inValue = new ZenvaLix.Transactions.Payments.PayEx.PayEx.PayExBackendService.InitializeRequest();
             inValue.accountNumber = accountNumber;
             inValue.orderType = orderType;
             inValue.purchaseOperation = purchaseOperation;
@@ -177,7 +177,7 @@ namespace Zenvalix.Transactions.Payments.PayEx.PayEx.PayExBackendService {
             inValue.checkPeriod = checkPeriod;
             inValue.externalID = externalID;
             inValue.hash = hash;
-            return ((Zenvalix.Transactions.Payments.PayEx.PayEx.PayExBackendService.PxOrderSoap)(this)).Initialize1Async(inValue);
+            return ((ZenvaLix.Transactions.Payments.PayEx.PayEx.PayExBackendService.PxOrderSoap)(this)).Initialize1Async(inValue);
         }
         
         public string InitializeBasic(long accountNumber, string purchaseOperation, string orderID, string productNumber, string priceArgList, string description, string returnURL, string hash) {
@@ -405,34 +405,34 @@ namespace Zenvalix.Transactions.Payments.PayEx.PayEx.PayExBackendService {
         }
         
         [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
-        Zenvalix.Transactions.Payments.PayEx.PayEx.PayExBackendService.AddMultipleOrderLinesResponse Zenvalix.Transactions.Payments.PayEx.PayEx.PayExBackendService.PxOrderSoap.AddMultipleOrderLines(Zenvalix.Transactions.Payments.PayEx.PayEx.PayExBackendService.AddMultipleOrderLinesRequest request) {
+        ZenvaLix.Transactions.Payments.PayEx.PayEx.PayExBackendService.AddMultipleOrderLinesResponse ZenvaLix.Transactions.Payments.PayEx.PayEx.PayExBackendService.PxOrderSoap.AddMultipleOrderLines(ZenvaLix.Transactions.Payments.PayEx.PayEx.PayExBackendService.AddMultipleOrderLinesRequest request) {
             return base.Channel.AddMultipleOrderLines(request);
         }
         
         public string AddMultipleOrderLines(long accountNumber, string orderRef, int numberOfItems, string[][] orderDetails, string hash) {
-            Zenvalix.Transactions.Payments.PayEx.PayEx.PayExBackendService.AddMultipleOrderLinesRequest inValue = new Zenvalix.Transactions.Payments.PayEx.PayEx.PayExBackendService.AddMultipleOrderLinesRequest();
+            ZenvaLix.Transactions.Payments.PayEx.PayEx.PayExBackendService.AddMultipleOrderLinesRequest inValue = new ZenvaLix.Transactions.Payments.PayEx.PayEx.PayExBackendService.AddMultipleOrderLinesRequest();
             inValue.accountNumber = accountNumber;
             inValue.orderRef = orderRef;
             inValue.numberOfItems = numberOfItems;
             inValue.orderDetails = orderDetails;
             inValue.hash = hash;
-            Zenvalix.Transactions.Payments.PayEx.PayEx.PayExBackendService.AddMultipleOrderLinesResponse retVal = ((Zenvalix.Transactions.Payments.PayEx.PayEx.PayExBackendService.PxOrderSoap)(this)).AddMultipleOrderLines(inValue);
+            ZenvaLix.Transactions.Payments.PayEx.PayEx.PayExBackendService.AddMultipleOrderLinesResponse retVal = ((ZenvaLix.Transactions.Payments.PayEx.PayEx.PayExBackendService.PxOrderSoap)(this)).AddMultipleOrderLines(inValue);
             return retVal.AddMultipleOrderLinesResult;
         }
         
         [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
-        System.Threading.Tasks.Task<Zenvalix.Transactions.Payments.PayEx.PayEx.PayExBackendService.AddMultipleOrderLinesResponse> Zenvalix.Transactions.Payments.PayEx.PayEx.PayExBackendService.PxOrderSoap.AddMultipleOrderLinesAsync(Zenvalix.Transactions.Payments.PayEx.PayEx.PayExBackendService.AddMultipleOrderLinesRequest request) {
+        System.Threading.Tasks.Task<ZenvaLix.Transactions.Payments.PayEx.PayEx.PayExBackendService.AddMultipleOrderLinesResponse> ZenvaLix.Transactions.Payments.PayEx.PayEx.PayExBackendService.PxOrderSoap.AddMultipleOrderLinesAsync(ZenvaLix.Transactions.Payments.PayEx.PayEx.PayExBackendService.AddMultipleOrderLinesRequest request) {
             return base.Channel.AddMultipleOrderLinesAsync(request);
         }
         
-        public System.Threading.Tasks.Task<Zenvalix.Transactions.Payments.PayEx.PayEx.PayExBackendService.AddMultipleOrderLinesResponse> AddMultipleOrderLinesAsync(long accountNumber, string orderRef, int numberOfItems, string[][] orderDetails, string hash) {
-            Zenvalix.Transactions.Payments.PayEx.PayEx.PayExBackendService.AddMultipleOrderLinesRequest inValue = new Zenvalix.Transactions.Payments.PayEx.PayEx.PayExBackendService.AddMultipleOrderLinesRequest();
+        public System.Threading.Tasks.Task<ZenvaLix.Transactions.Payments.PayEx.PayEx.PayExBackendService.AddMultipleOrderLinesResponse> AddMultipleOrderLinesAsync(long accountNumber, string orderRef, int numberOfItems, string[][] orderDetails, string hash) {
+            ZenvaLix.Transactions.Payments.PayEx.PayEx.PayExBackendService.AddMultipleOrderLinesRequest inValue = new ZenvaLix.Transactions.Payments.PayEx.PayEx.PayExBackendService.AddMultipleOrderLinesRequest();
             inValue.accountNumber = accountNumber;
             inValue.orderRef = orderRef;
             inValue.numberOfItems = numberOfItems;
             inValue.orderDetails = orderDetails;
             inValue.hash = hash;
-            return ((Zenvalix.Transactions.Payments.PayEx.PayEx.PayExBackendService.PxOrderSoap)(this)).AddMultipleOrderLinesAsync(inValue);
+            return ((ZenvaLix.Transactions.Payments.PayEx.PayEx.PayExBackendService.PxOrderSoap)(this)).AddMultipleOrderLinesAsync(inValue);
         }
         
         public string PrepareSaleDD(long accountNumber, string orderRef, int userType, string userRef, string bankName, string clientIPAddress, string clientIdentifier, string hash) {
