@@ -4,7 +4,7 @@ using System.IO;
 
 namespace ZenvaLix.Infrastructure.Runtime 
 {
-    public class DynamicAppsDirectoryLocator : IDirectoryLocator
+    public class DynamicAppsDirectoryLocator : IDirectoryLocator, IAppsDirectoryLocator
     {
         private readonly AppDomain _appDomain;
         private DirectoryInfo _directory;
