@@ -11,6 +11,18 @@ namespace Infralution.Licensing
         protected AuthenticatedLicense()
         {
         }
+
+        public EncryptedLicense EncryptedLicense { get; protected set; }
+    }
+
+    /// <summary>The licence data inside a granted licence; never created by this stand-in.</summary>
+    public class EncryptedLicense
+    {
+        protected EncryptedLicense()
+        {
+        }
+
+        public string ProductInfo { get; protected set; }
     }
 
     /// <summary>Thrown by the server when a key was authenticated too many times.</summary>

@@ -599,7 +599,7 @@ namespace ZenvaLix.Catalog
 
             // Only approved reviews are returned. They come from the current catalog group unless
             // includeAllProductCatalogGroups is true.
-            return product.ProductReviews.Where(x => includeAllProductCatalogGroups || x.ProductCatalogGroup == currentGroup).Where(x => x.ProductReviewStatus.ProductReviewStatusId == (int)ProductReviewStatusInternal.Approved).ToList();
+            return product.ProductReviews.Where(x => includeAllProductCatalogGroups || x.ProductCatalogGroup == currentGroup).Where(x => x.ProductReviewStatus.ProductReviewStatusId == (int)Status.ProductReviewStatusCode.Approved).ToList();
         }
 
         /// <summary>

@@ -17,6 +17,7 @@ namespace ZenvaLix.Entities
 	/// Active-record row for a fixed amount off the order total; static members serve queries and
 	/// the shared test repository, instance members track one row's state.
 	/// </summary>
+	[SubSonic.SqlGeneration.Schema.SubSonicTableNameOverride("zenvaLix_AmountOffOrderTotalAward")]
 	public class AmountOffOrderTotalAward : IActiveRecord
     {
 		#region Variables

@@ -19,6 +19,7 @@ namespace ZenvaLix.Entities
 	/// Primary Key: AmountOffUnitAwardId
 	/// </summary>
 	// ReSharper disable InconsistentNaming
+	[SubSonic.SqlGeneration.Schema.SubSonicTableNameOverride("zenvaLix_AmountOffUnitAward")]
 	public class AmountOffUnitAward: IActiveRecord { 
 			
 		#region ' Class level variable declarations '

@@ -6,6 +6,7 @@ using SubSonic.Extensions;
 
 namespace ZenvaLix.Entities
 {
+    [SubSonic.SqlGeneration.Schema.SubSonicTableNameOverride("zenvaLix_Award")]
     public class Award : SubSonic.Schema.IActiveRecord
     {
         private static System.Collections.Generic.IList<Award> TestItems;

@@ -19,6 +19,7 @@ namespace ZenvaLix.Entities{
     /// <summary>
     /// CampaignItem class.
     /// </summary>
+    [SubSonic.SqlGeneration.Schema.SubSonicTableNameOverride("zenvaLix_CampaignItem")]
     public class CampaignItem:IActiveRecord
     {
         internal static IList<CampaignItem> TestItems = new List<CampaignItem>();
@@ -802,7 +803,7 @@ namespace ZenvaLix.Entities{
 		/// <param name="provider"></param>
 		public void Update(IDataProvider provider)
 		{
-			this.ModifiedBy = ObjectFactory.Instance.Resolve<IContentService>().GetCurrentUser().Name;
+			this.ModifiedBy = new ZenvaLix.Content.ContentService().GetCurrentUser().Name;
 			this.ModifiedOn = DateTime.Now;
 		    if(_dirtyColumns.Count > 0)
 		        _repo.Update(this, provider);
@@ -849,10 +850,10 @@ namespace ZenvaLix.Entities{
 		{
 			this.CreatedOn = DateTime.Now;
 			if(string.IsNullOrEmpty(this.CreatedBy))
-				this.CreatedBy = ObjectFactory.Instance.Resolve<IContentService>().GetCurrentUser().Name;
+				this.CreatedBy = new ZenvaLix.Content.ContentService().GetCurrentUser().Name;
 			
 			this.ModifiedOn = DateTime.Now;
-			this.ModifiedBy = ObjectFactory.Instance.Resolve<IContentService>().GetCurrentUser().Name;
+			this.ModifiedBy = new ZenvaLix.Content.ContentService().GetCurrentUser().Name;
 			
             this.SetKeyValue(_repo.Add(this, provider));
 		}

@@ -16,6 +16,7 @@ namespace ZenvaLix.Entities{
 	/// Primary Key: CampaignItemPropertyId
     /// </summary>
 
+    [SubSonic.SqlGeneration.Schema.SubSonicTableNameOverride("zenvaLix_CampaignItemProperty")]
     public class CampaignItemProperty : IActiveRecord
     {
         #region Built-in testing

@@ -16,6 +16,7 @@ namespace ZenvaLix.Entities{
     /// <summary>
     /// This is an ActiveRecord class which wraps the CategoryTarget table.
     /// </summary>
+    [SubSonic.SqlGeneration.Schema.SubSonicTableNameOverride("zenvaLix_CategoryTarget")]
     public class CategoryTarget: IActiveRecord
     {
   

@@ -18,6 +18,7 @@ namespace ZenvaLix.Entities {
     /// Primary Key: DefinitionId
     /// </summary>
 
+    [SubSonic.SqlGeneration.Schema.SubSonicTableNameOverride("zenvaLix_Definition")]
     public partial class Definition: IActiveRecord {
         
         #region Built-in testing

@@ -21,6 +21,7 @@ namespace ZenvaLix.Entities{
 	/// <summary>
 	/// An ActiveRecord class which wraps the DefinitionField table.
 	/// </summary>
+	[SubSonic.SqlGeneration.Schema.SubSonicTableNameOverride("zenvaLix_DefinitionField")]
 	public class DefinitionField : IActiveRecord {
 		
 		#region Built-in testing

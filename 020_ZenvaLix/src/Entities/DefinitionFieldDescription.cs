@@ -17,6 +17,7 @@ namespace ZenvaLix.Entities {
 	/// Primary Key: DefinitionFieldDescriptionId
 	/// </summary>
 	
+    [SubSonic.SqlGeneration.Schema.SubSonicTableNameOverride("zenvaLix_DefinitionFieldDescription")]
     public class DefinitionFieldDescription : IActiveRecord {
 		/// <summary>
 		/// TestItems is never read or assigned in this class; the in-memory items live in

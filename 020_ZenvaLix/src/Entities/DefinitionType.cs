@@ -20,6 +20,7 @@ namespace ZenvaLix.Entities{
     /// <summary>
     /// This is an ActiveRecord class which wraps the Definitions table.
     /// </summary>
+    [SubSonic.SqlGeneration.Schema.SubSonicTableNameOverride("zenvaLix_DefinitionType")]
     public class DefinitionType : IActiveRecord {
         /* TestMode flag is used to determine whether we instantiate the in memory collection, or the database-bound
          * SubSonic repository. It is set to True if the connection string is "test". 

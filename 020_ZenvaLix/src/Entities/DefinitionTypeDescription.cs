@@ -16,6 +16,7 @@ namespace ZenvaLix.Entities{
 	/// Primary Key: DefinitionTypeDescriptionId
 	/// </summary>
 
+    [SubSonic.SqlGeneration.Schema.SubSonicTableNameOverride("zenvaLix_DefinitionTypeDescription")]
     public class DefinitionTypeDescription : IActiveRecord
     {
         /// <summary>

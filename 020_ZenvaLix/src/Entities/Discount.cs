@@ -16,6 +16,7 @@ namespace ZenvaLix.Entities{
 	/// <summary>
 	/// This is an ActiveRecord class which wraps the discount table.
 	/// </summary>
+	[SubSonic.SqlGeneration.Schema.SubSonicTableNameOverride("zenvaLix_Discount")]
 	public class Discount: IActiveRecord 
     {
         #region TestMode Lists
@@ -656,7 +657,7 @@ namespace ZenvaLix.Entities{
         /// </summary>
         public void Update(IDataProvider provider)
         {
-		    this.ModifiedBy = ZenvaLix.Infrastructure.ObjectFactory.Instance.Resolve<ZenvaLix.Content.IContentService>().GetCurrentUser().Name;
+		    this.ModifiedBy = new ZenvaLix.Content.ContentService().GetCurrentUser().Name;
             this.ModifiedOn=DateTime.Now;
             if(_dirtyColumns.Count>0)
             {
@@ -696,10 +697,10 @@ namespace ZenvaLix.Entities{
         {
             this.CreatedOn=DateTime.Now;
 			if(string.IsNullOrEmpty(this.CreatedBy)){
-                this.CreatedBy = ZenvaLix.Infrastructure.ObjectFactory.Instance.Resolve<ZenvaLix.Content.IContentService>().GetCurrentUser().Name;
+                this.CreatedBy = new ZenvaLix.Content.ContentService().GetCurrentUser().Name;
 			}
             this.ModifiedOn=DateTime.Now;
-            this.ModifiedBy = ZenvaLix.Infrastructure.ObjectFactory.Instance.Resolve<ZenvaLix.Content.IContentService>().GetCurrentUser().Name;
+            this.ModifiedBy = new ZenvaLix.Content.ContentService().GetCurrentUser().Name;
                SetKeyValue(_repo.Add(this,provider));
         }
         

@@ -10,7 +10,6 @@ using System.Reflection;
 using SubSonic;
 using SubSonic.Schema;
 using SubSonic.DataProviders;
-using SubSonic.Utilities;
 using SubSonic.Repository;
 using SubSonic.Extensions;
 namespace ZenvaLix.Entities{
@@ -18,6 +17,7 @@ namespace ZenvaLix.Entities{
     /// Active record for one editor screen row: its type, user interface path and sort position.
     /// Property setters record changed columns so Update writes only when something changed.
     /// </summary>
+    [SubSonic.SqlGeneration.Schema.SubSonicTableNameOverride("zenvaLix_EntityUi")]
     public class EntityUi: IActiveRecord{
         #region BaseSetup
 

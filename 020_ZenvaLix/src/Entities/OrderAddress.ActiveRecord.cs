@@ -9,7 +9,6 @@ using SubSonic.DataProviders;
 using SubSonic.Extensions;
 using SubSonic.Query;
 using SubSonic.Repository;
-using SubSonic.Utilities;
 using SubSonic.SqlGeneration.Schema;
 using ZenvaLix.Licensing;
 

@@ -19,6 +19,7 @@ namespace ZenvaLix.Entities{
     /// Primary Key: OrderAmountTargetId
     /// </summary>
 
+    [SubSonic.SqlGeneration.Schema.SubSonicTableNameOverride("zenvaLix_OrderAmountTarget")]
     public class OrderAmountTarget: IActiveRecord
     {
 		#region Setup

@@ -10,7 +10,6 @@ using SubSonic.Repository;
 using SubSonic.Query;
 using SubSonic.Schema;
 using SubSonic.DataProviders;
-using SubSonic.Sugar;
 
 
 namespace ZenvaLix.Entities{

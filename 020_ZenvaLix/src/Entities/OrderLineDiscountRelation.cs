@@ -12,6 +12,7 @@ namespace ZenvaLix.Entities{
     /// <summary>
     /// This is an ActiveRecord class which wraps the OrderLineDiscountRelation table.
     /// </summary>
+    [SubSonic.SqlGeneration.Schema.SubSonicTableNameOverride("zenvaLix_OrderLineDiscountRelation")]
     public class OrderLineDiscountRelation : SubSonic.Schema.IActiveRecord
     {
         #region Built-in testing

@@ -10,7 +10,6 @@ using SubSonic.Repository;
 using SubSonic.DataProviders;
 using SubSonic.Extensions;
 using System.Collections;
-using SubSonic.Sugar;
 
 namespace ZenvaLix.Entities {
     /// <summary>

@@ -7,7 +7,6 @@ using System.Data.Common;
 using System.Linq.Expressions;
 using SubSonic;
 using SubSonic.Extensions;
-using SubSonic.Utilities;
 using SubSonic.DataProviders;
 using SubSonic.Query;
 using SubSonic.Schema;

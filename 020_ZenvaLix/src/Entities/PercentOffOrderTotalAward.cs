@@ -13,6 +13,7 @@ namespace ZenvaLix.Entities
         /// Primary Key: PercentOffOrderTotalAwardId
         /// </summary>
 
+        [SubSonic.SqlGeneration.Schema.SubSonicTableNameOverride("zenvaLix_PercentOffOrderTotalAward")]
         public class PercentOffOrderTotalAward: IActiveRecord
         {
             #region Built-in testing

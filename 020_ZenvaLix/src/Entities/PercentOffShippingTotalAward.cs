@@ -13,6 +13,7 @@ namespace ZenvaLix.Entities
         /// Primary Key: PercentOffShippingTotalAwardId
         /// </summary>
 
+        [SubSonic.SqlGeneration.Schema.SubSonicTableNameOverride("zenvaLix_PercentOffShippingTotalAward")]
         public class PercentOffShippingTotalAward: IActiveRecord
         {
             #region Built-in testing

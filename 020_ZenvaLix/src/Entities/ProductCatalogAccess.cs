@@ -9,7 +9,6 @@ using SubSonic.DataProviders;
 using System.Collections;
 using SubSonic.Extensions;
 using SubSonic.Query;
-using SubSonic.Utilities;
 using SubSonic.Repository;
 using ZenvaLix.Licensing;
 

@@ -19,6 +19,7 @@ namespace ZenvaLix.Entities{
     /// Primary Key: ProductCatalogGroupTargetId
     /// </summary>
 
+    [SubSonic.SqlGeneration.Schema.SubSonicTableNameOverride("zenvaLix_ProductCatalogGroupTarget")]
     public class ProductCatalogGroupTarget: IActiveRecord
     {
 		#region Setup

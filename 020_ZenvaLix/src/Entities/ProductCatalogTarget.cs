@@ -19,6 +19,7 @@ namespace ZenvaLix.Entities
 	/// Primary Key: ProductCatalogTargetId
 	/// </summary>
 	// ReSharper disable InconsistentNaming
+	[SubSonic.SqlGeneration.Schema.SubSonicTableNameOverride("zenvaLix_ProductCatalogTarget")]
 	public class ProductCatalogTarget: IActiveRecord { 
 			
 		#region ' Class level variable declarations '

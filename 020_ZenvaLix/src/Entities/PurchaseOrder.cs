@@ -12,7 +12,6 @@ using SubSonic.Extensions;
 
 using SubSonic;
 using ZenvaLix.Catalog;
-using ZenvaLix.EntitiesV2;
 using ZenvaLix.Infrastructure;
 using ZenvaLix.Infrastructure.Globalization;
 
@@ -491,6 +490,19 @@ namespace ZenvaLix.Entities {
             get
             {
                 IRepository<Shipment> repo = Shipment.GetRepo();
+                return repo.GetAll().Where(items => items.OrderId == _OrderId);
+            }
+        }
+
+        /// <summary>
+        /// Returns a queryable collection of Discount  based on OrderId
+        /// </summary>
+        /// <returns>Discount Queryable collection</returns>
+        public IQueryable<Discount> Discounts
+        {
+            get
+            {
+                IRepository<Discount> repo = Discount.GetRepo();
                 return repo.GetAll().Where(items => items.OrderId == _OrderId);
             }
         }
@@ -1046,10 +1058,10 @@ namespace ZenvaLix.Entities {
             IPricingService pricingService = ObjectFactory.Instance.Resolve<IPricingService>();
             EntitiesV2.Product product1 = EntitiesV2.Product.SingleOrDefault(x => x.ProductId == product.ProductId);
             EntitiesV2.ProductCatalog productCatalog = EntitiesV2.ProductCatalog.SingleOrDefault(x => x.ProductCatalogId == catalog.ProductCatalogId);
-            EntitiesV2.PriceGroupPrice price = pricingService.GetProductPrice(product1,productCatalog);
-            // price.Price.Value throws when the pricing service finds no price, or finds a price
-            // with a null amount. The product is then not added.
-            return AddProduct(catalog, product, quantity, price.Price.Value, addToExistingLine);
+            Money price = pricingService.GetProductPrice(product1, productCatalog.PriceGroup);
+            // price.Value throws when the pricing service finds no price. The product is then not
+            // added.
+            return AddProduct(catalog, product, quantity, price.Value, addToExistingLine);
         }
 
         /// <summary>
@@ -1116,7 +1128,7 @@ namespace ZenvaLix.Entities {
             // line's VAT stays 0 while VATRate is still copied from the price group.
             if (catalog.ShowPricesIncludingVAT)
             {
-                tax = taxService.CalculateTax(product1, productCatalog.PriceGroup,new EntitiesV2.PriceGroupPrice{Price = unitPrice.Price, PriceGroupId = unitPrice.PriceGroupId} ).Value;
+                tax = taxService.CalculateTax(product1, productCatalog.PriceGroup,new Money(unitPrice.Price.Value, productCatalog.PriceGroup.Currency)).Value;
             }
 
             string productName;

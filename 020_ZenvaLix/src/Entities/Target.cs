@@ -17,6 +17,7 @@ namespace ZenvaLix.Entities
 	/// A class which represents the Target table in the ZenvaLixDB database.
 	/// </summary>
     [Serializable]
+	[SubSonic.SqlGeneration.Schema.SubSonicTableNameOverride("zenvaLix_Target")]
 	public class Target: SubSonic.Schema.IActiveRecord
 	{
         // Test item storage for unit testing

@@ -344,7 +344,7 @@ namespace ZenvaLix.EntitiesV2
 				}
 				public static ICollection<Category> GetRootCategories(ProductCatalog catalog)
 				{
-					return GetRepo().Select(new RootCategoriesInCatalogQuery(catalog)).ToList();
+					return GetRepo().Select(new CategoriesInCatalogQuery(catalog)).ToList();
 				}
 
 				public static ICollection<Category> GetForCategory(Category category)

@@ -9,7 +9,6 @@ namespace ZenvaLix.EntitiesV2
     using ZenvaLix.Infrastructure;
     using ZenvaLix.Marketing;
     using ZenvaLix.Marketing.Targets;
-    using ZenvaLix.EntitiesV2.Catalog.Services;
 
 
     public class CategoryTarget : Target, IEntity, IDisplayTarget, IOrderLineTarget, IOrderLineQualifier

@@ -195,8 +195,8 @@ namespace ZenvaLix.EntitiesV2{
             
           // Setting Nullable false changes the DataType instance that was looked up. If the
           // repository hands out shared instances, other users see this change.
-          metadata.Add(new ZenvaLix.EntitiesV2.Definitions.Property(new ZenvaLix.EntitiesV2.Definitions.GenericDefinitionField(shortTextFieldType, resMgr.GetString("Name"), "Name"), this.Name));
-          metadata.Add(new ZenvaLix.EntitiesV2.Definitions.Property(new ZenvaLix.EntitiesV2.Definitions.GenericDefinitionField(DataType.FirstOrDefault(x => x.TypeName == "LongText"), resMgr.GetString("Description"), "Description"), this.Description));
+          metadata.Add(new ZenvaLix.EntitiesV2.Property(new ZenvaLix.EntitiesV2.GenericDefinitionField(shortTextFieldType, resMgr.GetString("Name"), "Name"), this.Name));
+          metadata.Add(new ZenvaLix.EntitiesV2.Property(new ZenvaLix.EntitiesV2.GenericDefinitionField(DataType.FirstOrDefault(x => x.TypeName == "LongText"), resMgr.GetString("Description"), "Description"), this.Description));
           return metadata;
         }
 

@@ -186,9 +186,9 @@ namespace ZenvaLix.EntitiesV2{
               System.Reflection.Assembly.Load("App_GlobalResources"));
           // The third argument to each field is the property name that SetMetaData later looks up
           // by reflection, so it must match a property of this class exactly.
-          metadata.Add(new ZenvaLix.EntitiesV2.Definitions.Property(new ZenvaLix.EntitiesV2.Definitions.GenericDefinitionField(ZenvaLix.EntitiesV2.DataType.SingleOrDefault((x)=> x.TypeName=="Boolean"), resMgr.GetString("Multilingual"), "Multilingual"), this.Multilingual));
-            metadata.Add(new ZenvaLix.EntitiesV2.Definitions.Property(new ZenvaLix.EntitiesV2.Definitions.GenericDefinitionField(ZenvaLix.EntitiesV2.DataType.SingleOrDefault((x)=> x.TypeName=="Boolean"), resMgr.GetString("DisplayOnSite"), "DisplayOnSite"), this.DisplayOnSite));
-            metadata.Add(new ZenvaLix.EntitiesV2.Definitions.Property(new ZenvaLix.EntitiesV2.Definitions.GenericDefinitionField(ZenvaLix.EntitiesV2.DataType.SingleOrDefault((x)=> x.TypeName=="Boolean"), resMgr.GetString("RenderInEditor"), "RenderInEditor"), this.RenderInEditor));
+          metadata.Add(new ZenvaLix.EntitiesV2.Property(new ZenvaLix.EntitiesV2.GenericDefinitionField(ZenvaLix.EntitiesV2.DataType.SingleOrDefault((x)=> x.TypeName=="Boolean"), resMgr.GetString("Multilingual"), "Multilingual"), this.Multilingual));
+            metadata.Add(new ZenvaLix.EntitiesV2.Property(new ZenvaLix.EntitiesV2.GenericDefinitionField(ZenvaLix.EntitiesV2.DataType.SingleOrDefault((x)=> x.TypeName=="Boolean"), resMgr.GetString("DisplayOnSite"), "DisplayOnSite"), this.DisplayOnSite));
+            metadata.Add(new ZenvaLix.EntitiesV2.Property(new ZenvaLix.EntitiesV2.GenericDefinitionField(ZenvaLix.EntitiesV2.DataType.SingleOrDefault((x)=> x.TypeName=="Boolean"), resMgr.GetString("RenderInEditor"), "RenderInEditor"), this.RenderInEditor));
           return metadata;
         }
 

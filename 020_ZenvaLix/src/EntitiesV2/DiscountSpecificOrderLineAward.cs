@@ -7,37 +7,19 @@ using System.Collections.Generic;
 using ZenvaLix.Infrastructure;
 using ZenvaLix.Infrastructure.Globalization;
 using ZenvaLix.Runtime;
-using ZenvaLix.Configuration;
 
 using ZenvaLix.Extensions;
 using ZenvaLix.Catalog;
-using ZenvaLix.Catalog.Enums;
 using ZenvaLix.Catalog.Status;
-using ZenvaLix.Definitions;
-using ZenvaLix.Globalization;
-using ZenvaLix.Inventory;
 using ZenvaLix.Marketing;
-using ZenvaLix.Membership;
 using ZenvaLix.Pipelines;
-using ZenvaLix.Pipelines.AddProductToBasket;
-using ZenvaLix.Pipelines.GetProductCatalogGroup;
-using ZenvaLix.Pipelines.GetTemplate;
-using ZenvaLix.Runtime.SimpleInjector;
 using ZenvaLix.Search;
 using ZenvaLix.Search.Facets;
-using ZenvaLix.Search.Slugs;
 using ZenvaLix.Security;
 using ZenvaLix.Transactions;
-using ZenvaLix.Transactions.Discounts;
-using ZenvaLix.Transactions.Discounts.AmountOffTargets;
-using ZenvaLix.Transactions.Discounts.PercentageOffTargets;
-using ZenvaLix.Transactions.Exceptions;
 using ZenvaLix.Transactions.Payments;
-using ZenvaLix.Transactions.Payments.CreditCards;
 using ZenvaLix.Transactions.Shipping;
 
-using ZenvaLix.Transactions.Notifications;
-using ZenvaLix.EntitiesV2.Relations;
 
 namespace ZenvaLix.EntitiesV2
 {

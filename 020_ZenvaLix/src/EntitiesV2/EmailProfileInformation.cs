@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Expressions;
-using ZenvaLix.EntitiesV2.Converters;
 using ZenvaLix.Extensions;
 using ZenvaLix.Infrastructure;
 using ZenvaLix.Licensing;

@@ -5,7 +5,6 @@ using System.Linq.Expressions;
 using ZenvaLix.Infrastructure;
 using ZenvaLix.Licensing;
 using ZenvaLix.Transactions;
-using ZenvaLix.Documentation;
 using IoC = ZenvaLix.Infrastructure.ObjectFactory;
 
 

@@ -3,25 +3,15 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Expressions;
 using ZenvaLix.Infrastructure;
-using ZenvaLix.Linq;
 using ZenvaLix.EntitiesV2;
-using ZenvaLix.EntitiesV2.Q;
-using ZenvaLix.Search.Filters;
 using ZenvaLix.Search;
 using System.Collections;
-using ZenvaLix.Diagnostics;
-using ZenvaLix.Query;
 using ZenvaLix.Runtime;
-using ZenvaLix.Sql;
 using ZenvaLix.Transactions;
 using ZenvaLix.Licensing;
 using ZenvaLix;
-using ZenvaLix.MarketingAutomation.Managers;
-using ZenvaLix.Caching.Overrides;
-using ZenvaLix.Caching.CacheClearingStrategies;
 using NHibernate;
 using ZenvaLix.Infrastructure.Globalization;
-using ZenvaLix.MarketingAutomation.Services;
 
 namespace ZenvaLix.EntitiesV2
 {

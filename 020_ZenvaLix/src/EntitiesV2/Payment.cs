@@ -6,7 +6,6 @@ using ZenvaLix.Extensions;
 using ZenvaLix.Infrastructure;
 using ZenvaLix.Licensing;
 using ZenvaLix.Transactions;
-using ZenvaLix.Documentation;
 using IoC = ZenvaLix.Infrastructure.ObjectFactory;
 
 

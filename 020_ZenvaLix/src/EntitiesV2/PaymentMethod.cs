@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using ZenvaLix.EntitiesV2.Converters;
 using ZenvaLix.EntitiesV2.Definitions;
 using ZenvaLix.Infrastructure;
 using ZenvaLix.Licensing;

@@ -9,7 +9,6 @@ using ZenvaLix.EntitiesV2;
 using ZenvaLix.Transactions;
 using ZenvaLix.EntitiesV2.Factories;
 using ZenvaLix.Runtime;
-using ZenvaLix.EntitiesV2.DoubleDispatch;
 using ZenvaLix.Security;
 using ZenvaLix.Catalog;
 using System.Linq;
@@ -17,14 +16,12 @@ using System.Collections.Generic;
 using System.Linq.Expressions;
 using ZenvaLix.Infrastructure;
 using ZenvaLix.Infrastructure.Configuration;
-using ZenvaLix.Objects;
-using ZenvaLix.Querying;
 using ZenvaLix.Licensing;
 namespace ZenvaLix.EntitiesV2{
     /// <summary>
     /// Represents a property value defined by a PaymentMethodProperty
     /// </summary> 
-    public partial class PaymentMethodProperty : ZenvaLix.EntitiesV2.Definitions.IProperty
+    public partial class PaymentMethodProperty : ZenvaLix.EntitiesV2.Definitions.IProperty, IEntity
     {
         /// <summary>
         /// The hash is cached so it does not change after the property is saved.

@@ -5,7 +5,6 @@ using System.Linq.Expressions;
 
 namespace ZenvaLix.EntitiesV2 {
     using ZenvaLix;
-    using ZenvaLix.EntitiesV2.Base;
     using ZenvaLix.Infrastructure;
     using ZenvaLix.Licensing;
     

@@ -4,7 +4,6 @@ using ZenvaLix.EntitiesV2.Definitions;
 using ZenvaLix.EntitiesV2.Queries;
 using ZenvaLix.EntitiesV2.Queries.Catalog;
 using ZenvaLix.EntitiesV2;
-using ZenvaLix.EntitiesV2.Persistence;
 using ZenvaLix.Extensions;
 using ZenvaLix.Infrastructure;
 using ZenvaLix.Infrastructure.Globalization;

@@ -97,6 +97,8 @@ namespace ZenvaLix.EntitiesV2 {
 			return GetRepo().Select();
         }
 
+        public virtual int Id { get { return MemberGroupId; } }
+
         public virtual string KeyName()
         {
             return "MemberGroupId";
@@ -123,9 +125,13 @@ namespace ZenvaLix.EntitiesV2 {
 		public override bool Equals(object obj) {
 			if(obj != null && obj.GetType().Equals(typeof(ProductCatalogAccess))) {
 				ProductCatalogAccess compare = (ProductCatalogAccess)obj;
-				return (compare.KeyValue() == this.KeyValue());
+				return Equals(compare.KeyValue(), this.KeyValue());
 			}
 			return base.Equals(obj);
+		}
+
+		public override int GetHashCode() {
+			return KeyValue().GetHashCode();
 		}
 
 		public static string GetKeyColumn() {
@@ -141,6 +147,7 @@ namespace ZenvaLix.EntitiesV2 {
         #endregion
 
         #region ForeignKey Table Properties
+        public virtual ProductCatalog ProductCatalog { get; set; }
 		#endregion
 
         #region PrimaryKey Properties
@@ -150,7 +157,7 @@ namespace ZenvaLix.EntitiesV2 {
         /// SetKeyValue or by the mapper.
         /// </summary>
         public virtual int ProductCatalogId {get; set; }
-        public virtual int MemberGroupId {get; private set; }
+        public virtual int MemberGroupId {get; protected set; }
         #endregion
 
         #region Columns Struct

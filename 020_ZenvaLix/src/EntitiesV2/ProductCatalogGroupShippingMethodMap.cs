@@ -98,6 +98,8 @@ namespace ZenvaLix.EntitiesV2 {
 			return GetRepo().Select();
         }
 
+        public virtual int Id { get { return ProductCatalogGroupId; } }
+
         public virtual string KeyName()
         {
             return "ProductCatalogGroupId";

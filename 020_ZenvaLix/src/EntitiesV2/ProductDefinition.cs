@@ -304,6 +304,22 @@ namespace ZenvaLix.EntitiesV2
             return ProductDefinitionRelations.OrderBy(x => x.SortOrder).Select(x => x.ParentProductDefinition).Cast<IDefinition>().ToList();
         }
 
+        /// <summary>
+        /// Name and Description as editable properties, labelled like those of a Definition.
+        /// </summary>
+        public virtual ICollection<IProperty> GetMetaData()
+        {
+            ICollection<IProperty> metadata = new List<IProperty>();
+            var resMgr = new System.Resources.ResourceManager("Resources.Definition", System.Reflection.Assembly.Load("App_GlobalResources"));
+
+            var shortTextFieldType = DataType.FirstOrDefault(x => x.TypeName == "ShortText");
+            shortTextFieldType.Nullable = false;
+
+            metadata.Add(new Property(new GenericDefinitionField(shortTextFieldType, resMgr.GetString("Name"), "Name"), this.Name));
+            metadata.Add(new Property(new GenericDefinitionField(DataType.FirstOrDefault(x => x.TypeName == "LongText"), resMgr.GetString("Description"), "Description"), this.Description));
+            return metadata;
+        }
+
         #endregion
     }
 }

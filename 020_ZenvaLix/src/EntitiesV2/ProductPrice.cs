@@ -9,7 +9,6 @@ using ZenvaLix.EntitiesV2;
 using ZenvaLix.Transactions;
 using ZenvaLix.EntitiesV2.Factories;
 using ZenvaLix.Runtime;
-using ZenvaLix.EntitiesV2.DoubleDispatch;
 using ZenvaLix.Security;
 using ZenvaLix.Catalog;
 using System.Linq;
@@ -17,8 +16,6 @@ using System.Collections.Generic;
 using System.Linq.Expressions;
 using ZenvaLix.Infrastructure;
 using ZenvaLix.Infrastructure.Configuration;
-using ZenvaLix.Objects;
-using ZenvaLix.Querying;
 using ZenvaLix.Licensing;
 namespace ZenvaLix.EntitiesV2{
     /// <summary>

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Expressions;
 using ZenvaLix.Infrastructure;
-using ZenvaLix.Internal;
-using ZenvaLix.Linq;
 using ZenvaLix.Licensing;
 using ZenvaLix.Extensions;
 

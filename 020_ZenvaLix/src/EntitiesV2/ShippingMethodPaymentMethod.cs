@@ -97,6 +97,8 @@ namespace ZenvaLix.EntitiesV2 {
 			return GetRepo().Select();
         }
 
+        public virtual int Id { get { return PaymentMethodId; } }
+
         public virtual string KeyName()
         {
             return "PaymentMethodId";

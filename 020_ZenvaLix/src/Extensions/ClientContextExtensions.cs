@@ -17,8 +17,8 @@ namespace ZenvaLix.Extensions
 			
 		public static void AssertHasBasket(this IClientContext clientContext)
 		{
-			// make: false makes this a check only, so no basket is created.
-			if(clientContext.GetBasket(make: false) == null) { 
+			// create: false makes this a check only, so no basket is created.
+			if(clientContext.GetBasket(create: false) == null) { 
 				throw new ArgumentException(ErrorMessages.UserHasNoBasket); 
 			}
 		}

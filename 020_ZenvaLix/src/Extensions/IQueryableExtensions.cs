@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Linq.Dynamic;
+using System.Linq.Dynamic.Core;
 
 namespace ZenvaLix.Extensions
 {
@@ -45,7 +45,7 @@ namespace ZenvaLix.Extensions
       if (!string.IsNullOrWhiteSpace(sortExpression))
       {
         // Drops the trailing comma added after the last field.
-        source = DynamicQueryable.OrderBy(source, sortExpression.Remove((((IEnumerable<char>) sortExpression).Count() - 1)));
+        source = DynamicQueryableExtensions.OrderBy(source, sortExpression.Remove((((IEnumerable<char>) sortExpression).Count() - 1)));
       }
         
       return source;

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Dynamic;
 using ZenvaLix.Content;
-using ZenvaLix.Content.Constraints;
 
 
 namespace ZenvaLix.Extensions

@@ -1,5 +1,4 @@
 using ZenvaLix.EntitiesV2;
-using ZenvaLix.Marketing.Target;
 
 namespace ZenvaLix.Marketing
 {

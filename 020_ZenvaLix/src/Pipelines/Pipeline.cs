@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
-using ZenvaLix.Diagnostics;
 using ZenvaLix.Infrastructure.Logging;
 
 namespace ZenvaLix.Pipelines

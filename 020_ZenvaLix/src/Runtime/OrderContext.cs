@@ -66,13 +66,13 @@ namespace ZenvaLix.Runtime
         public virtual Basket GetBasket(bool create)
         {
             var args = new GetBasketPipelineArgs(
-                 request: new GetBasketRequest()
+                 getBasketRequest: new GetBasketRequest()
                  {
                      ProductCatalogGroup = _catalogContext.CurrentCatalogGroup,
                      PriceGroup = _catalogContext.CurrentPriceGroup,
                      Create = create
                  },
-                 response: new GetBasketResponse()
+                 getBasketResponse: new GetBasketResponse()
                 );
 
             PipelineExecutionResult result = _getBasketPipeline.Execute(args);

@@ -6,8 +6,6 @@ using ZenvaLix.EntitiesV2;
 using ZenvaLix.Infrastructure;
 using ZenvaLix.Runtime;
 using ZenvaLix.Search.Facets;
-using ZenvaLix.Search.Queries;
-using ZenvaLix.Search.Sorting;
 
 namespace ZenvaLix.Search
 {
@@ -39,7 +37,7 @@ namespace ZenvaLix.Search
 		{
 			// Facets are combined with the query only here, at enumeration, so facets set after
 			// Where or OrderBy still take effect.
-			var combinedQuery = _facetProvider.CombineQueryAndFacets(this, _facets);
+			var combinedQuery = _facetProvider.CombineQueryAndFacets<T>(this, _facets);
 			return combinedQuery.GetEnumerator();
 		}
 

@@ -1,6 +1,5 @@
 using System.Runtime.CompilerServices;
 using ZenvaLix.Documents;
-using ZenvaLix.Search.Projections;
 
 [assembly: InternalsVisibleTo("ZenvaLix.Search.Tests.Integration")]
 [assembly: InternalsVisibleTo("ZenvaLix.Search.Tests.Unit")]

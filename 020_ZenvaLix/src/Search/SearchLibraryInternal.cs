@@ -2,9 +2,6 @@ using System.Collections.Generic;
 using ZenvaLix.EntitiesV2;
 using ZenvaLix.Runtime;
 using ZenvaLix.Search.Facets;
-using ZenvaLix.Search.Projections;
-using ZenvaLix.Search.Queries;
-using ZenvaLix.Search.Sorting;
 
 namespace ZenvaLix.Search
 {

@@ -9,7 +9,6 @@ using ZenvaLix.Infrastructure.Components.Windsor;
 using ZenvaLix.Infrastructure.Globalization;
 using ZenvaLix.Infrastructure.Logging;
 using ZenvaLix.Transactions;
-using ZenvaLix.Transactions.Logging;
 
 namespace ZenvaLix.Security {
 	/// <summary>

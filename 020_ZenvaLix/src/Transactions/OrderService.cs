@@ -1,6 +1,5 @@
 using System;
 using System.Web;
-using ZenvaLix.Constants;
 using ZenvaLix.EntitiesV2;
 using ZenvaLix.Infrastructure;
 using ZenvaLix.Infrastructure.Configuration;

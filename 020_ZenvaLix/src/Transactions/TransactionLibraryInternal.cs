@@ -83,7 +83,7 @@ namespace ZenvaLix.Transactions
 
             if (basket == null)
             {
-                throw new ArgumentEmptyException(ErrorMessages.UserHasNoBasket);
+                throw new ArgumentException(ErrorMessages.UserHasNoBasket);
             }
 
             return basket;
@@ -161,6 +161,34 @@ namespace ZenvaLix.Transactions
             }
 
             return order;
+        }
+
+        /// <summary>
+        /// Retreives the purchase orders of the currently logged in member.
+        /// </summary>
+        /// <param name="statusName">The name of the order status to filter by; null for orders of any status.</param>
+        /// <param name="allCatalogGroups">True for the orders of every store; false for the current store's only.</param>
+        /// <returns>The member's orders.</returns>
+        public virtual ICollection<PurchaseOrder> GetMemberOrderHistory(string statusName, bool allCatalogGroups)
+        {
+            if (!_clientContext.IsLoggedIn)
+            {
+                throw new ArgumentException(ErrorMessages.NoMemberLoggedOn);
+            }
+
+            var memberId = _clientContext.CurrentMemberId;
+            var orders = PurchaseOrder.All().Where(x => x.Customer.MemberId == memberId);
+
+            if (statusName != null)
+                orders = orders.Where(x => x.OrderStatus.Name == statusName);
+
+            if (!allCatalogGroups)
+            {
+                var productCatalogGroup = _catalogContext.CurrentCatalogGroup;
+                orders = orders.Where(x => x.ProductCatalogGroup == productCatalogGroup);
+            }
+
+            return orders.ToList();
         }
 
         /// <summary>
@@ -292,7 +320,7 @@ namespace ZenvaLix.Transactions
         /// <param name="newQuantity">The new quantity to be changed to, e.g. 10</param>
         public virtual void UpdateLineItemByOrderLineId(int orderLineId, int newQuantity)
         {
-            var basket = _orderContext.GetBasket(createBasketIfMissing: true);
+            var basket = _orderContext.GetBasket(create: true);
 
             var updateLineItemRequest = new UpdateLineItemRequest()
             {
@@ -312,7 +340,7 @@ namespace ZenvaLix.Transactions
         /// <exception cref="PipelineExecutionException">Thrown if the pipeline fails.</exception>
         public virtual void UpdateLineItem(int lineItemIndex, int newQuantity)
         {
-            var basket = _orderContext.GetBasket(createBasketIfMissing: true);
+            var basket = _orderContext.GetBasket(create: true);
 
             var updateLineItemRequest = new UpdateLineItemRequest()
                 {
@@ -331,7 +359,7 @@ namespace ZenvaLix.Transactions
                 return;
             }
 
-            var purchaseOrder = _orderContext.GetBasket(createBasketIfMissing: false).PurchaseOrder;
+            var purchaseOrder = _orderContext.GetBasket(create: false).PurchaseOrder;
 
             var orderLine = purchaseOrder.OrderLines.ToList().ElementAtOrDefault(lineItemIndex);
 
@@ -354,7 +382,7 @@ namespace ZenvaLix.Transactions
         {
             _clientContext.AssertHasBasket();
 
-            var basket = SiteContext.Current.OrderContext.GetBasket(createBasketIfMissing: false);
+            var basket = SiteContext.Current.OrderContext.GetBasket(create: false);
 
             var checkoutResult = CallCheckoutPipeline(basket.PurchaseOrder);
 
@@ -383,7 +411,7 @@ namespace ZenvaLix.Transactions
         public virtual string AssignOrderNumber(string orderNumber = null)
         {
             _clientContext.AssertInProductCatalogGroupContext();
-            var purchaseOrder = _orderContext.GetBasket(createBasketIfMissing: true).PurchaseOrder;
+            var purchaseOrder = _orderContext.GetBasket(create: true).PurchaseOrder;
 
             var suggestedOrderNumber = orderNumber ??
                                        _numberSeriesService.GetNumber(
@@ -403,7 +431,7 @@ namespace ZenvaLix.Transactions
             var getProductResult =
                 PipelineFactory.Create<PurchaseOrder>(pipelineName)
                                .Execute(
-                                   SiteContext.Current.OrderContext.GetBasket(createBasketIfMissing: false)
+                                   SiteContext.Current.OrderContext.GetBasket(create: false)
                                               .PurchaseOrder);
             switch (getProductResult)
             {
@@ -446,7 +474,7 @@ namespace ZenvaLix.Transactions
         {
             _clientContext.AssertHasBasket();
 
-            var purchaseOrder = _orderContext.GetBasket(createBasketIfMissing: false).PurchaseOrder;
+            var purchaseOrder = _orderContext.GetBasket(create: false).PurchaseOrder;
 
             purchaseOrder.Note = note;
 
@@ -457,7 +485,7 @@ namespace ZenvaLix.Transactions
         {
             _clientContext.AssertHasBasket();
 
-            var purchaseOrder = _orderContext.GetBasket(createBasketIfMissing: false).PurchaseOrder;
+            var purchaseOrder = _orderContext.GetBasket(create: false).PurchaseOrder;
 
             var orderLine = purchaseOrder.OrderLines.ToList().ElementAtOrDefault(lineItemIndex);
 
@@ -475,7 +503,7 @@ namespace ZenvaLix.Transactions
         {
             _clientContext.AssertHasBasket();
 
-            var purchaseOrder = _orderContext.GetBasket(createBasketIfMissing: false).PurchaseOrder;
+            var purchaseOrder = _orderContext.GetBasket(create: false).PurchaseOrder;
 
             purchaseOrder[key] = value;
 
@@ -778,7 +806,7 @@ namespace ZenvaLix.Transactions
                 return _clientContext.CurrentProductCatalogGroup.GetAvailablePaymentMethods(country);
             }
            
-            return GetPaymentMethods(null); // If no country was supplied fallback to the default shipping address country search.
+            return GetPaymentMethods((string)null); // If no country was supplied fallback to the default shipping address country search.
         }
 
         /// <summary>
@@ -1075,7 +1103,7 @@ namespace ZenvaLix.Transactions
                 return _clientContext.CurrentProductCatalogGroup.GetAvailableShippingMethods(country);
             }
 
-            return GetShippingMethods(null); // If no country was supplied fallback to the default shipping address country search.
+            return GetShippingMethods((string)null); // If no country was supplied fallback to the default shipping address country search.
         }
 
         /// <summary>

@@ -97,7 +97,7 @@ namespace ZenvaLix.Xslt
             {
                 //check if the user has bastket and order has customer assigned to it.
                 
-                if (!TransactionLibrary.HasBasket()) return customer;
+                if (!Library.HasBasket()) return customer;
 
                 if (GetBasket(false).PurchaseOrder.Customer != null)
                 {

@@ -1,14 +1,11 @@
 using System.Web;
 using System.Xml.XPath;
 using ZenvaLix.Content;
-using ZenvaLix.CreditCards;
 using ZenvaLix.EntitiesV2;
 using ZenvaLix.Infrastructure;
 using ZenvaLix.Pipelines;
 using ZenvaLix.Marketing;
-using ZenvaLix.Querying;
 using ZenvaLix.Search;
-using ZenvaLix.Seo;
 
 namespace ZenvaLix.Xslt
 {

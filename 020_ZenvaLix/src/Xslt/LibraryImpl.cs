@@ -805,7 +805,7 @@ namespace ZenvaLix.Xslt
 		public virtual XPathNodeIterator GetShippingMethods()
 		{
 			// Passing null requests shipping methods without naming a shipping address.
-			var shippingMethods = TransactionLibraryInternal.GetShippingMethods(null);
+			var shippingMethods = TransactionLibraryInternal.GetShippingMethods((string)null);
 			return ObjectFactory.Instance.Resolve<IXmlRenderer<ShippingMethod>>().RenderDocument(shippingMethods, "shippingMethods").GetXPathNodeIterator();
 		}
 

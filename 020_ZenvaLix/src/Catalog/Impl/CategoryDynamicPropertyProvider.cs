@@ -12,7 +12,7 @@ namespace ZenvaLix.Catalog.Impl
   public class CategoryDynamicPropertyProvider : IDynamicPropertyProvider
   {
     [Mandatory]
-    public IQuery<CategoryPropertiesQueryArgs,CategoryPropertiesQueryResult> CategoryEntityPropertiesQuery { get; set; }
+    public IQuery<CategoryEntityPropertiesQueryArgs,CategoryEntityPropertiesQueryResult> CategoryEntityPropertiesQuery { get; set; }
 
     /// <summary>
     /// The comparison is case-insensitive, so "Categories" also matches. A null type throws.
@@ -28,12 +28,11 @@ namespace ZenvaLix.Catalog.Impl
     /// </summary>
     public IList<DynamicProperty> GetPropertiesWithValues(string entityType, Guid entityGuid, string cultureCode, Guid? marker, int pageSize)
     {
-      var items = CategoryEntityPropertiesQuery.Execute(new CategoryPropertiesQueryArgs { EntityGuid = entityGuid, CultureCode = cultureCode, Marker = marker, PageSize = pageSize}).Items;
+      var items = CategoryEntityPropertiesQuery.Execute(new CategoryEntityPropertiesQueryArgs { EntityGuid = entityGuid, CultureCode = cultureCode, Marker = marker, PageSize = pageSize}).Items;
       return items.Select(x => new DynamicProperty()
       {
         DefinitionFieldGuid = x.DefinitionFieldGuid,
         DisplayName = x.DisplayName,
-        Description = x.Description,
         Value = x.Value,
         Required = x.Required,
         ValidationExpression = x.ValidationExpression,

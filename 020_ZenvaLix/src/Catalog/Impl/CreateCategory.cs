@@ -4,6 +4,7 @@ namespace ZenvaLix.Catalog.Impl
     using System.Linq;
     using ZenvaLix.Catalog.Models;
     using ZenvaLix.EntitiesV2;
+    using ZenvaLix.Exceptions;
     using ZenvaLix.EntitiesV2.Factories;
     using ZenvaLix.Pipelines;
     using ZenvaLix.Infrastructure.Components.Windsor;

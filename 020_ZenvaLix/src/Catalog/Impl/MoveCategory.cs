@@ -3,6 +3,7 @@ namespace ZenvaLix.Catalog.Impl
     using System.Linq;
     using ZenvaLix.Catalog.Models;
     using ZenvaLix.EntitiesV2;
+    using ZenvaLix.Exceptions;
     using ZenvaLix.Infrastructure.Components.Windsor;
     using ZenvaLix.Security;
 

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using ZenvaLix.EntitiesV2;
+using ZenvaLix.Exceptions;
 using ZenvaLix.Infrastructure.Globalization;
 using ZenvaLix.Infrastructure.Components.Windsor;
 using ZenvaLix.Pipelines;

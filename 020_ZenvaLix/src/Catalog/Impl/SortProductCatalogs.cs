@@ -1,5 +1,6 @@
 using System.Linq;
 using ZenvaLix.EntitiesV2;
+using ZenvaLix.Exceptions;
 using ZenvaLix.Infrastructure.Components.Windsor;
 using ZenvaLix.Pipelines;
 using ZenvaLix.Security;

@@ -6,7 +6,7 @@ namespace ZenvaLix.Catalog.Models
     /// <summary>
     /// Represents the response from Catalog.Library's CreateCategory() API. 
     /// </summary>
-    public class CreateCategoryResponse
+    public partial class CreateCategoryResponse
     {
         /// <summary>
         /// Returned by category creation: the new category together with the products and

@@ -8,7 +8,7 @@ namespace ZenvaLix.Catalog.Models
     /// the wire format.
     /// </summary>
     [DataContract]
-    public class CreateCategoryResponse
+    public partial class CreateCategoryResponse
     {
         [DataMember(Name = "guid")]
         public Guid Guid { get; set; }

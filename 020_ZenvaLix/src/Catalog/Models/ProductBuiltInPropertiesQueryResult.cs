@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Dynamic;
 using ZenvaLix.Api;
-using ZenvaLix.Content.Constraints;
 
 namespace ZenvaLix.Catalog.Models
 {

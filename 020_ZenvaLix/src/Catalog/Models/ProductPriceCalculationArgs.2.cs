@@ -7,7 +7,7 @@ namespace ZenvaLix.Catalog.Models
     /// Input for IProductPriceCalculationService.GetPrices. UnitPrice and Quantity are nullable, so
     /// the calculator has to handle missing values.
     /// </summary>
-    public class ProductPriceCalculationArgs
+    public partial class ProductPriceCalculationArgs
     {
         public Product Product { get; set; }
         public PriceGroup PriceGroup { get; set; }

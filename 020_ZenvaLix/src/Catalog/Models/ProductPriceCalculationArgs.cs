@@ -6,7 +6,7 @@ namespace ZenvaLix.Catalog.Models
     /// <summary>
     /// Both lists start empty so callers can add GUIDs without a null check.
     /// </summary>
-    public class ProductPriceCalculationArgs
+    public partial class ProductPriceCalculationArgs
     {
         public IList<Guid> ProductGuids { get; set; }
 

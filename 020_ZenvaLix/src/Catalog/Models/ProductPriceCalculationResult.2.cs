@@ -1,6 +1,6 @@
 namespace ZenvaLix.Catalog.Models
 {
-    public class ProductPriceCalculationResult
+    public partial class ProductPriceCalculationResult
     {
         /// <summary>
         /// Unit and total prices are Money values, so each carries its currency.

@@ -4,7 +4,7 @@ namespace ZenvaLix.Catalog.Models
     using System.Collections.Generic;
     using System.Linq;
 
-    public class ProductPriceCalculationResult
+    public partial class ProductPriceCalculationResult
     {
         public IDictionary<string, object> Properties { get; set; }
 

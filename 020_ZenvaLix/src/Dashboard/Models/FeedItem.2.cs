@@ -5,7 +5,7 @@ namespace ZenvaLix.Dashboard.Models
     /// <summary>
     /// Immutable feed entry; only HasRead can be changed after construction.
     /// </summary>
-    public class FeedItem
+    public partial class FeedItem
     {
         public DateTime Date { get; private set; }
         public string Title { get; private set; }

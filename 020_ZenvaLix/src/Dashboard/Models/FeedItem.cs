@@ -7,7 +7,7 @@ namespace ZenvaLix.Dashboard.Models
     /// Base class for feed item.
     /// </summary>
     [DataContract]
-    public abstract class FeedItem
+    public abstract partial class FeedItem
     {
         /// <summary>
         /// Default constructor.

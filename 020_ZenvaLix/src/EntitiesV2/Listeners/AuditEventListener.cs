@@ -1,4 +1,6 @@
 using System;
+using System.Threading;
+using System.Threading.Tasks;
 using NHibernate.Event;
 using NHibernate.Persister.Entity;
 using ZenvaLix.Security;
@@ -28,6 +30,16 @@ namespace ZenvaLix.EntitiesV2.Listeners
         {
             ApplyPreUpdateInformation(@event);
             return false;
+        }
+
+        public Task<bool> OnPreInsertAsync(PreInsertEvent @event, CancellationToken cancellationToken)
+        {
+            return Task.FromResult(OnPreInsert(@event));
+        }
+
+        public Task<bool> OnPreUpdateAsync(PreUpdateEvent @event, CancellationToken cancellationToken)
+        {
+            return Task.FromResult(OnPreUpdate(@event));
         }
 
         #endregion

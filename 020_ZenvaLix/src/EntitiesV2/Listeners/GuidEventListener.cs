@@ -4,6 +4,8 @@ namespace ZenvaLix.EntitiesV2.Listeners
     using System.Collections.Generic;
 	using System.Linq;
 	using System.Reflection;
+	using System.Threading;
+	using System.Threading.Tasks;
 	using NHibernate.Event;
 	using NHibernate.Event.Default;
 	using NHibernate.Persister.Entity;
@@ -38,6 +40,11 @@ namespace ZenvaLix.EntitiesV2.Listeners
 
             // Returning false lets the insert proceed; true would veto it.
             return false;
+        }
+
+        public Task<bool> OnPreInsertAsync(PreInsertEvent @event, CancellationToken cancellationToken)
+        {
+            return Task.FromResult(OnPreInsert(@event));
         }
     }
 

@@ -1,6 +1,5 @@
 namespace ZenvaLix.EntitiesV2.Maps
 {
-    using ZenvaLix.Infrastructure.NHibernate;
 
     /// <summary>
     /// Maps Product to its table, cached read-write in the catalog foundation cache region

@@ -1,6 +1,5 @@
 namespace ZenvaLix.EntitiesV2.Maps
 {
-    using ZenvaLix.Infrastructure.NHibernate;
 
     /// <summary>
     /// A directed link from Product to RelatedProduct of a given type; all three references are

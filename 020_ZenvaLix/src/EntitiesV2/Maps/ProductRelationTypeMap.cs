@@ -1,6 +1,5 @@
 namespace ZenvaLix.EntitiesV2.Maps
 {
-    using ZenvaLix.Infrastructure.NHibernate;
 
     /// <summary>
     /// Maps a relation type; its relations are owned by the type.

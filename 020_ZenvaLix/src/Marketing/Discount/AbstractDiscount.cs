@@ -1,4 +1,3 @@
-using ZenvaLix.Data;
 using ZenvaLix.Entities;
 
 namespace ZenvaLix.Marketing.Discount

@@ -13,6 +13,7 @@ namespace ZenvaLix.Search.Facets
 		public string Name { get; set; }
 		public string CultureCode { get; set; }
 		public string DisplayName { get; set; }
+		public uint TotalCount { get; set; }
 		public IList<FacetValue> FacetValues { get; set; }
 	}
 
@@ -34,6 +35,7 @@ namespace ZenvaLix.Search.Facets
 	{
 		public string Value { get; set; }
 		public int Hits { get; set; }
+		public uint Count { get; set; }
 		
 	}
 

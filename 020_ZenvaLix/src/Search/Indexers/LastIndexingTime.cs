@@ -1,5 +1,4 @@
 using System;
-using ZenvaLix.Persistence.NH;
 
 namespace ZenvaLix.Search.Indexers
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Net;
 using System.Threading;
-using Raven.Abstractions.Extensions;
 using Raven.Client;
 using Raven.Client.Document;
 using Raven.Client.Embedded;

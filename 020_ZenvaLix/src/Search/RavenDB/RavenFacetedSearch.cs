@@ -3,7 +3,6 @@ using Raven.Abstractions.Data;
 using Raven.Client.Indexes;
 using Raven.Client.Linq;
 using ZenvaLix.Infrastructure.Globalization;
-using ZenvaLix.Search.Slugs;
 
 namespace ZenvaLix.Search.RavenDB
 {

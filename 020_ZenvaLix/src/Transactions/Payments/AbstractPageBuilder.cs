@@ -1,7 +1,6 @@
 using System;
 using System.Text;
 using ZenvaLix.EntitiesV2;
-using ZenvaLix.Web.Extensions;
 
 namespace ZenvaLix.Transactions.Payments
 {

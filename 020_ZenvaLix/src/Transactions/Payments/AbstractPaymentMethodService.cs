@@ -11,6 +11,8 @@ namespace ZenvaLix.Transactions.Payments
 {
     public abstract class AbstractPaymentMethodService : IPaymentMethodService, IPaymentFactory
     {
+        public virtual string Name { get; set; }
+
         /// <summary>
         /// Implement support for this method in your payment integration.
         /// If you only have a need for the ability to take payments you can think
@@ -74,7 +76,7 @@ namespace ZenvaLix.Transactions.Payments
                                Fee = request.PaymentMethod.GetFeeForCurrency(purchaseOrder.BillingCurrency).Fee,
                                FeePercentage = request.PaymentMethod.FeePercent,
                                PaymentStatus =
-                                   PaymentStatus.Get((int) PaymentStatusCode.Pending),
+                                   PaymentStatus.Get((int) PaymentStatusCode.New),
                                GrossAmount = request.Amount.Value
                            };
 

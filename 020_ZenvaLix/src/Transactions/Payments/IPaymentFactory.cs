@@ -1,7 +1,6 @@
 using ZenvaLix.EntitiesV2;
 using ZenvaLix.Infrastructure;
 using ZenvaLix.Runtime;
-using ZenvaLix.Transactions.Payments.Configuration;
 
 namespace ZenvaLix.Transactions.Payments
 {

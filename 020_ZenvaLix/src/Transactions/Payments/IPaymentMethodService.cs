@@ -1,6 +1,5 @@
 using ZenvaLix.EntitiesV2;
 using ZenvaLix.Infrastructure;
-using ZenvaLix.Transactions.Payments.Configuration;
 
 namespace ZenvaLix.Transactions.Payments
 {
@@ -9,6 +8,8 @@ namespace ZenvaLix.Transactions.Payments
     /// </summary>
     public interface IPaymentMethodService
     {
+        string Name { get; set; }
+
         /// <summary>
         /// This method will register the payment method PaymentStatus as a new status and return the associated Payment object.
         /// </summary>

@@ -1,6 +1,5 @@
 using ZenvaLix.EntitiesV2;
 using ZenvaLix.Infrastructure;
-using ZenvaLix.Transactions.Payments.Configuration;
 
 namespace ZenvaLix.Transactions.Payments
 {

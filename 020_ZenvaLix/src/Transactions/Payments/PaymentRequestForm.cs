@@ -3,7 +3,6 @@ using System.Web;
 using ZenvaLix.EntitiesV2;
 using ZenvaLix.Infrastructure;
 using ZenvaLix.Infrastructure.Logging;
-using ZenvaLix.Web.Extensions;
 
 namespace ZenvaLix.Transactions.Payments
 {

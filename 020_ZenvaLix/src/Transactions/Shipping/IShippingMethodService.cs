@@ -8,6 +8,8 @@ namespace ZenvaLix.Transactions.Shipping
     /// </summary>
     public interface IShippingMethodService
     {
+        string Name { get; set; }
+
         /// <param name="shipment">The shipment.</param>
         Money CalculateShippingPrice(Shipment shipment);
     }

@@ -3,7 +3,6 @@ using System.Linq;
 using ZenvaLix.EntitiesV2;
 using ZenvaLix.Infrastructure.Components.Windsor;
 using ZenvaLix.Runtime;
-using ZenvaLix.Util;
 
 namespace ZenvaLix.Transactions.Shipping
 {

@@ -74,7 +74,7 @@ namespace ZenvaLix.Tree.Impl
         {
             // A missing resource text falls back to the key itself, so an untranslated name shows
             // its key.
-            var text = _resourceManager.GetLocalizedText(culture: culture, resourceFileKey: "Admin", key: key);
+            var text = _resourceManager.GetLocalizedText(culture: culture, resource: "Admin", key: key);
 
             if (text == null)
             {

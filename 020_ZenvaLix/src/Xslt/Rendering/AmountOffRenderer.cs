@@ -440,7 +440,7 @@ namespace ZenvaLix.Xslt.Rendering
     {
         private ZenvaLix.Infrastructure.Globalization.ILocalizationContext LocalizationContext { get; set; }
 
-        private System.Collections.Generic.IList<ZenvaLix.Xslt.IXmlRenderer> Renderers { get; set; }
+        private System.Collections.Generic.IList<ZenvaLix.Xslt.Rendering.IXmlRenderer> Renderers { get; set; }
    
         private ZenvaLix.Marketing.Targets.TargetResolvers.ITargetAggregator TargetAggregator { get; set; }
 

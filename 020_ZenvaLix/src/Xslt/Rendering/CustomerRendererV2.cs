@@ -29,7 +29,7 @@ namespace ZenvaLix.Xslt.Rendering
 			AddAttribute(document, node, "emailAddress", source.EmailAddress);
 			AddAttribute(document, node, "phoneNumber", source.PhoneNumber);
 			AddAttribute(document, node, "mobilePhoneNumber", source.MobilePhoneNumber);
-			AddAttribute(document, node, "umbracoMemberId", source.UmbracoMemberId);
+			AddAttribute(document, node, "umbracoMemberId", source.MemberId);
 
 			// With a renderer, an empty addresses element is still added when the customer has no
 			// addresses.

@@ -3,8 +3,6 @@ using System.Linq;
 using System.Xml;
 using ZenvaLix.Extensions;
 using ZenvaLix.EntitiesV2;
-using ZenvaLix.EntitiesV2.Services.Commands;
-using ZenvaLix.EntitiesV2.Services;
 
 namespace ZenvaLix.Xslt.Rendering
 {

@@ -22,7 +22,7 @@ namespace ZenvaLix.EntitiesV2.Queries.Admin
 		public IEnumerable<AdminTab> Execute(ISession session)
 		{
 			const bool useCache = true;
-			const string cacheRegion = Constants.Cache.Regions.CatalogFoundation;
+			string cacheRegion = Constants.Cache.Regions.CatalogFoundation;
 
 			// The result is a future, so the query runs only when it is enumerated; the session
 			// must still be open then.

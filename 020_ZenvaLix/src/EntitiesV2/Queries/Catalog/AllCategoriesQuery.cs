@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using NHibernate;
-using ZenvaLix.Presentation.Caching.Regions;
 
 namespace ZenvaLix.EntitiesV2.Queries.Catalog
 {

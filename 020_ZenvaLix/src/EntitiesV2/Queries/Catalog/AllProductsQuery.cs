@@ -80,7 +80,7 @@ namespace ZenvaLix.EntitiesV2.Queries.Catalog
 
 			//Product prices
 			session.CreateQuery(@"
-				select pp from Product p
+				select p from Product p
 				left outer join fetch p.ProductPrices productPrices
                 left outer join fetch productPrices.Price price")
 				.SetTimeout(6000)

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using NHibernate;
 using NHibernate.Transform;
-using ZenvaLix.Presentation.Caching.Regions;
 
 namespace ZenvaLix.EntitiesV2.Queries.Catalog
 {

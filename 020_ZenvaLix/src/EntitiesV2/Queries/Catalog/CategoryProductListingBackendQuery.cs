@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using NHibernate;
 using NHibernate.Transform;
 
-using Constants = ZenvaLix.EntitiesV2.Constants;
 
 namespace ZenvaLix.EntitiesV2.Queries.Catalog
 {

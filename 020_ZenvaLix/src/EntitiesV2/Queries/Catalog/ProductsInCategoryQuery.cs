@@ -22,7 +22,7 @@ namespace ZenvaLix.EntitiesV2.Queries.Catalog
 		public IEnumerable<Product> Execute(ISession session)
 		{
 			const bool isCacheable = true;
-			const string cacheable = Constants.Cache.Regions.CatalogFoundation;
+			string cacheable = Constants.Cache.Regions.CatalogFoundation;
 			var category = this.Category;
 
 			// Only this first future is returned. Its join with the category relations keeps the

@@ -2,7 +2,6 @@ namespace ZenvaLix.EntitiesV2.Queries.Orders
 {
 	using System.Collections.Generic;
 	using NHibernate;
-	using ZenvaLix.Presentation.Caching.Regions;
 
 	/// <summary>
 	/// Loads one status and, in a single future batch, its orders with their customer, billing

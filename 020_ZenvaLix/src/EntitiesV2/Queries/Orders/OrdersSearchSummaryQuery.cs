@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using NHibernate;
 using NHibernate.Transform;
-using ZenvaLix.Presentation.Caching.Regions;
 
 namespace ZenvaLix.EntitiesV2.Queries.Orders
 {

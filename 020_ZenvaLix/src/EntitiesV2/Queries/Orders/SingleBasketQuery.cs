@@ -1,6 +1,5 @@
 using System;
 using NHibernate;
-using ZenvaLix.Presentation.Caching.Regions;
 
 namespace ZenvaLix.EntitiesV2.Queries.Orders
 {

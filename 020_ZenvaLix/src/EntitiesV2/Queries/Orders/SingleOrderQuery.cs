@@ -1,5 +1,4 @@
 using NHibernate;
-using ZenvaLix.Presentation.Caching.Regions;
 
 namespace ZenvaLix.EntitiesV2.Queries.Orders
 {

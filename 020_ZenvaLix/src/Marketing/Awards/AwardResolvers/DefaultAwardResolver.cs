@@ -34,7 +34,7 @@ namespace ZenvaLix.Marketing.Awards.AwardResolvers {
     /// </summary>
     public virtual void LoadAllAwards() {
       _awards = new Dictionary<CampaignItem, ICollection<IAward>>();
-      IList<Award> awards = AwardRepository.Select(new AllAwardsForCampaignItemQuery());
+      IEnumerable<Award> awards = AwardRepository.Select(new AllAwardsForCampaignItemQuery());
 
       foreach (var cpa in awards) {
         if (!_awards.ContainsKey(cpa.CampaignItem))

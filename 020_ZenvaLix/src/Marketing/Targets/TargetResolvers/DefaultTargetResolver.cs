@@ -39,7 +39,7 @@ namespace ZenvaLix.Marketing.Targets.TargetResolvers {
     /// </summary>
     public virtual void LoadAllTargets() {
       _targets = new Dictionary<CampaignItem, ICollection<ITarget>>();
-      IList<Target> targets = this.TargetRepository.Select(new AllTargetsForCampaignItemQuery());
+      IEnumerable<Target> targets = this.TargetRepository.Select(new AllTargetsForCampaignItemQuery());
 
       foreach (Target target in targets) {
         if (!_targets.ContainsKey(target.CampaignItem))

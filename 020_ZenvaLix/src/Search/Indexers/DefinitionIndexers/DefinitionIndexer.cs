@@ -6,6 +6,7 @@ using ZenvaLix.EntitiesV2;
 using ZenvaLix.EntitiesV2.Definitions;
 using ZenvaLix.Infrastructure.Globalization;
 using Field = ZenvaLix.Documents.Definitions.Field;
+using Definition = ZenvaLix.Documents.Definitions.Definition;
 
 namespace ZenvaLix.Search.Indexers.DefinitionIndexers
 {

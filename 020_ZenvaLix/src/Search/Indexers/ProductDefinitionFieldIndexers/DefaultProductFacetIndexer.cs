@@ -6,7 +6,6 @@ namespace ZenvaLix.Search.Indexers.ProductDefinitionFieldIndexers
 
     using ZenvaLix.EntitiesV2;
     using ZenvaLix.EntitiesV2.Queries.Catalog;
-    using ZenvaLix.EntitiesV2.Queries.Catalog.Criteria;
     using ZenvaLix.Infrastructure.Components;
     using ZenvaLix.Infrastructure.Globalization;
     using ZenvaLix.Infrastructure.Logging;

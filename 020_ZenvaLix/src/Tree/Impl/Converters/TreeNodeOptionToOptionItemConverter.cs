@@ -1,5 +1,4 @@
 using ZenvaLix.Extensions;
-using ZenvaLix.Globalization;
 using ZenvaLix.Web;
 using ZenvaLix.Web.Models;
 

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using ZenvaLix.Rest.Controllers;
 using ZenvaLix.Security;
 using ZenvaLix.Security.Analytics;
 

@@ -248,7 +248,7 @@ namespace ZenvaLix.Tree.Impl.Providers {
 		/// ofParentCategory false makes the id a catalog id.
 		/// </summary>
 		protected virtual IEnumerable<CategoryTreeView> ReadCategoryStructureForCatalog(int catalogId) =>
-			_categoryTreeViewRepository.Select(new CategoryTreeViewQuery(catalogId, ofParentCategory: false));
+			_categoryTreeViewRepository.Select(new CategoryTreeViewQuery(catalogId, isCategoryId: false));
 
 		IList<ITreeNodeContent> BuildProductCategoryItems(int categoryId) {
 			var categories = ReadCategoryStructureForCategory(categoryId);
@@ -261,7 +261,7 @@ namespace ZenvaLix.Tree.Impl.Providers {
 		/// Same query as above with ofParentCategory true, so the id is a parent category id.
 		/// </summary>
 		protected virtual IEnumerable<CategoryTreeView> ReadCategoryStructureForCategory(int categoryId) =>
-			_categoryTreeViewRepository.Select(new CategoryTreeViewQuery(categoryId, ofParentCategory: true));
+			_categoryTreeViewRepository.Select(new CategoryTreeViewQuery(categoryId, isCategoryId: true));
 
 		protected virtual ITreeNodeContent BuildCategoryNodeContent(CategoryTreeView category) =>
 			new TreeNodeContent("productCategory", category.CategoryId) {

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using ZenvaLix.EntitiesV2;
 using ZenvaLix.Infrastructure.Components.Windsor;
-using ZenvaLix.Rest.Controllers;
 using ZenvaLix.Security;
 using ZenvaLix.Security.Default;
 

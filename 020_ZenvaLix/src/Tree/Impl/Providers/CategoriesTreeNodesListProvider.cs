@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using ZenvaLix.EntitiesV2;
 using ZenvaLix.EntitiesV2.Queries.Catalog;
-using ZenvaLix.Rest.Controllers;
 
 namespace ZenvaLix.Tree.Impl.Providers
 {

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using ZenvaLix.Content;
-using ZenvaLix.Rest.Controllers;
 
 namespace ZenvaLix.Tree.Impl.Providers
 {

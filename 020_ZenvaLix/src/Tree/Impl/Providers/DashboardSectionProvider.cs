@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using ZenvaLix.Infrastructure.Components.Windsor;
-using ZenvaLix.Rest.Controllers;
 using ZenvaLix.Security;
 
 namespace ZenvaLix.Tree.Impl.Providers

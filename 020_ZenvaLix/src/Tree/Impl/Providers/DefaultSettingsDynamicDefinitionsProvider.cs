@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using ZenvaLix.EntitiesV2;
-using ZenvaLix.Rest.Controllers;
 using ZenvaLix.Security;
 
 namespace ZenvaLix.Tree.Impl.Providers

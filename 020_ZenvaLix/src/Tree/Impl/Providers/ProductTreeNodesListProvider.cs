@@ -4,7 +4,6 @@ using System.Linq;
 using ZenvaLix.EntitiesV2;
 using ZenvaLix.EntitiesV2.Queries.Catalog;
 using ZenvaLix.EntitiesV2.Queries.Marketing;
-using ZenvaLix.Rest.Controllers;
 
 namespace ZenvaLix.Tree.Impl.Providers
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using ZenvaLix.Localization;
 using ZenvaLix.Security;
 using ZenvaLix.Security.Default;
 using ZenvaLix.Tree;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Globalization;
-using ZenvaLix.Rest.Controllers;
 using ZenvaLix.Security;
 
 namespace ZenvaLix.Tree.Impl.Providers

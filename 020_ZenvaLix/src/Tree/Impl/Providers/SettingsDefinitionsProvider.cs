@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using ZenvaLix.EntitiesV2;
 using ZenvaLix.EntitiesV2.Definitions;
-using ZenvaLix.EntitiesV2.Helpers;
 using ZenvaLix.Security;
 
 namespace ZenvaLix.Tree.Impl.Providers

@@ -7,7 +7,6 @@ namespace ZenvaLix.Marketing.SpecificServices
 	using ZenvaLix.Infrastructure.Components.Windsor;
 
 	using ZenvaLix.Marketing.Awards;
-	using ZenvaLix.Marketing.Perks;
 	using ZenvaLix.EntitiesV2;
 
 	using ZenvaLix.Security;

@@ -5,11 +5,8 @@ namespace ZenvaLix.Tree.Impl.Providers
 	using System.Globalization;
 	using System.Linq;
 	using ZenvaLix.EntitiesV2;
-	using ZenvaLix.Impl;
 	using ZenvaLix.Security;
 	using ZenvaLix.Security.Marketing;
-	using ZenvaLix.Security.Default;
-	using ZenvaLix.Globalization;
 
 	/// <summary>
 	/// Supplies admin tree children for the marketing section: the root entry, store-level nodes,

@@ -1,0 +1,62 @@
+namespace ZenvaLix.Entities{
+    /// <summary>
+    /// SubSonic schema for zenvaLix_PriceGroup, mapped to the PriceGroup class.
+    /// </summary>
+    public class PriceGroupTable: SubSonic.Schema.DatabaseTable {
+        
+        public PriceGroupTable(SubSonic.DataProviders.IDataProvider provider):base("zenvaLix_PriceGroup", provider){
+            ClassName = "PriceGroup";
+            SchemaName = "dbo";
+            
+            Columns.Add(new SubSonic.Schema.DatabaseColumn("PriceGroupId", this)
+			{
+				IsPrimaryKey = true, DataType = System.Data.DbType.Int32, IsNullable = false, AutoIncrement = true, IsForeignKey = false
+            });
+            
+            Columns.Add(new SubSonic.Schema.DatabaseColumn("CurrencyId", this)
+			{
+				IsPrimaryKey = false, DataType = System.Data.DbType.Int32, IsNullable = false, AutoIncrement = false, IsForeignKey = true
+            });
+            
+            Columns.Add(new SubSonic.Schema.DatabaseColumn("Name", this)
+			{
+				IsPrimaryKey = false, DataType = System.Data.DbType.String, IsNullable = true, AutoIncrement = false, IsForeignKey = false
+            });
+            
+            Columns.Add(new SubSonic.Schema.DatabaseColumn("VATRate", this)
+			{
+				IsPrimaryKey = false, DataType = System.Data.DbType.Decimal, IsNullable = false, AutoIncrement = false, IsForeignKey = false
+            });
+            
+            Columns.Add(new SubSonic.Schema.DatabaseColumn("Description", this)
+			{
+				IsPrimaryKey = false, DataType = System.Data.DbType.String, IsNullable = true, AutoIncrement = false, IsForeignKey = false
+            });
+            
+            Columns.Add(new SubSonic.Schema.DatabaseColumn("CreatedOn", this)
+			{
+				IsPrimaryKey = false, DataType = System.Data.DbType.DateTime, IsNullable = false, AutoIncrement = false, IsForeignKey = false
+            });
+            
+            Columns.Add(new SubSonic.Schema.DatabaseColumn("CreatedBy", this)
+			{
+				IsPrimaryKey = false, DataType = System.Data.DbType.String, IsNullable = true, AutoIncrement = false, IsForeignKey = false
+            });
+            
+            Columns.Add(new SubSonic.Schema.DatabaseColumn("ModifiedOn", this)
+			{
+				IsPrimaryKey = false, DataType = System.Data.DbType.DateTime, IsNullable = false, AutoIncrement = false, IsForeignKey = false
+            });
+            
+            Columns.Add(new SubSonic.Schema.DatabaseColumn("ModifiedBy", this)
+			{
+				IsPrimaryKey = false, DataType = System.Data.DbType.String, IsNullable = true, AutoIncrement = false, IsForeignKey = false
+            });
+            
+            Columns.Add(new SubSonic.Schema.DatabaseColumn("Deleted", this)
+			{
+				IsPrimaryKey = false, DataType = System.Data.DbType.Boolean, IsNullable = false, AutoIncrement = false, IsForeignKey = false
+            });
+        }
+    }
+}
