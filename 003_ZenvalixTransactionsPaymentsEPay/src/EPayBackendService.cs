@@ -1,4 +1,4 @@
-namespace ZenvaLix.Transactions.Payments.EPay.EPay.EPayBackendService {
+namespace ZenvaLix.Transactions.Payments.EPay.EPayBackendService {
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
     [System.ServiceModel.ServiceContractAttribute(Namespace="https://ssl.ditonlinebetalingssystem.dk/remote/payment", ConfigurationName="EPay.EPayBackendService.PaymentSoap")]
     public interface PaymentSoap {

@@ -1,4 +1,4 @@
-namespace ZenvaLix.Transactions.Payments.EPay.EPay.EPayBackendService
+namespace ZenvaLix.Transactions.Payments.EPay.EPayBackendService
 {
     using System.Runtime.Serialization;
     

@@ -4,7 +4,7 @@ using System.Globalization;
 
 namespace ZenvaLix.Search
 {
-    public interface IFetcher<T>
+    public interface IFetcher<T> : NonGeneric.IFetcher
     {
         /// <summary>
         /// Each batch holds at most batchSize items, each keyed by culture; null ids means fetch

@@ -14,6 +14,6 @@ namespace ZenvaLix.Search
         ISearch<T> Find(CultureInfo culture = null);
         ISearch<TProjection> Find<TProjection>(CultureInfo culture = null) where TProjection : class;
         IRawSearch<T> FindRaw(object query, CultureInfo culture = null);
-        IRawSearch<TProjection> FindRaw<TProjection>(object query, CultureInfo culture = null);
+        IRawSearch<TProjection> FindRaw<TProjection>(object query, CultureInfo culture = null) where TProjection : class;
     }
 }

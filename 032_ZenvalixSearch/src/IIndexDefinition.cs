@@ -8,7 +8,7 @@ namespace ZenvaLix.Search
     /// Field names map to options, facet settings and types; GetId must yield the same value the id
     /// field indexes.
     /// </summary>
-    public interface IIndexDefinition<T>
+    public interface IIndexDefinition<T> : NonGeneric.IIndexDefinition
     {
         Dictionary<string, IndexOptions> Fields { get; }
         Dictionary<string, FacetOptions> Facets { get; }

@@ -200,5 +200,51 @@ namespace ZenvaLix.Search
             // Reached when IdFieldName is null or neither lookup finds the member.
             throw new MissingFieldException("A type used to create an index must have a way to let its Id known. Either you must register a lambda accessing the id field, or you must pass the name of the id field.");
         }
+
+        public Type ModelType => typeof(T);
+
+        string NonGeneric.IIndexDefinition.GetId(object x)
+        {
+            return GetId((T)x);
+        }
+
+        /// <summary>
+        /// Built from the registered options and type of the field; the type is read from the
+        /// property of T with that name when none was registered. Null when no field of that name
+        /// is registered.
+        /// </summary>
+        public IFieldDefinition GetFieldDefinition(string name)
+        {
+            if (name == null || !Fields.TryGetValue(name, out var options))
+            {
+                return null;
+            }
+
+            return new FieldDefinition<T>(this, name, GetFieldType(name), options);
+        }
+
+        /// <summary>
+        /// One facet definition per registered facet, carrying its ranges (none when the facet has
+        /// no ranges element).
+        /// </summary>
+        public Dictionary<string, IFacetDefinition> GetFacets()
+        {
+            return Facets.ToDictionary(facet => facet.Key, facet => (IFacetDefinition)new FacetDefinition<T>(
+                new FieldDefinition<T>(this, facet.Key, facet.Value.FacetFieldType ?? GetFieldType(facet.Key),
+                    Fields.TryGetValue(facet.Key, out var options) ? options : IndexOptions.None))
+            {
+                Ranges = facet.Value.Ranges ?? new List<Range>()
+            });
+        }
+
+        /// <summary>
+        /// User defined fields registered by name only have no property, so they are taken as object.
+        /// </summary>
+        private Type GetFieldType(string name)
+        {
+            return FieldTypes.TryGetValue(name, out var type)
+                ? type
+                : typeof(T).GetProperty(name, BindingFlags.Instance | BindingFlags.Public)?.PropertyType ?? typeof(object);
+        }
     }
 }

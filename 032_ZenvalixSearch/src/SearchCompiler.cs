@@ -7,6 +7,7 @@ using ZenvaLix.Search.Models;
 using ZenvaLix.Search.NonGeneric;
 using ZenvaLix.Search.Queries;
 using ZenvaLix.Search.Queries.Partial;
+using Operator = ZenvaLix.Search.Queries.Operator;
 
 namespace ZenvaLix.Search
 {

@@ -1,4 +1,4 @@
-namespace ZenvaLix.Transactions.Payments.PayEx.PayEx.Test.PayExBackendService {
+namespace ZenvaLix.Transactions.Payments.PayEx.Test.PayExBackendService {
     /// <remarks/>
     [System.CodeDom.Compiler.GeneratedCodeAttribute("svcutil", "4.0.30319.33440")]
     [System.Diagnostics.DebuggerStepThroughAttribute()]

@@ -3,8 +3,23 @@ using umbraco.BusinessLogic;
 
 namespace ZenvaLix.Infrastructure.Logging
 {
-    public class LoggingService
+    public class LoggingService : ILoggingService
     {
+        public virtual void Log<T>(string customMessage)
+        {
+            Log(customMessage);
+        }
+
+        public virtual void Log<T>(Exception exception)
+        {
+            Log(exception);
+        }
+
+        public virtual void Log<T>(Exception exception, string customMessage)
+        {
+            Log(exception, customMessage);
+        }
+
         public virtual void Log(Exception exception)
         {
             // Walks the InnerException chain outermost first, one error entry per level; a null

@@ -35,6 +35,23 @@ namespace ZenvaLix.Search.Extensions
         }
 
         /// <summary>
+        /// Evaluates the expression and converts the value to type (or to the type a Nullable wraps),
+        /// boxed; null when there is no expression or the value cannot be read as that type.
+        /// </summary>
+        public static object EvaluateExpressionOrDefault(this Expression expression, Type type)
+        {
+            try
+            {
+                var value = Expression.Lambda(expression).Compile().DynamicInvoke();
+                return value is IConvertible ? Convert.ChangeType(value, Nullable.GetUnderlyingType(type) ?? type) : value;
+            }
+            catch
+            {
+                return null;
+            }
+        }
+
+        /// <summary>
         /// Compiles and runs the expression with no parameters, so it must not refer to a lambda
         /// parameter.
         /// </summary>

@@ -11,7 +11,7 @@ namespace ZenvaLix.Search.Slugs
         /// Maps æ, ø and å to ae, oe and aa before slugging, so "Smørrebrød" turns into a slug
         /// beginning "smoerrebroed".
         /// </summary>
-        SlugHelper _helper = new SlugHelper(new SlugHelper.Config() { StringReplacements = { {"æ", "ae"}, {"ø", "oe"}, {"å", "aa"} } });
+        SlugHelper _helper = new SlugHelper(new SlugHelperConfiguration() { StringReplacements = { {"æ", "ae"}, {"ø", "oe"}, {"å", "aa"} } });
 
         /// <inheritdoc />
         public virtual string GenerateSlug(Product product)

@@ -1,5 +1,6 @@
-using System.Data.SqlClient;
+using System.Data.Common;
 using Dapper;
+using ZenvaLix.Infrastructure.Configuration;
 using ZenvaLix.SqlMultiReaderConnector.Interfaces;
 
 
@@ -7,10 +8,10 @@ namespace ZenvaLix.SqlMultiReaderConnector.Implementations.Dapper
 {
     internal class SqlConnectionWrapper : ISqlMultireaderConnection
     {
-        private readonly SqlConnection _sqlConnection;
+        private readonly DbConnection _sqlConnection;
         public SqlConnectionWrapper(string connectionString)
         {
-            _sqlConnection = new SqlConnection(connectionString);
+            _sqlConnection = DbConnectionFactory.Create(connectionString);
             // The connection is opened immediately, so constructing a wrapper fails at once if the
             // server is unreachable.
             _sqlConnection.Open();

@@ -11,6 +11,6 @@ namespace ZenvaLix.Sanitization
             return _htmlSanitizer.Sanitize(html);
         }
 
-        private Ganss.XSS.HtmlSanitizer _htmlSanitizer = new Ganss.XSS.HtmlSanitizer();
+        private Ganss.Xss.HtmlSanitizer _htmlSanitizer = new Ganss.Xss.HtmlSanitizer();
     }
 }

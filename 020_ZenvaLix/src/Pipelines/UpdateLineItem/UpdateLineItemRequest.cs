@@ -8,5 +8,11 @@ namespace ZenvaLix.Pipelines.UpdateLineItem
         /// Quantity for the order line.
         /// </summary>
         public int Quantity { get; set; }
+
+        /// <summary>
+        /// Custom unit price and VAT rate for the line; null leaves the line's own value.
+        /// </summary>
+        public decimal? Price { get; set; }
+        public decimal? VatRate { get; set; }
     }
 }

@@ -53,7 +53,7 @@ namespace ZenvaLix.Search.Indexers
                     {
                         // Bounds are widened to whole numbers with invariant formatting, e.g. From
                         // 9.5 and To 20.2 give "[Dx9 TO Dx21]".
-                        facet.Ranges.Add("[Dx" + Math.Floor(range.From).ToInvariantString() + " TO Dx" + Math.Ceiling(range.To).ToInvariantString() + "]");
+                        facet.Ranges.Add("[Dx" + Math.Floor((decimal)range.From).ToInvariantString() + " TO Dx" + Math.Ceiling((decimal)range.To).ToInvariantString() + "]");
                     }
 
                     // Reuses a setup collected earlier in this call, so all subjects of one

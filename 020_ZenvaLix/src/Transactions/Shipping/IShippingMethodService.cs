@@ -12,5 +12,10 @@ namespace ZenvaLix.Transactions.Shipping
 
         /// <param name="shipment">The shipment.</param>
         Money CalculateShippingPrice(Shipment shipment);
+
+        /// <summary>
+        /// The same, priced in the given price group instead of the current one.
+        /// </summary>
+        Money CalculateShippingPrice(Shipment shipment, PriceGroup priceGroup);
     }
 }

@@ -23,13 +23,21 @@ namespace ZenvaLix.Transactions.Shipping
         /// <param name="shipment">The shipment.</param>
         public virtual Money CalculateShippingPrice(Shipment shipment)
         {
+            return CalculateShippingPrice(shipment, CatalogContext.CurrentPriceGroup);
+        }
+
+        /// <summary>
+        /// The shipping price in the given price group.
+        /// </summary>
+        public virtual Money CalculateShippingPrice(Shipment shipment, PriceGroup priceGroup)
+        {
             if (shipment == null) throw new ArgumentNullException("shipment");
 
             ValidateForShipping(shipment);
 
             var purchaseOrder = shipment.PurchaseOrder;
             
-            var shippingMethodPrice = shipment.ShippingMethod.GetPriceForPriceGroup(CatalogContext.CurrentPriceGroup);
+            var shippingMethodPrice = shipment.ShippingMethod.GetPriceForPriceGroup(priceGroup);
 
             decimal shippingPrice = shippingMethodPrice != null ? shippingMethodPrice.Price : decimal.Zero;
 

@@ -7,7 +7,7 @@ namespace ZenvaLix.Search.Fetchers.ProductCatalogGroups
     /// <summary>
     /// Holds one batch of catalog group data, read from a single multi-result query.
     /// </summary>
-    public class BatchData
+    internal class BatchData
     {
         public List<FetchProductCatalogGroup> CatalogGroups { get; }
         public ILookup<int, dynamic> ProductCatalogLookup { get; }

@@ -5,7 +5,7 @@ using ZenvaLix.SqlMultiReaderConnector.Interfaces;
 
 namespace ZenvaLix.Search.Fetchers.ProductCatalogs
 {
-    public class BatchData
+    internal class BatchData
     {
         public List<FetchProductCatalog> Catalogs { get; }
         public ILookup<int, dynamic> CatalogCategoryLookup { get; }

@@ -5,7 +5,7 @@ using ZenvaLix.SqlMultiReaderConnector.Interfaces;
 
 namespace ZenvaLix.Search.Fetchers.Products
 {
-    public class BatchData
+    internal class BatchData
     {
         public List<FetchProduct> Products { get; }
         public ILookup<int, dynamic> ProductCategoryLookup { get; }

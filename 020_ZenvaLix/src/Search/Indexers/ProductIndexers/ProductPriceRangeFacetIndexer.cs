@@ -70,8 +70,8 @@ namespace ZenvaLix.Search.Indexers.ProductIndexers
                 {
                     ranges.Add(new Range
                     {
-                        From = lastMaximumValue,
-                        To = lastMaximumValue += rangeStep.Value
+                        From = (double)lastMaximumValue,
+                        To = (double)(lastMaximumValue += rangeStep.Value)
                     });
                 }
 

@@ -48,8 +48,8 @@ namespace ZenvaLix.Search.Indexers.ProductIndexers
             {
                 ranges.Add(new Range
                 {
-                    From = (decimal)lastMaximumValue,
-                    To = (decimal)(lastMaximumValue += rangeStep.Value)
+                    From = lastMaximumValue,
+                    To = lastMaximumValue += rangeStep.Value
                 });
             }
 

@@ -1,6 +1,5 @@
 using System;
 using System.Configuration;
-using System.Data.SqlClient;
 using System.Reflection;
 using System.Security.Cryptography;
 using System.Text;
@@ -8,6 +7,7 @@ using System.Web;
 using System.Web.Http;
 using System.Web.Security;
 using ZenvaLix.Infrastructure;
+using ZenvaLix.Infrastructure.Configuration;
 using ZenvaLix.Infrastructure.Logging;
 using ZenvaLix.Pipelines;
 using ZenvaLix.Pipelines.Initialization;
@@ -114,10 +114,11 @@ namespace ZenvaLix.Web.UI
 
             var commandText = "SELECT AssemblyVersion FROM zenvaLix_SystemVersion";
 
-            using (var connection = new SqlConnection(connectionString))
+            using (var connection = DbConnectionFactory.Create(connectionString))
             {
-                using (var command = new SqlCommand(commandText, connection))
+                using (var command = connection.CreateCommand())
                 {
+                    command.CommandText = commandText;
                     connection.Open();
 
                     try

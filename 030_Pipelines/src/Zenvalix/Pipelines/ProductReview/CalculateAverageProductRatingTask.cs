@@ -32,7 +32,7 @@ namespace ZenvaLix.Pipelines.ProductReview
             if (review.Rating.HasValue)
             {
                 // Only approved reviews with a rating count, matched by status name.
-                return review.ProductReviewStatus.Name == Status.ProductReviewStatusCode.Approved.ToString();
+                return review.ProductReviewStatus.Name == ZenvaLix.Catalog.Status.ProductReviewStatusCode.Approved.ToString();
             }
             else
             {

@@ -6,7 +6,7 @@ namespace ZenvaLix.Pipelines.ProductReview
     /// </summary>
     public class ProductReviewPipeline : Pipeline<EntitiesV2.ProductReview>
     {
-        public ProductReviewPipeline(IPipelineTask<EntitiesV2.ProductReview>[] tasks) : base(tasks)
+        public ProductReviewPipeline(IPipelineTask<EntitiesV2.ProductReview>[] tasks, Infrastructure.Logging.ILoggingService loggingService) : base(tasks, loggingService)
         {
         }
     }

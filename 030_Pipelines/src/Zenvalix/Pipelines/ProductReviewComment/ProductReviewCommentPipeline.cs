@@ -6,7 +6,7 @@ namespace ZenvaLix.Pipelines.ProductReviewComment
     /// </summary>
     public class ProductReviewCommentPipeline : Pipeline<EntitiesV2.ProductReviewComment>
     {
-        public ProductReviewCommentPipeline(IPipelineTask<EntitiesV2.ProductReviewComment>[] tasks) : base(tasks)
+        public ProductReviewCommentPipeline(IPipelineTask<EntitiesV2.ProductReviewComment>[] tasks, Infrastructure.Logging.ILoggingService loggingService) : base(tasks, loggingService)
         {
         }
     }

@@ -1,6 +1,6 @@
 using System;
 using System.Linq;
-using ZenvaLix.Constants;
+using static ZenvaLix.Constants;
 using ZenvaLix.Dashboard;
 using ZenvaLix.Dashboard.Models;
 using ZenvaLix.EntitiesV2;

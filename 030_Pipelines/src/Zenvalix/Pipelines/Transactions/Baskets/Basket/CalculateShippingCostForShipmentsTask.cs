@@ -1,5 +1,5 @@
 using System.Linq;
-using ZenvaLix.Api;
+using ZenvaLix.Runtime;
 using ZenvaLix.EntitiesV2;
 using ZenvaLix.Infrastructure.Components.Windsor;
 using ZenvaLix.Pipelines;

@@ -17,7 +17,7 @@ namespace ZenvaLix.Pipelines.Transactions.Baskets.Basket
         private ITaxService TaxService { get; set; }
 
         [Mandatory]
-        public ZenvaLix.Api.ICatalogContext CatalogContext { get; set; }
+        public ZenvaLix.Runtime.ICatalogContext CatalogContext { get; set; }
 
         public CalculateShippingTaxForShipmentsTask(ITaxService taxService, IRoundingService roundingService)
         {

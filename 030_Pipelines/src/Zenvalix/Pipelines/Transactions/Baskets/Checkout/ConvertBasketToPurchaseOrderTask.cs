@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 using ZenvaLix.EntitiesV2;
-using ZenvaLix.EntitiesV2.Enums;
+using ZenvaLix.Transactions;
 
 namespace ZenvaLix.Pipelines.Transactions.Baskets.Checkout
 {

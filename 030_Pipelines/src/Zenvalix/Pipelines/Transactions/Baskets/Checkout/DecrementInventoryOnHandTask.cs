@@ -1,5 +1,4 @@
 using ZenvaLix.EntitiesV2;
-using ZenvaLix.EntitiesV2.Enums;
 using ZenvaLix.Infrastructure;
 using ZenvaLix.Pipelines.Common;
 

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using ZenvaLix.Constants;
 using ZenvaLix.Dashboard;
 using ZenvaLix.Dashboard.Models;
 using ZenvaLix.EntitiesV2;
@@ -39,7 +38,7 @@ namespace ZenvaLix.Pipelines.Transactions.Baskets.Checkout
         {
             // Picks the first purchase-order role whose Allows accepts this order; a null result
             // would fail when RoleId is read below.
-            var accountancyRole = RoleRepository.Select(x => x.RoleType == (int)RoleType.PurchaseOrderRole).ToList().OfType<PurchaseOrderRole>().ToList().FirstOrDefault(x => x.Allows(subject));
+            var accountancyRole = RoleRepository.Select(x => x.RoleType == (int)RoleType.PurchaseOrder).ToList().OfType<PurchaseOrderRole>().ToList().FirstOrDefault(x => x.Allows(subject));
 
             // used to avoid adding duplicate campaigns triggering by an order
             var campaignsTriggered = new List<string>();

@@ -1,9 +1,9 @@
 using System.Linq;
-using ZenvaLix.Constants;
+using static ZenvaLix.Constants;
 using ZenvaLix.Dashboard;
 using ZenvaLix.Dashboard.Models;
 using ZenvaLix.EntitiesV2;
-using ZenvaLix.EntitiesV2.Enums;
+using ZenvaLix.Transactions;
 using ZenvaLix.Infrastructure.Components.Windsor;
 using ZenvaLix.Infrastructure.Globalization;
 using Role = ZenvaLix.EntitiesV2.Role;
@@ -49,7 +49,7 @@ namespace ZenvaLix.Pipelines.Transactions.Baskets.Checkout
 
         public PipelineExecutionResult Execute(PurchaseOrder subject)
         {
-            var accountancyRole = RoleRepository.Select(x => x.RoleType == (int)RoleType.PurchaseOrderRole).ToList().OfType<PurchaseOrderRole>().ToList().FirstOrDefault(x => x.Allows(subject));
+            var accountancyRole = RoleRepository.Select(x => x.RoleType == (int)RoleType.PurchaseOrder).ToList().OfType<PurchaseOrderRole>().ToList().FirstOrDefault(x => x.Allows(subject));
             // Matches customers by email address and excludes baskets, so the count includes the
             // order being checked out once its status has left Basket.
             var numberOfOrdersThisCustomerHasPlaced = PurchaseOrderRepository.Select(x => x.Customer.EmailAddress == subject.Customer.EmailAddress).Where(x => x.OrderStatus.OrderStatusId != (int)OrderStatusCode.Basket).Count();

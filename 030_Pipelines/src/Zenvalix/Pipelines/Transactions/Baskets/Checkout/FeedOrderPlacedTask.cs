@@ -1,5 +1,5 @@
 using System.Linq;
-using ZenvaLix.Constants;
+using static ZenvaLix.Constants;
 using ZenvaLix.Dashboard;
 using ZenvaLix.Dashboard.Models;
 using ZenvaLix.EntitiesV2;
@@ -43,7 +43,7 @@ namespace ZenvaLix.Pipelines.Transactions.Baskets.Checkout
 
         public PipelineExecutionResult Execute(PurchaseOrder subject)
         {
-            var accountancyRole = RoleRepository.Select(x => x.RoleType == (int)RoleType.PurchaseOrderRole).ToList().OfType<PurchaseOrderRole>().ToList().FirstOrDefault(x => x.Allows(subject));
+            var accountancyRole = RoleRepository.Select(x => x.RoleType == (int)RoleType.PurchaseOrder).ToList().OfType<PurchaseOrderRole>().ToList().FirstOrDefault(x => x.Allows(subject));
 
             // Drops the first character of the path so it can be prefixed to the relative backend
             // page.

@@ -1,5 +1,5 @@
 using System.Linq;
-using ZenvaLix.Constants;
+using static ZenvaLix.Constants;
 using ZenvaLix.Dashboard;
 using ZenvaLix.Dashboard.Models;
 using ZenvaLix.EntitiesV2;
@@ -48,7 +48,7 @@ namespace ZenvaLix.Pipelines.Transactions.Baskets.Checkout
 
         public PipelineExecutionResult Execute(PurchaseOrder subject)
         {
-            var accountancyRole = RoleRepository.Select(x => x.RoleType == (int)RoleType.PurchaseOrderRole).ToList().OfType<PurchaseOrderRole>().ToList().FirstOrDefault(x => x.Allows(subject));
+            var accountancyRole = RoleRepository.Select(x => x.RoleType == (int)RoleType.PurchaseOrder).ToList().OfType<PurchaseOrderRole>().ToList().FirstOrDefault(x => x.Allows(subject));
             // Counts every order with this email, including baskets, and the count is shown as
             // OrderAmount.
             var orderCount = PurchaseOrderRepository.Select(x => x.Customer.EmailAddress == subject.Customer.EmailAddress).Count();

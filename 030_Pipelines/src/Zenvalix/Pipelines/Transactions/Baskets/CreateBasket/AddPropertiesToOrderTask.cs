@@ -34,7 +34,7 @@ namespace ZenvaLix.Pipelines.Transactions.Baskets.CreateBasket
                     subject.Response.PurchaseOrder.AddOrderProperty(newProperty);
                 }
             }
-            return PipelineExecutionResult.Continue;
+            return PipelineExecutionResult.Success;
         }
     }
 }

@@ -1,6 +1,6 @@
 using System;
 using ZenvaLix.EntitiesV2;
-using ZenvaLix.EntitiesV2.Enums;
+using ZenvaLix.Transactions;
 using ZenvaLix.Infrastructure;
 using ZenvaLix.Infrastructure.Globalization;
 using ZenvaLix.Pipelines.CreateBasket;

@@ -22,11 +22,11 @@ namespace ZenvaLix.Pipelines.Transactions.Baskets.CreateBasket
         public PipelineExecutionResult Execute(IPipelineArgs<CreateBasketRequest, CreateBasketResponse> subject)
         {
             if (subject.Response.PurchaseOrder == null)
-                return PipelineExecutionResult.Continue;
+                return PipelineExecutionResult.Success;
 
             // A basket with an empty id gets no cookie.
             if (subject.Response.PurchaseOrder.BasketId.Equals(Guid.Empty))
-                return PipelineExecutionResult.Continue;
+                return PipelineExecutionResult.Success;
 
             var cookie = new HttpCookie("basketid", subject.Response.PurchaseOrder.BasketId.ToString());
             cookie.Expires = DateTime.Now.AddDays(_basketSettings.BasketLifeTimeDays);
@@ -34,7 +34,7 @@ namespace ZenvaLix.Pipelines.Transactions.Baskets.CreateBasket
             //The response cookie is not readable during this request, so keep it in the request items as well.
             HttpContext.Current.Items["basketid"] = cookie;
 
-            return PipelineExecutionResult.Continue;
+            return PipelineExecutionResult.Success;
         }
     }
 }

@@ -1,7 +1,6 @@
-using ZenvaLix.Constants;
 using ZenvaLix.EntitiesV2;
 using ZenvaLix.Pipelines.UpdateLineItem;
-using ZenvaLix.Xslt.Resources;
+using ZenvaLix.Pipelines.Resources;
 using System;
 
 namespace ZenvaLix.Pipelines.Transactions.Baskets.UpdateLineItem

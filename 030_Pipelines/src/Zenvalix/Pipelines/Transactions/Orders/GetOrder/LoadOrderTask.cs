@@ -1,9 +1,9 @@
-using ZenvaLix.Api;
+using ZenvaLix.Runtime;
 using ZenvaLix.EntitiesV2;
 using ZenvaLix.EntitiesV2.Queries.Orders;
 using ZenvaLix.Infrastructure;
 using ZenvaLix.Security;
-using ZenvaLix.Xslt.Resources;
+using ZenvaLix.Pipelines.Resources;
 using System;
 using System.Configuration;
 using System.Linq;
@@ -52,7 +52,7 @@ namespace ZenvaLix.Pipelines.Transactions.Orders.GetOrder
             // logged-in member.
             if (subject.Request.ValidateForCurrentMember && !_memberService.IsLoggedIn())
             {
-                throw new ArgumentException(ZenvaLix.Xslt.Resources.ErrorMessages.NoMemberLoggedOn);
+                throw new ArgumentException(ErrorMessages.NoMemberLoggedOn);
             }
             var purchaseOrder = GetPurchaseOrder(subject.Request.OrderId, subject.Request.OrderNumber);
 

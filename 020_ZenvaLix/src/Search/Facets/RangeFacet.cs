@@ -56,9 +56,4 @@ namespace ZenvaLix.Search.Facets
             return false;
         }
     }
-
-    public class RangeFacet : Facet
-    {
-        public IList<Range> Ranges { get; set; }
-    }
 }

@@ -1,0 +1,12 @@
+namespace ZenvaLix.Marketing
+{
+    using ZenvaLix.Marketing.Models;
+
+    /// <summary>
+    /// Promotion reads for the v2 API.
+    /// </summary>
+    public interface IPromotionService
+    {
+        GetAllPromotionIdsResponse GetPromotionIds(GetAllPromotionIdsRequest request);
+    }
+}

@@ -1,0 +1,12 @@
+namespace ZenvaLix.Settings.Models
+{
+    using ZenvaLix.Catalog.Models;
+
+    /// <summary>
+    /// One redirect URL allowed for a store.
+    /// </summary>
+    public class RedirectUrlDTO : EntityMetaBase
+    {
+        public string RedirectUrl { get; set; }
+    }
+}

@@ -1,0 +1,1 @@
+<%@ Application Inherits="ZenvaLix.Web.UI.Global" Language="C#" %>

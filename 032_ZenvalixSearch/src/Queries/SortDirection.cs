@@ -1,0 +1,8 @@
+namespace ZenvaLix.Search.Queries
+{
+    public enum SortDirection
+    {
+        Ascending,
+        Descending
+    }
+}
