@@ -28,6 +28,16 @@ namespace ZenvaLix.Search
                 case LambdaExpression lambdaExpression:
                     return CompileExpression(lambdaExpression.Body);
 
+                // Match calls read no property of T, but carry how to match, so they are never
+                // evaluated; a conversion around one (to a nullable type) is looked through.
+                case MethodCallExpression methodCallExpression when methodCallExpression.Method.DeclaringType == typeof(Match):
+                    return CompileMatch(methodCallExpression);
+
+                case UnaryExpression unaryExpression when unaryExpression.NodeType == ExpressionType.Convert &&
+                                                          unaryExpression.Operand is MethodCallExpression methodCallExpression &&
+                                                          methodCallExpression.Method.DeclaringType == typeof(Match):
+                    return CompileMatch(methodCallExpression);
+
                 // Anything that does not read T, such as a captured variable or a computation,
                 // is evaluated now and taken as a value.
                 case Expression _ when !ReadsParameter(expression):
@@ -79,9 +89,6 @@ namespace ZenvaLix.Search
 
                 case MemberExpression memberExpression when memberExpression.Expression is ParameterExpression:
                     return (new PartialQuery { FieldName = memberExpression.Member.Name, ReturnType = memberExpression.Type }, Operator.And);
-
-                case MethodCallExpression methodCallExpression when methodCallExpression.Method.DeclaringType == typeof(Match):
-                    return CompileMatch(methodCallExpression);
 
                 case MethodCallExpression methodCallExpression when methodCallExpression.Method.DeclaringType.IsDictionary():
                     return (GenerateDictionaryPartialQuery(methodCallExpression), Operator.And);

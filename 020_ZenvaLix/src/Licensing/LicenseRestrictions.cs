@@ -46,8 +46,6 @@ namespace ZenvaLix.Licensing
 					return new ProLicense();
 				case LicenseType.Free:
 					return new FreeLicense();
-				case LicenseType.Charity:
-					return new EnterpriseLicense();
 				case LicenseType.EnterpriseUmbraco:
 					return new EnterpriseUmbracoLicense();
 				case LicenseType.EnterpriseSitecore:

@@ -5,7 +5,7 @@ using ZenvaLix.Search.Indexers;
 
 namespace ZenvaLix.Search.Extensions
 {
-    public static class IndexResultExtensions
+    public static class IndexResultSummaryExtensions
     {
         /// <summary>
         /// Counts the results per index and status, then lists each failed item with its error.
