@@ -5,6 +5,7 @@ using ZenvaLix.Catalog;
 using ZenvaLix.EntitiesV2;
 using ZenvaLix.Extensions;
 using ZenvaLix.Infrastructure.Components.Windsor;
+using ZenvaLix.Runtime;
 using ZenvaLix.Search;
 using ZenvaLix.Search.Facets;
 using ZenvaLix.Search.Models;
@@ -49,8 +50,8 @@ namespace ZenvaLix.Api
         /// <param name="catalogId"></param>
         public virtual ProductCatalog GetCatalog(Guid? catalogId = null)
         {
+            catalogId = catalogId ?? this.CatalogContext.CurrentCatalog.Guid;
             return
-            !catalogId.HasValue ? this.CatalogContext.CurrentCatalog :
             ProductCatalogs.Find().Where(p => p.Guid == catalogId).ToList().Single();
 
         }
@@ -192,7 +193,7 @@ namespace ZenvaLix.Api
             // not allow this group, before the basket is touched.
             var newPriceGroup = PriceGroups.Find().Where(pg => pg.Guid == priceGroupGuid).Single();
 
-            this.CatalogContext.CurrentPriceGroup = newPriceGroup;
+            this.CatalogContext.CurrentPriceGroup = ZenvaLix.EntitiesV2.PriceGroup.All().Single(pg => pg.Guid == newPriceGroup.Guid);
 
             // GetBasket runs before HasBasket is checked, and the basket is only altered when
             // HasBasket is true.

@@ -5,6 +5,7 @@ using ZenvaLix.EntitiesV2;
 using ZenvaLix.Marketing;
 using ZenvaLix.Marketing.Awards;
 using ZenvaLix.Marketing.Targets;
+using ZenvaLix.Runtime;
 
 namespace ZenvaLix.Api
 {

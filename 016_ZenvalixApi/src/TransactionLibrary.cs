@@ -17,6 +17,7 @@ using ZenvaLix.Pipelines.AddToBasket;
 using ZenvaLix.Pipelines.CreateShipment;
 using ZenvaLix.Pipelines.RemoveShipment;
 using ZenvaLix.Pipelines.UpdateLineItem;
+using ZenvaLix.Runtime;
 using ZenvaLix.Security;
 using ZenvaLix.Transactions;
 using ZenvaLix.Transactions.Payments;
@@ -145,7 +146,7 @@ namespace ZenvaLix.Api
 			if( catalog.PriceGroup == null )
 				throw new ConfigurationErrorsException( string.Format( "Catalog {0} has no price group configured. Please configure the price group in Product Catalog / {0} on the common tab.", catalogName ) );
 
-			var basket = OrderContext.CreateBasket( catalog.PriceGroup.Currency );
+			var basket = OrderContext.NewBasket( catalog.PriceGroup.Currency );
 
 			if( basket == null )
 			{
@@ -224,7 +225,7 @@ namespace ZenvaLix.Api
 
 			var getProductResponse = new GetProductResponse();
 			var getProductResult = this.GetProductPipeline.Execute(
-	            new GetProductPipelineArgs(new GetProductRequest(new ProductIdentifier(productId, variantId)),
+	            new GetProductPipelineArgs(new GetProductRequest(new ProductIdentifier(Product.FirstOrDefault(p => p.Guid == productId)?.Sku, Product.FirstOrDefault(p => p.Guid == variantId)?.VariantSku)),
 		            getProductResponse));
 
 			if (getProductResult == PipelineExecutionResult.Error)
@@ -694,7 +695,7 @@ namespace ZenvaLix.Api
         /// <summary>
 		/// Gets the enabled payment methods for the specified product catalog group.
 		/// </summary>
-		public virtual ICollection<PaymentMethod> GetPaymentMethods(ZenvaLix.Search.Models.ProductCatalogGroup productCatalogGroup, Country country )
+		public virtual ICollection<PaymentMethod> GetPaymentMethods(ProductCatalogGroup productCatalogGroup, Country country )
 		{
 			
             return PaymentMethodRepository.Select().Where( x => 
@@ -940,7 +941,7 @@ namespace ZenvaLix.Api
 		/// <param name="productCatalogGroup">Product catalog group</param>
 		/// <param name="country">The country to get shipping to.</param>
 		/// <returns>A collection of shipping methods</returns>
-		public virtual ICollection<ShippingMethod> GetShippingMethods(ZenvaLix.Search.Models.ProductCatalogGroup productCatalogGroup, Country country)
+		public virtual ICollection<ShippingMethod> GetShippingMethods(ProductCatalogGroup productCatalogGroup, Country country)
 		{
 			return ShippingMethodRepository.Select( x => x.EligibleProductCatalogGroups.Any( pcg => pcg.Guid == productCatalogGroup.Guid ) && x.EligibleCountries.Any( y => y.CountryId == country.CountryId ) ).ToList();
 		}
@@ -1052,7 +1053,7 @@ namespace ZenvaLix.Api
 			
 			var to = new MailAddress( receiverEmailAddress );
 
-			var emailProfile = EmailProfileRepository.Select().Where(profile => profile.Guid == this.CatalogContext.CurrentCatalogGroup.EmailProfile).SingleOrDefault();
+			var emailProfile = EmailProfileRepository.Select().Where(profile => profile.Guid == this.CatalogContext.CurrentCatalogGroup.EmailProfile.Guid).SingleOrDefault();
 			
 			EmailService.Send( 
 				LocalizationContext, 

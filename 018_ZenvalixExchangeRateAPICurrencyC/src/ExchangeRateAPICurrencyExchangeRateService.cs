@@ -1,3 +1,4 @@
+using System.Configuration;
 using System.IO;
 using System.Net;
 using Newtonsoft.Json.Linq;
@@ -15,7 +16,8 @@ namespace ZenvaLix.ExchangeRateAPICurrencyConversion
         public decimal GetRateBetween(string sourceCurrencyCode, string targetCurrencyCode)
         {
             // Codes are concatenated unescaped into the query string.
-            WebRequest request = WebRequest.Create("https://api.exchangeratesapi.io/latest?base=" + sourceCurrencyCode + "&symbols=" + targetCurrencyCode);
+            // The app setting zenvaLix:ExchangeRateApiUrl points the service at another server.
+            WebRequest request = WebRequest.Create((ConfigurationManager.AppSettings["zenvaLix:ExchangeRateApiUrl"] ?? "https://api.exchangeratesapi.io/latest") + "?base=" + sourceCurrencyCode + "&symbols=" + targetCurrencyCode);
             request.ContentType = "application/json; charset=utf-8";
             // Starts at one so every handled failure returns an identity rate, leaving prices
             // unchanged.

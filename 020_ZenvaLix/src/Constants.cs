@@ -4,7 +4,7 @@ namespace ZenvaLix
     /// These values are matched as exact strings elsewhere, so changing one breaks any stored or
     /// configured reference to the old text.
     /// </summary>
-    public static class Constants
+    public static partial class Constants
     {
         /// <summary>
         /// Separates parts within one product target SKU entry. It must differ from the set

@@ -13,6 +13,8 @@ namespace ZenvaLix.Content
 
 		public string Icon { get; set; }
 
+		public string NodeType { get; set; }
+
         public Content()
 		{
 			

@@ -11,5 +11,6 @@ namespace ZenvaLix.Catalog.Models
     public string UserCultureCode { get; set; }
     public Guid? Marker { get; set; }
     public int PageSize { get; set; }
+    public System.Linq.ILookup<Guid, EntityPropertiesQueryResult.Item> PropertyValues { get; set; }
   }
 }

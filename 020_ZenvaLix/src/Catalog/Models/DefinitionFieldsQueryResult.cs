@@ -29,6 +29,7 @@ namespace ZenvaLix.Catalog.Models
       public Guid DefinitionFieldGuid { get; set; }
       public Guid DataTypeGuid { get; set; }
       public bool Multilingual { get; set; }
+      public string Value { get; set; }
     }
   }
 }

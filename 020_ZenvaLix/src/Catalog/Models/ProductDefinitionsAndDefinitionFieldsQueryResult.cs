@@ -54,6 +54,7 @@ namespace ZenvaLix.Catalog.Models
       public Guid DataTypeGuid { get; set; }
       public Guid DefinitionGuid { get; set; }
       public string Description { get; set; }
+      public bool IsVariantProperty { get; set; }
     }
 
     /// <summary>

@@ -11,5 +11,6 @@ namespace ZenvaLix.Catalog.Models
     public Guid ProductGuid { get; set; }
     public Guid? Marker { get; set; }
     public int Limit { get; set; }
+    public bool IsVariant { get; set; }
   }
 }

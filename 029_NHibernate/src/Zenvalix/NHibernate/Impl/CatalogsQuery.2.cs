@@ -12,7 +12,7 @@ namespace ZenvaLix.NHibernate.Impl
         public override CatalogsQueryResult Execute(CatalogsQueryArgs args)
         {
             string cacheRegionName = Constants.Cache.Regions.CatalogFoundation;
-            var query = SessionProvider.GetSession().Query<ProductCatalog>()
+            IQueryable<ProductCatalog> query = SessionProvider.GetSession().Query<ProductCatalog>()
                 .Cacheable()
                 .CacheRegion(cacheRegionName)
                 .Where(catalog => catalog.ProductCatalogGroup.ProductCatalogGroupId == args.ProductCatalogGroupId) 

@@ -12,7 +12,7 @@ namespace ZenvaLix.NHibernate.Impl
         {
             string cacheRegionName = Constants.Cache.Regions.CatalogFoundation;
 
-            var query = SessionProvider.GetSession().Query<Category>()
+            IQueryable<Category> query = SessionProvider.GetSession().Query<Category>()
                 .Cacheable()
                 .CacheRegion(cacheRegionName)
                 .Where(category => category.ProductCatalog.ProductCatalogId == args.ProductCatalogId)

@@ -82,7 +82,8 @@ namespace ZenvaLix.NHibernate.Impl
                     Required = x.Required,
                     ValidationExpression = x.ValidationExpression,
                     DataTypeGuid = x.DataTypeGuid,
-                    Multilingual = x.Multilingual
+                    Multilingual = x.Multilingual,
+                    Value = args.PropertyValues == null ? null : args.PropertyValues[x.DefinitionFieldGuid].Select(value => value.Value).FirstOrDefault()
                 });
 
             result.Items = items.ToList();

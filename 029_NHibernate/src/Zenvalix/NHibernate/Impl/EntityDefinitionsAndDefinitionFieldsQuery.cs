@@ -4,7 +4,6 @@ using System.Linq;
 using NHibernate;
 using NHibernate.Linq;
 using ZenvaLix.Catalog.Models;
-using ZenvaLix.Data.NHibernate;
 using ZenvaLix.EntitiesV2;
 
 namespace ZenvaLix.NHibernate.Impl

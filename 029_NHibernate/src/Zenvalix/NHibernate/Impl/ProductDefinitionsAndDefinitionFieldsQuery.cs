@@ -7,7 +7,6 @@ namespace ZenvaLix.NHibernate.Impl
     using global::NHibernate.Linq;
     using ZenvaLix.Catalog.Models;
     using ZenvaLix.EntitiesV2;
-    using Constants = ZenvaLix.EntitiesV2.Constants;
 
     /// <summary>
     /// Loads every product definition with its fields, including fields inherited through parent

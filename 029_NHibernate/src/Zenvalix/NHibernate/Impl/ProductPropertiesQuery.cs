@@ -5,7 +5,6 @@ using System.Linq.Expressions;
 using NHibernate.Linq;
 using ZenvaLix.Catalog.Models;
 using ZenvaLix.EntitiesV2;
-using ZenvaLix.Querying.Queries;
 
 namespace ZenvaLix.NHibernate.Impl
 {

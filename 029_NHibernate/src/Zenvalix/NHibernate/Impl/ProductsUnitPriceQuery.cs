@@ -5,7 +5,6 @@ using NHibernate;
 using NHibernate.Transform;
 using ZenvaLix.Catalog.Models;
 using ZenvaLix.EntitiesV2;
-using ZenvaLix.Querying.Queries;
 
 namespace ZenvaLix.NHibernate.Impl
 {

@@ -15,9 +15,9 @@ namespace ZenvaLix.NHibernate.Impl{
 
             // Despite its name, this sums MaxUses; an empty campaign yields a null sum, which the
             // result maps to 0.
-            var totalUnused = query.ToFutureValue(x => x.Sum(f => f.MaxUses));
+            var totalUnused = query.ToFutureValue(x => x.Sum(f => (int?)f.MaxUses));
 
-            var totalUsed = query.ToFutureValue(x => x.Sum(f => f.NumberUsed));
+            var totalUsed = query.ToFutureValue(x => x.Sum(f => (int?)f.NumberUsed));
 
             // Futures are batched, so both sums and this page go to the database in one round trip
             // when the first value is read.

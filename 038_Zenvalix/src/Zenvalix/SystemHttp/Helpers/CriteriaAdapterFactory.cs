@@ -38,6 +38,6 @@ namespace ZenvaLix.SystemHttp.Helpers
         /// <summary>
         /// The adapters are resolved once per factory instance, when it is constructed.
         /// </summary>
-        private IList<ICriterionAdapter> CriteriaAdapters { get; } = ZenvaLix.Infrastructure.ObjectFactory.Instance.ResolveAll<ICriterionAdapter>();
+        private IList<ICriterionAdapter> CriteriaAdapters { get; } = ZenvaLix.Infrastructure.ObjectFactory.Instance.ResolveAll<ICriterionAdapter>().ToList();
     }
 }

@@ -13,6 +13,6 @@ namespace ZenvaLix.SystemHttp.Models
         public string Label { get; set; }
         
         [DataMember(Name = "guid")]
-        public Guid Guid { get; set; }
+        public object Guid { get; set; }
     }
 }

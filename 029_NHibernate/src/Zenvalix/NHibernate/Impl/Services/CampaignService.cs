@@ -216,7 +216,7 @@ namespace ZenvaLix.NHibernate.Impl.Services
                 CreatedOn = campaign.CreatedOn,
                 ModifiedBy = campaign.ModifiedBy,
                 ModifiedOn = campaign.ModifiedOn,
-                Definition = new SelectableField { Guid = "044B3896-BE2F-4B94-A800-4D7BE832548E", Name = "CampaignDefinition" },
+                Definition = new SelectableField { Guid = new Guid("044B3896-BE2F-4B94-A800-4D7BE832548E"), Name = "CampaignDefinition" },
                 Guid = campaign.Guid,
 
                 Name = campaign.Name,

@@ -17,7 +17,6 @@ using ZenvaLix.Marketing.Models;
 using ZenvaLix.NHibernate.Impl.QueryBuilder;
 using ZenvaLix.Pipelines;
 using ZenvaLix.Pipelines.AddToBasket;
-using ZenvaLix.Pipelines.Default;
 using ZenvaLix.Pipelines.UpdateLineItem;
 using ZenvaLix.Search.Extensions;
 using ZenvaLix.Security;
@@ -27,8 +26,8 @@ using ZenvaLix.Transactions;
 using ZenvaLix.Transactions.Orders;
 using ZenvaLix.Transactions.Orders.Models;
 using ZenvaLix.Transactions.Payments;
-using ZenvaLix.Utils;
 using ZenvaLix.Orders.Models;
+using IOrderService = ZenvaLix.Transactions.Orders.IOrderService;
 using Address = ZenvaLix.Transactions.Orders.Models.Address;
 using Discount = ZenvaLix.Transactions.Orders.Models.Discount;
 using OrderLine = ZenvaLix.EntitiesV2.OrderLine;
@@ -316,7 +315,7 @@ namespace ZenvaLix.NHibernate.Impl.Services
             // The total count comes from this unfiltered store query and is registered as a future
             // before the filters are added. The response therefore carries both the store's total
             // and the filtered page's count.
-            var orders = QueryBuilder.GetQuery<PurchaseOrder>().Where(x=>store.Id == x.ProductCatalogGroupId);
+            var orders = QueryBuilder.GetQuery<PurchaseOrder>().Where(x=>store.Id == x.ProductCatalogGroup.ProductCatalogGroupId);
 
             var totalCountFuture = orders.ToFutureValue(x => x.Count());
 
@@ -1429,7 +1428,7 @@ namespace ZenvaLix.NHibernate.Impl.Services
                 if (!filterFrom.HasValue && !filterTo.HasValue)
                 {
                     var statusIds = this._renderOrderStatuses.Value.Select(x => x.Id);
-                    return query.Where(o => statusIds.Contains(o.OrderStatusId));
+                    return query.Where(o => statusIds.Contains(o.OrderStatus.OrderStatusId));
                 }
             }
 
@@ -1539,7 +1538,7 @@ namespace ZenvaLix.NHibernate.Impl.Services
                 Note = order.Note,
                 Email = address.EmailAddress,
                 MobilePhoneNumber = address.MobilePhoneNumber,
-                Definition = new SelectableField(){ Guid = "E3E0DA38-E242-45BA-9F95-82ACBFA77DE7", Name = "OrderBillingDefinition" },
+                Definition = new SelectableField(){ Guid = new Guid("E3E0DA38-E242-45BA-9F95-82ACBFA77DE7"), Name = "OrderBillingDefinition" },
 			};
 		}
 	    
@@ -1552,7 +1551,7 @@ namespace ZenvaLix.NHibernate.Impl.Services
 
             return new ZenvaLix.Transactions.Orders.Models.OrderLine
             {
-				Definition = new SelectableField() { Guid = "FFD3DBDB-3636-4A8F-851C-C85160E8E49E", Name = "OrderLineDefinition" },
+				Definition = new SelectableField() { Guid = new Guid("FFD3DBDB-3636-4A8F-851C-C85160E8E49E"), Name = "OrderLineDefinition" },
                 Guid = orderLine.Guid,
                 Name = orderLine.ProductName,
                 Sku = orderLine.Sku,
@@ -1572,7 +1571,7 @@ namespace ZenvaLix.NHibernate.Impl.Services
             
             return new Orders.Models.Order
             {
-				Definition = new SelectableField() { Guid = "6D6D7911-3B95-4409-AF4B-FDDB6E66DFC4", Name = "OrderDefinition" },
+				Definition = new SelectableField() { Guid = new Guid("6D6D7911-3B95-4409-AF4B-FDDB6E66DFC4"), Name = "OrderDefinition" },
                 Guid = order.Guid,
                 OrderNumber = order.OrderNumber,                
                 Customer = order.BillingAddress?.FirstName + " " + order.BillingAddress?.LastName,

@@ -37,7 +37,7 @@ namespace ZenvaLix.NHibernate.Impl.Services {
                 ImageMediaId = method.ImageMediaId,
                 PaymentMethodServiceName = method.PaymentMethodServiceName,
                 Definition = new SelectableField {
-                    Guid = Constants.FieldIds.PaymentMethod.DefinitionGuid,
+                    Guid = new Guid(Constants.FieldIds.PaymentMethod.DefinitionGuid),
                     Name = Constants.FieldIds.PaymentMethod.DefinitionName
                 },
                 Pipeline = method.Pipeline

@@ -5,7 +5,6 @@ using ZenvaLix.Extensions;
 using ZenvaLix.Infrastructure;
 using ZenvaLix.Marketing;
 using ZenvaLix.Marketing.Models;
-using ZenvaLix.NHibernate.Impl.Repositories;
 using ZenvaLix.Exceptions;
 
 namespace ZenvaLix.NHibernate.Impl.Services {

@@ -7,6 +7,7 @@ using ZenvaLix.Exceptions;
 using ZenvaLix.Extensions;
 using ZenvaLix.SystemHttp.Mappers;
 using ZenvaLix.SystemHttp.Models;
+using DefinitionField = ZenvaLix.SystemHttp.Models.DefinitionField;
 
 namespace ZenvaLix.SystemHttp.Infrastructure.Adapters.Impl
 {

@@ -5,6 +5,7 @@ using ZenvaLix.EntitiesV2;
 using ZenvaLix.Marketing.Awards;
 using ZenvaLix.SystemHttp.Mappers;
 using ZenvaLix.SystemHttp.Models;
+using DefinitionField = ZenvaLix.SystemHttp.Models.DefinitionField;
 
 namespace ZenvaLix.SystemHttp.Infrastructure.Adapters.Impl
 {

@@ -8,6 +8,8 @@ using ZenvaLix.Extensions;
 using ZenvaLix.Infrastructure.Components.Windsor;
 using ZenvaLix.SystemHttp.Mappers;
 using ZenvaLix.SystemHttp.Models;
+using DefinitionField = ZenvaLix.SystemHttp.Models.DefinitionField;
+using Definition = ZenvaLix.SystemHttp.Models.Definition;
 
 namespace ZenvaLix.SystemHttp.Infrastructure.Adapters.Impl
 {

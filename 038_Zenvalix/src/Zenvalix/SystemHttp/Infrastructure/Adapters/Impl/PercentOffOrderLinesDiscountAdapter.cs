@@ -8,6 +8,7 @@ using ZenvaLix.Extensions;
 using ZenvaLix.Marketing.Awards;
 using ZenvaLix.SystemHttp.Mappers;
 using ZenvaLix.SystemHttp.Models;
+using DefinitionField = ZenvaLix.SystemHttp.Models.DefinitionField;
 
 namespace ZenvaLix.SystemHttp.Infrastructure.Adapters.Impl
 {

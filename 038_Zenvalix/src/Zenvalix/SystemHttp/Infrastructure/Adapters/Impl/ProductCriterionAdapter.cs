@@ -9,6 +9,8 @@ using ZenvaLix.Marketing.Targets;
 using ZenvaLix.SystemHttp.Mappers;
 using ZenvaLix.Extensions;
 using Newtonsoft.Json.Linq;
+using DefinitionField = ZenvaLix.SystemHttp.Models.DefinitionField;
+using Definition = ZenvaLix.SystemHttp.Models.Definition;
 
 namespace ZenvaLix.SystemHttp.Infrastructure.Adapters.Impl
 {

@@ -8,6 +8,8 @@ using ZenvaLix.SystemHttp.Models;
 using ZenvaLix.Marketing.Targets;
 using ZenvaLix.SystemHttp.Mappers;
 using Newtonsoft.Json.Linq;
+using DefinitionField = ZenvaLix.SystemHttp.Models.DefinitionField;
+using Definition = ZenvaLix.SystemHttp.Models.Definition;
 
 namespace ZenvaLix.SystemHttp.Infrastructure.Adapters.Impl
 {
