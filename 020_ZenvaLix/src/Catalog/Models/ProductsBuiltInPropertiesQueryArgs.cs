@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace ZenvaLix.Catalog.Models
 {
@@ -8,7 +9,11 @@ namespace ZenvaLix.Catalog.Models
   /// </summary>
   public class ProductsBuiltInPropertiesQueryArgs
   {
-    public Guid CategoryGuid { get; set; }
+    public Guid? CategoryGuid { get; set; }
+    public Guid? ProductGuid { get; set; }
+    public IList<Guid> ProductCatalogGuids { get; set; }
+    public bool IncludeVariants { get; set; }
+    public string SearchTerm { get; set; }
     public string CultureCode { get; set; }
     public int StartAtIndex { get; set; }
     public int Limit { get; set; }

@@ -14,11 +14,11 @@ namespace ZenvaLix.Catalog.Models
     public ProductsBuiltInPropertiesQueryResult()
     {
       Properties = new Dictionary<string, object>();
-            Items = new List<Item>();
+            Items = new List<ProductBase>();
     }
 
     public IDictionary<string, object> Properties { get; set; }
-    public IList<Item> Items { get; set; }
+    public IList<ProductBase> Items { get; set; }
     public int TotalCount { get; set; }
 
       /// <summary>

@@ -13,5 +13,6 @@ namespace ZenvaLix.Catalog.Models
     public Guid? Marker { get; set; }
     public int Limit { get; set; }
     public string Sort { get; set; }
+    public bool IsVariant { get; set; }
   }
 }

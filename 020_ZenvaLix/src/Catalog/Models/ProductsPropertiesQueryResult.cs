@@ -13,11 +13,11 @@ namespace ZenvaLix.Catalog.Models
   {
     public ProductsPropertiesQueryResult()
     {
-      Items = new List<Item>();
+      Items = new List<DynamicPropertyBase>();
       Properties = new Dictionary<string, object>();
     }
 
-    public List<Item> Items { get; set; }
+    public List<DynamicPropertyBase> Items { get; set; }
     public Dictionary<string, object> Properties { get; set; }
 
     public class Item

@@ -95,7 +95,7 @@ namespace ZenvaLix.NHibernate.Impl {
             // The query is not materialized here, so it runs against the database once for Options
             // and again for Selected.
             var options =
-                Definition.Find(x => x.DefinitionType.DefinitionTypeId == Constants.Definitions.DataTypeDefinitionTypeId)
+                Definition.Find(x => x.DefinitionType.Name == Constants.Definitions.DefinitionTypes.DataType)
                         .OrderBy(x => x.SortOrder).Select(x => new OptionsAndSelectedValuesQueryResult.Option
                     {
                         LocalizedValue = x.Name,

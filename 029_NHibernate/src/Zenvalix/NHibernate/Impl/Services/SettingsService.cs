@@ -78,7 +78,7 @@ namespace ZenvaLix.NHibernate.Impl.Services
         {
             // Access is checked before the lookup, so a caller without settings access gets the
             // access failure even for a store GUID that does not exist.
-            this.CanAccessSettings(this.SecurityService);
+            this.SecurityService.CanAccessSettings();
             // Soft-deleted stores are excluded, so a deleted store reports as not found rather
             // than exposing its secret.
             var catalog = ProductCatalogGroupRepository.Select(x => x.Guid == request.ProductCatalogGroupGuid && !x.Deleted).FirstOrDefault();
@@ -109,7 +109,7 @@ namespace ZenvaLix.NHibernate.Impl.Services
         /// <exception cref="NotFoundException">The Product catalog group with GUID: {request.ProductCatalogGroupGuid} was not found</exception>
         public GetRedirectUrlsResponse GetRedirectUrls(GetRedirectUrlsRequest request)
         {
-            this.CanAccessSettings(this.SecurityService);
+            this.SecurityService.CanAccessSettings();
             var catalog = ProductCatalogGroupRepository.Select(x => x.Guid == request.ProductCatalogGroupGuid && !x.Deleted).FirstOrDefault();
             if (catalog is null)
             {
@@ -147,7 +147,7 @@ namespace ZenvaLix.NHibernate.Impl.Services
             {
                 throw new ArgumentNullException(nameof(request));
             }
-            this.CanAccessSettings(this.SecurityService);
+            this.SecurityService.CanAccessSettings();
             // Each GUID gets its own outcome, so one missing or forbidden address does not stop
             // the rest from being deleted.
             var results = new List<(OperationResponseStatusCode, Guid, string)>();
@@ -186,7 +186,7 @@ namespace ZenvaLix.NHibernate.Impl.Services
                 throw new ArgumentNullException(nameof(request));
             }
             
-            this.CanAccessSettings(this.SecurityService);
+            this.SecurityService.CanAccessSettings();
             // The redirect addresses are fetched eagerly so the duplicate check below runs on
             // loaded data. ToArray comes before FirstOrDefault because the fetch join can return
             // one row per address.

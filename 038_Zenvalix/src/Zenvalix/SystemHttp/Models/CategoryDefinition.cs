@@ -1,0 +1,18 @@
+using System;
+using System.Runtime.Serialization;
+
+namespace ZenvaLix.SystemHttp.Models
+{
+    /// <summary>
+    /// A definition that can be given to a category.
+    /// </summary>
+    [DataContract]
+    public class CategoryDefinition
+    {
+        [DataMember(Name = "name")]
+        public string Name { get; set; }
+
+        [DataMember(Name = "guid")]
+        public Guid Guid { get; set; }
+    }
+}
