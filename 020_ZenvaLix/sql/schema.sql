@@ -68,6 +68,14 @@ CREATE TABLE zenvaLix_AmountOffUnitAward (
     PRIMARY KEY (AmountOffUnitAwardId)
 );
 
+CREATE TABLE zenvaLix_AuthenticationRedirectUrl (
+    AuthenticationRedirectUrlId INT NOT NULL AUTO_INCREMENT,
+    Url VARCHAR(255),
+    Guid CHAR(36),
+    ProductCatalogGroupId INT,
+    PRIMARY KEY (AuthenticationRedirectUrlId)
+);
+
 CREATE TABLE zenvaLix_Award (
     AwardId INT NOT NULL AUTO_INCREMENT,
     Name VARCHAR(255) NOT NULL,
@@ -801,6 +809,7 @@ CREATE TABLE zenvaLix_ProductCatalogGroup (
     ModifiedOn DATETIME,
     ModifiedBy VARCHAR(255),
     Guid CHAR(36),
+    Secret VARCHAR(255),
     OrderNumberId INT,
     CurrencyId INT NOT NULL,
     EmailProfileId INT NOT NULL,
@@ -1215,6 +1224,7 @@ ALTER TABLE zenvaLix_AdminTab ADD FOREIGN KEY (AdminPageId) REFERENCES zenvaLix_
 ALTER TABLE zenvaLix_AmountOffOrderLinesAward ADD FOREIGN KEY (AmountOffOrderLinesAwardId) REFERENCES zenvaLix_Award (AwardId);
 ALTER TABLE zenvaLix_AmountOffOrderTotalAward ADD FOREIGN KEY (AmountOffOrderTotalAwardId) REFERENCES zenvaLix_Award (AwardId);
 ALTER TABLE zenvaLix_AmountOffUnitAward ADD FOREIGN KEY (AmountOffUnitAwardId) REFERENCES zenvaLix_Award (AwardId);
+ALTER TABLE zenvaLix_AuthenticationRedirectUrl ADD FOREIGN KEY (ProductCatalogGroupId) REFERENCES zenvaLix_ProductCatalogGroup (ProductCatalogGroupId);
 ALTER TABLE zenvaLix_Award ADD FOREIGN KEY (CampaignItemId) REFERENCES zenvaLix_CampaignItem (CampaignItemId);
 ALTER TABLE zenvaLix_CampaignItem ADD FOREIGN KEY (CampaignId) REFERENCES zenvaLix_Campaign (CampaignId);
 ALTER TABLE zenvaLix_CampaignItem ADD FOREIGN KEY (DefinitionId) REFERENCES zenvaLix_Definition (DefinitionId);

@@ -36,6 +36,7 @@ namespace ZenvaLix.EntitiesV2
 		private ICollection<ShippingMethod> _shippingMethods = new List<ShippingMethod>();
 		private ICollection<ProductCatalog> _productCatalogs = new List<ProductCatalog>();
 		private ICollection<EntityProperty> _properties = new List<EntityProperty>();
+		private ICollection<AuthenticationRedirectUrl> _redirectUrls = new List<AuthenticationRedirectUrl>();
 
 		/// <summary>
 		/// Alias of ProductCatalogGroupId. Equality and hashing are based on it.
@@ -175,6 +176,12 @@ namespace ZenvaLix.EntitiesV2
 			set;	
 		}
 		
+		public virtual string Secret
+		{
+			get;
+			set;	
+		}
+		
 		// This is hidden for the time being, since we do not want clients implementing it.
 		internal static ISoftDeletableRepository<ProductCatalogGroup> GetRepo()
 		{
@@ -303,6 +310,18 @@ namespace ZenvaLix.EntitiesV2
             }
         }
         
+		public virtual ICollection<AuthenticationRedirectUrl> RedirectUrls 
+        { 
+            get
+            {
+                return _redirectUrls;
+            }
+            set
+            {
+                _redirectUrls = value;
+            }
+        }
+        
 		
 		#endregion       
 
@@ -389,6 +408,14 @@ namespace ZenvaLix.EntitiesV2
 		{
 			catalog.ProductCatalogGroup = null;
 			ProductCatalogs.Remove(catalog);
+		}
+		#endregion
+
+		#region RedirectUrls
+		public virtual void AddRedirectUrl(AuthenticationRedirectUrl redirectUrl)
+		{
+			redirectUrl.ProductCatalog = this;
+			RedirectUrls.Add(redirectUrl);
 		}
 		#endregion
 

@@ -22,6 +22,7 @@ namespace ZenvaLix.EntitiesV2.Maps{
             this.Map(x => x.ModifiedOn);
             this.Map(x => x.ModifiedBy);
             this.Map(x => x.Guid);
+            this.Map(x => x.Secret);
 
             // The order number series is stored in the OrderNumberId column and may be null,
             // unlike currency and email profile.
@@ -37,6 +38,8 @@ namespace ZenvaLix.EntitiesV2.Maps{
             // Properties join on the group's Guid through EntityId, not on its id, so Guid must be
             // set before they are saved.
             this.HasMany(x => x.Properties).KeyColumn("EntityId").PropertyRef("Guid").Cascade.SaveUpdate();
+
+            this.HasMany(x => x.RedirectUrls).Inverse().Cascade.AllDeleteOrphan();
 
             // Cascade.All on a many-to-many reaches the linked payment and shipping methods
             // themselves, so deleting a group also deletes them, not just the links.
