@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Configuration;
 using System.IO;
+using Castle.Core;
 using Castle.Core.Resource;
 using Castle.MicroKernel;
 using Castle.MicroKernel.ModelBuilder;
@@ -118,6 +119,16 @@ namespace ZenvaLix.Infrastructure
         {
             return
                 Container.Kernel.GetAssignableHandlers(serviceType).Select(x => x.ComponentModel.Name).ToList();
+        }
+
+        /// <summary>
+        /// Gets the component models registered for a service
+        /// </summary>
+        /// <param name="serviceType">The type to use to find registered components</param>
+        /// <returns>The component models, each with its name (the service id) and implementation</returns>
+        public virtual IEnumerable<ComponentModel> GetRegisteredComponentsFor(Type serviceType)
+        {
+            return Container.Kernel.GetAssignableHandlers(serviceType).Select(x => x.ComponentModel).ToList();
         }
 
         /// <summary>

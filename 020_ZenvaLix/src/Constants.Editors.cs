@@ -6,7 +6,7 @@ namespace ZenvaLix
         /// Editor names a data type can carry (its DefinitionName, or its "Editor" property), and
         /// the groups the v2 API treats alike.
         /// </summary>
-        public static class Editors
+        public static partial class Editors
         {
             public const string DefinitionPickerEditor = "DefinitionPicker";
 

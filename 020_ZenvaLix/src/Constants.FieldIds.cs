@@ -6,7 +6,7 @@ namespace ZenvaLix
         /// Fixed ids of the built-in definitions and fields the v2 API describes; clients match on
         /// them, so they must not change.
         /// </summary>
-        public static class FieldIds
+        public static partial class FieldIds
         {
             /// <summary>
             /// The definition a payment method is shown with.

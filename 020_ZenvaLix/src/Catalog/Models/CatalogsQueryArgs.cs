@@ -12,5 +12,6 @@ namespace ZenvaLix.Catalog.Models
         public int ProductCatalogGroupId { get; set; }
         public Guid? Marker { get; set; }
         public int Limit { get; set; }
+        public int StartIndex { get; set; }
     }
 }

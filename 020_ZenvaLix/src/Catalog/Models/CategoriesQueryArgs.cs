@@ -17,5 +17,7 @@ namespace ZenvaLix.Catalog.Models
         public Guid? Marker { get; set; }
 
         public int Limit { get; set; }
+
+        public int StartIndex { get; set; }
     }
 }

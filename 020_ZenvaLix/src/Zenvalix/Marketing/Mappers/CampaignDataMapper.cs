@@ -15,7 +15,7 @@ namespace ZenvaLix.Marketing.Mappers
         /// The given dynamic object is filled in place and returned, so a caller's reference sees
         /// the same properties.
         /// </summary>
-        public object AddBuiltInProperties(dynamic campaign, CampaignResponse item)
+        public dynamic AddBuiltInProperties(dynamic campaign, CampaignResponse item)
         {
             campaign.Name = new { Value = item.Name, Guid = new Guid("2A73F94C-9E02-4D31-9358-F74201693B1F") };
             campaign.CreatedBy = new { Value = item.CreatedBy, Guid = new Guid("A38861B4-624A-42B7-A63F-E7FBFA165BB8") };

@@ -1,6 +1,6 @@
 using ZenvaLix.Catalog.Models;
 using ZenvaLix.Infrastructure;
-using ZenvaLix.Marketing.Models;
+using ZenvaLix.SystemHttp.Models;
 using ZenvaLix.Security;
 
 namespace ZenvaLix.Marketing.Mappers

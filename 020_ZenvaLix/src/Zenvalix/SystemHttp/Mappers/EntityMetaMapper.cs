@@ -3,7 +3,7 @@ namespace ZenvaLix.SystemHttp.Mappers
     using System.Collections.Generic;
     using System.Linq;
     using ZenvaLix.Catalog.Models;
-    using ZenvaLix.Marketing.Models;
+    using ZenvaLix.SystemHttp.Models;
 
     public class EntityMetaMapper
     {

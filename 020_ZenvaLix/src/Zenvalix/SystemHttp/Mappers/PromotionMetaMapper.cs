@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using ZenvaLix.Catalog.Models;
-using ZenvaLix.Marketing.Models;
+using ZenvaLix.SystemHttp.Models;
 
 namespace ZenvaLix.SystemHttp.Mappers
 {

@@ -3,7 +3,6 @@ using System.Linq;
 using ZenvaLix.EntitiesV2;
 using ZenvaLix.Extensions;
 using ZenvaLix.SystemHttp.Mappers;
-using ZenvaLix.Web.ApiV2.Models;
 
 namespace ZenvaLix.Catalog.Models
 {
@@ -82,6 +81,49 @@ namespace ZenvaLix.Catalog.Models
                 FieldGuid = new Guid("B2E32074-8C38-4159-8F8A-FF2151774603")
             };
             return product;
+        }
+
+        /// <summary>
+        /// The single product read by the built-in properties query carries the same fields as
+        /// ProductBase, with its definition in a nested type; it is mapped like a ProductBase.
+        /// </summary>
+        public dynamic AddMeta(dynamic entity, ProductBuiltInPropertiesQueryResult item, string entityType, string legacyUrl = null)
+        {
+            return AddMeta(entity, ToProductBase(item), entityType, legacyUrl);
+        }
+
+        public dynamic AddBuiltInProperties(dynamic product, ProductBuiltInPropertiesQueryResult item)
+        {
+            return AddBuiltInProperties(product, ToProductBase(item));
+        }
+
+        private static ProductBase ToProductBase(ProductBuiltInPropertiesQueryResult item)
+        {
+            return new ProductBase
+            {
+                Guid = item.Guid,
+                CreatedBy = item.CreatedBy,
+                CreatedOn = item.CreatedOn,
+                ModifiedBy = item.ModifiedBy,
+                ModifiedOn = item.ModifiedOn,
+                Definition = item.Definition == null ? null : new SelectableField { Guid = item.Definition.Guid, Name = item.Definition.Name },
+                ProductId = item.ProductId,
+                Sku = item.Sku,
+                VariantSku = item.VariantSku,
+                Name = item.Name,
+                DisplayName = item.DisplayName,
+                ShortDescription = item.ShortDescription,
+                LongDescription = item.LongDescription,
+                DisplayOnWebsite = item.DisplayOnWebsite,
+                SortOrder = item.SortOrder,
+                ParentCategoryId = item.ParentCategoryId,
+                PrimaryImageId = item.PrimaryImageId,
+                PrimaryImageName = item.PrimaryImageName,
+                PrimaryImageUrl = item.PrimaryImageUrl,
+                ThumbnailImageId = item.ThumbnailImageId,
+                ThumbnailImageName = item.ThumbnailImageName,
+                ThumbnailImageUrl = item.ThumbnailImageUrl
+            };
         }
     }
 }

@@ -12,9 +12,10 @@ namespace ZenvaLix.SystemHttp.Controllers
 	using Catalog.Models;
 	using EntitiesV2;
 	using EntitiesV2.Factories;
-	using Infrastructure;
+	using ZenvaLix.Infrastructure;
+	using ZenvaLix.Exceptions;
 	using Models;
-	using Pipelines;
+	using ZenvaLix.Pipelines;
 	using Security.Default;
 	using Security;
 
@@ -220,7 +221,7 @@ namespace ZenvaLix.SystemHttp.Controllers
 
 		[Route("")]
 		[HttpPost]
-		public IHttpActionResult CreateCatalog([FromBody] CreateCatalogRequest createCatalogRequest)
+		public IHttpActionResult CreateCatalog([FromBody] Models.CreateCatalogRequest createCatalogRequest)
 		{
 			var catalogGroupRepository = ObjectFactory.Instance.Resolve<IRepository<ProductCatalogGroup>>();
 			var store = catalogGroupRepository.SingleOrDefault(x => x.Guid == createCatalogRequest.StoreGuid && !x.Deleted);

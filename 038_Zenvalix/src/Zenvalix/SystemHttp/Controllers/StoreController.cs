@@ -22,25 +22,25 @@ namespace ZenvaLix.SystemHttp.Controllers
     {
         public ISecurityService SecurityService
         {
-            get { return Infrastructure.ObjectFactory.Instance.Resolve<ISecurityService>(); }
+            get { return ZenvaLix.Infrastructure.ObjectFactory.Instance.Resolve<ISecurityService>(); }
         }
         public IRepository<ProductCatalogGroup> ProductCatalogGroupRepository
         {
-            get { return Infrastructure.ObjectFactory.Instance.Resolve<IRepository<ProductCatalogGroup>>(); }
+            get { return ZenvaLix.Infrastructure.ObjectFactory.Instance.Resolve<IRepository<ProductCatalogGroup>>(); }
         }
         public IQuery<bool> NormalizeCatalogsSortOrderQuery
         {
-            get { return Infrastructure.ObjectFactory.Instance.Resolve<IQuery<bool>>("NormalizeCatalogSortOrderQuery"); }
+            get { return ZenvaLix.Infrastructure.ObjectFactory.Instance.Resolve<IQuery<bool>>("NormalizeCatalogSortOrderQuery"); }
         }
         public IQuery<bool> NormalizeCategorySortOrderQuery
         {
-            get { return Infrastructure.ObjectFactory.Instance.Resolve<IQuery<bool>>("NormalizeCategorySortOrderQuery"); }
+            get { return ZenvaLix.Infrastructure.ObjectFactory.Instance.Resolve<IQuery<bool>>("NormalizeCategorySortOrderQuery"); }
         }
-        public IUserService UserService { get { return Infrastructure.ObjectFactory.Instance.Resolve<IUserService>(); } }
+        public IUserService UserService { get { return ZenvaLix.Infrastructure.ObjectFactory.Instance.Resolve<IUserService>(); } }
 
         public IQuery<CatalogsQueryArgs, CatalogsQueryResult> CatalogsQuery
         {
-            get { return Infrastructure.ObjectFactory.Instance.Resolve<IQuery<CatalogsQueryArgs, CatalogsQueryResult>>(); }
+            get { return ZenvaLix.Infrastructure.ObjectFactory.Instance.Resolve<IQuery<CatalogsQueryArgs, CatalogsQueryResult>>(); }
         }
         // GET to return a list of all stores
         [Route("")]

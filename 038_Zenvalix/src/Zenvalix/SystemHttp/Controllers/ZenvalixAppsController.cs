@@ -73,7 +73,7 @@ namespace ZenvaLix.SystemHttp.Controllers
 
             pipeline.Execute(args);
 
-            var appManifestDto = this.ConvertToApiManifest(args.Response.AppManifest);
+            var appManifestDto = this.ConvertToApiManifest(args.Response.AppMainFest);
 
             return this.Ok(appManifestDto);
         }

@@ -8,8 +8,6 @@ namespace ZenvaLix.SystemHttp.Controllers
     using global::ZenvaLix.Dashboard.Models;
     using global::ZenvaLix.EntitiesV2;
     using global::ZenvaLix.Infrastructure;
-    using global::ZenvaLix.Persistence.NHibernate;
-    using global::ZenvaLix.Queryable;
     using global::ZenvaLix.Runtime;
     using global::ZenvaLix.Security;
     using global::ZenvaLix.SystemHttp.Attributes;

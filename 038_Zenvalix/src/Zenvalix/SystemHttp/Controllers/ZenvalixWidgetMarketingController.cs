@@ -6,7 +6,6 @@ using System.Web.Http;
 using System.Web.SessionState;
 using ZenvaLix.EntitiesV2;
 using ZenvaLix.Infrastructure;
-using ZenvaLix.Presentation.UI;
 using ZenvaLix.Security;
 using ZenvaLix.SystemHttp.Attributes; 
 using ZenvaLix.SystemHttp.Models;

@@ -22,7 +22,7 @@ namespace ZenvaLix.SystemHttp.Mappers
         public IImageService ImageService => ZenvaLix.Infrastructure.ObjectFactory.Instance.Resolve<IImageService>();
         public IContentService ContentService => ZenvaLix.Infrastructure.ObjectFactory.Instance.Resolve<IContentService>();
 
-        public dynamic AddMeta(dynamic entity, EntityMetaBase item, string entityType, string legacyUrl = null, string legacyParentUrl = null)
+        public dynamic AddMeta(dynamic entity, EntityMetaBase item, string entityType, string legacyUrl = null, string legacyParentUrl = null, int? childCount = null)
         {
             entity.Meta = new
             {
@@ -34,7 +34,8 @@ namespace ZenvaLix.SystemHttp.Mappers
                 item.ModifiedOn,
                 Type = entityType,
                 legacyUrl = legacyUrl,
-                legacyParentUrl = legacyParentUrl
+                legacyParentUrl = legacyParentUrl,
+                childCount = childCount
             };
 
             return entity;

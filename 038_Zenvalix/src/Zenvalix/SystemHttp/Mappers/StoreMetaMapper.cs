@@ -7,6 +7,7 @@ using ZenvaLix.Security;
 using System.Collections.Generic;
 using System.Linq;
 using ZenvaLix.SystemHttp.Models;
+using DefinitionField = ZenvaLix.SystemHttp.Models.DefinitionField;
 
 namespace ZenvaLix.SystemHttp.Mappers
 {

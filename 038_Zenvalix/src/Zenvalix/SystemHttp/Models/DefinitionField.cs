@@ -36,5 +36,11 @@ namespace ZenvaLix.SystemHttp.Models
         
         [DataMember(Name = "description")]
         public string Description { get; set; }
+
+        /// <summary>
+        /// When true, the field belongs to a product's variants rather than to the product.
+        /// </summary>
+        [DataMember(Name = "isVariantProperty")]
+        public bool IsVariantProperty { get; set; }
     }
 }

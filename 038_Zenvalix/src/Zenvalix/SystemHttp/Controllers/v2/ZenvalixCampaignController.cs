@@ -20,7 +20,7 @@ using ZenvaLix.Extensions;
 using ZenvaLix.Infrastructure;
 using ZenvaLix.Marketing;
 using ZenvaLix.Marketing.Models;
-using ZenvaLix.Mappers;
+using ZenvaLix.Marketing.Mappers;
 using ZenvaLix.Pipelines;
 using ZenvaLix.Security.Marketing;
 using ZenvaLix.SystemHttp.Attributes;
@@ -31,7 +31,8 @@ using ZenvaLix.SystemHttp.Validators;
 using ZenvaLix.Exceptions;
 using System.Globalization;
 using ZenvaLix.Infrastructure.Runtime;
-using ZenvaLix.Marketing.Models.Definition;
+using Definition = ZenvaLix.SystemHttp.Models.Definition;
+using DefinitionField = ZenvaLix.SystemHttp.Models.DefinitionField;
 using Newtonsoft.Json.Linq;
 using ValidationException = ZenvaLix.Exceptions.ValidationException;
 
@@ -56,7 +57,7 @@ namespace ZenvaLix.SystemHttp.Controllers.v2
 	{
 		get
 		{
-			IQuery<CampaignItemBuiltInPropertiesQueryArgs, CampaignItemBuiltInPropertiesQueryResult> query = ObjectFactory.Instance.Resolve<global::ZenvaLix.Infrastructure.IQuery<CampaignItemBuiltInPropertiesQueryArgs, CampaignItemBuiltInPropertiesQueryResult>>();
+			IQuery<CampaignItemBuiltInPropertiesQueryArgs, CampaignItemBuiltInPropertiesQueryResult> query = ObjectFactory.Instance.Resolve<global::ZenvaLix.IQuery<CampaignItemBuiltInPropertiesQueryArgs, CampaignItemBuiltInPropertiesQueryResult>>();
 			return query;
 		}
 	}
@@ -64,7 +65,7 @@ namespace ZenvaLix.SystemHttp.Controllers.v2
 	{
 		get
 		{
-			IQuery<CampaignItemsPropertiesQueryArgs, CampaignItemsPropertiesQueryResult> query = ObjectFactory.Instance.Resolve<global::ZenvaLix.Infrastructure.IQuery<CampaignItemsPropertiesQueryArgs, CampaignItemsPropertiesQueryResult>>();
+			IQuery<CampaignItemsPropertiesQueryArgs, CampaignItemsPropertiesQueryResult> query = ObjectFactory.Instance.Resolve<global::ZenvaLix.IQuery<CampaignItemsPropertiesQueryArgs, CampaignItemsPropertiesQueryResult>>();
 			return query;
 		}
 	}
@@ -93,14 +94,14 @@ namespace ZenvaLix.SystemHttp.Controllers.v2
 	{
 		get
 		{
-			return ObjectFactory.Instance.Resolve <global::ZenvaLix.Infrastructure.IQuery<bool>>("NormalizeCampaignsPriorityOrderQuery");
+			return ObjectFactory.Instance.Resolve <global::ZenvaLix.IQuery<bool>>("NormalizeCampaignsPriorityOrderQuery");
 		}
 	}
 	public IQuery<bool> NormalizePromotionsPriorityOrderQuery
 	{
 		get
 		{
-			return ObjectFactory.Instance.Resolve <global::ZenvaLix.Infrastructure.IQuery<bool>>("NormalizePromotionsPriorityOrderQuery");
+			return ObjectFactory.Instance.Resolve <global::ZenvaLix.IQuery<bool>>("NormalizePromotionsPriorityOrderQuery");
 		}
 	}
 	public IPathService PathService
@@ -123,7 +124,7 @@ namespace ZenvaLix.SystemHttp.Controllers.v2
 	[Route("{campaignGuid:guid}/{cultureCode}")]
 	public IHttpActionResult UpdateCampaign([FromUri] Guid campaignGuid, [FromUri] string cultureCode, [FromBody] Dictionary<string, JToken> request)
 	{
-		return TranslatingExceptionToHttpStatus(() =>
+		return TranslatingExceptionToHttpStatus<IHttpActionResult>(() =>
 		{
 			// The culture is checked before the campaign is loaded, so an invalid culture returns
 			// 400 without touching the repository.
@@ -523,9 +524,9 @@ namespace ZenvaLix.SystemHttp.Controllers.v2
 		string campaignUmbracoUrl = $"{appPath}marketing/editcampaign.aspx?id={promotionBuiltInPropertiesQueryResult.ParentId}";
 
 		output = dataMapper.AddMeta(output, promotionBuiltInPropertiesQueryResult,
-			model: "campaignItem",
-			editUri: promotionUmbracoUrl,
-			parentUri: campaignUmbracoUrl);
+			entityType: "campaignItem",
+			legacyUrl: promotionUmbracoUrl,
+			legacyParentUrl: campaignUmbracoUrl);
 
 		output = PromotionDataMapper.AddBuiltInProperties(output, promotionBuiltInPropertiesQueryResult);
 

@@ -24,9 +24,9 @@ namespace ZenvaLix.SystemHttp.Controllers.v2
     using Extensions;
     using FluentValidation;
     using Helpers;
-    using Infrastructure;
+    using ZenvaLix.Infrastructure;
     using Models;
-    using Pipelines;
+    using ZenvaLix.Pipelines;
     using Security;
     using Security.Default;
     using Validators;
@@ -377,13 +377,11 @@ namespace ZenvaLix.SystemHttp.Controllers.v2
 
                 var modifiedProductCatalogs = new List<ProductCatalog>();
 
-                // A sort request can move neighbouring catalogs too. Sort returns them so they are
-                // saved after this one.
+                // A sort request can move neighbouring catalogs too. Sort renumbers them in place,
+                // and saving this catalog flushes them with it.
                 if (request.ContainsKey("sortOrder"))
                 {
-                    var result = SortProductCatalogs.Sort(productCatalog, request["sortOrder"].ToObject<int>());
-                    productCatalog = result.ProductCatalog;
-                    modifiedProductCatalogs = result.ModifiedProductCatalogs.ToList();
+                    productCatalog = SortProductCatalogs.Sort(productCatalog, request["sortOrder"].ToObject<int>());
                     // The sort step removes these keys so the user-defined property loop never
                     // gets them. Every key left in the request is later looked up as a definition
                     // field by its "guid".
@@ -415,7 +413,7 @@ namespace ZenvaLix.SystemHttp.Controllers.v2
                     throw new DetailedValidationException(validationErrors);
                 }
 
-                // Save the edited catalog first, then the siblings that the sort moved.
+                // Save the edited catalog; the siblings the sort moved are flushed with it.
                 SaveProductCatalogPipeline.Execute(productCatalog);
 
                 foreach (var modifiedCatalog in modifiedProductCatalogs)
@@ -703,12 +701,12 @@ namespace ZenvaLix.SystemHttp.Controllers.v2
 
             var properties = DynamicPropertiesService.GetDynamicPropertiesForType("catalogs",
                 catalogGuid,
-                cultureCode);
+                cultureCode, null, int.MaxValue);
 
             foreach (var property in properties)
             {
                 var datatypeProperties =
-                    DynamicPropertiesService.GetDynamicPropertiesForType("datatypes", property.DataTypeGuid, cultureCode);
+                    DynamicPropertiesService.GetDynamicPropertiesForType("datatypes", property.DataTypeGuid, cultureCode, null, int.MaxValue);
                 dynamic result = new ExpandoObject();
 
                 // The data type must expose exactly one property named "Editor"; otherwise Single
@@ -754,8 +752,8 @@ namespace ZenvaLix.SystemHttp.Controllers.v2
                     }).ToArray();
 
                     result.Selected = options.Selected.ToArray();
-                    result.Name = options.Name;
-                    result.Url = options.Url;
+                    result.Name = options.PreviewMediaName;
+                    result.Url = options.PreviewMediaUrl;
                 }
             }
         }
@@ -819,9 +817,7 @@ namespace ZenvaLix.SystemHttp.Controllers.v2
                 if (allowedPriceGroups != null)
                 {
                     var priceGroups = allowedPriceGroups.Select(priceGroup => priceGroup.ToObject<string> ()).ToList();
-                    // SetAllowedPriceGroups needs the resolver on the catalog, so it is set first.
                     // A null "value" leaves the allowed groups unchanged.
-                    catalog.RepositoryResolver = ObjectFactory.Instance.Resolve<IRepositoryResolver>();
                     catalog.SetAllowedPriceGroups(priceGroups);
                 }
             });
@@ -830,7 +826,7 @@ namespace ZenvaLix.SystemHttp.Controllers.v2
                 var field = filed["value"];
                 // Single throws when no price group has the given GUID. The request fails rather
                 // than clearing the default.
-                catalog.PriceGroup = ObjectFactory.Instance.Resolve<RepositoryResolver>().Resolve<IRepository<PriceGroup>>().Select(x => x.Guid == field["guid"].ToObject<Guid>()).Single();
+                catalog.PriceGroup = PriceGroupRepository.Select(x => x.Guid == field["guid"].ToObject<Guid>()).Single();
             });
             // An unknown definition GUID makes Single throw.
             request.Consume("definition", field => catalog.Definition = DefinitionRepository.Select(x => x.Guid == field["guid"].ToObject<Guid>()).Single());
@@ -859,7 +855,7 @@ namespace ZenvaLix.SystemHttp.Controllers.v2
                 var selected = userProperty.Value["selected"] != null ? userProperty.Value["selected"].ToObject<JArray>() : new JArray();
                 var value = userProperty.GetUnparsedValue()["value"];
                 var field =
-                    catalog.Definition.GetDefinitionFields().OfType<DefinitionField>().Single(df => df.Guid == guid);
+                    catalog.Definition.GetDefinitionFields().OfType<EntitiesV2.DefinitionField>().Single(df => df.Guid == guid);
 
                 if (field == null)
                 {

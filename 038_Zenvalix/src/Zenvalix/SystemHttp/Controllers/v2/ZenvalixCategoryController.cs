@@ -7,6 +7,7 @@ using System.Net;
 using System.Net.Http;
 using System.Threading.Tasks;
 using System.Web.Http;
+using System.Web.Http.Results;
 using ZenvaLix.Catalog;
 using ZenvaLix.Catalog.Impl;
 using ZenvaLix.Catalog.Models;
@@ -15,7 +16,6 @@ using ZenvaLix.EntitiesV2;
 using ZenvaLix.Exceptions;
 using ZenvaLix.Extensions;
 using ZenvaLix.Infrastructure;
-using ZenvaLix.Infrastructure.Querying;
 using ZenvaLix.Infrastructure.Runtime;
 using ZenvaLix.Pipelines;
 using ZenvaLix.Security;
@@ -427,8 +427,8 @@ namespace ZenvaLix.SystemHttp.Controllers.v2 {
             IDictionary<string, object> dict;
             dict = categoryDetails;
             // The int.MaxValue sortOrder is passed as given to the properties service.
-            foreach (var dp in DynamicPropertiesService.GetDynamicPropertiesForType("categories", categoryGuid, cultureCode, sortOrder: int.MaxValue)) {
-                var editorGuid = DynamicPropertiesService.GetDynamicPropertiesForType("datatypes", dp.DataTypeGuid, cultureCode);
+            foreach (var dp in DynamicPropertiesService.GetDynamicPropertiesForType("categories", categoryGuid, cultureCode, null, int.MaxValue)) {
+                var editorGuid = DynamicPropertiesService.GetDynamicPropertiesForType("datatypes", dp.DataTypeGuid, cultureCode, null, int.MaxValue);
                 dynamic expando = new ExpandoObject();
 
                 // Single throws unless the data type has exactly one "Editor" entry, so the data
@@ -460,8 +460,8 @@ namespace ZenvaLix.SystemHttp.Controllers.v2 {
                     expando.Options = optionsAndSelectedValues.Options.Select(r => new Option { Label = r.LocalizedValue, Guid = r.Guid }).ToArray();
                     expando.Selected = optionsAndSelectedValues.Selected.ToArray();
 
-                    expando.Name = optionsAndSelectedValues.Name;
-                    expando.Url = optionsAndSelectedValues.Url;
+                    expando.Name = optionsAndSelectedValues.PreviewMediaName;
+                    expando.Url = optionsAndSelectedValues.PreviewMediaUrl;
                 }
             }
         }
@@ -546,7 +546,7 @@ namespace ZenvaLix.SystemHttp.Controllers.v2 {
                 var selected = property.Value["selected"] != null ? property.Value["selected"].ToObject<Newtonsoft.Json.Linq.JArray>() : new Newtonsoft.Json.Linq.JArray();
                 var value = ZenvaLix.Catalog.Impl.PropertyExtensions.GetUnparsedValue(property)["value"];
 
-                var df = category.Definition.GetDefinitionFields().OfType<DefinitionField>().Single(df2 => df2.Guid == guid);
+                var df = category.Definition.GetDefinitionFields().OfType<EntitiesV2.DefinitionField>().Single(df2 => df2.Guid == guid);
                 // Only non-nullable data types need a value. An empty string with no selection
                 // fails, and a selection alone is enough.
                 if (!df.DataType.Nullable && (value == null || value.ToString() == "") && !selected.Any()) {
@@ -660,7 +660,7 @@ namespace ZenvaLix.SystemHttp.Controllers.v2 {
         [HttpPatch]
         [Route("{categoryGuid:guid}/{cultureCode}")]
         public IHttpActionResult UpdateCategory([FromUri]Guid categoryGuid, [FromUri]string cultureCode, [FromBody]Dictionary<string, Newtonsoft.Json.Linq.JToken> request) {
-            return TranslatingExceptionToHttpStatus(() => {
+            return TranslatingExceptionToHttpStatus<IHttpActionResult>(() => {
                 // A blank culture is rejected as not found. Per-culture fields could not be stored
                 // without one.
                 if (string.IsNullOrWhiteSpace(cultureCode)) {
@@ -679,16 +679,14 @@ namespace ZenvaLix.SystemHttp.Controllers.v2 {
                     if (existingCategory != null && !SecurityService.UserCanAccess(existingCategory.ProductCatalog)) {
                         throw new UnauthorizedException("Current user does not have sufficient permissions to edit this product catalog.");
                     }
-                    var result = MoveCategory.Move(new MoveCategoryArgs {
+                    category = MoveCategory.Move(new MoveCategoryArgs {
                         CategoryGuid = categoryGuid,
                         SortOrder = request["sortOrder"].ToObject<int?>() ?? default(int),
                         ParentCategoryGuid = request["parentCategoryGuid"].ToObject<Guid?>(),
                         ProductCatalogGuid = request["productCatalogGuid"].ToObject<Guid>()
                     });
-                    // The move can renumber siblings. Those are collected here and saved after the
-                    // category.
-                    category = result.Category;
-                    modifedCategories = result.ModifiedCategories.ToList();
+                    // The move can renumber siblings. They are changed in place, and saving the
+                    // category flushes them with it.
                     // The move keys are removed so the later steps don't treat them as custom
                     // fields.
                     request.Remove("productCatalogGuid");
@@ -732,7 +730,8 @@ namespace ZenvaLix.SystemHttp.Controllers.v2 {
 
                 SaveCategoryPipeline.Execute(category);
 
-                // Siblings renumbered by a move are saved after the moved category.
+                // Siblings renumbered by a move were already flushed with the moved category, so
+                // this list stays empty.
                 foreach (var modifiedCategory in modifedCategories) {
                     SaveCategoryPipeline.Execute(modifiedCategory);
                 }
@@ -916,7 +915,7 @@ namespace ZenvaLix.SystemHttp.Controllers.v2 {
                         continue;
                     }
 
-                    category.AddProduct(foundProduct);
+                    category.AddProduct(foundProduct, 0);
 
                     productStatus.StatusCode = (int)HttpStatusCode.OK;
                     productStatus.Message = $"Product {foundProduct.Name} successfully added to category {category.Name}";

@@ -102,7 +102,7 @@ namespace ZenvaLix.SystemHttp.Controllers.v2
         [Route("{productGuid:guid}/{cultureCode}")]
         public IHttpActionResult UpdateProduct([FromUri] Guid productGuid, [FromUri] string cultureCode, [FromBody] Dictionary<string, Newtonsoft.Json.Linq.JToken> request)
         {
-            return TranslatingExceptionToHttpStatus(() =>
+            return TranslatingExceptionToHttpStatus<IHttpActionResult>(() =>
             {
                 if (string.IsNullOrWhiteSpace(cultureCode))
                 {

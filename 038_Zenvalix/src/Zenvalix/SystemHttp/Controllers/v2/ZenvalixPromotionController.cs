@@ -38,7 +38,6 @@ namespace ZenvaLix.SystemHttp.Controllers.v2
     using ZenvaLix.SystemHttp.Infrastructure.Adapters;
     using ZenvaLix.SystemHttp.Mappers;
     using ZenvaLix.SystemHttp.Models;
-    using ZenvaLix.SystemHttp.Models.Mappers;
     using ZenvaLix.SystemHttp.Validators;
     using CreatePromotionRequest = ZenvaLix.SystemHttp.Models.CreatePromotionRequest;
     using Definition = ZenvaLix.SystemHttp.Models.Definition;
@@ -1130,7 +1129,7 @@ namespace ZenvaLix.SystemHttp.Controllers.v2
 
         private static Dictionary<string, Dictionary<string, DefinitionField>> GetAllDiscountDefinitions()
         {
-            IList<IDiscountAdapter> adapters = ObjectFactory.Instance.ResolveAll<IDiscountAdapter>();
+            IList<IDiscountAdapter> adapters = ObjectFactory.Instance.ResolveAll<IDiscountAdapter>().ToList();
 
             return ObjectFactory.Instance.GetRegisteredComponentsFor(typeof(IAward))
                 .Select(component => new

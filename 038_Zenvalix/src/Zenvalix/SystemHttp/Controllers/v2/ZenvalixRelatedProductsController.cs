@@ -12,12 +12,12 @@ using ZenvaLix.Exceptions;
 using ZenvaLix.Extensions;
 using ZenvaLix.Infrastructure;
 using ZenvaLix.Infrastructure.Runtime;
-using ZenvaLix.Querying;
 using ZenvaLix.Security;
 using ZenvaLix.Security.Default;
 using ZenvaLix.SystemHttp.Attributes;
 using ZenvaLix.SystemHttp.Helpers;
 using ZenvaLix.SystemHttp.Models;
+using Definition = ZenvaLix.SystemHttp.Models.Definition;
 
 namespace ZenvaLix.SystemHttp.Controllers.v2
 {

@@ -8,6 +8,7 @@ using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using System.Transactions;
 using System.Web.Http;
+using System.Web.Http.Results;
 using ZenvaLix.Catalog;
 using ZenvaLix.Catalog.Impl;
 using ZenvaLix.Catalog.Models;
@@ -301,7 +302,7 @@ namespace ZenvaLix.SystemHttp.Controllers.v2 {
 		[RouteAttribute("{storeGuid:guid}/{cultureCode}")]
 		public IHttpActionResult Update([FromUri] Guid storeGuid, [FromUri] string cultureCode,
 			[FromBody] Dictionary<string, JToken> request) {
-			return TranslatingExceptionToHttpStatus(() => {
+			return TranslatingExceptionToHttpStatus<IHttpActionResult>(() => {
 				if (string.IsNullOrWhiteSpace(cultureCode)) {
 					throw new NotFoundException("Culture code must be given");
 				}
@@ -425,7 +426,7 @@ namespace ZenvaLix.SystemHttp.Controllers.v2 {
 		[RouteAttribute("{storeGuid:guid}")]
 		[HttpDelete]
 		public IHttpActionResult DeleteStore([FromUri] Guid storeGuid) {
-			return TranslatingExceptionToHttpStatus(() => {
+			return TranslatingExceptionToHttpStatus<IHttpActionResult>(() => {
 				ProductCatalogGroup store = LoadAndAuthorizeStore(storeGuid);
 
 				if (store.Deleted) {

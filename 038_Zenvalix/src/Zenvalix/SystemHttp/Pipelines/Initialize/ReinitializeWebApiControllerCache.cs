@@ -62,12 +62,15 @@ namespace ZenvaLix.SystemHttp.Pipelines.Initialize
         {
             string fileName = "MS-ApiControllerTypeCache.xml";
             // BuildManager exposes the user cache file path only through this non-public static
-            // method, so reflection is used to locate the file.
-            string filePath =
-                (string)
-                    typeof(System.Web.Compilation.BuildManager)
-                        .GetMethod("GetUserCacheFilePath", BindingFlags.NonPublic | BindingFlags.Static)
-                        .Invoke(null, new object[] { fileName });
+            // method, so reflection is used to locate the file. Mono's BuildManager keeps no such
+            // user cache file and has no such method, so there is nothing to delete there.
+            var getUserCacheFilePath = typeof(System.Web.Compilation.BuildManager)
+                        .GetMethod("GetUserCacheFilePath", BindingFlags.NonPublic | BindingFlags.Static);
+            if (getUserCacheFilePath == null)
+            {
+                return;
+            }
+            string filePath = (string)getUserCacheFilePath.Invoke(null, new object[] { fileName });
             if (File.Exists(filePath))
             {
                 File.Delete(filePath);

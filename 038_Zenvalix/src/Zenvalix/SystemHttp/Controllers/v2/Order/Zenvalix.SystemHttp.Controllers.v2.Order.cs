@@ -4,6 +4,8 @@ using System.Net.Http;
 using Castle.Core.Internal;
 using ZenvaLix.Extensions;
 using ZenvaLix.Security.Transactions;
+using ZenvaLix.Infrastructure.Logging;
+using ZenvaLix.Transactions.Orders.Models;
 
 namespace ZenvaLix.SystemHttp.Controllers.v2.Order
 {
@@ -139,7 +141,7 @@ namespace ZenvaLix.SystemHttp.Controllers.v2.Order
                 var request = new ZenvaLix.Orders.Models.GetAllOrdersRequest(limit, startAt, searchTerm, store.Value, statuses, from?.ToUniversalTime(), to?.ToUniversalTime());
                 var response = OrderService.GetMany(request);
                 var dataItems = new System.Collections.Generic.List<dynamic>();
-                var dataMapper = new ZenvaLix.Mappers.EntityDataMapper();
+                var dataMapper = new ZenvaLix.SystemHttp.Mappers.EntityDataMapper();
                 foreach (var order in response.Orders)
                 {
                     System.Dynamic.ExpandoObject data = new System.Dynamic.ExpandoObject();
@@ -175,7 +177,7 @@ namespace ZenvaLix.SystemHttp.Controllers.v2.Order
                 var request = OrderService.GetOrder(orderGuid);
                 System.Dynamic.ExpandoObject data = new System.Dynamic.ExpandoObject();
 
-                var mapper = new ZenvaLix.Mappers.EntityDataMapper();
+                var mapper = new ZenvaLix.SystemHttp.Mappers.EntityDataMapper();
                 var path = PathService.GetPath();
                 // Substring(1) drops the first character of the path before the edit page link is
                 // appended. An empty path would throw here, and that exception is translated by
@@ -407,7 +409,7 @@ namespace ZenvaLix.SystemHttp.Controllers.v2.Order
         {
             return await TranslatingExceptionToHttpStatusAsync(async () =>
             {
-                var dataItems = new System.Collections.Generic.List<System.Collections.Generic.Dictionary<string, ZenvaLix.Marketing.Models.DefinitionField>>();
+                var dataItems = new System.Collections.Generic.List<System.Collections.Generic.Dictionary<string, ZenvaLix.SystemHttp.Models.DefinitionField>>();
                 var definitionQuery = new ZenvaLix.Catalog.Models.EntityDefinitionsAndDefinitionFieldsQueryResult();
                 definitionQuery.Items.Add(new ZenvaLix.Catalog.Models.EntityDefinitionsAndDefinitionFieldsQueryResult.Item
                 {
@@ -524,7 +526,7 @@ namespace ZenvaLix.SystemHttp.Controllers.v2.Order
                 var orderLinesResponse = OrderService.GetOrderLines(request);
 
                 var dataItems = new System.Collections.Generic.List<dynamic>();
-                var dataMapper = new ZenvaLix.Mappers.EntityDataMapper();
+                var dataMapper = new ZenvaLix.SystemHttp.Mappers.EntityDataMapper();
                 foreach (var orderLine in orderLinesResponse.Items)
                 {
                     System.Dynamic.ExpandoObject data = new System.Dynamic.ExpandoObject();
@@ -562,7 +564,7 @@ namespace ZenvaLix.SystemHttp.Controllers.v2.Order
                 };
                 var response = OrderService.GetOrderLine(request);
                 
-                var dataMapper = new ZenvaLix.Mappers.EntityDataMapper();
+                var dataMapper = new ZenvaLix.SystemHttp.Mappers.EntityDataMapper();
                 System.Dynamic.ExpandoObject data = new System.Dynamic.ExpandoObject();
                 data = dataMapper.AddMeta(data, response, "orderLine");
                 data = new ZenvaLix.Mappers.OrderLineDataMapper().AddBuiltInProperties(data, response);
@@ -580,7 +582,7 @@ namespace ZenvaLix.SystemHttp.Controllers.v2.Order
                 // This authorization runs inside the wrapper, so the UnauthorizedException it
                 // throws is translated into the HTTP response.
                 AuthorizeOrdersAccess();
-                var dataItems = new System.Collections.Generic.List<System.Collections.Generic.Dictionary<string, ZenvaLix.Marketing.Models.DefinitionField>>();
+                var dataItems = new System.Collections.Generic.List<System.Collections.Generic.Dictionary<string, ZenvaLix.SystemHttp.Models.DefinitionField>>();
                 var definitionQuery = new ZenvaLix.Catalog.Models.EntityDefinitionsAndDefinitionFieldsQueryResult();
                 definitionQuery.Items.Add(new ZenvaLix.Catalog.Models.EntityDefinitionsAndDefinitionFieldsQueryResult.Item
                 {
@@ -633,7 +635,7 @@ namespace ZenvaLix.SystemHttp.Controllers.v2.Order
         {
             return await TranslatingExceptionToHttpStatusAsync(async () =>
             {
-                var dataItems = new System.Collections.Generic.List<System.Collections.Generic.Dictionary<string, ZenvaLix.Marketing.Models.DefinitionField>>();
+                var dataItems = new System.Collections.Generic.List<System.Collections.Generic.Dictionary<string, ZenvaLix.SystemHttp.Models.DefinitionField>>();
                 var definitionQuery = new ZenvaLix.Catalog.Models.EntityDefinitionsAndDefinitionFieldsQueryResult();
                 definitionQuery.Items.Add(new ZenvaLix.Catalog.Models.EntityDefinitionsAndDefinitionFieldsQueryResult.Item
                 {
@@ -797,7 +799,7 @@ namespace ZenvaLix.SystemHttp.Controllers.v2.Order
         {
             return await TranslatingExceptionToHttpStatusAsync(async () =>
             {
-                var dataItems = new System.Collections.Generic.List<System.Collections.Generic.Dictionary<string, ZenvaLix.Marketing.Models.DefinitionField>>();
+                var dataItems = new System.Collections.Generic.List<System.Collections.Generic.Dictionary<string, ZenvaLix.SystemHttp.Models.DefinitionField>>();
                 var definitionQuery = new ZenvaLix.Catalog.Models.EntityDefinitionsAndDefinitionFieldsQueryResult();
                 definitionQuery.Items.Add(new ZenvaLix.Catalog.Models.EntityDefinitionsAndDefinitionFieldsQueryResult.Item
                 {
@@ -861,7 +863,7 @@ namespace ZenvaLix.SystemHttp.Controllers.v2.Order
         {
             return await TranslatingExceptionToHttpStatusAsync(async () =>
             {
-                var dataItems = new System.Collections.Generic.List<System.Collections.Generic.Dictionary<string, ZenvaLix.Marketing.Models.DefinitionField>>();
+                var dataItems = new System.Collections.Generic.List<System.Collections.Generic.Dictionary<string, ZenvaLix.SystemHttp.Models.DefinitionField>>();
                 var definitionQuery = new ZenvaLix.Catalog.Models.EntityDefinitionsAndDefinitionFieldsQueryResult();
                 definitionQuery.Items.Add(new ZenvaLix.Catalog.Models.EntityDefinitionsAndDefinitionFieldsQueryResult.Item
                 {

@@ -24,6 +24,7 @@ using ZenvaLix.SystemHttp.Validators;
 using Newtonsoft.Json.Linq;
 using ZenvaLix.Settings.Models;
 using ZenvaLix.SystemHttp.Mappers;
+using Definition = ZenvaLix.SystemHttp.Models.Definition;
 
 namespace ZenvaLix.SystemHttp.Controllers.v2.Settings
 {

@@ -36,7 +36,7 @@ namespace ZenvaLix.SystemHttp.Infrastructure.Adapters.Impl
                 { "definition", DefinitionMapper.MapTo("879142D3-43F1-4B68-9D16-BC211E97AE91", false, "Definition", "Select definition", null, null) },
                 { "key", DefinitionMapper.MapTo("4E1C64E4-0171-49D2-9C58-D9CBA87FCB68", false, "Property name", null, Constants.Editors.ShortTextEditor, null) },
                 { "value", DefinitionMapper.MapTo("53872C7F-E789-4E76-9F6A-100731AFC983", false, "Value", null, Constants.Editors.ShortTextEditor, null) },
-                { "compareMode", DefinitionMapper.MapTo("7756435B-FFA6-4EE7-9561-07FBAB1041A5", false, "Comparison unit", null, Constants.Editors.Enum, new List<Option> { new Option { Label = "=", Guid = CompareMode.EqualTo }, new Option { Label = "<", Guid = CompareMode.LessThan }, new Option { Label = "<=", Guid = CompareMode.LessThanOrEqualTo }, new Option { Label = ">", Guid = CompareMode.GreaterThan }, new Option { Label = ">=", Guid = CompareMode.GreaterThanOrEqualTo } }) },
+                { "compareMode", DefinitionMapper.MapTo("7756435B-FFA6-4EE7-9561-07FBAB1041A5", false, "Comparison unit", null, Constants.Editors.Enum, new List<Option> { new Option { Label = "=", Guid = CompareMode.Equals }, new Option { Label = "<", Guid = CompareMode.LessThan }, new Option { Label = "<=", Guid = CompareMode.LessThanOrEqualTo }, new Option { Label = ">", Guid = CompareMode.GreaterThan }, new Option { Label = ">=", Guid = CompareMode.GreaterThanOrEqualTo } }) },
                 { "targetOrderline", DefinitionMapper.MapTo("64A47709-4467-4AF0-995F-65853152D4CE",false, "Target order line", null, Constants.Editors.BooleanEditor, null) }
             };            
         }

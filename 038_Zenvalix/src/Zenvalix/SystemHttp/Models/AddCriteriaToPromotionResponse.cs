@@ -4,14 +4,11 @@ using System.Runtime.Serialization;
 namespace ZenvaLix.SystemHttp.Models
 {
     /// <summary>
-    /// A definition that can be given to a category.
+    /// The guid of the criterion (target) just added.
     /// </summary>
     [DataContract]
-    public class CategoryDefinition
+    public class AddCriteriaToPromotionResponse
     {
-        [DataMember(Name = "name")]
-        public string Name { get; set; }
-
         [DataMember(Name = "guid")]
         public Guid Guid { get; set; }
     }

@@ -1,0 +1,13 @@
+using System;
+
+namespace ZenvaLix.Catalog.Models
+{
+    /// <summary>
+    /// Request body of creating a variant; ProductGuid, the parent product, is taken from the
+    /// route.
+    /// </summary>
+    public class CreateVariantRequest
+    {
+        public Guid ProductGuid { get; set; }
+    }
+}
