@@ -30,5 +30,11 @@ namespace umbraco
         {
             get { return ConfigurationManager.AppSettings["umbracoReservedPaths"] ?? "~/umbraco,~/install/"; }
         }
+
+        /// <summary>The host's back-office path, from the app setting umbracoPath (such as "/umbraco").</summary>
+        public static string Path
+        {
+            get { return System.Web.VirtualPathUtility.ToAbsolute(ConfigurationManager.AppSettings["umbracoPath"] ?? "~/umbraco"); }
+        }
     }
 }

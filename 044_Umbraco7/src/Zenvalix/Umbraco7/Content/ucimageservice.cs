@@ -55,7 +55,7 @@ namespace ZenvaLix.Umbraco7.Content
             }
             catch (ArgumentException ex)
             {
-                _loggingService.Error<UmbracoImageService>(ex);
+                _loggingService.Log<UmbracoImageService>(ex);
 
                 return image;
             }
