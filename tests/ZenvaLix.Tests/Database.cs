@@ -1,7 +1,6 @@
 using System;
 using System.Configuration;
 using System.IO;
-using System.Web;
 using MySqlConnector;
 using Xunit;
 
@@ -30,13 +29,6 @@ namespace ZenvaLix.Tests
         {
             using (var command = new MySqlCommand(sql, connection))
                 command.ExecuteNonQuery();
-        }
-
-        /// <summary>Gives the calling thread a web request, as the site's requests have.</summary>
-        public static void InRequest(string url = "http://localhost/")
-        {
-            var uri = new Uri(url);
-            HttpContext.Current = new HttpContext(new HttpRequest("", url, uri.Query.TrimStart('?')), new HttpResponse(new StringWriter()));
         }
     }
 

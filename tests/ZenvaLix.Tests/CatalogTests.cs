@@ -1,0 +1,29 @@
+using System.Linq;
+using ZenvaLix.Catalog;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Infrastructure;
+using Xunit;
+
+namespace ZenvaLix.Tests
+{
+    [Collection("database")]
+    public class CatalogTests
+    {
+        [Fact]
+        public void A_saved_catalog_category_and_product_with_a_price_load_back_in_a_new_session()
+        {
+            new Request("/");
+            var shop = Shop.Create("Catalog");
+
+            new Request("/");
+            var catalog = ProductCatalog.SingleOrDefault(x => x.Name == "Catalog");
+            Assert.Equal("Catalog", catalog.ProductCatalogGroup.Name);
+            var category = Category.SingleOrDefault(x => x.ProductCatalog == catalog);
+            Assert.Equal("Catalog category", category.Name);
+            var product = Product.SingleOrDefault(x => x.Sku == "Catalog-1");
+            Assert.Contains(category, product.GetCategories());
+            Assert.Equal(100m, product.ProductPrices.Single().Price.Amount);
+            Assert.Equal(100m, ObjectFactory.Instance.Resolve<IPricingService>().GetProductPrice(product, catalog.PriceGroup).Value);
+        }
+    }
+}
