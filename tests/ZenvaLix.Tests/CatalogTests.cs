@@ -25,5 +25,20 @@ namespace ZenvaLix.Tests
             Assert.Equal(100m, product.ProductPrices.Single().Price.Amount);
             Assert.Equal(100m, ObjectFactory.Instance.Resolve<IPricingService>().GetProductPrice(product, catalog.PriceGroup).Value);
         }
+
+        [Fact]
+        public void The_price_calculation_adds_the_price_group_s_VAT_to_the_list_price()
+        {
+            new Request("/");
+            var shop = Shop.Create("Prices", price: 80m, vatRate: 0.25m);
+
+            var prices = new ZenvaLix.Api.PriceCalculation(shop.Product, shop.Catalog);
+
+            Assert.Equal(80m, prices.ListPrice.AmountExclTax.Value);
+            Assert.Equal(100m, prices.ListPrice.AmountInclTax.Value);
+            Assert.Equal(0m, prices.Discount.AmountExclTax.Value);
+            Assert.Equal(100m, prices.YourPrice.AmountInclTax.Value);
+            Assert.Equal(20m, prices.YourTax.Value);
+        }
     }
 }
