@@ -22,10 +22,14 @@ namespace ZenvaLix.Synchronization.Impl
 			var table = new DataTable();
 			foreach(var product in products)
 			{
-				_transformProductToDataRow.TransformValues(product, table.NewRow());
+				var row = table.NewRow();
+				_transformProductToDataRow.TransformValues(product, row);
+				table.Rows.Add(row);
 				foreach( var variant in product.Variants )
 				{
-					_transformProductToDataRow.TransformValues(variant, table.NewRow());
+					var variantRow = table.NewRow();
+					_transformProductToDataRow.TransformValues(variant, variantRow);
+					table.Rows.Add(variantRow);
 				}
 			}
 			return table;

@@ -8,6 +8,12 @@ namespace ZenvaLix.Catalog.Models
     /// </summary>
     public class CreateProductRequest
     {
+        public string Name { get; set; }
+
+        public string Sku { get; set; }
+
+        public Guid DefinitionGuid { get; set; }
+
         public Guid CategoryGuid { get; set; }
     }
 }

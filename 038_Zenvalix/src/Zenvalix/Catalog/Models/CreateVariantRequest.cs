@@ -8,6 +8,10 @@ namespace ZenvaLix.Catalog.Models
     /// </summary>
     public class CreateVariantRequest
     {
+        public string Name { get; set; }
+
+        public string VariantSku { get; set; }
+
         public Guid ProductGuid { get; set; }
     }
 }
