@@ -1376,3 +1376,26 @@ ALTER TABLE zenvaLix_OrderStatusDescription ADD FOREIGN KEY (OrderStatusId) REFE
 
 -- Rows the program needs to start.
 INSERT INTO zenvaLix_SystemVersion (SchemaVersion, AssemblyVersion) VALUES (1, '1.0.0.0');
+
+-- The order and payment statuses the code reads by their codes (OrderStatusCode, PaymentStatusCode);
+-- an order moved to a status runs the status's pipeline.
+INSERT INTO zenvaLix_OrderStatus (OrderStatusId, Name, Sort, IncludeInAuditTrail, Pipeline, Guid) VALUES
+    (1, 'Basket', 1, 0, NULL, UUID()),
+    (2, 'New order', 2, 1, NULL, UUID()),
+    (3, 'Completed order', 3, 1, 'ToCompleted', UUID()),
+    (5, 'Invoiced', 5, 1, NULL, UUID()),
+    (6, 'Paid', 6, 1, NULL, UUID()),
+    (7, 'Cancelled', 7, 1, 'ToCancelled', UUID()),
+    (1000000, 'Requires attention', 8, 1, NULL, UUID()),
+    (1000001, 'Manually cancelled', 9, 1, NULL, UUID()),
+    (1000002, 'Processing', 10, 1, NULL, UUID());
+INSERT INTO zenvaLix_PaymentStatus (PaymentStatusId, Name, Guid) VALUES
+    (1, 'New', UUID()),
+    (2, 'External pending', UUID()),
+    (10000001, 'Pending authorization', UUID()),
+    (10000002, 'Authorized', UUID()),
+    (10000003, 'Acquired', UUID()),
+    (10000004, 'Cancelled', UUID()),
+    (10000005, 'Refunded', UUID()),
+    (10000008, 'Declined', UUID()),
+    (10000009, 'Acquire failed', UUID());

@@ -25,12 +25,18 @@ namespace ZenvaLix.Tests
             AppDomain.CurrentDomain.SetData(".appPath", Root);
             AppDomain.CurrentDomain.SetData(".appVPath", "/");
             var configuration = ConfigurationSystem.GetValue(null);
+            // As the site's App_Start Installer does: components live as long as their request.
+            if (!_perRequest)
+                new Castle.MicroKernel.Lifestyle.PerWebRequestLifestyleModule().Init(new HttpApplication());
+            _perRequest = true;
             Context = new HttpContext(this);
             // System.Web takes the process's configuration over when the first request starts and
             // looks for a web.config that only a real host has; the tests keep their own file.
             ConfigurationSystem.SetValue(null, configuration);
             HttpContext.Current = Context;
         }
+
+        private static bool _perRequest;
 
         private static readonly FieldInfo ConfigurationSystem = typeof(ConfigurationManager).GetField("configSystem", BindingFlags.NonPublic | BindingFlags.Static);
 

@@ -15,7 +15,8 @@ namespace ZenvaLix.Tests
         public static Shop Create(string name, decimal price = 100m, decimal vatRate = 0.25m)
         {
             var shop = new Shop();
-            shop.Currency = new Currency { ISOCode = "EUR" };
+            // One currency per ISO code, as the program reads them (Money looks its currency up by code).
+            shop.Currency = Currency.SingleOrDefault(x => x.ISOCode == "EUR") ?? new Currency { ISOCode = "EUR" };
             shop.Currency.Save();
             shop.PriceGroup = new PriceGroup { Name = name + " EUR", Currency = shop.Currency, VATRate = vatRate };
             shop.PriceGroup.Save();

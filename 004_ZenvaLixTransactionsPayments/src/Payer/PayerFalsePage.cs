@@ -17,7 +17,7 @@ namespace ZenvaLix.Transactions.Payments.Payer
 
         protected override void BuildBody(StringBuilder page, PaymentRequest paymentRequest)
         {
-            page.Append(@"TRUE");
+            page.Append(@"FALSE");
         }
     }
 }

@@ -1,0 +1,58 @@
+using System.Linq;
+using ZenvaLix.Catalog.Models;
+using ZenvaLix.EntitiesV2;
+using ZenvaLix.Infrastructure;
+using Xunit;
+
+namespace ZenvaLix.Tests
+{
+    /// <summary>ZenvaLix.NHibernate's catalogs query, resolved from the container as the web API resolves it.</summary>
+    [Collection("database")]
+    public class NHibernateQueryTests
+    {
+        private static CatalogsQueryResult Catalogs(Shop shop, System.Guid? marker = null, int limit = 10)
+        {
+            new Request("/");
+            return ObjectFactory.Instance.Resolve<IQuery<CatalogsQueryArgs, CatalogsQueryResult>>()
+                .Execute(new CatalogsQueryArgs { ProductCatalogGroupId = shop.Store.ProductCatalogGroupId, CultureCode = "da-DK", Marker = marker, Limit = limit });
+        }
+
+        /// <summary>A store's first catalog (with a category) and a second one with a Danish name, after it in sort order.</summary>
+        private static Shop Store(string name)
+        {
+            new Request("/");
+            var shop = Shop.Create(name);
+            shop.Catalog.SortOrder = 1;
+            shop.Catalog.Save();
+            var second = new ProductCatalog { Name = name + " 2", PriceGroup = shop.PriceGroup, ProductCatalogGroup = shop.Store, SortOrder = 2 };
+            second.AddDescription(new ProductCatalogDescription { CultureCode = "da-DK", DisplayName = "Andet katalog" });
+            second.Save();
+            return shop;
+        }
+
+        [Fact]
+        public void The_catalogs_query_returns_the_store_s_saved_catalogs_in_sort_order_with_their_names_in_the_culture()
+        {
+            var shop = Store("Queries");
+
+            var result = Catalogs(shop);
+
+            Assert.Equal(2, result.TotalCount);
+            Assert.Equal(new[] { "Queries", "Andet katalog" }, result.Items.Select(x => x.DisplayName));
+            Assert.Equal(shop.Catalog.Guid, result.Items[0].Guid);
+            Assert.Equal(new[] { true, false }, result.Items.Select(x => x.HasChildren));
+        }
+
+        [Fact]
+        public void The_catalogs_query_pages_after_the_marker_and_leaves_deleted_catalogs_out()
+        {
+            var shop = Store("Paged");
+            new ProductCatalog { Name = "Paged deleted", PriceGroup = shop.PriceGroup, ProductCatalogGroup = shop.Store, SortOrder = 3, Deleted = true }.Save();
+
+            var page = Catalogs(shop, shop.Catalog.Guid, limit: 1);
+
+            Assert.Equal(2, page.TotalCount);
+            Assert.Equal("Andet katalog", page.Items.Single().DisplayName);
+        }
+    }
+}

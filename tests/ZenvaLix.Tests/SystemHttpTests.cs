@@ -1,0 +1,94 @@
+using System;
+using System.Collections.Specialized;
+using System.Configuration.Provider;
+using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Reflection;
+using System.Web.Http;
+using System.Web.Http.Dispatcher;
+using System.Web.Security;
+using ZenvaLix.EntitiesV2;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace ZenvaLix.Tests
+{
+    /// <summary>
+    /// The back office web API (ZenvaLix.SystemHttp) in process: attribute routes mapped as the Initialize pipeline maps them
+    /// on the site's GlobalConfiguration, over the assemblies the host hands Web API (here the loaded ones; on the site
+    /// BuildManager's, which lists none outside a host).
+    /// </summary>
+    [Collection("database")]
+    public class SystemHttpTests
+    {
+        /// <summary>A request to the site with the back-office cookie that the host's sign-in page gives a user.</summary>
+        private class SignedInRequest : Request
+        {
+            private readonly string _cookie;
+
+            public SignedInRequest(string userName)
+                : base("/")
+            {
+                var ticket = new FormsAuthenticationTicket(1, userName, DateTime.Now, DateTime.Now.AddMinutes(30), false, string.Empty);
+                _cookie = "UMB_UCONTEXT=" + FormsAuthentication.Encrypt(ticket);
+            }
+
+            public override string GetKnownRequestHeader(int index) => index == HeaderCookie ? _cookie : base.GetKnownRequestHeader(index);
+        }
+
+        /// <summary>
+        /// The host's back-office users' membership provider, which the site's web.config registers; outside a host Mono's
+        /// System.Web reads no web.config, so it is added to the providers here.
+        /// </summary>
+        private static void AddBackOfficeUsers()
+        {
+            if (Membership.Providers["UsersMembershipProvider"] != null)
+                return;
+            var provider = new umbraco.providers.UsersMembershipProvider();
+            provider.Initialize("UsersMembershipProvider", new NameValueCollection());
+            var readOnly = typeof(ProviderCollection).GetField("readOnly", BindingFlags.NonPublic | BindingFlags.Instance);
+            readOnly.SetValue(Membership.Providers, false);
+            Membership.Providers.Add(provider);
+            readOnly.SetValue(Membership.Providers, true);
+        }
+
+        /// <summary>A GET to the site's web API, by the signed-in back-office user when there is one.</summary>
+        private static HttpResponseMessage Get(string url, string userName = null)
+        {
+            new Request("/");
+            AddBackOfficeUsers();
+            if (userName != null)
+                new SignedInRequest(userName);
+            var configuration = new HttpConfiguration();
+            configuration.Services.Replace(typeof(IAssembliesResolver), new DefaultAssembliesResolver());
+            configuration.MapHttpAttributeRoutes();
+            configuration.EnsureInitialized();
+            using (var client = new HttpClient(new HttpServer(configuration)))
+                return client.GetAsync("http://shop.example" + url).Result;
+        }
+
+        [Fact]
+        public void A_signed_in_user_finds_currencies_by_their_code_with_their_total_count()
+        {
+            new Request("/");
+            var krona = Currency.SingleOrDefault(x => x.ISOCode == "SEK") ?? new Currency { ISOCode = "SEK" };
+            krona.Save();
+
+            var response = Get("/Zenvalixapi/v2/currencies?searchTerm=se&limit=5", "admin");
+
+            Assert.Equal(HttpStatusCode.OK, response.StatusCode);
+            var currency = JArray.Parse(response.Content.ReadAsStringAsync().Result).Single();
+            Assert.Equal(krona.Guid, (Guid)currency["guid"]);
+            Assert.Equal("SEK", (string)currency["currencyIsoCode"]);
+            Assert.Equal("1", response.Headers.GetValues("X-total-count").Single());
+        }
+
+        [Fact]
+        public void The_currencies_are_refused_to_a_visitor_and_to_a_page_of_no_size()
+        {
+            Assert.Equal(HttpStatusCode.Unauthorized, Get("/Zenvalixapi/v2/currencies").StatusCode);
+            Assert.Equal(HttpStatusCode.BadRequest, Get("/Zenvalixapi/v2/currencies?limit=0", "admin").StatusCode);
+        }
+    }
+}
