@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -15,13 +14,6 @@ namespace ZenvaLix.Tests
     [Collection("database")]
     public class CurrencyConversionTests
     {
-        private class LogListener : TraceListener
-        {
-            public readonly StringBuilder Text = new StringBuilder();
-            public override void Write(string message) => Text.Append(message);
-            public override void WriteLine(string message) => Text.AppendLine(message);
-        }
-
         /// <summary>
         /// Asks the service for the rate while the API (on 127.0.0.1:38718, app.config) gives one answer; returns the rate and
         /// the request line the API got. The API is a bare TCP listener: once HtmlSanitizer (AngleSharp) has run in the process,
@@ -69,17 +61,11 @@ namespace ZenvaLix.Tests
         [Fact]
         public void An_error_answer_leaves_prices_unchanged_and_logs_the_API_s_message()
         {
-            var log = new LogListener();
-            Trace.Listeners.Add(log);
-            try
+            using (var log = new Log())
             {
                 Assert.Equal(1m, RateBetween("USD", "XXX", "400 Bad Request", "{\"error\":\"Symbols 'XXX' are invalid.\"}", out _));
-                Assert.Contains("BadRequest", log.Text.ToString());
-                Assert.Contains("Symbols 'XXX' are invalid.", log.Text.ToString());
-            }
-            finally
-            {
-                Trace.Listeners.Remove(log);
+                Assert.Contains("BadRequest", log.Text);
+                Assert.Contains("Symbols 'XXX' are invalid.", log.Text);
             }
         }
     }

@@ -1,7 +1,7 @@
 using System;
 using System.Configuration;
-using System.Diagnostics;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using System.Web;
 using MySqlConnector;
 using ZenvaLix.Web.UI;
@@ -13,17 +13,6 @@ namespace ZenvaLix.Tests
     [Collection("database")]
     public class StartTests
     {
-        private class LogListener : TraceListener
-        {
-            public int InitializeRuns;
-            public override void Write(string message) { }
-            public override void WriteLine(string message)
-            {
-                if (message.Contains("Running initialize pipeline."))
-                    InitializeRuns++;
-            }
-        }
-
         private static readonly MethodInfo OnBeginRequest = typeof(InitializeAppsModule).GetMethod("OnBeginRequest", BindingFlags.NonPublic | BindingFlags.Instance);
 
         /// <summary>Hands a request to the module as ASP.NET does at the start of each request.</summary>
@@ -50,8 +39,7 @@ namespace ZenvaLix.Tests
         [Fact]
         public void The_Initialize_pipeline_runs_once_on_the_first_request_after_the_database_version_matches()
         {
-            var log = new LogListener();
-            Trace.Listeners.Add(log);
+            using (var log = new Log())
             try
             {
                 // A fresh start of the application: nothing initialized yet.
@@ -59,17 +47,16 @@ namespace ZenvaLix.Tests
                 var module = new InitializeAppsModule();
                 SetSystemVersion("0.9.0.0");
                 BeginRequest(module, "/");
-                Assert.Equal(0, log.InitializeRuns);
+                Assert.DoesNotContain("Running initialize pipeline.", log.Text);
 
                 SetSystemVersion(typeof(ZenvaLix.Money).Assembly.GetName().Version.ToString());
                 BeginRequest(module, "/");
                 BeginRequest(module, "/");
-                Assert.Equal(1, log.InitializeRuns);
+                Assert.Single(Regex.Matches(log.Text, "Running initialize pipeline."));
                 Assert.True(System.Web.Http.GlobalConfiguration.Configuration.Routes.ContainsKey("MS_attributerouteWebApi"));
             }
             finally
             {
-                Trace.Listeners.Remove(log);
                 SetSystemVersion(typeof(ZenvaLix.Money).Assembly.GetName().Version.ToString());
             }
         }
