@@ -1,69 +1,53 @@
 using System;
-using System.IO;
 using System.Net;
-using System.Net.Sockets;
-using System.Text;
-using System.Threading.Tasks;
+using Newtonsoft.Json.Linq;
 using ZenvaLix.Catalog;
+using ZenvaLix.EntitiesV2;
 using ZenvaLix.Infrastructure;
+using ZenvaLix.Pipelines;
+using ZenvaLix.Pipelines.Initialization;
+using ZenvaLix.Transactions;
 using Xunit;
 
 namespace ZenvaLix.Tests
 {
-    /// <summary>The exchange-rate API's currency exchange rate service against an API answering on the address of its setting.</summary>
+    /// <summary>
+    /// Currency conversion on the exchange-rate API's replacement (stubs/ExchangeRateApi, rates.txt: 1 EUR = 7.4604 DKK),
+    /// which "./start database" brings up on the address of the tests' setting.
+    /// </summary>
     [Collection("database")]
     public class CurrencyConversionTests
     {
-        /// <summary>
-        /// Asks the service for the rate while the API (on 127.0.0.1:38718, app.config) gives one answer; returns the rate and
-        /// the request line the API got. The API is a bare TCP listener: once HtmlSanitizer (AngleSharp) has run in the process,
-        /// Mono's HttpListener accepts connections but never hands on their requests.
-        /// </summary>
-        private static decimal RateBetween(string source, string target, string status, string body, out string requestLine)
+        private static decimal TodaysRevenueIn(Currency currency)
+        {
+            var response = SystemHttpTests.Get("/Zenvalixapi/v2/metrics/1/" + currency.Guid, "admin");
+            Assert.Equal(HttpStatusCode.OK, response.StatusCode);
+            return (decimal)JObject.Parse(response.Content.ReadAsStringAsync().Result)["todaysRevenueAmountInDefaultCurrency"];
+        }
+
+        [Fact]
+        public void The_metrics_give_today_s_revenue_of_orders_in_two_currencies_at_the_rates_the_start_fetched()
+        {
+            var shop = Shop.Create("Rates");
+            var krone = Currency.SingleOrDefault(x => x.ISOCode == "DKK") ?? new Currency { ISOCode = "DKK" };
+            krone.Save();
+            PipelineFactory.Create<InitializeArgs>("Initialize").Execute(new InitializeArgs());
+            var before = TodaysRevenueIn(shop.Currency);
+
+            new Request("/");
+            foreach (var (currency, total) in new[] { (shop.Currency, 100m), (krone, 746.04m) })
+                new PurchaseOrder { OrderStatus = OrderStatus.Get((int)OrderStatusCode.CompletedOrder), BillingCurrency = currency, ProductCatalogGroup = shop.Store, OrderTotal = total, CompletedDate = DateTime.Now }.Save();
+
+            Assert.Equal(before + 200m, TodaysRevenueIn(shop.Currency));
+        }
+
+        [Fact]
+        public void An_unknown_code_gets_the_API_s_error_which_is_logged_and_leaves_amounts_unconverted()
         {
             new Request("/");
-            var service = ObjectFactory.Instance.Resolve<ICurrencyExchangeRateService>();
-            var api = new TcpListener(IPAddress.Loopback, 38718);
-            api.Start();
-            try
-            {
-                var answered = Task.Run(() =>
-                {
-                    using (var client = api.AcceptTcpClient())
-                    using (var stream = client.GetStream())
-                    {
-                        var reader = new StreamReader(stream, Encoding.ASCII);
-                        var line = reader.ReadLine();
-                        while (!string.IsNullOrEmpty(reader.ReadLine())) { }
-                        var answer = Encoding.UTF8.GetBytes("HTTP/1.1 " + status + "\r\nContent-Type: application/json\r\nContent-Length: " + Encoding.UTF8.GetByteCount(body) + "\r\nConnection: close\r\n\r\n" + body);
-                        stream.Write(answer, 0, answer.Length);
-                        return line;
-                    }
-                });
-                var rate = service.GetRateBetween(source, target);
-                Assert.True(answered.Wait(TimeSpan.FromSeconds(10)), "The API got no request.");
-                requestLine = answered.Result;
-                return rate;
-            }
-            finally
-            {
-                api.Stop();
-            }
-        }
-
-        [Fact]
-        public void The_rate_is_read_from_the_API_s_answer_for_the_target_currency()
-        {
-            Assert.Equal(0.5m, RateBetween("USD", "EUR", "200 OK", "{\"rates\":{\"EUR\":0.5}}", out var request));
-            Assert.Equal("GET /latest?base=USD&symbols=EUR HTTP/1.1", request);
-        }
-
-        [Fact]
-        public void An_error_answer_leaves_prices_unchanged_and_logs_the_API_s_message()
-        {
             using (var log = new Log())
             {
-                Assert.Equal(1m, RateBetween("USD", "XXX", "400 Bad Request", "{\"error\":\"Symbols 'XXX' are invalid.\"}", out _));
+                Assert.Equal(1m, ObjectFactory.Instance.Resolve<ICurrencyExchangeRateService>().GetRateBetween("EUR", "XXX"));
                 Assert.Contains("BadRequest", log.Text);
                 Assert.Contains("Symbols 'XXX' are invalid.", log.Text);
             }

@@ -54,7 +54,7 @@ namespace ZenvaLix.Tests
         }
 
         /// <summary>A GET to the site's web API, by the signed-in back-office user when there is one.</summary>
-        private static HttpResponseMessage Get(string url, string userName = null)
+        internal static HttpResponseMessage Get(string url, string userName = null)
         {
             new Request("/");
             AddBackOfficeUsers();
