@@ -64,7 +64,7 @@ namespace ZenvaLix.Search.ElasticSearch
             return filters;
         }
 
-        private QueryContainer CompileTermsFilter(KeyValuePair<string, IEnumerable<object>> selectedFacet)
+        private QueryContainer CompileTermsFilter(KeyValuePair<string, IEnumerable<string>> selectedFacet)
         {
             var terms = new TermsQuery
             {
@@ -151,7 +151,7 @@ namespace ZenvaLix.Search.ElasticSearch
         /// Selected labels are joined with Should, so a document matching any chosen range passes.
         /// Each label must parse as a range label, or NotSupportedException is thrown.
         /// </summary>
-        private QueryContainer CompileRangeFilter(KeyValuePair<string, IEnumerable<object>> selectedFacet)
+        private QueryContainer CompileRangeFilter(KeyValuePair<string, IEnumerable<string>> selectedFacet)
         {
             var queryContainers = new List<QueryContainer>();
             Facets.Range parsedRange;

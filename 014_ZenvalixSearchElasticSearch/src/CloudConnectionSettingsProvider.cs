@@ -33,8 +33,7 @@ namespace ZenvaLix.Search.ElasticSearch
                 new CloudConnectionPool(
                     cloudId: CloudId,
                     credentials: new BasicAuthenticationCredentials(username: Username, password: Password)
-                ),
-                (builtIn, _) => new SerializerWithUserDefinedFields(builtIn)
+                )
             ).Tap(cs =>
             {
                 if (Debug)

@@ -55,7 +55,10 @@ namespace ZenvaLix.Search.ElasticSearch
 
             // The item results of the bulk call come first, followed by the serialization failures
             // that never reached the cluster.
-            return UpdateInBulkAndRefresh(culture, writeAlias => _client.DeleteMany(successful, writeAlias))
+            // As in UpsertBatch, the id comes from the serialized field named by IdFieldName: a serialized document has no Id
+            // property for the client to infer it from.
+            return UpdateInBulkAndRefresh(culture, writeAlias => _client.Bulk(new BulkDescriptor()
+                    .DeleteMany(successful, (bd, q) => bd.Id(q[_index.Definition.IdFieldName].ToString()).Index(writeAlias))))
                 .Concat(partialExceptionsFromSerialization);
         }
 
@@ -68,6 +71,15 @@ namespace ZenvaLix.Search.ElasticSearch
                 Operations = keys.Select(x => new BulkDeleteOperation<object>(new Id(x.ToString()))).Cast<IBulkOperation>().ToList()
             }));
         }
+
+        /// <summary>
+        /// The culture that the batches handed on through IIndexWriter are written in (see Indexers.BatchIndexer).
+        /// </summary>
+        public CultureInfo Culture { get; set; }
+
+        void IIndexWriter.AddBatch(IEnumerable<object> batch) => UpsertBatch(batch, Culture).AssertAllOK();
+        void IIndexWriter.UpdateBatch(IEnumerable<object> batch) => UpsertBatch(batch, Culture).AssertAllOK();
+        void IIndexWriter.DeleteBatch(IEnumerable<object> batch) => DeleteBatch(batch, Culture).AssertAllOK();
 
         /// <summary>
         /// Every batch is already refreshed after it is sent, so there is nothing left to do here.
@@ -114,9 +126,9 @@ namespace ZenvaLix.Search.ElasticSearch
                     return new DocumentOrError(_serializer.Serialize(item));
                 } catch (Exception e)
                 {
-                    // A failing item becomes a Failed result with its own id, which keeps one
+                    // A failing item becomes an Error result with its own id, which keeps one
                     // result per input item.
-                    return new DocumentOrError(new IndexResult(_index, _location, _index.Definition.GetId(item), StatusCode.Failed, e.Message));
+                    return new DocumentOrError(new IndexResult(_index, _location, _index.Definition.GetId(item), StatusCode.Error, e.Message));
                 }
             }).ToList();
         }
@@ -159,7 +171,7 @@ namespace ZenvaLix.Search.ElasticSearch
                 var result = bulkOperation.Invoke(writeAlias);
 
                 // Each bulk item is Ok only when the cluster reported no error for it.
-                return result.Items.Select(item => new IndexResult(_index, location, item.Id, item.Error != null ? StatusCode.Failed : StatusCode.Ok, item.Error?.ToString()));
+                return result.Items.Select(item => new IndexResult(_index, location, item.Id, item.Error != null ? StatusCode.Error : StatusCode.OK, item.Error?.ToString()));
             }
             finally
             {

@@ -90,15 +90,15 @@ namespace ZenvaLix.Search.ElasticSearch
                     case Operator.And:
                         // Must scores the clause as well as filtering by it.
                         subQuery.Must(TranslateToElastic(left)); break;
-                    case Operator.NoneRequired:
-                        // NoneRequired and ShouldNot both map to MustNot, so the two give the same
+                    case Operator.Not:
+                        // Not and AndNot both map to MustNot, so the two give the same
                         // query here.
                         subQuery.MustNot(TranslateToElastic(left)); break;
-                    case Operator.Optional:
+                    case Operator.Or:
                         // Should inside a wrapper with no other clauses still has to match, so
                         // this filters as well as adding to the score.
                         subQuery.Should(TranslateToElastic(left)); break;
-                    case Operator.ShouldNot:
+                    case Operator.AndNot:
                         subQuery.MustNot(TranslateToElastic(left)); break;
                     default:
                         throw new NotSupportedException($"Unexpected operator {op}");
@@ -108,7 +108,7 @@ namespace ZenvaLix.Search.ElasticSearch
             }
 
             // Each predicate becomes its own bool wrapper and all wrappers are required, so
-            // separate Where calls AND together. An Optional predicate alone in its wrapper has no
+            // separate Where calls AND together. An Or predicate alone in its wrapper has no
             // sibling Must clause, so it still has to match.
             return new BoolQuery() {Must  = boolTranslatedPredicates};
         }
@@ -152,15 +152,15 @@ namespace ZenvaLix.Search.ElasticSearch
                     // Composite clauses are translated through TranslateToElastic, so child
                     // queries on dictionary fields also get their nested wrapper.
                     var musts1 = from c in cq.Clauses 
-                               where c.Occur == Occur.Required  
+                               where c.Occur == Occur.Must  
                                select TranslateToElastic(c.Query);
 
                     var shoulds1 = from c in cq.Clauses 
-                               where c.Occur == Occur.Optional  
+                               where c.Occur == Occur.Should  
                                select TranslateToElastic(c.Query);
 
                     var mustNots1 = from c in cq.Clauses 
-                               where c.Occur == Occur.Prohibited  
+                               where c.Occur == Occur.MustNot  
                                select TranslateToElastic(c.Query);
 
                     return new BoolQuery(){
@@ -182,7 +182,7 @@ namespace ZenvaLix.Search.ElasticSearch
                     return new DateRangeQuery() { Field = dt.FieldName, Boost = dt.Boost }.Tap(range => range.SetBoundaries(dt));
                 case DecimalRange dec:
                     return new NumericRangeQuery() { Field = dec.FieldName, Boost = dec.Boost }.Tap(range => range.SetBoundaries(dec));
-                case DoubleRange dou:
+                case ZenvaLix.Search.Queries.Ranges.DoubleRange dou:
                     return new NumericRangeQuery() { Field = dou.FieldName, Boost = dou.Boost }.Tap(range => range.SetBoundaries(dou));
                 case Int16Range int16:
                     return new LongRangeQuery() { Field = int16.FieldName, Boost = int16.Boost }.Tap(range => range.SetBoundaries(int16));
@@ -287,6 +287,14 @@ namespace ZenvaLix.Search.ElasticSearch
         public IRawSearch<T> Take(uint take)
         {
             _take = take;
+            return this;
+        }
+
+        /// <summary>
+        /// Each document holds its prices in every price group (UnitPrices), so the price group changes nothing here.
+        /// </summary>
+        public IRawSearch<T> PriceGroup(string priceGroup)
+        {
             return this;
         }
 
@@ -680,8 +688,9 @@ namespace ZenvaLix.Search.ElasticSearch
 
                 var query = SelectSuggestionsQuery(field, value, fuzzySuggestions);
 
-                // Hits are read as Models.Model, not T, so the field can be looked up by name.
-                var request = Client.Search<Models.Model>(s => s
+                // Hits are read as their fields by name, not as T, so the field can be looked up by name (the abstract
+                // Models.Model can't be made from a hit).
+                var request = Client.Search<Dictionary<string, object>>(s => s
                     .Index(_indexLocation.ReadAlias)
                     .Query(q => query)
                     .Skip((int)_skip)

@@ -24,6 +24,11 @@ namespace ZenvaLix.Search.ElasticSearch
             );
         }
 
+        /// <summary>
+        /// The node the client talks to.
+        /// </summary>
+        public Uri Location => Client.ConnectionSettings.ConnectionPool.Nodes.First().Uri;
+
         [Mandatory] public ILoggingService Log { get; set; }
         [Mandatory] public ICultureClamp CultureClamp { get; set; }
 

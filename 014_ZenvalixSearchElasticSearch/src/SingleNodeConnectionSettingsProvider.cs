@@ -40,7 +40,7 @@ namespace ZenvaLix.Search.ElasticSearch
             // Settings are built on the first read and then cached, so changing Uri or Debug
             // afterwards has no effect. Documents go through SerializerWithUserDefinedFields,
             // which wraps the built-in serializer.
-            return new ConnectionSettings(new SingleNodeConnectionPool( Uri ), (builtIn, values) =>  new SerializerWithUserDefinedFields(builtIn)).Tap( cs =>
+            return new ConnectionSettings(new SingleNodeConnectionPool( Uri )).Tap( cs =>
             {
                 // Direct streaming is turned off only when Debug is set, since request bodies are
                 // only buffered for printing then.

@@ -7,6 +7,7 @@ namespace ZenvaLix.Search
     /// </summary>
     public interface IFieldDefinition
     {
+        string Name { get; }
         Type Type { get; }
         IndexOptions Options { get; }
         string GetDisplayName(string cultureCode);

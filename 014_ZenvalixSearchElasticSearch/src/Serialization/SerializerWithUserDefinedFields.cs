@@ -101,7 +101,7 @@ namespace ZenvaLix.Search.ElasticSearch.Serialization
         /// </summary>
         private static readonly HashSet<string> GenerallyExcludedNames = new HashSet<string>()
         {
-            nameof(Model.Id)
+            "Id"
         };
 
         /// <summary>

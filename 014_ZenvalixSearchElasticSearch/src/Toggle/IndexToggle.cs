@@ -36,7 +36,7 @@ namespace ZenvaLix.Search.ElasticSearch.Toggle {
         SidePair GetSideFromActiveIndex()
         {
             // Side state is read from the aliases of the invariant-culture meta index.
-            var meta = new IndexLocation().Index( MetaIndex ).Culture( System.Globalization.CultureInfo.InvariantCulture );
+            var meta = new IndexLocation().Index( (NonGeneric.IIndex)MetaIndex ).Culture( System.Globalization.CultureInfo.InvariantCulture );
 
             var readSide  = InferActiveReadSide( meta );
             var writeSide = InferActiveWriteSide( meta );

@@ -6,7 +6,7 @@ using System.Linq;
 using System.Reflection;
 using System.Text;
 
-namespace ZenvaLix.Search.Lucene.Extensions
+namespace ZenvaLix.Extensions
 {
     public static class LoggingServiceExtensions
     {
