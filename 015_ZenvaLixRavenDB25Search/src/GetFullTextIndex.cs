@@ -4,6 +4,7 @@ using Raven.Client;
 using Raven.Client.Linq;
 using ZenvaLix.Documents;
 using ZenvaLix.Search;
+using ZenvaLix.Search.RavenDB;
 
 namespace ZenvaLix.RavenDB25.Search
 {

@@ -3,6 +3,7 @@ using System.Linq;
 using Raven.Client.Linq;
 using ZenvaLix.Documents;
 using ZenvaLix.Search;
+using ZenvaLix.Search.RavenDB;
 
 namespace ZenvaLix.RavenDB30.Search
 {

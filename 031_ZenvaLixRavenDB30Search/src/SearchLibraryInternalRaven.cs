@@ -4,6 +4,8 @@ using ZenvaLix.Documents;
 using ZenvaLix.EntitiesV2;
 using ZenvaLix.Search;
 using ZenvaLix.Search.Facets;
+using Category = ZenvaLix.EntitiesV2.Category;
+using Product = ZenvaLix.Documents.Product;
 
 namespace ZenvaLix.RavenDB30.Search
 {

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using ZenvaLix.Search;
+using ZenvaLix.Search.RavenDB;
 using ZenvaLix.Documents;
 using Raven.Abstractions.Data;
 using Raven.Client;

@@ -213,6 +213,8 @@ namespace ZenvaLix.Search
         /// property of T with that name when none was registered. Null when no field of that name
         /// is registered.
         /// </summary>
+        Dictionary<string, IFieldDefinition> NonGeneric.IIndexDefinition.Fields => Fields.Keys.ToDictionary(name => name, GetFieldDefinition);
+
         public IFieldDefinition GetFieldDefinition(string name)
         {
             if (name == null || !Fields.TryGetValue(name, out var options))

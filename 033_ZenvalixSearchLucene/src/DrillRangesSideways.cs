@@ -12,7 +12,7 @@ using Lucene.Net.Queries.Function.ValueSources;
 using ZenvaLix.Search.Extensions;
 using ZenvaLix.Search.Facets;
 using ZenvaLix.Search.Lucene.Extensions;
-using ZenvaLix.Search.Lucene.FacetIndexStrategies.Default.Sorting;
+using Range = ZenvaLix.Search.Facets.Range;
 
 namespace ZenvaLix.Search.Lucene
 {

@@ -16,8 +16,10 @@ namespace ZenvaLix.Search.Lucene
     /// Lucene-specific location that adds a toggle element so two index copies can live side by
     /// side under one base URL and be swapped.
     /// </summary>
-    public class IndexLocation: Search.IndexLocation
+    public class IndexLocation: Search.IndexLocation, Indexes.ILuceneIndexLocation
     {
+        public Uri Location => new Uri(FullPath);
+
 
         public IndexLocation()
         {

@@ -14,9 +14,6 @@ using Lucene.Net.Search;
 using Lucene.Net.Search.Spell;
 using Lucene.Net.Search.Suggest;
 using Lucene.Net.Search.Suggest.Analyzing;
-using Lucene.Net.Search.Suggest.Fst;
-using Lucene.Net.Search.Suggest.Jaspell;
-using Lucene.Net.Search.Suggest.Tst;
 using Lucene.Net.Store;
 using Lucene.Net.Util;
 using Lucene.Net.Util.Fst;
@@ -85,6 +82,15 @@ namespace ZenvaLix.Search.Lucene
         public IRawSearch<T> Take(uint take)
         {
             _take = take;
+            return this;
+        }
+
+        /// <summary>
+        /// Each document holds its prices in every price group (UnitPrices.NAME), and a range facet names the
+        /// field it counts, so the price group changes nothing here.
+        /// </summary>
+        public IRawSearch<T> PriceGroup(string priceGroup)
+        {
             return this;
         }
 
@@ -285,7 +291,7 @@ namespace ZenvaLix.Search.Lucene
                             // the same form used by the date term and range queries below.
                             if (facet.Value.First().GetType() == typeof(DateTime))
                             {
-                                realValue = DateTools.DateToString((DateTime)facetValue, DateTools.Resolution.MILLISECOND);
+                                realValue = DateTools.DateToString((DateTime)(object)facetValue, DateResolution.MILLISECOND);
                             }
                             drillDownQuery.Add(facet.Key, new[] { realValue });
                         });
@@ -314,7 +320,7 @@ namespace ZenvaLix.Search.Lucene
             {
                 // range is passed by ref and reused, so it holds only the last parsed label; it is
                 // read only right after a successful parse.
-                if (ZenvaLix.Search.Facets.Range.TryParseLabel(facetValue.ToString(), ref range))
+                if (ZenvaLix.Search.Facets.Range.TryParseLabel(facetValue.ToString(), out range))
                 {
                     var query = new Queries.NumericRangeQuery()
                     {
@@ -680,7 +686,7 @@ namespace ZenvaLix.Search.Lucene
                     // matched by a single-value inclusive range.
                     if (tq.Term is DateTime d)
                     {
-                        return new global::Lucene.Net.Search.TermQuery(new Term(tq.FieldName, DateTools.DateToString(d, DateTools.Resolution.MILLISECOND)))
+                        return new global::Lucene.Net.Search.TermQuery(new Term(tq.FieldName, DateTools.DateToString(d, DateResolution.MILLISECOND)))
                         {
                             Boost = tq.Boost
                         };
@@ -798,8 +804,8 @@ namespace ZenvaLix.Search.Lucene
             var minValue = source.From ?? DateTime.MinValue;
             var maxValue = source.To ?? DateTime.MaxValue;
 
-            return TermRangeQuery.NewStringRange(source.FieldName, DateTools.DateToString(minValue, DateTools.Resolution.MILLISECOND),
-                DateTools.DateToString(maxValue, DateTools.Resolution.MILLISECOND), source.IncludeFrom, source.IncludeTo);
+            return TermRangeQuery.NewStringRange(source.FieldName, DateTools.DateToString(minValue, DateResolution.MILLISECOND),
+                DateTools.DateToString(maxValue, DateResolution.MILLISECOND), source.IncludeFrom, source.IncludeTo);
         }
 
         protected virtual IEnumerable<BooleanClause> TranslateClauses(IList<Clause> bqClauses)

@@ -4,6 +4,7 @@ using ZenvaLix.Infrastructure.Components.Windsor;
 using ZenvaLix.Infrastructure.Globalization;
 using ZenvaLix.Infrastructure.Logging;
 using ZenvaLix.Search.Lucene.Indexers;
+using ZenvaLix.Search.Lucene.Indexes;
 using ZenvaLix.Search.Lucene.Toggle;
 
 namespace ZenvaLix.Search.Lucene
@@ -28,6 +29,9 @@ namespace ZenvaLix.Search.Lucene
         [Mandatory]
         public ILoggingService Log { get; set; }
 
+        [Mandatory]
+        public ICultureClamp CultureClamp { get; set; }
+
         public SearchProvider(ISettings settings)
         {
             _settings = settings;
@@ -48,12 +52,26 @@ namespace ZenvaLix.Search.Lucene
         public Uri Location => new Uri(Path.Combine(AbsolutePath(_settings.BasePath), Toggle.Value.Active.ToString()));
 
         /// <summary>
+        /// Searches read the active side.
+        /// </summary>
+        public IIndex<T> GetIndex<T>(Index<T> source) where T : class
+        {
+            var location = new IndexLocation().BaseUrl(AbsolutePath(_settings.BasePath)).Toggle(Toggle.Value.Active);
+            return new DiskIndex<T>(location, source.Definition)
+            {
+                Fetcher = source.Fetcher, LocalizationContext = LocalizationContext, Log = Log, CultureClamp = CultureClamp
+            };
+        }
+
+        /// <summary>
         /// Builds a full index in the inactive folder, then flips the active side.
         /// </summary>
         public void WriteAndToggle(Action<IndexWriterFactory> action)
         {
             Toggle.Value.WriteToInactiveAndToggle(uri =>
             {
+                // Searchers still open on the side being rebuilt would go on reading its old files.
+                LuceneClientRegistry.DisposeSide(Toggle.Value.Active.Other());
                 var factory = new IndexWriterFactory(uri.LocalPath, LocalizationContext, Log);
                 action.Invoke(factory);
             });

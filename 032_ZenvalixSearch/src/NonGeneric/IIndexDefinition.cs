@@ -17,6 +17,11 @@ namespace ZenvaLix.Search.NonGeneric
         /// </summary>
         IFieldDefinition GetFieldDefinition(string name);
 
+        /// <summary>
+        /// Every field of the definition by name.
+        /// </summary>
+        Dictionary<string, IFieldDefinition> Fields { get; }
+
         Dictionary<string, IFacetDefinition> GetFacets();
     }
 }

@@ -1,11 +1,13 @@
 using System;
 using System.Globalization;
+using System.IO;
 
 namespace ZenvaLix.Search.Lucene.Indexers
 {
     using ZenvaLix.Infrastructure.Globalization;
     using ZenvaLix.Infrastructure.Logging;
     using ZenvaLix.Search.Lucene.Indexes;
+    using ZenvaLix.Search.Lucene.Toggle;
 
     public class IndexWriterFactory
     {
@@ -30,8 +32,13 @@ namespace ZenvaLix.Search.Lucene.Indexers
                 culture = _localizationContext.CurrentCulture;
             }
 
-            var location = new LuceneIndexLocation<T>(_basePath, index, culture);
-            return new LuceneIndexWriter<T>(index.Definition, location, _log);
+            // The base path is the folder of one side, e.g. BasePath/A.
+            var location = new IndexLocation()
+                .BaseUrl(Path.GetDirectoryName(_basePath))
+                .Toggle((Side)Enum.Parse(typeof(Side), Path.GetFileName(_basePath)))
+                .Index((NonGeneric.IIndex)index)
+                .Culture(culture);
+            return new DiskIndexWriter(index.Definition, location);
         }
 
         /// <summary>

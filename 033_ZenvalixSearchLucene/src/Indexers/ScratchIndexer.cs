@@ -83,7 +83,7 @@ namespace ZenvaLix.Search.Lucene.Indexers
             // Every language becomes one culture, and each index gets one document set per
             // culture.
             var allCultures = LanguageService.GetAllLanguages().Select(language => CultureInfo.GetCultureInfo(language.CultureCode)).ToList();
-            var indexes = ObjectFactory.Instance.ResolveAll(typeof(IIndexAutomatically));
+            var indexes = ObjectFactory.Instance.ResolveAll<IIndexAutomatically>().Cast<object>().ToList();
             IndexInternal(writerFactory, indexes, allCultures);
 
             sw.Stop();

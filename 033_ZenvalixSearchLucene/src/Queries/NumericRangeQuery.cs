@@ -50,7 +50,7 @@ namespace ZenvaLix.Search.Lucene.Queries
         case Type t when t == typeof(DateTime) || t == typeof(DateTime?):
           // Dates are compared as text at millisecond resolution, so the bounds must be written at
           // the same resolution as the indexed field.
-          return TermRangeQuery.NewStringRange(field, DateTools.DateToString(MinValue.EvaluateExpressionOrDefault<DateTime>(), DateTools.Resolution.MILLISECOND), DateTools.DateToString(MaxValue.EvaluateExpressionOrDefault<DateTime>(), DateTools.Resolution.MILLISECOND), includeMin, includeMax);
+          return TermRangeQuery.NewStringRange(field, DateTools.DateToString(MinValue.EvaluateExpressionOrDefault<DateTime>(), DateResolution.MILLISECOND), DateTools.DateToString(MaxValue.EvaluateExpressionOrDefault<DateTime>(), DateResolution.MILLISECOND), includeMin, includeMax);
 
         // A list is matched by its element type, e.g. List<int> builds an Int32 range.
         case Type t when t.IsList():

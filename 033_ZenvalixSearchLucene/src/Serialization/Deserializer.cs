@@ -119,7 +119,7 @@ namespace ZenvaLix.Search.Lucene.Serialization
 
         private bool ShouldRead(IndexOptions field)
         {
-            return ((field & IndexOptions.DoNotStore) == 0) && ((field & IndexOptions.DoNotIndex) == 0);
+            return ((field & IndexOptions.DontStore) == 0) && ((field & IndexOptions.Exclude) == 0);
         }
 
         private object UnwrapValue(PropertyInfo propertyInfo, Document foundDoc)

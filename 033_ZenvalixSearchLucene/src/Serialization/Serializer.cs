@@ -219,19 +219,19 @@ namespace ZenvaLix.Search.Lucene.Serialization
             var fieldDefinition = _indexDefinition.GetFieldDefinition(property);
             // A property with no field definition is not indexed at all; it must be defined to be
             // included.
-            return fieldDefinition != null && (fieldDefinition.Options & FieldOptions.Exclude) == 0;
+            return fieldDefinition != null && (fieldDefinition.Options & IndexOptions.Exclude) == 0;
         }
 
         private bool ShouldFullTextIndex(string property)
         {
             var fieldDefinition = _indexDefinition.GetFieldDefinition(property);
-            return fieldDefinition != null && (fieldDefinition.Options & FieldOptions.Fulltext) > 0;
+            return fieldDefinition != null && (fieldDefinition.Options & IndexOptions.FullText) > 0;
         }
 
         private Field.Store ShouldStore(string property)
         {
             var fieldDefinition = _indexDefinition.GetFieldDefinition(property);
-            return fieldDefinition != null && (fieldDefinition.Options & FieldOptions.Store) > 0 ? Field.Store.YES : Field.Store.NO;
+            return fieldDefinition != null && (fieldDefinition.Options & IndexOptions.DontStore) == 0 ? Field.Store.YES : Field.Store.NO;
         }
     }
 }

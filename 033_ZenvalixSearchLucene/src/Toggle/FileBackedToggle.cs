@@ -64,7 +64,7 @@ namespace ZenvaLix.Search.Lucene.Toggle
 
         public void WriteToActive(Action<Uri> action)
         {
-            WriteToActive(side =>
+            WriteToActive((Side side) =>
             {
                 var uri = new Uri(Path.Combine(_path, side.ToString()), UriKind.RelativeOrAbsolute);
 
@@ -84,7 +84,9 @@ namespace ZenvaLix.Search.Lucene.Toggle
 
         private void CreateOtherMarkerFile(Side side)
         {
-            // Marker files are empty; only the name, such as "A.active", carries meaning.
+            // Marker files are empty; only the name, such as "A.active", carries meaning. The base folder is
+            // missing when the side was written with nothing (an empty database).
+            Directory.CreateDirectory(_path);
             File.Create(Path.Combine(_path, $"{side}.active")).Close();
         }
 

@@ -193,7 +193,7 @@ namespace Raven.Client.Document
         }
     }
 
-    public class DocumentSession : InMemoryDocumentSessionOperations, IDocumentSession, IAdvancedSessionOperations
+    public partial class DocumentSession : InMemoryDocumentSessionOperations, IDocumentSession, IAdvancedSessionOperations
     {
         internal DocumentSession(InMemoryDatabase database) : base(database)
         {
@@ -250,7 +250,7 @@ namespace Raven.Client.Document
     /// constructor share the text with the original, so a subclass can rework the text of a query
     /// handed to it.
     /// </summary>
-    public class DocumentQuery<T> : IDocumentQuery<T>, IDocumentQueryCustomization
+    public partial class DocumentQuery<T> : IDocumentQuery<T>, IDocumentQueryCustomization
     {
         protected readonly InMemoryDocumentSessionOperations theSession;
         protected readonly IDatabaseCommands theDatabaseCommands;

@@ -56,6 +56,11 @@ namespace Raven.Client
         /// Queues commands to run on the next SaveChanges.
         /// </summary>
         void Defer(params ICommandData[] commands);
+
+        /// <summary>
+        /// A document query over the documents of type T (see Client/LuceneQuery.cs).
+        /// </summary>
+        IDocumentQuery<T> LuceneQuery<T>(string indexName);
     }
 
     /// <summary>
@@ -68,7 +73,7 @@ namespace Raven.Client
     /// <summary>
     /// Builds the text part of a query: clauses joined by AndAlso/OrElse, grouped by subclauses.
     /// </summary>
-    public interface IDocumentQuery<T>
+    public interface IDocumentQuery<T> : IEnumerable<T>
     {
         IDocumentQuery<T> AndAlso();
 

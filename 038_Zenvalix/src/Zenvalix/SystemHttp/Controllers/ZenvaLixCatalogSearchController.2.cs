@@ -14,6 +14,9 @@ using ZenvaLix.Security.Default;
 using ZenvaLix.SystemHttp.Attributes;
 using ZenvaLix.SystemHttp.Models;
 using ZenvaLix.Web.Models;
+using Category = ZenvaLix.EntitiesV2.Category;
+using Product = ZenvaLix.EntitiesV2.Product;
+using ProductCatalog = ZenvaLix.EntitiesV2.ProductCatalog;
 
 namespace ZenvaLix.SystemHttp.Controllers
 {
