@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 
-using ServiceStack.Common.Web;
 using ServiceStack.ServiceHost;
 using ServiceStack.ServiceInterface;
 using ServiceStack.WebHost.Endpoints.Extensions;

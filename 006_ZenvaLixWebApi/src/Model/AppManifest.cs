@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Runtime.Serialization;
-using ZenvaLix.Presentation.Apps;
 
 namespace ZenvaLix.Web.Api.Model
 {

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Runtime.Serialization;
+using ZenvaLix.Web.Models;
 
 namespace ZenvaLix.Web.Api.Model
 {

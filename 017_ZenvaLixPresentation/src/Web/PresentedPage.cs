@@ -58,6 +58,11 @@ namespace ZenvaLix.Presentation.Web
             get { return IsValid; }
         }
 
+        ZenvaLix.EntitiesV2.User IView.User
+        {
+            get { return ZenvaLix.Infrastructure.ObjectFactory.Instance.Resolve<ZenvaLix.Security.IUserService>().GetCurrentUser(); }
+        }
+
         Control IView.LoadControl(string virtualPath)
         {
             return LoadControl(virtualPath);

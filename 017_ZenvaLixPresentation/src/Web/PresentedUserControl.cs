@@ -74,6 +74,11 @@ namespace ZenvaLix.Presentation.Web
             get { return IsPostBack; }
         }
 
+        ZenvaLix.EntitiesV2.User IView.User
+        {
+            get { return ZenvaLix.Infrastructure.ObjectFactory.Instance.Resolve<ZenvaLix.Security.IUserService>().GetCurrentUser(); }
+        }
+
         System.Web.UI.Control IView.LoadControl(string virtualPath)
         {
             return base.LoadControl(virtualPath);

@@ -11,8 +11,6 @@ using ZenvaLix.Pipelines.GetAllInstalledAppManifests;
 using ZenvaLix.Pipelines.InstallApp;
 using ZenvaLix.Pipelines.UninstallApp;
 using ZenvaLix.Pipelines.UploadApp;
-using ZenvaLix.Presentation;
-using ZenvaLix.Presentation.Web;
 using ZenvaLix.Web.Api.Model;
 
 namespace ZenvaLix.Web.Api.Services.Apps
@@ -48,12 +46,12 @@ namespace ZenvaLix.Web.Api.Services.Apps
 
     public class AppsService : Service, IWebService
     {
-        private readonly IPipeline<IPipelineArgs<Pipelines.UploadApp.UploadAppRequest, UploadAppResponse>> _uploadAppPipeline;
+        private readonly IPipeline<IPipelineArgs<ZenvaLix.Pipelines.UploadApp.UploadAppRequest, UploadAppResponse>> _uploadAppPipeline;
         private readonly IPipeline<InstallAppArgs> _installAppPipeline;
         private readonly IPipeline<GetAllInstalledAppManifestArgs> _getAllInstalledAppManifestPipeline;
         private readonly IPipeline<UninstallAppPipelineArgs> _uninstallAppPipeline;
 
-        public AppsService(IPipeline<IPipelineArgs<Pipelines.UploadApp.UploadAppRequest, UploadAppResponse>> uploadAppPipeline,
+        public AppsService(IPipeline<IPipelineArgs<ZenvaLix.Pipelines.UploadApp.UploadAppRequest, UploadAppResponse>> uploadAppPipeline,
                       IPipeline<InstallAppArgs> installAppPipeline, 
                       IPipeline<GetAllInstalledAppManifestArgs> getAllInstalledAppManifestPipeline, 
                       IPipeline<UninstallAppPipelineArgs> uninstallAppPipeline)
@@ -67,9 +65,9 @@ namespace ZenvaLix.Web.Api.Services.Apps
         public Model.AppManifest Post(UploadAppRequest request)
         {
             var args = new UploadAppPipelineArgs(
-                new Pipelines.UploadApp.UploadAppRequest(request.App, 
+                new ZenvaLix.Pipelines.UploadApp.UploadAppRequest(request.App, 
                     HttpContext.Current.Server.MapPath("~\\App_Data\\TEMP\\")), 
-                    new Pipelines.UploadApp.UploadAppResponse());
+                    new ZenvaLix.Pipelines.UploadApp.UploadAppResponse());
 
             _uploadAppPipeline.Execute(args);
 

@@ -6,6 +6,7 @@ using ZenvaLix.Web.Api.Attributes.ResponseFilterAttribute;
 using ZenvaLix.Web.Api.Services.Nodes;
 using ServiceStack.ServiceInterface;
 using ZenvaLix.Web.Api.AuthenticateAttributes;
+using ZenvaLix.Web.Models;
 
 namespace ZenvaLix.Web.Api.Services.Content
 {

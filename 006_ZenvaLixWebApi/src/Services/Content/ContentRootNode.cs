@@ -1,4 +1,5 @@
 using ServiceStack.ServiceHost;
+using ZenvaLix.Web.Models;
 
 namespace ZenvaLix.Web.Api.Services.Content
 {

@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using System.Linq;
 using ServiceStack.ServiceInterface;
 using ZenvaLix.Web.Api.AuthenticateAttributes;
+using ZenvaLix.Web.Models;
 
 namespace ZenvaLix.Web.Api.Services.Content
 {

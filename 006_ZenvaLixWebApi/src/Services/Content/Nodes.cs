@@ -5,6 +5,7 @@ using ServiceStack.ServiceInterface;
 
 using ZenvaLix.Web.Api.AuthenticateAttributes;
 using ZenvaLix.Web.Api.Attributes.ResponseFilterAttribute;
+using ZenvaLix.Web.Models;
 
 namespace ZenvaLix.Web.Api.Services.Content
 {

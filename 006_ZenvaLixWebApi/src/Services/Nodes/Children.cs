@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using ServiceStack.ServiceHost;
+using ZenvaLix.Web.Models;
 
 namespace ZenvaLix.Web.Api.Services.Nodes
 {

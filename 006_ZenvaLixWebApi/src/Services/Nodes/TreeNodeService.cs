@@ -3,6 +3,7 @@ using System.Linq;
 using ZenvaLix.Tree;
 using ZenvaLix.Web.Api.AuthenticateAttributes;
 using ServiceStack.ServiceInterface;
+using ZenvaLix.Web.Models;
 
 namespace ZenvaLix.Web.Api.Services.Nodes
 {

@@ -8,7 +8,6 @@ using ZenvaLix.EntitiesV2.Queries.Orders;
 using ZenvaLix.Extensions;
 using ZenvaLix.Infrastructure;
 using ZenvaLix.Infrastructure.Globalization;
-using ZenvaLix.Linq;
 using ZenvaLix.Runtime;
 using ZenvaLix.Security.Default;
 using ZenvaLix.Security.Transactions;
@@ -156,6 +155,14 @@ namespace ZenvaLix.Web.Api.Services.Widgets
                 default:
                     return DateTime.Now.Date.AddDays(-7);
             }
+        }
+
+        /// <summary>
+        /// The date intervals that GetStartDate knows, as the widgets pass them in DateInterval.
+        /// </summary>
+        public IList<string> Get(IntervalsRequest request)
+        {
+            return new List<string> { "Today", "ThisWeek", "ThisMonth", "ThisYear" };
         }
 
         /// <summary>

@@ -22,6 +22,8 @@ using ZenvaLix.Web.Api.AuthenticateAttributes;
 using ZenvaLix.Web.Api.Model;
 using KeyValue = ZenvaLix.Web.Api.Model.KeyValue;
 using Product = ZenvaLix.Documents.Product;
+using ProductCatalog = ZenvaLix.EntitiesV2.ProductCatalog;
+using ZenvaLix.Web.Models;
 
 namespace ZenvaLix.Web.Api.Services.Widgets
 {

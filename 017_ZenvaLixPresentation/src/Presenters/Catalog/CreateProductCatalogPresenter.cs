@@ -3,7 +3,6 @@ using ZenvaLix.EntitiesV2.Factories;
 using ZenvaLix.Extensions;
 using ZenvaLix.Infrastructure;
 using ZenvaLix.Pipelines;
-using ZenvaLix.Presentation.Pipelines;
 using ZenvaLix.Presentation.Views.Catalog;
 using ZenvaLix.Security;
 using ZenvaLix.Security.Default;

@@ -5,7 +5,6 @@ using ZenvaLix.Pipelines;
 using ZenvaLix.Presentation.Views.Catalog;
 using ZenvaLix.Security;
 using ZenvaLix.Security.Default;
-using ZenvaLix.Presentation.Models;
 using System;
 
 namespace ZenvaLix.Presentation.Presenters.Catalog {

@@ -6,12 +6,11 @@ using ZenvaLix.Marketing.Awards.AwardResolvers;
 using ZenvaLix.Marketing.Targets;
 using ZenvaLix.Marketing.Targets.TargetResolvers;
 using ZenvaLix.Pipelines;
-using ZenvaLix.Presentation.Extensions;
 using ZenvaLix.Presentation.Views;
 using ZenvaLix.Presentation.Views.Catalog;
 using ZenvaLix.Presentation.Views.Marketing;
 using ZenvaLix.Presentation.Web;
-using ZenvaLix.Presentation.Web.QueryString;
+using static ZenvaLix.Presentation.Web.QueryString;
 using ZenvaLix.Security;
 using ZenvaLix.Security.Default;
 

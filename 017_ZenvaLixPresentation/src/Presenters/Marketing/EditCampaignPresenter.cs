@@ -5,7 +5,7 @@ using ZenvaLix.Presentation.Views;
 using ZenvaLix.Presentation.Views.Catalog;
 using ZenvaLix.Presentation.Views.Marketing;
 using ZenvaLix.Presentation.Web;
-using ZenvaLix.Presentation.Web.QueryString;
+using static ZenvaLix.Presentation.Web.QueryString;
 using ZenvaLix.Security;
 using ZenvaLix.Security.Default;
 

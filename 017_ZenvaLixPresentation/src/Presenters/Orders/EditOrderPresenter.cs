@@ -1,11 +1,9 @@
 using System;
 using System.Linq;
-using ZenvaLix.EntitiesV2.Queries.Definitions;
 using ZenvaLix.EntitiesV2;
 using ZenvaLix.Extensions;
 using ZenvaLix.Infrastructure;
 using ZenvaLix.Pipelines;
-using ZenvaLix.Presentation.Pipelines;
 using ZenvaLix.Presentation.Presenters;
 using ZenvaLix.Presentation.Views.Catalog;
 using ZenvaLix.Presentation.Views.Orders;

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
-using ZenvaLix.EntitiesV2.Globalization;
 using ZenvaLix.EntitiesV2;
-using ZenvaLix.EntitiesV2.Resources;
 using ZenvaLix.Content;
 
 namespace ZenvaLix.Presentation.Views.Catalog

@@ -1,7 +1,6 @@
 using System;
 using System.Web.UI;
 using ZenvaLix.Infrastructure;
-using ZenvaLix.Presentation.Url;
 using ClientDependency.Core.Controls;
 using ZenvaLix.Presentation.Web.Pages;
 using ZenvaLix.Presentation.UI.Resources;

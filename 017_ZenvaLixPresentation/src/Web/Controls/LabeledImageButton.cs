@@ -4,7 +4,6 @@ using ZenvaLix.EntitiesV2;
 using ZenvaLix.Extensions;
 using ZenvaLix.Infrastructure;
 using System.Web.UI.WebControls;
-using ZenvaLix.Infrastructure.Web;
 using ZenvaLix.Security;
 
 namespace ZenvaLix.Presentation.Web.Controls

@@ -13,6 +13,11 @@ namespace ZenvaLix.Presentation.Web.Controls
         Product,
         ProductVariant,
         ProductAndVariants,
-        SellableProduct
+        SellableProduct,
+        Category,
+        Products,
+        ProductPicker,
+        ProductEntirely,
+        FreeGiftProductPicker
     }
 }

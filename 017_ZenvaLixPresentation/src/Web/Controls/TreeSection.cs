@@ -12,6 +12,10 @@ namespace ZenvaLix.Presentation.Web.Controls
         Tree,
         CampaignItem,
         Category,
-        Definition
+        Definition,
+        CatalogSearchFind,
+        VariantSearchFind,
+        Product,
+        ProductCatalog
     }
 }

@@ -11,7 +11,7 @@ namespace ZenvaLix.Presentation.Web.Pages
 	/// frame afterwards.
 	/// </summary>
 	public abstract class PresentedDialog<TPresenter, TView> :
-		PresentedUserControl<TPresenter, TView>
+		Controls.PresentedUserControl<TPresenter, TView>
 		where TPresenter : IPresenter<TView>
 		where TView : IView
 	{

@@ -55,9 +55,9 @@ namespace ZenvaLix.Presentation.Web.Umbraco
             {
                 activeTab = queryValue.Value;
             }
-            else if (!string.IsNullOrEmpty(QueryString.Catalog.ActiveTab))
+            else if (!string.IsNullOrEmpty(QueryString.Catalog.CurrentTab))
             {
-                activeTab = GetActiveTabNumber(QueryString.Catalog.ActiveTab);
+                activeTab = GetActiveTabNumber(QueryString.Catalog.CurrentTab);
             }
             else
             {
@@ -84,7 +84,7 @@ namespace ZenvaLix.Presentation.Web.Umbraco
 
             // Tabs are ranked by SortOrder among enabled tabs only, so disabling a tab shifts the
             // numbers of the tabs after it. The path match ignores case.
-            var tabs = AdminTab.All().Where(a => a.AdminPageId == adminPage.AdminPageId && a.Enabled).OrderBy(a => a.SortOrder).Select(a => a.VirtualPath);
+            var tabs = AdminTab.All().Where(a => a.AdminPage.AdminPageId == adminPage.AdminPageId && a.Enabled).OrderBy(a => a.SortOrder).Select(a => a.VirtualPath);
             int index = 1;
             foreach (var tab in tabs)
             {

@@ -44,7 +44,7 @@ namespace ZenvaLix.Umbraco8
         /// Runs the shop's "DeleteLanguage" pipeline once per deleted language, keyed by its
         /// culture name.
         /// </summary>
-        protected virtual void LocalizationServiceOnDeletedLanguage(ILocalizationService sender, DeleteEventArgs<Umbraco.Core.Models.ILanguage> e)
+        protected virtual void LocalizationServiceOnDeletedLanguage(ILocalizationService sender, DeleteEventArgs<global::Umbraco.Core.Models.ILanguage> e)
         {
             foreach (var language in e.DeletedEntities)
             {
@@ -57,7 +57,7 @@ namespace ZenvaLix.Umbraco8
         /// Runs the "SaveLanguage" pipeline for each saved language, so new and renamed languages
         /// reach the shop.
         /// </summary>
-        protected virtual void LocalizationServiceOnSavedLanguage(ILocalizationService sender, SaveEventArgs<Umbraco.Core.Models.ILanguage> e)
+        protected virtual void LocalizationServiceOnSavedLanguage(ILocalizationService sender, SaveEventArgs<global::Umbraco.Core.Models.ILanguage> e)
         {
             foreach (var language in e.SavedEntities)
             {

@@ -10,8 +10,6 @@ using ZenvaLix.Web.Api.Attributes.ResponseFilterAttribute;
 using ZenvaLix.Web.Api.Services.Delete.ProductCatalog;
 using ZenvaLix.Content;
 using ZenvaLix.Tree;
-using ZenvaLix.Security.Providers;
-using ZenvaLix.EntitiesV2.Exceptions;
 using ZenvaLix.Web.Api.AuthenticateAttributes;
 
 namespace ZenvaLix.Web.Api.Services.Delete.ProductCatalog

@@ -22,7 +22,7 @@ namespace ZenvaLix.Umbraco8.Content
         /// Umbraco's user service, distinct from the Zenvalix UserService property, which only
         /// supplies the external id used to look the user up here.
         /// </summary>
-        private readonly Umbraco.Core.Services.IUserService _userService = Current.Services.UserService;
+        private readonly global::Umbraco.Core.Services.IUserService _userService = Current.Services.UserService;
         private readonly IMediaService _mediaService = Current.Services.MediaService;
         private readonly IEntityService _entityService = Current.Services.EntityService;
 

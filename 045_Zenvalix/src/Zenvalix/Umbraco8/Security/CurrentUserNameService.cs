@@ -41,7 +41,7 @@ namespace ZenvaLix.Umbraco8.Security
         protected virtual UmbracoBackOfficeIdentity GetCurrentUmbracoBackOfficeIdentity()
         {
             // The true argument asks for the identity to be authenticated.
-            return Umbraco.Web.Security.AuthenticationExtensions.GetCurrentIdentity(new HttpContextWrapper(HttpContext.Current), true);
+            return global::Umbraco.Web.Security.AuthenticationExtensions.GetCurrentIdentity(new HttpContextWrapper(HttpContext.Current), true);
         }
     }
 }

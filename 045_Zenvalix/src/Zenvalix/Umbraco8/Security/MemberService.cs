@@ -5,7 +5,6 @@ using System.Web.Security;
 using Umbraco.Core.Composing;
 using Umbraco.Core.Services;
 using ZenvaLix.EntitiesV2;
-using ZenvaLix.EntitiesV2.QueryOptions;
 using ZenvaLix.Infrastructure;
 using ZenvaLix.Infrastructure.Components.Windsor;
 using ZenvaLix.Infrastructure.Logging;
@@ -15,7 +14,7 @@ namespace ZenvaLix.Umbraco8.Security
 {
     public class MemberService : ZenvaLix.Security.IMemberService
     {
-        private readonly Umbraco.Core.Services.IMemberService _memberService = Current.Services.MemberService; 
+        private readonly global::Umbraco.Core.Services.IMemberService _memberService = Current.Services.MemberService; 
         private readonly IMemberGroupService _memberGroupService = Current.Services.MemberGroupService;
         private readonly IMemberTypeService _memberTypeService = Current.Services.MemberTypeService;
 
@@ -119,7 +118,7 @@ namespace ZenvaLix.Umbraco8.Security
         /// <summary>
         /// Maps only email, login name and id (as a string) into the shop member.
         /// </summary>
-        protected virtual Member MapUmbracoMemberToZenvalixMember(Umbraco.Core.Models.IMember umbracoMember)
+        protected virtual Member MapUmbracoMemberToZenvalixMember(global::Umbraco.Core.Models.IMember umbracoMember)
         {
             return new Member
             {
