@@ -69,7 +69,7 @@ namespace ZenvaLix.Umbraco7.Installer
             var umbracoDatabaseAvailabilityService = new UmbracoDatabaseAvailabilityService();
             var updateService = new UpdateService(connectionStringLocator, runtimeVersionChecker, umbracoDatabaseAvailabilityService);
 
-            var oldPath = HostingEnvironment.MapPath("~/bin/Zenvalix.Umbraco7.dll");
+            var oldPath = HostingEnvironment.MapPath("~/bin/ZenvaLix.Umbraco7.dll");
 
             var stopWatch = new System.Diagnostics.Stopwatch();
             stopWatch.Start();

@@ -47,7 +47,7 @@ namespace ZenvaLix.Umbraco7.Installer
                 propertyValues.Select<object, Func<object>>(p => () => p).
                     ToArray();
 
-            LogHelper.Info<T>(messageTemplate, parameters);
+            LogHelper.Info<T>(Tokenize(messageTemplate), parameters);
         }
 
         static bool TryParse(string messageTemplate, object[] propertyValues, out string parsedTemplate)
@@ -85,10 +85,6 @@ namespace ZenvaLix.Umbraco7.Installer
                         i = messageTemplate.IndexOf('}', i);
                         break;
                     case '}':
-                        if (i + 1 < messageTemplate.Length)
-                        {
-                            result.Append(messageTemplate[i + 1]);
-                        }
                         i++;
                         break;
                     default:

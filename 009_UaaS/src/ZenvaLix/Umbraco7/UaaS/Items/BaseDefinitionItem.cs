@@ -19,6 +19,6 @@ namespace ZenvaLix.Umbraco7.UaaS.Items
         public string CreatedBy { get; set; }
         public DateTime ModifiedOn { get; set; }
         public string ModifiedBy { get; set; }
-        public List<Guid> ParentDefinitions { get; set; }
+        public List<Guid> ParentDefinitions { get; set; } = new List<Guid>();
     }
 }

@@ -13,6 +13,6 @@ namespace ZenvaLix.Umbraco7.UaaS.Items
         public Guid Guid { get; set; }
         public int SortOrder { get; set; }
 
-        public List<DataTypeEnumDescriptionItem> DataTypeEnumDescriptions { get; set; }
+        public List<DataTypeEnumDescriptionItem> DataTypeEnumDescriptions { get; set; } = new List<DataTypeEnumDescriptionItem>();
     }
 }

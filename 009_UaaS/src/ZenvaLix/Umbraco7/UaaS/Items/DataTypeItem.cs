@@ -22,6 +22,6 @@ namespace ZenvaLix.Umbraco7.UaaS.Items
         public DateTime ModifiedOn { get; set; }
         public string ModifiedBy { get; set; }
 
-        public List<DataTypeEnumItem> DataTypeEnums { get; set; }
+        public List<DataTypeEnumItem> DataTypeEnums { get; set; } = new List<DataTypeEnumItem>();
     }
 }

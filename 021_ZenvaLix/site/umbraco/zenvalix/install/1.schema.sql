@@ -1,0 +1,1 @@
+../../../../../020_ZenvaLix/sql/schema.sql
