@@ -66,5 +66,20 @@ namespace ZenvaLix.Umbraco7.Logging
         {
             LogHelper.Debug<T>(message);
         }
+
+        public void Log<T>(string customMessage)
+        {
+            Information<T>(customMessage);
+        }
+
+        public void Log<T>(Exception exception)
+        {
+            Error<T>(exception);
+        }
+
+        public void Log<T>(Exception exception, string customMessage)
+        {
+            Error<T>(exception, customMessage);
+        }
     }
 }

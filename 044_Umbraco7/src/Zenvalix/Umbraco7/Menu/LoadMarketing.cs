@@ -8,7 +8,6 @@ using umbraco;
 using umbraco.BusinessLogic.Actions;
 using umbraco.cms.presentation;
 using umbraco.cms.presentation.Trees;
-using umbraco.IO;
 using umbraco.interfaces;
 
 using ZenvaLix.EntitiesV2;

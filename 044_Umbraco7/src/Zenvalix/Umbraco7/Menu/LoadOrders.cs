@@ -17,7 +17,6 @@ using ZenvaLix.Security;
 using ZenvaLix.Umbraco7.Menu.Actions;
 using ZenvaLix.Umbraco7.Menu.Extensions;
 using ZenvaLix.Umbraco7.UI;
-using umbraco.IO;
 
 namespace ZenvaLix.Umbraco7.Menu
 {

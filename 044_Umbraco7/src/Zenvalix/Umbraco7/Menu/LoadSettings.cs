@@ -216,7 +216,7 @@ namespace ZenvaLix.Umbraco7.Menu
         /// </summary>
         public override void Render(ref XmlTree tree)
         {
-            var securityService = ObjectFactory.Instance.Resolve<Security.ISecurityService>();
+            var securityService = ObjectFactory.Instance.Resolve<ZenvaLix.Security.ISecurityService>();
             // Users outside the "Settings" role get no child nodes at all. CreateRootNode dims the
             // root for them as well.
             if (!securityService.UserIsInRole(Role.SingleOrDefault(x => x.Name == "Settings")))
@@ -332,7 +332,7 @@ namespace ZenvaLix.Umbraco7.Menu
         protected override void CreateRootNode(ref XmlTreeNode rootNode)
         {
 
-            var securityService = ObjectFactory.Instance.Resolve<Security.ISecurityService>();
+            var securityService = ObjectFactory.Instance.Resolve<ZenvaLix.Security.ISecurityService>();
             rootNode.Menu = new System.Collections.Generic.List<IAction>();
             if (!securityService.UserIsInRole(Role.SingleOrDefault(x => x.Name == "Settings")))
             {
@@ -1170,7 +1170,7 @@ namespace ZenvaLix.Umbraco7.Menu
         /// </summary>
         private void RenderUsers(XmlTree tree)
         {
-            var securityService = ObjectFactory.Instance.Resolve<Security.ISecurityService>();
+            var securityService = ObjectFactory.Instance.Resolve<ZenvaLix.Security.ISecurityService>();
             var users = securityService.GetUsers();
             foreach (var user in users)
             {

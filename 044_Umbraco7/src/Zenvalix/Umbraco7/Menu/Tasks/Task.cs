@@ -11,7 +11,10 @@ namespace ZenvaLix.Umbraco7.Menu.Tasks
     {
         private int _userId;
 
-        public abstract bool Save();
+        /// <summary>
+        /// The tasks make nothing here (their items are made on their own pages), so nothing is saved.
+        /// </summary>
+        public virtual bool Save() { return false; }
         public abstract bool Delete();
 
         public int ParentID { get; set; }
