@@ -6,13 +6,13 @@ using FluentNHibernate.Conventions.Helpers;
 using NHibernate;
 using NHibernate.Cache;
 using NHibernate.Dialect;
-using NHibernate.Driver.MySqlConnector;
 using NHibernate.Event;
 using ZenvaLix.EntitiesV2.ConventionsV2;
 using ZenvaLix.EntitiesV2.Listeners;
 using ZenvaLix.Infrastructure;
 using ZenvaLix.Infrastructure.Configuration;
 using ZenvaLix.Security;
+using SqlServer;
 
 namespace ZenvaLix.EntitiesV2
 {
@@ -21,8 +21,9 @@ namespace ZenvaLix.EntitiesV2
     /// use from one session factory shared by every provider. The factory is built once from the
     /// class maps of this assembly, their conventions (a map that names no table maps to
     /// zenvaLix_&lt;Entity&gt;, a foreign key column is &lt;ReferencedType&gt;Id) and listeners, on
-    /// MySQL/MariaDB through the MySqlConnector driver, with the connection string from the
-    /// registered IConnectionStringLocator. Disposing the provider closes its sessions.
+    /// MySQL/MariaDB through the SQL Server stand-in's driver (it runs the native T-SQL queries
+    /// there), with the connection string from the registered IConnectionStringLocator. Disposing
+    /// the provider closes its sessions.
     /// </summary>
     public class SessionProvider : ISessionProvider, IStatelessSessionProvider
     {
@@ -73,7 +74,7 @@ namespace ZenvaLix.EntitiesV2
             return Fluently.Configure()
                 .Database(MySQLConfiguration.Standard
                     .Dialect<GuidAsCharMySQL5Dialect>()
-                    .Driver<MySqlConnectorDriver>()
+                    .Driver<SqlServerDriver>()
                     .ConnectionString(connectionString))
                 .Cache(cache => cache
                     .ProviderClass<HashtableCacheProvider>()

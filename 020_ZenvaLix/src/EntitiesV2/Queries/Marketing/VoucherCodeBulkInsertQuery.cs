@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Data;
-using MySqlConnector;
+using SqlServer;
 using ZenvaLix.Infrastructure.Configuration;
 using NHibernate;
 
@@ -36,8 +36,8 @@ namespace ZenvaLix.EntitiesV2.Queries.Marketing
 			// identity values.
 			var idColumn = new DataColumn("VoucherCodeId");
 			idColumn.AutoIncrement = true;
-			// Column names must match the destination table, because the bulk copy maps the columns
-			// by name.
+			// Column names must match the destination table, because no column mappings are set on
+			// the bulk copy.
 			voucherCodes.Columns.Add(idColumn);
 			voucherCodes.Columns.Add(new DataColumn("TargetId"));
 			voucherCodes.Columns.Add(new DataColumn("NumberUsed"));
@@ -60,20 +60,18 @@ namespace ZenvaLix.EntitiesV2.Queries.Marketing
 			// would be sent.
 			voucherCodes.AcceptChanges();
 
-			var bulkConnection = (MySqlConnection)DbConnectionFactory.Create(_connectionStringLocator.LocateConnectionString());
+			var bulkConnection = DbConnectionFactory.Create(_connectionStringLocator.LocateConnectionString());
 
-			var bulkCopy = new MySqlBulkCopy(bulkConnection);
-			bulkCopy.DestinationTableName = "zenvaLix_VoucherCode";
-			// Up to 600 seconds are allowed for the whole copy.
+			var bulkCopy = new SqlBulkCopy(bulkConnection);
+			bulkCopy.DestinationTableName = "dbo.zenvaLix_VoucherCode";
+			// Rows are sent in batches of 2000, with up to 600 seconds allowed for the whole copy.
+			bulkCopy.BatchSize = 2000;
 			bulkCopy.BulkCopyTimeout = 600;
-			// The local id column is left unmapped, so it is not sent.
-			for (var i = 1; i < voucherCodes.Columns.Count; i++)
-				bulkCopy.ColumnMappings.Add(new MySqlBulkCopyColumnMapping(i, voucherCodes.Columns[i].ColumnName));
 
 			try
 			{
 				bulkConnection.Open();
-				bulkCopy.WriteToServer(voucherCodes.Select(null, null, DataViewRowState.Unchanged), voucherCodes.Columns.Count);
+				bulkCopy.WriteToServer(voucherCodes, DataRowState.Unchanged);
 			}
 			finally
 			{

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using MySqlConnector;
+using SqlServer;
 using ZenvaLix.Catalog.Models;
 using ZenvaLix.Infrastructure.Components.Windsor;
 using ZenvaLix.Infrastructure.Configuration;
@@ -16,7 +16,7 @@ namespace ZenvaLix.NHibernate.Impl
 	/// </summary>
 	public class InsertPromoCodesQuery : NHibernateQueryBase<InsertPromoCodesQueryArgs, InsertPromoCodesQueryResult>
 	{
-		private const string VoucherCodeTable = "[zenvaLix_VoucherCode]";
+		private const string VoucherCodeTable = "[dbo].[zenvaLix_VoucherCode]";
 
 		[Mandatory]
 		public IConnectionStringLocator ConnectionStringLocator { get; set; }
@@ -26,8 +26,8 @@ namespace ZenvaLix.NHibernate.Impl
 			IList<Guid> ids = new List<Guid>();
 
 			// The id column is auto-incremented locally only so that each row gets a value. The
-			// server assigns the real identity, because the bulk copy below does not map the id
-			// column.
+			// server assigns the real identity, because SqlBulkCopy does not keep identity values
+			// by default.
 			var idColumn = new DataColumn("VoucherCodeId") { AutoIncrement = true };
 			var dt = new DataTable();
 			dt.Columns.Add(idColumn);
@@ -57,21 +57,21 @@ namespace ZenvaLix.NHibernate.Impl
 			// copied.
 			dt.AcceptChanges();
 
-			var connection = (MySqlConnection)DbConnectionFactory.Create(this.ConnectionStringLocator.LocateConnectionString());
+			var connection = DbConnectionFactory.Create(this.ConnectionStringLocator.LocateConnectionString());
 
-			// A 600-second timeout allows large campaigns in a single call.
-			var bulkCopy = new MySqlBulkCopy(connection)
+			// Batches of 2000 rows with a 600-second timeout allow large campaigns in a single
+			// call.
+			var bulkCopy = new SqlBulkCopy(connection)
 			{
 				DestinationTableName = InsertPromoCodesQuery.VoucherCodeTable,
+				BatchSize = 2000,
 				BulkCopyTimeout = 600
 			};
-			for (var i = 1; i < dt.Columns.Count; i++)
-				bulkCopy.ColumnMappings.Add(new MySqlBulkCopyColumnMapping(i, dt.Columns[i].ColumnName));
 
 			try
 			{
 				connection.Open();
-				bulkCopy.WriteToServer(dt.Select(null, null, DataViewRowState.Unchanged), dt.Columns.Count);
+				bulkCopy.WriteToServer(dt, DataRowState.Unchanged);
 			}
 			finally
 			{
