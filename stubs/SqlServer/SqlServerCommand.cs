@@ -75,7 +75,7 @@ namespace SqlServer
 
         private MySqlCommand Rewrite(ISet<string> bitColumns)
         {
-            var command = new MySqlCommand { Connection = _connection.Connection, Transaction = _command.Transaction, CommandTimeout = CommandTimeout, CommandType = CommandType };
+            var command = new MySqlCommand { Connection = _connection.Connection, Transaction = _command.Transaction ?? _connection.Enlisted, CommandTimeout = CommandTimeout, CommandType = CommandType };
             var tables = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
             foreach (MySqlParameter parameter in _command.Parameters)
                 if (parameter.Value is DataTable table)
@@ -89,7 +89,7 @@ namespace SqlServer
         /// <summary>Makes the temporary table of a table-valued parameter, with its rows.</summary>
         private string Fill(string name, DataTable table)
         {
-            using (var command = new MySqlCommand { Connection = _connection.Connection, Transaction = _command.Transaction })
+            using (var command = new MySqlCommand { Connection = _connection.Connection, Transaction = _command.Transaction ?? _connection.Enlisted })
             {
                 var columns = table.Columns.Cast<DataColumn>().Select(x => "`" + x.ColumnName + "` " + (x.DataType == typeof(Guid) ? "CHAR(36)" : x.DataType == typeof(int) || x.DataType == typeof(long) ? "BIGINT" : "VARCHAR(4000)"));
                 command.CommandText = "CREATE OR REPLACE TEMPORARY TABLE `" + name + "` (" + string.Join(", ", columns) + ");";
