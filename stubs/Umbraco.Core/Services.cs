@@ -1,6 +1,6 @@
 // Stand-in for Umbraco 7's content, media and entity services (Umbraco.Core.Services; a CMS host, not rebuilt):
-// the host's content tree, media and entities, held in memory. The stand-in host has no pages or media, so
-// lookups find nothing, as on a freshly installed host.
+// the host's content tree, media and entities, held in memory. Its pages are those of the host's published-content
+// file (PublishedContent.cs); it has no media or entities, so those lookups find nothing, as on a freshly installed host.
 using System.Collections.Generic;
 using System.Linq;
 using Umbraco.Core.Models;
@@ -18,6 +18,7 @@ namespace Umbraco.Core.Services
     public interface IMediaService
     {
         IMedia GetById(int id);
+        IEnumerable<IMedia> GetRootMedia();
     }
 
     public interface IEntityService
@@ -26,7 +27,7 @@ namespace Umbraco.Core.Services
         IEnumerable<IUmbracoEntity> GetChildren(int parentId, UmbracoObjectTypes umbracoObjectType);
     }
 
-    internal class ContentService : IContentService
+    internal partial class ContentService : IContentService
     {
         private readonly List<IContent> _content = new List<IContent>();
 
@@ -53,6 +54,11 @@ namespace Umbraco.Core.Services
         public IMedia GetById(int id)
         {
             return _media.FirstOrDefault(x => x.Id == id);
+        }
+
+        public IEnumerable<IMedia> GetRootMedia()
+        {
+            return _media.Where(x => x.ParentId == -1).ToList();
         }
     }
 

@@ -193,5 +193,21 @@ namespace ZenvaLix.Tests
 
             Assert.Equal(new[] { 1, 2, 3, 4 }, rows.Select(x => (int)x.n));
         }
+
+        [Fact]
+        public void A_web_API_action_s_transaction_scope_commits_its_writes_and_a_scope_not_completed_writes_nothing()
+        {
+            new Request("/");
+            var shop = Shop.Create("Scope");
+            new ProductCatalog { Name = "Scope 2", PriceGroup = shop.PriceGroup, ProductCatalogGroup = shop.Store, SortOrder = shop.Catalog.SortOrder }.Save();
+            using (new System.Transactions.TransactionScope())
+                Resolve<IRepository<Country>>().Save(new Country { Name = "Scope", Culture = "da-DK" });
+
+            Assert.Equal(System.Net.HttpStatusCode.OK, SystemHttpTests.Get("/Zenvalixapi/v2/stores/" + shop.Store.Guid + "/catalogs", "admin").StatusCode);
+
+            new Request("/");
+            Assert.NotEqual(ProductCatalog.SingleOrDefault(x => x.Name == "Scope").SortOrder, ProductCatalog.SingleOrDefault(x => x.Name == "Scope 2").SortOrder);
+            Assert.Null(Country.SingleOrDefault(x => x.Name == "Scope"));
+        }
     }
 }

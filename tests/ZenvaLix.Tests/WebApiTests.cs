@@ -112,7 +112,7 @@ namespace ZenvaLix.Tests
             var shop = Shop.Create("WebApiPicker");
 
             Assert.Equal("-1", (string)Get("/Content/Content/RootNode")["id"]);
-            Assert.Empty(Get("/Content/Content/Children/root/-1"));
+            Assert.Equal("/shop/", (string)Get("/Content/Content/Children/root/-1").Single()["url"]);
             Assert.Equal("root", (string)Get("/Content/Image/RootNode")["nodeType"]);
             Assert.Equal("/umbraco/Zenvalix/images/ui/image-not-found.png", (string)Get("/Content/ImageUrl/42"));
             var picked = Post("/Content/Nodes", new { PreSelectedValues = shop.Product.ProductId.ToString(), NodeTypes = "product" });

@@ -4,6 +4,7 @@ using System.Configuration;
 using System.Linq;
 using System.Net.Mail;
 using System.Net;
+using System.Net.Configuration;
 using System.Text;
 using System.Web;
 using ZenvaLix.Content;
@@ -100,6 +101,14 @@ namespace ZenvaLix.Transactions
             }
 
             var client = new SmtpClient();
+            // Mono's SmtpClient leaves the delivery method of system.net/mailSettings/smtp unread; it is taken from there as .NET takes it,
+            // a relative pickup folder being the site's.
+            var smtp = (SmtpSection)ConfigurationManager.GetSection("system.net/mailSettings/smtp");
+            if (smtp != null && smtp.DeliveryMethod == SmtpDeliveryMethod.SpecifiedPickupDirectory)
+            {
+                client.DeliveryMethod = smtp.DeliveryMethod;
+                client.PickupDirectoryLocation = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, smtp.SpecifiedPickupDirectory.PickupDirectoryLocation);
+            }
 
             client.Send(message);
         }

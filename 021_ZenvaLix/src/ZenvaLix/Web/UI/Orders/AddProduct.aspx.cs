@@ -9,7 +9,7 @@ using ZenvaLix.Pipelines;
 using ZenvaLix.Pipelines.AddToBasket;
 using ZenvaLix.Presentation.Web.Controls;
 using ZenvaLix.Presentation.Web.Pages;
-using ZenvaLix.Presentation.Web.QueryString;
+using static ZenvaLix.Presentation.Web.QueryString;
 using ZenvaLix.Transactions;
 
 namespace ZenvaLix.Web.UI.Orders
@@ -112,12 +112,12 @@ namespace ZenvaLix.Web.UI.Orders
 
         /// <summary>
         /// Each call builds a new order line rather than merging into an existing line for the
-        /// product. The basket pipeline is skipped, and empty SKUs are allowed.
+        /// product. The basket pipeline is skipped.
         /// </summary>
         private IPipelineArgs<AddToBasketRequest, AddToBasketResponse> GetAddToBasketPipelineArgs(PurchaseOrder purchaseOrder, PriceGroup priceGroup, Product product, int quantity)
         {
             var args = new AddToBasketPipelineArgs(
-                new AddToBasketRequest(allowForEmptySku: true)
+                new AddToBasketRequest(addToExistingOrderLine: false)
                 {
                     PriceGroup = priceGroup,
                     Product = product,

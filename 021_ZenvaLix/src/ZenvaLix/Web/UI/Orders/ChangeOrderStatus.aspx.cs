@@ -5,7 +5,7 @@ using System.Web.UI.WebControls;
 using ZenvaLix.EntitiesV2;
 using ZenvaLix.Infrastructure;
 using ZenvaLix.Presentation.Web.Pages;
-using ZenvaLix.Presentation.Web.QueryString;
+using static ZenvaLix.Presentation.Web.QueryString;
 using ZenvaLix.Transactions;
 
 namespace ZenvaLix.Web.UI.Orders

@@ -4,33 +4,25 @@ using ZenvaLix.EntitiesV2;
 using ZenvaLix.Infrastructure;
 using ZenvaLix.Infrastructure.Configuration;
 using ZenvaLix.Marketing;
-using ZenvaLix.Presentation.Configuration;
-using ZenvaLix.Presentation.Resources;
-using ZenvaLix.Presentation.Security;
-using ZenvaLix.Presentation.Security.Permissions;
+using static ZenvaLix.Presentation.Resources;
 using ZenvaLix.Presentation.Views;
 using ZenvaLix.Presentation.Views.Catalog;
 using ZenvaLix.Presentation.Web.Controls;
 using ZenvaLix.Presentation.Web.Pages;
-using ZenvaLix.Presentation.Web.Pages.Settings;
-using ZenvaLix.Presentation.Web.QueryString;
-using ZenvaLix.Presentation.Web.UI.Controls;
-using ZenvaLix.Presentation.Web.Widgets;
+using static ZenvaLix.Presentation.Web.QueryString;
 using ZenvaLix.Security.Default;
-using ZenvaLix.Web.UI.Fields;
 using ZenvaLix.Presentation.Presenters.Orders;
 using ZenvaLix.Presentation.Views.Orders;
 
 namespace ZenvaLix.Web.UI.Orders
 {
     using System.Web.UI;
-    using ZenvaLix.Presentation.Web.Pages;
 
     /// <summary>
     /// Order edit page that acts as its own view: it raises order line, discount, shipment and save
     /// events for the presenter and confirms a successful save.
     /// </summary>
-    public class EditOrder : EnsuredPresentedPage<EditOrderPresenter, IEditOrderView>, IEditOrderView
+    public class EditOrder : EnsuredPresentedPage<EditOrderPresenter, IEditOrderView>, ITabView, IEditOrderView
     {
         protected override IEditOrderView ViewToInject
         {

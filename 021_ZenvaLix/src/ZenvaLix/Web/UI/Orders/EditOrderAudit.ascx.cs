@@ -1,9 +1,6 @@
 using System;
 using System.Web.UI.WebControls;
-using ZenvaLix.Presentation.Configuration;
-using ZenvaLix.Presentation.Resources;
-using ZenvaLix.Presentation.Security;
-using ZenvaLix.Presentation.Security.Permissions;
+using static ZenvaLix.Presentation.Resources;
 using ZenvaLix.Presentation.Views;
 using ZenvaLix.Presentation.Web.Controls;
 using ZenvaLix.Presentation.Web.Pages;

@@ -6,12 +6,10 @@ using ZenvaLix.Extensions;
 using ZenvaLix.Infrastructure;
 using ZenvaLix.Infrastructure.Configuration;
 using ZenvaLix.Pipelines;
-using ZenvaLix.Presentation.Configuration;
-using ZenvaLix.Presentation.Resources;
-using ZenvaLix.Presentation.Security;
-using ZenvaLix.Presentation.Security.Permissions;
+using static ZenvaLix.Presentation.Resources;
 using ZenvaLix.Presentation.Views;
 using ZenvaLix.Presentation.Views.Catalog;
+using ZenvaLix.Presentation.Views.Orders;
 using ZenvaLix.Presentation.Web.Controls;
 using ZenvaLix.Presentation.Web.Pages;
 using ZenvaLix.Security;
@@ -24,7 +22,6 @@ namespace ZenvaLix.Web.UI.Orders
     using System.Web.UI;
     using System.Web.UI.WebControls;
 
-    using ZenvaLix.Presentation.Views.Orders;
 
     /// <summary>
     /// Discounts section of the order page: lists discounts and, when the order is editable, adds,
@@ -115,7 +112,7 @@ namespace ZenvaLix.Web.UI.Orders
 
                 // SingleOrDefault gives null for an unknown status, and reading AllowOrderEdit
                 // from it then throws.
-                _IsEditable = OrderStatus.SingleOrDefault(x => x == base.View.Order.OrderStatus).AllowOrderEdit;
+                _IsEditable = OrderStatus.SingleOrDefault(x => x == View.Order.OrderStatus).AllowOrderEdit;
 
                 return _IsEditable.Value && securityService.CanEditPurchaseOrder(base.View.Order);
             }

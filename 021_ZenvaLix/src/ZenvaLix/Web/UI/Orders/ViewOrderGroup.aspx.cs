@@ -15,7 +15,7 @@ namespace ZenvaLix.Web.UI.Orders
     using global::ZenvaLix.Presentation.Views.Orders;
     using global::ZenvaLix.Presentation.Web.Pages;
 
-    public partial class ViewOrderGroup : global::ZenvaLix.Presentation.Web.Pages.ProtectedPage, IViewOrderGroupView
+    public partial class ViewOrderGroup : global::ZenvaLix.Presentation.Web.Pages.ProtectedPage, ITabView, IViewOrderGroupView
     {
 
         protected void Page_Load(object sender, System.EventArgs e)

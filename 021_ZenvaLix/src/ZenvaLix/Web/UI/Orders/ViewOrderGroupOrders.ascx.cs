@@ -10,10 +10,8 @@ using ZenvaLix.EntitiesV2.Queries.Orders;
 using ZenvaLix.Extensions;
 using ZenvaLix.Infrastructure;
 using ZenvaLix.Infrastructure.Globalization;
-using ZenvaLix.Presentation.Models;
-using ZenvaLix.Presentation.Resources;
-using ZenvaLix.Presentation.Resources.Images;
-using ZenvaLix.Presentation.Tree;
+using static ZenvaLix.Presentation.Resources;
+using static ZenvaLix.Presentation.Resources.Images;
 using ZenvaLix.Presentation.Views.Orders;
 using ZenvaLix.Presentation.Web;
 using ZenvaLix.Presentation.Web.Controls;
@@ -26,8 +24,6 @@ using ZenvaLix.Security.Transactions;
 
 namespace ZenvaLix.Web.UI.Orders
 {
-    using global::ZenvaLix.Presentation.Web.Extending;
-    using ActionMenu=global::ZenvaLix.Presentation.Web.Pages.ActionMenu;
 
     public partial class ViewOrderGroupOrders : global::ZenvaLix.Presentation.Web.Controls.ViewEnabledControl<IViewOrderGroupView>, ISection
     {
@@ -255,7 +251,7 @@ namespace ZenvaLix.Web.UI.Orders
                     // Start date : 
                     start = Convert.ToDateTime(ControlFactory.GetValue(StartsOnDatePicker.FindControl("StartDateTimePicker")).ToString()).ToLocalTime();
                     // End date :
-                    end = Convert.ToDateTime(ControlFactory.GetValue(StartsOnDatePicker.FindControl("EndDateTimePicker")).ToString()).ToLocalTime();
+                    end = Convert.ToDateTime(ControlFactory.GetValue(EndsOnDatePicker.FindControl("EndDateTimePicker")).ToString()).ToLocalTime();
 
                     break;
                 default:

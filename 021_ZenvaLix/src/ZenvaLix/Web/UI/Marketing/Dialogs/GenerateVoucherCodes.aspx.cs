@@ -10,7 +10,7 @@ using ZenvaLix.Infrastructure;
 using ZenvaLix.Marketing.Targets;
 using ZenvaLix.Security;
 using ZenvaLix.Presentation.Web.Pages;
-using ZenvaLix.Presentation.Web.QueryString;
+using static ZenvaLix.Presentation.Web.QueryString;
 
 namespace ZenvaLix.Web.UI.Marketing.Dialogs
 {

@@ -10,7 +10,7 @@ using ZenvaLix.EntitiesV2;
 
 namespace ZenvaLix.Web.UI.ZenvaLix.Marketing
 {
-    public partial class EditCampaign : EnsuredPresentedSaveablePage<EditCampaignPresenter, IEditCampaignView, Campaign>, ITabView, IEditCampaignView
+    public partial class EditCampaign : EnsuredPresentedSaveablePage<EditCampaignPresenter, IEditCampaignView, Campaign>, ITabView, IEditCampaignView, INamed
     {
         public Campaign Campaign { get; set; }
 

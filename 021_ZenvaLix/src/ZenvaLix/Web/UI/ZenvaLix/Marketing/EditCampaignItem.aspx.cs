@@ -19,7 +19,7 @@ using ZenvaLix.EntitiesV2.Definitions;
 
 namespace ZenvaLix.Web.UI.ZenvaLix.Marketing
 {
-    public partial class EditCampaignItem : EnsuredPresentedSaveablePage<EditCampaignItemPresenter, IEditCampaignItemView, CampaignItem>, IEditCampaignItemView
+    public partial class EditCampaignItem : EnsuredPresentedSaveablePage<EditCampaignItemPresenter, IEditCampaignItemView, CampaignItem>, ITabView, IEditCampaignItemView, INamed
     {
         protected override IEditCampaignItemView ViewToInject
         {

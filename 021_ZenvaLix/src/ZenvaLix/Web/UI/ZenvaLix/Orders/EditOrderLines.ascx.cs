@@ -207,7 +207,7 @@ namespace ZenvaLix.Web.UI.ZenvaLix.Orders
 
 
 			// fetching orderline and raising deleted event
-			EntityCommandEventArgs<ZenvaLix.EntitiesV2.OrderLine> args = new EntityCommandEventArgs<OrderLine>(View.Order.OrderLines.SingleOrDefault(a => a.OrderLineId == orderId));
+			EntityCommandEventArgs<global::ZenvaLix.EntitiesV2.OrderLine> args = new EntityCommandEventArgs<OrderLine>(View.Order.OrderLines.SingleOrDefault(a => a.OrderLineId == orderId));
 
 			View.RaiseDeletingOrderLine(args);
 			View.RaiseDeleteOrderLine(args);

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Web.UI;
 using System.Web.UI.WebControls;
 using ZenvaLix.EntitiesV2;
 using ZenvaLix.Presentation.Views.Catalog;

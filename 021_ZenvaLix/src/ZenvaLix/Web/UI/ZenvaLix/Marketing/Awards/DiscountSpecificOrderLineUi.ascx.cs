@@ -171,7 +171,7 @@ namespace ZenvaLix.Web.UI.ZenvaLix.Marketing.Awards
             var award = new DiscountSpecificOrderLineAward();
             award.CampaignItem = View.CampaignItem;
             award.AmountOff = 0;
-            award.DiscountTarget = (int)DiscountTargetCode.Order;
+            award.DiscountTarget = (int)DiscountTargetCode.OrderLineTotal;
             award.AmountType = (int)AmountTypeCode.Percentage;
             award.Name = "";
             award.Save();

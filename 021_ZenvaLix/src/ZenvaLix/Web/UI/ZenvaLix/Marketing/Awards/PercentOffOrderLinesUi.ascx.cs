@@ -5,20 +5,15 @@ using System.Web.UI.WebControls;
 
 using ZenvaLix.EntitiesV2;
 using ZenvaLix.Infrastructure;
-using ZenvaLix.Infrastructure.Web;
 using ZenvaLix.Presentation;
 using ZenvaLix.Presentation.Views.Marketing;
 using ZenvaLix.Presentation.Views.Orders;
 using ZenvaLix.Presentation.Web;
 using ZenvaLix.Presentation.Web.Controls;
 using ZenvaLix.Presentation.Web.Pages;
-using ZenvaLix.Presentation.Web.Pages.Catalog;
-using ZenvaLix.Presentation.Web.Workflow;
-using ZenvaLix.Web.Controls;
 using ZenvaLix.Security;
 using ZenvaLix.Security.Default;
 using ZenvaLix.Content;
-using ZenvaLix.Security.Identity;
 using ZenvaLix.Search;
 using ZenvaLix.Search.Definitions;
 

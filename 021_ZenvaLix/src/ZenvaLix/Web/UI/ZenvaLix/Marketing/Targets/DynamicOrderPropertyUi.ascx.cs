@@ -118,15 +118,15 @@ namespace ZenvaLix.Web.UI.ZenvaLix.Marketing.Targets
         {
             switch (compareMode)
             {
-                case CompareMode.Equal:
+                case CompareMode.Equals:
                     return "=";
-                case CompareMode.Greater:
+                case CompareMode.GreaterThan:
                     return ">";
-                case CompareMode.Less:
+                case CompareMode.LessThan:
                     return "<";
-                case CompareMode.GreaterOrEqual:
+                case CompareMode.GreaterThanOrEqualTo:
                     return ">=";
-                case CompareMode.LessOrEqual:
+                case CompareMode.LessThanOrEqualTo:
                     return "<=";
                 default:
                     return CompareMode.ToString();
@@ -141,7 +141,7 @@ namespace ZenvaLix.Web.UI.ZenvaLix.Marketing.Targets
         /// </summary>
         public object New()
         {
-            var target = new DynamicOrderPropertyTarget { CampaignItem = this.View.CampaignItem, CompareMode = (int)CompareMode.Equal, Value = "", Key = "", EnabledForApply = EnabledForApply, EnabledForDisplay = EnabledForDisplay };
+            var target = new DynamicOrderPropertyTarget { CampaignItem = this.View.CampaignItem, CompareMode = (int)CompareMode.Equals, Value = "", Key = "", EnabledForApply = EnabledForApply, EnabledForDisplay = EnabledForDisplay };
             target.Save();
 
             this.DataSource = target;

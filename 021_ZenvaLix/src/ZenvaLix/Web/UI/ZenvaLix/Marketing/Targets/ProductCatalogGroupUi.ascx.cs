@@ -4,7 +4,7 @@ using ZenvaLix.EntitiesV2;
 using ZenvaLix.Presentation.Web;
 using ZenvaLix.Presentation.Web.Controls;
 using ZenvaLix.Presentation.Web.Marketing;
-using ZenvaLix.Presentation.Web.QueryString;
+using static ZenvaLix.Presentation.Web.QueryString;
 using ZenvaLix.Presentation.Views.Marketing;
 
 namespace ZenvaLix.Web.UI.ZenvaLix.Marketing.Targets

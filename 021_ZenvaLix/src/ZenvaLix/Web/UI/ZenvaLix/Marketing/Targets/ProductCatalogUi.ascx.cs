@@ -4,11 +4,9 @@ using ZenvaLix.EntitiesV2;
 using ZenvaLix.EntitiesV2.Queries.Marketing;
 using ZenvaLix.Infrastructure;
 using ZenvaLix.Infrastructure.Globalization;
-using ZenvaLix.Presentation.Mvp;
 using ZenvaLix.Presentation.Web;
 using ZenvaLix.Presentation.Web.Controls;
 using ZenvaLix.Presentation.Views.Marketing;
-using ZenvaLix.Presentation.Web.Scripting;
 namespace ZenvaLix.Web.UI.ZenvaLix.Marketing.Targets
 {
     public partial class ProductCatalogUi : ViewEnabledControl<IEditCampaignItemView>, Presentation.Web.Marketing.ITargetUi, Presentation.Web.IConfigurable

@@ -4,9 +4,7 @@ namespace ZenvaLix.Web.UI.ZenvaLix.Marketing.Targets
     using System.Linq;
     using System.Web.UI.WebControls;
     using global::ZenvaLix.EntitiesV2;
-    using global::ZenvaLix.Presentation.Mvp;
     using global::ZenvaLix.Presentation.Web;
-    using global::ZenvaLix.Presentation.Web.Scripting;
     using global::ZenvaLix.Presentation.Views.Marketing;
     using global::ZenvaLix.EntitiesV2.Queries.Marketing;
     using global::ZenvaLix.Infrastructure;

@@ -10,7 +10,6 @@ namespace ZenvaLix.Web.UI.ZenvaLix.Marketing.Targets
     using System.Globalization;
     using System.Web.UI;
     using System.Web.UI.WebControls;
-    using Presentation.Mvp;
     using Presentation.Web.Controls;
     using Presentation.Web.Marketing;
 

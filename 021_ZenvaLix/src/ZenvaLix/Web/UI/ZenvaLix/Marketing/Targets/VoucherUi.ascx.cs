@@ -5,11 +5,8 @@ namespace ZenvaLix.Web.UI.ZenvaLix.Marketing.Targets
     using System.Web.UI.WebControls;
     using global::ZenvaLix.EntitiesV2;
     using global::ZenvaLix.EntitiesV2.Queries.Marketing;
-    using global::ZenvaLix.EntitiesV2.Search;
     using global::ZenvaLix.Infrastructure;
-    using global::ZenvaLix.Presentation.Mvp;
     using global::ZenvaLix.Presentation.Views.Marketing;
-    using global::ZenvaLix.Presentation.Web.Scripting;
     using global::ZenvaLix.Presentation.Web;
     using global::ZenvaLix.Presentation.Web.Controls;
 

@@ -1,0 +1,1 @@
+editorder.aspx

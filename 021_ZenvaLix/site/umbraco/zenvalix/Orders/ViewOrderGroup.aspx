@@ -1,0 +1,1 @@
+viewordergroup.aspx
