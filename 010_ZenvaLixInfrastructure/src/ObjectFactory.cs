@@ -100,6 +100,16 @@ namespace ZenvaLix.Infrastructure
         }
 
         /// <summary>
+        /// Resolves the requested component by its type
+        /// </summary>
+        /// <param name="type">The component type or interface of the component to retrieve</param>
+        /// <returns>A registered implementation of the requested type</returns>
+        public virtual object Resolve(Type type)
+        {
+            return Container.Resolve(type);
+        }
+
+        /// <summary>
         /// Gets the service ids for a registered service
         /// </summary>
         /// <typeparam name="T">The type or interface of the service</typeparam>

@@ -20,7 +20,7 @@ namespace ZenvaLix.Headless.Authentication
         public string AuthenticationSchemes { get; set; }
 
         private IList<IAuthorizationProviderFactory> _authorizationProviderFactory => 
-            ObjectFactory.Instance.ResolveAll<IAuthorizationProviderFactory>();
+            ObjectFactory.Instance.ResolveAll<IAuthorizationProviderFactory>().ToList();
 
         protected override bool IsAuthorized(HttpActionContext actionContext)
         {

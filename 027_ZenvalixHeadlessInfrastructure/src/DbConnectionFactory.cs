@@ -3,7 +3,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using NHibernate;
 using ZenvaLix.Headless.Application.Repositories;
-using ZenvaLix.Headless.SQL;
 using ZenvaLix.Infrastructure;
 using ZenvaLix.Infrastructure.Configuration;
 
@@ -24,7 +23,7 @@ namespace ZenvaLix.Headless.Infrastructure
 
         public IDbConnection GetConnection()
         {
-            var connection = new ReliableSqlConnection(_dbConnectionString);
+            var connection = global::ZenvaLix.Infrastructure.Configuration.DbConnectionFactory.Create(_dbConnectionString);
             connection.Open();
             return connection;
         }
@@ -37,7 +36,7 @@ namespace ZenvaLix.Headless.Infrastructure
         
         private static async Task<IDbConnection> GetDataConnection(string connectionString, CancellationToken token = default)
         {
-            var conn = new ReliableSqlConnection(connectionString);
+            var conn = global::ZenvaLix.Infrastructure.Configuration.DbConnectionFactory.Create(connectionString);
             await conn.OpenAsync(token);
             return conn;
         }

@@ -5,10 +5,10 @@ using ZenvaLix.Headless.Application;
 
 namespace ZenvaLix.Headless.Infrastructure
 {
-    public class SessionFactory : ISessionFactory
+    public class SessionFactory : Application.ISessionFactory
     {
         private readonly ISessionProvider _session;
-        private NHibernate.ISessionFactory _sessionFactory;
+        private global::NHibernate.ISessionFactory _sessionFactory;
 
         public SessionFactory(ISessionProvider session)
         {
@@ -32,7 +32,7 @@ namespace ZenvaLix.Headless.Infrastructure
         /// <summary>
         /// Virtual so subclasses can supply the factory.
         /// </summary>
-        protected virtual NHibernate.ISessionFactory GetSessionFactory()
+        protected virtual global::NHibernate.ISessionFactory GetSessionFactory()
         {
             lock (this)
             {

@@ -108,7 +108,7 @@ namespace ZenvaLix.Headless.Infrastructure.Services
 
             var result = _basketPipeline.Execute(new BasketPipelineArgs(request, response));
 
-            if (result == PipelineExecutionResult.Failed)
+            if (result == PipelineExecutionResult.Error)
             {
                 throw new UnexpectedPipelineException("Execution of the pipeline failed.");
             }
@@ -172,7 +172,7 @@ namespace ZenvaLix.Headless.Infrastructure.Services
 
             var result = _basketPipeline.Execute(new BasketPipelineArgs(request, response));
 
-            if (result == PipelineExecutionResult.Failed)
+            if (result == PipelineExecutionResult.Error)
             {
                 throw new UnexpectedPipelineException("Execution of the pipeline failed.");
             }
@@ -234,7 +234,7 @@ namespace ZenvaLix.Headless.Infrastructure.Services
 
             var result = _basketPipeline.Execute(new BasketPipelineArgs(request, response));
 
-            if (result == PipelineExecutionResult.Failed)
+            if (result == PipelineExecutionResult.Error)
             {
                 throw new UnexpectedPipelineException("Execution of the pipeline failed.");
             }
@@ -243,6 +243,26 @@ namespace ZenvaLix.Headless.Infrastructure.Services
             {
                 Success = true,
                 Basket = order
+            };
+        }
+
+        public GetOrderPropertiesOutput GetBasketOrderProperties(Guid basketId, Guid storeId, Guid? lineId, int legacyStoreId, CancellationToken token)
+        {
+            IsAuthenticated(storeId);
+
+            var basket = _getBasketPipeline.Execute(basketId, token);
+            var properties = basket.OrderProperties.Where(p => p.OrderLine == null);
+
+            if (lineId.HasValue)
+            {
+                var line = basket.OrderLines.FirstOrDefault(orderLine => orderLine.Guid == lineId)
+                           ?? throw new OrderLineNotFoundException($"OrderLine {lineId} does not exist");
+                properties = line.OrderProperties;
+            }
+
+            return new GetOrderPropertiesOutput
+            {
+                Properties = properties.Select(p => _mapper.Map<OrderPropertyOutput>(p)).ToArray()
             };
         }
 

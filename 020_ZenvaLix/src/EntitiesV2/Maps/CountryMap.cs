@@ -17,6 +17,7 @@ namespace ZenvaLix.EntitiesV2.Maps
             // Cascade all on a many-to-many reaches the shipping methods themselves, not just the
             // link rows in zenvaLix_ShippingMethodCountry.
             this.HasManyToMany(x => (IEnumerable<ShippingMethod>)x.ShippingMethods).AsSet().Cascade.All().Table("zenvaLix_ShippingMethodCountry");
+            this.HasManyToMany(x => (IEnumerable<PaymentMethod>)x.PaymentMethods).AsSet().Inverse().Table("zenvaLix_PaymentMethodCountry");
         }
     }
 }

@@ -24,5 +24,7 @@ namespace ZenvaLix.Pipelines.AddToBasket
         /// </summary>
         public Money UnitPrice { get; set; }
         public Money UnitTax { get; set; }
+        public string CultureCode { get; set; }
+        public System.Guid CatalogGuid { get; set; }
     }
 }

@@ -9,5 +9,6 @@ namespace ZenvaLix.Pipelines.CreateBasket
     {
         public Currency Currency { get; set; }
         public ProductCatalogGroup ProductCatalogGroup { get; set; }
+        public string CultureCode { get; set; }
     }
 }

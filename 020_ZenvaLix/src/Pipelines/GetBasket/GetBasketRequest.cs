@@ -11,5 +11,10 @@ namespace ZenvaLix.Pipelines.GetBasket
         /// Create asks for a new basket when none exists.
         /// </summary>
         public bool Create { get; set; }
+
+        /// <summary>
+        /// The basket to load; when empty, the basket of the visitor's cookie.
+        /// </summary>
+        public System.Guid BasketId { get; set; }
     }
 }

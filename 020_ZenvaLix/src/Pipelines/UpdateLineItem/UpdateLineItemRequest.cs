@@ -14,5 +14,11 @@ namespace ZenvaLix.Pipelines.UpdateLineItem
         /// </summary>
         public decimal? Price { get; set; }
         public decimal? VatRate { get; set; }
+
+        /// <summary>
+        /// False when the order line's basket is not the visitor's own, as in the Headless API.
+        /// </summary>
+        public bool AssertHasBasket { get; set; } = true;
+        public System.Guid PriceGroupGuid { get; set; }
     }
 }

@@ -10,7 +10,6 @@ using System.Threading;
 using System.Web.Http;
 using AutoMapper;
 using FluentValidation.Validators;
-using J2N.Collections.Generic.Extensions;
 using ZenvaLix.Extensions;
 using ZenvaLix.Infrastructure;
 using ZenvaLix.Pipelines;
@@ -29,6 +28,7 @@ using ZenvaLix.Infrastructure.Logging;
 using ZenvaLix.Headless.Mvc.ModelBinders;
 using NSwag.Annotations;
 using AuthorizeAttribute = ZenvaLix.Headless.Authentication.AuthorizeAttribute;
+using ClaimBinder = ZenvaLix.Headless.Mvc.ModelBinders.ClaimBinder;
 
 namespace ZenvaLix.Headless.API.Controllers.V1
 {

@@ -1,13 +1,10 @@
 using AutoMapper;
 using NSwag.Annotations;
-using ZenvaLix.Headless.API.Filters;
 using ZenvaLix.Headless.API.Infrastructure.Helpers;
 using ZenvaLix.Headless.API.Models.V1;
-using ZenvaLix.Headless.API.Models.V1.Basket;
 using ZenvaLix.Headless.API.Models.V1.Request;
 using ZenvaLix.Headless.API.Models.V1.ViewModels;
 using ZenvaLix.Headless.Application.Exceptions;
-using ZenvaLix.Headless.Application.Parameters;
 using ZenvaLix.Headless.Application.Services;
 using ZenvaLix.Headless.Authentication;
 using ZenvaLix.Headless.Common.Extensions;
@@ -22,7 +19,7 @@ using System.Net;
 using System.Threading;
 using System.Web.Http;
 using ZenvaLix.Extensions;
-using static ZenvaLix.Headless.Mvc.ModelBinders.ClaimBinder;
+using ZenvaLix.Headless.Mvc.ModelBinders.ClaimBinder;
 using AuthorizeAttribute = ZenvaLix.Headless.Authentication.AuthorizeAttribute;
 
 namespace ZenvaLix.Headless.API.Controllers.V1 {

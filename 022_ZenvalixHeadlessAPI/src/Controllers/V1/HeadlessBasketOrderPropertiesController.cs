@@ -17,6 +17,8 @@ namespace ZenvaLix.Headless.API.Controllers.V1
     using ZenvaLix.Headless.Authentication;
     using ZenvaLix.Headless.Common.Extensions;
     using ZenvaLix.Headless.Mvc.ModelBinders;
+    using ZenvaLix.Headless.Mvc.ModelBinders.ClaimBinder;
+    using AuthorizeAttribute = ZenvaLix.Headless.Authentication.AuthorizeAttribute;
     using ZenvaLix.Infrastructure;
     using ZenvaLix.Infrastructure.Logging;
 
@@ -105,10 +107,10 @@ namespace ZenvaLix.Headless.API.Controllers.V1
                     return BadRequest<string>("CultureCode is invalid.");
                 }
 
-                // clientId is passed as null, while the store is identified only by the storeId
-                // and legacyStoreId claims. Only this action parses the culture before calling the
+                // lineId is passed as null, so the property goes on the basket, not on a line.
+                // Only this action parses the culture before calling the
                 // service; delete and update pass the raw string.
-                var output = _orderPropertyService.AddBasketOrderProperty(cultureInfo, request.Key, request.Value, guid, storeId, clientId: null, legacyStoreId, priceGroupGuid, token);
+                var output = _orderPropertyService.AddBasketOrderProperty(cultureInfo, request.Key, request.Value, guid, storeId, lineId: null, legacyStoreId, priceGroupGuid, token);
 
                 // Success is always true here, because a failed add arrives as an exception rather
                 // than as a flag on output.
@@ -194,7 +196,7 @@ namespace ZenvaLix.Headless.API.Controllers.V1
                 // service. Any exception it raises becomes 400, 404 or 500 only through the
                 // handlers below.
                 var output = _orderPropertyService.DeleteBasketOrderProperty(request.CultureCode, guid, storeId, 
-                    clientId: null, legacyStoreId, orderPropertyGuid, priceGroupGuid, token);
+                    lineId: null, legacyStoreId, orderPropertyGuid, priceGroupGuid, token);
 
                 var response = new DeleteBasketOrderPropertyViewModel
                 {
@@ -253,7 +255,7 @@ namespace ZenvaLix.Headless.API.Controllers.V1
                     return NotFound("Basket does not exist.");
                 }
 
-                var output = _orderPropertyService.GetBasketOrderProperties(guid, storeId, clientId: null, legacyStoreId, token);
+                var output = _orderPropertyService.GetBasketOrderProperties(guid, storeId, lineId: null, legacyStoreId, token);
                 // The AutoMapper profile decides the response shape. Any mapping failure is caught
                 // below and becomes a 500.
                 var customPropertiesViewModel = _mapper.Map<CustomPropertiesViewModel>(output);
@@ -321,7 +323,7 @@ namespace ZenvaLix.Headless.API.Controllers.V1
                 // As with delete, the culture code is passed through unvalidated. request.Value
                 // may be null, and its handling is left to the service.
                 var output = _orderPropertyService.UpdateBasketOrderProperty(request.CultureCode, request.Value, guid, storeId, 
-                    clientId: null, legacyStoreId, orderPropertyGuid, priceGroupGuid, token);
+                    lineId: null, legacyStoreId, orderPropertyGuid, priceGroupGuid, token);
 
                 var response = new UpdateBasketOrderPropertyViewModel
                 {

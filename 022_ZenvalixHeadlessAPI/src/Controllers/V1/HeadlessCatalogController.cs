@@ -12,6 +12,8 @@ namespace ZenvaLix.Headless.API.Controllers.V1
     using ZenvaLix.Headless.Application.Services;
     using ZenvaLix.Headless.Authentication;
     using ZenvaLix.Headless.Mvc.ModelBinders;
+    using ZenvaLix.Headless.Mvc.ModelBinders.ClaimBinder;
+    using AuthorizeAttribute = ZenvaLix.Headless.Authentication.AuthorizeAttribute;
     using ZenvaLix.Infrastructure;
     using ZenvaLix.Infrastructure.Logging;
 

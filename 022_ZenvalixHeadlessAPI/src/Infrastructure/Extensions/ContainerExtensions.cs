@@ -42,6 +42,7 @@ namespace ZenvaLix.Headless.API.Infrastructure.Extensions
             // Registers a factory delegate rather than a provider, so callers build a policy
             // provider from an origins, headers and methods string set at resolve time.
             windsor.Register(Component.For<Func<string, string, string, ICorsPolicyProvider>>().Instance((origins, headers, methods) => new CorsPolicyProvider(origins, headers, methods)).LifestyleTransient());
+            windsor.Register(Component.For<ICorsService>().ImplementedBy<CorsService>().LifestyleSingleton());
             windsor.Register(Component.For<ITokenCryptoService>().ImplementedBy<TokenCryptoService>().LifestyleSingleton());
             windsor.Register(Component.For<IHttpContextAccessor>().ImplementedBy<HttpContextAccessor>().LifestyleSingleton());
             windsor.Register(Component.For<IValidatorFactory>().ImplementedBy<ZenvalixValidatorFactory>().LifestyleSingleton());
@@ -107,7 +108,7 @@ namespace ZenvaLix.Headless.API.Infrastructure.Extensions
 
         /// <summary>
         /// Builds one mapper from every concrete Profile in the assemblies whose name contains
-        /// "Zenvalix.Headless".
+        /// "ZenvaLix.Headless".
         /// </summary>
         private static void RegisterAutoMapper(this IWindsorContainer container)
         {
@@ -115,7 +116,7 @@ namespace ZenvaLix.Headless.API.Infrastructure.Extensions
             // assembly that is not loaded yet is silently missed. Every profile needs a public
             // parameterless constructor for Activator.
             var profiles = AppDomain.CurrentDomain.GetAssemblies()
-                                    .Where(a => a.GetName().Name.Contains("Zenvalix.Headless"))
+                                    .Where(a => a.GetName().Name.Contains("ZenvaLix.Headless"))
                                     .SelectMany(a => a.GetTypes())
                                     .Where(t => t.IsClass && !t.IsAbstract && typeof(Profile).IsAssignableFrom(t))
                                     .Select(type => (Profile)Activator.CreateInstance(type));

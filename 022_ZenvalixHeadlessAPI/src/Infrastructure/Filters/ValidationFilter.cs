@@ -89,7 +89,7 @@ namespace ZenvaLix.Headless.API.Infrastructure.Filters
                 return new [] { new ValidationFailure("Root", "Missing input") };
             }
 
-            var valRes = await validator.ValidateAsync(value).ConfigureAwait(false);
+            var valRes = await validator.ValidateAsync(new ValidationContext<object>(value)).ConfigureAwait(false);
             return valRes.IsValid ? Array.Empty<ValidationFailure>() : valRes.Errors.ToArray();
         }
 

@@ -2,7 +2,6 @@ using AutoMapper;
 using ZenvaLix.EntitiesV2;
 using ZenvaLix.Headless.API.Models.V1.ViewModels;
 using ZenvaLix.Infrastructure;
-using ZenvaLix.PXM;
 using ZenvaLix.Pipelines;
 
 namespace ZenvaLix.Headless.API.Infrastructure.Helpers

@@ -7,6 +7,7 @@ using ZenvaLix.Extensions;
 using ZenvaLix.Headless.Application;
 using ZenvaLix.Headless.Application.Services;
 using ZenvaLix.Headless.Common.Disposeables;
+using ZenvaLix.Headless.Common.Extensions;
 using ZenvaLix.Infrastructure;
 
 namespace ZenvaLix.Headless.API.Infrastructure.Middlewares

@@ -26,7 +26,7 @@ namespace ZenvaLix.Headless.API.Infrastructure.Middlewares
             try
             {
                 // Failures are swallowed so that a missing accessor never breaks the request.
-                _contextAccessor.HttpContext = HttpContext.Current;
+                _contextAccessor.HttpContext = new HttpContextWrapper(HttpContext.Current);
             }
             catch (Exception exception)
             {

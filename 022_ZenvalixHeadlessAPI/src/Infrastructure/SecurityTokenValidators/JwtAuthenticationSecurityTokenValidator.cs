@@ -20,9 +20,9 @@ namespace ZenvaLix.Headless.API.Infrastructure.SecurityTokenValidators
         public JwtAuthenticationSecurityTokenValidator(IAuthenticationService authenticationService)
         {
             _authenticationService = authenticationService ?? throw new ArgumentNullException(nameof(authenticationService));
-            // The signing key is the UTF-8 bytes of this string and is fixed for the validator's
-            // lifetime.
-            _tokenKey = Encoding.UTF8.GetBytes("<JWT_SIGNING_KEY>");
+            // The signing key is the UTF-8 bytes of the key AuthenticationService signs access
+            // tokens with, and is fixed for the validator's lifetime.
+            _tokenKey = Encoding.UTF8.GetBytes("ACCESS_TOKEN_SIGNING_KEY");
         }
 
         /// <summary>

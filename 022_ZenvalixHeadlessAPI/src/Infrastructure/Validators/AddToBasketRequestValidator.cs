@@ -37,7 +37,7 @@ namespace ZenvaLix.Headless.API.Infrastructure.Validators
         /// fails.
         /// </summary>
         private static void ValidateCustomProperty(CustomPropertyRequest property,
-            FluentValidation.Validators.CustomContext ctx)
+            global::FluentValidation.Validators.CustomContext ctx)
         {
             if (property.Key.IsNullOrWhiteSpace() || property.Value.IsNullOrWhiteSpace())
                 ctx.AddFailure("Custom property cannot be empty values");

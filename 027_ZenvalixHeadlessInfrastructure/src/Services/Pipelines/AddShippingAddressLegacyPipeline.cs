@@ -5,7 +5,6 @@ using System.Linq;
 using System.Threading;
 using NHibernate.Linq;
 using ZenvaLix.Headless.Application.Exceptions;
-using ZenvaLix.Headless.Application.Extensions;
 using ZenvaLix.Headless.Application.Services.Pipelines;
 using ZenvaLix.Headless.Domain;
 using ZenvaLix.Pipelines;

@@ -60,7 +60,7 @@ namespace ZenvaLix.Headless.API.Models.V1.Request
         /// A null or whitespace code fails only when the grant type is exactly authorization_code
         /// (case-sensitive).
         /// </summary>
-        private static void IfGrantTypeAuthorizationCode(string val, FluentValidation.Validators.CustomContext ctx)
+        private static void IfGrantTypeAuthorizationCode(string val, global::FluentValidation.Validators.CustomContext ctx)
         {
             var request = ctx.InstanceToValidate as TokensRequest;
 
@@ -73,7 +73,7 @@ namespace ZenvaLix.Headless.API.Models.V1.Request
         /// A null or whitespace refresh token fails only when the grant type is exactly
         /// refresh_token.
         /// </summary>
-        private static void IfGrantTypeRefreshToken(string val, FluentValidation.Validators.CustomContext ctx)
+        private static void IfGrantTypeRefreshToken(string val, global::FluentValidation.Validators.CustomContext ctx)
         {
             var request = ctx.InstanceToValidate as TokensRequest;
 
@@ -86,7 +86,7 @@ namespace ZenvaLix.Headless.API.Models.V1.Request
         /// Accepts only the exact strings refresh_token and authorization_code; null, empty or
         /// different casing all fail.
         /// </summary>
-        private static void SupportedGrantTypes(string val, FluentValidation.Validators.CustomContext context)
+        private static void SupportedGrantTypes(string val, global::FluentValidation.Validators.CustomContext context)
         {
             var unsupportedGrantTypeValue =
                 "Unsupported grant_type, supported types are refresh_token and authorization_code";

@@ -29,6 +29,7 @@ namespace ZenvaLix.Pipelines.Transactions.Baskets.CreateBasket
             Guard.Against.NullArgument(subject.Request.ProductCatalogGroup);
             Guard.Against.NullArgument(subject.Request.Currency);
             subject.Response.PurchaseOrder = CreateBasket(subject.Request.ProductCatalogGroup, subject.Request.Currency);
+            subject.Response.PurchaseOrder.CultureCode = subject.Request.CultureCode ?? subject.Response.PurchaseOrder.CultureCode;
             return PipelineExecutionResult.Success;
         }
 

@@ -19,7 +19,7 @@ namespace ZenvaLix.Pipelines.Transactions.Baskets.GetBasket
         {
             // An empty id means there is no cookie or its value is not a GUID; both leave the
             // response without a basket.
-            Guid basketId = GetBasketId();
+            Guid basketId = subject.Request.BasketId != Guid.Empty ? subject.Request.BasketId : GetBasketId();
 
             if(basketId == Guid.Empty)
             {

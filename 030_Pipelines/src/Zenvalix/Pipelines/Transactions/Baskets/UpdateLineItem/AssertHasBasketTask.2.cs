@@ -19,7 +19,8 @@ namespace ZenvaLix.Pipelines.Transactions.Baskets.UpdateLineItem
 
         public PipelineExecutionResult Execute(IPipelineArgs<UpdateLineItemRequest, UpdateLineItemResponse> subject)
         {
-            _clientContext.AssertHasBasket();
+            if (subject.Request.AssertHasBasket)
+                _clientContext.AssertHasBasket();
 
             return new PipelineExecutionResult();
         }

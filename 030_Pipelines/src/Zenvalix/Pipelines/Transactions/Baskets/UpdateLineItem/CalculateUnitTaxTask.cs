@@ -41,7 +41,9 @@ namespace ZenvaLix.Pipelines.Transactions.Baskets.UpdateLineItem
                 return new PipelineExecutionResult();
             }
 
-            var productPriceCalcResultItem = GetProductPrice(product.Guid, _catalogContext.CurrentPriceGroup, subject.Request.Quantity);
+            // The request's price group when it names one, else the catalog context's.
+            var priceGroup = subject.Request.PriceGroupGuid == Guid.Empty ? _catalogContext.CurrentPriceGroup : PriceGroup.SingleOrDefault(x => x.Guid == subject.Request.PriceGroupGuid);
+            var productPriceCalcResultItem = GetProductPrice(product.Guid, priceGroup, subject.Request.Quantity);
 
             // A variant with no price of its own for this quantity falls back to the price of its
             // parent product.
@@ -50,7 +52,7 @@ namespace ZenvaLix.Pipelines.Transactions.Baskets.UpdateLineItem
                 var parentProduct = product.ParentProduct;
                 if (parentProduct != null)
                 {
-                    productPriceCalcResultItem = GetProductPrice(parentProduct.Guid, _catalogContext.CurrentPriceGroup, subject.Request.Quantity);
+                    productPriceCalcResultItem = GetProductPrice(parentProduct.Guid, priceGroup, subject.Request.Quantity);
                 }
             }
 

@@ -38,7 +38,7 @@ namespace ZenvaLix.Pipelines.Transactions.Baskets.UpdateLineItem
                 return new PipelineExecutionResult();
             }
 
-            subject.Request.OrderLine.Price = GetProductPrice(product, _catalogContext.CurrentPriceGroup, subject.Request.Quantity);
+            subject.Request.OrderLine.Price = GetProductPrice(product, subject.Request.PriceGroupGuid == Guid.Empty ? _catalogContext.CurrentPriceGroup : PriceGroup.SingleOrDefault(x => x.Guid == subject.Request.PriceGroupGuid), subject.Request.Quantity);
 
             return new PipelineExecutionResult();
         }

@@ -1,0 +1,26 @@
+using System;
+
+namespace ZenvaLix.Headless.Domain
+{
+    /// <summary>
+    /// An address under a name (such as "Billing" or "Shipment") for the add-address pipeline.
+    /// </summary>
+    public class AddPipelineAddressInput
+    {
+        public Guid BasketId { get; set; }
+        public Guid CountryId { get; set; }
+        public string AddressName { get; set; }
+        public string Attention { get; set; }
+        public string City { get; set; }
+        public string CompanyName { get; set; }
+        public string Email { get; set; }
+        public string FirstName { get; set; }
+        public string LastName { get; set; }
+        public string Line1 { get; set; }
+        public string Line2 { get; set; }
+        public string MobileNumber { get; set; }
+        public string PhoneNumber { get; set; }
+        public string PostalCode { get; set; }
+        public string State { get; set; }
+    }
+}
