@@ -13,7 +13,6 @@ using ZenvaLix.Infrastructure.Logging;
 using ZenvaLix.Search.RavenDB;
 using ZenvaLix.Sitecore.Documents;
 using ZenvaLix.Sitecore.Extensions;
-using ZenvaLix.Sitecore.Logging;
 using ZenvaLix.Sitecore.SitecoreDataProvider;
 
 namespace ZenvaLix.Sitecore.Raven

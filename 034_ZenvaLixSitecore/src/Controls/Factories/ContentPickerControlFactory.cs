@@ -11,7 +11,7 @@ namespace ZenvaLix.Sitecore.Controls.Factories
     /// <summary>
     /// ContentPickerControlFactory
     /// </summary>
-    public class ContentPickerControlFactory : AbstractSitecoreControlFactory, IControlFactory
+    public class ContentPickerControlFactory : AbstractSitecoreControlFactory, IControlFactory, IEnumerable<DataTypeDefinition>
     {
         /// <summary>
         /// One definition per factory instance; Supports and the enumerator both compare against or

@@ -10,7 +10,7 @@ namespace ZenvaLix.Sitecore.Controls.Factories
     /// <summary>
     /// DataTypeControlFactory
     /// </summary>
-    public class DataTypeControlFactory : IControlFactory
+    public class DataTypeControlFactory : IControlFactory, IEnumerable<DataTypeDefinition>
     {
         /// <summary>
         /// Supportses the specified data type.

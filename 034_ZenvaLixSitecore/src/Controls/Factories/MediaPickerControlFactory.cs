@@ -11,7 +11,7 @@ namespace ZenvaLix.Sitecore.Controls.Factories
     /// <summary>
     /// MediaPickerControlFactory
     /// </summary>
-    public class MediaPickerControlFactory : AbstractSitecoreControlFactory, IControlFactory
+    public class MediaPickerControlFactory : AbstractSitecoreControlFactory, IControlFactory, IEnumerable<DataTypeDefinition>
     {
         /// <summary>
         /// Held as the base DataTypeDefinition type; the single definition returned by the

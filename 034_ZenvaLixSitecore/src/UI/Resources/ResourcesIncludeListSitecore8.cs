@@ -27,7 +27,7 @@ namespace ZenvaLix.Sitecore.UI.Resources
     public class ResourcesIncludeListSitecore8 : Control, IResourcesIncludeList
     {
         // Returns this instance so its attributes register when the caller adds it to the page.
-        public Control GetControl()
+        public virtual Control GetControl()
         {
             return this;
         }

@@ -12,7 +12,7 @@ namespace ZenvaLix.Sitecore.UI.Resources
     [ClientDependency(ClientDependencyType.Css, "css/Sitecore8/bootstrap.min.css", "ZenvaLix")]
     public class ResourcesIncludeListSitecore8Shell : Control, IResourcesIncludeList
     {
-        public Control GetControl()
+        public virtual Control GetControl()
         {
             return this;
         }
