@@ -190,6 +190,20 @@ namespace ZenvaLix
                 public static readonly string ProductCatalogGroup = "cart.png";
                 public static readonly string ProductCatalog = "layout.png";
                 public static readonly string Category = "report.png";
+                public static readonly string ProductCatalogSearch = "settingsScript.gif";
+            }
+
+            /// <summary>
+            /// The type part of a tree node's key ("Search_12"), and the Admin resource key of its text.
+            /// </summary>
+            public static class Identifiers
+            {
+                public const string ProductCatalogSearch = "Search";
+            }
+
+            public static class Resources
+            {
+                public const string ProductCatalogSearch = "menu_order_search";
             }
 
             /// <summary>

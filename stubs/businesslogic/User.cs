@@ -9,7 +9,7 @@ using System.Web;
 namespace umbraco.BusinessLogic
 {
     /// <summary>A back-office section.</summary>
-    public class Application
+    public partial class Application
     {
         public Application(string name, string alias, string icon)
         {
@@ -29,7 +29,8 @@ namespace umbraco.BusinessLogic
     {
         private static readonly List<UserType> _userTypes = new List<UserType>
         {
-            new UserType(1, "admin", "Administrators")
+            new UserType(1, "admin", "Administrators"),
+            new UserType(2, "editor", "Editors")
         };
 
         public UserType(int id, string alias, string name)
@@ -45,7 +46,7 @@ namespace umbraco.BusinessLogic
 
         public string Name { get; private set; }
 
-        public static IEnumerable<UserType> GetAllUserTypes()
+        public static List<UserType> GetAllUserTypes()
         {
             return _userTypes.ToList();
         }
@@ -57,7 +58,7 @@ namespace umbraco.BusinessLogic
         }
     }
 
-    public class User
+    public partial class User
     {
         private static readonly List<User> _users = new List<User>
         {
@@ -80,6 +81,18 @@ namespace umbraco.BusinessLogic
                     new Application("Members", "member", "users"),
                     new Application("zenvaLix", "zenvaLix", "zenvaLix.gif")
                 }
+            },
+            // A back-office user who is no administrator: ZenvaLix's access rights (its roles) decide what this user sees.
+            new User
+            {
+                Id = 1,
+                LoginName = "editor",
+                Name = "Editor",
+                Language = "en",
+                StartNodeId = -1,
+                StartMediaId = -1,
+                UserType = UserType.GetAllUserTypes().First(x => x.Alias == "editor"),
+                Applications = new[] { new Application("zenvaLix", "zenvaLix", "zenvaLix.gif") }
             }
         };
 

@@ -6,7 +6,7 @@ using System.Linq;
 
 namespace umbraco.cms.businesslogic.language
 {
-    public class Language
+    public partial class Language
     {
         private static readonly List<Language> _languages = new List<Language>
         {

@@ -57,7 +57,7 @@ namespace umbraco.cms.businesslogic.member
         }
     }
 
-    public class Member
+    public partial class Member
     {
         private static readonly object _lock = new object();
         private static readonly List<Member> _members = new List<Member>();

@@ -17,10 +17,13 @@ namespace umbraco.interfaces
     }
 
     /// <summary>
-    /// The work behind the host's create and delete dialogs of a tree node. The stand-in host has no such dialogs, so
-    /// it calls none of its members.
+    /// The work behind the host's create and delete dialogs of a tree node: the stand-in host's delete call (umbraco's
+    /// LegacyAjaxCalls) names the node by ParentID and Alias and deletes it.
     /// </summary>
     public interface ITask
     {
+        int ParentID { get; set; }
+        string Alias { get; set; }
+        bool Delete();
     }
 }

@@ -9,7 +9,7 @@ using System.Web.UI;
 
 namespace umbraco.BasePages
 {
-    public class BasePage : Page
+    public partial class BasePage : Page
     {
         public enum speechBubbleIcon
         {

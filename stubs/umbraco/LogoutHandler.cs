@@ -25,6 +25,8 @@ namespace umbraco
 
             if (request.HttpMethod == "POST")
             {
+                // Reads the forms settings (Timeout): on Mono they are read only once something initializes them.
+                FormsAuthentication.Initialize();
                 var userName = request.Form["username"];
                 if (Membership.Providers[settings.Providers.DefaultBackOfficeUserProvider].ValidateUser(userName, request.Form["password"]))
                 {

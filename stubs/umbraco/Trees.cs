@@ -1,6 +1,6 @@
-// Stand-in for Umbraco 7's legacy trees (umbraco.cms.presentation.Trees; a CMS host, not rebuilt): the base of a tree
+// Stand-in for Umbraco 7's legacy trees, the trees of Umbraco 4/6 (umbraco.cms.presentation.Trees; a CMS host, not rebuilt): the base of a tree
 // that a section's back office shows, the nodes it renders and the address the back office asks for a node's children
-// (the tree request, served by TreeRequestHandler).
+// (the tree request, served by TreeRequestHandler; umbraco.uicontrols.TreeUrlGenerator).
 using System.Collections;
 using System.Collections.Generic;
 using System.Text;
@@ -112,6 +112,12 @@ namespace umbraco.cms.presentation.Trees
         public List<IAction> Menu { get; set; }
 
         public NodeStyle Style { get; private set; }
+
+        /// <summary>Shows the node dimmed (the older hosts' form of Style.DimNode).</summary>
+        public void DimNode()
+        {
+            Style.DimNode();
+        }
     }
 
     public class NodeStyle
@@ -124,6 +130,11 @@ namespace umbraco.cms.presentation.Trees
             Dimmed = true;
         }
     }
+}
+
+namespace umbraco.uicontrols
+{
+    using umbraco.cms.presentation.Trees;
 
     /// <summary>The address of a tree request.</summary>
     public class TreeUrlGenerator
@@ -150,8 +161,11 @@ namespace umbraco.cms.presentation.Trees
                 IsDialog.ToString().ToLowerInvariant(), DialogMode, HttpUtility.UrlEncode(App), HttpUtility.UrlEncode(NodeKey));
         }
     }
+}
 
-    public class TreeService : TreeUrlGenerator
+namespace umbraco.cms.presentation.Trees
+{
+    public class TreeService : umbraco.uicontrols.TreeUrlGenerator
     {
         public TreeService(int startNodeID, string treeType, bool showContextMenu, bool isDialog, TreeDialogModes dialogMode, string app, string nodeKey)
         {

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Web.UI.WebControls;
 using ZenvaLix.EntitiesV2;
-using ZenvaLix.Persistence;
 using ZenvaLix.Runtime;
 
 namespace ZenvaLix.Umbraco.Controls

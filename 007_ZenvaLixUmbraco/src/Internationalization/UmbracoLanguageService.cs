@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using umbraco.cms.businesslogic.language;
 using ZenvaLix.EntitiesV2;
-using ZenvaLix.Internationalization;
+using ZenvaLix.Infrastructure.Globalization;
 
 namespace ZenvaLix.Umbraco.Internationalization
 {
@@ -11,13 +11,13 @@ namespace ZenvaLix.Umbraco.Internationalization
     /// </summary>
     public class UmbracoLanguageService : ILanguageService
     {
-        public IList<ZenvaLix.EntitiesV2.Language> GetAllLanguages()
+        public IList<ZenvaLix.Infrastructure.Globalization.Language> GetAllLanguages()
         {
-            List<ZenvaLix.EntitiesV2.Language> languages = new List<ZenvaLix.EntitiesV2.Language>();
+            List<ZenvaLix.Infrastructure.Globalization.Language> languages = new List<ZenvaLix.Infrastructure.Globalization.Language>();
             // Result keeps Umbraco's order; if none are configured, an empty list is returned.
             foreach (var item in umbraco.cms.businesslogic.language.Language.getAll)
             {
-                ZenvaLix.EntitiesV2.Language ucLanguage = new ZenvaLix.EntitiesV2.Language(item.FriendlyName, item.CultureAlias);
+                ZenvaLix.Infrastructure.Globalization.Language ucLanguage = new ZenvaLix.Infrastructure.Globalization.Language(item.FriendlyName, item.CultureAlias);
                 languages.Add(ucLanguage);
             }
             return languages;

@@ -4,7 +4,6 @@ namespace ZenvaLix.Umbraco.Menu
     using System.Collections.Generic;
     using System.Linq;
     using System.Text;
-    using Resources;
     using umbraco.BusinessLogic.Actions;
     using umbraco.interfaces;
     using ZenvaLix.EntitiesV2;

@@ -1,6 +1,5 @@
 using System;
 using ZenvaLix.Catalog;
-using ZenvaLix.Queries;
 using ZenvaLix.Runtime;
 using ZenvaLix.Tree;
 using ZenvaLix.Tree.Impl;

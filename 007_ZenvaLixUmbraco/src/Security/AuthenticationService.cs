@@ -4,13 +4,10 @@ using umbraco.BasePages;
 using ZenvaLix.EntitiesV2;
 using ZenvaLix.EntitiesV2.Factories;
 using umbraco.cms.businesslogic.member;
-using ZenvaLix.MemberService;
 using umbraco.BusinessLogic;
 using System.Web.Security;
 using System.Web;
-using ZenvaLix.Queries;
 using ZenvaLix.Runtime;
-using ZenvaLix.EntitiesV2.Queries.MemberService;
 
 namespace ZenvaLix.Umbraco.Security
 {

@@ -2,14 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using ZenvaLix.EntitiesV2;
-using ZenvaLix.Queries.MemberService;
 using ZenvaLix.EntitiesV2.Factories;
 using ZenvaLix.Security;
-using ZenvaLix.EntitiesV2.Queries.MemberService;
 using ZenvaLix.Runtime;
-using ZenvaLix.Queries;
 using umbraco.BusinessLogic;
-using ZenvaLix.MemberService;
 using System.Web;
 using System.Web.Security;
 

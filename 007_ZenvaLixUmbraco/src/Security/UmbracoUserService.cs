@@ -5,8 +5,6 @@ using System.Linq;
 using ZenvaLix.Security;
 using ZenvaLix.Runtime;
 using ZenvaLix.EntitiesV2;
-using ZenvaLix.Queries;
-using ZenvaLix.Queries.Memberships;
 using ZenvaLix.Infrastructure.Environment;
 using System.Threading;
 using System.Security.Principal;

@@ -27,8 +27,13 @@ namespace ZenvaLix.Presentation.UI
 
 		public int ActiveTabId { get; set; }
 
+		/// <summary>
+		/// A section is named by its place in the group, the same on every request, so that the controls in it keep their
+		/// names when their form is posted back.
+		/// </summary>
 		public void AddSection(Section section)
 		{
+			section.ID = "section" + _sections.Count;
 			_sections.Add(section);
 			Controls.Add(section);
 		}

@@ -4,9 +4,9 @@ using ZenvaLix.Presentation.Web.Pages;
 namespace ZenvaLix.Presentation.Views.Analytics
 {
 	/// <summary>
-	/// The order analytics page: a tabbed, named section.
+	/// The order analytics page: a tabbed section (the BelvoTra report pages are such views too, without a name of their own).
 	/// </summary>
-	public interface IOrderAnalyticsView : IView, ITabView, ISection, INamedReadOnly
+	public interface IOrderAnalyticsView : IView, ITabView, ISection
 	{
 	}
 }

@@ -130,7 +130,7 @@ namespace ZenvaLix.Presentation.Web.Pages
             ShowFeedback(true, headerResourceName, bodyResourceTemplate, entityMessage);
 	    }
         
-        protected void ShowFeedback(bool ok, string headerResourceName, string bodyResourceTemplate, params string[] entityMessage)
+        protected void ShowFeedback(bool ok, string headerResourceName, string bodyResourceTemplate = null, params string[] entityMessage)
         {
             // Local resources must exist: a missing header resource throws on ToString. The body
             // template is filled with entityMessage through string.Format.

@@ -30,6 +30,7 @@ namespace ZenvaLix.Presentation.Web.Umbraco
             _presenter = ObjectFactory.Instance.Resolve<TPresenter>();
             _presenter.InjectView(ViewToInject);
             _presenter.WireEvents();
+            _presenter.HydrateView();
 
             //For Unit testings when ObjectFactory and the rest is mocked/Unit-tested
             bool inUmbracoContext;

@@ -10,7 +10,6 @@ using ZenvaLix.Infrastructure;
 using ZenvaLix.Infrastructure.Configuration;
 using ZenvaLix.Infrastructure.Globalization;
 using ZenvaLix.Pipelines;
-using ZenvaLix.Presentation.Configuration;
 using ZenvaLix.Presentation.UI;
 using ZenvaLix.Security;
 using ZenvaLix.Security.Default;

@@ -17,7 +17,7 @@ namespace ZenvaLix.Web.UI.Catalog
 	using UI;
     using CategoryDefinition = EntitiesV2.Definition;
 
-	public partial class EditCategory : EnsuredPresentedPage<EditCategoryPresenter, IEditCategoryView>, IEditCategoryView
+	public partial class EditCategory : EnsuredPresentedPage<EditCategoryPresenter, IEditCategoryView>, IEditCategoryView, INamed
 	{
 		protected void Page_Load(object sender, EventArgs e)
 		{

@@ -9,6 +9,7 @@ using ZenvaLix.Infrastructure;
 using ZenvaLix.Presentation;
 using ZenvaLix.Presentation.Views.Catalog;
 using ZenvaLix.Presentation.Web.Controls;
+using ZenvaLix.Presentation.Web.Controls.Extensions;
 using ZenvaLix.Web.UI.Controls;
 
 namespace ZenvaLix.Web.UI.Catalog

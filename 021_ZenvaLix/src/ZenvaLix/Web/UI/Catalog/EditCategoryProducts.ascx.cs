@@ -6,7 +6,7 @@ using System.Web.UI.WebControls;
 using ZenvaLix.EntitiesV2;
 using ZenvaLix.EntitiesV2.Queries.Catalog;
 using ZenvaLix.Infrastructure;
-using ZenvaLix.Presentation.Resources;
+using static ZenvaLix.Presentation.Resources;
 using ZenvaLix.Presentation.Views.Catalog;
 using ZenvaLix.Presentation.Web;
 using ZenvaLix.Presentation.Web.Controls;

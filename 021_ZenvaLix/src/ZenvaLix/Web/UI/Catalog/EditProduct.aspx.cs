@@ -12,14 +12,13 @@ using ZenvaLix.Presentation.UI;
 using ZenvaLix.Presentation.Views;
 using ZenvaLix.Presentation.Views.Catalog;
 using ZenvaLix.Presentation.Web;
-using ZenvaLix.Presentation.Web.Extensions;
 using ZenvaLix.Presentation.Web.Pages;
 using ZenvaLix.Security;
 using ZenvaLix.Security.Default;
 
 namespace ZenvaLix.Web.UI.Catalog
 {
-    public partial class EditProduct : EnsuredPresentedPage<EditProductPresenter, IEditProductView>, IEditProductView
+    public partial class EditProduct : EnsuredPresentedPage<EditProductPresenter, IEditProductView>, IEditProductView, ITabView, INamed
     {
         #region Page events
 

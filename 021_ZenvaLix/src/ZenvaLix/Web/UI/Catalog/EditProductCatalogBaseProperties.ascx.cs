@@ -11,7 +11,6 @@ using ZenvaLix.Presentation.Views.Catalog;
 using ZenvaLix.Presentation.Web;
 using ZenvaLix.Presentation.Web.Controls;
 using ZenvaLix.Presentation.Web.Pages;
-using ZenvaLix.Web.UI.Analytics;
 using ZenvaLix.Web.UI.Controls;
 using ZenvaLix.Web.UI.ZenvaLix.Controls;
 using ControlsPropertyList = ZenvaLix.Web.UI.Controls.PropertyList;

@@ -15,11 +15,11 @@ namespace ZenvaLix.Web.UI.Catalog
     /// Edit page for a store; it is its own presenter view and raises Saving, Save and Saved around
     /// each save so the presenter and this page can act at each stage.
     /// </summary>
-    public class EditProductCatalogGroup : EnsuredPresentedPage<ZenvaLix.Presentation.Presenters.Catalog.EditProductCatalogGroupPresenter, ZenvaLix.Presentation.Views.Catalog.IEditProductCatalogGroupView>, ZenvaLix.Presentation.Views.Catalog.IEditProductCatalogGroupView, ITabView, ISection, INamed
+    public class EditProductCatalogGroup : EnsuredPresentedPage<global::ZenvaLix.Presentation.Presenters.Catalog.EditProductCatalogGroupPresenter, global::ZenvaLix.Presentation.Views.Catalog.IEditProductCatalogGroupView>, global::ZenvaLix.Presentation.Views.Catalog.IEditProductCatalogGroupView, ITabView, ISection, INamed
     {
-        public  event EventHandler<ZenvaLix.Presentation.Views.Catalog.EntityCommandEventArgs<ZenvaLix.EntitiesV2.ProductCatalogGroup>> Saving;
-        public  event EventHandler<ZenvaLix.Presentation.Views.Catalog.EntityCommandEventArgs<ZenvaLix.EntitiesV2.ProductCatalogGroup>> Save;
-        public  event EventHandler<ZenvaLix.Presentation.Views.Catalog.EntityCommandEventArgs<ZenvaLix.EntitiesV2.ProductCatalogGroup>> Saved;
+        public  event EventHandler<global::ZenvaLix.Presentation.Views.Catalog.EntityCommandEventArgs<global::ZenvaLix.EntitiesV2.ProductCatalogGroup>> Saving;
+        public  event EventHandler<global::ZenvaLix.Presentation.Views.Catalog.EntityCommandEventArgs<global::ZenvaLix.EntitiesV2.ProductCatalogGroup>> Save;
+        public  event EventHandler<global::ZenvaLix.Presentation.Views.Catalog.EntityCommandEventArgs<global::ZenvaLix.EntitiesV2.ProductCatalogGroup>> Saved;
         protected void Page_Load( object sender, EventArgs e )
         {
             // Handlers are attached on every load, because event subscriptions are not kept across
@@ -27,12 +27,12 @@ namespace ZenvaLix.Web.UI.Catalog
             Saving += EditProductCatalogGroup_Saving;
             Saved += EditProductCatalogGroup_Saved;
         }
-        void EditProductCatalogGroup_Saved( object sender, ZenvaLix.Presentation.Views.Catalog.EntityCommandEventArgs<ZenvaLix.EntitiesV2.ProductCatalogGroup> e )
+        void EditProductCatalogGroup_Saved( object sender, global::ZenvaLix.Presentation.Views.Catalog.EntityCommandEventArgs<global::ZenvaLix.EntitiesV2.ProductCatalogGroup> e )
         {
         }
 
-        public ZenvaLix.EntitiesV2.ProductCatalogGroup ProductCatalogGroup { get; set; }
-        public IList<ZenvaLix.Content.Domain> Domains { get; set; }
+        public global::ZenvaLix.EntitiesV2.ProductCatalogGroup ProductCatalogGroup { get; set; }
+        public IList<global::ZenvaLix.Content.Domain> Domains { get; set; }
         public IList<Currency> Currencies { get; set; }
         public IList<EmailProfile> EmailProfiles { get; set; }
         public IList<ProductReview> ProductReviewsRequiringAttention { get; set; }
@@ -48,7 +48,7 @@ namespace ZenvaLix.Web.UI.Catalog
         public bool IsNew { get { return global::ZenvaLix.Presentation.Web.QueryString.Common.IsNew; } }
         public IList<string> PropertiesToBlackList { get; set; }
 
-        protected override ZenvaLix.Presentation.Views.Catalog.IEditProductCatalogGroupView ViewToInject
+        protected override global::ZenvaLix.Presentation.Views.Catalog.IEditProductCatalogGroupView ViewToInject
         {
             get
             {
@@ -81,25 +81,25 @@ namespace ZenvaLix.Web.UI.Catalog
 
             // Order matters: Saving copies the typed name onto the entity, Save persists it, and
             // only then are feedback shown and Saved raised with the stored name.
-            OnSaving(new ZenvaLix.Presentation.Views.Catalog.EntityCommandEventArgs<ZenvaLix.EntitiesV2.ProductCatalogGroup>(ProductCatalogGroup));
-            OnSave(new ZenvaLix.Presentation.Views.Catalog.EntityCommandEventArgs<ZenvaLix.EntitiesV2.ProductCatalogGroup>(ProductCatalogGroup));
+            OnSaving(new global::ZenvaLix.Presentation.Views.Catalog.EntityCommandEventArgs<global::ZenvaLix.EntitiesV2.ProductCatalogGroup>(ProductCatalogGroup));
+            OnSave(new global::ZenvaLix.Presentation.Views.Catalog.EntityCommandEventArgs<global::ZenvaLix.EntitiesV2.ProductCatalogGroup>(ProductCatalogGroup));
             ShowFeedback("ProductCatalogGroupSavedHeader", "ProductCatalogGroupSavedBody", ProductCatalogGroup.Name);
-            OnSaved(new ZenvaLix.Presentation.Views.Catalog.EntityCommandEventArgs<ZenvaLix.EntitiesV2.ProductCatalogGroup>(ProductCatalogGroup));
+            OnSaved(new global::ZenvaLix.Presentation.Views.Catalog.EntityCommandEventArgs<global::ZenvaLix.EntitiesV2.ProductCatalogGroup>(ProductCatalogGroup));
             // Reloads the page state from the saved entity so the form shows what was persisted.
             Refresh(ProductCatalogGroup);
         }
 
-        private void OnSaving(ZenvaLix.Presentation.Views.Catalog.EntityCommandEventArgs<ZenvaLix.EntitiesV2.ProductCatalogGroup> e)
+        private void OnSaving(global::ZenvaLix.Presentation.Views.Catalog.EntityCommandEventArgs<global::ZenvaLix.EntitiesV2.ProductCatalogGroup> e)
         {
             if (Saving != null) { this.Saving(this, e); }
         }
 
-        private void OnSave(ZenvaLix.Presentation.Views.Catalog.EntityCommandEventArgs<ZenvaLix.EntitiesV2.ProductCatalogGroup> e)
+        private void OnSave(global::ZenvaLix.Presentation.Views.Catalog.EntityCommandEventArgs<global::ZenvaLix.EntitiesV2.ProductCatalogGroup> e)
         {
             if (Save != null) { this.Save(this, e); }
         }
 
-        private void OnSaved(ZenvaLix.Presentation.Views.Catalog.EntityCommandEventArgs<ZenvaLix.EntitiesV2.ProductCatalogGroup> e)
+        private void OnSaved(global::ZenvaLix.Presentation.Views.Catalog.EntityCommandEventArgs<global::ZenvaLix.EntitiesV2.ProductCatalogGroup> e)
         {
             if (Saved != null) { this.Saved(this, e); }
         }
@@ -139,7 +139,7 @@ namespace ZenvaLix.Web.UI.Catalog
             }
         }
 
-        void EditProductCatalogGroup_Saving( object sender, ZenvaLix.Presentation.Views.Catalog.EntityCommandEventArgs<ZenvaLix.EntitiesV2.ProductCatalogGroup> e )
+        void EditProductCatalogGroup_Saving( object sender, global::ZenvaLix.Presentation.Views.Catalog.EntityCommandEventArgs<global::ZenvaLix.EntitiesV2.ProductCatalogGroup> e )
         {
             // The name comes from the section group rather than a text box on this page, so the
             // tab view must be a SectionGroup.

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using ZenvaLix.EntitiesV2;
 using ZenvaLix.Infrastructure;
-using ZenvaLix.Presentation.Resources;
+using static ZenvaLix.Presentation.Resources;
 using ZenvaLix.Presentation.Views.Catalog;
 using ZenvaLix.Presentation.Web;
 using ZenvaLix.Presentation.Web.Controls;

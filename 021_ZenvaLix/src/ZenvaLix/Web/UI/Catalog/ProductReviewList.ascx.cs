@@ -133,7 +133,7 @@ namespace ZenvaLix.Web.UI.Catalog
                     imageClass = "";
                 }
             }
-            if (classStatusName == ProductReviewStatusCode.New.ToString() || classStatusName == ProductReviewStatusCode.Reported.ToString())
+            if (classStatusName == ProductReviewStatusCode.New.ToString() || classStatusName == ProductReviewStatusCode.ReportedAsAbuse.ToString())
             {
                 if (action == "Approve")
                 {
@@ -155,7 +155,7 @@ namespace ZenvaLix.Web.UI.Catalog
         protected string SetImageSrc(string imageStatusName, string action)
         {
             string path = "";
-            if (imageStatusName == ProductReviewStatusCode.New.ToString() || imageStatusName == ProductReviewStatusCode.Reported.ToString())
+            if (imageStatusName == ProductReviewStatusCode.New.ToString() || imageStatusName == ProductReviewStatusCode.ReportedAsAbuse.ToString())
             {
                 if (action == "Approve")
                 {
@@ -343,7 +343,7 @@ namespace ZenvaLix.Web.UI.Catalog
             {
                 // Compares the status name as a string with the enum names.
                 return productReview.Comments.Where(x => x.ProductReviewStatus.Name == ProductReviewStatusCode.New.ToString() ||
-                    x.ProductReviewStatus.Name == ProductReviewStatusCode.Reported.ToString());
+                    x.ProductReviewStatus.Name == ProductReviewStatusCode.ReportedAsAbuse.ToString());
             }
             else
             {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Web.UI;
 using ZenvaLix.EntitiesV2;
-using ZenvaLix.EntitiesV2.Extensions.Catalog;
 using ZenvaLix.Extensions;
 using ZenvaLix.Presentation.Views.Catalog;
 using ZenvaLix.Presentation.Web.Pages;

@@ -7,7 +7,7 @@ using ZenvaLix.EntitiesV2;
 using ZenvaLix.Pipelines;
 using ZenvaLix.Infrastructure;
 using ZenvaLix.Presentation.Web.Controls;
-using ZenvaLix.Presentation.Web.QueryString;
+using static ZenvaLix.Presentation.Web.QueryString;
 using ZenvaLix.Security;
 using ZenvaLix.Security.Default;
 using ZenvaLix.Presentation.Web.Pages;
@@ -164,7 +164,7 @@ namespace ZenvaLix.Web.UI.Catalog.Dialogs
         /// <summary>
         /// Adds the relation to the entity only. The caller is responsible for saving "from".
         /// </summary>
-        void CreateProductRelationInternal(ZenvaLix.EntitiesV2.Product from, ZenvaLix.EntitiesV2.Product to, ProductRelationType productRelationType)
+        void CreateProductRelationInternal(global::ZenvaLix.EntitiesV2.Product from, global::ZenvaLix.EntitiesV2.Product to, ProductRelationType productRelationType)
         {
             var productRelation = new ProductRelation
             {
@@ -245,10 +245,10 @@ namespace ZenvaLix.Web.UI.Catalog.Dialogs
 
         private bool UserIsAllowToAddRelations()
         {
-            var securityService = ObjectFactory.Instance.Resolve<ZenvaLix.Security.ISecurityService>();
+            var securityService = ObjectFactory.Instance.Resolve<global::ZenvaLix.Security.ISecurityService>();
             // The permission is scoped to the catalog of the parent category taken from the query
             // string. Without that category the method throws rather than denying.
-            var currentCatalog = Category.Get(ZenvaLix.Presentation.Web.QueryString.Catalog.ParentCategoryId);            
+            var currentCatalog = Category.Get(global::ZenvaLix.Presentation.Web.QueryString.Catalog.ParentCategoryId);            
             if (currentCatalog == null)
             {
                 throw new InvalidOperationException(

@@ -9,7 +9,7 @@ using ZenvaLix.Infrastructure;
 using ZenvaLix.Presentation.Views.Catalog;
 using ZenvaLix.Presentation.Web.Controls;
 using ZenvaLix.Presentation.Web.Pages;
-using ZenvaLix.Presentation.Web.QueryString;
+using static ZenvaLix.Presentation.Web.QueryString;
 using ZenvaLix.Security;
 using ZenvaLix.Security.Default;
 using ZenvaLix.Pipelines;
@@ -42,7 +42,7 @@ namespace ZenvaLix.Web.UI.Catalog.Dialogs
             }
         }
 
-        public int ParentCategoryId { get { return ZenvaLix.Presentation.Web.QueryString.Catalog.ParentCategoryId; } }
+        public int ParentCategoryId { get { return global::ZenvaLix.Presentation.Web.QueryString.Catalog.ParentCategoryId; } }
 
         /// <summary>
         /// These dialogs edit existing products only, so IsNew is always false.

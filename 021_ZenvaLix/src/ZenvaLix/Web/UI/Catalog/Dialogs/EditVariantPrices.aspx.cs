@@ -9,8 +9,9 @@ using ZenvaLix.Infrastructure;
 using ZenvaLix.Presentation.Views.Catalog;
 using ZenvaLix.Presentation.Web.Controls;
 using ZenvaLix.Presentation.Web.Pages;
-using ZenvaLix.Presentation.Web.QueryString;
+using static ZenvaLix.Presentation.Web.QueryString;
 using ZenvaLix.Security;
+using ZenvaLix.Security.Default;
 namespace ZenvaLix.Web.UI.Catalog.Dialogs
 {
 
@@ -51,7 +52,7 @@ namespace ZenvaLix.Web.UI.Catalog.Dialogs
             }
         }
 
-        public int ParentCategoryId { get { return ZenvaLix.Presentation.Web.QueryString.Catalog.ParentCategoryId; } }
+        public int ParentCategoryId { get { return global::ZenvaLix.Presentation.Web.QueryString.Catalog.ParentCategoryId; } }
 
         public bool IsNew { get { return false; } }
 

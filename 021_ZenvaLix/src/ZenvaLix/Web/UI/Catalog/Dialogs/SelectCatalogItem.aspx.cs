@@ -13,6 +13,7 @@ namespace ZenvaLix.Web.UI.Catalog.Dialogs
         Category,
         Product,
         ProductVariant,
-        Sellable
+        Sellable,
+        None
     }
 }

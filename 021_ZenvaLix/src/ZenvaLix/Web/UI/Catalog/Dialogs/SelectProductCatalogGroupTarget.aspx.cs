@@ -56,7 +56,7 @@ namespace ZenvaLix.Web.UI.Catalog.Dialogs
 
             var productCatalogGroupView =
 				ObjectFactory.Instance.Resolve<IRepository<ProductCatalogGroupView>>()
-                .Select(new ZenvaLix.EntitiesV2.Queries.Catalog.ProductCatalogGroupViewByProductCatalogGroupIdsQuery(new[] { productCatalogGroupId }))
+                .Select(new global::ZenvaLix.EntitiesV2.Queries.Catalog.ProductCatalogGroupViewByProductCatalogGroupIdsQuery(new[] { productCatalogGroupId }))
                 .FirstOrDefault();
             
             int targetId;

@@ -13,7 +13,7 @@ using ZenvaLix.Security;
 using ZenvaLix.Security.Default;
 using Convert = System.Convert;
 
-namespace ZenvaLix.Web.UI.Catalog.EditProduct
+namespace ZenvaLix.Web.UI.Catalog
 {
     /// <summary>
     /// Category picker for a product; non-admins see and change only categories in catalogs they
@@ -43,7 +43,7 @@ namespace ZenvaLix.Web.UI.Catalog.EditProduct
         private void SetupCategoriesPicker()
         {
             CategoriesPlaceHolder.Controls.Clear();
-            CategoriesPlaceHolder.Controls.Add(new ZenvaLixMultiPicker("catalogs", PreSelectedValues()));
+            CategoriesPlaceHolder.Controls.Add(new ZenvaLixMultiPicker("catalogs", PreSelectedValues(), TreeSection.Catalog, PickerType.ProductCategory));
         }
         
         private List<string> PreSelectedValues()
@@ -115,7 +115,7 @@ namespace ZenvaLix.Web.UI.Catalog.EditProduct
                     var category = categories.First(x => x.CategoryId == categoryId);
 
                     if (UserCannotAddCategory(catalogsAllowed, category, isAdministrator)) continue;
-                    category.AddProduct(product);
+                    category.AddProduct(product, int.MaxValue);
                 }
                 
         }

@@ -10,12 +10,12 @@ using ZenvaLix.Presentation.Views.Catalog;
 using ZenvaLix.Presentation.Web.Controls;
 using ZenvaLix.Presentation.Web.Controls.Extensions;
 using ZenvaLix.Presentation.Web.Pages;
-using ZenvaLix.Presentation.Web.QueryString;
+using static ZenvaLix.Presentation.Web.QueryString;
 using ZenvaLix.Security;
 using ZenvaLix.Security.Default;
 using ZenvaLix.Web.UI.Controls;
 
-namespace ZenvaLix.Web.UI.Catalog.EditProduct
+namespace ZenvaLix.Web.UI.Catalog
 {
 
     /// <summary>
@@ -87,7 +87,7 @@ namespace ZenvaLix.Web.UI.Catalog.EditProduct
 
         protected virtual void AddPropertiesToPanel()
         {
-            var propertyList = new ZenvaLix.Web.UI.Controls.PropertyList();
+            var propertyList = new global::ZenvaLix.Web.UI.Controls.PropertyList();
 
             propertyList.Properties = GetEditorFields(View.Product.IsVariant).ToList();
             propertyList.ID = "PropertyList";
@@ -112,7 +112,7 @@ namespace ZenvaLix.Web.UI.Catalog.EditProduct
                 // new.
                 ProductDescription.Product = e.Entity;
 
-                ((FindControl("PropertyList") as ZenvaLix.Web.UI.Controls.PropertyList)).UpdateProperties();
+                ((FindControl("PropertyList") as global::ZenvaLix.Web.UI.Controls.PropertyList)).UpdateProperties();
             }
         }
         

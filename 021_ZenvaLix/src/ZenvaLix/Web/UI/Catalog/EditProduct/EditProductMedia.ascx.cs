@@ -9,7 +9,7 @@ using ZenvaLix.Presentation.Web.Controls.Extensions;
 using ZenvaLix.Web.UI.Controls;
 using System.Collections.Generic;
 
-namespace ZenvaLix.Web.UI.Catalog.EditProduct
+namespace ZenvaLix.Web.UI.Catalog
 {
 
 
@@ -33,7 +33,7 @@ namespace ZenvaLix.Web.UI.Catalog.EditProduct
 
         private void LoadPropertiesPanel()
         {
-            var propertyList = new ZenvaLix.Web.UI.Controls.PropertyList();
+            var propertyList = new global::ZenvaLix.Web.UI.Controls.PropertyList();
 
             propertyList.Properties = GetEditorFields().ToList();
             propertyList.ID = "PropertyList";
@@ -80,7 +80,7 @@ namespace ZenvaLix.Web.UI.Catalog.EditProduct
 
                 var thumbnailImageinfo = ControlFactory.GetValue(ThumbnailPicker.FindControl("ThumbnailImage")).ToString();
                 e.Entity.ThumbnailImageMediaId = thumbnailImageinfo;
-                (FindControl("PropertyList") as ZenvaLix.Web.UI.Controls.PropertyList).UpdateProperties();
+                (FindControl("PropertyList") as global::ZenvaLix.Web.UI.Controls.PropertyList).UpdateProperties();
                 // Pickers are rebuilt with the values just set so the page shows the chosen images
                 // after saving.
                 Update(e.Entity.ThumbnailImageMediaId, e.Entity.PrimaryImageMediaId);

@@ -4,7 +4,7 @@ using ZenvaLix.Infrastructure;
 using ZenvaLix.Presentation.UI;
 using ZenvaLix.Presentation.Web;
 using ZenvaLix.Presentation.Web.Pages;
-using ZenvaLix.Presentation.Web.QueryString;
+using static ZenvaLix.Presentation.Web.QueryString;
 using ZenvaLix.Security;
 using ZenvaLix.Security.Default;
 

@@ -3,7 +3,7 @@ using ZenvaLix.EntitiesV2;
 using ZenvaLix.Presentation.Web;
 using ZenvaLix.Presentation.Web.Controls;
 using ZenvaLix.Presentation.Web.Pages;
-using ZenvaLix.Presentation.Web.QueryString;
+using static ZenvaLix.Presentation.Web.QueryString;
 
 namespace ZenvaLix.Web.UI.ZenvaLix.Catalog.Dialogs
 {

@@ -14,7 +14,7 @@ using ZenvaLix.Presentation.UI;
 using ZenvaLix.Presentation.Web;
 using ZenvaLix.Presentation.Web.Controls;
 using ZenvaLix.Presentation.Web.Pages;
-using ZenvaLix.Presentation.Web.QueryString;
+using static ZenvaLix.Presentation.Web.QueryString;
 using ZenvaLix.Security;
 using ZenvaLix.Security.Default;
 

@@ -1,0 +1,6 @@
+<%@ Page Language="C#" MasterPageFile="../../MasterPages/Dialog.master" Inherits="ZenvaLix.Web.UI.Catalog.Dialogs.SelectProductTarget" %>
+<asp:Content ContentPlaceHolderID="ContentArea" runat="server">
+    <asp:Localize ID="Localize5" runat="server" Text="Products" />
+    <asp:PlaceHolder ID="ProductsSelector" runat="server" />
+    <asp:Button ID="SaveButton" runat="server" OnClick="SaveButton_Clicked" />
+</asp:Content>

@@ -1,0 +1,1 @@
+CreateProductRelation.aspx

@@ -1,0 +1,1 @@
+EditVariantDescription.aspx

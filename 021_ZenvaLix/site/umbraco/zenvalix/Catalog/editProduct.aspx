@@ -1,0 +1,1 @@
+EditProduct.aspx

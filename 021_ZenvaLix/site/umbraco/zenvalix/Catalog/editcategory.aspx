@@ -1,0 +1,1 @@
+EditCategory.aspx

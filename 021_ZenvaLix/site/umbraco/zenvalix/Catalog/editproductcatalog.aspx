@@ -1,0 +1,1 @@
+EditProductCatalog.aspx

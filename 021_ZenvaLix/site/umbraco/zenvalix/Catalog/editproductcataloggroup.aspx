@@ -1,0 +1,1 @@
+EditProductCatalogGroup.aspx

@@ -1,0 +1,1 @@
+SearchProduct.aspx
