@@ -1149,6 +1149,14 @@ CREATE TABLE zenvaLix_SystemVersion (
     PRIMARY KEY (SchemaVersion)
 );
 
+-- The host's grants of its back-office sections to its users, in the host's database that ZenvaLix shares; the Umbraco 7
+-- installer's undo of the section (019 AddApplicationCustom) revokes the section's grants here.
+CREATE TABLE umbracoUser2app (
+    [user] INT NOT NULL,
+    app VARCHAR(50) NOT NULL,
+    PRIMARY KEY ([user], app)
+);
+
 CREATE TABLE zenvaLix_Target (
     TargetId INT NOT NULL AUTO_INCREMENT,
     EnabledForDisplay TINYINT(1),
@@ -1399,3 +1407,266 @@ INSERT INTO zenvaLix_PaymentStatus (PaymentStatusId, Name, Guid) VALUES
     (10000005, 'Refunded', UUID()),
     (10000008, 'Declined', UUID()),
     (10000009, 'Acquire failed', UUID());
+
+-- The product review statuses, by their codes (ProductReviewStatusCode) and the names the reviews look them up by.
+INSERT INTO zenvaLix_ProductReviewStatus (ProductReviewStatusId, Name, Deleted, Guid) VALUES
+    (1000, 'New', 0, UUID()),
+    (2000, 'Approved', 0, UUID()),
+    (3000, 'Unapproved', 0, UUID()),
+    (4000, 'ReportedAsAbuse', 0, UUID());
+
+-- The back office's pages (by the last two parts of their class names, e.g. storesstartpage_aspx) with the tab they open
+-- on, and their tabs: the control each tab loads, relative to the page, and the key of its title in the Tabs resource.
+INSERT INTO zenvaLix_AdminPage (FullName, ActiveTab, Guid) VALUES
+    ('startpage_aspx', 'StartPageWidgets.ascx', UUID()),
+    ('storesstartpage_aspx', 'StoresStartPageWidgets.ascx', UUID());
+INSERT INTO zenvaLix_AdminTab (VirtualPath, SortOrder, MultiLingual, ResouceKey, HasSaveButton, HasDeleteButton, Enabled, Guid, AdminPageId)
+    SELECT 'StartPageWidgets.ascx', 1, 0, 'Overview', 0, 0, 1, UUID(), AdminPageId FROM zenvaLix_AdminPage WHERE FullName = 'startpage_aspx';
+INSERT INTO zenvaLix_AdminTab (VirtualPath, SortOrder, MultiLingual, ResouceKey, HasSaveButton, HasDeleteButton, Enabled, Guid, AdminPageId)
+    SELECT 'StoresStartPageWidgets.ascx', 1, 0, 'Overview', 0, 0, 1, UUID(), AdminPageId FROM zenvaLix_AdminPage WHERE FullName = 'storesstartpage_aspx';
+
+-- The Catalog screens' pages and tabs (a multilingual tab is shown once for each language, titled by it).
+INSERT INTO zenvaLix_AdminPage (FullName, ActiveTab, Guid) VALUES
+    ('editproductcataloggroup_aspx', 'EditProductCatalogGroup.ascx', UUID()),
+    ('editproductcatalog_aspx', 'EditProductCatalogBaseProperties.ascx', UUID()),
+    ('editcategory_aspx', 'EditCategoryBaseProperties.ascx', UUID()),
+    ('editproduct_aspx', 'EditProductBaseProperties.ascx', UUID()),
+    ('searchproduct_aspx', 'SearchProducts.ascx', UUID()),
+    ('editvariantdescription_aspx', '../EditProductDescription.ascx', UUID());
+INSERT INTO zenvaLix_AdminTab (VirtualPath, SortOrder, MultiLingual, ResouceKey, HasSaveButton, HasDeleteButton, Enabled, Guid, AdminPageId)
+    SELECT t.VirtualPath, t.SortOrder, t.MultiLingual, t.ResouceKey, t.HasSaveButton, t.HasDeleteButton, 1, UUID(), p.AdminPageId
+    FROM zenvaLix_AdminPage p JOIN (
+        SELECT 'editproductcataloggroup_aspx' Page, 'EditProductCatalogGroup.ascx' VirtualPath, 1 SortOrder, 0 MultiLingual, 'Common' ResouceKey, 1 HasSaveButton, 0 HasDeleteButton
+        UNION ALL SELECT 'editproductcataloggroup_aspx', 'ProductCatalogGroupDescription.ascx', 2, 1, 'Content', 1, 0
+        UNION ALL SELECT 'editproductcataloggroup_aspx', 'EditProductReviewGroup.ascx', 3, 0, 'PendingReviews', 0, 0
+        UNION ALL SELECT 'editproductcatalog_aspx', 'EditProductCatalogBaseProperties.ascx', 1, 0, 'Common', 1, 0
+        UNION ALL SELECT 'editproductcatalog_aspx', 'EditProductCatalogDescription.ascx', 2, 1, 'Content', 1, 0
+        UNION ALL SELECT 'editproductcatalog_aspx', 'EditProductCatalogAccess.ascx', 3, 0, 'Access', 1, 0
+        UNION ALL SELECT 'editcategory_aspx', 'EditCategoryBaseProperties.ascx', 1, 0, 'Common', 1, 0
+        UNION ALL SELECT 'editcategory_aspx', 'EditCategoryDescription.ascx', 2, 1, 'Content', 1, 0
+        UNION ALL SELECT 'editcategory_aspx', 'EditCategoryMedia.ascx', 3, 0, 'Media', 1, 0
+        UNION ALL SELECT 'editcategory_aspx', 'EditCategoryProducts.ascx', 4, 0, 'Products', 0, 0
+        UNION ALL SELECT 'editproduct_aspx', 'EditProductBaseProperties.ascx', 1, 0, 'Common', 1, 1
+        UNION ALL SELECT 'editproduct_aspx', 'EditProductDescription.ascx', 2, 1, 'Content', 1, 0
+        UNION ALL SELECT 'editproduct_aspx', 'EditProductPricing.ascx', 3, 0, 'Pricing', 1, 0
+        UNION ALL SELECT 'editproduct_aspx', 'EditProductVariants.ascx', 4, 0, 'Variants', 1, 0
+        UNION ALL SELECT 'editproduct_aspx', 'EditProductRelations.ascx', 5, 0, 'Relations', 0, 0
+        UNION ALL SELECT 'editproduct_aspx', 'EditProductCatalogs.ascx', 6, 0, 'Catalogs', 1, 0
+        UNION ALL SELECT 'editproduct_aspx', 'EditProductMedia.ascx', 8, 0, 'Media', 1, 0
+        UNION ALL SELECT 'editproduct_aspx', 'EditProductReview.ascx', 9, 0, 'Reviews', 0, 0
+        UNION ALL SELECT 'searchproduct_aspx', 'SearchProducts.ascx', 1, 0, 'Search', 0, 0
+        UNION ALL SELECT 'editvariantdescription_aspx', '../EditProductDescription.ascx', 1, 1, 'Content', 1, 0
+    ) t ON t.Page = p.FullName;
+
+-- The Marketing and Orders screens' pages and tabs.
+INSERT INTO zenvaLix_AdminPage (FullName, ActiveTab, Guid) VALUES
+    ('marketingstartpage_aspx', 'MarketingStartPageWidgets.ascx', UUID()),
+    ('editcampaign_aspx', 'EditCampaignOverview.ascx', UUID()),
+    ('editcampaignitem_aspx', 'EditCampaignItemOverview.ascx', UUID()),
+    ('ordersstartpage_aspx', 'OrdersStartPageWidgets.ascx', UUID()),
+    ('search_aspx', 'SearchOrders.ascx', UUID()),
+    ('editorder_aspx', 'EditOrderOverview.ascx', UUID()),
+    ('viewordergroup_aspx', 'ViewOrderGroupOrders.ascx', UUID());
+INSERT INTO zenvaLix_AdminTab (VirtualPath, SortOrder, MultiLingual, ResouceKey, HasSaveButton, HasDeleteButton, Enabled, Guid, AdminPageId)
+    SELECT t.VirtualPath, t.SortOrder, t.MultiLingual, t.ResouceKey, t.HasSaveButton, t.HasDeleteButton, 1, UUID(), p.AdminPageId
+    FROM zenvaLix_AdminPage p JOIN (
+        SELECT 'marketingstartpage_aspx' Page, 'MarketingStartPageWidgets.ascx' VirtualPath, 1 SortOrder, 0 MultiLingual, 'Overview' ResouceKey, 0 HasSaveButton, 0 HasDeleteButton
+        UNION ALL SELECT 'editcampaign_aspx', 'EditCampaignOverview.ascx', 1, 0, 'Common', 1, 0
+        UNION ALL SELECT 'editcampaignitem_aspx', 'EditCampaignItemOverview.ascx', 1, 0, 'Common', 1, 0
+        UNION ALL SELECT 'editcampaignitem_aspx', 'EditCampaignItemAd.ascx', 2, 0, 'Ad', 1, 0
+        UNION ALL SELECT 'editcampaignitem_aspx', 'EditCampaignItemMultilingualAd.ascx', 3, 1, 'Ad', 1, 0
+        UNION ALL SELECT 'ordersstartpage_aspx', 'OrdersStartPageWidgets.ascx', 1, 0, 'Overview', 0, 0
+        UNION ALL SELECT 'search_aspx', 'SearchOrders.ascx', 1, 0, 'Search', 0, 0
+        UNION ALL SELECT 'editorder_aspx', 'EditOrderOverview.ascx', 1, 0, 'Overview', 1, 0
+        UNION ALL SELECT 'editorder_aspx', 'EditOrderDiscounts.ascx', 2, 0, 'Discounts', 1, 0
+        UNION ALL SELECT 'editorder_aspx', 'EditOrderShipments.ascx', 3, 0, 'Shipping', 1, 0
+        UNION ALL SELECT 'editorder_aspx', 'EditOrderPayments.ascx', 4, 0, 'Payments', 0, 0
+        UNION ALL SELECT 'editorder_aspx', 'EditOrderAudit.ascx', 5, 0, 'Audit', 0, 0
+        UNION ALL SELECT 'viewordergroup_aspx', 'ViewOrderGroupOrders.ascx', 1, 0, 'Overview', 0, 0
+    ) t ON t.Page = p.FullName;
+
+-- The targets and awards a promotion can hold, each with the control that edits it (relative to the campaign item page).
+INSERT INTO zenvaLix_EntityUi (Type, VirtualPathUi, SortOrder, Guid) VALUES
+    ('ZenvaLix.EntitiesV2.ProductTarget, ZenvaLix', 'Targets/ProductUi.ascx', 1, UUID()),
+    ('ZenvaLix.EntitiesV2.CategoryTarget, ZenvaLix', 'Targets/CategoryUi.ascx', 2, UUID()),
+    ('ZenvaLix.EntitiesV2.ProductCatalogTarget, ZenvaLix', 'Targets/ProductCatalogUi.ascx', 3, UUID()),
+    ('ZenvaLix.EntitiesV2.ProductCatalogGroupTarget, ZenvaLix', 'Targets/ProductCatalogGroupUi.ascx', 4, UUID()),
+    ('ZenvaLix.EntitiesV2.VoucherTarget, ZenvaLix', 'Targets/VoucherUi.ascx', 5, UUID()),
+    ('ZenvaLix.EntitiesV2.OrderAmountTarget, ZenvaLix', 'Targets/OrderAmountUi.ascx', 6, UUID()),
+    ('ZenvaLix.EntitiesV2.QuantityTarget, ZenvaLix', 'Targets/QuantityUi.ascx', 7, UUID()),
+    ('ZenvaLix.EntitiesV2.PriceGroupTarget, ZenvaLix', 'Targets/PriceGroupUi.ascx', 8, UUID()),
+    ('ZenvaLix.EntitiesV2.ShippingMethodsTarget, ZenvaLix', 'Targets/ShippingMethodsUi.ascx', 9, UUID()),
+    ('ZenvaLix.EntitiesV2.DynamicOrderPropertyTarget, ZenvaLix', 'Targets/DynamicOrderPropertyUi.ascx', 10, UUID()),
+    ('ZenvaLix.EntitiesV2.AmountOffOrderTotalAward, ZenvaLix', 'Awards/AmountOffOrderTotalUi.ascx', 11, UUID()),
+    ('ZenvaLix.EntitiesV2.AmountOffOrderLinesAward, ZenvaLix', 'Awards/AmountOffOrderLinesUi.ascx', 12, UUID()),
+    ('ZenvaLix.EntitiesV2.AmountOffUnitAward, ZenvaLix', 'Awards/AmountOffUnitUi.ascx', 13, UUID()),
+    ('ZenvaLix.EntitiesV2.PercentOffOrderTotalAward, ZenvaLix', 'Awards/PercentOffOrderTotalUi.ascx', 14, UUID()),
+    ('ZenvaLix.EntitiesV2.PercentOffOrderLinesAward, ZenvaLix', 'Awards/PercentOffOrderLinesUi.ascx', 15, UUID()),
+    ('ZenvaLix.EntitiesV2.PercentOffShippingTotalAward, ZenvaLix', 'Awards/PercentOffShippingTotalUi.ascx', 16, UUID()),
+    ('ZenvaLix.EntitiesV2.DiscountSpecificOrderLineAward, ZenvaLix', 'Awards/DiscountSpecificOrderLineUi.ascx', 17, UUID()),
+    ('ZenvaLix.EntitiesV2.FreeGiftAward, ZenvaLix', 'Awards/FreeGiftAwardUi.ascx', 18, UUID());
+INSERT INTO zenvaLix_EntityUiDescription (CultureCode, DisplayName, Guid, EntityUiId)
+    SELECT 'en-US', t.DisplayName, UUID(), e.EntityUiId
+    FROM zenvaLix_EntityUi e JOIN (
+        SELECT 'ProductUi' Ui, 'Product' DisplayName
+        UNION ALL SELECT 'CategoryUi', 'Category'
+        UNION ALL SELECT 'ProductCatalogUi', 'Catalog'
+        UNION ALL SELECT 'ProductCatalogGroupUi', 'Store'
+        UNION ALL SELECT 'VoucherUi', 'Voucher code'
+        UNION ALL SELECT 'OrderAmountUi', 'Order amount'
+        UNION ALL SELECT 'QuantityUi', 'Quantity'
+        UNION ALL SELECT 'PriceGroupUi', 'Price group'
+        UNION ALL SELECT 'ShippingMethodsUi', 'Shipping method'
+        UNION ALL SELECT 'DynamicOrderPropertyUi', 'Order property'
+        UNION ALL SELECT 'AmountOffOrderTotalUi', 'Amount off the order total'
+        UNION ALL SELECT 'AmountOffOrderLinesUi', 'Amount off order lines'
+        UNION ALL SELECT 'AmountOffUnitUi', 'Amount off unit'
+        UNION ALL SELECT 'PercentOffOrderTotalUi', 'Percent off the order total'
+        UNION ALL SELECT 'PercentOffOrderLinesUi', 'Percent off order lines'
+        UNION ALL SELECT 'PercentOffShippingTotalUi', 'Percent off shipping'
+        UNION ALL SELECT 'DiscountSpecificOrderLineUi', 'Discount on a product'
+        UNION ALL SELECT 'FreeGiftAwardUi', 'Free gift'
+    ) t ON e.VirtualPathUi LIKE CONCAT('%/', t.Ui, '.ascx');
+
+-- Campaign items take their properties from a campaign item definition (Constants.Definitions.DefinitionTypes.CampaignItem).
+INSERT INTO zenvaLix_DefinitionType (DefinitionTypeId, Name, SortOrder, Deleted, Guid) VALUES (2, 'Campaign Item Definitions', 2, 0, UUID());
+INSERT INTO zenvaLix_Definition (Name, Description, Deleted, SortOrder, BuiltIn, Guid, DefinitionTypeId) VALUES ('Default Campaign Item', '', 0, 1, 1, UUID(), 2);
+
+-- The order group screen picks its period with the editor of the built-in DateTime data type.
+INSERT INTO zenvaLix_DataType (BuiltIn, DefinitionName, Deleted, Nullable, TypeName, ValidationExpression, Guid)
+    SELECT 1, 'DateTime', 0, 1, 'DateTime', '', UUID() FROM DUAL WHERE NOT EXISTS (SELECT 1 FROM zenvaLix_DataType WHERE DefinitionName = 'DateTime');
+
+-- The orders section of the tree lists the statuses shown in the menu with their orders; the order screens move an order
+-- to the next status or to one that is always available, and edit it while its status allows it.
+UPDATE zenvaLix_OrderStatus SET RenderInMenu = 1, RenderChildren = 1, AllowUpdate = 1, AlwaysAvailable = 0, AllowOrderEdit = 0 WHERE OrderStatusId <> 1;
+UPDATE zenvaLix_OrderStatus SET RenderInMenu = 0, RenderChildren = 0, AllowUpdate = 0, AlwaysAvailable = 0, AllowOrderEdit = 0 WHERE OrderStatusId = 1;
+UPDATE zenvaLix_OrderStatus SET AllowOrderEdit = 1, NextOrderStatusId = 3 WHERE OrderStatusId = 2;
+UPDATE zenvaLix_OrderStatus SET NextOrderStatusId = 5 WHERE OrderStatusId = 3;
+UPDATE zenvaLix_OrderStatus SET NextOrderStatusId = 6 WHERE OrderStatusId = 5;
+UPDATE zenvaLix_OrderStatus SET AllowOrderEdit = 1, AlwaysAvailable = 1 WHERE OrderStatusId = 1000000;
+UPDATE zenvaLix_OrderStatus SET AllowUpdate = 0, AlwaysAvailable = 1 WHERE OrderStatusId IN (7, 1000001);
+
+-- The Settings, Security, Apps and Analytics screens' pages and tabs (issue 11); the apps pages' tabs come from the page
+-- builder (Presentation.config), the data type value and definition screens build on the host's tab view and are named
+-- by their full class names.
+INSERT INTO zenvaLix_AdminPage (FullName, ActiveTab, Guid) VALUES
+    ('editcountry_aspx', 'EditCountryBaseProperties.ascx', UUID()),
+    ('editcurrency_aspx', 'EditCurrencyBaseProperties.ascx', UUID()),
+    ('editordernumberserie_aspx', 'EditOrderNumberSerieBaseProperties.ascx', UUID()),
+    ('editpaymentmethod_aspx', 'EditPaymentMethodBaseProperties.ascx', UUID()),
+    ('editshippingmethod_aspx', 'EditShippingMethodBaseProperties.ascx', UUID()),
+    ('editemailprofile_aspx', 'EditEmailProfileBaseProperties.ascx', UUID()),
+    ('editemailtype_aspx', 'EditEmailTypeBaseProperties.ascx', UUID()),
+    ('editemailprofiletype_aspx', 'EditEmailProfileTypeInformation.ascx', UUID()),
+    ('editpricegroup_aspx', 'EditPriceGroupBaseProperties.ascx', UUID()),
+    ('editproductrelationtype_aspx', 'EditProductRelationTypeBaseProperties.ascx', UUID()),
+    ('editdatatype_aspx', 'EditDataTypeBaseProperties.ascx', UUID()),
+    ('ASP.umbraco_zenvalix_settings_definitions_editdatatypeenum_aspx', 'EditDataTypeEnumDescription.ascx', UUID()),
+    ('ASP.umbraco_zenvalix_settings_definitions_editdefinition_aspx', 'EditDefinitionBaseProperties.ascx', UUID()),
+    ('editdefinitionfield_aspx', 'EditDefinitionFieldBaseProperties.ascx', UUID()),
+    ('editproductdefinition_aspx', 'EditProductDefinitionBaseProperties.ascx', UUID()),
+    ('editproductdefinitionfield_aspx', 'EditProductDefinitionFieldBaseProperties.ascx', UUID()),
+    ('editdefinitionsoverview_aspx', 'EditDefinitionsOverview.ascx', UUID()),
+    ('settingsstartpage_aspx', 'SettingsStartPageWidgets.ascx', UUID()),
+    ('searchsettings_aspx', 'IndexFromScratch.ascx', UUID()),
+    ('edituseraccess_aspx', 'EditUserRoles.ascx', UUID()),
+    ('editusergroupaccess_aspx', 'EditUserGroupRoles.ascx', UUID()),
+    ('installedappspage_aspx', 'InstalledApps.ascx', UUID()),
+    ('installapppage_aspx', 'InstallApp.ascx', UUID()),
+    ('analyticsstartpage_aspx', 'AnalyticsStartPageWidgets.ascx', UUID()),
+    ('orderanalytics_aspx', 'SalesTotals.ascx', UUID()),
+    ('productanalytics_aspx', 'ProductTop10.ascx', UUID()),
+    ('error_aspx', 'ErrorDescription.ascx', UUID());
+INSERT INTO zenvaLix_AdminTab (VirtualPath, SortOrder, MultiLingual, ResouceKey, HasSaveButton, HasDeleteButton, Enabled, Guid, AdminPageId)
+    SELECT t.VirtualPath, t.SortOrder, t.MultiLingual, t.ResouceKey, t.HasSaveButton, 0, 1, UUID(), p.AdminPageId
+    FROM zenvaLix_AdminPage p JOIN (
+        SELECT 'editcountry_aspx' Page, 'EditCountryBaseProperties.ascx' VirtualPath, 1 SortOrder, 0 MultiLingual, 'Common' ResouceKey, 1 HasSaveButton
+        UNION ALL SELECT 'editcurrency_aspx', 'EditCurrencyBaseProperties.ascx', 1, 0, 'Common', 1
+        UNION ALL SELECT 'editordernumberserie_aspx', 'EditOrderNumberSerieBaseProperties.ascx', 1, 0, 'Common', 1
+        UNION ALL SELECT 'editpaymentmethod_aspx', 'EditPaymentMethodBaseProperties.ascx', 1, 0, 'Common', 1
+        UNION ALL SELECT 'editpaymentmethod_aspx', 'EditPaymentMethodDescription.ascx', 2, 1, 'Content', 1
+        UNION ALL SELECT 'editpaymentmethod_aspx', 'EditPaymentMethodPricing.ascx', 3, 0, 'Pricing', 1
+        UNION ALL SELECT 'editpaymentmethod_aspx', 'EditPaymentMethodAvailability.ascx', 4, 0, 'Availability', 1
+        UNION ALL SELECT 'editshippingmethod_aspx', 'EditShippingMethodBaseProperties.ascx', 1, 0, 'Common', 1
+        UNION ALL SELECT 'editshippingmethod_aspx', 'EditShippingMethodDescription.ascx', 2, 1, 'Content', 1
+        UNION ALL SELECT 'editshippingmethod_aspx', 'EditShippingMethodPrices.ascx', 3, 0, 'Pricing', 1
+        UNION ALL SELECT 'editshippingmethod_aspx', 'EditShippingMethodAvailability.ascx', 4, 0, 'Availability', 1
+        UNION ALL SELECT 'editemailprofile_aspx', 'EditEmailProfileBaseProperties.ascx', 1, 0, 'Common', 1
+        UNION ALL SELECT 'editemailtype_aspx', 'EditEmailTypeBaseProperties.ascx', 1, 0, 'Common', 1
+        UNION ALL SELECT 'editemailprofiletype_aspx', 'EditEmailProfileTypeInformation.ascx', 1, 0, 'Common', 1
+        UNION ALL SELECT 'editemailprofiletype_aspx', 'EditEmailProfileContent.ascx', 2, 1, 'Content', 1
+        UNION ALL SELECT 'editpricegroup_aspx', 'EditPriceGroupBaseProperties.ascx', 1, 0, 'Common', 1
+        UNION ALL SELECT 'editproductrelationtype_aspx', 'EditProductRelationTypeBaseProperties.ascx', 1, 0, 'Common', 1
+        UNION ALL SELECT 'editdatatype_aspx', 'EditDataTypeBaseProperties.ascx', 1, 0, 'Common', 1
+        UNION ALL SELECT 'editdatatype_aspx', 'EditDataTypeMultiLingualProperties.ascx', 2, 1, 'Content', 1
+        UNION ALL SELECT 'ASP.umbraco_zenvalix_settings_definitions_editdatatypeenum_aspx', 'EditDataTypeEnumDescription.ascx', 1, 1, 'Content', 1
+        UNION ALL SELECT 'ASP.umbraco_zenvalix_settings_definitions_editdefinition_aspx', 'EditDefinitionBaseProperties.ascx', 1, 0, 'Common', 1
+        UNION ALL SELECT 'editdefinitionfield_aspx', 'EditDefinitionFieldBaseProperties.ascx', 1, 0, 'Common', 1
+        UNION ALL SELECT 'editdefinitionfield_aspx', 'EditDefinitionFieldDescription.ascx', 2, 1, 'Content', 1
+        UNION ALL SELECT 'editproductdefinition_aspx', 'EditProductDefinitionBaseProperties.ascx', 1, 0, 'Common', 1
+        UNION ALL SELECT 'editproductdefinitionfield_aspx', 'EditProductDefinitionFieldBaseProperties.ascx', 1, 0, 'Common', 1
+        UNION ALL SELECT 'editproductdefinitionfield_aspx', 'EditProductDefinitionFieldDescription.ascx', 2, 1, 'Content', 1
+        UNION ALL SELECT 'editdefinitionsoverview_aspx', 'EditDefinitionsOverview.ascx', 1, 0, 'Overview', 0
+        UNION ALL SELECT 'settingsstartpage_aspx', 'SettingsStartPageWidgets.ascx', 1, 0, 'Overview', 0
+        UNION ALL SELECT 'searchsettings_aspx', 'IndexFromScratch.ascx', 1, 0, 'Search', 0
+        UNION ALL SELECT 'edituseraccess_aspx', 'EditUserRoles.ascx', 1, 0, 'Access', 1
+        UNION ALL SELECT 'editusergroupaccess_aspx', 'EditUserGroupRoles.ascx', 1, 0, 'Access', 1
+        UNION ALL SELECT 'analyticsstartpage_aspx', 'AnalyticsStartPageWidgets.ascx', 1, 0, 'Overview', 0
+        UNION ALL SELECT 'orderanalytics_aspx', 'SalesTotals.ascx', 1, 0, 'SalesTotals', 0
+        UNION ALL SELECT 'productanalytics_aspx', 'ProductTop10.ascx', 1, 0, 'ProductTop10', 0
+        UNION ALL SELECT 'error_aspx', 'ErrorDescription.ascx', 1, 0, 'Error', 0
+    ) t ON t.Page = p.FullName;
+
+-- The BelvoTra reports' pages (umbraco/zenvalix/belvotra) and their tabs, each a report control named by itself.
+INSERT INTO zenvaLix_AdminPage (FullName, ActiveTab, Guid) VALUES
+    ('belvotra_aspx', 'BelvoTra.ascx', UUID()),
+    ('customers_aspx', 'Customers_NewCustomers.ascx', UUID()),
+    ('products_aspx', 'Products_BestSellers.ascx', UUID()),
+    ('purchaseorders_aspx', 'PurchaseOrders_ByDate.ascx', UUID()),
+    ('shoppingcart_aspx', 'ShoppingCart_LeftInCart.ascx', UUID());
+INSERT INTO zenvaLix_AdminTab (VirtualPath, SortOrder, MultiLingual, ResouceKey, HasSaveButton, HasDeleteButton, Enabled, Guid, AdminPageId)
+    SELECT t.VirtualPath, t.SortOrder, 0, t.ResouceKey, 0, 0, 1, UUID(), p.AdminPageId
+    FROM zenvaLix_AdminPage p JOIN (
+        SELECT 'belvotra_aspx' Page, 'BelvoTra.ascx' VirtualPath, 1 SortOrder, 'BelvoTra' ResouceKey
+        UNION ALL SELECT 'customers_aspx', 'Customers_NewCustomers.ascx', 1, 'NewCustomers'
+        UNION ALL SELECT 'customers_aspx', 'Customers_CountByCustomer.ascx', 2, 'CountByCustomer'
+        UNION ALL SELECT 'customers_aspx', 'Customers_ValueByCustomer.ascx', 3, 'ValueByCustomer'
+        UNION ALL SELECT 'products_aspx', 'Products_BestSellers.ascx', 1, 'BestSellers'
+        UNION ALL SELECT 'products_aspx', 'Products_LowStock.ascx', 2, 'LowStock'
+        UNION ALL SELECT 'purchaseorders_aspx', 'PurchaseOrders_ByDate.ascx', 1, 'ByDate'
+        UNION ALL SELECT 'purchaseorders_aspx', 'PurchaseOrders_ByStatus.ascx', 2, 'ByStatus'
+        UNION ALL SELECT 'purchaseorders_aspx', 'PurchaseOrders_BySku.ascx', 3, 'BySku'
+        UNION ALL SELECT 'shoppingcart_aspx', 'ShoppingCart_LeftInCart.ascx', 1, 'LeftInCart'
+        UNION ALL SELECT 'shoppingcart_aspx', 'ShoppingCart_BySku.ascx', 2, 'BySku'
+    ) t ON t.Page = p.FullName;
+
+-- The kinds of definitions (Constants.Definitions: the category definitions are type 1, the payment method definitions
+-- type 4, the product catalogs' type 7), and the data types the definitions' fields are of: the built-in ones, each with
+-- the editor its name gives (a definition of the "Data Types" kind, under the base data type definition).
+INSERT INTO zenvaLix_DefinitionType (DefinitionTypeId, Name, SortOrder, Deleted, Guid) VALUES
+    (1, 'Category Definitions', 1, 0, UUID()),
+    (3, 'Data Types', 3, 0, UUID()),
+    (4, 'PaymentMethod Definitions', 4, 0, UUID()),
+    (5, 'Product Catalog Groups', 5, 0, UUID()),
+    (6, 'Definitions', 6, 0, UUID()),
+    (7, 'Product Catalogs', 7, 0, UUID());
+-- The built-in definitions that new stores, catalogs and categories take, by the Guids the Catalog screens know them by.
+INSERT INTO zenvaLix_Definition (Name, Description, Deleted, SortOrder, BuiltIn, Guid, DefinitionTypeId) VALUES
+    ('Default Category Definition', '', 0, 0, 1, 'A75D9F0D-B839-43CA-8E37-235BE2982256', 1),
+    ('Default Product Catalog Group Definition', '', 0, 0, 1, '36EE1BBB-251A-4F84-8446-099D8A757E70', 5),
+    ('Default Product Catalog Definition', '', 0, 0, 1, 'B274DFEC-51BE-48BB-B11E-CF43FA103B90', 7);
+INSERT INTO zenvaLix_Definition (Name, Description, Deleted, SortOrder, BuiltIn, Guid, DefinitionTypeId) VALUES
+    ('Data Type', '', 0, 0, 1, '28877FD4-A790-47A5-9D85-8A08BB8C46FC', 3);
+INSERT INTO zenvaLix_Definition (Name, Description, Deleted, SortOrder, BuiltIn, Guid, DefinitionTypeId)
+    SELECT t.Name, '', 0, t.SortOrder, 1, UUID(), 3 FROM (
+        SELECT 'ShortText' Name, 1 SortOrder UNION ALL SELECT 'LongText', 2 UNION ALL SELECT 'RichText', 3 UNION ALL SELECT 'Number', 4
+        UNION ALL SELECT 'Boolean', 5 UNION ALL SELECT 'Enum', 6 UNION ALL SELECT 'Media', 7 UNION ALL SELECT 'Content', 8
+        UNION ALL SELECT 'Date', 9 UNION ALL SELECT 'DateTime', 10 UNION ALL SELECT 'EmailContent', 11) t;
+INSERT INTO zenvaLix_DefinitionRelation (DefinitionId, ParentDefinitionId, SortOrder, Guid)
+    SELECT d.DefinitionId, b.DefinitionId, 0, UUID() FROM zenvaLix_Definition d JOIN zenvaLix_Definition b ON b.Name = 'Data Type'
+    WHERE d.DefinitionTypeId = 3 AND d.DefinitionId <> b.DefinitionId;
+INSERT INTO zenvaLix_DataType (BuiltIn, DefinitionName, Deleted, Nullable, TypeName, ValidationExpression, Guid)
+    SELECT 1, t.Name, 0, 1, t.Name, '', UUID() FROM (
+        SELECT 'ShortText' Name UNION ALL SELECT 'LongText' UNION ALL SELECT 'RichText' UNION ALL SELECT 'Number' UNION ALL SELECT 'Boolean'
+        UNION ALL SELECT 'Enum' UNION ALL SELECT 'Media' UNION ALL SELECT 'Content' UNION ALL SELECT 'Date' UNION ALL SELECT 'EmailContent') t
+    WHERE NOT EXISTS (SELECT 1 FROM zenvaLix_DataType x WHERE x.DefinitionName = t.Name);

@@ -155,7 +155,7 @@ namespace SqlServer
         }
 
         /// <summary>CAST(x AS bit) is x &lt;&gt; 0, read as a Boolean; + beside a string joins strings; / between integers
-        /// divides them as integers.</summary>
+        /// divides them as integers; ISNULL(x, y) is IFNULL(x, y).</summary>
         private void Expressions(ISet<string> bitColumns)
         {
             for (var i = 0; i + 1 < t.Count; i++)
@@ -176,6 +176,8 @@ namespace SqlServer
                     t[i] = "||";
                 else if (t[i] == "/" && i > 0 && IsInteger(t, LeftOperand(t, i), i) && IsInteger(t, i + 1, TermEnd(t, i + 1)))
                     t[i] = "DIV";
+                else if (Is(t, i, "ISNULL") && t[i + 1] == "(" && Find(t, i + 2, Close(t, i + 1), ",") >= 0)
+                    t[i] = "IFNULL";
             }
         }
 

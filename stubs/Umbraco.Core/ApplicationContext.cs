@@ -24,7 +24,7 @@ namespace Umbraco.Core
 
 namespace Umbraco.Core.Services
 {
-    public class ServiceContext
+    public partial class ServiceContext
     {
         public ServiceContext()
         {

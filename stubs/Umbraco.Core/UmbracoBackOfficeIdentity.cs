@@ -6,7 +6,7 @@ using System.Web.Security;
 
 namespace Umbraco.Core.Security
 {
-    public class UmbracoBackOfficeIdentity : ClaimsIdentity
+    public partial class UmbracoBackOfficeIdentity : ClaimsIdentity
     {
         public UmbracoBackOfficeIdentity(FormsAuthenticationTicket ticket)
             : base(new[] { NameClaim(ticket) }, "UmbracoBackOffice")

@@ -1,7 +1,8 @@
 // Stand-in for Umbraco 7's umbraco.providers.UsersMembershipProvider (a CMS host, not rebuilt): the membership
 // provider over the host's back-office users (umbraco.BusinessLogic.User). It finds a user by login name and checks a
-// user's password. The stand-in host keeps no passwords, so the administrator's (user 0, made at install) comes from the
-// provider's adminPassword attribute in web.config; without it nobody signs in. Nothing else is supported.
+// user's password. The stand-in host keeps no passwords, so a user's comes from the provider's attribute named after the
+// user's login name in web.config (adminPassword for the administrator, user 0, made at install); without it that user
+// does not sign in. Nothing else is supported.
 using System;
 using System.Collections.Specialized;
 using System.Linq;
@@ -12,11 +13,11 @@ namespace umbraco.providers
 {
     public class UsersMembershipProvider : MembershipProvider
     {
-        private string _adminPassword;
+        private NameValueCollection _config;
 
         public override void Initialize(string name, NameValueCollection config)
         {
-            _adminPassword = config["adminPassword"];
+            _config = new NameValueCollection(config);
             base.Initialize(name, config);
         }
 
@@ -36,7 +37,8 @@ namespace umbraco.providers
         public override bool ValidateUser(string username, string password)
         {
             var user = FindUser(username);
-            return user != null && user.Id == 0 && !string.IsNullOrEmpty(_adminPassword) && password == _adminPassword;
+            var stored = user == null ? null : _config[user.LoginName + "Password"];
+            return !string.IsNullOrEmpty(stored) && password == stored;
         }
 
         private static User FindUser(string username)

@@ -17,7 +17,7 @@ namespace ZenvaLix.Tests
         /// A basket of a new shop with one product at 80 + 25 % VAT and a billing address, and a payment method to pay it with.
         /// The store's roles are made as the back office makes them.
         /// </summary>
-        private static TransactionLibraryInternal Basket(string name, OrderNumberSerie serie, out PaymentMethod invoice)
+        internal static TransactionLibraryInternal Basket(string name, OrderNumberSerie serie, out PaymentMethod invoice)
         {
             var shop = BasketTests.NewShop(name);
             shop.Store.OrderNumberSerie = serie;

@@ -14,7 +14,7 @@ namespace ZenvaLix.Tests
     {
         public Database()
         {
-            var connectionString = new MySqlConnectionStringBuilder(ConfigurationManager.ConnectionStrings["zenvaLix"].ConnectionString);
+            var connectionString = new MySqlConnectionStringBuilder((ConfigurationManager.ConnectionStrings["zenvaLix"] ?? ConfigurationManager.ConnectionStrings["umbracoDbDSN"]).ConnectionString);
             var name = connectionString.Database;
             connectionString.Database = "";
             using (var connection = new MySqlConnection(connectionString.ConnectionString))

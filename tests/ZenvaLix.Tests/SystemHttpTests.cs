@@ -41,7 +41,7 @@ namespace ZenvaLix.Tests
         /// The host's back-office users' membership provider, which the site's web.config registers; outside a host Mono's
         /// System.Web reads no web.config, so it is added to the providers here.
         /// </summary>
-        private static void AddBackOfficeUsers()
+        internal static void AddBackOfficeUsers()
         {
             if (Membership.Providers["UsersMembershipProvider"] != null)
                 return;
@@ -62,7 +62,7 @@ namespace ZenvaLix.Tests
                 new SignedInRequest(userName);
             var configuration = new HttpConfiguration();
             configuration.Services.Replace(typeof(IAssembliesResolver), new DefaultAssembliesResolver());
-            configuration.MapHttpAttributeRoutes();
+            configuration.MapHttpAttributeRoutes(); configuration.IncludeErrorDetailPolicy = IncludeErrorDetailPolicy.Always;
             configuration.EnsureInitialized();
             using (var client = new HttpClient(new HttpServer(configuration)))
                 return client.GetAsync("http://shop.example" + url).Result;

@@ -43,6 +43,21 @@ namespace ZenvaLix.Infrastructure.Globalization
             return textValue == null ? "[" + key + "]" : textValue;
         }
 
+        /// <summary>
+        /// The icon's entry in the "Icons" resource; the name itself when that holds no such icon.
+        /// </summary>
+        public virtual string GetLocalizedIcon(string icon)
+        {
+            try
+            {
+                return GetResourceManagerInternal("Icons").GetString(icon, Thread.CurrentThread.CurrentUICulture) ?? icon;
+            }
+            catch (MissingManifestResourceException)
+            {
+                return icon;
+            }
+        }
+
         protected virtual ResourceManager GetResourceManagerInternal(string resource)
         {
             // The cache is a static Dictionary shared by all instances without locking, so

@@ -10,5 +10,10 @@ namespace ZenvaLix.Infrastructure.Globalization
         string GetLocalizedText(string resource, string key);
 
         string GetLocalizedText(CultureInfo culture, string resource, string key);
+
+        /// <summary>
+        /// The file name of the icon a name stands for, in the current culture.
+        /// </summary>
+        string GetLocalizedIcon(string icon);
     }
 }

@@ -26,7 +26,7 @@ namespace ZenvaLix.Infrastructure.Logging
             loggingService.Log<T>(Render(messageTemplate, args));
         }
 
-        private static string Render(string messageTemplate, object[] args)
+        internal static string Render(string messageTemplate, object[] args)
         {
             if (messageTemplate == null || args == null || args.Length == 0)
             {

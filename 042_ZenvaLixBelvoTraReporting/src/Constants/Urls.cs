@@ -1,3 +1,5 @@
+using System.Configuration;
+
 namespace ZenvaLix.BelvoTra.Reporting.Constants
 {
     /// <summary>
@@ -29,41 +31,41 @@ namespace ZenvaLix.BelvoTra.Reporting.Constants
         public class Remote
         {
             /// <summary>
-            /// The base url for all BelvoTra endpoints
+            /// The base url for all BelvoTra endpoints (the app setting BelvoTra.Url points it at another server)
             /// </summary>
-            private const string _baseUrl = "http://www.reports-portal.example/";
+            private static readonly string _baseUrl = ConfigurationManager.AppSettings["BelvoTra.Url"] ?? "http://www.reports-portal.example/";
             /// <summary>
-            /// The base api url for the BelvoTra reporting api endpoints
+            /// The base api url for the BelvoTra reporting api endpoints (the app setting BelvoTra.ApiUrl points it at another server)
             /// </summary>
-            private const string _apiBaseUrl = "http://api.reports-portal.example/api/v1/";
+            private static readonly string _apiBaseUrl = ConfigurationManager.AppSettings["BelvoTra.ApiUrl"] ?? "http://api.reports-portal.example/api/v1/";
             /// <summary>
             /// The url to where the header bar loads data from
             /// </summary>
-            public const string HeaderBar = _baseUrl + "mothership/zenvalix";
+            public static readonly string HeaderBar = _baseUrl + "mothership/zenvalix";
             /// <summary>
             /// The url a user should be redirected to if no API key is supplied
             /// </summary>
-            public const string NoApiKey = _baseUrl + "partner/landing/zenvalix";
+            public static readonly string NoApiKey = _baseUrl + "partner/landing/zenvalix";
             /// <summary>
             /// The url a user should be redirected to if an API key is supplied
             /// </summary>
-            public const string HasApiKey = _baseUrl + "mothership/zenvalixlogin";
+            public static readonly string HasApiKey = _baseUrl + "mothership/zenvalixlogin";
             /// <summary>
             /// The url a user should be redirected to if the installation of the reporting package was successful
             /// </summary>
-            public const string InstallationSuccess = _baseUrl + "install/success/zenvalix";
+            public static readonly string InstallationSuccess = _baseUrl + "install/success/zenvalix";
             /// <summary>
             /// The BelvoTra api order endpoint url
             /// </summary>
-            public const string BelvoTraApiOrder = _apiBaseUrl + "orders?format=json";
+            public static readonly string BelvoTraApiOrder = _apiBaseUrl + "orders?format=json";
             /// <summary>
             /// The BelvoTra api product endpoint url
             /// </summary>
-            public const string BelvoTraApiProduct = _apiBaseUrl + "products?format=json";
+            public static readonly string BelvoTraApiProduct = _apiBaseUrl + "products?format=json";
             /// <summary>
             /// The BelvoTra api customer endpoint url
             /// </summary>
-            public const string BelvoTraApiCustomer = _apiBaseUrl + "customers?format=json";
+            public static readonly string BelvoTraApiCustomer = _apiBaseUrl + "customers?format=json";
         }
     }
 }

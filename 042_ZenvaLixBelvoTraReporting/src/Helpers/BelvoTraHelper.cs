@@ -342,7 +342,7 @@ namespace ZenvaLix.BelvoTra.Reporting.Helpers
                 // RetailerId and the item list.
                 var json = new JavaScriptSerializer().Serialize(orderRequest);
 
-                SendRequestToAPI("https://api.belvotra.com/api/v1/orders?format=json", json);
+                SendRequestToAPI(Constants.Urls.Remote.BelvoTraApiOrder, json);
 
                 return true;
             }
@@ -393,7 +393,7 @@ namespace ZenvaLix.BelvoTra.Reporting.Helpers
             {
                 var json = new JavaScriptSerializer().Serialize(productRequest);
 
-                SendRequestToAPI("https://api.belvotra.com/api/v1/products?format=json", json);
+                SendRequestToAPI(Constants.Urls.Remote.BelvoTraApiProduct, json);
 
                 return true;
             }
@@ -442,7 +442,7 @@ namespace ZenvaLix.BelvoTra.Reporting.Helpers
             {
                 var json = new JavaScriptSerializer().Serialize(customerRequest);
 
-                SendRequestToAPI("https://api.belvotra.com/api/v1/customers?format=json", json);
+                SendRequestToAPI(Constants.Urls.Remote.BelvoTraApiCustomer, json);
 
                 return true;
             }

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Web;
 using ZenvaLix.EntitiesV2;
-using Enums = api.belvotra.com.v1.Enums;
 using ZenvaLix.BelvoTra.Reporting.Entities.ServiceEntities.v1;
 
 namespace ZenvaLix.BelvoTra.Reporting.Helpers

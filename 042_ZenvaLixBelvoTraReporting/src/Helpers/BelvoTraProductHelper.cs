@@ -47,9 +47,9 @@ namespace ZenvaLix.BelvoTra.Reporting.Helpers
             double? price =  null;
             // The unit price is the highest price across price groups, ignoring currency; with no
             // non-null price it stays null. For example, prices 10 and 12.5 give 12.5.
-            if(variant.PriceGroupPrices.Any(p => p.Price != null))
+            if(variant.ProductPrices.Any(p => p.Price != null))
             {
-                price = Convert.ToDouble(variant.PriceGroupPrices.Where(p => p.Price != null).Max(p => (decimal)p.Price));
+                price = Convert.ToDouble(variant.ProductPrices.Where(p => p.Price != null).Max(p => p.Price.Amount));
             }
 
             var serviceVariant = new ZenvaLix.BelvoTra.Reporting.Entities.ServiceEntities.v1.ProductVariant

@@ -16,8 +16,7 @@ namespace ZenvaLix.BelvoTra.Reporting.Helpers
             var user = new User(0);
             string currentCatGroup = ZenvaLix.Runtime.SiteContext.Current.CatalogContext.CurrentCatalogGroup.Name;
             var currentHost = GetCurrentHostRoot();
-            // The callback uses scheme and host only, so a non-default port or virtual path is
-            // dropped.
+            // The callback uses scheme, host and port only, so a virtual path is dropped.
             var callback = currentHost + "/umbraco/zenvalix/belvotra/install.aspx";
             var list = new Dictionary<string, string> {
                 {"accountkey", accountKey},
@@ -34,7 +33,7 @@ namespace ZenvaLix.BelvoTra.Reporting.Helpers
         public static string GetCurrentHostRoot()
         {
             var current = HttpContext.Current.Request.Url;
-            return current.Scheme + "://" + current.Host;
+            return current.Scheme + "://" + current.Authority;
         }
 
         public static string CreateQueryStringParams(Dictionary<string, string> parameters)

@@ -25,7 +25,8 @@ namespace ZenvaLix.BelvoTra.Reporting.Pipelines
             var helper = new BelvoTraHelper(this.AccountKey, this.RetailerKey, this.CostProperty, this.BarcodeProperty);
                        
 
-            if (helper.IsInitialised)
+            // Without the keys there is no account to send to: the order goes on without it.
+            if (!helper.IsInitialised)
             {
                 return PipelineExecutionResult.Success; 
             }

@@ -19,7 +19,7 @@ namespace ZenvaLix.BelvoTra.Reporting.WebControls
         protected override void OnInit(EventArgs e)
         {
             // The account info and callback parameters are appended by UrlHelper.
-            var mothershipUrl = UrlHelper.AddAccountInfoAndCallbackParamsToUrl("http://www.analytics-portal.example/mothership/zenvalix");
+            var mothershipUrl = UrlHelper.AddAccountInfoAndCallbackParamsToUrl(Constants.Urls.Remote.HeaderBar);
 
             // Today is the latest date either picker allows.
             var today = DateTime.Today;

@@ -29,13 +29,13 @@ namespace ZenvaLix.BelvoTra.Reporting.UI.Umbraco.ZenvaLix.BelvoTra
 
         private void renderNoKeyDisplay()
         {
-            renderFrame(UrlHelper.AddAccountInfoAndCallbackParamsToUrl("http://www.belvotra.example/partner/landing/zenvalix"));
+            renderFrame(UrlHelper.AddAccountInfoAndCallbackParamsToUrl(Constants.Urls.Remote.NoApiKey));
         }
 
         private void renderKeyDisplay(string key)
         {
             // The key is appended to the query string exactly as configured, with no URL encoding.
-            renderFrame("http://www.belvotra.example/mothership/zenvalixlogin" + "?accountkey=" + key);
+            renderFrame(Constants.Urls.Remote.HasApiKey + "?accountkey=" + key);
         }
 
         private void renderFrame(string url)

@@ -47,7 +47,7 @@ namespace ZenvaLix.BelvoTra.Reporting.UI.Umbraco.ZenvaLix.BelvoTra
 
         private void redirectToInstallationSuccess(string belvoTraUrl, string accountKey, string retailerKey)
         {
-            var returnUrl = AddAccountInfoAndCallbackParamsToUrl("http://www.belvotra.com/install/success/zenvalix", belvoTraUrl, accountKey, retailerKey);
+            var returnUrl = AddAccountInfoAndCallbackParamsToUrl(Constants.Urls.Remote.InstallationSuccess, belvoTraUrl, accountKey, retailerKey);
             Response.Redirect(returnUrl);
         }
 

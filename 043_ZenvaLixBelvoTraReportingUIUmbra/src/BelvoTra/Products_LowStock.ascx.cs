@@ -5,7 +5,6 @@ using ZenvaLix.EntitiesV2;
 using System.Web.Script.Serialization;
 using ZenvaLix.Infrastructure;
 using ZenvaLix.BelvoTra.Reporting.Helpers;
-using ZenvaLix.EntitiesV2.Constants.AuditLog;
 
 namespace ZenvaLix.BelvoTra.Reporting.UI.Umbraco.ZenvaLix.BelvoTra
 {

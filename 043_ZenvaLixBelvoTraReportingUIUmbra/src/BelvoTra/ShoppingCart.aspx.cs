@@ -1,11 +1,8 @@
 using System;
 using System.Collections.Generic;
 using ZenvaLix.Infrastructure;
-using ZenvaLix.Presentation.Commands;
 using ZenvaLix.Presentation.Presenters.Analytics;
-using ZenvaLix.Presentation.Security;
 using ZenvaLix.Presentation.Views.Analytics;
-using ZenvaLix.Presentation.Views.Products;
 using ZenvaLix.Presentation.Web.Pages;
 using ICommand = ZenvaLix.Presentation.Web.Pages.ICommand;
 

@@ -60,7 +60,7 @@ namespace ZenvaLix.BelvoTra.Reporting.UI.Umbraco.ZenvaLix.Reporting
             {
                 var product = getRandomProduct();
                 po.AddProduct(_priceGroup, product, _random.Next(1, random));
-                var productPrice = product.GetPrice(_priceGroup);
+                var productPrice = product.ProductPrices.Where(p => p.Price.PriceGroup == _priceGroup).Select(p => (decimal?)p.Price.Amount).FirstOrDefault();
                 subTotal += productPrice.Value;
             }
 

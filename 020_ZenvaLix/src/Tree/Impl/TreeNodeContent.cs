@@ -43,6 +43,8 @@ namespace ZenvaLix.Tree.Impl
 
         public bool HasChildren { get; set; }
 
+        public int ChildrenCount { get; set; }
+
         public bool AutoLoad { get; set; }
 
         public bool DimNode { get; set; }

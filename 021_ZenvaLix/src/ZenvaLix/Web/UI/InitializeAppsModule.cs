@@ -170,7 +170,8 @@ namespace ZenvaLix.Web.UI
             var type = Type.GetType("ZenvaLix.Kentico.Configuration.ConnectionStringLocator, ZenvaLix.Kentico") ??
                        Type.GetType("ZenvaLix.Sitecore.Configuration.ConnectionStringLocator, ZenvaLix.Sitecore") ??
                        Type.GetType("ZenvaLix.Sitefinity.Configuration.ConnectionStringLocator, ZenvaLix.Sitefinity") ??
-                       Type.GetType("ZenvaLix.Umbraco7.Configuration.ConnectionStringLocator, ZenvaLix.Umbraco7");
+                       Type.GetType("ZenvaLix.Umbraco7.Configuration.ConnectionStringLocator, ZenvaLix.Umbraco7") ??
+                       Type.GetType("ZenvaLix.Umbraco8.Configuration.ConnectionStringLocator, ZenvaLix.Umbraco8");
 
             if (type != null)
             {

@@ -9,13 +9,13 @@ using ZenvaLix.Presentation.Views.Catalog;
 using ZenvaLix.Presentation.Views.Settings.Catalog;
 using ZenvaLix.Presentation.Web;
 using ZenvaLix.Presentation.Web.Pages;
-using ZenvaLix.Presentation.Web.QueryString;
+using static ZenvaLix.Presentation.Web.QueryString;
 using ZenvaLix.Security.GuardExtensions;
 using System.Web.UI.WebControls;
 
 namespace PelbeRen.UI.Settings.Catalog
 {
-    public partial class EditPriceGroup : ProtectedPage, ITabView, IEditPriceGroupView
+    public partial class EditPriceGroup : ProtectedPage, ITabView, IEditPriceGroupView, INamed
 	{
 		protected void Page_Load(object sender, EventArgs e)
 		{

@@ -2,7 +2,7 @@ namespace PelbeRen.UI.Settings.Catalog
 {
     public partial class EditPriceGroupBaseProperties
     {
-        protected global::PelbeRen.UI.Controls.ValidationSummaryDisplay ValidationSummary1;
+        protected global::ZenvaLix.Web.UI.Controls.ValidationSummaryDisplay ValidationSummary1;
 
         protected global::System.Web.UI.WebControls.TextBox DescriptionTextBox;
 

@@ -8,12 +8,12 @@ using ZenvaLix.Presentation.Views.Catalog;
 using ZenvaLix.Presentation.Views.Settings.Catalog;
 using ZenvaLix.Presentation.Web;
 using ZenvaLix.Presentation.Web.Pages;
-using ZenvaLix.Presentation.Web.QueryString;
+using static ZenvaLix.Presentation.Web.QueryString;
 using ZenvaLix.Security.GuardExtensions;
 
 namespace PelbeRen.UI.Settings.Catalog
 {
-	public partial class EditProductRelationType : ProtectedPage, ITabView, IEditProductRelationTypeView
+	public partial class EditProductRelationType : ProtectedPage, ITabView, IEditProductRelationTypeView, INamed
 	{
 		protected void Page_Load(object sender, EventArgs e)
 		{

@@ -12,7 +12,7 @@ namespace ZenvaLix.Web.UI.Analytics
 	/// <summary>
 	/// Analytics tab page for orders; the page itself is the view handed to the presenter.
 	/// </summary>
-	public class OrderAnalyticsPage : EnsuredPresentedPage<OrderAnalyticsPresenter, IOrderAnalyticsView>, IOrderAnalyticsView
+	public class OrderAnalyticsPage : EnsuredPresentedPage<OrderAnalyticsPresenter, IOrderAnalyticsView>, IOrderAnalyticsView, ITabView, INamedReadOnly
 	{
 		protected void Page_Load(object sender, EventArgs e)		{		}
 

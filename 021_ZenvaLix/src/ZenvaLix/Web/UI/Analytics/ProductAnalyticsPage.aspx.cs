@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using ZenvaLix.EntitiesV2;
 using ZenvaLix.Infrastructure;
 using ZenvaLix.Presentation.Presenters.Analytics;
 using ZenvaLix.Presentation.Views.Analytics;
@@ -10,7 +11,7 @@ namespace ZenvaLix.Web.UI.Analytics
 	/// <summary>
 	/// Analytics tab page for products; the page itself is the view handed to the presenter.
 	/// </summary>
-	public class ProductAnalyticsPage : EnsuredPresentedPage<ProductAnalyticsPresenter, IProductAnalyticsView>, IProductAnalyticsView
+	public class ProductAnalyticsPage : EnsuredPresentedPage<ProductAnalyticsPresenter, IProductAnalyticsView>, IProductAnalyticsView, ITabView, INamedReadOnly
 	{
 		protected void Page_Load(object sender, EventArgs e)		{		}
 

@@ -51,7 +51,7 @@ namespace ZenvaLix.Web.UI.Analytics
 		/// The click handler is attached during init so that it is in place before postback events
 		/// are raised.
 		/// </summary>
-		protected void Page_init(object sender, EventArgs e)
+		protected void Page_Init(object sender, EventArgs e)
 		{
 			ReportButton.Click += ReportButton_Click;
 		}

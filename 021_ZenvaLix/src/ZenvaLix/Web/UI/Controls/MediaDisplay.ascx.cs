@@ -39,7 +39,7 @@ namespace ZenvaLix.Web.UI.Controls
             if (MediaId.HasValue)
             {
                 var imageService = ObjectFactory.Instance.Resolve<IImageService>();
-                image.ImageUrl = imageService.GetImageUrl(MediaId.Value.ToString());
+                image.ImageUrl = imageService.GetImage(MediaId.Value.ToString()).Url;
 
                 if (Height.HasValue)
                 {

@@ -9,7 +9,6 @@ using ZenvaLix.EntitiesV2.Definitions;
 using ZenvaLix.Extensions;
 using ZenvaLix.Infrastructure;
 using ZenvaLix.Infrastructure.Globalization;
-using ZenvaLix.Presentation.Extensions;
 using ZenvaLix.Security;
 using ZenvaLix.Web.UI.ZenvaLix.Controls;
 

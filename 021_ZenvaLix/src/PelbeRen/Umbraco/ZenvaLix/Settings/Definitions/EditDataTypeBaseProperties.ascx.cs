@@ -2,6 +2,7 @@ using System;
 using System.Web.UI.WebControls;
 using ZenvaLix.EntitiesV2;
 using ZenvaLix.Presentation.Web;
+using ZenvaLix.Presentation.Web.Controls;
 using ZenvaLix.Presentation.Views.Catalog;
 using ZenvaLix.Presentation.Views.Settings.Definitions;
 
@@ -17,9 +18,14 @@ namespace PelbeRen.Umbraco.ZenvaLix.Settings.Definitions
         {
             View.Saving += View_Saving;
 
-            // Only the first load sets the dropdown, so a postback does not overwrite the user's
-            // selection.
-            if (!Page.IsPostBack) SetControlState();
+            // Only the first load binds and sets the dropdown, so a postback does not overwrite the
+            // user's selection. On the host's tab view the builder binds the tabs; the back office's
+            // does not, so the control binds itself.
+            if (!Page.IsPostBack)
+            {
+                DataBind();
+                SetControlState();
+            }
         }
 
         private void SetControlState()

@@ -13,7 +13,7 @@ namespace PelbeRen.Umbraco.ZenvaLix.Settings.Definitions
 {
     public class EditDataTypeEnum :
         UmbracoProtectedPage,
-        IEditDataTypeEnumView
+        IEditDataTypeEnumView, IHasTabView
     {
         public event EventHandler<EntityCommandEventArgs<DataTypeEnum>> Saving;
 
@@ -114,6 +114,8 @@ namespace PelbeRen.Umbraco.ZenvaLix.Settings.Definitions
             if (Page.IsValid)
                 DataTypeEnum.Save();
         }
+
+        void global::ZenvaLix.Presentation.Views.IRefreshableView.Refresh(INamedEntity entity) { Refresh((DataTypeEnum)entity); }
 
         public void Refresh(DataTypeEnum entity)
         {

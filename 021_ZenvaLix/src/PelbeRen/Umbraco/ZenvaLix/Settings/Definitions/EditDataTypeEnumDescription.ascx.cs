@@ -5,6 +5,7 @@ using ZenvaLix.Presentation;
 using ZenvaLix.Presentation.Views.Catalog;
 using ZenvaLix.Presentation.Views.Settings.Definitions;
 using ZenvaLix.Presentation.Web;
+using ZenvaLix.Presentation.Web.Controls;
 
 namespace PelbeRen.Umbraco.ZenvaLix.Settings.Definitions
 {

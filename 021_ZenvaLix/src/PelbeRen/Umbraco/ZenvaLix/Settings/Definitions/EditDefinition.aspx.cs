@@ -17,7 +17,7 @@ namespace PelbeRen.Umbraco.ZenvaLix.Settings.Definitions
     /// </summary>
     public class EditDefinition :
         UmbracoEnsuredPresentedPage<EditDefinitionPresenter, IEditDefinitionView>,
-        IEditDefinitionView
+        IEditDefinitionView, IHasTabView
     {
         public event EventHandler<EntityCommandEventArgs<Definition>> Saving;
 
@@ -31,6 +31,15 @@ namespace PelbeRen.Umbraco.ZenvaLix.Settings.Definitions
         {
             get { return _definition; }
             set { _definition = value; }
+        }
+
+        public DefinitionType DefinitionType { get; set; }
+
+        public System.Collections.Generic.IList<Definition> Definitions { get; set; }
+
+        public int DefinitionTypeId
+        {
+            get { return QueryString.Definitions.DefinitionTypeId; }
         }
 
         public int DefinitionId
@@ -91,6 +100,8 @@ namespace PelbeRen.Umbraco.ZenvaLix.Settings.Definitions
                                  args.Entity.Name);
             }
         }
+        void IRefreshableView.Refresh(INamedEntity entity) { Refresh((Definition)entity); }
+
         public void Refresh(Definition entity)
         {
             // The tree node is refreshed by name, not by id.

@@ -32,7 +32,7 @@ namespace ZenvaLix.Web.UI.Settings.Definitions
             // An existing data type with the exact name entered is reused, even one marked
             // deleted, because Deleted is cleared below. Otherwise a new one is made with defaults
             // and a sanitized name. The lookup uses the raw text.
-            DataType dataType = ZenvaLix.EntitiesV2.DataType.SingleOrDefault(x => x.TypeName == NameTextBox.Text) ??
+            DataType dataType = global::ZenvaLix.EntitiesV2.DataType.SingleOrDefault(x => x.TypeName == NameTextBox.Text) ??
                                 new DataTypeFactory().NewWithDefaults(base.TextSanitizer.SanitizeInput(NameTextBox.Text));
 
             dataType.Definition = Definition;

@@ -5,14 +5,14 @@ namespace ZenvaLix.Web.UI.Settings.Definitions
   using System.Web.UI;
   using System.Web.UI.WebControls;
 
-  using ZenvaLix.EntitiesV2;
-  using ZenvaLix.EntitiesV2.Factories;
-  using ZenvaLix.Infrastructure;
-  using ZenvaLix.Presentation.UI;
-  using ZenvaLix.Presentation.Web;
-  using ZenvaLix.Presentation.Web.Pages;
+  using global::ZenvaLix.EntitiesV2;
+  using global::ZenvaLix.EntitiesV2.Factories;
+  using global::ZenvaLix.Infrastructure;
+  using global::ZenvaLix.Presentation.UI;
+  using global::ZenvaLix.Presentation.Web;
+  using global::ZenvaLix.Presentation.Web.Pages;
 
-  using Definition = ZenvaLix.EntitiesV2.Definition;
+  using Definition = global::ZenvaLix.EntitiesV2.Definition;
 
   public class CreateDataTypeEnum : CreateEntityUserControl
   {
@@ -44,7 +44,7 @@ namespace ZenvaLix.Web.UI.Settings.Definitions
       dataType.DataTypeEnums.Add(dataTypeEnum);
         
 
-      ObjectFactory.Instance.Resolve<ZenvaLix.Pipelines.IPipeline<DataType>>("SaveDataType").Execute(dataType);
+      ObjectFactory.Instance.Resolve<global::ZenvaLix.Pipelines.IPipeline<DataType>>("SaveDataType").Execute(dataType);
                 
       BuildAndRegisterCreatedScript(string.Concat("/settings/definitions/editdatatypeenum.aspx?id=", dataTypeEnum.DataTypeEnumId, "&parent=", this.GetParentId()));
     }

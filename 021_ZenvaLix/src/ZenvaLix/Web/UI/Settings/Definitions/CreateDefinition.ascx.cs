@@ -5,12 +5,12 @@ namespace ZenvaLix.Web.UI.Settings.Definitions
   using System.Web.UI;
   using System.Web.UI.WebControls;
 
-  using ZenvaLix.EntitiesV2;
-  using ZenvaLix.Infrastructure;
-  using ZenvaLix.Licensing;
-  using ZenvaLix.Pipelines;
-  using ZenvaLix.Presentation.Menu;
-  using ZenvaLix.Presentation.UI;
+  using global::ZenvaLix.EntitiesV2;
+  using global::ZenvaLix.Infrastructure;
+  using global::ZenvaLix.Licensing;
+  using global::ZenvaLix.Pipelines;
+  using global::ZenvaLix.Presentation.Menu;
+  using global::ZenvaLix.Presentation.UI;
 
   public class CreateDefinition : CreateEntityUserControl
   {
@@ -58,7 +58,7 @@ namespace ZenvaLix.Web.UI.Settings.Definitions
       // Saved directly and then run through the SaveDefinition pipeline, so it exists before the
       // pipeline runs.
       def.Save();
-      ObjectFactory.Instance.Resolve<IPipeline<ZenvaLix.EntitiesV2.Definitions.IDefinition>>("SaveDefinition").Execute(def);
+      ObjectFactory.Instance.Resolve<IPipeline<global::ZenvaLix.EntitiesV2.Definitions.IDefinition>>("SaveDefinition").Execute(def);
       RedirectToEditPage(def);
     }
 

@@ -4,12 +4,12 @@ namespace ZenvaLix.Web.UI.Settings.Definitions
   using System.Linq;
   using System.Web.UI.WebControls;
 
-  using ZenvaLix.Catalog.Validation;
-  using ZenvaLix.EntitiesV2;
-  using ZenvaLix.Infrastructure;
-  using ZenvaLix.Pipelines;
-  using ZenvaLix.Presentation.UI;
-  using ZenvaLix.Presentation.Web.Pages;
+  using global::ZenvaLix.Catalog.Validation;
+  using global::ZenvaLix.EntitiesV2;
+  using global::ZenvaLix.Infrastructure;
+  using global::ZenvaLix.Pipelines;
+  using global::ZenvaLix.Presentation.UI;
+  using global::ZenvaLix.Presentation.Web.Pages;
 
   public class CreateDefinitionField : CreateEntityUserControl
   {
@@ -59,7 +59,7 @@ namespace ZenvaLix.Web.UI.Settings.Definitions
 
       // The whole parent definition goes through the pipeline, which carries the new or revived
       // field with it.
-      ObjectFactory.Instance.Resolve<IPipeline<ZenvaLix.EntitiesV2.Definitions.IDefinition>>("SaveDefinition").Execute(definition);
+      ObjectFactory.Instance.Resolve<IPipeline<global::ZenvaLix.EntitiesV2.Definitions.IDefinition>>("SaveDefinition").Execute(definition);
 
       RedirectToEditPage(definitionField);
     }

@@ -6,11 +6,11 @@ namespace ZenvaLix.Web.UI.Settings.Definitions
   using System.Web.UI;
   using System.Web.UI.WebControls;
 
-  using ZenvaLix.EntitiesV2;
-  using ZenvaLix.Infrastructure;
-  using ZenvaLix.Licensing;
-  using ZenvaLix.Pipelines;
-  using ZenvaLix.Presentation.UI;
+  using global::ZenvaLix.EntitiesV2;
+  using global::ZenvaLix.Infrastructure;
+  using global::ZenvaLix.Licensing;
+  using global::ZenvaLix.Pipelines;
+  using global::ZenvaLix.Presentation.UI;
   using System.Linq;
 
   public class CreateProductDefinition : CreateEntityUserControl
@@ -42,7 +42,7 @@ namespace ZenvaLix.Web.UI.Settings.Definitions
       def.Deleted = false;
 
       // No direct Save here, unlike a plain definition; persistence is left to the pipeline.
-      ObjectFactory.Instance.Resolve<IPipeline<ZenvaLix.EntitiesV2.Definitions.IDefinition>>("SaveDefinition").Execute(def);
+      ObjectFactory.Instance.Resolve<IPipeline<global::ZenvaLix.EntitiesV2.Definitions.IDefinition>>("SaveDefinition").Execute(def);
       RedirectToEditPage(def);
     }
         

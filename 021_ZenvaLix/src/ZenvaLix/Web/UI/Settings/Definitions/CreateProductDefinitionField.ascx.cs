@@ -5,13 +5,13 @@ namespace ZenvaLix.Web.UI.Settings.Definitions
   using System.Linq.Expressions;
   using System.Web.UI.WebControls;
 
-  using ZenvaLix.Catalog.Validation;
-  using ZenvaLix.EntitiesV2;
-  using ZenvaLix.EntitiesV2.Factories;
-  using ZenvaLix.Infrastructure;
-  using ZenvaLix.Pipelines;
-  using ZenvaLix.Presentation.UI;
-  using ZenvaLix.Presentation.Web.Pages;
+  using global::ZenvaLix.Catalog.Validation;
+  using global::ZenvaLix.EntitiesV2;
+  using global::ZenvaLix.EntitiesV2.Factories;
+  using global::ZenvaLix.Infrastructure;
+  using global::ZenvaLix.Pipelines;
+  using global::ZenvaLix.Presentation.UI;
+  using global::ZenvaLix.Presentation.Web.Pages;
 
   public class CreateProductDefinitionField : CreateEntityUserControl
   {

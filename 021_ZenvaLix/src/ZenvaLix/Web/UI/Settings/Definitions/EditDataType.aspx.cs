@@ -6,19 +6,19 @@ namespace ZenvaLix.Web.UI.Settings.Definitions
   using System.Web.UI;
   using System.Web.UI.WebControls;
 
-  using ZenvaLix.EntitiesV2;
-  using ZenvaLix.EntitiesV2.Definitions;
-  using ZenvaLix.Infrastructure;
-  using ZenvaLix.Pipelines;
-  using ZenvaLix.Presentation.UI;
-  using ZenvaLix.Presentation.Views;
-  using ZenvaLix.Presentation.Views.Catalog;
-  using ZenvaLix.Presentation.Views.Settings.Definitions;
-  using ZenvaLix.Presentation.Web;
-  using ZenvaLix.Presentation.Web.Pages;
-  using ZenvaLix.Security.GuardExtensions;
+  using global::ZenvaLix.EntitiesV2;
+  using global::ZenvaLix.EntitiesV2.Definitions;
+  using global::ZenvaLix.Infrastructure;
+  using global::ZenvaLix.Pipelines;
+  using global::ZenvaLix.Presentation.UI;
+  using global::ZenvaLix.Presentation.Views;
+  using global::ZenvaLix.Presentation.Views.Catalog;
+  using global::ZenvaLix.Presentation.Views.Settings.Definitions;
+  using global::ZenvaLix.Presentation.Web;
+  using global::ZenvaLix.Presentation.Web.Pages;
+  using global::ZenvaLix.Security.GuardExtensions;
 
-  public class EditDataType : ProtectedPage, ISaveableView<DataType>, IEditDataTypeView
+  public class EditDataType : ProtectedPage, ISaveableView<DataType>, IEditDataTypeView, ITabView, INamed
   {
     protected void Page_PreInit(object sender, EventArgs e)
     {

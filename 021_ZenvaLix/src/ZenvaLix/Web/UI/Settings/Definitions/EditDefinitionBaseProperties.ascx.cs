@@ -6,7 +6,6 @@ using System.Web.UI.WebControls;
 using ZenvaLix.Catalog.Validation;
 using ZenvaLix.EntitiesV2;
 using ZenvaLix.EntitiesV2.Definitions;
-using ZenvaLix.Web.Shell.Infrastructure.Extensions;
 using ZenvaLix.Presentation.Web.Controls;
 using ZenvaLix.Presentation.Views.Catalog;
 using ZenvaLix.Presentation.Views.Settings.Definitions;
@@ -43,13 +42,13 @@ namespace ZenvaLix.Web.UI.Settings.Definitions
             }
         }
 
-        private void View_Saved(object sender, EntityCommandEventArgs<ZenvaLix.EntitiesV2.Definition> e)
+        private void View_Saved(object sender, EntityCommandEventArgs<global::ZenvaLix.EntitiesV2.Definition> e)
         {
             // Set nowhere in the code shown, so as it stands this stays false and no refresh
             // happens after saving.
             if (_changedMultilingualConfiguration)
             {
-                string fakeUrl = string.Format("/settings/definitions/EditDefinition.aspx?id={0}&currenttab={1}&redirect=fromBackend", ZenvaLix.Presentation.Web.QueryString.Common.Id, Request.Form["activetab"]);
+                string fakeUrl = string.Format("/settings/definitions/EditDefinition.aspx?id={0}&currenttab={1}&redirect=fromBackend", global::ZenvaLix.Presentation.Web.QueryString.Common.Id, Request.Form["activetab"]);
                 RefreshEditor(fakeUrl);
             }
         }

@@ -13,7 +13,7 @@ using System.Text.RegularExpressions;
 
 namespace ZenvaLix.Web.UI.Settings.Definitions
 {
-    public partial class EditDefinitionField : EnsuredPresentedPage<Presentation.Presenters.Settings.Definitions.EditDefinitionFieldPresenter, Presentation.Views.Settings.Definitions.IEditDefinitionFieldView>, IEditDefinitionFieldView, ITabView
+    public partial class EditDefinitionField : EnsuredPresentedPage<Presentation.Presenters.Settings.Definitions.EditDefinitionFieldPresenter, Presentation.Views.Settings.Definitions.IEditDefinitionFieldView>, IEditDefinitionFieldView, ITabView, INamed
     {
         protected void Page_Load(object sender, EventArgs e)
         {
@@ -48,22 +48,22 @@ namespace ZenvaLix.Web.UI.Settings.Definitions
 
         public int DefinitionId
         {
-            get { return ZenvaLix.Presentation.Web.QueryString.Common.ParentId; }
+            get { return global::ZenvaLix.Presentation.Web.QueryString.Common.ParentId; }
         }
 
         public int DefinitionFieldId
         {
-            get { return ZenvaLix.Presentation.Web.QueryString.Common.Id; }
+            get { return global::ZenvaLix.Presentation.Web.QueryString.Common.Id; }
         }
 
         public string DefinitionFieldName
         {
-            get { return ZenvaLix.Presentation.Web.QueryString.Common.Name; }
+            get { return global::ZenvaLix.Presentation.Web.QueryString.Common.Name; }
         }
 
         public bool IsNew
         {
-            get { return ZenvaLix.Presentation.Web.QueryString.Common.IsNew; }
+            get { return global::ZenvaLix.Presentation.Web.QueryString.Common.IsNew; }
         }
 
         public IList<DataType> DataTypes { get; set; }

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using ZenvaLix.Presentation.Web.Controls;
+using ZenvaLix.Presentation.Views.Catalog;
 using ZenvaLix.Presentation.Views.Settings.Definitions;
 using ZenvaLix.EntitiesV2;
 using ZenvaLix.Presentation;

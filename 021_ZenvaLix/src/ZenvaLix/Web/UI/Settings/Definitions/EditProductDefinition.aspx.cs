@@ -12,7 +12,7 @@ using ZenvaLix.Presentation.Web.Pages;
 
 namespace ZenvaLix.Web.UI.Settings.Definitions
 {
-    public partial class EditProductDefinition : EnsuredPresentedPage<Presentation.Presenters.Settings.Definitions.EditProductDefinitionPresenter, IEditProductDefinitionView>, IEditProductDefinitionView, ITabView
+    public partial class EditProductDefinition : EnsuredPresentedPage<Presentation.Presenters.Settings.Definitions.EditProductDefinitionPresenter, IEditProductDefinitionView>, IEditProductDefinitionView, ITabView, INamed
     {
         protected void Page_Load(object sender, EventArgs e)
         {
@@ -53,19 +53,19 @@ namespace ZenvaLix.Web.UI.Settings.Definitions
 
         public int ProductDefinitionId
         {
-            get { return ZenvaLix.Presentation.Web.QueryString.Common.Id; }
+            get { return global::ZenvaLix.Presentation.Web.QueryString.Common.Id; }
         }
 
         public string Name
         {
-            get { return ZenvaLix.Presentation.Web.QueryString.Common.Name; }
+            get { return global::ZenvaLix.Presentation.Web.QueryString.Common.Name; }
         }
 
         public IList<Definition> Definitions { get; set; }
 
         public bool IsNew
         {
-            get { return ZenvaLix.Presentation.Web.QueryString.Common.IsNew; }
+            get { return global::ZenvaLix.Presentation.Web.QueryString.Common.IsNew; }
         }
 
         public IList<string> PropertiesToBlackList { get; set; }

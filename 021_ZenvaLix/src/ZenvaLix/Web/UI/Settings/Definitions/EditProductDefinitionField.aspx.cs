@@ -17,7 +17,7 @@ namespace ZenvaLix.Web.UI.Settings.Definitions
 	using global::ZenvaLix.Presentation.Views.Catalog;
 
 	public partial class EditProductDefinitionField : EnsuredPresentedPage<EditProductDefinitionFieldPresenter, IEditProductDefinitionFieldView>, IEditProductDefinitionFieldView,
-		ISaveableView<ProductDefinitionField>
+		ISaveableView<ProductDefinitionField>, ITabView, INamed
 	{
 		protected void Page_Load(object sender, EventArgs e)
 		{

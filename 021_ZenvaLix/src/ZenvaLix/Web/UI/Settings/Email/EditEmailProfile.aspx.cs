@@ -14,7 +14,7 @@ using ZenvaLix.Presentation.Web.Pages;
 
 namespace ZenvaLix.Web.UI.Settings.Email
 {
-    public partial class EditEmailProfile : EnsuredPresentedPage<EditEmailProfilePresenter, IEditEmailProfileView>, IEditEmailProfileView
+    public partial class EditEmailProfile : EnsuredPresentedPage<EditEmailProfilePresenter, IEditEmailProfileView>, IEditEmailProfileView, ITabView, INamed
     {
         /// <summary>
         /// The Saving handler is attached on every request because event subscriptions do not

@@ -6,6 +6,7 @@ using ZenvaLix.Infrastructure;
 using ZenvaLix.Presentation;
 using ZenvaLix.Presentation.Views.Catalog;
 using ZenvaLix.Presentation.Views.Settings.Email;
+using ZenvaLix.Presentation.Web;
 using ZenvaLix.Presentation.Web.Controls;
 using ZenvaLix.Presentation.Web.Controls.Extensions;
 
@@ -13,7 +14,7 @@ namespace ZenvaLix.Web.UI.Settings.Email
 {
     public partial class EditEmailProfileContent : ViewEnabledControl<IEditEmailProfileInformationView>, IMultiLingual
     {
-        private ZenvaLix.EntitiesV2.EmailContent _emailContent;
+        private global::ZenvaLix.EntitiesV2.EmailContent _emailContent;
 
         public string CultureCode { get; set; }
 
@@ -21,7 +22,7 @@ namespace ZenvaLix.Web.UI.Settings.Email
         /// The content is loaded once per request for this control's culture and then cached, so
         /// every later read and the save handler work on the same object.
         /// </summary>
-        public ZenvaLix.EntitiesV2.EmailContent EmailContent
+        public global::ZenvaLix.EntitiesV2.EmailContent EmailContent
         {
             get
             {

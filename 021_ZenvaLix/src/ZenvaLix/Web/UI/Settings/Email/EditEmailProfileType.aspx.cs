@@ -18,7 +18,7 @@ using ZenvaLix.Security.GuardExtensions;
 
 namespace ZenvaLix.Web.UI.Settings.Email
 {
-    public partial class EditEmailProfileType : ProtectedPage, IEditEmailProfileInformationView
+    public partial class EditEmailProfileType : ProtectedPage, IEditEmailProfileInformationView, ITabView, INamed
     {
         /// <summary>
         /// The profile id comes from the "parent" query value, while the email type comes from
@@ -133,7 +133,7 @@ namespace ZenvaLix.Web.UI.Settings.Email
             EmailProfileInformation emailProfileInformation;
             
             // we want to get an entity, which has the id of our email profile, and the id of our email type
-            IList<EmailProfileInformation> emailProfileInformations = ZenvaLix.EntitiesV2.EmailProfileInformation.Find(p => p.EmailProfile.EmailProfileId == EmailProfileId && p.EmailType.EmailTypeId == EmailType.EmailTypeId);
+            IList<EmailProfileInformation> emailProfileInformations = global::ZenvaLix.EntitiesV2.EmailProfileInformation.Find(p => p.EmailProfile.EmailProfileId == EmailProfileId && p.EmailType.EmailTypeId == EmailType.EmailTypeId);
 
             if (emailProfileInformations.Count > 0)
             {

@@ -15,7 +15,7 @@ using ZenvaLix.Presentation.Web.Pages;
 
 namespace ZenvaLix.Web.UI.Settings.Email
 {
-    public partial class EditEmailType : EnsuredPresentedPage<EditEmailTypePresenter, IEditEmailTypeView>, IEditEmailTypeView
+    public partial class EditEmailType : EnsuredPresentedPage<EditEmailTypePresenter, IEditEmailTypeView>, IEditEmailTypeView, ITabView, INamed
     {
         /// <summary>
         /// Subscribed on each request so that the handler exists when the save click runs after

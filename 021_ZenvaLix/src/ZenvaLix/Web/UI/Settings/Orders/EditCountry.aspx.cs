@@ -8,13 +8,13 @@ using ZenvaLix.Presentation.Views;
 using ZenvaLix.Presentation.Views.Catalog;
 using ZenvaLix.Presentation.Views.Settings.Orders;
 using ZenvaLix.Presentation.Web.Pages;
-using ZenvaLix.Presentation.Web.QueryString;
+using static ZenvaLix.Presentation.Web.QueryString;
 using ZenvaLix.Security;
 using ZenvaLix.Security.GuardExtensions;
 
 namespace ZenvaLix.Web.UI.Settings.Orders
 {
-    public partial class EditCountry : ProtectedPage, IEditCountryView
+    public partial class EditCountry : ProtectedPage, IEditCountryView, ITabView, INamed
     {
         public Country Country { get; set; }
 

@@ -3,13 +3,11 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using ZenvaLix.EntitiesV2;
 using ZenvaLix.Infrastructure;
-using ZenvaLix.Linq;
 using ZenvaLix.Presentation.Views.Catalog;
 using ZenvaLix.Presentation.Views.Settings.Orders;
 using ZenvaLix.Presentation.Web.Pages;
 using ZenvaLix.Security;
 using ZenvaLix.Security.GuardExtensions;
-using KeyValuePair = ZenvaLix.Extensions.KeyValuePair;
 
 namespace ZenvaLix.Web.UI.Settings.Orders
 {
@@ -17,7 +15,7 @@ namespace ZenvaLix.Web.UI.Settings.Orders
     /// Edit page for one currency. The entity is loaded or created on every request, and the tab
     /// view's name field becomes its ISO code.
     /// </summary>
-    public class EditCurrency : ProtectedPage, IEditCurrencyView
+    public class EditCurrency : ProtectedPage, IEditCurrencyView, ITabView, INamed
     {
         public event EventHandler<EntityCommandEventArgs<EntitiesV2.Currency>> Saving;
         public event EventHandler<EntityCommandEventArgs<EntitiesV2.Currency>> Save;

@@ -3,19 +3,17 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using ZenvaLix.EntitiesV2;
 using ZenvaLix.Infrastructure;
-using ZenvaLix.Linq;
 using ZenvaLix.Presentation.Views.Catalog;
 using ZenvaLix.Presentation.Views.Settings.Orders;
 using ZenvaLix.Presentation.Web.Pages;
 using ZenvaLix.Security.GuardExtensions;
-using KeyValuePair = ZenvaLix.Extensions.KeyValuePair;
 
 namespace ZenvaLix.Web.UI.Settings.Orders
 {
     /// <summary>
     /// Edit page for one order number series. The name typed in the tab view becomes its Name.
     /// </summary>
-    public class EditOrderNumberSerie : ProtectedPage, IEditOrderNumberSerieView
+    public class EditOrderNumberSerie : ProtectedPage, IEditOrderNumberSerieView, ITabView, INamed
     {
         public event EventHandler<EntityCommandEventArgs<OrderNumberSerie>> Saving;
         public event EventHandler<EntityCommandEventArgs<OrderNumberSerie>> Save;

@@ -2,12 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Web.UI.WebControls;
 using ZenvaLix.EntitiesV2;
-using ZenvaLix.Presentation.Settings.Experience;
 using ZenvaLix.Presentation.Views.Catalog;
 using ZenvaLix.Presentation.Views.Settings.Orders;
 using ZenvaLix.Presentation.Web.Controls;
 using ZenvaLix.Presentation.Web.Pages;
-using KeyValuePair = ZenvaLix.Extensions.KeyValuePair;
 
 namespace ZenvaLix.Web.UI.Settings.Orders
 {

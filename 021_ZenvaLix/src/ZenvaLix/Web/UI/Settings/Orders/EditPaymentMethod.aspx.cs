@@ -4,7 +4,6 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using ZenvaLix.EntitiesV2;
 using ZenvaLix.Infrastructure;
-using ZenvaLix.Linq;
 using ZenvaLix.Presentation.Presenters.Settings.Orders;
 using ZenvaLix.Presentation.Views.Catalog;
 using ZenvaLix.Presentation.Views.Settings.Orders;
@@ -17,7 +16,7 @@ namespace ZenvaLix.Web.UI.Settings.Orders
     /// Edit page for a payment method. The presenter receives this page as its view, and the page
     /// itself never calls Save on the entity.
     /// </summary>
-    public class EditPaymentMethod : EnsuredPresentedPage<EditPaymentMethodPresenter, IEditPaymentMethodView>, IEditPaymentMethodView
+    public class EditPaymentMethod : EnsuredPresentedPage<EditPaymentMethodPresenter, IEditPaymentMethodView>, IEditPaymentMethodView, ITabView, INamed
     {
         protected void Page_Load(object sender, EventArgs e)
         {

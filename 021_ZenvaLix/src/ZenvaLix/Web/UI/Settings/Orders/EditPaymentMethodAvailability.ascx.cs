@@ -7,7 +7,6 @@ using ZenvaLix.Infrastructure;
 using ZenvaLix.Presentation.Views.Catalog;
 using ZenvaLix.Presentation.Views.Settings.Orders;
 using ZenvaLix.Presentation.Web.Controls;
-using KeyValuePair = ZenvaLix.Extensions.KeyValuePair;
 
 namespace ZenvaLix.Web.UI.Settings.Orders
 {

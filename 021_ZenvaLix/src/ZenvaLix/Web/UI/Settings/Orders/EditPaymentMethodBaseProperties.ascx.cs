@@ -5,16 +5,15 @@ namespace ZenvaLix.Web.UI.Settings.Orders
     using System.Linq;
     using System.Web.UI;
     using System.Web.UI.WebControls;
-    using ZenvaLix.EntitiesV2.Definitions;
-    using ZenvaLix.Infrastructure;
-    using ZenvaLix.Pipelines;
-    using ZenvaLix.Presentation.Presenters.Settings.Orders;
-    using ZenvaLix.Presentation.Security;
-    using ZenvaLix.Presentation.Views.Catalog;
-    using ZenvaLix.Presentation.Views.Settings.Orders;
-    using ZenvaLix.Presentation.Web.Controls;
-    using ZenvaLix.Presentation.Web.Grid.GridColumns;
-    using ZenvaLix.Web.UI.Controls;
+    using global::ZenvaLix.EntitiesV2.Definitions;
+    using global::ZenvaLix.Infrastructure;
+    using global::ZenvaLix.Pipelines;
+    using global::ZenvaLix.Presentation.Presenters.Settings.Orders;
+    using global::ZenvaLix.Presentation.Views.Catalog;
+    using global::ZenvaLix.Presentation.Views.Settings.Orders;
+    using global::ZenvaLix.Presentation.Web.Controls;
+    using global::ZenvaLix.Presentation.Web.Controls.Extensions;
+    using global::ZenvaLix.Web.UI.Controls;
 
     public partial class EditPaymentMethodBaseProperties : ViewEnabledControl<IEditPaymentMethodView>
     {
@@ -137,7 +136,7 @@ namespace ZenvaLix.Web.UI.Settings.Orders
         {
             get
             {
-                var pipelines = PipelineFactory.AvailablePipelinesFor<ZenvaLix.EntitiesV2.PurchaseOrder>();
+                var pipelines = PipelineFactory.AvailablePipelinesFor<global::ZenvaLix.EntitiesV2.PurchaseOrder>();
                 var list = new List<ListItem>();
                 list.Add(new ListItem(GetLocalResourceObject("None.Text").ToString(), ""));
 
@@ -149,7 +148,7 @@ namespace ZenvaLix.Web.UI.Settings.Orders
             }
         }
 
-        void View_Saving(object sender, EntityCommandEventArgs<ZenvaLix.EntitiesV2.PaymentMethod> e)
+        void View_Saving(object sender, EntityCommandEventArgs<global::ZenvaLix.EntitiesV2.PaymentMethod> e)
         {
             // Nothing is copied to the entity when page validation failed.
             if (!Page.IsValid)
@@ -173,7 +172,7 @@ namespace ZenvaLix.Web.UI.Settings.Orders
         /// After saving, the picker and property list are rebuilt from the saved entity so they
         /// show the stored values.
         /// </summary>
-        void View_Saved(object sender, EntityCommandEventArgs<ZenvaLix.EntitiesV2.PaymentMethod> e)
+        void View_Saved(object sender, EntityCommandEventArgs<global::ZenvaLix.EntitiesV2.PaymentMethod> e)
         {
             this.Update(this.View.PaymentMethod.ImageMediaId);
             this.BindProperties();

@@ -4,13 +4,14 @@ namespace ZenvaLix.Web.UI.Settings.Orders
     using System.Collections.Generic;
     using System.Linq;
     using System.Web.UI.WebControls;
-    using ZenvaLix.EntitiesV2.Definitions;
-    using ZenvaLix.Presentation;
-    using ZenvaLix.Presentation.Presenters.Settings.Orders;
-    using ZenvaLix.Presentation.Views.Catalog;
-    using ZenvaLix.Presentation.Views.Settings.Orders;
-    using ZenvaLix.Presentation.Web.Controls;
-    using ZenvaLix.Web.UI.Controls;
+    using global::ZenvaLix.EntitiesV2;
+    using global::ZenvaLix.EntitiesV2.Definitions;
+    using global::ZenvaLix.Presentation;
+    using global::ZenvaLix.Presentation.Presenters.Settings.Orders;
+    using global::ZenvaLix.Presentation.Views.Catalog;
+    using global::ZenvaLix.Presentation.Views.Settings.Orders;
+    using global::ZenvaLix.Presentation.Web.Controls;
+    using global::ZenvaLix.Web.UI.Controls;
 
     /// <summary>
     /// Edit payment method description
@@ -67,7 +68,7 @@ namespace ZenvaLix.Web.UI.Settings.Orders
             }
         }
 
-        void View_Saving(object sender, EntityCommandEventArgs<ZenvaLix.EntitiesV2.PaymentMethod> e)
+        void View_Saving(object sender, EntityCommandEventArgs<global::ZenvaLix.EntitiesV2.PaymentMethod> e)
         {
             if (Page.IsValid)
             {
@@ -82,7 +83,7 @@ namespace ZenvaLix.Web.UI.Settings.Orders
             }
         }
 
-        void View_Saved(object sender, EntityCommandEventArgs<ZenvaLix.EntitiesV2.PaymentMethod> e)
+        void View_Saved(object sender, EntityCommandEventArgs<global::ZenvaLix.EntitiesV2.PaymentMethod> e)
         {
             this.BindProperties();
         }

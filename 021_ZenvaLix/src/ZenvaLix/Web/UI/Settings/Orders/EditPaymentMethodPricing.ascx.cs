@@ -4,13 +4,12 @@ namespace ZenvaLix.Web.UI.Settings.Orders
     using System.Collections.Generic;
     using System.Linq;
     using System.Web.UI.WebControls;
-    using ZenvaLix.EntitiesV2;
-    using ZenvaLix.Presentation.Presenters.Settings.Orders;
-    using ZenvaLix.Presentation.Views.Catalog;
-    using ZenvaLix.Presentation.Views.Settings.Orders;
-    using ZenvaLix.Presentation.Web.Controls;
-    using ZenvaLix.Presentation.Web.Grid.GridColumns;
-    using ZenvaLix.Web.UI.Controls;
+    using global::ZenvaLix.EntitiesV2;
+    using global::ZenvaLix.Presentation.Presenters.Settings.Orders;
+    using global::ZenvaLix.Presentation.Views.Catalog;
+    using global::ZenvaLix.Presentation.Views.Settings.Orders;
+    using global::ZenvaLix.Presentation.Web.Controls;
+    using global::ZenvaLix.Web.UI.Controls;
 
     public partial class EditPaymentMethodPricing : ViewEnabledControl<IEditPaymentMethodView>
     {
@@ -42,7 +41,7 @@ namespace ZenvaLix.Web.UI.Settings.Orders
         /// <summary>
         /// Validation failure leaves the fee percentage and the per-group fees unchanged.
         /// </summary>
-        void View_Saving(object sender, EntityCommandEventArgs<ZenvaLix.EntitiesV2.PaymentMethod> e)
+        void View_Saving(object sender, EntityCommandEventArgs<global::ZenvaLix.EntitiesV2.PaymentMethod> e)
         {
             if (!Page.IsValid)
             {
@@ -61,7 +60,7 @@ namespace ZenvaLix.Web.UI.Settings.Orders
         /// The fee rows are rebuilt from the saved entity and the grid is bound again, so groups
         /// that were disabled reappear as empty rows.
         /// </summary>
-        void View_Saved(object sender, EntityCommandEventArgs<ZenvaLix.EntitiesV2.PaymentMethod> e)
+        void View_Saved(object sender, EntityCommandEventArgs<global::ZenvaLix.EntitiesV2.PaymentMethod> e)
         {
             this.GetPrices();
             PaymentMethodPricesGridView.DataBind();

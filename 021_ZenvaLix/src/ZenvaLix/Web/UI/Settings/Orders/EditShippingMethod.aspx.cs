@@ -5,7 +5,6 @@ using ZenvaLix.EntitiesV2;
 using ZenvaLix.Infrastructure;
 using ZenvaLix.Presentation;
 using ZenvaLix.Presentation.Presenters.Settings.Orders;
-using ZenvaLix.Presentation.Security;
 using ZenvaLix.Presentation.Views.Catalog;
 using ZenvaLix.Presentation.Views.Settings.Orders;
 using ZenvaLix.Presentation.Web;
@@ -15,14 +14,13 @@ using ZenvaLix.Security.GuardExtensions;
 using System.Collections.Generic;
 using ZenvaLix.Presentation.UI;
 using System.Web.UI.WebControls;
-using ZenvaLix.Presentation.Localization;
 
 namespace ZenvaLix.Web.UI.Settings.Orders
 {
     /// <summary>
     /// Handles editing of the shipping method settings
     /// </summary>
-    public partial class EditShippingMethod : EnsuredPresentedPage<EditShippingMethodPresenter, IEditShippingMethodView>, IEditShippingMethodView
+    public partial class EditShippingMethod : EnsuredPresentedPage<EditShippingMethodPresenter, IEditShippingMethodView>, IEditShippingMethodView, ITabView, INamed
     {
         /// <summary>
         /// Page_loads this instance.

@@ -2,18 +2,14 @@ using System;
 
 using ZenvaLix.EntitiesV2;
 using ZenvaLix.Presentation.Views.Catalog;
-using ZenvaLix.EntitiesV2.Base;
 using ZenvaLix.Infrastructure;
-using ZenvaLix.Infrastructure.Web;
 using ZenvaLix.Presentation;
 using ZenvaLix.Presentation.Web;
 using ZenvaLix.Presentation.Web.Controls;
 using ZenvaLix.Presentation.Web.Pages;
-using ZenvaLix.Presentation.Web.Pages.Catalog;
 using ZenvaLix.Security;
 using ZenvaLix.Security.Default;
 using ZenvaLix.Content;
-using ZenvaLix.Security.Identity;
 using ZenvaLix.Search;
 
 namespace ZenvaLix.Web.UI.ZenvaLix.Controls

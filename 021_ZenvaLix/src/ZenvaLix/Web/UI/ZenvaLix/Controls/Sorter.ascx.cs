@@ -11,19 +11,14 @@ using ZenvaLix.Extensions;
 using ZenvaLix.Presentation.Views.Catalog;
 using ZenvaLix.EntitiesV2;
 using ZenvaLix.Infrastructure;
-using ZenvaLix.Infrastructure.Web;
 using ZenvaLix.Presentation;
 using ZenvaLix.Presentation.Views.Orders;
 using ZenvaLix.Presentation.Web;
 using ZenvaLix.Presentation.Web.Controls;
 using ZenvaLix.Presentation.Web.Pages;
-using ZenvaLix.Presentation.Web.Pages.Catalog;
-using ZenvaLix.Presentation.Web.Workflow;
-using ZenvaLix.Web.Controls;
 using ZenvaLix.Security;
 using ZenvaLix.Security.Default;
 using ZenvaLix.Content;
-using ZenvaLix.Security.Identity;
 using ZenvaLix.Search;
 using ZenvaLix.Search.Definitions;
 
@@ -34,6 +29,7 @@ namespace ZenvaLix.Web.UI.ZenvaLix.Controls
         public int Id { get; set; }
         public string Name { get; set; }
         public int SortOrder { get; set; }
+        public Guid Guid { get; set; }
     }
 
     public partial class Sorter : System.Web.UI.UserControl

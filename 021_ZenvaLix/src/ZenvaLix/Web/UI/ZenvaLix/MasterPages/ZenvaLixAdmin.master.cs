@@ -3,7 +3,6 @@ using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using ZenvaLix.Infrastructure;
-using ZenvaLix.Infrastructure.Cache;
 using ZenvaLix.Infrastructure.Globalization;
 using ZenvaLix.Infrastructure.Logging;
 using ZenvaLix.Infrastructure.Runtime;
@@ -22,14 +21,12 @@ namespace ZenvaLix.Web.UI.ZenvaLix.MasterPages
 
 			string path = ObjectFactory.Instance.Resolve<IPathService>().GetPath();
 
-			// The "jquery" script mapping points its local path at empty.js, with the CDN paths as
-			// alternatives. Which one is emitted depends on the ScriptManager's CDN setting.
-			System.Web.UI.ScriptManager.ScriptResourceMapping.AddDefinition("jquery", new ScriptResourceDefinition
+			// Mono's System.Web.Extensions has no script resource mappings (nor the unobtrusive
+			// validation that reads the "jquery" one).
+			if (typeof(System.Web.UI.ScriptManager).GetProperty("ScriptResourceMapping") != null)
 			{
-				Path = string.Format("{0}Scripts/Shell/ui/empty.js", path),
-				CdnPath = "http://ajax.aspnetcdn.com/ajax/jQuery/jquery-1.10.2.min.js",
-				CdnDebugPath = "http://ajax.aspnetcdn.com/ajax/jQuery/jquery-1.10.2.js"
-			});
+				AddJQueryScriptResourceMapping(path);
+			}
 
 			// Only pages implementing ITabView get a tab view. It is added during OnInit, so its
 			// controls take part in the rest of the lifecycle.
@@ -38,6 +35,19 @@ namespace ZenvaLix.Web.UI.ZenvaLix.MasterPages
 				TabView = ((ITabView)this.Page).InitializeTabView();
 				TabViewPlaceHolder.Controls.Add(TabView);
 			}
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		private static void AddJQueryScriptResourceMapping(string path)
+		{
+			// The "jquery" script mapping points its local path at empty.js, with the CDN paths as
+			// alternatives. Which one is emitted depends on the ScriptManager's CDN setting.
+			System.Web.UI.ScriptManager.ScriptResourceMapping.AddDefinition("jquery", new ScriptResourceDefinition
+			{
+				Path = string.Format("{0}Scripts/Shell/ui/empty.js", path),
+				CdnPath = "http://ajax.aspnetcdn.com/ajax/jQuery/jquery-1.10.2.min.js",
+				CdnDebugPath = "http://ajax.aspnetcdn.com/ajax/jQuery/jquery-1.10.2.js"
+			});
 		}
 	}
 }

@@ -10,7 +10,6 @@ using ZenvaLix.Presentation.Views;
 using ZenvaLix.Presentation.Views.Catalog;
 using ZenvaLix.Presentation.Views.Security;
 using ZenvaLix.Presentation.Web.Controls;
-using ZenvaLix.Presentation.Web.Extensions;
 using ZenvaLix.Presentation.Web.Pages;
 using ZenvaLix.Presentation.Web.Pages;
 using ZenvaLix.Pipelines.SaveUserRoles;

@@ -34,6 +34,9 @@ namespace ZenvaLix.Web.UI.ZenvaLix.Settings.Security
     {
       // Subscribing on every load is needed because handlers do not survive between requests.
       View.Save += View_Save;
+      // The role tree is bound once; a postback keeps its nodes and their ticks.
+      if (!Page.IsPostBack)
+          DataBind();
     }
 
     void View_Save(object sender, EntityCommandEventArgs<UserGroup> e)

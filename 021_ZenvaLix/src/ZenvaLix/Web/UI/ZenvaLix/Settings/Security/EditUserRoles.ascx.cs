@@ -46,6 +46,9 @@ namespace ZenvaLix.Web.UI.ZenvaLix.Settings.Security
             // The handler is attached on every load, postbacks included, because a subscription
             // does not survive between requests.
             View.Save += View_Save;
+            // The role tree is bound once; a postback keeps its nodes and their ticks.
+            if (!Page.IsPostBack)
+                DataBind();
         }
 
         /// <summary>

@@ -3,7 +3,7 @@ using System.Text;
 using System.Web.UI.WebControls;
 using ZenvaLix.EntitiesV2;
 using ZenvaLix.EntitiesV2.Definitions;
-using ZenvaLix.Presentation.Resources.Images;
+using static ZenvaLix.Presentation.Resources.Images;
 using ZenvaLix.Presentation.Web.Controls;
 using ZenvaLix.Presentation.Web.Marketing;
 

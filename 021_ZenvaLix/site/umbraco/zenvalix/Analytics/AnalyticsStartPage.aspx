@@ -1,0 +1,1 @@
+<%@ Page Language="C#" MasterPageFile="../MasterPages/ZenvaLixAdmin.master" Inherits="ZenvaLix.Web.UI.ZenvaLix.Analytics.AnalyticsStartPage" %>

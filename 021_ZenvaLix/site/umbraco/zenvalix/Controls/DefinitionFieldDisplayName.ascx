@@ -1,0 +1,2 @@
+<%@ Control Language="C#" Inherits="ZenvaLix.Web.UI.Controls.DefinitionFieldDisplayName" %>
+<asp:Literal ID="DisplayNameLiteral" runat="server" />

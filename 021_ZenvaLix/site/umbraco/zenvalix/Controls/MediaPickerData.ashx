@@ -1,0 +1,1 @@
+<%@ WebHandler Language="C#" Class="ZenvaLix.Web.UI.ZenvaLix.Controls.MediaPickerData" %>

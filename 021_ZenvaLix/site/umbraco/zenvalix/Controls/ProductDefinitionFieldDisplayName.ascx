@@ -1,0 +1,2 @@
+<%@ Control Language="C#" Inherits="ZenvaLix.Web.UI.Controls.ProductDefinitionFieldDisplayName" %>
+<asp:Literal ID="DisplayNameLiteral" runat="server" />

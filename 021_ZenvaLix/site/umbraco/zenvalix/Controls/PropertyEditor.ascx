@@ -1,0 +1,1 @@
+<%@ Control Language="C#" Inherits="ZenvaLix.Web.UI.Controls.PropertyEditor" %>

@@ -1,0 +1,2 @@
+<%@ Control Language="C#" Inherits="ZenvaLix.Web.UI.ZenvaLix.Settings.SettingsStartPageWidgets" %>
+<div class="widgets" data-section="SettingsStartPage"></div>

@@ -1,0 +1,1 @@
+editdefinition.aspx

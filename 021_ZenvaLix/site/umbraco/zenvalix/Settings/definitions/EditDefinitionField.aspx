@@ -1,0 +1,1 @@
+editdefinitionfield.aspx

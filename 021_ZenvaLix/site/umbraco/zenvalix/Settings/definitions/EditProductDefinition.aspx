@@ -1,0 +1,1 @@
+editproductdefinition.aspx

@@ -1,0 +1,1 @@
+editproductdefinitionfield.aspx

@@ -1,0 +1,1 @@
+editdefinitionsOverview.aspx

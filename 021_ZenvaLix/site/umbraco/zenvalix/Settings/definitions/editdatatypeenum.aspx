@@ -1,0 +1,1 @@
+editDataTypeEnum.aspx

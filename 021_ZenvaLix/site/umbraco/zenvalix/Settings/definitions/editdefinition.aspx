@@ -1,0 +1,1 @@
+<%@ Page Language="C#" MasterPageFile="../../MasterPages/UmbracoTabView.master" Inherits="PelbeRen.Umbraco.ZenvaLix.Settings.Definitions.EditDefinition" %>

@@ -1,0 +1,4 @@
+<%@ Control Language="C#" Inherits="ZenvaLix.Web.UI.Settings.Email.CreateEmailProfile" %>
+<p>Name <asp:TextBox ID="NameTextBox" runat="server" />
+<asp:CustomValidator runat="server" ControlToValidate="NameTextBox" OnServerValidate="NameValidator_ServerValidate" ErrorMessage="An e-mail profile with this name exists." /></p>
+<asp:Button ID="CreateButton" runat="server" Text="Create" OnClick="CreateButton_Clicked" />

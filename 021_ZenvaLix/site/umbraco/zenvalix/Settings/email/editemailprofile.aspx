@@ -1,0 +1,1 @@
+editemailProfile.aspx

@@ -1,0 +1,1 @@
+editEmailProfileType.aspx

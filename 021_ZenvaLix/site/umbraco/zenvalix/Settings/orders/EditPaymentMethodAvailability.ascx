@@ -1,0 +1,5 @@
+<%@ Control Language="C#" Inherits="ZenvaLix.Web.UI.Settings.Orders.EditPaymentMethodAvailability" %>
+<h3>Stores</h3>
+<asp:CheckBoxList ID="ProductCatalogGroupsCheckBoxList" runat="server" DataSource="<%# GetStores() %>" DataTextField="Text" DataValueField="Value" />
+<h3>Countries</h3>
+<asp:CheckBoxList ID="CountryCheckBoxList" runat="server" DataSource="<%# GetCountries() %>" DataTextField="Text" DataValueField="Value" />

@@ -1,0 +1,1 @@
+editCountry.aspx

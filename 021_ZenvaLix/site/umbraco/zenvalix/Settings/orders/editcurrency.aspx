@@ -1,0 +1,1 @@
+editCurrency.aspx

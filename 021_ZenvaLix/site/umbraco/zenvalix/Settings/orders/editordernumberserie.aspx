@@ -1,0 +1,1 @@
+editOrderNumberSerie.aspx

@@ -1,0 +1,1 @@
+SettingsStartPage.aspx

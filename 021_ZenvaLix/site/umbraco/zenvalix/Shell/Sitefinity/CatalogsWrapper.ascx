@@ -1,0 +1,2 @@
+<%@ Control Language="C#" Inherits="ZenvaLix.Web.Shell.Sitefinity.CatalogsWrapper" %>
+<iframe class="shell" src="/umbraco/zenvalix/Catalog/StoresStartPage.aspx"></iframe>

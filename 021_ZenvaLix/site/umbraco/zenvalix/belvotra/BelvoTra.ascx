@@ -1,0 +1,1 @@
+<%@ Control Language="C#" Inherits="ZenvaLix.BelvoTra.Reporting.UI.Umbraco.ZenvaLix.BelvoTra.BelvoTra" %>

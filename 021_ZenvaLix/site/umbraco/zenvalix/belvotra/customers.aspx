@@ -1,0 +1,1 @@
+<%@ Page Language="C#" MasterPageFile="../MasterPages/zenvaLixBelvoTra.Master" Inherits="ZenvaLix.BelvoTra.Reporting.UI.Umbraco.ZenvaLix.BelvoTra.Customers" %>

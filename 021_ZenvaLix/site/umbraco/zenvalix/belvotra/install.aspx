@@ -1,0 +1,1 @@
+<%@ Page Language="C#" Inherits="ZenvaLix.BelvoTra.Reporting.UI.Umbraco.ZenvaLix.BelvoTra.Install" %>

@@ -1,0 +1,1 @@
+<%@ WebHandler Language="C#" Class="ZenvaLix.BelvoTra.Reporting.UI.Umbraco.ZenvaLix.BelvoTra.SendDataToBelvoTra" %>
