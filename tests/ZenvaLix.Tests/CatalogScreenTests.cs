@@ -316,7 +316,7 @@ namespace ZenvaLix.Tests
         public void A_store_screen_refuses_an_empty_name_or_one_a_live_store_has_and_a_category_one_its_catalog_has()
         {
             NewStore("Named store");
-            var store = NewStore("Other store");
+            var store = NewStore("Renamed store");
             var page = Open<umbraco_zenvalix_catalog_editproductcataloggroup_aspx>("/umbraco/zenvalix/catalog/editproductcataloggroup.aspx?id=" + store.ProductCatalogGroupId);
             var name = page.InitializeTabView().Controls.OfType<CustomValidator>().Single();
             foreach (var refused in new[] { "", "Named store" })
@@ -325,7 +325,7 @@ namespace ZenvaLix.Tests
                 name.Validate();
                 Assert.False(name.IsValid, refused);
             }
-            page.ProductCatalogGroup.Name = "Other store";
+            page.ProductCatalogGroup.Name = "Renamed store";
             name.Validate();
             Assert.True(name.IsValid);
 
