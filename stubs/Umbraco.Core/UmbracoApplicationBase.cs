@@ -4,9 +4,7 @@
 // tells each event handler that the application is initialized, starting and started, in that order.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Web;
 using umbraco.interfaces;
 
@@ -48,39 +46,8 @@ namespace Umbraco.Core
         /// <summary>The classes of the site's bin folder that implement a startup contract, from the assemblies that use the host.</summary>
         private static IEnumerable<Type> StartupTypes()
         {
-            var bin = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, AppDomain.CurrentDomain.RelativeSearchPath ?? "");
-            foreach (var file in Directory.GetFiles(bin, "*.dll"))
-            {
-                Assembly assembly;
-                try
-                {
-                    assembly = Assembly.Load(AssemblyName.GetAssemblyName(file));
-                }
-                catch (BadImageFormatException)
-                {
-                    continue;
-                }
-                if (!assembly.GetReferencedAssemblies().Any(x => x.Name == "Umbraco.Core" || x.Name == "interfaces"))
-                {
-                    continue;
-                }
-                Type[] types;
-                try
-                {
-                    types = assembly.GetTypes();
-                }
-                catch (ReflectionTypeLoadException e)
-                {
-                    types = e.Types.Where(x => x != null).ToArray();
-                }
-                foreach (var type in types)
-                {
-                    if (type.IsClass && !type.IsAbstract && (typeof(IApplicationEventHandler).IsAssignableFrom(type) || typeof(IApplicationStartupHandler).IsAssignableFrom(type)))
-                    {
-                        yield return type;
-                    }
-                }
-            }
+            return SiteAssemblies.Types(x => x.Name == "Umbraco.Core" || x.Name == "interfaces")
+                .Where(x => x.IsClass && !x.IsAbstract && (typeof(IApplicationEventHandler).IsAssignableFrom(x) || typeof(IApplicationStartupHandler).IsAssignableFrom(x)));
         }
     }
 }

@@ -7,7 +7,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using Umbraco.Courier.Core.Enums;
 using Umbraco.Courier.Core.Serialization;
 
@@ -145,27 +144,7 @@ namespace Umbraco.Courier.Core
         /// <summary>The public classes of the site's bin folder, from the assemblies that use Courier.</summary>
         private static IEnumerable<Type> SiteTypes()
         {
-            var bin = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, AppDomain.CurrentDomain.RelativeSearchPath ?? "");
-            foreach (var file in Directory.GetFiles(bin, "*.dll"))
-            {
-                Assembly assembly;
-                try
-                {
-                    assembly = Assembly.Load(AssemblyName.GetAssemblyName(file));
-                }
-                catch (BadImageFormatException)
-                {
-                    continue;
-                }
-                if (!assembly.GetReferencedAssemblies().Any(x => x.Name.StartsWith("Umbraco.Courier")))
-                {
-                    continue;
-                }
-                foreach (var type in assembly.GetExportedTypes())
-                {
-                    yield return type;
-                }
-            }
+            return SiteAssemblies.Types(x => x.Name.StartsWith("Umbraco.Courier")).Where(x => x.IsVisible);
         }
     }
 }

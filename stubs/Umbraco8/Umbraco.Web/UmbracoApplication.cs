@@ -3,9 +3,7 @@
 // compose, then makes and initializes each component once. Its module (UmbracoModule, in web.config) starts it.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Web;
 using Umbraco.Core.Composing;
 
@@ -41,36 +39,7 @@ namespace Umbraco.Web
         /// <summary>The composers of the site's bin folder, from the assemblies that use the host.</summary>
         private static IEnumerable<Type> ComposerTypes()
         {
-            var bin = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, AppDomain.CurrentDomain.RelativeSearchPath ?? "");
-            foreach (var file in Directory.GetFiles(bin, "*.dll"))
-            {
-                Assembly assembly;
-                try
-                {
-                    assembly = Assembly.Load(AssemblyName.GetAssemblyName(file));
-                }
-                catch (BadImageFormatException)
-                {
-                    continue;
-                }
-                if (!assembly.GetReferencedAssemblies().Any(x => x.Name == "Umbraco.Core"))
-                {
-                    continue;
-                }
-                Type[] types;
-                try
-                {
-                    types = assembly.GetTypes();
-                }
-                catch (ReflectionTypeLoadException e)
-                {
-                    types = e.Types.Where(x => x != null).ToArray();
-                }
-                foreach (var type in types.Where(x => x.IsClass && !x.IsAbstract && typeof(IComposer).IsAssignableFrom(x)))
-                {
-                    yield return type;
-                }
-            }
+            return SiteAssemblies.Types(x => x.Name == "Umbraco.Core").Where(x => x.IsClass && !x.IsAbstract && typeof(IComposer).IsAssignableFrom(x));
         }
     }
 }
