@@ -19,6 +19,8 @@ using Umbraco.Web.Security.Providers;
 using Xunit;
 using ZenvaLix.Infrastructure;
 using ZenvaLix.Infrastructure.Configuration;
+using ZenvaLix.Pipelines;
+using ZenvaLix.Pipelines.Initialization;
 using ZenvaLix.Presentation.UI.Resources;
 using ZenvaLix.Presentation.Web;
 using ZenvaLix.Presentation.Web.Pages;
@@ -59,6 +61,13 @@ namespace ZenvaLix.Tests
             var text = new StringWriter();
             control.RenderControl(new HtmlTextWriter(text));
             return text.ToString();
+        }
+
+        [Fact]
+        public void The_site_starts_through_the_Initialize_pipeline_of_its_components()
+        {
+            BackOfficeRequest(null);
+            Assert.Equal(PipelineExecutionResult.Success, PipelineFactory.Create<InitializeArgs>("Initialize").Execute(new InitializeArgs()));
         }
 
         [Fact]
