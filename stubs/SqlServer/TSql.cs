@@ -38,6 +38,7 @@ namespace SqlServer
             rewrite.Names(tables);
             rewrite.Apply();
             rewrite.Top();
+            rewrite.LimitedSubqueries();
             rewrite.Expressions(bitColumns);
             rewrite.Paging();
             rewrite.With();
@@ -151,6 +152,21 @@ namespace SqlServer
                 var count = t[i + 1] == "(" ? t.GetRange(i + 2, last - i - 2) : t.GetRange(i + 1, 1);
                 t.RemoveRange(i, last - i + 1);
                 t.InsertRange(End(t, i), new[] { "LIMIT", Value(count) });
+            }
+        }
+
+        /// <summary>IN, ALL, ANY or SOME (SELECT ... LIMIT n), which MariaDB refuses: the subquery is read from a derived table.</summary>
+        private void LimitedSubqueries()
+        {
+            for (var i = 1; i + 2 < t.Count; i++)
+            {
+                if (!(Is(t, i, "IN") || (Is(t, i, "ALL") || Is(t, i, "ANY") || Is(t, i, "SOME")) && "=<>!".IndexOf(t[i - 1][0]) >= 0) || t[i + 1] != "(" || !Is(t, i + 2, "SELECT"))
+                    continue;
+                var close = Close(t, i + 1);
+                if (Find(t, i + 2, close, "LIMIT") < 0)
+                    continue;
+                t.InsertRange(close, new[] { ")", "limited" });
+                t.InsertRange(i + 2, new[] { "SELECT", "*", "FROM", "(" });
             }
         }
 

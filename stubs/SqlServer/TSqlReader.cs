@@ -1,6 +1,7 @@
 // Stand-in for the types that SQL Server's reader gives where MariaDB's differ: a column that the statement casts to
-// bit (MariaDB reads 1 or 0) is a Boolean, and an integer that MariaDB computes as BIGINT (the schema holds no BIGINT
-// column) is an int, as T-SQL types them. Every other value is given as MySqlConnector reads it.
+// bit (MariaDB reads 1 or 0) and a TINYINT that MariaDB computes, e.g. a UNION of bit columns (the schema's only TINYINT
+// columns are its bits, TINYINT(1)), are Booleans, and an integer that MariaDB computes as BIGINT (the schema holds no
+// BIGINT column) is an int, as T-SQL types them. Every other value is given as MySqlConnector reads it.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -27,7 +28,7 @@ namespace SqlServer
         private void Describe()
         {
             _types = _reader.FieldCount == 0 ? new Type[0] : _reader.GetColumnSchema()
-                .Select(x => _bitColumns.Contains(x.ColumnName) ? typeof(bool) : x.DataType == typeof(long) ? typeof(int) : null).ToArray();
+                .Select(x => _bitColumns.Contains(x.ColumnName) || x.DataType == typeof(sbyte) ? typeof(bool) : x.DataType == typeof(long) ? typeof(int) : null).ToArray();
         }
 
         public override object GetValue(int ordinal)

@@ -79,6 +79,10 @@ namespace ZenvaLix.Tests
             shop.Category.DisplayOnSite = true;
             shop.Category.Save();
             shop.Product.ProductPrices.Single().MinimumQuantity = 1;
+            // A value of a field of the product's definition, which the product fetch reads as well.
+            shop.Product.ProductDefinition.AddProductDefinitionField(new EntitiesV2.ProductDefinitionField { Name = "Colour", DataType = EntitiesV2.DataType.SingleOrDefault(x => x.DefinitionName == "ShortText") });
+            shop.Product.ProductDefinition.Save();
+            shop.Product["Colour"].Value = "Red";
             shop.Product.Save();
 
             ObjectFactory.Instance.Resolve<IScratchIndexer>().Index();

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace ZenvaLix.Tests
 {
-    /// <summary>ZenvaLix.NHibernate's catalogs query, resolved from the container as the web API resolves it.</summary>
+    /// <summary>ZenvaLix.NHibernate's catalogs and product properties queries, resolved from the container as the web API resolves it.</summary>
     [Collection("database")]
     public class NHibernateQueryTests
     {
@@ -53,6 +53,23 @@ namespace ZenvaLix.Tests
 
             Assert.Equal(2, page.TotalCount);
             Assert.Equal("Andet katalog", page.Items.Single().DisplayName);
+        }
+
+        [Fact]
+        public void The_product_properties_query_returns_the_product_s_field_values_as_SystemHttp_s_product_details_ask()
+        {
+            new Request("/");
+            var shop = Shop.Create("Properties");
+            shop.Product.ProductDefinition.AddProductDefinitionField(new ProductDefinitionField { Name = "Colour", DataType = DataType.SingleOrDefault(x => x.DefinitionName == "ShortText") });
+            shop.Product.ProductDefinition.Save();
+            shop.Product["Colour"].Value = "Red";
+            shop.Product.Save();
+
+            new Request("/");
+            var result = ObjectFactory.Instance.Resolve<IQuery<ProductPropertiesQueryArgs, ProductPropertiesQueryResult>>()
+                .Execute(new ProductPropertiesQueryArgs { ProductGuid = shop.Product.Guid, CultureCode = "en-US", Limit = int.MaxValue });
+
+            Assert.Equal(new[] { "Colour=Red" }, result.Items.Select(x => x.Name + "=" + x.Value));
         }
     }
 }
