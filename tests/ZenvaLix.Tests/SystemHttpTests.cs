@@ -5,6 +5,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Reflection;
+using System.Text;
 using System.Web.Http;
 using System.Web.Http.Dispatcher;
 using System.Web.Security;
@@ -54,7 +55,10 @@ namespace ZenvaLix.Tests
         }
 
         /// <summary>A GET to the site's web API, by the signed-in back-office user when there is one.</summary>
-        internal static HttpResponseMessage Get(string url, string userName = null)
+        internal static HttpResponseMessage Get(string url, string userName = null) => Send(HttpMethod.Get, url, userName);
+
+        /// <summary>A request to the site's web API with a JSON body when there is one.</summary>
+        internal static HttpResponseMessage Send(HttpMethod method, string url, string userName = null, string json = null)
         {
             new Request("/");
             AddBackOfficeUsers();
@@ -65,7 +69,10 @@ namespace ZenvaLix.Tests
             configuration.MapHttpAttributeRoutes(); configuration.IncludeErrorDetailPolicy = IncludeErrorDetailPolicy.Always;
             configuration.EnsureInitialized();
             using (var client = new HttpClient(new HttpServer(configuration)))
-                return client.GetAsync("http://shop.example" + url).Result;
+                return client.SendAsync(new HttpRequestMessage(method, "http://shop.example" + url)
+                {
+                    Content = json == null ? null : new StringContent(json, Encoding.UTF8, "application/json")
+                }).Result;
         }
 
         [Fact]
@@ -82,6 +89,51 @@ namespace ZenvaLix.Tests
             Assert.Equal(krona.Guid, (Guid)currency["guid"]);
             Assert.Equal("SEK", (string)currency["currencyIsoCode"]);
             Assert.Equal("1", response.Headers.GetValues("X-total-count").Single());
+        }
+
+        [Fact]
+        public void A_store_made_through_the_web_api_reads_back_with_an_order_number_series()
+        {
+            new Request("/");
+            // A currency and an e-mail profile for the new store's defaults, in a store with a catalog.
+            Shop.Create("Web API");
+            new OrderNumberSerie { OrderNumberName = "Web API store" }.Save();
+
+            var created = JObject.Parse(Send(HttpMethod.Post, "/Zenvalixapi/v2/stores", "admin", "{\"Name\":\"Web API store\"}").Content.ReadAsStringAsync().Result);
+            var response = Get("/Zenvalixapi/v2/stores/" + created["guid"] + "/en-US", "admin");
+
+            Assert.Equal(HttpStatusCode.OK, response.StatusCode);
+            Assert.Equal(OrderNumberSerie.FirstOrDefault(x => !x.Deleted).Guid, (Guid)JObject.Parse(response.Content.ReadAsStringAsync().Result)["orderNumberSeries"]["id"]);
+        }
+
+        [Fact]
+        public void A_product_search_answers_the_page_from_startAt_of_limit_rows()
+        {
+            new Request("/");
+            Shop.Create("Web API page A");
+            // A unit price (of a quantity of one), which the list shows under its price group.
+            var shop = Shop.Create("Web API page B");
+            shop.Product.ProductPrices.Single().MinimumQuantity = 1;
+            shop.Product.Save();
+
+            var response = Get("/Zenvalixapi/v2/products/en-US?searchTerm=Web%20API%20page&sort=sku&startAt=1&limit=1", "admin");
+
+            Assert.Equal(HttpStatusCode.OK, response.StatusCode);
+            Assert.Equal("Web API page B-1", (string)JArray.Parse(response.Content.ReadAsStringAsync().Result).Single()["sku"]["value"]);
+            Assert.Equal("2", response.Headers.GetValues("X-total-count").Single());
+        }
+
+        [Fact]
+        public void A_catalog_is_made_through_the_web_api_once_two_price_groups_exist()
+        {
+            new Request("/");
+            var shop = Shop.Create("Two price groups");
+            new PriceGroup { Name = "Two price groups 2", Currency = shop.Currency }.Save();
+
+            var response = Send(HttpMethod.Post, "/Zenvalixapi/v2/catalogs", "admin", "{\"Name\":\"Second\",\"StoreGuid\":\"" + shop.Store.Guid + "\"}");
+
+            Assert.Equal(HttpStatusCode.OK, response.StatusCode);
+            Assert.True(ProductCatalog.Exists(x => x.Name == "Second" && x.ProductCatalogGroup == shop.Store));
         }
 
         [Fact]

@@ -68,7 +68,7 @@ namespace ZenvaLix.NHibernate.Impl
             // fields are still filled.
             var hasAccessToLanguage = SecurityService.HasLanguagePermission(args.CultureCode);
 
-            var productQueryPaged = productQuery.Skip(args.StartAtIndex - 2).Take(args.Limit + 2).Select(product =>
+            var productQueryPaged = productQuery.Skip(args.StartAtIndex).Take(args.Limit).Select(product =>
             new ProductBase()
             {
                 CreatedBy = product.CreatedBy,

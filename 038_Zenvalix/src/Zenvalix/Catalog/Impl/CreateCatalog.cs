@@ -39,7 +39,7 @@ namespace ZenvaLix.Catalog.Impl
             }
 
             // The new catalog gets a default price group, so at least one must exist.
-            if (PriceGroupRepository.SingleOrDefault(x => !x.Deleted) == null)
+            if (!PriceGroupRepository.Select(x => !x.Deleted).Any())
             {
                 throw new ValidationException("There is no PriceGroup in the database, you must create one to be able to create Catalog");
             }

@@ -1,6 +1,7 @@
 namespace ZenvaLix.Catalog.Impl
 {
     using System;
+    using System.Linq;
     using ZenvaLix.Catalog.Models;
     using ZenvaLix.EntitiesV2;
     using ZenvaLix.EntitiesV2.Factories;
@@ -10,8 +11,9 @@ namespace ZenvaLix.Catalog.Impl
     using ZenvaLix.Security.Default;
 
     /// <summary>
-    /// Builds a store with the factory's defaults (the first currency and email profile); the
-    /// caller saves it and gives the user access to it.
+    /// Builds a store with the factory's defaults (the first currency and email profile), the first
+    /// order number series and, unless one is asked for, the first store definition (the one the
+    /// back office's create dialog preselects); the caller saves it and gives the user access to it.
     /// </summary>
     public class CreateStore : ICreateStore
     {
@@ -35,6 +37,8 @@ namespace ZenvaLix.Catalog.Impl
 
             var store = new ProductCatalogGroupFactory().NewWithDefaults(request.Name);
             store.DomainId = request.DomainId;
+            store.OrderNumberSerie = OrderNumberSerie.FirstOrDefault(x => !x.Deleted);
+            store.Definition = DefinitionRepository.Select(x => !x.Deleted && x.DefinitionType.Name == "Product Catalog Groups").FirstOrDefault();
 
             if (request.DefinitionGuid != Guid.Empty)
             {

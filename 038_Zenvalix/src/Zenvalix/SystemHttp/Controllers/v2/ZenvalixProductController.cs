@@ -955,7 +955,7 @@ namespace ZenvaLix.SystemHttp.Controllers.v2
             foreach (var expandoProduct in productData)
             {
                 var productDictionary = expandoProduct as IDictionary<string, object>;
-                var unitPricesForProduct = unitPricesGroups.SingleOrDefault(x => x.Key == expandoProduct.Meta.EntityGuid);
+                var unitPricesForProduct = unitPricesGroups.SingleOrDefault(x => x.Key == expandoProduct.Meta.Guid);
                 if (unitPricesForProduct != null)
                 {
                     foreach (var unitPrice in unitPricesForProduct)

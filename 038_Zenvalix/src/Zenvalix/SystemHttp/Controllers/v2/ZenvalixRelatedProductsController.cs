@@ -337,7 +337,7 @@ namespace ZenvaLix.SystemHttp.Controllers.v2
             {
                 var dict = expandoProduct as IDictionary<string, object>;
 
-                var pricegroupdata = data.SingleOrDefault(x => x.Key == expandoProduct.Meta.EntityGuid);
+                var pricegroupdata = data.SingleOrDefault(x => x.Key == expandoProduct.Meta.Guid);
 
                 if (pricegroupdata != null)
                 {
