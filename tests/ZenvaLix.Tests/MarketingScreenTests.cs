@@ -7,6 +7,7 @@ using System.Web;
 using System.Web.Security;
 using System.Web.UI;
 using System.Web.UI.WebControls;
+using umbraco.presentation.webservices;
 using ZenvaLix.EntitiesV2;
 using ZenvaLix.EntitiesV2.Queries.Marketing;
 using ZenvaLix.Infrastructure;
@@ -15,7 +16,6 @@ using ZenvaLix.Marketing.Targets;
 using ZenvaLix.Presentation.Views;
 using ZenvaLix.Presentation.Views.Catalog;
 using ZenvaLix.Presentation.Web;
-using ZenvaLix.Umbraco7.Menu.Tasks;
 using ZenvaLix.Web.UI.Controls;
 using ZenvaLix.Web.UI.ZenvaLix.Marketing;
 using Xunit;
@@ -30,6 +30,7 @@ namespace ZenvaLix.Tests
         internal static void SignedIn(string url)
         {
             var request = new Request(url);
+            SystemHttpTests.AddBackOfficeUsers();
             var ticket = new FormsAuthenticationTicket(1, "admin", DateTime.Now, DateTime.Now.AddHours(1), false, "");
             request.Context.Request.Cookies.Add(new HttpCookie("UMB_UCONTEXT", FormsAuthentication.Encrypt(ticket)));
         }
@@ -69,7 +70,7 @@ namespace ZenvaLix.Tests
             var campaigns = new List<Campaign> { Campaign.Get(id), other };
             var sorted = campaigns.UpdateSortOrder(new ISortable[] { Sortable(other.CampaignId, 0), Sortable(id, 1) });
             foreach (var campaign in sorted) campaign.Save();
-            Assert.True(new CampaignTask { Alias = "campaign_" + other.CampaignId }.Delete());
+            new LegacyAjaxCalls().ProcessRequest(SiteCopy.BackOfficeRequest("/umbraco/webservices/legacyAjaxCalls.asmx/Delete?nodeType=marketing_campaign&nodeId=campaign_" + other.CampaignId).Context);
 
             new Request("/");
             var saved = Campaign.Get(id);

@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Specialized;
 using System.Linq;
+using System.Reflection;
+using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using ZenvaLix.EntitiesV2;
@@ -74,11 +77,27 @@ namespace ZenvaLix.Tests
                 Validators.Add(unique);
             }
 
-            private static DropDownList DropDown(int value)
+            internal static DropDownList DropDown(int value)
             {
                 var list = new DropDownList();
                 list.Items.Add(new ListItem(value.ToString(), value.ToString()) { Selected = true });
                 return list;
+            }
+        }
+
+        private class umbraco_zenvalix_orders_addproduct_aspx : AddProduct
+        {
+            /// <summary>Posts the dialog with the products' ids typed in the picker's field, as its script posts it.</summary>
+            public void Adds(PriceGroup priceGroup, params Product[] products)
+            {
+                typeof(Page).GetMethod("SetContext", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(this, new object[] { HttpContext.Current });
+                PriceGroupDropDown = umbraco_zenvalix_orders_addorder_aspx.DropDown(priceGroup.PriceGroupId);
+                MultiProductSelectionPlaceHolder = new PlaceHolder();
+                Page_Load(this, EventArgs.Empty);
+                var form = Request.Form;
+                typeof(NameObjectCollectionBase).GetProperty("IsReadOnly", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(form, false);
+                form["addProducts"] = string.Join(",", products.Select(x => x.ProductId));
+                SaveButton_Clicked(this, EventArgs.Empty);
             }
         }
 
@@ -168,7 +187,7 @@ namespace ZenvaLix.Tests
         }
 
         [Fact]
-        public void A_new_order_made_in_the_back_office_takes_the_next_number_of_its_store_with_a_shipment_and_a_taken_number_is_refused()
+        public void A_new_order_made_in_the_back_office_takes_the_next_number_of_its_store_with_a_shipment_a_product_added_to_it_its_totals_and_a_taken_number_is_refused()
         {
             var placed = PlacedOrder("BackOffice");
             new ShippingMethod { Name = "BackOffice" }.Save();
@@ -180,6 +199,13 @@ namespace ZenvaLix.Tests
             var made = PurchaseOrder.SingleOrDefault(x => x.OrderNumber == "BackOffice-2");
             Assert.Equal((int)OrderStatusCode.NewOrder, made.OrderStatus.OrderStatusId);
             Assert.Single(made.Shipments);
+
+            MarketingScreenTests.SignedIn(string.Format("/umbraco/zenvalix/orders/addproduct.aspx?id={0}&CurrencyId={1}", made.OrderId, placed.BillingCurrency.CurrencyId));
+            new umbraco_zenvalix_orders_addproduct_aspx().Adds(PriceGroup.SingleOrDefault(x => x.Name == "BackOffice EUR"), Product.SingleOrDefault(x => x.Sku == "BackOffice-1"));
+            new Request("/");
+            made = PurchaseOrder.Get(made.OrderId);
+            Assert.Equal(100m, made.OrderLines.Single().Total);
+            Assert.Equal(new decimal?[] { 80m, 20m, 0m, 100m }, new[] { made.SubTotal, made.VAT, made.ShippingTotal, made.OrderTotal });
 
             MarketingScreenTests.SignedIn("/umbraco/zenvalix/orders/addorder.aspx?id=" + (int)OrderStatusCode.NewOrder);
             var page = new umbraco_zenvalix_orders_addorder_aspx();

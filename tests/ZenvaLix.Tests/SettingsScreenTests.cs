@@ -140,6 +140,11 @@ namespace ZenvaLix.Tests
         {
         }
 
+        private class umbraco_zenvalix_settings_definitions_editproductdefinition_aspx : EditProductDefinition, IView
+        {
+            Control IView.LoadControl(string path) => new Literal { Text = path };
+        }
+
         private class umbraco_zenvalix_analytics_orderanalytics_aspx : ZenvaLix.Web.UI.Analytics.OrderAnalyticsPage, IView
         {
             Control IView.LoadControl(string path) => new Literal { Text = path };
@@ -225,7 +230,7 @@ namespace ZenvaLix.Tests
         }
 
         [Fact]
-        public void Definitions_data_types_and_their_values_and_fields_are_made_under_their_nodes_and_a_definition_saved_through_its_presenter()
+        public void Definitions_data_types_and_their_values_and_fields_are_made_under_their_nodes_a_definition_saved_through_its_presenter_and_a_product_definition_unchanged_on_its_screen()
         {
             Click("settings_definitions_definitionType", "settingsDefinitionsDynamicDefinitions_1", () => Dialog<CreateDefinition>("Screen category definition"));
             Click("settings_definitions_datatypes_root", "settingsDefinitionsDataTypes_-1", () => Dialog<CreateDataType>("Screen sizes", ("DefinitionDropDown", Chosen(0))));
@@ -252,6 +257,16 @@ namespace ZenvaLix.Tests
             Assert.Equal("Categories with sizes", saved.Description);
             Assert.Equal("Screen sizes", saved.DefinitionFields.Single(x => x.Name == "Size").DataType.TypeName);
             Assert.Equal("Large", DataType.Get(dataType.DataTypeId).DataTypeEnums.Single().Value);
+
+            var productDefinition = new ProductDefinition { Name = "Screen products" };
+            productDefinition.Save();
+            var productPage = Open<umbraco_zenvalix_settings_definitions_editproductdefinition_aspx>("/umbraco/zenvalix/settings/definitions/editproductdefinition.aspx?id=" + productDefinition.ProductDefinitionId);
+            Call(productPage, "Page_Load", null, EventArgs.Empty);
+            Assert.Equal("Screen products", ((SectionGroup)productPage.TabView).GetName());
+            Saves(productPage, productPage.ProductDefinition);
+            Assert.True(productPage.IsValid);
+            new Request("/");
+            Assert.Equal("Screen products", ProductDefinition.Get(productDefinition.ProductDefinitionId).Name);
         }
 
         [Fact]
@@ -295,11 +310,13 @@ namespace ZenvaLix.Tests
         }
 
         [Fact]
-        public void Access_given_to_a_user_or_the_user_s_group_on_the_access_screens_is_enforced_on_the_next_request()
+        public void Access_given_to_a_user_or_the_user_s_group_on_the_access_screens_is_enforced_on_the_next_request_and_a_store_listed_anew_keeps_its_role_s_type()
         {
+            var catalog = BasketTests.NewShop("Access screen").Catalog;
             new Request("/");
             ObjectFactory.Instance.Resolve<IEnsureRolesAreUpToDateService>().EnsureRolesAreUpToDate();
             var settings = Role.All().Single(x => x is SettingsRole);
+            var catalogRoleId = Role.All().ToList().OfType<ProductCatalogRole>().Single(x => x.GetType() == typeof(ProductCatalogRole) && x.ProductCatalog.ProductCatalogId == catalog.ProductCatalogId).Id;
             Assert.False(EditorMaySeeSettings());
 
             Grant("editor", false, settings);
@@ -310,6 +327,13 @@ namespace ZenvaLix.Tests
             Assert.True(EditorMaySeeSettings());
             Grant("Editors", true);
             Assert.False(EditorMaySeeSettings());
+
+            // The store's role first met as its catalog's role's parent, in a request that lists the roles anew.
+            SignedIn("/umbraco/zenvalix/settings/security/EditUserAccess.aspx?id=editor");
+            var storeRole = Role.Get(catalogRoleId).ParentRole;
+            Shop.Create("Access screen anew");
+            var page = new umbraco_zenvalix_settings_security_edituseraccess_aspx();
+            Assert.IsType<ProductCatalogGroupRole>(page.AllRoles.Single(x => x.Id == storeRole.Id));
         }
 
         [Fact]

@@ -34,6 +34,7 @@ namespace ZenvaLix.Tests
         private static Request BackOfficeRequest(string url)
         {
             var request = new Request(url, "127.0.0.1");
+            SystemHttpTests.AddBackOfficeUsers();
             // The site's global resources, as the ASP.NET host has them once it has compiled them.
             typeof(HttpContext).GetField("AppGlobalResourcesAssembly", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, Assembly.Load("App_GlobalResources"));
             var ticket = new FormsAuthenticationTicket(1, "admin", DateTime.Now, DateTime.Now.AddHours(1), false, "");
@@ -80,12 +81,16 @@ namespace ZenvaLix.Tests
         }
 
         [Fact]
-        public void The_tree_lists_the_stores_catalogs_and_categories_each_opening_its_screen()
+        public void The_tree_lists_the_stores_catalogs_categories_and_campaign_items_each_opening_its_screen()
         {
             new Request("/");
             var shop = Shop.Create("Tree");
             var subcategory = new Category { Name = "Tree subcategory", ProductCatalog = shop.Catalog, ParentCategory = shop.Category };
             subcategory.Save();
+            var campaign = new Campaign { Name = "Tree campaign", StartsOn = DateTime.Now, EndsOn = DateTime.Now.AddDays(1) };
+            campaign.Save();
+            var item = new CampaignItem { Campaign = campaign, Name = "Tree campaign item", Definition = Definition.Find(x => x.DefinitionType.Name == "Campaign Item Definitions").First() };
+            item.Save();
 
             var stores = Node("/umbraco/tree.aspx?treeType=zenvaLix", "Product catalog");
             var store = Node((string)stores.Attribute("src"), "Tree");
@@ -99,6 +104,8 @@ namespace ZenvaLix.Tests
             Assert.Equal($"javascript:openCategory({shop.Category.CategoryId})", (string)category.Attribute("action"));
             Assert.Equal($"javascript:openCategory({subcategory.CategoryId})", (string)child.Attribute("action"));
             Assert.Equal("false", (string)child.Attribute("hasChildren"));
+            var campaignItem = Node($"/umbraco/tree.aspx?treeType=zenvaLix&nodeKey=campaign_{campaign.CampaignId}", "Tree campaign item");
+            Assert.Equal($"javascript:openCampaignItem({item.CampaignItemId},{campaign.CampaignId});", (string)campaignItem.Attribute("action"));
 
             // The functions the nodes call open the screens in the back office's content frame.
             var script = TreeRequest("/umbraco/tree.aspx?treeType=zenvaLix&js=true");

@@ -12,6 +12,8 @@ namespace ZenvaLix.EntitiesV2.Maps
         {
             Cache.ReadWrite();
             Cache.Region(Constants.Cache.Regions.SecurityFoundation);
+            // No proxies: the role's callers test its own type (a proxy of Role passes none).
+            Not.LazyLoad();
             DiscriminateSubClassesOnColumn<int>("RoleType", 0);
             
             Id(x => x.RoleId);

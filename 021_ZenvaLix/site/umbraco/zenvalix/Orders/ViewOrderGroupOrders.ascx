@@ -12,7 +12,7 @@
     </asp:DropDownList></p>
 <asp:Panel ID="CustomFilterPanel" runat="server">
     From <asp:PlaceHolder ID="StartsOnDatePicker" runat="server" /> to <asp:PlaceHolder ID="EndsOnDatePicker" runat="server" />
-    <asp:Button ID="customFilterButton" runat="server" Text="Show" />
+    <asp:Button ID="customFilterButton" runat="server" Text="Show" OnClick="FilterOrdersDropDownList_Changed" />
 </asp:Panel>
 <asp:Repeater ID="OrdersRepeater" runat="server">
     <HeaderTemplate><table class="orders"><tr><th></th><th>Order number</th><th>Customer</th><th>Completed</th><th>Store</th><th>Total</th></tr></HeaderTemplate>

@@ -79,9 +79,10 @@ namespace ZenvaLix.Web.UI.Orders
             // one month ago until now.
             Update(DateTime.Today.AddMonths(-1), DateTime.Now);
             // Filtering must come after the pickers are recreated, because the custom case reads
-            // their values.
+            // their values. A postback keeps the rows it posted (their ticks); its handlers bind.
             FilterOrders();
-            DataBind();
+            if (!IsPostBack)
+                DataBind();
         }
 
         protected string Format(decimal? value)

@@ -117,13 +117,18 @@ namespace ZenvaLix.Web.UI.Settings.Definitions
         }
 
         /// <summary>
-        /// Explicit implementation keeps the entity's name apart from the public Name, which holds
-        /// the query string value.
+        /// The explicit implementations (the header reads the read-only one) keep the entity's name
+        /// apart from the public Name, which holds the query string value.
         /// </summary>
         string INamed.Name
         {
             get { return ProductDefinition.Name; }
             set { ProductDefinition.Name = value; }
+        }
+
+        string INamedReadOnly.Name
+        {
+            get { return ProductDefinition.Name; }
         }
 
         public void AddValidators(Control tabView)

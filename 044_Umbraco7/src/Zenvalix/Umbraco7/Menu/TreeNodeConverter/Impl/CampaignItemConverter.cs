@@ -5,8 +5,7 @@ using ZenvaLix.Umbraco7.Menu.OptionHandlers;
 namespace ZenvaLix.Umbraco7.Menu.TreeNodeConverter.Impl
 {
     /// <summary>
-    /// Converter for campaign items. Supports always returns false, so no node selection picks this
-    /// converter.
+    /// Converter for campaign items under a campaign.
     /// </summary>
     public class CampaignItemConverter : CommonConverter, ITreeNodeConverter
     {
@@ -17,7 +16,7 @@ namespace ZenvaLix.Umbraco7.Menu.TreeNodeConverter.Impl
 
         public override bool Supports(ITreeNodeContent treeNodeContent)
         {
-            return false;
+            return treeNodeContent.NodeType == "campaignItem";
         }
 
         public override XmlTreeNode Convert(UmbracoTree tree, XmlTreeNode node, ITreeNodeContent treeNodeContent)

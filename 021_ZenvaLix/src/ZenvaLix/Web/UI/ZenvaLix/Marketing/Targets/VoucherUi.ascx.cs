@@ -75,8 +75,8 @@ namespace ZenvaLix.Web.UI.ZenvaLix.Marketing.Targets
                 string.Format("/marketing/dialogs/generatevoucher.aspx?id={0}&parent={1}&TargetId={2}", QueryString.Common.Id, QueryString.Common.ParentId, TargetId),
                 GetLocalResourceObject("EditVoucher.Text").ToString(), 500, 515);
             // The export handler gets the target, campaign and campaign item ids in its query
-            // string.
-            exportVoucherButton.PostBackUrl = string.Format("DownloadVoucherCodes.ashx?TargetId={0}&CampaignId={1}&CampaignItemId={2}", TargetId, CampaignItem.Campaign.CampaignId, CampaignItem.CampaignItemId);
+            // string; it lies beside this control, not beside the page.
+            exportVoucherButton.PostBackUrl = ResolveUrl(string.Format("DownloadVoucherCodes.ashx?TargetId={0}&CampaignId={1}&CampaignItemId={2}", TargetId, CampaignItem.Campaign.CampaignId, CampaignItem.CampaignItemId));
             deleteVoucherButton.OnClientClick = string.Format("return confirm('{0}');", GetLocalResourceObject("AreYouSureDeleteVoucher.Text"));
         }
 
