@@ -2,7 +2,8 @@
 -- site's database (README): one store with one catalog, a category of two products with their prices, a country, a
 -- shipping method, a payment method of the default payment method service whose pipeline checks the order out and whose
 -- AcceptUrl brings the shopper back to the shop, a campaign with the voucher code WELCOME10 (10 % off the order lines) and
--- the store's e-mail profile, whose order confirmation is the host's page 1100 (/shop/, site/config/umbraco.config).
+-- the store's e-mail profile, whose order confirmation is the host's page 1100 (/shop/, site/config/umbraco.config). Each row
+-- takes what the back office's create dialog gives it: the definitions and the data type of schema.sql.
 
 INSERT INTO zenvaLix_Currency (ISOCode, ExchangeRate, Deleted, Guid) VALUES ('EUR', 100, 0, UUID());
 SET @currency = LAST_INSERT_ID();
@@ -18,14 +19,15 @@ INSERT INTO zenvaLix_EmailProfileInformation (FromName, FromAddress, EmailProfil
 
 INSERT INTO zenvaLix_OrderNumberSerie (OrderNumberName, Prefix, Increment, CurrentNumber, Deleted, Guid) VALUES ('Shop', 'WEB-', 1, 1000, 0, UUID());
 SET @serie = LAST_INSERT_ID();
-INSERT INTO zenvaLix_ProductCatalogGroup (Name, Deleted, CreateCustomersAsMembers, ProductReviewsRequireApproval, CurrencyId, EmailProfileId, OrderNumberId, CreatedOn, ModifiedOn, Guid)
-    VALUES ('Shop', 0, 0, 0, @currency, @emailProfile, @serie, NOW(), NOW(), UUID());
+INSERT INTO zenvaLix_ProductCatalogGroup (Name, Deleted, CreateCustomersAsMembers, ProductReviewsRequireApproval, CurrencyId, EmailProfileId, OrderNumberId, DefinitionId, CreatedOn, ModifiedOn, Guid)
+    VALUES ('Shop', 0, 0, 0, @currency, @emailProfile, @serie, (SELECT DefinitionId FROM zenvaLix_Definition WHERE Guid = '36EE1BBB-251A-4F84-8446-099D8A757E70'), NOW(), NOW(), UUID());
 SET @store = LAST_INSERT_ID();
-INSERT INTO zenvaLix_ProductCatalog (Name, Deleted, DisplayOnWebSite, ShowPricesIncludingVAT, SortOrder, LimitedAccess, PriceGroupId, ProductCatalogGroupId, CreatedOn, ModifiedOn, Guid)
-    VALUES ('Shop', 0, 1, 1, 0, 0, @priceGroup, @store, NOW(), NOW(), UUID());
+INSERT INTO zenvaLix_ProductCatalog (Name, Deleted, DisplayOnWebSite, ShowPricesIncludingVAT, SortOrder, LimitedAccess, PriceGroupId, ProductCatalogGroupId, DefinitionId, CreatedOn, ModifiedOn, Guid)
+    VALUES ('Shop', 0, 1, 1, 0, 0, @priceGroup, @store, (SELECT DefinitionId FROM zenvaLix_Definition WHERE Guid = 'B274DFEC-51BE-48BB-B11E-CF43FA103B90'), NOW(), NOW(), UUID());
 SET @catalog = LAST_INSERT_ID();
 INSERT INTO zenvaLix_ProductCatalogPriceGroupRelation (ProductCatalogId, PriceGroupId) VALUES (@catalog, @priceGroup);
-INSERT INTO zenvaLix_Category (Name, DisplayOnSite, Deleted, SortOrder, ProductCatalogId, CreatedOn, ModifiedOn, Guid) VALUES ('Coffee', 1, 0, 0, @catalog, NOW(), NOW(), UUID());
+INSERT INTO zenvaLix_Category (Name, DisplayOnSite, Deleted, SortOrder, ProductCatalogId, DefinitionId, CreatedOn, ModifiedOn, Guid)
+    VALUES ('Coffee', 1, 0, 0, @catalog, (SELECT DefinitionId FROM zenvaLix_Definition WHERE Guid = 'A75D9F0D-B839-43CA-8E37-235BE2982256'), NOW(), NOW(), UUID());
 SET @category = LAST_INSERT_ID();
 INSERT INTO zenvaLix_ProductDefinition (Name, Deleted, SortOrder, CreatedOn, ModifiedOn, Guid) VALUES ('Coffee', 0, 0, NOW(), NOW(), UUID());
 SET @definition = LAST_INSERT_ID();
@@ -49,21 +51,23 @@ INSERT INTO zenvaLix_ShippingMethodCountry (CountryId, ShippingMethodId) VALUES 
 INSERT INTO zenvaLix_ProductCatalogGroupShippingMethodMap (ProductCatalogGroupId, ShippingMethodId) VALUES (@store, @shipping);
 INSERT INTO zenvaLix_ShippingMethodPrice (Price, PriceGroupId, ShippingMethodId, Guid) VALUES (4.00, @priceGroup, @shipping, UUID());
 
-INSERT INTO zenvaLix_Definition (Name, Description, Deleted, BuiltIn, CreatedOn, ModifiedOn, Guid) VALUES ('Card', 'The payment page', 0, 0, NOW(), NOW(), UUID());
+INSERT INTO zenvaLix_Definition (Name, Description, Deleted, BuiltIn, DefinitionTypeId, CreatedOn, ModifiedOn, Guid) VALUES ('Card', 'The payment page', 0, 0, 4, NOW(), NOW(), UUID());
 SET @paymentDefinition = LAST_INSERT_ID();
-INSERT INTO zenvaLix_DefinitionField (Name, Multilingual, Deleted, BuiltIn, DisplayOnSite, RenderInEditor, Searchable, SortOrder, DefinitionId, Guid) VALUES ('AcceptUrl', 0, 0, 0, 0, 1, 0, 0, @paymentDefinition, UUID());
+INSERT INTO zenvaLix_DefinitionField (Name, Multilingual, Deleted, BuiltIn, DisplayOnSite, RenderInEditor, Searchable, SortOrder, DefinitionId, DataTypeId, Guid)
+    VALUES ('AcceptUrl', 0, 0, 0, 0, 1, 0, 0, @paymentDefinition, (SELECT DataTypeId FROM zenvaLix_DataType WHERE DefinitionName = 'ShortText'), UUID());
 SET @acceptUrl = LAST_INSERT_ID();
 INSERT INTO zenvaLix_PaymentMethod (Name, FeePercent, PaymentMethodServiceName, Pipeline, Enabled, Deleted, DefinitionId, ModifiedOn, Guid)
     VALUES ('Card', 0, 'Default Payment Method Service', 'Checkout', 1, 0, @paymentDefinition, NOW(), UUID());
 SET @payment = LAST_INSERT_ID();
 INSERT INTO zenvaLix_PaymentMethodProperty (Value, DefinitionFieldId, PaymentMethodId, Guid) VALUES ('/shop/?paid=true', @acceptUrl, @payment, UUID());
 INSERT INTO zenvaLix_ProductCatalogGroupPaymentMethodMap (PaymentMethodId, ProductCatalogGroupId) VALUES (@payment, @store);
+INSERT INTO zenvaLix_PaymentMethodCountry (PaymentMethodId, CountryId) VALUES (@payment, @country);
 
 INSERT INTO zenvaLix_Campaign (Name, StartsOn, EndsOn, Enabled, Priority, Deleted, CreatedOn, ModifiedOn, Guid) VALUES ('Welcome', '2020-01-01', '2099-12-31', 1, 0, 0, NOW(), NOW(), UUID());
 SET @campaign = LAST_INSERT_ID();
 INSERT INTO zenvaLix_ProductCatalogGroupCampaignRelation (CampaignId, ProductCatalogGroupId) VALUES (@campaign, @store);
-INSERT INTO zenvaLix_CampaignItem (CampaignId, Name, Enabled, Deleted, Priority, AllowNextCampaignItems, AnyTargetAppliesAwards, AnyTargetAdvertises, CreatedOn, ModifiedOn, Guid)
-    VALUES (@campaign, 'Welcome voucher', 1, 0, 0, 1, 1, 0, NOW(), NOW(), UUID());
+INSERT INTO zenvaLix_CampaignItem (CampaignId, Name, Enabled, Deleted, Priority, AllowNextCampaignItems, AnyTargetAppliesAwards, AnyTargetAdvertises, DefinitionId, CreatedOn, ModifiedOn, Guid)
+    VALUES (@campaign, 'Welcome voucher', 1, 0, 0, 1, 1, 0, (SELECT DefinitionId FROM zenvaLix_Definition WHERE Name = 'Default Campaign Item'), NOW(), NOW(), UUID());
 SET @campaignItem = LAST_INSERT_ID();
 INSERT INTO zenvaLix_Target (EnabledForDisplay, EnabledForApply, CampaignItemId, Guid) VALUES (0, 1, @campaignItem, UUID());
 SET @target = LAST_INSERT_ID();

@@ -53,7 +53,7 @@
             case "voucher":
                 if (!marketing.AddVoucher(form["code"]))
                 {
-                    message = "The voucher code " + form["code"] + " is not valid.";
+                    message = "The voucher code " + Server.HtmlEncode(form["code"]) + " is not valid.";
                     return;
                 }
                 transactions.ExecuteBasketPipeline();
@@ -98,7 +98,7 @@
     <h2><%= category.Name %></h2>
     <% var products = catalog.GetProducts(category.Guid).ToList();
        var prices = catalog.CalculatePrices(products.Select(x => x.Guid).ToList()).Items; %>
-    <% foreach (var product in products) { %>
+    <% foreach (var product in products.Where(x => prices.Any(y => y.ProductGuid == x.Guid))) { %>
       <form method="post"><input type="hidden" name="action" value="add" /><input type="hidden" name="sku" value="<%= product.Sku %>" />
         <%= product.Name %>, <%= Money(prices.Single(x => x.ProductGuid == product.Guid).PriceInclTax) %>
         <input name="quantity" value="1" size="2" /> <button>Add to basket</button></form>
