@@ -124,6 +124,25 @@ namespace ZenvaLix.Tests
         }
 
         [Fact]
+        public void A_product_s_related_products_are_listed_with_their_prices()
+        {
+            new Request("/");
+            var shop = Shop.Create("Web API related");
+            var related = Shop.Create("Web API related to").Product;
+            related.ProductPrices.Single().MinimumQuantity = 1;
+            related.Save();
+            var relationType = new ProductRelationType { Name = "Web API related" };
+            relationType.Save();
+            shop.Product.AddRelatedProduct(new ProductRelation { RelatedProduct = related, ProductRelationType = relationType });
+            shop.Product.Save();
+
+            var response = Get("/Zenvalixapi/v2/products/" + shop.Product.Guid + "/related-products/en-US", "admin");
+
+            Assert.Equal(HttpStatusCode.OK, response.StatusCode);
+            Assert.Equal("Web API related to-1", (string)JArray.Parse(response.Content.ReadAsStringAsync().Result).Single()["sku"]["value"]);
+        }
+
+        [Fact]
         public void A_catalog_is_made_through_the_web_api_once_two_price_groups_exist()
         {
             new Request("/");

@@ -51,9 +51,7 @@ namespace ZenvaLix.NHibernate.Impl
             // falling back to another language.
             var hasAccessToLanguage = SecurityService.HasLanguagePermission(args.CultureCode);
 
-            // The skip is StartAtIndex - 2 and the take is Limit + 2, so a page reaches two rows
-            // before the start index; a start index below 2 makes the skip negative.
-            var entities = query.Skip(args.StartAtIndex - 2).Take(args.Limit + 2).Select(relation => new RelatedProductsQueryResult.Item
+            var entities = query.Skip(args.StartAtIndex).Take(args.Limit).Select(relation => new RelatedProductsQueryResult.Item
             {
                 CreatedBy = relation.RelatedProduct.CreatedBy,
                 CreatedOn = relation.RelatedProduct.CreatedOn,
@@ -95,7 +93,7 @@ namespace ZenvaLix.NHibernate.Impl
 
             var result = new RelatedProductsQueryResult();
             // Enumerating here runs the batched futures, and each item then makes two image
-            // lookups, so one page costs 2 × (Limit + 2) image calls at most.
+            // lookups, so one page costs 2 × Limit image calls at most.
             foreach (var relatedProduct in entities)
             {
                 var primaryImage = ImageService.GetImage(relatedProduct.PrimaryImageId);
