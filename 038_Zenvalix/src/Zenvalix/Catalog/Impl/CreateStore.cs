@@ -38,7 +38,7 @@ namespace ZenvaLix.Catalog.Impl
             var store = new ProductCatalogGroupFactory().NewWithDefaults(request.Name);
             store.DomainId = request.DomainId;
             store.OrderNumberSerie = OrderNumberSerie.FirstOrDefault(x => !x.Deleted);
-            store.Definition = DefinitionRepository.Select(x => !x.Deleted && x.DefinitionType.Name == "Product Catalog Groups").FirstOrDefault();
+            store.Definition = DefinitionRepository.Select(x => !x.Deleted && x.DefinitionType.Name == Constants.Definitions.DefinitionTypes.ProductCatalogGroup).FirstOrDefault();
 
             if (request.DefinitionGuid != Guid.Empty)
             {
