@@ -44,7 +44,7 @@ namespace ZenvaLix.Installer
                 else
                 {
                     // Elements matches - merge its children
-                    Merge(target.Element(sourceChild.Name), sourceChild);
+                    Merge(target.Elements().First(e => comparer.Equals(e, sourceChild)), sourceChild);
                 }
             }
         }

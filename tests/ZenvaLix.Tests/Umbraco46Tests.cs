@@ -352,6 +352,10 @@ namespace ZenvaLix.Tests
 
             installer.Merge(target, Config("<appSettings><add key=\"a\" /><add key=\"b\" /></appSettings>"));
             Assert.Equal("<appSettings><add key=\"a\" value=\"1\" /><add key=\"b\" /></appSettings>", Inner(target));
+            // Children go into the element that matches, not the first one of its name.
+            target = Config("<location path=\"x\"><a /></location><location path=\"y\"><b /></location>");
+            installer.Merge(target, Config("<location path=\"y\"><c /></location>"));
+            Assert.Equal("<location path=\"x\"><a /></location><location path=\"y\"><b /><c /></location>", Inner(target));
             Assert.Throws<System.Configuration.ConfigurationErrorsException>(() => installer.ModifyRuntimeConfig(target, Config("<connectionStrings><add name=\"ZenvaLix\" connectionString=\"\" /></connectionStrings>")));
             Assert.Throws<System.Configuration.ConfigurationErrorsException>(() => installer.Merge(target, XDocument.Parse("<appSettings />")));
         }
