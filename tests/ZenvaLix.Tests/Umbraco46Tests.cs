@@ -152,6 +152,7 @@ namespace ZenvaLix.Tests
                 Assert.Equal(1, Count(Text("~/config/UrlRewriting.config"), "ZenvaLixProductUrl"));
             });
             Assert.DoesNotContain("alias=\"zenvaLix\"", Text("~/config/trees.config"));
+            MergeIntoAnotherConfig();
 
             // A file the package moves into place stays as the site has it; a file it deletes may be gone already.
             var root = HttpContext.Current.Server.MapPath("~/");
@@ -196,6 +197,20 @@ namespace ZenvaLix.Tests
             File.WriteAllText(file, "old");
             var delete = Action("<Action alias=\"DeleteFile\" file=\"~/old.txt\" />");
             Assert.True(Run(delete) && Run(delete) && !File.Exists(file));
+            MergeIntoAnotherConfig();
+        }
+
+        /// <summary>The package's config merge, given another target file than web.config: it merges into that file and cleans it, and web.config stays as it was.</summary>
+        private static void MergeIntoAnotherConfig()
+        {
+            var webConfig = Text("~/web.config");
+            File.WriteAllText(HttpContext.Current.Server.MapPath("~/other.config"), "<configuration />");
+            var merge = Action("<Action alias=\"MergeConfig\" targetConfig=\"~/other.config\" sourceConfig=\"~/umbraco/zenvalix/install/zenvaLix.config\" sourceConfigIntegratedMode=\"~/umbraco/zenvalix/install/zenvaLix.IIS7.config\" />");
+            Assert.True(Run(merge));
+            Assert.Contains("<sectionGroup name=\"ZenvaLix\"", Text("~/other.config"));
+            Assert.True(Run(merge, undo: true));
+            Assert.DoesNotContain("<sectionGroup name=\"ZenvaLix\"", Text("~/other.config"));
+            Assert.Equal(webConfig, Text("~/web.config"));
         }
 
         [Fact]

@@ -81,8 +81,8 @@ namespace ZenvaLix.Installer.PackageActions
                 // main source also turns on the integrated-mode merge.
                 if (installer.IsIisIntegratedConfig(TargetConfig))
                     installer.Merge(TargetConfig, SourceIntegratedModeConfig);
-                // Always saved to ~/web.config, whatever targetConfig names.
-                TargetConfig.Save(HttpContext.Current.Server.MapPath("~/web.config"));
+                // Saved back to the file that targetConfig names.
+                TargetConfig.Save(HttpContext.Current.Server.MapPath(TargetConfigPath));
             }
             catch (Exception ex)
             {
@@ -108,7 +108,7 @@ namespace ZenvaLix.Installer.PackageActions
                 Initialize(xmlData);
                 ConfigInstaller installer = new ConfigInstaller();
                 installer.CleanConfig(TargetConfig);
-                TargetConfig.Save(HttpContext.Current.Server.MapPath("~/web.config"));
+                TargetConfig.Save(HttpContext.Current.Server.MapPath(TargetConfigPath));
                 Log.Add(LogTypes.Notify, -1, "Cleaned zenvaLix config");
                 return true;
             }
