@@ -20,8 +20,8 @@ namespace ZenvaLix.Installer
                 // Fully qualified because this class is itself named SqlCommand; the short name
                 // here would resolve to this installer type, not the ADO.NET command.
                 var sqlCommand = new System.Data.SqlClient.SqlCommand(command, connection);
-                // Any failure, including opening the connection, is swallowed, so callers never
-                // learn whether the statement ran.
+                // Any failure, including opening the connection, is passed on to the caller, so
+                // callers learn that the statement did not run.
                 try
                 {
                     connection.Open();
@@ -29,6 +29,7 @@ namespace ZenvaLix.Installer
                 }
                 catch (Exception)
                 {
+                    throw;
                 }
                 finally
                 {
