@@ -28,18 +28,24 @@ namespace ZenvaLix.Transactions.Payments.Common
             // The length is a character count. It matches the byte count only because the ASCII
             // writer emits one byte per character.
             objRequest.ContentLength = urlEncoded.Length;
-            var myWriter = new StreamWriter(objRequest.GetRequestStream(), System.Text.Encoding.ASCII);
-            myWriter.Write(urlEncoded);
-            myWriter.Close();
+            using (var myWriter = new StreamWriter(objRequest.GetRequestStream(), System.Text.Encoding.ASCII))
+            {
+                myWriter.Write(urlEncoded);
+                myWriter.Close();
+            }
 
             // GetResponse throws WebException for non-success status codes, so callers see gateway
             // errors as exceptions.
-            var objResponse = (HttpWebResponse)objRequest.GetResponse();
-            var responseStream = objResponse.GetResponseStream();
-            var enc = System.Text.Encoding.GetEncoding("utf-8");
-            // Pipe the stream to a higher level stream reader with the required encoding format. 
-            var responseStreamReader = new StreamReader(responseStream, enc);
-            return responseStreamReader.ReadToEnd();
+            using (var objResponse = (HttpWebResponse)objRequest.GetResponse())
+            using (var responseStream = objResponse.GetResponseStream())
+            {
+                var enc = System.Text.Encoding.GetEncoding("utf-8");
+                // Pipe the stream to a higher level stream reader with the required encoding format. 
+                using (var responseStreamReader = new StreamReader(responseStream, enc))
+                {
+                    return responseStreamReader.ReadToEnd();
+                }
+            }
         }
     }
 }
