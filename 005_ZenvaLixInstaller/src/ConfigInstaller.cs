@@ -47,9 +47,8 @@ namespace ZenvaLix.Installer {
                 if ( !target.Elements().Contains( sourceChild, c ) ) {
                     target.Add( sourceChild );
                 } else {
-                    // The recursion uses the first target child with this name, which can differ
-                    // from the child that matched on attributes.
-                    Merge( target.Element( sourceChild.Name ), sourceChild );
+                    // The recursion uses the target child that matched on name and attributes.
+                    Merge( target.Elements().First( e => c.Equals( e, sourceChild ) ), sourceChild );
                 }
             }
         }
