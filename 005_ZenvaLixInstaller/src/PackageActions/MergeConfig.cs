@@ -95,8 +95,8 @@ namespace ZenvaLix.Installer.PackageActions {
                     installer.Merge( TargetConfig, SourceIntegratedModeConfig );
                 }
 
-                // The result is always saved to ~/web.config, not to TargetConfigPath.
-                TargetConfig.Save( HttpContext.Current.Server.MapPath( @"~/web.config" ) );
+                // The result is saved back to TargetConfigPath.
+                TargetConfig.Save( HttpContext.Current.Server.MapPath( TargetConfigPath ) );
 
             } catch (Exception ex){
                 Log.Add( LogTypes.Error, -1, ex.Message + "\n" + ex.TargetSite + "\n" + ex.StackTrace );
@@ -126,9 +126,8 @@ namespace ZenvaLix.Installer.PackageActions {
                 // Undo strips every element matched by CleanConfig. This includes any entries with
                 // those names that existed before install.
                 installer.CleanConfig( TargetConfig );
-                // The cleaned document is loaded from targetConfig but always saved to
-                // ~/web.config.
-                TargetConfig.Save( HttpContext.Current.Server.MapPath( @"~/web.config" ) );
+                // The cleaned document is loaded from and saved back to targetConfig.
+                TargetConfig.Save( HttpContext.Current.Server.MapPath( TargetConfigPath ) );
 
                 Log.Add( LogTypes.System, -1, "Cleaned zenvaLix config" );
                 return true;
