@@ -25,7 +25,8 @@ namespace ZenvaLix.Web.Api.AuthenticateAttributes
                     return;
                 }
 
-                bool canDeleteProduct = ObjectFactory.Instance.Resolve<ISecurityService>().CanDeleteProduct((product.GetCategories().First()).ProductCatalog);
+                var category = product.GetCategories().FirstOrDefault();
+                bool canDeleteProduct = category != null && ObjectFactory.Instance.Resolve<ISecurityService>().CanDeleteProduct(category.ProductCatalog);
                 if (canDeleteProduct)
                 {
                     return;
