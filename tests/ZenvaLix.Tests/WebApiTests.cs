@@ -296,6 +296,7 @@ namespace ZenvaLix.Tests
             country.Save();
 
             Answers(401, Send("DELETE", "/Settings/Orders/Country/" + country.CountryId + "/delete", userName: null));
+            Answers(401, Send("POST", "/Apps/installapp", new { FileName = "WebApiSignedOut.nupkg", AppName = "WebApiSignedOut" }, userName: null));
             new Request("/");
             Assert.False(Country.Get(country.CountryId).Deleted);
         }

@@ -11,6 +11,7 @@ using ZenvaLix.Pipelines.GetAllInstalledAppManifests;
 using ZenvaLix.Pipelines.InstallApp;
 using ZenvaLix.Pipelines.UninstallApp;
 using ZenvaLix.Pipelines.UploadApp;
+using ZenvaLix.Web.Api.AuthenticateAttributes;
 using ZenvaLix.Web.Api.Model;
 
 namespace ZenvaLix.Web.Api.Services.Apps
@@ -62,6 +63,7 @@ namespace ZenvaLix.Web.Api.Services.Apps
             _uninstallAppPipeline = uninstallAppPipeline;
         }
 
+        [IsAuthenticated]
         public Model.AppManifest Post(UploadAppRequest request)
         {
             var args = new UploadAppPipelineArgs(
@@ -74,6 +76,7 @@ namespace ZenvaLix.Web.Api.Services.Apps
             return ConvertToApiManifest(args.Response.AppMainFest);
         }
 
+        [IsAuthenticated]
         public void Post(InstallAppRequest request)
         {
             _installAppPipeline.Execute(new InstallAppArgs()
@@ -104,6 +107,7 @@ namespace ZenvaLix.Web.Api.Services.Apps
             return result;
         }
 
+        [IsAuthenticated]
         public void Post(UninstallAppRequest request)
         {
             _uninstallAppPipeline.Execute(new UninstallAppPipelineArgs
