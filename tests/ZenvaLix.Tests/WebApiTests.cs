@@ -323,10 +323,12 @@ namespace ZenvaLix.Tests
             Answers(403, Send("DELETE", "/Settings/Catalog/PriceGroup/" + shop.PriceGroup.PriceGroupId + "/delete", before: withoutAccess));
             Answers(403, Send("DELETE", "/ProductCatalog/CatalogGroup/" + shop.Store.ProductCatalogGroupId + "/delete", before: withoutAccess));
             Answers(403, Send("DELETE", "/ProductCatalog/Catalog/" + shop.Catalog.ProductCatalogId + "/delete", before: withoutAccess));
+            Answers(403, Send("DELETE", "/ProductCatalog/Category/" + shop.Category.CategoryId + "/delete", before: withoutAccess));
             Answers(403, Send("DELETE", "/ProductCatalog/Category/Product/" + shop.Product.ProductId + "/delete", before: withoutAccess));
             new Request("/");
             Assert.False(PriceGroup.Get(shop.PriceGroup.PriceGroupId).Deleted);
             Assert.False(ProductCatalogGroup.Get(shop.Store.ProductCatalogGroupId).Deleted);
+            Assert.False(Category.Get(shop.Category.CategoryId).Deleted);
         }
     }
 }

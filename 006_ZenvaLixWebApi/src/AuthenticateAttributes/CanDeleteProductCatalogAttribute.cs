@@ -28,6 +28,12 @@ namespace ZenvaLix.Web.Api.AuthenticateAttributes
                     this.AbortRequest(res, 403, "Forbidden");
                 }
             }            
+            var deleteCategory = requestDto as DeleteCategory;
+            var category = deleteCategory == null ? null : Category.Get(deleteCategory.CategoryId);
+            if (category != null && !ObjectFactory.Instance.Resolve<ISecurityService>().CanDeleteCategory(category))
+            {
+                this.AbortRequest(res, 403, "Forbidden");
+            }
         }
     }
 }

@@ -34,6 +34,7 @@ namespace ZenvaLix.Web.Api.Services.Delete.ProductCatalog
 			ObjectFactory.Instance.Resolve<IPipeline<ZenvaLix.EntitiesV2.ProductCatalog>>("DeleteProductCatalog").Execute(ZenvaLix.EntitiesV2.ProductCatalog.Get(request.CatalogId));
 		}
 
+		[CanDeleteProductCatalog]
 		public void Delete(DeleteCategory request)
 		{
 			if (request.CategoryId == -1)
