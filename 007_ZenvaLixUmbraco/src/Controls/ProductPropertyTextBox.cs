@@ -21,7 +21,7 @@ namespace ZenvaLix.Umbraco.Controls {
       set {
         // The id is kept in ViewState so the property can be found again after a postback; a null
         // property is stored as "-1".
-        ViewState["ProductPropertyId"] = value == null ? "-1" : value.Value;
+        ViewState["ProductPropertyId"] = value == null ? "-1" : value.ProductPropertyId.ToString();
         _property = value;
       }
     }
