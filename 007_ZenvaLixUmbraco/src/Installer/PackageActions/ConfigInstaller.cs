@@ -9,11 +9,11 @@ namespace ZenvaLix.Umbraco.Installer.PackageActions
     public class ConfigInstaller
     {
         /// <summary>
-        /// Descendants never returns null, so this is true for every document.
+        /// True when the document contains a system.webServer section.
         /// </summary>
         public bool IsIisIntegratedConfig(XDocument config)
         {
-            return config.Descendants("system.webServer") != null;
+            return config.Descendants("system.webServer").Any();
         }
 
         /// <summary>
