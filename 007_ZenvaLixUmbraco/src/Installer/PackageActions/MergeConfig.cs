@@ -104,7 +104,7 @@ namespace ZenvaLix.Umbraco.Installer.PackageActions
                     attribute.Value = existingZenvaLixConnectionString.Value;
                 }
 
-                TargetConfig.Save(HttpContext.Current.Server.MapPath("~/web.config"));
+                TargetConfig.Save(HttpContext.Current.Server.MapPath(TargetConfigPath));
             }
             catch (Exception ex)
             {
@@ -131,7 +131,7 @@ namespace ZenvaLix.Umbraco.Installer.PackageActions
                 var installer = new ConfigInstaller();
                 installer.CleanConfig(TargetConfig);
 
-                TargetConfig.Save(HttpContext.Current.Server.MapPath("~/web.config"));
+                TargetConfig.Save(HttpContext.Current.Server.MapPath(TargetConfigPath));
 
                 Log.Add(LogTypes.Notify, -1, "Cleaned zenvaLix config");
 
