@@ -382,6 +382,31 @@ namespace ZenvaLix.Umbraco.Menu
         }
 
         /// <summary>
+        /// Escapes a value for use inside a quoted script string literal.
+        /// </summary>
+        private static string EscapeForScriptString(string value)
+        {
+            if (value == null)
+            {
+                return value;
+            }
+
+            var builder = new StringBuilder(value.Length);
+            foreach (char c in value)
+            {
+                if (c == '\\' || c == '\'' || c == '"' || c == '<' || c == '>' || c == '&' || c == '%' || c < ' ' || c == '\u2028' || c == '\u2029')
+                {
+                    builder.AppendFormat("\\u{0:x4}", (int)c);
+                }
+                else
+                {
+                    builder.Append(c);
+                }
+            }
+            return builder.ToString();
+        }
+
+        /// <summary>
         /// The top level of the section: catalog, orders, e-mail, definitions, security and search.
         /// Each node's Source points back to this tree with its own node id, so expanding it comes
         /// back through Render with the matching node kind.
@@ -1178,9 +1203,8 @@ namespace ZenvaLix.Umbraco.Menu
                 // Every group node gets the same id, GroupSecurityRoot_-1.
                 groupNode.NodeID = GetNodeIdentifier(SettingsNodeType.GroupSecurityRoot, -1);
                 groupNode.Text = group.Name;
-                // The group name is placed inside single quotes in the script without escaping. A
-                // name that contains a quote changes the generated script.
-                groupNode.Action = string.Format("javascript:openUserGroupSecurity('{0}')", group.Name);
+                // The group name is escaped and placed inside single quotes in the script.
+                groupNode.Action = string.Format("javascript:openUserGroupSecurity('{0}')", EscapeForScriptString(group.Name));
                 groupNode.Icon = this.GetIconUrl("users4.png");
                 groupNode.OpenIcon = this.GetIconUrl("users4.png");
                 groupNode.NodeType = "menu_settings_groupSecurity_root";
@@ -1206,9 +1230,9 @@ namespace ZenvaLix.Umbraco.Menu
                 userNode = umbraco.cms.presentation.Trees.XmlTreeNode.Create(this);
                 userNode.NodeID = GetNodeIdentifier(SettingsNodeType.UserSecurityRoot, user.UserId);
                 userNode.Text = user.UserName;
-                // The user name is placed inside single quotes without escaping, just as the group
+                // The user name is escaped and placed inside single quotes, just as the group
                 // name is.
-                userNode.Action = string.Format("javascript:openUserSecurity('{0}')", user.UserName);
+                userNode.Action = string.Format("javascript:openUserSecurity('{0}')", EscapeForScriptString(user.UserName));
                 userNode.Icon = this.GetIconUrl("user.png");
                 userNode.OpenIcon = this.GetIconUrl("user.png");
                 userNode.Menu = new List<IAction> { };
