@@ -1,6 +1,7 @@
 using ZenvaLix.Tree;
 using ZenvaLix.Umbraco.Menu.OptionHandlers;
 using umbraco.cms.presentation.Trees;
+using System.Web;
 
 namespace ZenvaLix.Umbraco.Menu.TreeNodeConverter.Impl
 {
@@ -22,9 +23,9 @@ namespace ZenvaLix.Umbraco.Menu.TreeNodeConverter.Impl
         {
             node = base.Convert(tree, node, treeNodeContent);
 
-            // Name is wrapped in single quotes and not escaped, so a quote in the name breaks the
-            // script.
-            node.Action = string.Format("javascript:openUserSecurity('{0}')", treeNodeContent.Name);
+            // Name is wrapped in single quotes and escaped as a script string, with percent signs
+            // escaped as well so they are not decoded in the script URL.
+            node.Action = string.Format("javascript:openUserSecurity('{0}')", HttpUtility.JavaScriptStringEncode(treeNodeContent.Name ?? string.Empty).Replace("%", "\\u0025"));
 
             node.NodeType = "menu_settings_userSecurity_root";
 
