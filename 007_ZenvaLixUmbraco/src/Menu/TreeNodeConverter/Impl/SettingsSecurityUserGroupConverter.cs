@@ -1,3 +1,4 @@
+using System.Web;
 using ZenvaLix.Tree;
 using ZenvaLix.Umbraco.Menu.OptionHandlers;
 using umbraco.cms.presentation.Trees;
@@ -22,8 +23,9 @@ namespace ZenvaLix.Umbraco.Menu.TreeNodeConverter.Impl
         {
             node = base.Convert(tree, node, treeNodeContent);
 
-            // Name goes inside single quotes unescaped; a quote in it ends the string early.
-            node.Action = string.Format("javascript:openUserGroupSecurity('{0}')", treeNodeContent.Name);
+            // Name goes inside single quotes, encoded as a JavaScript string literal, with percent
+            // signs escaped as well so they are not decoded in the script URL.
+            node.Action = string.Format("javascript:openUserGroupSecurity('{0}')", HttpUtility.JavaScriptStringEncode(treeNodeContent.Name ?? string.Empty).Replace("%", "\\u0025"));
 
             node.NodeType = "menu_settings_groupSecurity_root";
 
