@@ -52,8 +52,8 @@ namespace ZenvaLix.Umbraco.Security
         public Member GetCurrentMember()
         {
             var currentMember = umbraco.cms.businesslogic.member.Member.GetCurrentMember();
-            // Returns null when nobody is logged in, unlike the email and login-name lookups,
-            // which dereference the result directly.
+            // Returns null when nobody is logged in, like the email and login-name lookups
+            // when no member matches.
             if (currentMember == null) return null;
             var member = new Member()
             {
@@ -67,9 +67,9 @@ namespace ZenvaLix.Umbraco.Security
 
         public Member GetMemberFromEmail(string email)
         {
-            // The result is used without a null check, so an unknown email surfaces as an
-            // exception rather than null.
+            // An unknown email returns null.
             var member = umbraco.cms.businesslogic.member.Member.GetMemberFromEmail(email);
+            if (member == null) return null;
 
             return new Member()
             {
@@ -82,8 +82,9 @@ namespace ZenvaLix.Umbraco.Security
 
         public Member GetMemberFromLoginName(string loginName)
         {
-            // Likewise no null check, so an unknown login name throws.
+            // Likewise an unknown login name returns null.
             var member = umbraco.cms.businesslogic.member.Member.GetMemberFromLoginName(loginName);
+            if (member == null) return null;
 
             return new Member() { 
                 MemberId = member.Id.ToString(),
