@@ -265,6 +265,10 @@ namespace ZenvaLix.Tests
             var script = TreeRequest("/umbraco/tree.aspx?treeType=zenvaLix&js=true");
             Assert.Contains("function openCategory(id) {\nparent.right.document.location.href = '/umbraco/zenvalix/catalog/editcategory.aspx?id=' + id;", script);
             Assert.Contains("function openStoresStartPage() {\nparent.right.document.location.href = '/umbraco/zenvalix/Catalog/StoresStartPage.aspx';", script);
+
+            // The host's user groups, found again by the ExternalId that the tree's group nodes give the access screen.
+            var userGroups = new ZenvaLix.Umbraco.Security.UmbracoUserGroupService();
+            Assert.Equal(new[] { "Administrators", "Editors" }, userGroups.GetAllUserGroups().Select(x => userGroups.GetUserGroup(x.ExternalId).Name));
         }
 
         [Fact]

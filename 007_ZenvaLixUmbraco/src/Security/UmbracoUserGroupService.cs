@@ -22,9 +22,8 @@ namespace ZenvaLix.Umbraco.Security
 
         public UserGroup GetUserGroup(string externalId)
         {
-            // Looked up by name, case-insensitive in the current culture, even though the stored
-            // ExternalId is the numeric id.
-            var umbracoGroup = UserType.GetAllUserTypes().FirstOrDefault(x => String.Equals(x.Name, externalId, StringComparison.CurrentCultureIgnoreCase));
+            // Looked up by the numeric id stored as ExternalId.
+            var umbracoGroup = UserType.GetAllUserTypes().FirstOrDefault(x => String.Equals(x.Id.ToString(), externalId, StringComparison.Ordinal));
             if (umbracoGroup == null)
             {
                 throw new NullReferenceException(string.Format("'Umbraco usertype' is null. For: '{0}'",externalId));
