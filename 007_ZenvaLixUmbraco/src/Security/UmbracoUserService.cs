@@ -101,13 +101,15 @@ namespace ZenvaLix.Umbraco.Security
                 membershipUser = Membership.Providers[DefaultUmbracoUserMembershipProviderName].GetUser(userName, true);
             }
             // The provider user key must parse as an integer CMS user id. If the provider is
-            // missing or the user is unknown, membershipUser stays null and this line throws.
+            // missing or the user is unknown, membershipUser stays null and no user is returned.
+            if (membershipUser == null) return null;
             return new umbraco.BusinessLogic.User(Convert.ToInt32(membershipUser.ProviderUserKey.ToString()));
         }
 
         public virtual User GetUser(string userName)
         {
             var umbracoUser = GetUserInternal(userName);
+            if (umbracoUser == null) return null;
             var q = User.SingleOrDefault(x => x.ExternalId == umbracoUser.Id.ToString());
             return MapUser(umbracoUser);
         }
