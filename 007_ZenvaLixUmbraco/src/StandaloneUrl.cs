@@ -8,8 +8,8 @@ namespace ZenvaLix.Umbraco {
     }
 
     public string GetUrl(string pageName, bool includeFullPath) {
-      // The scheme is always http, whatever the request used; includeFullPath has no effect here.
-      string urlTemplate = "http://" + HttpContext.Current.Request.Url.Authority + "{0}";
+      // The scheme follows the one the request used; includeFullPath has no effect here.
+      string urlTemplate = HttpContext.Current.Request.Url.Scheme + "://" + HttpContext.Current.Request.Url.Authority + "{0}";
 
       // Keys are compared case-sensitively and ordinally, so they must be passed in lowercase.
       if (pageName.Equals(UrlKeys.ShopRoot))
