@@ -53,7 +53,7 @@ namespace ZenvaLix.Umbraco7.UaaS.Extractors
             definition.DefinitionType = DefinitionType.Get(item.DefinitionTypeId);
 
             // Parent definitions are looked up by Guid, so they need to exist here already, or
-            // they end up as null links.
+            // the link to them is skipped.
             ExtractParentDefinitions(definition, item);
 
 
@@ -85,6 +85,9 @@ namespace ZenvaLix.Umbraco7.UaaS.Extractors
 
             foreach (Definition parentDefinition in parentGuidsToAdd.Select(guid => Definition.FirstOrDefault(x => x.Guid == guid)))
             {
+                if (parentDefinition == null)
+                    continue;
+
                 DefinitionRelation definitionRelation = new DefinitionRelation
                 {
                     ParentDefinition = parentDefinition,
