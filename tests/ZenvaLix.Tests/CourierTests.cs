@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using umbraco.cms.businesslogic.packager;
 using umbraco.cms.businesslogic.packager.standardPackageActions;
@@ -8,6 +9,8 @@ using Umbraco.Courier.ItemProviders;
 using Xunit;
 using ZenvaLix.EntitiesV2;
 using ZenvaLix.Infrastructure;
+using ZenvaLix.Umbraco7.UaaS.Extractors;
+using ZenvaLix.Umbraco7.UaaS.Items;
 using ZenvaLix.Umbraco7.UaaS.Resolvers;
 using ItemProviderIds = ZenvaLix.Umbraco7.UaaS.Providers.ItemProviderIds;
 
@@ -64,7 +67,16 @@ namespace ZenvaLix.Tests
             category.Guid = Guid.Parse(((string)SiteCopy.Data("guids")).Split(',')[5]);
             category.Save();
             new Engine().Extract((string)SiteCopy.Data("folder"));
+
+            // A definition and a product definition whose parent this site doesn't have yet, deployed twice.
+            for (var i = 0; i < 2; i++)
+            {
+                new DefinitionExtractor().Extract(new DefinitionItem { Guid = Orphan, DefinitionName = "Orphan", Description = "", DefinitionTypeId = 1, CreatedOn = DateTime.Now, ModifiedOn = DateTime.Now, ParentDefinitions = { Guid.NewGuid() }, Fields = new List<DefinitionFieldItem>() });
+                new ProductDefinitionExtractor().Extract(new ProductDefinitionItem { Guid = Orphan, DefinitionName = "Orphan", Description = "", CreatedOn = DateTime.Now, ModifiedOn = DateTime.Now, ParentDefinitions = { Guid.NewGuid() }, Fields = new List<ProductDefinitionFieldItem>() });
+            }
         }
+
+        private static readonly Guid Orphan = Guid.Parse("0e4c6f0a-52b1-4a43-9d55-3f1a2b7c9e01");
 
         [Fact]
         public void Courier_packs_a_product_and_a_definition_with_all_they_need_and_extracts_them_into_another_site_with_their_relations()
@@ -86,6 +98,9 @@ namespace ZenvaLix.Tests
             Assert.Equal(guids[4], target.Query("SELECT p.Guid FROM zenvaLix_DefinitionRelation r JOIN zenvaLix_Definition p ON p.DefinitionId = r.ParentDefinitionId JOIN zenvaLix_Definition d ON d.DefinitionId = r.DefinitionId WHERE d.Guid = '" + guids[3] + "'"));
             Assert.Equal("Large", target.Query("SELECT x.DisplayName FROM zenvaLix_DataTypeEnumDescription x JOIN zenvaLix_DataTypeEnum e ON e.DataTypeEnumId = x.DataTypeEnumId JOIN zenvaLix_DataType t ON t.DataTypeId = e.DataTypeId WHERE t.Guid = '" + guids[2] + "'"));
             Assert.Equal(guids[5], target.Query("SELECT c.Guid FROM zenvaLix_CategoryProductRelation r JOIN zenvaLix_Category c ON c.CategoryId = r.CategoryId JOIN zenvaLix_Product p ON p.ProductId = r.ProductId WHERE p.Guid = '" + guids[0] + "'"));
+            // Those whose parent is missing come in without that link.
+            Assert.Equal("0", target.Query("SELECT COUNT(*) FROM zenvaLix_DefinitionRelation r JOIN zenvaLix_Definition d ON d.DefinitionId = r.DefinitionId WHERE d.Guid = '" + Orphan + "'"));
+            Assert.Equal("0", target.Query("SELECT COUNT(*) FROM zenvaLix_ProductDefinitionRelation r JOIN zenvaLix_ProductDefinition d ON d.ProductDefinitionId = r.ProductDefinitionId WHERE d.Guid = '" + Orphan + "'"));
         }
 
         [Fact]

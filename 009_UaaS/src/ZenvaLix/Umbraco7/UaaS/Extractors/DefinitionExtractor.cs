@@ -74,8 +74,9 @@ namespace ZenvaLix.Umbraco7.UaaS.Extractors
                 definition.DefinitionRelations.Remove(relation);
             }
 
-            // Each new parent is looked up by Guid in the target store.
-            foreach (var parentDefinition in toAdd.Select(guid => Definition.FirstOrDefault(x => x.Guid == guid)))
+            // Each new parent is looked up by Guid in the target store; a parent not present there
+            // yet is skipped.
+            foreach (var parentDefinition in toAdd.Select(guid => Definition.FirstOrDefault(x => x.Guid == guid)).Where(x => x != null))
             {
                 definition.DefinitionRelations.Add(new DefinitionRelation
                 {
