@@ -76,8 +76,8 @@ namespace ZenvaLix.Umbraco7.UaaS.Extractors
 
             // add
 
-            var newEntities = newGuids.Select(guid => ProductDefinition.FirstOrDefault(x => x.Guid == guid)).ToList();
-            // A parent Guid with no matching definition yields a null entry here, which is still
+            var newEntities = newGuids.Select(guid => ProductDefinition.FirstOrDefault(x => x.Guid == guid)).Where(x => x != null).ToList();
+            // A parent Guid with no matching definition is skipped here and is not
             // added as a relation.
             foreach (var entity in newEntities)
             {
