@@ -71,7 +71,7 @@ namespace ZenvaLix.Umbraco7.UaaS.Extractors
             }
 
             // add the new list of parents
-            foreach (var parentDefinition in newParentIds.Select(guid => ProductDefinition.FirstOrDefault(x => x.Guid == guid)))
+            foreach (var parentDefinition in newParentIds.Select(guid => ProductDefinition.FirstOrDefault(x => x.Guid == guid)).Where(x => x != null))
             {
                 definition.ProductDefinitionRelations.Add(new ProductDefinitionRelation { ParentProductDefinition = parentDefinition, ProductDefinition = definition });
             }
