@@ -56,7 +56,7 @@ namespace ZenvaLix.Infrastructure.Components.Windsor
 		{
 			// The key is placed into the XPath unescaped, so a key containing a single quote makes
 			// the query invalid.
-			var originalEntryByName = FindDictionaryEntryByName(entry.GetAttribute("key"), element);
+			var originalEntryByName = element == null ? null : FindDictionaryEntryByName(entry.GetAttribute("key"), element);
 			if (originalEntryByName == null)
 			{
 				InsertEntry(entry, element);
@@ -76,7 +76,7 @@ namespace ZenvaLix.Infrastructure.Components.Windsor
 		{
 			// New entries go into the first dictionary below the parameter, which is the one found
 			// by name.
-			var dictionary = element.SelectSingleNode(".//dictionary") as XmlElement;
+			var dictionary = element == null ? null : element.SelectSingleNode(".//dictionary") as XmlElement;
 			if (dictionary == null)
 				return;
 			dictionary.AppendChild(entry.CloneNode(true));
