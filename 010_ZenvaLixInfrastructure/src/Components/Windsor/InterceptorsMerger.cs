@@ -37,8 +37,8 @@ namespace ZenvaLix.Infrastructure.Components.Windsor
 		{
 			var interceptors = FindInterceptorsElement(fullComponent);
 			// Interceptors are matched by their text, usually the service reference, and the match
-			// is searched over the whole full component, not only its interceptors element.
-			var interceptorElement = fullComponent.SelectNodes(string.Format(".//*[text()=\"{0}\"]", interceptor.InnerText));
+			// is searched only among the direct children of the interceptors element.
+			var interceptorElement = interceptors.SelectNodes(string.Format("./*[text()=\"{0}\"]", interceptor.InnerText));
 			if (interceptorElement == null || interceptorElement.Count == 0)
 			{
 				// An interceptor with new text is appended, so adding interceptors keeps the
@@ -47,8 +47,8 @@ namespace ZenvaLix.Infrastructure.Components.Windsor
 				return;
 			}
             var existingParameter = interceptorElement.Cast<XmlElement>().First();
-            // ReplaceChild requires the match to be a direct child of the interceptors element; a
-            // text match elsewhere in the component makes it throw.
+            // ReplaceChild requires the match to be a direct child of the interceptors element,
+            // which the search above guarantees.
             interceptors.ReplaceChild(interceptor.CloneNode(true), existingParameter);
 		}
 
