@@ -60,8 +60,10 @@ namespace ZenvaLix.Infrastructure.Globalization
 
         protected virtual ResourceManager GetResourceManagerInternal(string resource)
         {
-            // The cache is a static Dictionary shared by all instances without locking, so
-            // concurrent first requests for resources can race.
+            // The cache is a static Dictionary shared by all instances, so access to it is
+            // serialised by locking on it.
+            lock (ResourceManagers)
+            {
             if (ResourceManagers.ContainsKey(resource))            
                 return ResourceManagers[resource];
             
@@ -76,6 +78,7 @@ namespace ZenvaLix.Infrastructure.Globalization
                 _loggingService.Log<GlobalResourceManager>(string.Format("Creating resource manager took: {0} ms", stopwatch.ElapsedMilliseconds));            
             
             return ResourceManagers[resource];
+            }
         }
         
         protected static IDictionary<string, ResourceManager> ResourceManagers = new Dictionary<string, ResourceManager>();
