@@ -21,7 +21,7 @@ namespace ZenvaLix.Umbraco.Installer
 
         public int GetHashCode(XElement obj)
         {
-            return new XNodeEqualityComparer().GetHashCode(obj);
+            return obj.Name.GetHashCode();
         }
 
         private IEqualityComparer<XElement> GetEqualityComparer(string elementName)
