@@ -163,7 +163,7 @@ namespace ZenvaLix.Search.ElasticSearch
                     {
                         Field = selectedFacet.Key,
                         GreaterThanOrEqualTo = parsedRange.From,
-                        LessThanOrEqualTo = parsedRange.To
+                        LessThan = parsedRange.To
                     };
                     QueryContainer nestedFilter = queryRange;
                     queryContainers.Add(CompileNestedFilter(nestedFilter, selectedFacet.Key));
