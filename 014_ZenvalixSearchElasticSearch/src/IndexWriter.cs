@@ -170,6 +170,11 @@ namespace ZenvaLix.Search.ElasticSearch
 
                 var result = bulkOperation.Invoke(writeAlias);
 
+                if (!result.IsValid && !result.Items.Any())
+                {
+                    throw new QueryException(result);
+                }
+
                 // Each bulk item is Ok only when the cluster reported no error for it.
                 return result.Items.Select(item => new IndexResult(_index, location, item.Id, item.Error != null ? StatusCode.Error : StatusCode.OK, item.Error?.ToString()));
             }
