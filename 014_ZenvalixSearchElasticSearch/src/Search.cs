@@ -63,7 +63,8 @@ namespace ZenvaLix.Search.ElasticSearch
             
             return (int)Client.Count<T>(s => s
                 .Index(_indexLocation.ReadAlias)
-                .Query(_ => CompileQuery()))
+                .Query(_ => _nestQuery != null ? ((ISearchRequest)_nestQuery).Query
+                    : _rawQuery != null ? (QueryContainer)new RawQuery(_rawQuery) : CompileQuery()))
                 .Count;
 
         }
