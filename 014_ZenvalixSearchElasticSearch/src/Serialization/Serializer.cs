@@ -44,9 +44,12 @@ namespace ZenvaLix.Search.ElasticSearch.Serialization
             {
                 var propertKey = propert.Key.ToString();
 
-                // This assumes every variant key has a field definition; a key with none fails
-                // when its Type is read.
+                // A variant key with no field definition is skipped.
                 var fieldDefinition = _indexDefinition.GetFieldDefinition(propertKey);
+                if (fieldDefinition == null)
+                {
+                    continue;
+                }
 
                 var serialize = this.SerializeField(fieldDefinition.Type, propert.Value);
 
