@@ -19,10 +19,10 @@ namespace ZenvaLix.RavenDB25.Search
 
         public IQueryable<SearchRecord> GetFullTextSearchIndex()
         {
-            using (var session = _ravenDbStoreProvider.GetStore().OpenSession())
+            var session = _ravenDbStoreProvider.GetStore().OpenSession();
             {
-                // The queryable is returned after its session is disposed, so enumerating it later
-                // runs against a closed session.
+                // The session is left open so that the returned queryable can be enumerated
+                // by the caller after this method returns.
                 return session.Advanced.LuceneQuery<SearchRecord>("SearchRecordsFullTextSearchByName").AsQueryable();
             }
         }
