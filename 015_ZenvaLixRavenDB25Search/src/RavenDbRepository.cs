@@ -23,21 +23,16 @@ namespace ZenvaLix.RavenDB25.Search
 
         public IQueryable<T> Select<T>() where T : class
         {
-            using (var session = _ravenDbStoreProvider.GetStore().OpenSession())
-            {
-                return session.Query<T>();
-            }
+            // The session stays open so the deferred query can run when it is enumerated.
+            var session = _ravenDbStoreProvider.GetStore().OpenSession();
+            return session.Query<T>();
         }
 
-        /// <summary>
-        /// The session is disposed before the queryable is enumerated.
-        /// </summary>
         public IQueryable<T> Select<T>(string index)
         {
-            using (var session = _ravenDbStoreProvider.GetStore().OpenSession())
-            {
-                return session.Query<T>(index);
-            }
+            // As in Select<T>(), the session stays open for the deferred query.
+            var session = _ravenDbStoreProvider.GetStore().OpenSession();
+            return session.Query<T>(index);
         }
 
         public T Get<T>(object id) where T : class
@@ -137,6 +132,7 @@ namespace ZenvaLix.RavenDB25.Search
         {
             using (var session = _ravenDbStoreProvider.GetStore().OpenSession())
             {
+                session.Store(document);
                 session.Delete(document);
                 session.SaveChanges();
             }
