@@ -298,7 +298,7 @@ namespace ZenvaLix.Api
                 }
 
                 // 3) Fallback - just pick something... (this should never happen)
-                _currentPriceGroup = PriceGroupIndex.Find().Where(x => x.Guid == CurrentCatalog.DefaultPriceGroup).Single();
+                _currentPriceGroup = PriceGroupIndex.Find().FirstOrDefault();
                 return _currentPriceGroup;
             }
             set
