@@ -241,7 +241,7 @@ namespace ZenvaLix.Api
             // The order line stores the price excluding tax, the tax amount and the group's tax
             // rate.
             orderLine.Price = calculationResult.ListPriceExclTax;
-            orderLine.VAT = calculationResult.PriceTax;
+            orderLine.VAT = calculationResult.ListTax;
             orderLine.VATRate = priceGroup.TaxRate;
             return true;
         }
