@@ -700,6 +700,7 @@ namespace ZenvaLix.Api
 			
             return PaymentMethodRepository.Select().Where( x => 
                 x.EligibleProductCatalogGroups.Any( pcg => pcg.Guid == productCatalogGroup.Guid) && 
+                x.EligibleCountries.Any( y => y.CountryId == country.CountryId ) && 
                 x.Enabled && 
                 !x.Deleted ).ToList();
 		}

@@ -67,6 +67,7 @@ namespace ZenvaLix.Tests
                 definition.Save();
                 Payment = new PaymentMethod { Name = name, Enabled = true, Pipeline = paymentPipeline, Definition = definition };
                 Payment.AddEligibleProductCatalogGroup(Shop.Store);
+                Payment.AddEligibleCountry(Country);
                 Payment.Save();
 
                 var campaign = new Campaign { Name = name, Enabled = true, StartsOn = DateTime.Now.AddDays(-1), EndsOn = DateTime.Now.AddDays(1) };
@@ -206,6 +207,9 @@ namespace ZenvaLix.Tests
             Assert.Equal(312.5m, basket.OrderTotal);
             Assert.Equal(312.5m, payment.Amount);
             Assert.Equal(store.Payment.Name, library.GetPaymentMethods().Single().Name);
+            var elsewhere = new Country { Name = "Basket2 elsewhere", Culture = "en-GB" };
+            elsewhere.Save();
+            Assert.Empty(library.GetPaymentMethods(elsewhere));
 
             library.RequestPayment(payment.PaymentId);
             var order = library.Checkout();
