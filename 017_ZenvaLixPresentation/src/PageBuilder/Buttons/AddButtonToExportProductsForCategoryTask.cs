@@ -86,7 +86,7 @@ namespace ZenvaLix.Presentation.PageBuilder.Buttons
             var response = HttpContext.Current.Response;
 			// The file name is built from the category display name and the server's short date in
 			// the current culture, e.g. "ZenvalixExport-ProductsInCategory-Shoes-<date>.xlsx".
-			response.AddHeader("Content-Disposition", "attachment; filename=ZenvalixExport-ProductsInCategory-" + category.DisplayName() + "-" + DateTime.Now.ToShortDateString() +".xlsx");
+			response.AddHeader("Content-Disposition", "attachment; filename=\"ZenvalixExport-ProductsInCategory-" + category.DisplayName().Replace("\"", "'") + "-" + DateTime.Now.ToShortDateString().Replace('/', '-') +".xlsx\"");
            
             stream.CopyTo(response.OutputStream);
             // Ending the response stops the page from rendering its own HTML after the file bytes.
