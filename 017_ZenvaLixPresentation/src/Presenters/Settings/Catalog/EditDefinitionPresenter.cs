@@ -57,9 +57,9 @@ namespace ZenvaLix.Presentation.Presenters.Settings.Catalog
                     deletedDefinition.Description = definition.Description;
                     deletedDefinition.Deleted = false;
                     deletedDefinition.Name = definition.Name;
-                    // Only the restored record is saved; the unsaved new entity is still what the
-                    // view is refreshed with.
+                    // Only the restored record is saved, and the view is refreshed with it.
                     deletedDefinition.Save();
+                    definition = deletedDefinition;
                 }
                 else
                 {
