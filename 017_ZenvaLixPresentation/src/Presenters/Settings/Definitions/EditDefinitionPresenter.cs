@@ -77,6 +77,7 @@ namespace ZenvaLix.Presentation.Presenters.Settings.Definitions
                     recordToResurrect.Deleted = false;
                     recordToResurrect.Name = definition.Name;
                     this._saveDefinitionPipeline.Execute(recordToResurrect);
+                    definition = recordToResurrect;
                 }
                 else
                 {
@@ -88,8 +89,8 @@ namespace ZenvaLix.Presentation.Presenters.Settings.Definitions
                 this._saveDefinitionPipeline.Execute(definition);
             }
 
-            // The view is refreshed with the entered entity even when the revived record was the
-            // one saved.
+            // The view is refreshed with the saved entity, which is the revived record when one
+            // was revived.
             View.Refresh(definition);
         }
     }
