@@ -38,9 +38,8 @@ namespace ZenvaLix.Presentation.Web.Controls.Factories
 
         public Control GetControl(IProperty property)
         {
-            // No null check here, unlike the text factories: a property whose value is null throws
-            // instead of showing an empty picker.
-            string sanitizedOutout = TextSanitizer.SanitizeOutput(property.GetValue().ToString());
+            // A property whose value is null is treated as empty, so it shows an empty picker.
+            string sanitizedOutout = TextSanitizer.SanitizeOutput((property.GetValue() ?? string.Empty).ToString());
             // Name, field Guid and culture code are joined so the same field edited in several
             // cultures on one page gets distinct control IDs.
             string properyDefinitionName = TextSanitizer.SanitizeOutput(property.GetDefinitionField().Name + property.GetDefinitionField().Guid + property.CultureCode);
