@@ -352,8 +352,12 @@ namespace ZenvaLix.Tests
         }
 
         [Fact]
-        public void The_property_editors_give_back_the_text_and_the_image_posted_in_them()
+        public void The_property_editors_give_back_the_text_and_the_image_posted_in_them_and_the_multi_pickers_of_an_unset_value_open_empty()
         {
+            new Request("/");
+            var pickers = new[] { "ContentPickerMultiSelect", "ImagePickerMultiSelect" };
+            foreach (var picker in pickers)
+                new DataType { TypeName = picker, DefinitionName = picker, ValidationExpression = "" }.Save();
             new Request("/");
             var factory = ObjectFactory.Instance.Resolve<IPropertyControlFactory>();
             factory.Page = new Page();
@@ -363,6 +367,8 @@ namespace ZenvaLix.Tests
             var image = factory.GetControl(new ZenvaLix.EntitiesV2.Definitions.MediaDataTypeDefinition(), "ThumbnailImage", "");
             ((HiddenField)image.Controls[1]).Value = "image-7";
             Assert.Equal("image-7", factory.GetValue(image));
+            foreach (var picker in pickers)
+                Assert.Equal("", ((HiddenField)factory.GetControl(new ZenvaLix.EntitiesV2.Definitions.DataTypeDefinition(picker), picker, null).Controls[1]).Value);
         }
 
         private class Reviews : ProductReviewList

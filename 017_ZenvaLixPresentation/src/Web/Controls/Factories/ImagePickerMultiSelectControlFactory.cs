@@ -29,8 +29,8 @@ namespace ZenvaLix.Presentation.Web.Controls.Factories
 
         public Control GetControl(IProperty property)
         {
-            // No null check: a null value throws here instead of showing an empty picker.
-            string sanitizedOutput = TextSanitizer.SanitizeOutput(property.GetValue().ToString());
+            // A null value becomes an empty string, which shows an empty picker.
+            string sanitizedOutput = TextSanitizer.SanitizeOutput(Convert.ToString(property.GetValue()));
             // Name, Guid and culture code together keep IDs apart when one field is edited in
             // several cultures.
             string properyDefinitionName = TextSanitizer.SanitizeOutput(property.GetDefinitionField().Name + property.GetDefinitionField().Guid+ property.CultureCode);
