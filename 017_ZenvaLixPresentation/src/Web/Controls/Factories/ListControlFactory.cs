@@ -47,7 +47,7 @@ namespace ZenvaLix.Presentation.Web.Controls.Factories
 
             // A numeric "Type" is a definition type id; its name selects the tree and check box
             // type.
-            if (int.TryParse(entityType.ToString(), out entityDefType))
+            if (entityType != null && int.TryParse(entityType.ToString(), out entityDefType))
             {
                 var definition = _definitionTypeRepository.Get(entityDefType);
                 if (definition != null)
