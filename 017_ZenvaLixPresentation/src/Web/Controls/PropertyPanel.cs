@@ -53,7 +53,7 @@ namespace ZenvaLix.Presentation.Web.Controls
             }
             RenderChildren(writer);
 
-            if (!string.IsNullOrEmpty(Text))
+            if (!string.IsNullOrEmpty(Text) && !WithoutContent)
                 writer.WriteLine("</div>");
             writer.WriteLine("</div>");
         }
