@@ -5,6 +5,7 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using ZenvaLix.Presentation.UI;
 using ZenvaLix.Presentation.Views;
+using ZenvaLix.Presentation.Web.Controls;
 using ZenvaLix.Web.UI.ZenvaLix.Catalog;
 using Xunit;
 
@@ -38,6 +39,17 @@ namespace ZenvaLix.Tests
             Assert.Equal("StoresStartPageWidgets.ascx", overview.OriginalName);
             Assert.Equal(0, tabView.ActiveTabId);
             Assert.Equal("Product catalog dashboard", page.Name);
+        }
+
+        [Fact]
+        public void A_safe_list_that_ignores_casing_selects_the_item_whatever_the_casing_of_the_value()
+        {
+            new Request("/");
+            var list = new SafeDropDownList { IgnoreCasing = true };
+            list.Items.Add("Red");
+            list.Items.Add("Blue");
+            list.SelectedValue = "blue";
+            Assert.Equal("Blue", list.SelectedValue);
         }
     }
 }

@@ -54,10 +54,14 @@ namespace ZenvaLix.Presentation.Web.Controls
                     _delayedValue = value;
 
                 // Selects only when an item matches, so an unknown value never reaches the base
-                // setter. The check uses the raw value, but the base setter receives the sanitized
-                // one.
-                if(HasValue(value))
-                    base.SelectedValue = TextSanitizer.SanitizeInput(value);
+                // setter. The check uses the sanitized value, and the base setter receives the
+                // matching item's own value.
+                if(value != null)
+                {
+                    ListItem match = FindMatchingItem(TextSanitizer.SanitizeInput(value));
+                    if(match != null)
+                        base.SelectedValue = match.Value;
+                }
             }
         }
 
@@ -78,6 +82,15 @@ namespace ZenvaLix.Presentation.Web.Controls
                     return true;
             
             return false;
+        }
+
+        private ListItem FindMatchingItem(string value)
+        {
+            foreach (ListItem item in Items)
+                if (EqualStringValues(value, item.Value))
+                    return item;
+
+            return null;
         }
 
         private bool EqualStringValues(string first, string second)
