@@ -141,6 +141,8 @@ namespace ZenvaLix.Tests
 
             var page = EditOrderPage(placed);
             Assert.Equal(placed.OrderNumber, page.Order.OrderNumber);
+            MarketingScreenTests.SignedIn("/umbraco/zenvalix/orders/editorder.aspx?ucid=" + placed.OrderId);
+            Assert.Equal(placed.OrderNumber, new umbraco_zenvalix_orders_editorder_aspx().Order.OrderNumber);
             Assert.Equal(new[] { "EditOrderOverview.ascx", "EditOrderDiscounts.ascx", "EditOrderShipments.ascx", "EditOrderPayments.ascx", "EditOrderAudit.ascx" },
                 ((SectionGroup)page.InitializeTabView()).Sections.Select(x => x.OriginalName));
         }

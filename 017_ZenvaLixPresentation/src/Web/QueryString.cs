@@ -44,7 +44,7 @@ namespace ZenvaLix.Presentation.Web
 					// both are missing the result is 0.
 					try
 					{
-						return GetValue<int>("id");
+						return HasValue("id") ? GetValue<int>("id") : GetValue<int>("ucid");
 					}
 					catch (Exception)
 					{
@@ -85,7 +85,7 @@ namespace ZenvaLix.Presentation.Web
 				{
 					try
 					{
-						return GetValue<int>("id");
+						return HasValue("id") ? GetValue<int>("id") : GetValue<int>("ucid");
 					}
 					catch (Exception)
 					{
