@@ -3,6 +3,7 @@ using System.IO;
 using System.Net;
 using Newtonsoft.Json.Linq;
 using ZenvaLix.Catalog;
+using ZenvaLix.EntitiesV2;
 using ZenvaLix.Infrastructure.Components.Windsor;
 using ZenvaLix.Infrastructure.Logging;
 
@@ -19,8 +20,8 @@ namespace ZenvaLix.ExchangeRateAPICurrencyConversion
             // The app setting zenvaLix:ExchangeRateApiUrl points the service at another server.
             WebRequest request = WebRequest.Create((ConfigurationManager.AppSettings["zenvaLix:ExchangeRateApiUrl"] ?? "https://api.exchangeratesapi.io/latest") + "?base=" + sourceCurrencyCode + "&symbols=" + targetCurrencyCode);
             request.ContentType = "application/json; charset=utf-8";
-            // Starts at one so every handled failure returns an identity rate, leaving prices
-            // unchanged.
+            // Starts at one; a handled failure is logged and gives the pair's stored rate, one
+            // only for a pair that has none yet.
             decimal conversionRate = decimal.One;
 
             try
@@ -48,7 +49,7 @@ namespace ZenvaLix.ExchangeRateAPICurrencyConversion
                 if (ex.Response == null)
                 {
                     LoggingService.Log<ExchangeRateAPICurrencyExchangeRateService>($"Error: {ex.Status}. Failed to get exchange rate between {sourceCurrencyCode} and {targetCurrencyCode}. Message: {ex.Message}");
-                    return conversionRate;
+                    return StoredRateOr(conversionRate, sourceCurrencyCode, targetCurrencyCode);
                 }
 
                 using (var response = ex.Response)
@@ -64,9 +65,15 @@ namespace ZenvaLix.ExchangeRateAPICurrencyConversion
                         LoggingService.Log<ExchangeRateAPICurrencyExchangeRateService>($"Error: {statuCode}. Failed to get exchange rate between {sourceCurrencyCode} and {targetCurrencyCode}. Message from server: {error}");
                     }
                 }
-                return conversionRate;
+                return StoredRateOr(conversionRate, sourceCurrencyCode, targetCurrencyCode);
             }
             return conversionRate;
+        }
+
+        private static decimal StoredRateOr(decimal rate, string sourceCurrencyCode, string targetCurrencyCode)
+        {
+            var stored = CurrencyExchangeRate.FirstOrDefault(x => x.FromCurrency.ISOCode == sourceCurrencyCode && x.ToCurrency.ISOCode == targetCurrencyCode && x.Rate != 0);
+            return stored == null ? rate : stored.Rate;
         }
     }
 }

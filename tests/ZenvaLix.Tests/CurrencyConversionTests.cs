@@ -42,7 +42,7 @@ namespace ZenvaLix.Tests
         }
 
         [Fact]
-        public void An_unknown_code_gets_the_API_s_error_which_is_logged_and_leaves_amounts_unconverted()
+        public void An_unknown_code_gets_the_API_s_error_which_is_logged_and_keeps_the_pair_s_stored_rate_or_leaves_amounts_unconverted()
         {
             new Request("/");
             using (var log = new Log())
@@ -51,6 +51,12 @@ namespace ZenvaLix.Tests
                 Assert.Contains("BadRequest", log.Text);
                 Assert.Contains("Symbols 'XXX' are invalid.", log.Text);
             }
+            var euro = Currency.SingleOrDefault(x => x.ISOCode == "EUR") ?? new Currency { ISOCode = "EUR" };
+            euro.Save();
+            var unknown = new Currency { ISOCode = "XXY" };
+            unknown.Save();
+            new CurrencyExchangeRate { FromCurrency = euro, ToCurrency = unknown, Rate = 2.5m }.Save();
+            Assert.Equal(2.5m, ObjectFactory.Instance.Resolve<ICurrencyExchangeRateService>().GetRateBetween("EUR", "XXY"));
         }
     }
 }
