@@ -23,6 +23,10 @@ namespace ZenvaLix.Umbraco7.Installer
             }
 
             var authTicket = FormsAuthentication.Decrypt(authCookie.Value);
+            if (authTicket.Expired)
+            {
+                return null;
+            }
             var umbIdentity = new UmbracoBackOfficeIdentity(authTicket);
             var umbracoUser = new umbraco.BusinessLogic.User(Convert.ToInt32(umbIdentity.Id));
 
