@@ -80,9 +80,16 @@ namespace ZenvaLix.Umbraco7.Installer
                 switch (symbol)
                 {
                     case '{':
+                        var closing = messageTemplate.IndexOf('}', i);
+                        if (closing < 0)
+                        {
+                            result.Append("{{");
+                            i++;
+                            break;
+                        }
                         result.Append($"{{{counter}}}");
                         counter++;
-                        i = messageTemplate.IndexOf('}', i);
+                        i = closing;
                         break;
                     case '}':
                         i++;
