@@ -1,6 +1,7 @@
 extern alias infrastructure;
 using System;
 using System.Collections.Generic;
+using System.Data;
 using System.Data.Common;
 using System.IO;
 using System.Linq;
@@ -70,9 +71,20 @@ namespace ZenvaLix.Installer
                 }
                 catch (DbException)
                 {
+                    if (TableExists(connection, "zenvaLix_SystemVersion"))
+                    {
+                        throw;
+                    }
                     return null;
                 }
             }
+        }
+
+        private static bool TableExists(DbConnection connection, string tableName)
+        {
+            // The tables of the connection's own database only (SQL Server names it as the catalog, MySQL as the schema).
+            return connection.GetSchema("Tables").Rows.Cast<DataRow>().Any(row => string.Equals(row["TABLE_NAME"] as string, tableName, StringComparison.OrdinalIgnoreCase)
+                && (string.Equals(row["TABLE_CATALOG"] as string, connection.Database, StringComparison.OrdinalIgnoreCase) || string.Equals(row["TABLE_SCHEMA"] as string, connection.Database, StringComparison.OrdinalIgnoreCase)));
         }
     }
 
