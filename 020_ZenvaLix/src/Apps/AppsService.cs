@@ -39,9 +39,8 @@ namespace ZenvaLix.Apps
                 {
                     if (AppManifests == null)
                     {
-                        // The list is assigned before it is filled, so a thread that skips the
-                        // lock can get a list that is still growing.
-                        AppManifests = new List<AppManifest>();
+                        // The list is filled first and assigned only when the scan completes.
+                        var manifests = new List<AppManifest>();
                         // Needs HttpContext.Current, so the first call must come from a request
                         // thread.
                         var appsDirectory = HttpContext.Current.Server.MapPath(string.Format("{0}apps\\", _pathService.GetPath()));
@@ -59,9 +58,11 @@ namespace ZenvaLix.Apps
                                 AppManifest manifest = WriteManifestDataFromPath(part);
                                 manifest.AppFileName = new DirectoryInfo(appPath).Name;
                                 manifest.DocumentationUrl = AppHasDocumentation(appPath);
-                                AppManifests.Add(manifest);
+                                manifests.Add(manifest);
                             }
                         }
+
+                        AppManifests = manifests;
                     }
                 }
             }
