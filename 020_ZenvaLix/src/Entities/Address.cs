@@ -136,7 +136,7 @@ namespace ZenvaLix.Entities {
         #region ctor
         public Address(string connectionString, string providerName)
         {
-            _db = ZenvaLixDB.Instance;
+            _db = String.IsNullOrEmpty(connectionString) ? ZenvaLixDB.Instance : new ZenvaLixDB(connectionString, providerName);
             Init();
         }
 
@@ -219,12 +219,13 @@ namespace ZenvaLix.Entities {
             IRepository<Address> repo = GetRepo();
             var results = repo.Find(expression);
             Address single = null;
-            // Returns null when nothing matches, and otherwise the first result. Only IsLoaded is
-            // set here.
+            // Returns null when nothing matches, and otherwise the first result, marked as loaded
+            // and not new.
             if (results.Count() > 0)
             {
         		single = results.ToList()[0];
                 single.SetIsLoaded(true);
+                single.SetIsNew(false);
             }
             return single;
         }
@@ -238,6 +239,7 @@ namespace ZenvaLix.Entities {
             {
                 single = results.ToList()[0];
                 single.SetIsLoaded(true);
+                single.SetIsNew(false);
             }
             return single;
         }
@@ -316,8 +318,8 @@ namespace ZenvaLix.Entities {
 
         public override string ToString()
         {
-            // Requires Line1 to be set. A null Line1 throws here and in DescriptorValue.
-            return this.Line1.ToString();
+            // A null Line1 gives an empty string here, but still throws in DescriptorValue.
+            return this.Line1 ?? String.Empty;
         }
 
         public override bool Equals(object obj)
@@ -687,6 +689,7 @@ public IQueryable<Customer> Customers {get { var repo = Entities.Customer.GetRep
             // The repository returns the new key. SetKeyValue writes it through the AddressId
             // property setter, so AddressId is marked dirty as well.
             SetKeyValue(_repo.Add(this,provider));
+            _isNew = false;
         }
 
 
