@@ -93,7 +93,7 @@ namespace ZenvaLix.Entities
         }
 
         public AdminPage (string connectionString, string providerName) {
-            _db = ZenvaLixDB.Instance;
+            _db = (String.IsNullOrEmpty(connectionString))?ZenvaLixDB.Instance:new ZenvaLixDB(connectionString,providerName);
 			Init();
 		}
 
@@ -174,6 +174,7 @@ namespace ZenvaLix.Entities
             if(results.Count()>0){
                 single=results.ToList()[0];
                 single.SetIsLoaded(true);
+                single.SetIsNew(false);
                 
             }            
             return single;
@@ -187,6 +188,7 @@ namespace ZenvaLix.Entities
             if(results.Count()>0){
                 single=results.ToList()[0];
                 single.SetIsLoaded(true);
+                single.SetIsNew(false);
             }
             return single;
         }
@@ -315,14 +317,14 @@ namespace ZenvaLix.Entities
             } 
         public override string ToString()
             {
-                return this.FullName.ToString();
+                return this.FullName ?? String.Empty;
             }
         
         public override bool Equals(object obj)
             {
-                if(obj.GetType()==typeof(AdminPage)){
+                if(obj != null && obj.GetType()==typeof(AdminPage)){
                     var compare=(AdminPage)obj;
-                    return compare.KeyValue()==this.KeyValue();
+                    return compare.KeyValue().Equals(this.KeyValue());
                 }
                 return base.Equals(obj);
             }
@@ -385,6 +387,7 @@ namespace ZenvaLix.Entities
             // The key returned by the insert is written back, and a null or DBNull result leaves
             // AdminPageId unchanged.
             SetKeyValue(_repo.Add(this,provider));
+            this._isNew=false;
         }
 
         public void Save(){
