@@ -96,7 +96,7 @@ namespace ZenvaLix.Entities{
         public bool IsDirty() { return _dirtyColumns.Count > 0; }
         public List<IColumn> GetDirtyColumns() { return _dirtyColumns; }
         public AdminTab(string connectionString, string providerName) {
-            _db = ZenvaLixDB.Instance;
+            _db = String.IsNullOrEmpty(connectionString) ? ZenvaLixDB.Instance : new ZenvaLixDB(connectionString, providerName);
             Init();
         }
         private void Init () {
@@ -239,14 +239,14 @@ public static bool Exists(Expression<Func<AdminTab, bool>> expression, string co
             }
         
         public override string ToString() {
-             return VirtualPath.ToString();
+             return VirtualPath ?? String.Empty;
         }
         /// <summary>
         /// Two AdminTab objects are equal when their keys are equal. For example, two unsaved tabs
         /// that both hold the default key 0 compare equal.
         /// </summary>
         public override bool Equals(object obj) {
-            if(obj.GetType() == typeof(AdminTab)) {
+            if(obj != null && obj.GetType() == typeof(AdminTab)) {
                 var compare = (AdminTab)obj;
                 return compare.KeyValue().Equals(KeyValue());
             }
@@ -443,6 +443,7 @@ public static bool Exists(Expression<Func<AdminTab, bool>> expression, string co
         public void Add(IDataProvider provider) {
             // Writes the key that the repository returns back onto this object.
             SetKeyValue(_repo.Add(this, provider));
+            _isNew = false;
         }
 
         public void Save() {
