@@ -94,11 +94,12 @@ namespace ZenvaLix.Entities
         }
 
 		/// <summary>
-		/// Both arguments are ignored; the instance always uses the shared ZenvaLixDB.Instance.
+		/// The instance uses a database built from the given connection string and provider; a null or
+		/// empty connection string uses the shared ZenvaLixDB.Instance.
 		/// </summary>
 		public AmountOffOrderLinesAward(string connectionString, string providerName)
 		{
-			_db = ZenvaLixDB.Instance;
+			_db = String.IsNullOrEmpty(connectionString) ? ZenvaLixDB.Instance : new ZenvaLixDB(connectionString, providerName);
 			Init();
 		}
 		
@@ -173,6 +174,7 @@ namespace ZenvaLix.Entities
             if(results.Count() > 0) {
 				single = results.ToList()[0];
 				single.SetIsLoaded(true);
+				single.SetIsNew(false);
             }
             return single;
         }
@@ -184,6 +186,7 @@ namespace ZenvaLix.Entities
             if(results.Count()>0) {
 				single  = results.ToList()[0];
 				single.SetIsLoaded(true);
+				single.SetIsNew(false);
             }
             return single;
         }
@@ -365,6 +368,7 @@ namespace ZenvaLix.Entities
         public void Add(IDataProvider provider) {
             //add the item to the DB and return the new ID back into the object
             this.SetKeyValue(_repo.Add(this, provider));
+            _isNew = false;
         }
         
         public void Save() {
