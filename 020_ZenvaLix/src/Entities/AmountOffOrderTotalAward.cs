@@ -94,11 +94,11 @@ namespace ZenvaLix.Entities
         }
 
 		/// <summary>
-		/// Both arguments are ignored; the instance always uses the shared ZenvaLixDB.Instance.
+		/// Uses the given connection string and provider; a null or empty connection string falls back to the shared ZenvaLixDB.Instance.
 		/// </summary>
 		public AmountOffOrderTotalAward(string connectionString, string providerName)
 		{
-			_db = ZenvaLixDB.Instance;
+			_db = string.IsNullOrEmpty(connectionString) ? ZenvaLixDB.Instance : new ZenvaLixDB(connectionString, providerName);
 			Init();
 		}
 		
@@ -368,6 +368,7 @@ namespace ZenvaLix.Entities
         public void Add(IDataProvider provider) {
             //add the item to the DB and return the new ID back into the object
             this.SetKeyValue(_repo.Add(this, provider));
+            _isNew = false;
         }
         
         public void Save() {
