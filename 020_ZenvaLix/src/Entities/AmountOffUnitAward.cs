@@ -122,11 +122,11 @@ namespace ZenvaLix.Entities
 		}
 	
 		/// <summary>
-		/// Both arguments are ignored; the instance always uses the shared ZenvaLixDB.Instance.
+		/// A null or empty connection string uses the shared ZenvaLixDB.Instance; otherwise both arguments are used.
 		/// </summary>
 		public AmountOffUnitAward(string connectionString, string providerName)
         {
-            _db = ZenvaLixDB.Instance;
+            _db = String.IsNullOrEmpty(connectionString) ? ZenvaLixDB.Instance : new ZenvaLixDB(connectionString, providerName);
 			Init();
         }
 		
@@ -227,6 +227,7 @@ namespace ZenvaLix.Entities
             {
                 single = results.ToList()[0];
                 single.SetIsLoaded(true);
+                single.SetIsNew(false);
             }
             return single;
         }
@@ -240,6 +241,7 @@ namespace ZenvaLix.Entities
             {
                 single = results.ToList()[0];
                 single.SetIsLoaded(true);
+                single.SetIsNew(false);
             }
             return single;
         }
@@ -352,9 +354,9 @@ namespace ZenvaLix.Entities
         #region ' Equals '
         public override bool Equals(object obj)
         {
-            // Throws NullReferenceException for a null argument; two awards are equal when their
+            // A null argument is not equal; two awards are equal when their
             // keys match, so unsaved ones with key 0 compare equal.
-            if (obj.GetType() == typeof(AmountOffUnitAward))
+            if (obj != null && obj.GetType() == typeof(AmountOffUnitAward))
                 {
                     AmountOffUnitAward compare = (AmountOffUnitAward)obj;
                     bool result = Equals(compare.KeyValue(), this.KeyValue());
@@ -527,6 +529,7 @@ namespace ZenvaLix.Entities
 		{
 			 // Writing back the new key lets later Update and Delete calls reach the inserted row.
 			 this.SetKeyValue(_repo.Add(this, provider));
+			 _isNew = false;
 		}
 		
 
