@@ -84,7 +84,7 @@ namespace ZenvaLix.Entities
 
         public Award(string connectionString, string providerName)
         {
-            _db = ZenvaLixDB.Instance;
+            _db = String.IsNullOrEmpty(connectionString) ? ZenvaLixDB.Instance : new ZenvaLixDB(connectionString, providerName);
             Init();
         }
 
@@ -179,9 +179,10 @@ namespace ZenvaLix.Entities
 			if(results.Count() > 0)
 			{
 			    result = results.ToList()[0];
-                // Rows returned by Find are flagged as loaded here, but IsNew is left untouched,
-                // so a later Save on them follows whatever IsNew holds.
+                // Rows returned by Find are flagged as loaded and not new here,
+                // so a later Save on them updates the existing row.
                 result.SetIsLoaded(true);
+                result.SetIsNew(false);
 			}
             return result;
         }
@@ -195,6 +196,7 @@ namespace ZenvaLix.Entities
             {
                 result = results.ToList()[0];
                 result.SetIsLoaded(true);
+                result.SetIsNew(false);
             }
             return result;
         }
@@ -284,17 +286,17 @@ namespace ZenvaLix.Entities
         public override string ToString()
         {
             
-            // This throws when Name is null, which is the case for a newly constructed award until
-            // a name is set.
-            return this.Name.ToString();
+            // This gives an empty string while Name is null, which is the case for a newly
+            // constructed award until a name is set.
+            return this.Name ?? String.Empty;
             
         }
 
         public override bool Equals(object obj)
         {
             // Two awards are equal when their AwardId values match, whatever their other fields
-            // hold; obj must not be null because GetType is called on it first.
-            if(obj.GetType() == typeof(Award))
+            // hold; a null obj is not equal.
+            if(obj != null && obj.GetType() == typeof(Award))
             {
                 Award compare = (Award)obj;
                 return compare.KeyValue().Equals(this.KeyValue());
@@ -492,6 +494,7 @@ namespace ZenvaLix.Entities
             // The key returned by the repository after the insert is written back, giving new
             // awards their generated AwardId.
             this.SetKeyValue(_repo.Add(this, provider));
+            _isNew = false;
         }
 
         public void Save()
