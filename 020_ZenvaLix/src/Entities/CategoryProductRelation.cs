@@ -297,7 +297,8 @@ namespace ZenvaLix.Entities{
             _isNew=false;
         }
         public void Delete(IDataProvider provider) {
-            _repo.Delete(KeyValue());
+            int categoryId = CategoryId, productId = ProductId;
+            _repo.DeleteMany(x => x.CategoryId == categoryId && x.ProductId == productId);
         }
         public void Delete() {
              Delete(_db.DataProvider);
