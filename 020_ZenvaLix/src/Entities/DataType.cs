@@ -85,7 +85,7 @@ namespace ZenvaLix.Entities
 
 		public DataType(string connectionString, string providerName)
 		{
-			_db = ZenvaLixDB.Instance;
+			_db = String.IsNullOrEmpty(connectionString) ? ZenvaLixDB.Instance : new ZenvaLixDB(connectionString, providerName);
 			Init();
 		}
 
@@ -133,6 +133,8 @@ namespace ZenvaLix.Entities
         public DataType(Expression<Func<DataType, bool>> expression): this()
         {
             _isLoaded = _repo.Load(this, expression);
+            if (_isLoaded)
+                _isNew = false;
         }
 		#endregion
 		#region Active Record Helpers
@@ -176,6 +178,7 @@ namespace ZenvaLix.Entities
             if (q.Count() > 0) {
                 result = q.ToList()[0];
                 result.SetIsLoaded(true);
+                result.SetIsNew(false);
             }
             return result;    
         }
@@ -186,6 +189,7 @@ namespace ZenvaLix.Entities
             if (q.Count() > 0) {
                 result = q.ToList()[0];
                 result.SetIsLoaded(true);
+                result.SetIsNew(false);
             }
             return result;    
         }
@@ -256,7 +260,7 @@ namespace ZenvaLix.Entities
 
 		public override string ToString()
 		{
-			return this.TypeName.ToString();
+			return this.TypeName ?? String.Empty;
 		}
 
 		/// <summary>
@@ -490,6 +494,7 @@ namespace ZenvaLix.Entities
 			// The key the repository returns after the insert is written back through SetKeyValue,
 			// so DataTypeId holds the generated id once Add returns.
 			this.SetKeyValue(_repo.Add(this,provider));		
+			_isNew = false;
 		}
 		
 		public void Save() {
