@@ -75,7 +75,7 @@ namespace ZenvaLix.Entities{
         public List<SubSonic.Schema.IColumn> GetDirtyColumns(){ return _dirtyColumns; }
 
         public DataTypeEnum(string connectionString, string providerName){
-            _db = ZenvaLixDB.Instance; 
+            _db = string.IsNullOrEmpty(connectionString) ? ZenvaLixDB.Instance : new ZenvaLixDB(connectionString, providerName); 
             Init();
        }
 
@@ -242,14 +242,14 @@ namespace ZenvaLix.Entities{
         /// <summary>
         /// Provides a native-like ToString implementation. Anything you want printed should be in the DescriptorColumn
         /// </summary>
-        public override string ToString() { return Value.ToString(); }
+        public override string ToString() { return Value ?? string.Empty; }
         /// <summary>
         /// Equal implementation
         /// </summary>
         public override bool Equals(object obj) { 
             // Two records are equal when their primary keys are equal, so two unsaved records both
-            // with key 0 compare equal. obj must not be null, since GetType is called on it first.
-            if (obj.GetType() == typeof (DataTypeEnum)) {
+            // with key 0 compare equal. A null obj is not equal.
+            if (obj != null && obj.GetType() == typeof (DataTypeEnum)) {
                 DataTypeEnum item = (DataTypeEnum) obj;
                 return object.Equals(item.KeyValue(), KeyValue());
             }
@@ -413,6 +413,7 @@ namespace ZenvaLix.Entities{
         }
         public void Add(SubSonic.DataProviders.IDataProvider provider) {
             SetKeyValue(_repo.Add(this, provider));
+            _isNew=false;
         }
 
         /// <summary>
