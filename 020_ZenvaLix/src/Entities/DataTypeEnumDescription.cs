@@ -75,11 +75,11 @@ namespace ZenvaLix.Entities {
         }
         ZenvaLixDB _db;
         public DataTypeEnumDescription(string connectionString, string providerName) {
-            _db = ZenvaLixDB.Instance;
+            _db = string.IsNullOrEmpty(connectionString) ? ZenvaLixDB.Instance : new ZenvaLixDB(connectionString, providerName);
             Init();
         }
         void Init() {
-            // Test mode is chosen only when the shared instance's connection string is exactly
+            // Test mode is chosen only when the record's database connection string is exactly
             // "test", in any case; every other value gets the SubSonic repository.
             TestMode = _db.DataProvider.ConnectionString.Equals("test", StringComparison.InvariantCultureIgnoreCase);
             _dirtyColumns = new List<IColumn>();
@@ -128,8 +128,8 @@ namespace ZenvaLix.Entities {
                 db = new ZenvaLixDB(connectionString, providerName);
             }
             IRepository<DataTypeEnumDescription> repo;
-            // Test mode here comes from the newly built database object, not from the shared
-            // instance that the constructors use.
+            // Test mode here comes from the newly built database object, not from the database
+            // object that the constructors use.
             if(db.TestMode) {
                 SetTestRepo();
                 repo = _testRepo;
@@ -223,14 +223,13 @@ namespace ZenvaLix.Entities {
         }
         
         public override string ToString() {
-            // A record with no culture code throws here, because the string is dereferenced
-            // without a null check.
-            return CultureCode.ToString();
+            // A record with no culture code gives an empty string here.
+            return CultureCode ?? string.Empty;
         }
         public override bool Equals(object obj) {
             // Two records are equal when their keys are equal, so two unsaved records, both with
-            // key 0, compare as equal. A null argument throws.
-            if(obj.GetType() == typeof(DataTypeEnumDescription)){
+            // key 0, compare as equal. A null argument is not equal.
+            if(obj != null && obj.GetType() == typeof(DataTypeEnumDescription)){
             	var compareTo = ((DataTypeEnumDescription)obj);
                 return compareTo.KeyValue().Equals(this.KeyValue());
             }
@@ -354,6 +353,7 @@ namespace ZenvaLix.Entities {
             // The key returned by the repository is written back, so after Add the record holds
             // its new identifier.
             SetKeyValue(_repo.Add(this, provider));
+            _isNew = false;
         }
         public void Save() {
             Save(_db.DataProvider);
