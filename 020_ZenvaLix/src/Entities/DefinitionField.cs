@@ -114,7 +114,7 @@ namespace ZenvaLix.Entities{
 		
 		public DefinitionField(string connectionString, string providerName)
 		{
-			_db = ZenvaLixDB.Instance;
+			_db = String.IsNullOrEmpty(connectionString) ? ZenvaLixDB.Instance : new ZenvaLixDB(connectionString, providerName);
 			Init();
 		}
 		
@@ -311,12 +311,12 @@ namespace ZenvaLix.Entities{
 		
 		public override string ToString()
 		{
-			return this.Name.ToString();
+			return this.Name ?? String.Empty;
 		}
 		
 		public override bool Equals(object obj)
 		{
-			if (obj.GetType() == typeof(DefinitionField))
+			if (obj != null && obj.GetType() == typeof(DefinitionField))
 			{
 				DefinitionField compare = (DefinitionField)obj;
 				return compare.KeyValue().Equals(this.KeyValue());
@@ -549,6 +549,7 @@ namespace ZenvaLix.Entities{
 		{
 			object key = _repo.Add(this, provider);
 			this.SetKeyValue(key);
+			_isNew = false;
 		}
 		
 		public void Save()
@@ -606,7 +607,7 @@ namespace ZenvaLix.Entities{
 		public static void Destroy(Func<DefinitionField, bool> expression)
 		{
 			IRepository<DefinitionField> repo = GetRepo();
-			repo.Delete((object)expression);
+			repo.GetAll().Where(expression).ToList().ForEach(x => repo.Delete(x.KeyValue()));
 		}
 		
 		public static void Destroy(object key)
