@@ -94,15 +94,14 @@ namespace ZenvaLix.Entities {
 			return _dirtyColumns;
 		}
         public DefinitionFieldDescription(string connectionString, string providerName) {
-			_db = ZenvaLixDB.Instance;
+			_db = string.IsNullOrEmpty(connectionString) ? ZenvaLixDB.Instance : new ZenvaLixDB(connectionString, providerName);
 			Init();
 		}
 
         void Init()
         {
-            // Test mode is chosen only by the shared instance's connection string being "test"
-            // (any case); the connectionString and providerName arguments of the other constructor
-            // are never read.
+            // Test mode is chosen only by this item's database connection string being "test"
+            // (any case).
             TestMode = _db.DataProvider.ConnectionString.Equals("test", StringComparison.InvariantCultureIgnoreCase);
 		    _dirtyColumns = new List<IColumn>();
 
@@ -178,6 +177,7 @@ namespace ZenvaLix.Entities {
 			if(results.Count() > 0){
 				single = results.ToList()[0];
 				single.SetIsLoaded(true);
+				single.SetIsNew(false);
 			}
 			return single;
 		}
@@ -189,6 +189,7 @@ namespace ZenvaLix.Entities {
 			if(results.Count() > 0){
 				single = results.ToList()[0];
 				single.SetIsLoaded(true);
+				single.SetIsNew(false);
 			}
 			return single;
 		}
@@ -254,9 +255,9 @@ namespace ZenvaLix.Entities {
         }
         
         public override string ToString() {
-            // Throws NullReferenceException when CultureCode is null, as in items made by
+            // Returns an empty string when CultureCode is null, as in items made by
             // Setup(int).
-            return this.CultureCode.ToString();
+            return this.CultureCode ?? string.Empty;
         }
         public override bool Equals(object obj) {
             // Only exact DefinitionFieldDescription types compare by key, so two unsaved items
@@ -416,6 +417,7 @@ namespace ZenvaLix.Entities {
             // The key the repository returns after the insert is copied back onto this item, so a
             // new row gets its generated id.
             this.SetKeyValue(this._repo.Add(this, provider));
+            this._isNew = false;
         }
         
         public  void Save() {
