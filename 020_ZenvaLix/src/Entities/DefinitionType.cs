@@ -96,7 +96,10 @@ namespace ZenvaLix.Entities{
         List<IColumn> _dirtyColumns;
 
         public DefinitionType(string connectionString, string providerName) {
-            _db = ZenvaLixDB.Instance;
+            if (String.IsNullOrEmpty(connectionString))
+                _db = ZenvaLixDB.Instance;
+            else
+                _db = new ZenvaLixDB(connectionString, providerName);
             Init();
         }
 
@@ -267,13 +270,13 @@ namespace ZenvaLix.Entities{
         
         public override string ToString() {
             
-            return this.Name.ToString();
+            return this.Name ?? String.Empty;
             
         }
         public override bool Equals(object obj) {
             // Records compare equal by key value alone. For example, two unsaved instances both
             // with key 0 are equal.
-            if (obj.GetType() == typeof(DefinitionType)) {
+            if (obj != null && obj.GetType() == typeof(DefinitionType)) {
                 DefinitionType compareTo = (DefinitionType)obj;
                 return object.Equals(compareTo.KeyValue(), this.KeyValue());
             }
@@ -395,6 +398,7 @@ namespace ZenvaLix.Entities{
             // The key produced by the insert is written back through SetKeyValue, so the record
             // gets its database key.
             this.SetKeyValue(_repo.Add(this, provider));
+            this._isNew = false;
         }
         /// <summary>
         /// Saves the record via update if it exists, otherwise via insert
