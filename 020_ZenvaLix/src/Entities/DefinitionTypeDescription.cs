@@ -104,7 +104,7 @@ namespace ZenvaLix.Entities{
 		}
 		
 	    public DefinitionTypeDescription(string connectionString, string providerName) {
-		    _db = ZenvaLixDB.Instance;
+		    _db = String.IsNullOrEmpty(connectionString) ? ZenvaLixDB.Instance : new ZenvaLixDB(connectionString, providerName);
 		    Init();
         }
 		
@@ -200,6 +200,7 @@ namespace ZenvaLix.Entities{
 		    if(results.Count() > 0){
 			    single = results.ToList()[0];
 				single.SetIsLoaded(true);
+				single.SetIsNew(false);
 			}
 			return single;	
         }
@@ -211,6 +212,7 @@ namespace ZenvaLix.Entities{
 		    if(results.Count() > 0){
 			    single = results.ToList()[0];
 				single.SetIsLoaded(true);
+				single.SetIsNew(false);
 			}
 			return single;	
         }
@@ -286,21 +288,20 @@ namespace ZenvaLix.Entities{
             }
         }
         /// <summary>
-        /// Throws when DisplayName is null.
+        /// Gives an empty string when DisplayName is null.
         /// </summary>
         public override string ToString()
         {
-            return this.DisplayName.ToString();
+            return this.DisplayName ?? String.Empty;
         }
 
         /// <summary>
         /// Two records are equal when their keys match, so all unsaved records with key 0 compare
-        /// equal. GetHashCode is not overridden to match. A null argument throws.
+        /// equal. GetHashCode is not overridden to match. A null argument is not equal.
         /// </summary>
         public override bool Equals(object obj)
         {
-            Type t = obj.GetType();
-            if (t == typeof (DefinitionTypeDescription))
+            if (obj != null && obj.GetType() == typeof (DefinitionTypeDescription))
             {
                 var item = (DefinitionTypeDescription)obj;
                 return object.Equals(item.KeyValue(), this.KeyValue());
@@ -480,6 +481,7 @@ namespace ZenvaLix.Entities{
         {	
 		
 			this.SetKeyValue(_repo.Add(this, provider));
+			_isNew = false;
 				
         }
 
