@@ -86,7 +86,7 @@ namespace ZenvaLix.Entities {
         }
 
         public EmailParameter(string connectionString, string providerName) {
-            _db = ZenvaLixDB.Instance;
+            _db = String.IsNullOrEmpty(connectionString) ? ZenvaLixDB.Instance : new ZenvaLixDB(connectionString, providerName);
             Init();
         }
 
@@ -238,13 +238,13 @@ namespace ZenvaLix.Entities {
                 }
         }
 	    public override string ToString() {
-            // ToString and DescriptorValue call Name.ToString(), so they need Name to be set.
-            return Name.ToString();
+            // DescriptorValue calls Name.ToString(), so it needs Name to be set; ToString does not.
+            return Name ?? String.Empty;
         }
         public override bool Equals(object obj){
             // Two records count as equal when their keys match. Unsaved records all have key 0, so
             // they compare equal to each other.
-            if (obj.GetType() == typeof(EmailParameter)){
+            if (obj != null && obj.GetType() == typeof(EmailParameter)){
                 EmailParameter compare = (EmailParameter)obj;
                 return object.Equals(compare.KeyValue(), this.KeyValue());
             }else{
@@ -344,6 +344,7 @@ namespace ZenvaLix.Entities {
             // The repository returns the new key. SetKeyValue converts it to int and writes it
             // back, so the object carries its database identifier after insert.
             this.SetKeyValue(_repo.Add(this, provider));
+            _isNew = false;
         }
         public void Save() {
 				Save(_db.DataProvider);
