@@ -113,11 +113,11 @@ namespace ZenvaLix.Entities{
 
         #region ' Built/Override Methods '
         /// <summary>
-        /// Both arguments are ignored; the shared ZenvaLixDB instance is always used.
+        /// A null or empty connection string uses the shared ZenvaLixDB.Instance; otherwise both arguments are used.
         /// </summary>
         public EmailProfile(string connectionString, string providerName)
         {
-            _db = ZenvaLixDB.Instance;
+            _db = String.IsNullOrEmpty(connectionString) ? ZenvaLixDB.Instance : new ZenvaLixDB(connectionString, providerName);
             Init();
         }
 
@@ -218,6 +218,7 @@ namespace ZenvaLix.Entities{
             {
                 single = results.ToList()[0];
                 single.SetIsLoaded(true);
+                single.SetIsNew(false);
             }
             return single;
         }
@@ -230,6 +231,7 @@ namespace ZenvaLix.Entities{
             {
                 single = results.ToList()[0];
                 single.SetIsLoaded(true);
+                single.SetIsNew(false);
             }
             return single;
         }
@@ -321,20 +323,20 @@ namespace ZenvaLix.Entities{
         }
 
         /// <summary>
-        /// Throws when Name is null.
+        /// Gives an empty string when Name is null.
         /// </summary>
         public override string ToString()
         {
-            return this.Name.ToString();
+            return this.Name ?? String.Empty;
         }
 
         /// <summary>
         /// Profiles are equal when their keys are equal, so two unsaved profiles with key 0 are
-        /// equal. A null obj throws. GetHashCode is not overridden.
+        /// equal. A null obj is not equal. GetHashCode is not overridden.
         /// </summary>
         public override bool Equals(object obj)
         {
-            if (obj.GetType() == typeof(EmailProfile))
+            if (obj != null && obj.GetType() == typeof(EmailProfile))
             {
                 EmailProfile compare = (EmailProfile)obj;
                 return compare.KeyValue().Equals(this.KeyValue());
@@ -563,6 +565,7 @@ namespace ZenvaLix.Entities{
             this.ModifiedBy = new ZenvaLix.Content.ContentService().GetCurrentUser().Name;
             
             this.SetKeyValue(_repo.Add(this,provider));
+            _isNew = false;
         }
 
         public  void Add(string username)
@@ -598,8 +601,7 @@ namespace ZenvaLix.Entities{
             _isNew = false;
         }
         /// <summary>
-        /// Unlike Save(provider), this overload leaves IsNew unchanged, so calling it again inserts
-        /// again.
+        /// Add clears the new flag, so calling this again after an insert updates.
         /// </summary>
         public void Save(string username,IDataProvider provider)
         {
