@@ -91,10 +91,10 @@ namespace ZenvaLix.Entities {
             Init();
         }
         /// <summary>
-        /// Both arguments are ignored; this constructor behaves exactly like the parameterless one.
+        /// Uses the given database. An empty connection string falls back to the default database.
         /// </summary>
         public EmailType(string connectionString, string providerName) {
-            _db = ZenvaLixDB.Instance;
+            _db = String.IsNullOrEmpty(connectionString) ? ZenvaLixDB.Instance : new ZenvaLixDB(connectionString, providerName);
             Init();
         }
         public bool IsNew() {
@@ -225,18 +225,18 @@ namespace ZenvaLix.Entities {
             }
         }
         /// <summary>
-        /// Throws when Name is null.
+        /// Gives an empty string when Name is null.
         /// </summary>
         public override string ToString() {
-            return this.Name.ToString();
+            return this.Name ?? String.Empty;
         }
         /// <summary>
         /// Two EmailType instances are equal when their keys are equal. Unsaved records all share
-        /// key zero, so they compare equal. A null argument throws. GetHashCode is not overridden
+        /// key zero, so they compare equal. A null argument is not equal. GetHashCode is not overridden
         /// to match.
         /// </summary>
         public override bool Equals(object obj) {
-            if (obj.GetType() == typeof(EmailType)) {
+            if (obj != null && obj.GetType() == typeof(EmailType)) {
                 var compare = (EmailType)obj;
                 return compare.KeyValue().Equals(this.KeyValue());
             } else {
@@ -412,7 +412,7 @@ namespace ZenvaLix.Entities {
         /// <summary>
         /// ModifiedBy and ModifiedOn are set before the dirty check, so the check always passes and
         /// the repository update runs even when the caller changed nothing. This overwrites any
-        /// ModifiedBy a caller set, including the one set by Update(string username).
+        /// ModifiedBy a caller set before calling it.
         /// </summary>
         public void Update(IDataProvider provider) {
             this.ModifiedBy = new ZenvaLix.Content.ContentService().GetCurrentUser().Name;
@@ -434,17 +434,17 @@ namespace ZenvaLix.Entities {
         #endregion
         #region ' Custom Add/Updates '
         public void Update(string username) {
-            this.ModifiedBy = username;
-            this.Update();
+            this.Update(username, this._db.DataProvider);
         }
         public void Update(string username, IDataProvider provider) {
             this.ModifiedBy = username;
-            this.Update(provider);
+            this.ModifiedOn = DateTime.Now;
+            this._repo.Update(this, provider);
         }
         /// <summary>
         /// Stamps both created and modified fields with the same current user, then stores the key
         /// the database returned. The two DateTime.Now calls can differ by a tick. This overwrites
-        /// any CreatedBy set by Add(string username).
+        /// any CreatedBy the caller set before calling it.
         /// </summary>
         public void Add(IDataProvider provider) {
             this.CreatedOn = DateTime.Now;
@@ -454,14 +454,18 @@ namespace ZenvaLix.Entities {
             // The value returned by the add is converted to int and written into EmailTypeId. A
             // null or DBNull result leaves the key unchanged.
             this.SetKeyValue(this._repo.Add(this, provider));
+            this._isNew = false;
         }
         public void Add(string username) {
-            this.CreatedBy = username;
-            this.Add();
+            this.Add(username, this._db.DataProvider);
         }
         public void Add(string username, IDataProvider provider) {
+            this.CreatedOn = DateTime.Now;
             this.CreatedBy = username;
-            this.Add(provider);
+            this.ModifiedOn = DateTime.Now;
+            this.ModifiedBy = username;
+            this.SetKeyValue(this._repo.Add(this, provider));
+            this._isNew = false;
         }
         public void Save() {
             this.Save(this._db.DataProvider);
@@ -479,8 +483,8 @@ namespace ZenvaLix.Entities {
             this._isNew = false;
         }
         /// <summary>
-        /// Unlike Save(IDataProvider), this overload does not clear the new flag, so calling it
-        /// twice adds the record twice.
+        /// Like Save(IDataProvider), this overload clears the new flag, so a second call becomes
+        /// an update.
         /// </summary>
         public void Save(string username, IDataProvider provider) {
             if (this._isNew) {
@@ -488,6 +492,7 @@ namespace ZenvaLix.Entities {
             } else {
                 this.Update(username, provider);
             }
+            this._isNew = false;
         }
 
         #endregion
