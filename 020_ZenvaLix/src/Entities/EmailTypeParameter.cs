@@ -96,9 +96,9 @@ namespace ZenvaLix.Entities {
         /// Useful for LINQ and Intellisense.
         /// </summary>
         public EmailTypeParameter(string connectionString, string providerName) {
-            // The connection string and provider name are not used; the instance always binds to
-            // the shared database instance.
-            _db=ZenvaLixDB.Instance;
+            // The instance binds to the database given by the connection string and provider name; a
+            // null or empty connection string binds to the shared ZenvaLixDB.Instance.
+            _db=String.IsNullOrEmpty(connectionString) ? ZenvaLixDB.Instance : new ZenvaLixDB(connectionString, providerName);
             Init();
         }
 
@@ -173,6 +173,7 @@ namespace ZenvaLix.Entities {
             if (results.Count() > 0) {
             	single=results.ToList()[0];
 				single.SetIsLoaded(true);
+				single.SetIsNew(false);
             }
             return single;
         }
@@ -183,6 +184,7 @@ namespace ZenvaLix.Entities {
             if (results.Count() > 0) {
             	single=results.ToList()[0];
 				single.SetIsLoaded(true);
+				single.SetIsNew(false);
             }
             return single;
         }
@@ -244,8 +246,7 @@ namespace ZenvaLix.Entities {
         }
 
         public override bool Equals(object obj){
-        		// Throws when obj is null, because GetType is called before any null check.
-        		if(obj.GetType()==typeof(EmailTypeParameter)){
+        		if(obj != null && obj.GetType()==typeof(EmailTypeParameter)){
         			EmailTypeParameter compare=(EmailTypeParameter)obj;	
         			// Two records are equal when their keys match, so any two unsaved records with
         			// key 0 count as equal.
@@ -424,6 +425,7 @@ namespace ZenvaLix.Entities {
             // Copies the key the repository returns for the insert onto this record; a null result
             // leaves the key as it was.
             SetKeyValue(item);
+            _isNew=false;
         }
         
         /// <summary>
