@@ -74,10 +74,14 @@ namespace ZenvaLix.Entities{
         
         ZenvaLixDB _db;
         /// <summary>
-        /// Both arguments are ignored; the instance always uses the shared ZenvaLixDB.Instance.
+        /// Null or empty connection string uses the shared ZenvaLixDB.Instance; otherwise both arguments are used.
         /// </summary>
         public EntityUi(string connectionString, string providerName) {
-            _db = ZenvaLixDB.Instance;
+            if (String.IsNullOrEmpty(connectionString)) {
+                _db = ZenvaLixDB.Instance;
+            } else {
+                _db = new ZenvaLixDB(connectionString, providerName);
+            }
             Init();
         }
 
@@ -234,14 +238,14 @@ namespace ZenvaLix.Entities{
 			}
         }
         public override string ToString() {
-            // Throws NullReferenceException when Type is null, as does DescriptorValue.
-            return  this.Type.ToString();
+            // Gives an empty string when Type is null; DescriptorValue still throws then.
+            return  this.Type ?? String.Empty;
         }
 
         public override bool Equals(object obj) {
-// obj.GetType() throws on a null argument. Two records count as equal when their keys match, so
+// A null argument is not equal. Two records count as equal when their keys match, so
 // two unsaved records both with key 0 are equal.
-if(obj.GetType()==typeof(EntityUi)) {
+if(obj != null && obj.GetType()==typeof(EntityUi)) {
 	 EntityUi compare=(EntityUi)obj;
             return object.Equals(compare.KeyValue(), this.KeyValue());
             }
@@ -380,6 +384,7 @@ if(obj.GetType()==typeof(EntityUi)) {
         public void Add(IDataProvider provider) {
             //repo inserts
             this.SetKeyValue(_repo.Add(this, provider));
+            _isNew = false;
 
         }
 
