@@ -119,12 +119,12 @@ public class OrderAddress : IActiveRecord, IAddress {
 	}
 
 	public OrderAddress(string connectionString, string providerName) {
-		_db = ZenvaLixDB.Instance;
+		_db = string.IsNullOrEmpty(connectionString) ? ZenvaLixDB.Instance : new ZenvaLixDB(connectionString, providerName);
 		Init();
 	}
 
 	private void Init() {
-		// Test mode depends only on the shared database instance's connection string. A connection
+		// Test mode depends only on this record's database instance's connection string. A connection
 		// string of "test", in any letter case, routes this record to the in-memory test
 		// repository instead of SubSonic.
 		TestMode = _db.DataProvider.ConnectionString.Equals("test", StringComparison.InvariantCultureIgnoreCase);
@@ -207,6 +207,7 @@ public class OrderAddress : IActiveRecord, IAddress {
 		if(results.Count() > 0){
 			single = results.ToList()[0];
 			single.SetIsLoaded(true);
+			single.SetIsNew(false);
 		}
 		return single;
 	}
@@ -218,6 +219,7 @@ public class OrderAddress : IActiveRecord, IAddress {
 		if(results.Count() > 0){
 			single = results.ToList()[0];
 			single.SetIsLoaded(true);
+			single.SetIsNew(false);
 		}
 		return single;
 	}
@@ -297,8 +299,8 @@ public class OrderAddress : IActiveRecord, IAddress {
 	/// </summary>
 	/// <returns></returns>
 	public override string ToString() {
-		// FirstName must not be null here, because ToString is called on it.
-		return this.FirstName.ToString();
+		// A null FirstName gives an empty string.
+		return this.FirstName ?? string.Empty;
 	}
 
 	/// <summary>
@@ -309,7 +311,7 @@ public class OrderAddress : IActiveRecord, IAddress {
 	public override bool Equals(object obj) {
 		// Another OrderAddress is equal when its primary key is equal. Any other type falls back
 		// to reference equality.
-		if (obj.GetType() == typeof(OrderAddress)) {
+		if (obj != null && obj.GetType() == typeof(OrderAddress)) {
 			var compare = (OrderAddress)obj;
 			return object.Equals(compare.KeyValue(), this.KeyValue());
 		} else
@@ -637,6 +639,7 @@ public class OrderAddress : IActiveRecord, IAddress {
         public void Add(IDataProvider provider) {
 	        // The repository returns the generated key, and it is written back onto this instance.
 	        SetKeyValue(_repo.Add(this, provider));
+	        _isNew=false;
         }
 
 	    public void Save() {
