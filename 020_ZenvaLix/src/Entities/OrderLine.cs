@@ -211,9 +211,11 @@ namespace ZenvaLix.Entities{
 
         public OrderLine(Expression<Func<OrderLine, bool>> expression) : this()
         {
-            // Loading by expression fills this instance in place. _isNew stays true, so a later
-            // Save would insert rather than update.
+            // Loading by expression fills this instance in place. A successful load clears
+            // _isNew, so a later Save updates rather than inserts.
             _isLoaded= _repo.Load(this, expression);
+            if(_isLoaded)
+                _isNew=false;
         }
         #endregion
         #region Factory Methods
@@ -261,6 +263,7 @@ namespace ZenvaLix.Entities{
 			if(results.Count() > 0){ 
              	single= results.ToList()[0];
 				single.SetIsLoaded(true);
+				single.SetIsNew(false);
 			}
             return single;
         }
@@ -272,6 +275,7 @@ namespace ZenvaLix.Entities{
 			if(results.Count() > 0){ 
              	single= results.ToList()[0];
 				single.SetIsLoaded(true);
+				single.SetIsNew(false);
 			}
             return single;
         }
@@ -352,13 +356,13 @@ namespace ZenvaLix.Entities{
         }
         public override string ToString()
         {
-            return this.Sku.ToString();
+            return this.Sku ?? String.Empty;
         }
         public override bool Equals(object obj)
         {
             // Two OrderLines are equal when their keys match. Unsaved lines all have key 0, so
             // they compare equal to each other.
-            if (obj.GetType() == typeof(OrderLine))
+            if (obj != null && obj.GetType() == typeof(OrderLine))
             {
                 var compareTo=(OrderLine)obj;
                 return compareTo.KeyValue().Equals(this.KeyValue());
@@ -639,6 +643,7 @@ namespace ZenvaLix.Entities{
 			// The key from the insert is copied back so that later Update and Delete calls address
 			// the new row.
 			this.SetKeyValue(newKey);
+			_isNew=false;
 		}
         
 		public void Save()
