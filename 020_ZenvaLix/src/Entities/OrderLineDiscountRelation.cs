@@ -95,12 +95,12 @@ namespace ZenvaLix.Entities{
         }
         ZenvaLixDB _db;
         /// <summary>
-        /// Both arguments are ignored; this constructor binds to ZenvaLixDB.Instance just like the
-        /// parameterless one.
+        /// Binds to the given database; a null or empty connection string falls back to
+        /// ZenvaLixDB.Instance just like the parameterless one.
         /// </summary>
         public OrderLineDiscountRelation(string connectionString, string providerName)
         {
-            _db = ZenvaLixDB.Instance;
+            _db = String.IsNullOrEmpty(connectionString) ? ZenvaLixDB.Instance : new ZenvaLixDB(connectionString, providerName);
             Init();
         }
         void Init() {
@@ -379,6 +379,7 @@ namespace ZenvaLix.Entities{
             // The key returned by the repository is written back so KeyValue and Delete work on
             // the newly inserted row.
             SetKeyValue(newKey);
+            _isNew = false;
         }
         
         /// <summary>
@@ -503,7 +504,7 @@ namespace ZenvaLix.Entities{
         {
             // Rows are equal when their keys are equal; two unsaved rows, both with key 0,
             // therefore compare equal.
-            if(obj.GetType()==typeof(OrderLineDiscountRelation))
+            if(obj != null && obj.GetType()==typeof(OrderLineDiscountRelation))
             {   
                 OrderLineDiscountRelation row = (OrderLineDiscountRelation)obj;
                 return this.KeyValue().Equals(row.KeyValue());
