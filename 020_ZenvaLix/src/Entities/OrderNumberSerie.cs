@@ -81,7 +81,7 @@ namespace ZenvaLix.Entities {
         }
 
         public OrderNumberSerie(string connectionString, string providerName) {
-            _db = ZenvaLixDB.Instance;
+            _db = String.IsNullOrEmpty(connectionString) ? ZenvaLixDB.Instance : new ZenvaLixDB(connectionString, providerName);
             Init();
         }
 
@@ -172,6 +172,7 @@ namespace ZenvaLix.Entities {
             if (results.Count() > 0) {
                 single = results.ToList()[0];
                 single.SetIsLoaded(true);
+                single.SetIsNew(false);
             }
             return single;
         }
@@ -183,6 +184,7 @@ namespace ZenvaLix.Entities {
             if (results.Count() > 0) {
                 single = results.ToList()[0];
                 single.SetIsLoaded(true);
+                single.SetIsNew(false);
             }
             return single;
         }
@@ -265,13 +267,13 @@ namespace ZenvaLix.Entities {
         }
 
         public override string ToString() {
-            return OrderNumberName.ToString();
+            return OrderNumberName ?? String.Empty;
         }
 
         public override bool Equals(object obj) {
             // Records of exactly this type are equal when their key values match. Any other type,
             // including a subclass, falls back to reference equality.
-            if (obj.GetType() == typeof(OrderNumberSerie)) {
+            if (obj != null && obj.GetType() == typeof(OrderNumberSerie)) {
                 OrderNumberSerie compare = (OrderNumberSerie)obj;
                 return compare.KeyValue().Equals(this.KeyValue());
             }
@@ -454,6 +456,7 @@ namespace ZenvaLix.Entities {
         /// </summary>
         public void Add(IDataProvider provider) {
             SetKeyValue(_repo.Add(this, provider));
+            _isNew = false;
         }
 
         public void Save() {
