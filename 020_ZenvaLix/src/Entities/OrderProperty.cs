@@ -87,7 +87,7 @@ namespace ZenvaLix.Entities{
 		}
 		
 		public OrderProperty(string connectionString, string providerName) {
-            _db =  ZenvaLixDB.Instance;
+            _db = string.IsNullOrEmpty(connectionString) ? ZenvaLixDB.Instance : new ZenvaLixDB(connectionString, providerName);
 			Init();
         }
 
@@ -161,6 +161,7 @@ namespace ZenvaLix.Entities{
 			if(results.Count()>0){
 				single = results.ToList<OrderProperty>()[0];
             	single.SetIsLoaded(true);
+            	single.SetIsNew(false);
 			}
 			return single;
         }
@@ -171,6 +172,7 @@ namespace ZenvaLix.Entities{
 			if(results.Count()>0){
 				single = results.ToList<OrderProperty>()[0];
             	single.SetIsLoaded(true);
+            	single.SetIsNew(false);
 			}
 			return single;
         }
@@ -360,6 +362,7 @@ namespace ZenvaLix.Entities{
             // The key returned by the insert is copied back onto this object, for example an
             // identity value of 42 becomes OrderPropertyId 42.
             SetKeyValue(_repo.Add(this,provider));
+            _isNew=false;
         }
         public void Save() {
             Save(_db.DataProvider);
@@ -403,13 +406,13 @@ namespace ZenvaLix.Entities{
         #endregion
 		#region ' Comparison Overloads '
 		public override string ToString() {
-            return Key.ToString();
+            return Key ?? string.Empty;
         }
         
         public override bool Equals(object obj) {
 			// Two OrderProperty objects are equal when their keys match, whatever their other
 			// fields hold. Two unsaved objects both have key 0 and so compare equal.
-			if(obj.GetType() == typeof(OrderProperty)){
+			if(obj != null && obj.GetType() == typeof(OrderProperty)){
 				OrderProperty compare=(OrderProperty)obj;
 				return object.Equals(compare.KeyValue(), this.KeyValue());
 			}else{
