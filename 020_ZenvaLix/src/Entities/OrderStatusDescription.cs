@@ -91,14 +91,13 @@ namespace ZenvaLix.Entities{
         ZenvaLixDB _db;
         public OrderStatusDescription(string connectionString, string providerName)
         {
-            _db = ZenvaLixDB.Instance;
+            _db = string.IsNullOrEmpty(connectionString) ? ZenvaLixDB.Instance : new ZenvaLixDB(connectionString, providerName);
             Init();
         }
         void Init()
         {
-            // Test mode is chosen only when the shared instance's connection string is exactly
-            // "test", ignoring case; the constructor's own connectionString and providerName
-            // arguments are not read.
+            // Test mode is chosen only when this record's database connection string is exactly
+            // "test", ignoring case.
             TestMode = _db.DataProvider.ConnectionString.Equals("test", StringComparison.InvariantCultureIgnoreCase);
             _dirtyColumns = new List<IColumn>();
             if (TestMode)
@@ -113,8 +112,8 @@ namespace ZenvaLix.Entities{
             // instance and every column setter reads the first repository's table.
             if (tbl == null) tbl = _repo.GetTable();
             
-            // Every new object counts as new until a load or a save clears the flag, so Save on it
-            // inserts.
+            // Every new object counts as new until a load, an add or a save clears the flag, so Save
+            // on it inserts.
             _isNew = true;
         }
         //default ctor
@@ -267,8 +266,8 @@ namespace ZenvaLix.Entities{
         /// </summary>
         public override string ToString()
         {
-            // A null DisplayName throws here rather than giving an empty string.
-            return this.DisplayName.ToString();
+            // A null DisplayName gives an empty string.
+            return this.DisplayName ?? string.Empty;
         }
         
 
@@ -277,9 +276,9 @@ namespace ZenvaLix.Entities{
         /// </summary>
         public override bool Equals(object obj)
         {
-            // A null argument throws here. Two records compare equal when their keys match, so two
+            // A null argument is not equal. Two records compare equal when their keys match, so two
             // unsaved records that both have key zero are equal.
-            if (obj.GetType() == typeof(OrderStatusDescription))
+            if (obj != null && obj.GetType() == typeof(OrderStatusDescription))
             {
                 var compareTo = (OrderStatusDescription)obj;
                 return object.Equals(this.KeyValue(), compareTo.KeyValue());
@@ -434,6 +433,7 @@ namespace ZenvaLix.Entities{
             // The repository's insert result becomes the key, so a key produced by the database
             // ends up on this object.
             this.SetKeyValue(_repo.Add(this, provider));
+            _isNew = false;
 
 
         }
