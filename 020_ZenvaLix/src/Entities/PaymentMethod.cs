@@ -77,7 +77,7 @@ namespace ZenvaLix.Entities{
         List<IColumn> _dirtyColumns;
         ZenvaLixDB _db;
         public PaymentMethod(string connectionString, string providerName) {
-            _db = ZenvaLixDB.Instance;
+            _db = string.IsNullOrEmpty(connectionString) ? ZenvaLixDB.Instance : new ZenvaLixDB(connectionString, providerName);
             Init();
         }
 
@@ -251,7 +251,7 @@ namespace ZenvaLix.Entities{
         }
 
         public override string ToString() {
-            return Name.ToString();
+            return Name ?? string.Empty;
         }
 
         /// <summary>
@@ -259,7 +259,7 @@ namespace ZenvaLix.Entities{
         /// key 0, therefore compare equal.
         /// </summary>
         public override bool Equals(object obj) {
-            if(obj.GetType() == typeof(PaymentMethod)) {
+            if(obj != null && obj.GetType() == typeof(PaymentMethod)) {
                 var compare = (PaymentMethod)obj;
                 return compare.KeyValue().Equals(this.KeyValue());
             } else {
@@ -582,13 +582,15 @@ namespace ZenvaLix.Entities{
 
 
         public void Update(string username){
-            this.ModifiedBy=username;
-            this.Update();
+            this.Update(username, _db.DataProvider);
         }
 
         public void Update(string username, IDataProvider provider){
             this.ModifiedBy=username;
-            this.Update(provider);
+            this.ModifiedOn=DateTime.Now;
+            if(_dirtyColumns.Count>0){
+                _repo.Update(this,provider);
+            }
         }
 
         /// <summary>
@@ -599,6 +601,7 @@ namespace ZenvaLix.Entities{
             this.ModifiedOn=DateTime.Now;
             this.ModifiedBy=new ZenvaLix.Content.ContentService().GetCurrentUser().Name;
             this.SetKeyValue(_repo.Add(this,provider));
+            _isNew=false;
         }
         public void Save(){
             this.Save(_db.DataProvider);
@@ -613,6 +616,7 @@ namespace ZenvaLix.Entities{
         }
         public void Save(string username, IDataProvider provider){
             if(_isNew){this.Add(provider);}else{this.Update(username, provider);}
+            _isNew=false;
         }
         /// <summary>
         /// This is a soft delete. The row stays in the table with Deleted set to true and is
@@ -702,7 +706,7 @@ namespace ZenvaLix.Entities{
             return desc;
         }
         public bool HasDescription(string cultureCode) {
-            return GetDescription(cultureCode) != null;
+            return PaymentMethodDescriptions.Any(x => x.CultureCode.Equals(cultureCode));
         }
         /// <summary>
         /// Like GetDescription, this returns an unsaved placeholder fee when none is stored for the
