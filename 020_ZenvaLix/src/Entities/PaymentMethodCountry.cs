@@ -66,7 +66,7 @@ namespace ZenvaLix.Entities{
             return _dirtyColumns;
         }
         public PaymentMethodCountry(string connectionString, string providerName){
-            _db = ZenvaLixDB.Instance;
+            _db = String.IsNullOrEmpty(connectionString) ? ZenvaLixDB.Instance : new ZenvaLixDB(connectionString, providerName);
             Init();
 
         }
@@ -211,9 +211,9 @@ namespace ZenvaLix.Entities{
             return this.CountryId.ToString();
         }
         public override bool Equals(object obj){
-            // obj must not be null; calling GetType on it throws. Two links with the same
+            // A null obj is not equal. Two links with the same
             // CountryId but different payment methods compare equal.
-            if(obj.GetType() == typeof(PaymentMethodCountry)) {
+            if(obj != null && obj.GetType() == typeof(PaymentMethodCountry)) {
                 var compare = (PaymentMethodCountry)obj;
                 return object.Equals(compare.KeyValue(), this.KeyValue());
             } else
@@ -325,6 +325,7 @@ namespace ZenvaLix.Entities{
             // The repository's return value becomes the key, so a generated identity is written
             // back into CountryId.
             SetKeyValue(_repo.Add(this, provider));
+            _isNew = false;
 
         }
 
