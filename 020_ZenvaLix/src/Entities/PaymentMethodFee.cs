@@ -87,7 +87,7 @@ namespace ZenvaLix.Entities
         }
 
         public PaymentMethodFee(string connectionString, string providerName) {
-            _db = ZenvaLixDB.Instance;
+            _db = String.IsNullOrEmpty(connectionString) ? ZenvaLixDB.Instance : new ZenvaLixDB(connectionString, providerName);
             Init();
         }
 
@@ -244,7 +244,7 @@ namespace ZenvaLix.Entities
 		public override bool Equals(object obj) {
 			// Two fee records are equal when their keys are equal, even if other fields differ;
 			// any other type uses reference equality.
-			if (obj.GetType() == typeof(PaymentMethodFee)) {
+			if (obj != null && obj.GetType() == typeof(PaymentMethodFee)) {
                 var compare = (PaymentMethodFee)obj;
                 return object.Equals(compare.KeyValue(), KeyValue());
             }
@@ -412,6 +412,7 @@ namespace ZenvaLix.Entities
             // The key produced by the insert is written back, which also marks the key column
             // dirty.
             SetKeyValue(_repo.Add(this, provider));
+            _isNew = false;
         }
 
         public void Save() {
