@@ -115,9 +115,10 @@ namespace ZenvaLix.Entities{
         /// using database's lazy loading architecture.
         /// </summary>
         public PaymentStatus(string connectionString, string providerName) {
-            // The connection string and provider name passed in are not used; the instance always
-            // binds to ZenvaLixDB.Instance.
-            _db = ZenvaLixDB.Instance;
+            // The instance binds to a ZenvaLixDB built from the connection string and provider
+            // name passed in, or to the shared ZenvaLixDB.Instance when the connection
+            // string is null or empty.
+            _db = String.IsNullOrEmpty(connectionString) ? ZenvaLixDB.Instance : new ZenvaLixDB(connectionString, providerName);
             Init();
         }
         /// <summary>
@@ -218,6 +219,7 @@ namespace ZenvaLix.Entities{
 
                 single = query.ToList()[0];
                 single.SetIsLoaded(true);
+                single.SetIsNew(false);
             }
             return single;
         } 
@@ -231,6 +233,7 @@ namespace ZenvaLix.Entities{
 
                 single = query.ToList()[0];
                 single.SetIsLoaded(true);
+                single.SetIsNew(false);
             }
             return single;
         }         
@@ -433,6 +436,7 @@ namespace ZenvaLix.Entities{
 	/// <param name="provider">The provider.</param>
 	public void Add(IDataProvider provider){
 	    SetKeyValue(_repo.Add(this,provider));	
+	    _isNew = false;
 	}
 	/// <summary>
 	/// Saves a record to the database using a 
@@ -527,17 +531,17 @@ namespace ZenvaLix.Entities{
         }
 	}
 	/// <summary>
-	/// Throws when Name is null.
+	/// Gives an empty string when Name is null.
 	/// </summary>
 	public override string  ToString(){
-		return Name.ToString();
+		return Name ?? String.Empty;
 	}
 	/// <summary>
 	/// Two PaymentStatus objects are equal when their key values are equal, so two new records that
-	/// both have key 0 compare equal. Passing null throws.
+	/// both have key 0 compare equal. Null is not equal.
 	/// </summary>
 	public override bool Equals(object obj) {
-		if (obj.GetType() == typeof(PaymentStatus)) {
+		if (obj != null && obj.GetType() == typeof(PaymentStatus)) {
 		    PaymentStatus u=(PaymentStatus)obj;
 			return object.Equals(u.KeyValue(), this.KeyValue());
         }
