@@ -101,11 +101,15 @@ namespace ZenvaLix.Entities
         ZenvaLixDB _db;
 
         /// <summary>
-        /// The parameters are not used; the shared database instance is taken instead.
+        /// An empty or null connection string takes the shared database instance; otherwise the arguments build one.
         /// </summary>
         public PercentOffOrderTotalAward(string connectionString, string providerName) 
         {
-            _db = ZenvaLixDB.Instance;
+            if (string.IsNullOrEmpty(connectionString)) {
+                _db = ZenvaLixDB.Instance;
+            } else {
+                _db = new ZenvaLixDB(connectionString, providerName);
+            }
             Init();
         }
 
@@ -277,7 +281,7 @@ namespace ZenvaLix.Entities
         /// Any other type uses reference equality.
         /// </summary>
         public override bool Equals(object obj) {
-			if (obj.GetType() == typeof(PercentOffOrderTotalAward)) {
+			if (obj != null && obj.GetType() == typeof(PercentOffOrderTotalAward)) {
 				PercentOffOrderTotalAward compareObj = (PercentOffOrderTotalAward)obj;
 				return compareObj.KeyValue().Equals(this.KeyValue());
 			}
@@ -393,6 +397,7 @@ namespace ZenvaLix.Entities
                 // The insert's returned value is stored as the key. For example, 7 makes
                 // PercentOffOrderTotalAwardId 7.
                 SetKeyValue(_repo.Add(this, provider));
+                _isNew = false;
             }
 
             public void Save()
