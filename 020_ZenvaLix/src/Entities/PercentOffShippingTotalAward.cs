@@ -111,7 +111,7 @@ namespace ZenvaLix.Entities
         /// </summary>
         public PercentOffShippingTotalAward(string connectionString, string providerName) 
         {
-            _db = ZenvaLixDB.Instance;
+            _db = String.IsNullOrEmpty(connectionString) ? ZenvaLixDB.Instance : new ZenvaLixDB(connectionString, providerName);
             Init();
         }
 
@@ -207,6 +207,7 @@ namespace ZenvaLix.Entities
             if(results.Count() > 0){
                 single = results.ToList()[0];
                 single.SetIsLoaded(true);
+                single.SetIsNew(false);
             }
             return single;
         }
@@ -218,6 +219,7 @@ namespace ZenvaLix.Entities
             if(results.Count() > 0){
                 single = results.ToList()[0];
                 single.SetIsLoaded(true);
+                single.SetIsNew(false);
             }
             return single;
         }
@@ -286,7 +288,7 @@ namespace ZenvaLix.Entities
         /// have key 0, so they compare equal. Other types fall back to reference equality.
         /// </summary>
         public override bool Equals(object obj) {
-			if (obj.GetType() == typeof(PercentOffShippingTotalAward)) {
+			if (obj != null && obj.GetType() == typeof(PercentOffShippingTotalAward)) {
 				PercentOffShippingTotalAward compareObj = (PercentOffShippingTotalAward)obj;
 				return compareObj.KeyValue().Equals(this.KeyValue());
 			}
@@ -403,6 +405,7 @@ namespace ZenvaLix.Entities
                 // The value returned by the insert becomes the key. For example, a returned 42
                 // sets PercentOffShippingTotalAwardId to 42.
                 SetKeyValue(_repo.Add(this, provider));
+                _isNew = false;
             }
 
             public void Save()
