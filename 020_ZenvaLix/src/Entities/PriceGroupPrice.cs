@@ -79,7 +79,7 @@ namespace ZenvaLix.Entities {
 		
 		public PriceGroupPrice(string connectionString, string providerName)
 		{
-			_db = ZenvaLixDB.Instance;
+			_db = string.IsNullOrEmpty(connectionString) ? ZenvaLixDB.Instance : new ZenvaLixDB(connectionString, providerName);
 			Init();
 		}		
 		void Init() {
@@ -210,8 +210,8 @@ namespace ZenvaLix.Entities {
 		public override bool Equals(object obj)
 		{
 			// Two records are equal when their keys are equal, whatever their other fields hold; a
-			// null argument throws on GetType.
-			if(obj.GetType() == typeof(PriceGroupPrice))
+			// null argument is not equal.
+			if(obj != null && obj.GetType() == typeof(PriceGroupPrice))
 			{
 				PriceGroupPrice compare = (PriceGroupPrice)obj;
 				return object.Equals(compare.KeyValue(), this.KeyValue());
@@ -346,6 +346,7 @@ namespace ZenvaLix.Entities {
 				// The key returned by the repository is written back onto this object; a null or
 				// DBNull result leaves the current key as it is.
 				SetKeyValue(_repo.Add(this, provider));
+				_isNew = false;
 			}
 
 		public void Save() {
