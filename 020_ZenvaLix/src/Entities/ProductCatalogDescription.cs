@@ -117,10 +117,11 @@ namespace ZenvaLix.Entities{
         ZenvaLixDB _db;
         
         /// <summary>
-        /// Both arguments are ignored; this behaves exactly like the parameterless constructor.
+        /// A null or empty connection string uses the default database; otherwise the given
+        /// connection and provider are used.
         /// </summary>
         public ProductCatalogDescription(string connectionString, string providerName) {
-            _db = ZenvaLixDB.Instance;
+            _db = String.IsNullOrEmpty(connectionString) ? ZenvaLixDB.Instance : new ZenvaLixDB(connectionString, providerName);
             Init();   
         }
 
@@ -209,9 +210,9 @@ namespace ZenvaLix.Entities{
             // no match the result is null.
             if(results.Count()>0){
                 single= results.ToList()[0];
-                // Only IsLoaded is set here; IsNew is left as the repository's instance set it, so
-                // check it before calling Save on this result.
+                // The result is marked loaded and not new, so Save on it updates the existing row.
                 single.SetIsLoaded(true);
+                single.SetIsNew(false);
             }
             return single; 
         }
@@ -223,6 +224,7 @@ namespace ZenvaLix.Entities{
             if(results.Count()>0){
                 single= results.ToList()[0];
                 single.SetIsLoaded(true);
+                single.SetIsNew(false);
             }
             return single;
         }
@@ -286,8 +288,8 @@ namespace ZenvaLix.Entities{
         }
         
         public override string ToString(){
-            // Throws a NullReferenceException when CultureCode is null.
-            return this.CultureCode.ToString();
+            // Gives an empty string when CultureCode is null.
+            return this.CultureCode ?? String.Empty;
         }
 
         public override bool Equals(object obj){
@@ -483,6 +485,7 @@ namespace ZenvaLix.Entities{
             // Writes the key the repository returns back onto the object, so it can be updated or
             // deleted afterwards.
             SetKeyValue(_repo.Add(this, provider));
+            _isNew=false;
         }
         
         public void Save() {
