@@ -98,7 +98,7 @@ namespace ZenvaLix.Entities{
         ZenvaLixDB _db;
         
         public ProductCatalogGroupPaymentMethodMap(string connectionString, string providerName){
-            _db=ZenvaLixDB.Instance;
+            _db=string.IsNullOrEmpty(connectionString) ? ZenvaLixDB.Instance : new ZenvaLixDB(connectionString,providerName);
 			Init();
         }
 		
@@ -390,6 +390,7 @@ namespace ZenvaLix.Entities{
         public void Add(IDataProvider provider) {
             // The value the repository returns from the insert is written back as the key.
             SetKeyValue(_repo.Add(this, provider));   
+            _isNew=false;
         }        
         
         public void Save() {
