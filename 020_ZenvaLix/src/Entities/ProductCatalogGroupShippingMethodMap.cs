@@ -95,12 +95,12 @@ namespace ZenvaLix.Entities
         #endregion
         #region ' Schema accessor '
         /// <summary>
-        /// Both arguments are ignored; this constructor behaves like the parameterless one and
-        /// binds to ZenvaLixDB.Instance.
+        /// A null or empty connection string binds to ZenvaLixDB.Instance like the parameterless
+        /// constructor; otherwise both arguments are used.
         /// </summary>
         public ProductCatalogGroupShippingMethodMap(string connectionString, string providerName)
         {
-            _db = ZenvaLixDB.Instance;
+            _db = String.IsNullOrEmpty(connectionString) ? ZenvaLixDB.Instance : new ZenvaLixDB(connectionString, providerName);
             Init();
         }
 
@@ -192,6 +192,7 @@ namespace ZenvaLix.Entities
             if(coll.Count() > 0) {
                  obj = coll.ToList()[0];
                  obj.SetIsLoaded(true);
+                 obj.SetIsNew(false);
             }
             return obj;
 		}
@@ -205,6 +206,7 @@ namespace ZenvaLix.Entities
             if(coll.Count() > 0) {
                 obj = coll.ToList()[0];
                 obj.SetIsLoaded(true);
+                obj.SetIsNew(false);
             }
             return obj;
         }
@@ -303,7 +305,7 @@ namespace ZenvaLix.Entities
         {
             // Two maps with the same ProductCatalogGroupId compare equal even when their
             // ShippingMethodId values differ.
-            if (obj.GetType() == typeof(ProductCatalogGroupShippingMethodMap))
+            if (obj != null && obj.GetType() == typeof(ProductCatalogGroupShippingMethodMap))
             {
                 ProductCatalogGroupShippingMethodMap compareTo = (ProductCatalogGroupShippingMethodMap)obj;
                 return object.Equals(compareTo.KeyValue(), this.KeyValue());
@@ -452,6 +454,7 @@ namespace ZenvaLix.Entities
             // The value returned by the repository becomes the key, so a generated key replaces
             // the one set on the object.
             SetKeyValue(_repo.Add(this, provider));
+            _isNew = false;
         }
 
         public void Save()
