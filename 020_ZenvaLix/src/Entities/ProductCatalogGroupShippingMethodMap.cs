@@ -480,9 +480,10 @@ namespace ZenvaLix.Entities
         public void Delete(IDataProvider provider)
         {
             // The provider argument is not passed on; the delete uses the repository chosen at
-            // construction, keyed by ProductCatalogGroupId, which can remove every row for that
-            // group.
-            _repo.Delete(KeyValue());
+            // construction and matches both ProductCatalogGroupId and ShippingMethodId, so it
+            // removes only this map.
+            int productCatalogGroupId = ProductCatalogGroupId, shippingMethodId = ShippingMethodId;
+            _repo.DeleteMany(x => x.ProductCatalogGroupId == productCatalogGroupId && x.ShippingMethodId == shippingMethodId);
         }
 
         public void Delete()
