@@ -100,11 +100,11 @@ namespace ZenvaLix.Entities{
         }
         ZenvaLixDB _db;
         /// <summary>
-        /// Both arguments are ignored: the shared ZenvaLixDB instance is always used, so this
-        /// behaves exactly like the parameterless constructor.
+        /// A null or empty connection string uses the shared ZenvaLixDB instance, like the
+        /// parameterless constructor; otherwise both arguments are used.
         /// </summary>
         public ProductCatalogGroupTarget(string connectionString, string providerName){
-            _db = ZenvaLixDB.Instance;
+            _db = String.IsNullOrEmpty(connectionString) ? ZenvaLixDB.Instance : new ZenvaLixDB(connectionString, providerName);
             Init();
         }
         void Init() {    
@@ -200,6 +200,7 @@ namespace ZenvaLix.Entities{
             if(results.Count() > 0){
                 single = results.ToList()[0];
                 single.SetIsLoaded(true);
+                single.SetIsNew(false);
             }
             return single;
         }
@@ -210,6 +211,7 @@ namespace ZenvaLix.Entities{
             if(results.Count() > 0){
                 single = results.ToList()[0];
                 single.SetIsLoaded(true);
+                single.SetIsNew(false);
             }
             return single;
         }
@@ -339,17 +341,17 @@ namespace ZenvaLix.Entities{
             }
         }
         /// <summary>
-        /// Throws when Name is null, as on a blank record made by Setup(int).
+        /// Gives an empty string when Name is null, as on a blank record made by Setup(int).
         /// </summary>
         public override string ToString() {
-            return this.Name.ToString();
+            return this.Name ?? String.Empty;
         }
         /// <summary>
         /// Two records are equal when their keys match, so unsaved records with key 0 all compare
-        /// equal. A null argument throws here.
+        /// equal. A null argument is not equal.
         /// </summary>
         public override bool Equals(object obj) {
-            if (obj.GetType() == typeof(ProductCatalogGroupTarget)) {
+            if (obj != null && obj.GetType() == typeof(ProductCatalogGroupTarget)) {
                 var compareTo = (ProductCatalogGroupTarget)obj;
                 return Equals(compareTo.KeyValue(), this.KeyValue());
             }
@@ -444,6 +446,7 @@ namespace ZenvaLix.Entities{
             // The key returned by the repository is written back, so after Add the object carries
             // its stored id.
             this.SetKeyValue(_repo.Add(this, provider));
+            this._isNew = false;
         }
 
         /// <summary>
