@@ -123,11 +123,11 @@ namespace ZenvaLix.Entities
 		}
 	
 		/// <summary>
-		/// Both arguments are ignored; the instance always uses the shared ZenvaLixDB.Instance.
+		/// An empty or null connection string falls back to the shared ZenvaLixDB.Instance.
 		/// </summary>
 		public ProductCatalogTarget(string connectionString, string providerName)
         {
-            _db = ZenvaLixDB.Instance;
+            _db = string.IsNullOrEmpty(connectionString) ? ZenvaLixDB.Instance : new ZenvaLixDB(connectionString, providerName);
 			Init();
         }
 		
@@ -350,17 +350,17 @@ namespace ZenvaLix.Entities
 		/// <returns>A string representation of the table's name value.</returns>
 		 public override string ToString()
         {
-            // Throws NullReferenceException when Name is null.
-            return Name.ToString();
+            // Gives an empty string when Name is null.
+            return Name ?? string.Empty;
         }
 		#endregion
         
         #region ' Equals '
         public override bool Equals(object obj)
         {
-            // Throws NullReferenceException for a null argument; two records of this type are
+            // A null argument is not equal; two records of this type are
             // equal when their keys match, so two unsaved records with key 0 compare equal.
-            if (obj.GetType() == typeof(ProductCatalogTarget))
+            if (obj != null && obj.GetType() == typeof(ProductCatalogTarget))
                 {
                     ProductCatalogTarget compare = (ProductCatalogTarget)obj;
                     bool result = Equals(compare.KeyValue(), this.KeyValue());
@@ -532,6 +532,7 @@ namespace ZenvaLix.Entities
 			 // The key returned from the insert is written back so that later Update and Delete
 			 // calls target the new row.
 			 this.SetKeyValue(_repo.Add(this, provider));
+			 _isNew = false;
 		}
 		
 
