@@ -105,7 +105,7 @@ namespace ZenvaLix.Entities {
 		/// </summary>
                 [Obsolete("Please use ProductDefinition.CreateNew(connectionString, providerName) instead, as we can't inject a connectionString to this constructo")]
 		public ProductDefinition(string connectionString, string providerName) {
-                    _db = ZenvaLixDB.Instance;
+                    _db = String.IsNullOrEmpty(connectionString) ? ZenvaLixDB.Instance : new ZenvaLixDB(connectionString, providerName);
 
 			Init();
 		}
@@ -154,6 +154,7 @@ namespace ZenvaLix.Entities {
                 public ProductDefinition(Expression<Func<ProductDefinition, bool>> expression)
                     : this() {
                         _isLoaded = _repo.Load(this, expression);
+                        _isNew = !_isLoaded;
                     }
 
                 /// <summary>
@@ -199,6 +200,7 @@ namespace ZenvaLix.Entities {
                     if (results.Count() > 0) {
                         single = results.ToList<ProductDefinition>()[0];
                         single.SetIsLoaded(true);
+                        single.SetIsNew(false);
                     }
                     return single;
                 }
@@ -211,6 +213,7 @@ namespace ZenvaLix.Entities {
                     if (results.Count() > 0) {
                         single = results.ToList<ProductDefinition>()[0];
                         single.SetIsLoaded(true);
+                        single.SetIsNew(false);
                     }
                     return single;
                 }
@@ -228,11 +231,15 @@ namespace ZenvaLix.Entities {
 		}
 		public static IList<ProductDefinition> Find(Expression<Func<ProductDefinition, bool>> expression) {
                     var repo = GetRepo();
-                        return repo.Find(expression).ToList();
+                        var list = repo.Find(expression).ToList();
+                        list.ForEach(x => x.SetIsNew(false));
+                        return list;
 		}
                 public static IList<ProductDefinition> Find(Expression<Func<ProductDefinition, bool>> expression, string connectionString, string providerName) {
                     var repo = GetRepo(connectionString, providerName);
-			return repo.Find(expression).ToList();
+			var list = repo.Find(expression).ToList();
+			list.ForEach(x => x.SetIsNew(false));
+			return list;
 		}
 
 		public static IQueryable<ProductDefinition> All(string connectionString, string providerName) {
@@ -294,19 +301,18 @@ namespace ZenvaLix.Entities {
                 /// <returns>The name of the product definition.</returns>
                 public override string ToString()
                 {
-                    // Throws when Name is null.
-                    return this.Name.ToString();
+                    // Gives an empty string when Name is null.
+                    return this.Name ?? String.Empty;
                 }
 
                 /// <summary>
                 /// Two ProductDefinition instances are equal when their keys are equal. Two unsaved
-                /// records with the default key of 0 therefore compare as equal. Any other type
-                /// falls back to reference equality. Passing null throws, because GetType is called
-                /// on it.
+                /// records with the default key of 0 therefore compare as equal. Any other type, and
+                /// null, falls back to reference equality.
                 /// </summary>
                 public override bool Equals(Object obj)
                 {
-                    if (obj.GetType() == typeof(ProductDefinition)) {
+                    if (obj != null && obj.GetType() == typeof(ProductDefinition)) {
                         ProductDefinition compare = (ProductDefinition)obj;
                         return Object.Equals(compare.KeyValue(), this.KeyValue());
                     }
@@ -472,6 +478,7 @@ namespace ZenvaLix.Entities {
 			// The repository returns the generated key. SetKeyValue converts it to int and writes
 			// it through the ProductDefinitionId setter, which also marks that column dirty.
 			SetKeyValue(_repo.Add(this, provider));
+			_isNew = false;
 		}
 
 		public void Save() {
