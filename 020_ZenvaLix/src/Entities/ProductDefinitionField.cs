@@ -108,7 +108,7 @@ namespace ZenvaLix.Entities{
 		#region ctor
 
         public ProductDefinitionField(string connectionString, string providerName){
-            _db = ZenvaLixDB.Instance;
+            _db = String.IsNullOrEmpty(connectionString) ? ZenvaLixDB.Instance : new ZenvaLixDB(connectionString, providerName);
             Init();
         }
 
@@ -255,12 +255,12 @@ namespace ZenvaLix.Entities{
 
         public override string ToString()
         {
-            return this.Name.ToString();
+            return this.Name ?? String.Empty;
         }
 
         public override bool Equals(object obj)
         {
-            if(obj.GetType() == typeof(ProductDefinitionField)) {
+            if(obj != null && obj.GetType() == typeof(ProductDefinitionField)) {
                 var compare = (ProductDefinitionField)obj;
                 return object.Equals(compare.KeyValue(), this.KeyValue());
             } else {
@@ -551,6 +551,7 @@ namespace ZenvaLix.Entities{
 
         public void Add(IDataProvider provider){
             SetKeyValue(_repo.Add(this, provider));
+            _isNew = false;
         }
 
         #endregion		
