@@ -105,12 +105,12 @@ namespace ZenvaLix.Entities{
         }
 
         /// <summary>
-        /// Both arguments are ignored; this always uses the shared database instance, the same as
-        /// the parameterless constructor.
+        /// A null or empty connection string uses the shared database instance, the same as the
+        /// parameterless constructor; otherwise both arguments are used.
         /// </summary>
         public ProductDefinitionFieldDescription(string connectionString, string providerName)
         {
-            _db = ZenvaLixDB.Instance;
+            _db = String.IsNullOrEmpty(connectionString) ? ZenvaLixDB.Instance : new ZenvaLixDB(connectionString, providerName);
             Init();
         }
 
@@ -164,6 +164,7 @@ namespace ZenvaLix.Entities{
             single=results.Count()>0 ? results.ToList()[0] : null;
             if (single != null) {
                 single.SetIsLoaded(true);
+                single.SetIsNew(false);
             }
             return single;
 	    }
@@ -175,6 +176,7 @@ namespace ZenvaLix.Entities{
 		    single=results.Count()>0 ? results.ToList()[0] : null;
 		    if (single != null) {
 			    single.SetIsLoaded(true);
+			    single.SetIsNew(false);
 		    }
 		    return single;
 	    }
@@ -242,8 +244,8 @@ namespace ZenvaLix.Entities{
                     
         public override string ToString()
         {
-            // Throws when CultureCode is null, and so does DescriptorValue.
-            return this.CultureCode.ToString();
+            // Gives an empty string when CultureCode is null; DescriptorValue still throws then.
+            return this.CultureCode ?? String.Empty;
         }
 
         public override bool Equals(object obj)
@@ -403,6 +405,7 @@ namespace ZenvaLix.Entities{
         }
         public void Add(IDataProvider provider) {
             SetKeyValue(_repo.Add(this,provider));
+            _isNew = false;
         }
          public void Save()
         {
