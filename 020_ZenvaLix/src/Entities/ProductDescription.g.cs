@@ -118,7 +118,7 @@ namespace ZenvaLix.Entities
 
         public ProductDescription(string connectionString, string providerName)
         {
-           _db = ZenvaLixDB.Instance;
+           _db = String.IsNullOrEmpty(connectionString) ? ZenvaLixDB.Instance : new ZenvaLixDB(connectionString, providerName);
             Init();
         }
         void Init()
@@ -192,6 +192,7 @@ namespace ZenvaLix.Entities
             if (query.Count() > 0) {
           result = query.ToList()[0];
           result.SetIsLoaded(true);
+          result.SetIsNew(false);
             }
             return result;
         }
@@ -202,6 +203,7 @@ namespace ZenvaLix.Entities
             if (query.Count() > 0) {
           result = query.ToList()[0];
           result.SetIsLoaded(true);
+          result.SetIsNew(false);
             }
             return result;
         }
@@ -260,13 +262,13 @@ namespace ZenvaLix.Entities
         
         public override string ToString()
         {
-            return this.DisplayName.ToString();
+            return this.DisplayName ?? String.Empty;
         }
 
 	public override bool Equals(object obj)
 	{
 	   
-		if(obj.GetType() == typeof(ProductDescription))
+		if(obj != null && obj.GetType() == typeof(ProductDescription))
 		{
 		    var compareTo = (ProductDescription)obj;
 			return object.Equals(compareTo.KeyValue(), this.KeyValue());
@@ -457,6 +459,7 @@ namespace ZenvaLix.Entities
 
         public void Add(IDataProvider provider){
                 this.SetKeyValue(this._repo.Add(this, provider));
+                this._isNew = false;
         }
 		
         public void Save() {
