@@ -106,7 +106,7 @@ namespace ZenvaLix.Entities{
 	    #endregion
         public ProductProperty(string connectionString, string providerName)
         {
-            _db = ZenvaLixDB.Instance;
+            _db = String.IsNullOrEmpty(connectionString) ? ZenvaLixDB.Instance : new ZenvaLixDB(connectionString, providerName);
             this.Init();
         }
         
@@ -190,6 +190,7 @@ namespace ZenvaLix.Entities{
             if (results.Count() > 0){
             	single= results.ToList()[0];
                 single.SetIsLoaded(true);
+                single.SetIsNew(false);
             }
             return single;
         }
@@ -203,6 +204,7 @@ namespace ZenvaLix.Entities{
             {
                 single = results.ToList()[0];
                 single.SetIsLoaded(true);
+                single.SetIsNew(false);
             }
             return single;
         }
@@ -288,9 +290,8 @@ namespace ZenvaLix.Entities{
         /// /// </summary>
         public override string ToString()
         {
-        	// ToString and DescriptorValue both return Value.ToString(), so they throw when Value
-        	// is null.
-        	return Value.ToString();
+        	// A null Value gives an empty string here; DescriptorValue still throws on it.
+        	return Value ?? String.Empty;
         }
         
 
@@ -302,7 +303,7 @@ namespace ZenvaLix.Entities{
             // Two ProductProperty objects are equal when their keys are equal, so two unsaved
             // objects that both have key 0 compare equal. Any other type falls back to reference
             // equality.
-            if (obj.GetType() == typeof(ProductProperty))
+            if (obj != null && obj.GetType() == typeof(ProductProperty))
             {
                 ProductProperty compare = (ProductProperty) obj;
                 return object.Equals(compare.KeyValue(), this.KeyValue());
@@ -505,6 +506,7 @@ namespace ZenvaLix.Entities{
             // The repository's return value from Add becomes the key, converted to int. A null or
             // DBNull result leaves ProductPropertyId as it was.
             SetKeyValue(_repo.Add(this,provider));
+            _isNew = false;
         }
 
         public void Save()
