@@ -93,7 +93,7 @@ namespace ZenvaLix.Entities
 		}
 		public ProductRelation(string connectionString, string providerName) 
 		{ 
-			_db = ZenvaLixDB.Instance;
+			_db = String.IsNullOrEmpty(connectionString) ? ZenvaLixDB.Instance : new ZenvaLixDB(connectionString, providerName);
 			Init();
 		}
 		void Init()
@@ -180,6 +180,7 @@ namespace ZenvaLix.Entities
 			if (results.Count() > 0){
 				single = results.ToList()[0];
                 single.SetIsLoaded(true);
+                single.SetIsNew(false);
             }
 			return single;
 		}
@@ -192,6 +193,7 @@ namespace ZenvaLix.Entities
 			if (results.Count() > 0){
 				single = results.ToList()[0];
                 single.SetIsLoaded(true);
+                single.SetIsNew(false);
             }
 			return single;
 		}
@@ -440,6 +442,7 @@ namespace ZenvaLix.Entities
 			// The key produced by the insert is written back through the property setter, which
 			// also marks the key column dirty.
 			SetKeyValue(_repo.Add(this, provider));
+			_isNew = false;
 		}
 		/// <summary>
 		/// Saves the current object. If object is new the object will be inserted in the database. 
