@@ -113,10 +113,10 @@ namespace ZenvaLix.Entities{
 
         ZenvaLixDB _db;
         /// <summary>
-        /// Both arguments are ignored here; the instance always uses ZenvaLixDB.Instance.
+        /// A null or empty connection string uses the shared ZenvaLixDB.Instance; otherwise both arguments are used.
         /// </summary>
         public Shipment(string connectionString, string providerName){
-            _db=ZenvaLixDB.Instance;
+            _db=String.IsNullOrEmpty(connectionString) ? ZenvaLixDB.Instance : new ZenvaLixDB(connectionString, providerName);
             Init();
         }
     
@@ -152,6 +152,7 @@ namespace ZenvaLix.Entities{
             if(items.Count()>0){
                 single=items.ToList<Shipment>()[0];
                 single.SetIsLoaded(true);
+                single.SetIsNew(false);
             }
             return single;
         }
@@ -162,6 +163,7 @@ namespace ZenvaLix.Entities{
             if(items.Count()>0){
                 single=items.ToList<Shipment>()[0];
                 single.SetIsLoaded(true);
+                single.SetIsNew(false);
             }
             return single;
         }
@@ -256,10 +258,10 @@ namespace ZenvaLix.Entities{
         }
         
         /// <summary>
-        /// Throws when ShipmentName is null.
+        /// Gives an empty string when ShipmentName is null.
         /// </summary>
         public override string ToString() {
-            return ShipmentName.ToString();        
+            return ShipmentName ?? String.Empty;        
         }
 
         /// <summary>
@@ -268,9 +270,9 @@ namespace ZenvaLix.Entities{
         /// <param name="obj"></param>
         /// <returns></returns>
         public override bool Equals(object obj) {
-            // Throws when obj is null. Two shipments are equal when their key values match, so two
+            // A null obj is not equal. Two shipments are equal when their key values match, so two
             // unsaved records with key 0 count as equal.
-            if (obj.GetType() == typeof(Shipment)) {
+            if (obj != null && obj.GetType() == typeof(Shipment)) {
 	            Shipment compare=(Shipment)obj;
 	            return object.Equals(compare.KeyValue(), this.KeyValue());	        
 
@@ -566,6 +568,7 @@ namespace ZenvaLix.Entities{
             // The key the repository returns is written back so the instance can be updated or
             // deleted afterwards.
             this.SetKeyValue((object)_repo.Add(this,provider));
+            _isNew = false;
         }
     
     public void Save()
