@@ -73,14 +73,13 @@ namespace ZenvaLix.Entities
         }
 
         public ShippingMethodCountry(string connectionString, string providerName) {
-            _db = ZenvaLixDB.Instance;
+            _db = String.IsNullOrEmpty(connectionString) ? ZenvaLixDB.Instance : new ZenvaLixDB(connectionString, providerName);
             Init();
         }
 
         void Init() {
-            // Test mode is chosen only when the shared database's connection string equals "test",
-            // ignoring case; the connectionString and providerName constructor arguments play no
-            // part here.
+            // Test mode is chosen only when this record's database connection string equals "test",
+            // ignoring case.
             TestMode=_db.DataProvider.ConnectionString.Equals("test",StringComparison.InvariantCultureIgnoreCase);
             _dirtyColumns = new List<IColumn>();
             if(TestMode){
@@ -352,6 +351,7 @@ namespace ZenvaLix.Entities
            
                             // The value the repository returns from the insert becomes CountryId.
                             SetKeyValue(ret);
+            _isNew = false;
         }
 
         public void Save() {
