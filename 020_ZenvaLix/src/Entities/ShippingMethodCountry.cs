@@ -371,9 +371,10 @@ namespace ZenvaLix.Entities
         }
 
         public void Delete(IDataProvider provider) {
-            // Only the key is passed on, so every row sharing this CountryId is targeted; the
-            // provider argument is not used.
-            _repo.Delete(KeyValue());
+            // Deletes this one link, matched on both CountryId and ShippingMethodId; the provider
+            // argument is not used.
+            int countryId = CountryId, shippingMethodId = ShippingMethodId;
+            _repo.DeleteMany(x => x.CountryId == countryId && x.ShippingMethodId == shippingMethodId);
         }
 
         public void Delete() {
