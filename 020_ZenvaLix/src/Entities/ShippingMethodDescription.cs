@@ -96,7 +96,7 @@ namespace ZenvaLix.Entities {
             return _dirtyColumns;
         }
 		public ShippingMethodDescription(string connectionString, string providerName) {
-            _db = ZenvaLixDB.Instance;
+            _db = String.IsNullOrEmpty(connectionString) ? ZenvaLixDB.Instance : new ZenvaLixDB(connectionString, providerName);
             Init();
         }
 
@@ -266,16 +266,16 @@ namespace ZenvaLix.Entities {
 
 		
         /// <summary>
-        /// Uses the display name, so this throws when DisplayName is null.
+        /// Uses the display name, or an empty string when DisplayName is null.
         /// </summary>
         public override string ToString() {			
-			return this.DisplayName.ToString();
+			return this.DisplayName ?? String.Empty;
 		}
 
 		public override bool Equals(object obj) {
 			// Two entries of this type are equal when their keys are equal, so two unsaved entries
 			// with key 0 compare equal.
-			if(obj.GetType() == typeof(ShippingMethodDescription)){
+			if(obj != null && obj.GetType() == typeof(ShippingMethodDescription)){
 				var compareTo = (ShippingMethodDescription)obj;
 				return object.Equals(compareTo.KeyValue(), this.KeyValue());
 			} else {
@@ -489,6 +489,7 @@ namespace ZenvaLix.Entities {
             // or deleted afterwards.
             var newKey = _repo.Add(this, provider);
             SetKeyValue(newKey);
+            _isNew = false;
         }
 
         public void Save() {
