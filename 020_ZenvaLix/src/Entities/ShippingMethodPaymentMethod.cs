@@ -102,12 +102,12 @@ namespace ZenvaLix.Entities {
         }
 
         /// <summary>
-        /// The connectionString and providerName arguments are never used; the shared
-        /// ZenvaLixDB.Instance is always taken.
+        /// An empty or null connection string takes the shared ZenvaLixDB.Instance; a given
+        /// string is paired with providerName.
         /// </summary>
         public ShippingMethodPaymentMethod(string connectionString, string providerName)
         {
-			_db = ZenvaLixDB.Instance;
+			_db = String.IsNullOrEmpty(connectionString) ? ZenvaLixDB.Instance : new ZenvaLixDB(connectionString, providerName);
 			Init();
 		}     
 
@@ -334,7 +334,7 @@ namespace ZenvaLix.Entities {
 		{
 			// Equality compares only PaymentMethodId, so links that differ only in
 			// ShippingMethodId compare equal.
-			if(obj.GetType() == typeof(ShippingMethodPaymentMethod))
+			if(obj != null && obj.GetType() == typeof(ShippingMethodPaymentMethod))
 			{
 				var compare = (ShippingMethodPaymentMethod)obj;
 				return compare.KeyValue().Equals(this.KeyValue());
@@ -459,6 +459,7 @@ namespace ZenvaLix.Entities {
             // The value returned by the add is written back as the key, for example a generated
             // PaymentMethodId.
             SetKeyValue(_repo.Add(this, provider));
+            _isNew = false;
         }
 
         public void Save() {
