@@ -478,9 +478,10 @@ namespace ZenvaLix.Entities {
         }
 
         public void Delete(IDataProvider provider) {
-            // The provider argument is ignored, and the delete goes by PaymentMethodId alone, so
-            // it reaches every row with that payment method.
-            _repo.Delete(KeyValue());
+            // The provider argument is ignored; the delete matches both PaymentMethodId and
+            // ShippingMethodId, so it reaches only this link.
+            int paymentMethodId = PaymentMethodId, shippingMethodId = ShippingMethodId;
+            _repo.DeleteMany(x => x.PaymentMethodId == paymentMethodId && x.ShippingMethodId == shippingMethodId);
         }
 
         public void Delete() {
