@@ -104,11 +104,11 @@ namespace ZenvaLix.Entities {
         private ZenvaLixDB _db;
 
         /// <summary>
-        /// Both arguments are ignored; the instance always uses ZenvaLixDB.Instance, so this
-        /// overload cannot point an object at another database.
+        /// The instance uses a database built from the given connection string and provider
+        /// name; a null or empty connection string uses ZenvaLixDB.Instance.
         /// </summary>
         public ShippingMethodPrice(string connectionString, string providerName) {
-            _db = ZenvaLixDB.Instance;
+            _db = String.IsNullOrEmpty(connectionString) ? ZenvaLixDB.Instance : new ZenvaLixDB(connectionString, providerName);
             Init();
         }
 
@@ -199,8 +199,10 @@ namespace ZenvaLix.Entities {
             // Count runs the query once and ToList runs it again, loading every match just to
             // return the first; with no match the result is null.
             var results = query.Count() > 0 ? query.ToList()[0] : null;
-            if (results != null)
+            if (results != null) {
                 results.SetIsLoaded(true);
+                results.SetIsNew(false);
+            }
             return results;
 
         }
@@ -216,8 +218,10 @@ namespace ZenvaLix.Entities {
             var rep = GetRepo(connectionString, providerName);
             var query = rep.Find(expression);
             var results = query.Count() > 0 ? query.ToList()[0] : null;
-            if (results != null)
+            if (results != null) {
                 results.SetIsLoaded(true);
+                results.SetIsNew(false);
+            }
             return results;
         }
         /// <summary>
@@ -540,6 +544,7 @@ namespace ZenvaLix.Entities {
             // The repository's return value becomes the key, so after an insert the object carries
             // the generated ShippingMethodPriceId.
             SetKeyValue(_repo.Add(this, provider));
+            _isNew = false;
         }
         public void Save() {
             Save(_db.DataProvider);
