@@ -107,9 +107,9 @@ namespace ZenvaLix.Entities{
         /// using database's lazy loading architecture.
         /// </summary>
         public SystemVersion(string connectionString, string providerName) {
-            // The connection string and provider name passed in are not used; the instance always
-            // binds to ZenvaLixDB.Instance.
-            _db = ZenvaLixDB.Instance;
+            // The instance binds to the database given by the connection string and provider name; a
+            // null or empty connection string binds to the shared ZenvaLixDB.Instance.
+            _db = String.IsNullOrEmpty(connectionString) ? ZenvaLixDB.Instance : new ZenvaLixDB(connectionString, providerName);
             Init();
         }
         /// <summary>
@@ -198,6 +198,7 @@ namespace ZenvaLix.Entities{
 
                 single = query.ToList()[0];
                 single.SetIsLoaded(true);
+                single.SetIsNew(false);
             }
             return single;
         } 
@@ -211,6 +212,7 @@ namespace ZenvaLix.Entities{
 
                 single = query.ToList()[0];
                 single.SetIsLoaded(true);
+                single.SetIsNew(false);
             }
             return single;
         }         
@@ -347,6 +349,7 @@ namespace ZenvaLix.Entities{
      public void Update(IDataProvider provider){
         if(_dirtyColumns.Count>0){
             _repo.Update(this,provider);
+            _dirtyColumns.Clear();
 		}
 	}                          
      
@@ -368,6 +371,7 @@ namespace ZenvaLix.Entities{
 	/// <param name="provider">The provider.</param>
 	public void Add(IDataProvider provider){
 	    SetKeyValue(_repo.Add(this,provider));	
+	    _isNew = false;
 	}
 	/// <summary>
 	/// Saves a record to the database using a 
@@ -465,11 +469,11 @@ namespace ZenvaLix.Entities{
 		return SchemaVersion.ToString();
 	}
 	/// <summary>
-	/// Two SystemVersion objects are equal when their version numbers are equal. Passing null
-	/// throws.
+	/// Two SystemVersion objects are equal when their version numbers are equal. Null is not
+	/// equal.
 	/// </summary>
 	public override bool Equals(object obj) {
-		if (obj.GetType() == typeof(SystemVersion)) {
+		if (obj != null && obj.GetType() == typeof(SystemVersion)) {
 		    SystemVersion u=(SystemVersion)obj;
 			return object.Equals(u.KeyValue(), this.KeyValue());
         }
