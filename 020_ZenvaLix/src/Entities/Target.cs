@@ -184,14 +184,14 @@ namespace ZenvaLix.Entities
         /// </summary>
         public Target(string connectionString, string providerName)
         {
-			_db = ZenvaLixDB.Instance;
+			_db = string.IsNullOrEmpty(connectionString) ? ZenvaLixDB.Instance : new ZenvaLixDB(connectionString, providerName);
 			Init();
         }
 
 		void Init()
 		{
 
-			// TestMode is set only when the ZenvaLixDB.Instance connection string is the word
+			// TestMode is set only when the connection string of _db is the word
 			// "test", in any letter case. Such an instance then works against the shared static
 			// test repository instead of the database.
 			TestMode = _db.DataProvider.ConnectionString.Equals("test", StringComparison.InvariantCultureIgnoreCase);
@@ -646,6 +646,7 @@ namespace ZenvaLix.Entities
             // The value Add returns is written back as the key, for example an identity created by
             // the database. A null result leaves TargetId unchanged.
             SetKeyValue(_repo.Add(this, provider));
+            _isNew = false;
         }
 
 
