@@ -47,13 +47,13 @@ namespace ZenvaLix.EntitiesV2.Builders
 
         public static IExpressionFormatter Get(Expression expression)
         {
-            string name = expression.GetType().Name;
+            string name = FindName(expression.GetType());
 
             // For a lambda, the formatter is chosen by the type of its body, not by the lambda
             // itself.
             if (expression is LambdaExpression)
             {
-                name = ((LambdaExpression)expression).Body.GetType().Name;
+                name = FindName(((LambdaExpression)expression).Body.GetType());
             }
 
             if (!_formatters.ContainsKey(name))
@@ -64,6 +64,19 @@ namespace ZenvaLix.EntitiesV2.Builders
             }
 
             return _formatters[name];
+        }
+
+        private static string FindName(Type type)
+        {
+            for (var t = type; t != null && t != typeof(object); t = t.BaseType)
+            {
+                if (_formatters.ContainsKey(t.Name))
+                {
+                    return t.Name;
+                }
+            }
+
+            return type.Name;
         }
     }
 }
