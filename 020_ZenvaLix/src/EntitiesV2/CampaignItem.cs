@@ -219,9 +219,9 @@ namespace ZenvaLix.EntitiesV2
         /// <returns>The property instance.</returns>
         public virtual IProperty GetProperty(string fieldName)
         {
-            // Throws if two properties share the field name, e.g. the same multilingual field
-            // stored for two cultures.
-            return CampaignItemProperties.SingleOrDefault(p => p.DefinitionField.Name == fieldName);
+            // Only culture-neutral properties are considered, so values stored per culture for
+            // the same field do not match.
+            return CampaignItemProperties.SingleOrDefault(p => p.DefinitionField.Name == fieldName && string.IsNullOrEmpty(p.CultureCode));
         }
 
         /// <summary>
@@ -258,6 +258,8 @@ namespace ZenvaLix.EntitiesV2
         {
             // With no culture, only non-multilingual fields are filled in; with a culture, only
             // multilingual ones. An empty culture code counts as no culture.
+            if (string.IsNullOrEmpty(cultureCode))
+                cultureCode = null;
             foreach (var definitionField in Definition.GetDefinitionFields().Cast<DefinitionField>().Where(x => !x.Deleted && x.Multilingual == !string.IsNullOrEmpty(cultureCode)))
             {
                 // Skips fields that already have a property for this culture, so repeated calls
