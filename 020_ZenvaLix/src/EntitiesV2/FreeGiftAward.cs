@@ -66,7 +66,7 @@ namespace ZenvaLix.EntitiesV2{
 
             // A line the customer added themselves has the same SKU but is not marked as
             // generated, so it is left alone and a separate gift line is added.
-            var existingLine = order.OrderLines.FirstOrDefault(x => x.Sku == Sku && VariantSku == x.VariantSku);
+            var existingLine = order.OrderLines.FirstOrDefault(x => x.Sku == Sku && VariantSku == x.VariantSku && x.IsGenerated());
             if (existingLine != null && existingLine.IsGenerated())
                 return existingLine;
 
