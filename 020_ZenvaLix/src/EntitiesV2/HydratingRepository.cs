@@ -28,7 +28,17 @@ namespace ZenvaLix.EntitiesV2
         {
             HydrateQuery = hydrateQuery;
             // Each new instance starts another load thread, so loading can repeat.
-            new Thread(Hydrate).Start();
+            new Thread(() =>
+            {
+                try
+                {
+                    Hydrate();
+                }
+                catch (Exception)
+                {
+                    // Loading failed; queries keep going to the database.
+                }
+            }).Start();
         }
 
         public override IQueryable<T> Select()
@@ -85,13 +95,19 @@ namespace ZenvaLix.EntitiesV2
                 if (Hydrated() && Hydrating())
                     return;
                 _hydrating = true;
-                // Uses a separate session provider, because this runs on its own thread.
-                var freshRepository = new Repository<T>(new SessionProvider());
-                // Replaces the whole list in one assignment, so readers see either the old list or
-                // the new one.
-                _cache = freshRepository.Select(HydrateQuery).ToList();
-                _hydrated = true;
-                _hydrating = false;
+                try
+                {
+                    // Uses a separate session provider, because this runs on its own thread.
+                    var freshRepository = new Repository<T>(new SessionProvider());
+                    // Replaces the whole list in one assignment, so readers see either the old list or
+                    // the new one.
+                    _cache = freshRepository.Select(HydrateQuery).ToList();
+                    _hydrated = true;
+                }
+                finally
+                {
+                    _hydrating = false;
+                }
             }
         }
 
