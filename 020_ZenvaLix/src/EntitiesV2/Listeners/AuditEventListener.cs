@@ -52,8 +52,8 @@ namespace ZenvaLix.EntitiesV2.Listeners
             DateTime now = DateTime.Now;
             var currentUser = GetCurrentUser();
 
-            // Insert fails outright without a current user; the update path has no such check.
-            if (currentUser == null)
+            // Inserting an audited entity fails outright without a current user; the update path has no such check.
+            if (currentUser == null && (auditEntity != null || modifiedEntity != null))
             {
                 throw new InvalidOperationException("Could not find current user.");
             }
