@@ -35,7 +35,13 @@ namespace ZenvaLix.EntitiesV2.Listeners
             // Yes, it's a guid
             if (guid != null && (Guid) guid.GetValue(entity, null) == Guid.Empty)
             {
-                guid.SetValue(entity, Guid.NewGuid(), null);
+                var newGuid = Guid.NewGuid();
+                guid.SetValue(entity, newGuid, null);
+
+                // The insert writes from the event's state array, so keep it in step with the entity.
+                var index = Array.IndexOf(@event.Persister.PropertyNames, "Guid");
+                if (index >= 0)
+                    @event.State[index] = newGuid;
             }
 
             // Returning false lets the insert proceed; true would veto it.
