@@ -14,9 +14,9 @@ namespace ZenvaLix.EntitiesV2.Maps
             this.Map(x => x.Culture).Not.Nullable();
             this.Map(x => x.Deleted);
             this.Map(x => x.Guid);
-            // Cascade all on a many-to-many reaches the shipping methods themselves, not just the
-            // link rows in zenvaLix_ShippingMethodCountry.
-            this.HasManyToMany(x => (IEnumerable<ShippingMethod>)x.ShippingMethods).AsSet().Cascade.All().Table("zenvaLix_ShippingMethodCountry");
+            // Save-update cascade on a many-to-many; deleting a country removes only the
+            // link rows in zenvaLix_ShippingMethodCountry, not the shipping methods themselves.
+            this.HasManyToMany(x => (IEnumerable<ShippingMethod>)x.ShippingMethods).AsSet().Cascade.SaveUpdate().Table("zenvaLix_ShippingMethodCountry");
             this.HasManyToMany(x => (IEnumerable<PaymentMethod>)x.PaymentMethods).AsSet().Inverse().Table("zenvaLix_PaymentMethodCountry");
         }
     }
