@@ -374,10 +374,10 @@ namespace ZenvaLix.EntitiesV2
 			if (country == null)
 				throw new ArgumentNullException("country");
 			
-			// Only country eligibility is checked here. Unlike the parameterless overload, Deleted
-			// is not tested.
+			// Deleted methods are excluded, as in the parameterless overload, and country
+			// eligibility is checked.
 			return ShippingMethods
-				.Where(x => x.EligibleCountries.Any(y => y.CountryId == country.CountryId))
+				.Where(x => !x.Deleted && x.EligibleCountries.Any(y => y.CountryId == country.CountryId))
 				.ToList();
 		}
 		
