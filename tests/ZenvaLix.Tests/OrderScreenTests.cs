@@ -175,6 +175,30 @@ namespace ZenvaLix.Tests
         }
 
         [Fact]
+        public void Deleting_an_order_line_drops_the_discount_only_it_has_and_keeps_one_it_shares_with_another_line()
+        {
+            var order = PlacedOrder("LineDiscounts");
+            var kept = order.OrderLines.Single();
+            var deleted = new OrderLine { Sku = "LineDiscounts-2", ProductName = "Second", Quantity = 1, Price = 10m, Total = 10m, CreatedOn = DateTime.Now };
+            order.AddOrderLine(deleted);
+            foreach (var (name, lines) in new[] { ("Shared", new[] { deleted, kept }), ("Own", new[] { deleted }) })
+            {
+                var discount = new Discount { CampaignName = name, AmountOffTotal = 1m, CreatedOn = DateTime.Now };
+                order.AddDiscount(discount);
+                foreach (var line in lines)
+                    line.AddDiscount(discount);
+            }
+            order.Save();
+
+            var page = EditOrderPage(order);
+            page.RaiseDeleteOrderLine(new ZenvaLix.Presentation.Views.Catalog.EntityCommandEventArgs<OrderLine>(page.Order.OrderLines.Single(x => x.Sku == "LineDiscounts-2")));
+
+            var saved = EditOrderPage(order).Order;
+            Assert.Equal(new[] { "Shared" }, saved.Discounts.Select(x => x.CampaignName));
+            Assert.Equal(new[] { "Shared" }, saved.OrderLines.Single().Discounts.Select(x => x.CampaignName));
+        }
+
+        [Fact]
         public void A_status_offers_its_next_status_and_those_always_available_and_one_that_allows_no_update_offers_none()
         {
             var order = PlacedOrder("StatusOffers");

@@ -650,11 +650,11 @@ namespace ZenvaLix.EntitiesV2
             //Only remove a discount if its only attached to the orderline being removed
             while (orderLine.Discounts.Count(x => x.OrderLines.Count == 1) > 0)
             {
-                // Removes the first discount on the line, which need not be the single-line one
-                // the loop condition counted. The loop ends only when no discount on the line has
+                // Removes the first discount on the line that is attached to this line alone.
+                // The loop ends only when no discount on the line has
                 // exactly one order line left, so RemoveDiscount has to detach the discount from
                 // this line on every pass.
-                RemoveDiscount(orderLine.Discounts.First());
+                RemoveDiscount(orderLine.Discounts.First(x => x.OrderLines.Count == 1));
             }
 
             foreach (var shipment in Shipments)
