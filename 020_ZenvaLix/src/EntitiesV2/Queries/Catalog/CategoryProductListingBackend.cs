@@ -39,7 +39,7 @@ namespace ZenvaLix.EntitiesV2.Queries.Catalog {
                 @"
 				select p from Product p
 				left outer join fetch p.ProductDescriptions description
-				inner join fetch p.CategoryProductRelations r
+				inner join p.CategoryProductRelations r
 				where r.Category = :category0")
                 .SetParameter("category0", category)
                 .SetCacheable(cacheQuery)
