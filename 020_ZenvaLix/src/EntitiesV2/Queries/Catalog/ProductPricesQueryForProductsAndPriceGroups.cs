@@ -36,6 +36,11 @@ namespace ZenvaLix.EntitiesV2.Queries.Catalog
                             and productPrice.MinimumQuantity = 1
                         ";
 
+            if (_productGuids.Count == 0 || _priceGroupGuids.Count == 0)
+            {
+                return Enumerable.Empty<ProductPrice>();
+            }
+
             IQuery query = session.CreateQuery(MutateForProductsAndPriceGroups(_productGuids, _priceGroupGuids, hql));
             // Results go to the query cache, so repeated calls with the same GUID sets can be
             // answered without the database.
