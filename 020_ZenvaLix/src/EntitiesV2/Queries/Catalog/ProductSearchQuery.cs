@@ -51,9 +51,9 @@ namespace ZenvaLix.EntitiesV2.Queries.Catalog
 
         public IEnumerable<Product> Execute(ISession session)
         {
-            // An empty catalog group list returns no products without querying, since an empty IN
-            // list cannot be bound.
-            if (!ProductCatalogGroups.Any())
+            // An empty catalog group or catalog list returns no products without querying, since an
+            // empty IN list cannot be bound.
+            if (!ProductCatalogGroups.Any() || !ProductCatalogs.Any())
             {
                 return new List<Product>();
             }
