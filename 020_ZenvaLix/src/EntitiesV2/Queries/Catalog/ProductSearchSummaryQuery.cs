@@ -119,7 +119,7 @@ namespace ZenvaLix.EntitiesV2.Queries.Catalog
 											def.ProductDefinitionId AS ProductDefinitionId,
 											def.Name AS ProductDefinitionDisplayName,
 											COALESCE(price.Amount, parentPrice.Amount) AS PriceAmount,
-											COALESCE(currency.ISOCode, parentCurrency.ISOCode) AS PriceCurrency
+											CASE WHEN price.Amount IS NOT NULL THEN price.ISOCode ELSE parentPrice.ISOCode END AS PriceCurrency
 										from
 											zenvaLix_Product p
 											outer apply (select * from zenvaLix_Product parentProduct where parentProduct.ProductId = p.ParentProductId) as pp
@@ -142,36 +142,19 @@ namespace ZenvaLix.EntitiesV2.Queries.Catalog
 												as category
                                             outer apply (
 											
-												select TOP 1 priceTable.Amount from zenvaLix_ProductPrice productPrice 
+												select TOP 1 priceTable.Amount, innerCurrency.ISOCode AS ISOCode from zenvaLix_ProductPrice productPrice 
                                                 left outer join zenvaLix_Price priceTable on productPrice.PriceId = priceTable.PriceId
+                                                left outer join zenvaLix_PriceGroup priceGroupInner on priceTable.PriceGroupId = priceGroupInner.PriceGroupId
+                                                left outer join zenvaLix_Currency innerCurrency on priceGroupInner.CurrencyId = innerCurrency.CurrencyId
                                                 where productPrice.ProductId = p.ProductId) as price
 
                                             outer apply (
 											
-											select TOP 1 priceTable.Amount from zenvaLix_ProductPrice productPriceInner
+											select TOP 1 priceTable.Amount, innerCurrency.ISOCode AS ISOCode from zenvaLix_ProductPrice productPriceInner
                                                 left outer join zenvaLix_Price priceTable on productPriceInner.PriceId = priceTable.PriceId
+                                                left outer join zenvaLix_PriceGroup priceGroupInner on priceTable.PriceGroupId = priceGroupInner.PriceGroupId
+                                                left outer join zenvaLix_Currency innerCurrency on priceGroupInner.CurrencyId = innerCurrency.CurrencyId
                                             where productPriceInner.ProductId = p.ParentProductId) as parentPrice
-
-											outer apply (
-											
-											select TOP 1 innerCurrency.* from zenvaLix_PriceGroup priceGroupInner
-												inner join zenvaLix_Price priceTable 
-													on priceTable.PriceGroupId = priceGroupInner.PriceGroupId
-                                                  inner join zenvaLix_ProductPrice productPrice
-                                                    on priceTable.PriceId = productPrice.PriceId
-												inner join zenvaLix_Currency innerCurrency
-													on priceGroupInner.CurrencyId = innerCurrency.CurrencyId
-											where  productPrice.ProductId = p.ProductId) as currency
-
-
-											outer apply (select TOP 1 innerCurrency.* from zenvaLix_PriceGroup priceGroupInner
-												inner join zenvaLix_Price priceTable
-													on priceTable.PriceGroupId = priceGroupInner.PriceGroupId
-												inner join zenvaLix_ProductPrice productPrice
-													on priceTable.PriceId = productPrice.PriceId
-												inner join zenvaLix_Currency innerCurrency
-													on priceGroupInner.CurrencyId = innerCurrency.CurrencyId
-												where productPrice.ProductId = p.ParentProductId) as parentCurrency
 
 											inner join zenvaLix_ProductDefinition def on def.ProductDefinitionId = p.ProductDefinitionId
 										where
