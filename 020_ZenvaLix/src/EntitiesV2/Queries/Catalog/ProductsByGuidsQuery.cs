@@ -15,11 +15,14 @@ namespace ZenvaLix.EntitiesV2.Queries.Catalog
         }
 
         /// <summary>
-        /// Unlike the id-based queries, there is no guard for a null or empty guid list before it
-        /// is bound to the "in" parameter.
+        /// Unlike the id-based queries, there is no guard for a null guid list before it
+        /// is bound to the "in" parameter; an empty list yields no products.
         /// </summary>
         public IEnumerable<Product> Execute(ISession session)
         {
+            if (_productGuids != null && _productGuids.Count == 0)
+                return Enumerable.Empty<Product>();
+
             // Results come back in the database's order, not the order of the given guids.
             return session.CreateQuery(
                     @"
