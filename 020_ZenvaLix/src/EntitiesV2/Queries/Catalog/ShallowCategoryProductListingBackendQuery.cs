@@ -35,7 +35,7 @@ namespace ZenvaLix.EntitiesV2.Queries.Catalog
             var multiLingualInfoRunner = session.CreateQuery(@"
 				select p from Product p
 				left outer join fetch p.ProductDescriptions description
-				inner join fetch p.CategoryProductRelations r
+				inner join p.CategoryProductRelations r
 				where r.Category = :category0")
 				.SetParameter("category0", _category)
 				.SetCacheable(cachedResults)
