@@ -59,7 +59,7 @@ namespace ZenvaLix.EntitiesV2.Queries.Orders
             // contribute nothing here.
             session.CreateQuery(@"
                 select po from PurchaseOrder po
-                inner join po.OrderLines ol
+                inner join fetch po.OrderLines ol
                 left outer join fetch ol.OrderProperties
                 where po.BasketId = :basketId2")
                 .SetParameter("basketId2", _basketId)
