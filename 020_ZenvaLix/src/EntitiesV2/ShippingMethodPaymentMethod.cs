@@ -125,7 +125,7 @@ namespace ZenvaLix.EntitiesV2 {
 		public override bool Equals(object obj) {
 			if(obj != null && obj.GetType().Equals(typeof(ShippingMethodPaymentMethod))) {
 				ShippingMethodPaymentMethod compare = (ShippingMethodPaymentMethod)obj;
-				return (compare.KeyValue() == this.KeyValue());
+				return object.Equals(compare.KeyValue(), this.KeyValue());
 			}
 			return base.Equals(obj);
 		}
