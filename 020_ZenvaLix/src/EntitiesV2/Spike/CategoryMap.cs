@@ -20,13 +20,13 @@ namespace ZenvaLix.EntitiesV2.Spike
             Map(x => x.ModifiedOn).Nullable();
             Map(x => x.Deleted);
             Map(x => x.SortOrder);
-            Map(x => x.ParentCategoryId).Nullable();
+            Map(x => x.ParentCategoryId).Nullable().ReadOnly();
             Map(x => x.ProductCatalogId);
             Map(x => x.ImageMediaId).Nullable();
 
             // ManyToMany
             HasManyToMany(x => x.Products)
-                .Cascade.All()
+                .Cascade.SaveUpdate()
                 .Table("zenvaLix_CategoryProductRelation")
                 .BatchSize(500);
 
