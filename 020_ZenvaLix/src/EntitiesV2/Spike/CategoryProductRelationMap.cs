@@ -14,8 +14,8 @@ namespace ZenvaLix.EntitiesV2.Spike
                 .KeyReference(x => x.Product, "ProductId");
             // The key columns are mapped again as plain properties and as references next to the
             // composite key.
-            Map(x => x.ProductId);
-            Map(x => x.CategoryId);
+            Map(x => x.ProductId).ReadOnly();
+            Map(x => x.CategoryId).ReadOnly();
             Map(x => x.SortOrder);
             References(x => x.Product);
             References(x => x.Category);
