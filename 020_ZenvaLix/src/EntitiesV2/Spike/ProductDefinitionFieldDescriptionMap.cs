@@ -10,9 +10,10 @@ namespace ZenvaLix.EntitiesV2.Spike
             Map(x => x.ProductDefinitionFieldId);
             Map(x => x.CultureCode);
             Map(x => x.DisplayName);
-            // One description maps to many field definitions, keyed by the default foreign key
-            // convention.
-            HasMany(x => x.ProductDefinitionFields);
+            // The field definitions are matched on the field id held by this description.
+            HasMany(x => x.ProductDefinitionFields)
+                .KeyColumn("ProductDefinitionFieldId")
+                .PropertyRef("ProductDefinitionFieldId");
         }
     }
 }
