@@ -11,7 +11,7 @@ namespace ZenvaLix.EntitiesV2.Spike
 		public ProductMap()
 		{
 			Id(x => x.ProductId);
-			Map(x => x.ParentProductId);
+			Map(x => x.ParentProductId).Not.Insert().Not.Update();
 			Map(x => x.Sku);
 			Map(x => x.VariantSku).Nullable();
 			Map(x => x.Name);
