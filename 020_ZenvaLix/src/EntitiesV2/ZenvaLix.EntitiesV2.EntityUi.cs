@@ -48,7 +48,7 @@ namespace ZenvaLix.EntitiesV2
                 return currentDescription;
 
             // check language
-            currentDescription = EntityUiDescriptions.SingleOrDefault(x => cultureCode.StartsWith(x.CultureCode));
+            currentDescription = EntityUiDescriptions.Where(x => cultureCode.StartsWith(x.CultureCode)).OrderByDescending(x => x.CultureCode.Length).FirstOrDefault();
 			if (currentDescription != null)
 				return currentDescription;
 
