@@ -22,7 +22,7 @@ namespace ZenvaLix.Extensions
 				return;
 
 			foreach(var item in source)
-				item.Deleted = false;
+				item.Deleted = true;
 		}
 
 		public static void Clear<T>(this ICollection<T> source)
