@@ -221,6 +221,23 @@ namespace ZenvaLix.Tests
         }
 
         [Fact]
+        public void An_amount_off_item_whose_product_target_names_two_variants_of_one_sku_is_listed_once_among_the_single_product_campaign_items()
+        {
+            var shop = BasketTests.NewShop("VariantPrices");
+            var campaign = new Campaign { Name = "VariantPrices", Enabled = true, StartsOn = DateTime.Now.AddDays(-1), EndsOn = DateTime.Now.AddDays(1) };
+            campaign.Save();
+            var item = new CampaignItem { Campaign = campaign, Name = "VariantPrices", Enabled = true };
+            item.Save();
+            new ProductTarget { CampaignItem = item, Skus = shop.Product.Sku + "|", EnabledForDisplay = true }.Save();
+            new ProductTarget { CampaignItem = item, Skus = shop.Product.Sku + "|S;" + shop.Product.Sku + "|M", EnabledForApply = true }.Save();
+            new AmountOffUnitAward { CampaignItem = item, Name = "5 off", AmountOff = 5m }.Save();
+
+            new Request("/?product=" + shop.Product.Sku);
+            SiteContext.Current.CatalogContext.CurrentCatalogGroup = shop.Store;
+            Assert.Single(ObjectFactory.Instance.Resolve<Marketing.MarketingLibraryInternal>().GetSingleProductCampaignItems(), x => x.CampaignItemId == item.CampaignItemId);
+        }
+
+        [Fact]
         public void A_voucher_code_of_a_running_campaign_of_the_store_gives_the_basket_its_discount_and_checkout_counts_its_use()
         {
             var store = new Storefront("Voucher");

@@ -115,7 +115,7 @@ namespace ZenvaLix.Marketing
                         // Only the text before '|' is used as the SKU key.
                         var cleanedSku = sku.Split('|')[0];
 
-                        if (!retval.ContainsKey(cleanedSku))
+                        if (!retval.ContainsKey(cleanedSku) && !skusToBeAdded.Contains(cleanedSku))
                         {
                             skusToBeAdded.Add(cleanedSku);
 
