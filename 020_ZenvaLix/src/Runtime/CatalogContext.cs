@@ -77,7 +77,7 @@ namespace ZenvaLix.Runtime
                     }
                     else if(!string.IsNullOrEmpty(CurrentCatalogName))
                     {
-                        _currentCatalog = _productCatalogRepository.SingleOrDefault(x => x.Name == CurrentCatalogName);
+                        _currentCatalog = _productCatalogRepository.SingleOrDefault(x => x.Name == CurrentCatalogName && x.ProductCatalogGroup == CurrentCatalogGroup && !x.Deleted);
                     }
                     else
                     {
