@@ -43,8 +43,8 @@ namespace ZenvaLix.Search.Facets
             {
                 range = new Range
                 {
-                    From = double.Parse(regex.Groups[1].Value),
-                    To = double.Parse(regex.Groups[3].Value),
+                    From = double.Parse(regex.Groups[1].Value.Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture),
+                    To = double.Parse(regex.Groups[3].Value.Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture),
                 };
                 // The label is rebuilt from the parsed numbers, so "(0.5-0.9)" becomes "0.5 - 0.9"
                 // in an invariant culture.
