@@ -177,11 +177,11 @@ namespace ZenvaLix.Search.Indexers.DefinitionIndexers
         }
 
         /// <summary>
-        /// Builds document ids from each subject's Id and deletes them in one call.
+        /// Builds document ids from each subject's Guid and deletes them in one call.
         /// </summary>
         public void Deindex(IEnumerable<IDefinition> subjects)
         {
-            var idsToDelete = subjects.Select(x => $"definitions/{x.Id}").ToList();
+            var idsToDelete = subjects.Select(x => $"definitions/{x.Guid}").ToList();
             _ravenDbRepository.Delete<Definition>(idsToDelete);
         }
     }
