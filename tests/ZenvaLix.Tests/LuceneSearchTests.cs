@@ -135,14 +135,25 @@ namespace ZenvaLix.Tests
         }
 
         [Fact]
-        public void The_RavenDB_search_finds_a_product_saved_through_the_pipeline_by_name_and_suggests_its_name()
+        public void The_RavenDB_search_finds_a_product_saved_through_the_pipeline_by_name_and_suggests_its_name_and_deleting_it_drops_its_variants_records()
         {
             var shop = Shop.Create("RavenLucene");
+            var variant = new EntitiesV2.Product { Sku = shop.Product.Sku, VariantSku = "V", Name = "RavenLucene variant", ProductDefinition = shop.Product.ProductDefinition };
+            shop.Product.AddVariant(variant);
+            shop.Product.Save();
 
             PipelineFactory.Create<EntitiesV2.Product>("SaveProduct").Execute(shop.Product);
 
             Assert.Equal(shop.Product.Sku, Api.SearchLibrary.GetProductsByName("RavenLucene product").Single().Sku);
             Assert.Contains("ravenlucene", ObjectFactory.Instance.Resolve<ISuggestOtherSearchTerms>().GetSuggestions("ravenlucen"));
+
+            var records = ObjectFactory.Instance.Resolve<ZenvaLix.Search.RavenDB.IRavenDbStoreProvider>().GetStore();
+            using (var session = records.OpenSession())
+                Assert.NotNull(session.Load<ZenvaLix.Documents.SearchRecord>("searchRecords/" + variant.Guid));
+            new Request("/");
+            PipelineFactory.Create<EntitiesV2.Product>("DeleteProduct").Execute(EntitiesV2.Product.SingleOrDefault(x => x.Guid == shop.Product.Guid));
+            using (var session = records.OpenSession())
+                Assert.Null(session.Load<ZenvaLix.Documents.SearchRecord>("searchRecords/" + variant.Guid));
         }
 
         [Fact]

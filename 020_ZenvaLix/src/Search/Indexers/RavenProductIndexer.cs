@@ -91,7 +91,7 @@ namespace ZenvaLix.Search.Indexers
             // Subjects is enumerated twice, so it should be a re-readable collection rather than a
             // one-shot sequence.
             var productIds = subjects.Select(x => string.Format("products/{0}", x.ProductId)).ToList();
-            var searchResultIds = subjects.Select(x => string.Format("searchRecords/{0}", x.Guid)).ToList();
+            var searchResultIds = subjects.SelectMany(x => new[] { x }.Concat(x.Variants)).Select(x => string.Format("searchRecords/{0}", x.Guid)).ToList();
 
             _ravenDbRepository.Delete<Product>(productIds);
             _ravenDbRepository.Delete<SearchRecord>(searchResultIds);
