@@ -130,6 +130,7 @@ public class RavenDbRepository : IRepository
     {
         using (IDocumentSession session = _ravenDbStoreProvider.GetStore().OpenSession())
         {
+            session.Store(document);
             session.Delete(document);
             session.SaveChanges();
         }
