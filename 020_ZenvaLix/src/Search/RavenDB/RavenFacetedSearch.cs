@@ -30,13 +30,9 @@ namespace ZenvaLix.Search.RavenDB
             // results and facets follow that language.
             var indexName = string.Format(CultureInfo.InvariantCulture, Constants.ByFacetsRecurseIndexName, _localizationContext.CurrentCultureCode);
 
-            IRavenQueryable<T> ravenQueryable;
-            // The session is disposed before the queryable is returned; the queryable is only
-            // built here and handed on unexecuted.
-            using (var session = _ravenSessionProvider.GetStore().OpenSession())
-            {
-                ravenQueryable = session.Query<T>(indexName);
-            }
+            // The session stays open with the queryable; the queryable is only built here and
+            // handed on unexecuted.
+            IRavenQueryable<T> ravenQueryable = _ravenSessionProvider.GetStore().OpenSession().Query<T>(indexName);
 
             return new FacetedQueryable<T>(this, _facetProvider, ravenQueryable);
         }
