@@ -56,9 +56,11 @@ namespace ZenvaLix.Transactions.Payments
 
         protected virtual void AddHiddenField(StringBuilder page, string name, string value)
         {
-            var htmlHidden = string.Format("<input type=\"hidden\" name=\"{0}\" value=\"{1}\" />", name, value);
+            var encodedName = System.Web.HttpUtility.HtmlEncode(name);
+            var encodedValue = System.Web.HttpUtility.HtmlEncode(value);
+            var htmlHidden = string.Format("<input type=\"hidden\" name=\"{0}\" value=\"{1}\" />", encodedName, encodedValue);
             if (Debug)
-                htmlHidden = string.Format("<tr><td>{0}</td><td>{1}</td></tr>", name, value + htmlHidden);
+                htmlHidden = string.Format("<tr><td>{0}</td><td>{1}</td></tr>", encodedName, encodedValue + htmlHidden);
 
             page.Append(htmlHidden);
         }
