@@ -94,6 +94,27 @@ namespace ZenvaLix.Tests
         }
 
         [Fact]
+        public void The_request_s_catalog_is_the_store_s_own_of_that_name_and_a_line_added_naming_another_catalog_takes_its_price_group()
+        {
+            var shop = NewShop("Named");
+            var outletPrices = new PriceGroup { Name = "Named outlet EUR", Currency = shop.Currency, VATRate = 0.25m };
+            outletPrices.Save();
+            var outlet = new ProductCatalog { Name = "Named outlet", PriceGroup = outletPrices, ProductCatalogGroup = shop.Store };
+            outlet.Save();
+            shop.Product.ProductPrices.Add(new ProductPrice { Product = shop.Product, Price = new Price { Amount = 60m, PriceGroup = outletPrices } });
+            shop.Product.Save();
+            new ProductCatalog { Name = shop.Catalog.Name, PriceGroup = outletPrices, ProductCatalogGroup = shop.Store, Deleted = true }.Save();
+            var elsewhere = Shop.Create("Named elsewhere");
+            elsewhere.Catalog.Name = shop.Catalog.Name;
+            elsewhere.Catalog.Save();
+
+            var library = Library(shop);
+            Assert.Equal(shop.Catalog.ProductCatalogId, SiteContext.Current.CatalogContext.CurrentCatalog.ProductCatalogId);
+            Assert.Equal(80m, library.AddToBasket(shop.Catalog.Name, 1, shop.Product.Sku).Price);
+            Assert.Equal(60m, library.AddToBasket(outlet.Name, 1, shop.Product.Sku, addToExistingLine: false).Price);
+        }
+
+        [Fact]
         public void An_unknown_sku_a_variant_outside_a_family_and_a_product_without_a_price_are_not_added()
         {
             var shop = NewShop("Refused");

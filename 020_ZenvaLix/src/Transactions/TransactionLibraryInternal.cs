@@ -279,9 +279,14 @@ namespace ZenvaLix.Transactions
 
             var product = getProductResponse.Product;
 
+            // The named catalog is looked up in the current store; the current catalog itself, or a
+            // name not found there, keeps the current price group (which may be a chosen allowed one).
+            var catalogContext = SiteContext.Current.CatalogContext;
+            var catalog = ProductCatalog.FirstOrDefault(x => x.Name == catalogName && x.ProductCatalogGroup == catalogContext.CurrentCatalogGroup && !x.Deleted);
+
             var pipelineRequest = new AddToBasketRequest(true)
             {
-                PriceGroup = SiteContext.Current.CatalogContext.CurrentPriceGroup,
+                PriceGroup = catalog == null || catalog.PriceGroup == null || catalog == catalogContext.CurrentCatalog ? catalogContext.CurrentPriceGroup : catalog.PriceGroup,
                 Product = product,
                 PurchaseOrder = GetBasket(create: true).PurchaseOrder,
                 Quantity = quantity,
