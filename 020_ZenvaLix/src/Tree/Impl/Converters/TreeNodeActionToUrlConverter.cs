@@ -26,9 +26,9 @@ namespace ZenvaLix.Tree.Impl.Converters
 
                 // The trailing slash from the loop is removed before escaping. "Settings/Orders/"
                 // becomes "/root?action=settings%2forders"; calling ToLower after escaping also
-                // lowercases the hex digits. An action of just "~/" leaves url empty, and
-                // Remove(-1) then throws.
-                url = string.Format("/root?action={0}", Uri.EscapeDataString(url.Remove(url.Length - 1)).ToLower());
+                // lowercases the hex digits. An action of just "~/" leaves url empty, which
+                // gives "/root?action=".
+                url = string.Format("/root?action={0}", Uri.EscapeDataString(url.TrimEnd('/')).ToLower());
 
                 return true;
             }
