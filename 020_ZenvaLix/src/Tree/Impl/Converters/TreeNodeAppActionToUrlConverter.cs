@@ -22,9 +22,9 @@ namespace ZenvaLix.Tree.Impl.Converters
                 }
 
                 // For example, "/apps/Shop/Edit" gives "zenvalix/apps?action=shop%2fedit". The
-                // result has no leading slash, unlike the "/root" URL, and "/apps" alone leaves
-                // url empty so that Remove throws.
-                url = string.Format("zenvalix/apps?action={0}", Uri.EscapeDataString(url.Remove(url.Length - 1)).ToLower());
+                // result has no leading slash, unlike the "/root" URL, and "/apps" alone gives
+                // an empty action.
+                url = string.Format("zenvalix/apps?action={0}", Uri.EscapeDataString(url.TrimEnd('/')).ToLower());
 
                 return true;
             }
