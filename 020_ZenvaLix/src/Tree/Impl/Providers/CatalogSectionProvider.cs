@@ -21,12 +21,12 @@ namespace ZenvaLix.Tree.Impl.Providers {
 		protected readonly bool ConsiderProductsAsChildren;
 
 		/// <summary>
-		/// Static, so one culture is shared by every instance in the process; each constructor
-		/// overwrites it with the culture of the user who built that instance.
+		/// Per instance, so each provider keeps the culture of the user who built that
+		/// instance.
 		/// </summary>
-		static CultureInfo _userCulture;
+		CultureInfo _userCulture;
 		/// <summary>
-		/// Falls back to a lazy lookup only when the static field is still null.
+		/// Falls back to a lazy lookup only when the field is still null.
 		/// </summary>
 		protected CultureInfo UserCulture {
 			get {
