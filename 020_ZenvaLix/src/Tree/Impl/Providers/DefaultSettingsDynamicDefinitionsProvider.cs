@@ -129,15 +129,14 @@ namespace ZenvaLix.Tree.Impl.Providers
         }
 
         /// <summary>
-        /// Lists every definition of one type, including deleted ones, since this query has no
-        /// Deleted filter.
+        /// Lists every definition of one type, excluding deleted ones.
         /// </summary>
         private IList<ITreeNodeContent> BuildDynamicDefinitionsItems(int id)
         {
             var content = new List<ITreeNodeContent>();
 
             foreach (var node in
-                Definition.Find(x => x.DefinitionType.DefinitionTypeId == id).OrderBy(x => x.SortOrder).ToList())
+                Definition.Find(x => !x.Deleted && x.DefinitionType.DefinitionTypeId == id).OrderBy(x => x.SortOrder).ToList())
             {
                 // The node type is the definition type's name, so DefinitionTreeNodesListProvider
                 // can resolve these nodes again by that name.
