@@ -21,10 +21,9 @@ namespace ZenvaLix.Tree.Impl.Providers
 		readonly ISecurityService _securityService;
 
 		/// <summary>
-		/// Static and shared across instances as in the catalog provider; the last constructed
-		/// instance decides the culture.
+		/// Held per instance; each instance keeps the culture of the user it was constructed for.
 		/// </summary>
-		static System.Globalization.CultureInfo _userCulture;
+		System.Globalization.CultureInfo _userCulture;
 
 		System.Globalization.CultureInfo UserCulture
 		{
