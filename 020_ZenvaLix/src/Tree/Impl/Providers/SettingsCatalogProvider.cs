@@ -17,28 +17,18 @@ namespace ZenvaLix.Tree.Impl.Providers
     internal class SettingsCatalogProvider : WithLocalizedNames, ITreeContentProvider, ITreeChildProvider
     {
 	    private readonly IUserService _userService;
-	    /// <summary>
-	    /// The culture is static and therefore shared across instances and users; each construction
-	    /// overwrites it with the current user's culture.
-	    /// </summary>
-	    private static CultureInfo _userCulture;
 
 	    private CultureInfo UserCulture
 	    {
 		    get
 		    {
-			    if(_userCulture == null)
-			    {
-				    _userCulture = _userService.GetCurrentUserCulture();
-			    }
-			    return _userCulture;
+			    return _userService.GetCurrentUserCulture();
 		    }
 	    }
 
 	    public SettingsCatalogProvider(IUserService userService)
 	    {
 		    _userService = userService;
-		    _userCulture = _userService.GetCurrentUserCulture();
 	    }
 
 	    public bool Supports(string nodeType)
@@ -65,8 +55,7 @@ namespace ZenvaLix.Tree.Impl.Providers
 
         private IList<ITreeNodeContent> GetSettingsCatalogItems()
         {
-            // Node names use the culture resolved at this call, while option labels use the shared
-            // static culture, so the two can differ between users.
+            // Node names and option labels both use the culture of the current user, resolved per call.
             var cultureInfo = ObjectFactory.Instance.Resolve<IUserService>().GetCurrentUserCulture();
 
             return new List<ITreeNodeContent>
