@@ -132,7 +132,7 @@ namespace ZenvaLix.Entities{
         /// <param name="providerName">Name of the provider.</param>
         public CampaignItem(string connectionString, string providerName)
         {
-            _db = ZenvaLixDB.Instance;
+            _db = String.IsNullOrEmpty(connectionString) ? ZenvaLixDB.Instance : new ZenvaLixDB(connectionString, providerName);
             Init();
         }
 
@@ -398,7 +398,7 @@ namespace ZenvaLix.Entities{
 		/// <returns>Name column's Value</returns>
 		public override string ToString()
 		{
-		     return Name.ToString();
+		     return Name ?? String.Empty;
 		}
     	/// <summary>
 		/// Equalses the specified obj.
@@ -407,7 +407,7 @@ namespace ZenvaLix.Entities{
 		/// <returns></returns>
 		public override bool Equals(object obj)
 		{
-			if(obj.GetType() == typeof(CampaignItem))
+			if(obj != null && obj.GetType() == typeof(CampaignItem))
 		    {
 		        CampaignItem compare = (CampaignItem)obj;
 		        return Equals(compare.KeyValue(), this.KeyValue());
@@ -856,6 +856,7 @@ namespace ZenvaLix.Entities{
 			this.ModifiedBy = new ZenvaLix.Content.ContentService().GetCurrentUser().Name;
 			
             this.SetKeyValue(_repo.Add(this, provider));
+            this._isNew = false;
 		}
 
 		/// <summary>
