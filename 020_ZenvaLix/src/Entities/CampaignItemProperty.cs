@@ -84,7 +84,7 @@ namespace ZenvaLix.Entities{
         }
         public CampaignItemProperty(string connectionString, string providerName)
         {
-            _db=ZenvaLixDB.Instance;
+            _db=String.IsNullOrEmpty(connectionString) ? ZenvaLixDB.Instance : new ZenvaLixDB(connectionString, providerName);
             Init();
         }
         void Init() {
@@ -234,12 +234,12 @@ namespace ZenvaLix.Entities{
 		#region Props
 		public override string ToString()
         {
-            return this.Value.ToString();
+            return this.Value ?? String.Empty;
         }
 		
 		public override bool Equals(object obj)
         {
-            if(obj.GetType() == typeof(CampaignItemProperty))
+            if(obj != null && obj.GetType() == typeof(CampaignItemProperty))
             {
                 CampaignItemProperty compareTo = (CampaignItemProperty)obj;
                 return object.Equals(compareTo.KeyValue(), this.KeyValue());
@@ -359,6 +359,7 @@ namespace ZenvaLix.Entities{
         }
         public void Add(IDataProvider provider){
             this.SetKeyValue(_repo.Add(this,provider));
+            _isNew = false;
         }
         
         public void Save() {
