@@ -71,7 +71,7 @@ namespace ZenvaLix.Entities{
             return _dirtyColumns;
         }
         public CategoryProductRelation(string connectionString, string providerName) {
-            _db = ZenvaLixDB.Instance;
+            _db = String.IsNullOrEmpty(connectionString) ? ZenvaLixDB.Instance : new ZenvaLixDB(connectionString, providerName);
             Init();
 		}
         void Init() {
@@ -283,6 +283,7 @@ namespace ZenvaLix.Entities{
         }
         public void Add(IDataProvider provider) {
              SetKeyValue(_repo.Add(this, provider));
+             _isNew=false;
         }
         
         public void Save() {
