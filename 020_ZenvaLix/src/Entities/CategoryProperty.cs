@@ -75,7 +75,7 @@ namespace ZenvaLix.Entities {
         public CategoryProperty(string connectionString, string providerName) {
             // make sure we're reading from the right database,
             // otherwise it will be pulled from the static mappings
-            _db = ZenvaLixDB.Instance;
+            _db = String.IsNullOrEmpty(connectionString) ? ZenvaLixDB.Instance : new ZenvaLixDB(connectionString, providerName);
             Init();
         }
         
@@ -334,6 +334,7 @@ namespace ZenvaLix.Entities {
         }
         public void Add(IDataProvider provider) {
             SetKeyValue(_repo.Add(this, provider));
+            _isNew = false;
         }
 
 		public void Save() {
@@ -387,11 +388,11 @@ namespace ZenvaLix.Entities {
 		public void SetKeyValue(object value) { if(value != null && value != DBNull.Value) { var settable = value.ChangeTypeTo<int>(); this.GetType().GetProperty(this.KeyName()).SetValue(this, settable, null); } }
         
         public override string ToString() {
-            return this.Value.ToString();
+            return this.Value ?? String.Empty;
         }
         
         public override bool Equals(object obj) {
-            if(obj.GetType()==typeof(CategoryProperty)) {
+            if(obj != null && obj.GetType()==typeof(CategoryProperty)) {
                 CategoryProperty compare=(CategoryProperty)obj;
                 return compare.KeyValue().Equals(this.KeyValue());
 
