@@ -90,7 +90,7 @@ namespace ZenvaLix.Entities{
 		#region ctor
         public CategoryTarget(string connectionString, string providerName)
         {
-		    _db = ZenvaLixDB.Instance;
+		    _db = String.IsNullOrEmpty(connectionString) ? ZenvaLixDB.Instance : new ZenvaLixDB(connectionString, providerName);
             Init();
         }
 
@@ -265,13 +265,13 @@ namespace ZenvaLix.Entities{
 	    }
 	    
 	    public override string ToString() {
-			return this.Name.ToString();
+			return this.Name ?? String.Empty;
         }
         
          public override bool Equals(object obj) {
 	        // Two CategoryTarget objects are equal when their keys are equal, so two unsaved
 	        // objects with key 0 compare equal.
-	        if (obj.GetType() == typeof(CategoryTarget)){
+	        if (obj != null && obj.GetType() == typeof(CategoryTarget)){
 	            CategoryTarget c = (CategoryTarget)obj;
                 return object.Equals(c.KeyValue(), this.KeyValue());
 	        }else{
@@ -399,6 +399,7 @@ namespace ZenvaLix.Entities{
 		    // The value returned by the repository is taken as the new key; a null or DBNull
 		    // result leaves CategoryTargetId unchanged.
 		    SetKeyValue(_repo.Add(this,provider));    
+		    _isNew=false;
 	    }
 
 	    public void Save(){
