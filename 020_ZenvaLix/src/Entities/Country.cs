@@ -83,7 +83,7 @@ namespace ZenvaLix.Entities{
     }
 
     public Country(string connectionString, string providerName) {
-      _db=ZenvaLixDB.Instance;
+      _db=String.IsNullOrEmpty(connectionString) ? ZenvaLixDB.Instance : new ZenvaLixDB(connectionString, providerName);
       Init();
     }
 	
@@ -221,10 +221,10 @@ namespace ZenvaLix.Entities{
 		}
 
     public override string ToString() {
-         return this.Name.ToString();
+         return this.Name ?? String.Empty;
     }
 	public override bool Equals(object obj)  {
-	   if(obj.GetType()==typeof(Country)){
+	   if(obj != null && obj.GetType()==typeof(Country)){
 		   Country compare=(Country)obj;
 		   return object.Equals(compare.KeyValue(), this.KeyValue());
 	   } else {
@@ -398,6 +398,7 @@ namespace ZenvaLix.Entities{
 
     public void Add(IDataProvider provider) {
        SetKeyValue(_repo.Add(this, provider));
+       _isNew=false;
     }
 
     
