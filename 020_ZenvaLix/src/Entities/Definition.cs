@@ -85,7 +85,7 @@ namespace ZenvaLix.Entities {
         ZenvaLixDB _db;
         
         public Definition(string connectionString, string providerName) {
-            _db=ZenvaLixDB.Instance;
+            _db=String.IsNullOrEmpty(connectionString) ? ZenvaLixDB.Instance : new ZenvaLixDB(connectionString, providerName);
             Init();
         }
         
@@ -361,6 +361,7 @@ namespace ZenvaLix.Entities {
         public void Add(IDataProvider provider) {
             var key=_repo.Add(this,provider);
             SetKeyValue(key);
+            _isNew=false;
         }
         public void Save() {
             Save(_db.DataProvider);
@@ -452,7 +453,7 @@ namespace ZenvaLix.Entities {
         #region Props
         public override string ToString()
         {
-            return this.Name.ToString();
+            return this.Name ?? String.Empty;
         }
 
         public override bool Equals(object obj)
