@@ -148,7 +148,7 @@ namespace ZenvaLix.Entities{
 		/// <param name="providerName">Name of the provider.</param>
         public Discount(string connectionString, string providerName)
 		{
-            _db = ZenvaLixDB.Instance;
+            _db = String.IsNullOrEmpty(connectionString) ? ZenvaLixDB.Instance : new ZenvaLixDB(connectionString, providerName);
             Init();
 		}
 		
@@ -373,7 +373,7 @@ namespace ZenvaLix.Entities{
 		/// </summary>
 		public override string ToString()
 		{
-            return CampaignName.ToString();
+            return CampaignName ?? String.Empty;
         }
 
         /// <summary>
@@ -702,6 +702,7 @@ namespace ZenvaLix.Entities{
             this.ModifiedOn=DateTime.Now;
             this.ModifiedBy = new ZenvaLix.Content.ContentService().GetCurrentUser().Name;
                SetKeyValue(_repo.Add(this,provider));
+            this._isNew = false;
         }
         
 		/// <summary>
