@@ -81,7 +81,7 @@ namespace ZenvaLix.Entities
         /// </summary>
         public EmailContent(string connectionString, string providerName)
         {
-            _db = ZenvaLixDB.Instance;
+            _db = String.IsNullOrEmpty(connectionString) ? ZenvaLixDB.Instance : new ZenvaLixDB(connectionString, providerName);
             Init();
         }
 
@@ -249,7 +249,7 @@ TestMode = _db.DataProvider.ConnectionString.Equals("test", StringComparison.Inv
         }
         public override bool Equals(object obj)
         {
-            if(obj.GetType()==typeof(EmailContent)) {
+            if(obj != null && obj.GetType()==typeof(EmailContent)) {
                 var compareTo=(EmailContent)obj;
                 return object.Equals(compareTo.KeyValue(), this.KeyValue());
             }
@@ -395,6 +395,7 @@ TestMode = _db.DataProvider.ConnectionString.Equals("test", StringComparison.Inv
         public void Add(IDataProvider provider){
             var newKey = _repo.Add(this, provider);
             this.SetKeyValue(newKey);
+            _isNew = false;
             
         }
        
