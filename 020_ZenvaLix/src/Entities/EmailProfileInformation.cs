@@ -86,7 +86,7 @@ namespace ZenvaLix.Entities {
 		List<IColumn> _dirtyColumns;
 
         public EmailProfileInformation(string connectionString, string providerName) {
-        	_db = ZenvaLixDB.Instance;
+        	_db = String.IsNullOrEmpty(connectionString) ? ZenvaLixDB.Instance : new ZenvaLixDB(connectionString, providerName);
 			Init();
         }
 
@@ -224,7 +224,7 @@ namespace ZenvaLix.Entities {
         #endregion
         public override string ToString()
         {
-			return FromName.ToString();
+			return FromName ?? String.Empty;
         }
         public override bool Equals(object obj) {
 			
@@ -407,6 +407,7 @@ namespace ZenvaLix.Entities {
 		}
 		public void Add(IDataProvider provider) {
             SetKeyValue(_repo.Add(this, provider));
+            _isNew = false;
 		}
 		public void Save()
 		{
