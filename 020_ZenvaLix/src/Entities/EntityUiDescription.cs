@@ -136,7 +136,7 @@ namespace ZenvaLix.Entities
 
         #region ' ctor '
         public EntityUiDescription(string connectionString, string providerName) {
-            _db = ZenvaLixDB.Instance;
+            _db = String.IsNullOrEmpty(connectionString) ? ZenvaLixDB.Instance : new ZenvaLixDB(connectionString, providerName);
         	Init();
 		}
         
@@ -262,11 +262,11 @@ namespace ZenvaLix.Entities
 		}
 
         public override string ToString() {
-            return this.DisplayName.ToString();
+            return this.DisplayName ?? String.Empty;
         }
 
 		public override bool Equals(object obj) {
-			if(obj.GetType() == typeof(EntityUiDescription)) {
+			if(obj != null && obj.GetType() == typeof(EntityUiDescription)) {
 				EntityUiDescription compare = (EntityUiDescription)obj;
 				return object.Equals(compare.KeyValue(), this.KeyValue());
 			}else{
@@ -389,6 +389,7 @@ namespace ZenvaLix.Entities
 
 		public void Add(IDataProvider provider) {
 			this.SetKeyValue(_repo.Add(this, provider));
+			_isNew = false;
 		}
 		
 		public void Save() {
