@@ -100,11 +100,11 @@ namespace ZenvaLix.Entities{
         }
         ZenvaLixDB _db;
         /// <summary>
-        /// Both arguments are ignored: the shared ZenvaLixDB instance is always used, so this
-        /// behaves exactly like the parameterless constructor.
+        /// A null or empty connection string uses the shared ZenvaLixDB instance, like the
+        /// parameterless constructor; otherwise both arguments are used.
         /// </summary>
         public OrderAmountTarget(string connectionString, string providerName){
-            _db = ZenvaLixDB.Instance;
+            _db = String.IsNullOrEmpty(connectionString) ? ZenvaLixDB.Instance : new ZenvaLixDB(connectionString, providerName);
             Init();
         }
         void Init() {    
@@ -343,10 +343,10 @@ namespace ZenvaLix.Entities{
         }
         /// <summary>
         /// Two records are equal when their keys match, so unsaved records with key 0 all compare
-        /// equal. A null argument throws here.
+        /// equal. A null argument is not equal.
         /// </summary>
         public override bool Equals(object obj) {
-            if (obj.GetType() == typeof(OrderAmountTarget)) {
+            if (obj != null && obj.GetType() == typeof(OrderAmountTarget)) {
                 var compareTo = (OrderAmountTarget)obj;
                 return Equals(compareTo.KeyValue(), this.KeyValue());
             }
@@ -438,6 +438,7 @@ namespace ZenvaLix.Entities{
             // The key returned by the repository is written back, so after Add the object carries
             // its stored id.
             this.SetKeyValue(_repo.Add(this, provider));
+            this._isNew = false;
         }
 
         /// <summary>
