@@ -33,7 +33,7 @@ namespace ZenvaLix.Entities{
         #region ctor
         public OrderStatus(string connectionString, string providerName)
         {
-            _db = ZenvaLixDB.Instance;
+            _db = String.IsNullOrEmpty(connectionString) ? ZenvaLixDB.Instance : new ZenvaLixDB(connectionString, providerName);
             
             Init();
         }
@@ -515,11 +515,11 @@ namespace ZenvaLix.Entities{
 
         public override string ToString()
         {
-            return this.Name.ToString();
+            return this.Name ?? String.Empty;
         }
         public override bool Equals(object obj) {
             
-            if(obj.GetType()==typeof(OrderStatus)){
+            if(obj != null && obj.GetType()==typeof(OrderStatus)){
                 OrderStatus compare=(OrderStatus)obj;
                 return compare.KeyValue().Equals(this.KeyValue());
             }
@@ -612,6 +612,7 @@ namespace ZenvaLix.Entities{
         public void Add(IDataProvider provider){
             var key=_repo.Add(this,provider);
             this.SetKeyValue(key);
+            this._isNew = false;
         }
 
         public void Save(){
