@@ -106,7 +106,7 @@ namespace ZenvaLix.Entities{
         }
 
         public Payment(string connectionString, string providerName){
-            _db=ZenvaLixDB.Instance;
+            _db=String.IsNullOrEmpty(connectionString) ? ZenvaLixDB.Instance : new ZenvaLixDB(connectionString, providerName);
             Init();
         }
 
@@ -533,6 +533,7 @@ namespace ZenvaLix.Entities{
 
         public void Add(IDataProvider provider){
             SetKeyValue(_repo.Add(this, provider));
+            _isNew=false;
         }
 
         public void Save()
@@ -638,7 +639,7 @@ namespace ZenvaLix.Entities{
 
         public override string ToString()
         {
-            return this.TransactionId.ToString();
+            return this.TransactionId ?? String.Empty;
         }
 
 
@@ -649,16 +650,12 @@ namespace ZenvaLix.Entities{
         /// true if the specified <see cref="T:System.Object"/> is equal to the current <see cref="T:System.Object"/>; otherwise, false.
         /// </returns>
         /// <param name="obj">The <see cref="T:System.Object"/> to compare with the current <see cref="T:System.Object"/>. </param>
-        /// <exception cref="T:System.NullReferenceException">
-        /// The <paramref name="obj"/> parameter is null.
-        /// </exception>
         public override bool Equals(object obj)
         {
-            var type = obj.GetType();
-            if (type == typeof(Payment))
+            if (obj != null && obj.GetType() == typeof(Payment))
             {
                 var compare = (Payment)obj;
-                return compare.KeyValue() == this.KeyValue();
+                return compare.KeyValue().Equals(this.KeyValue());
             }
 
             return base.Equals(obj);
