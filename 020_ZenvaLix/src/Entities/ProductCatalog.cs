@@ -98,7 +98,7 @@ namespace ZenvaLix.Entities {
         ZenvaLixDB _db;
         public ProductCatalog(string connectionString, string providerName)
         {
-            _db = ZenvaLixDB.Instance;
+            _db = String.IsNullOrEmpty(connectionString) ? ZenvaLixDB.Instance : new ZenvaLixDB(connectionString, providerName);
             Init();
         }
         void Init(){
@@ -430,11 +430,11 @@ namespace ZenvaLix.Entities {
         }
         public override string ToString()
         {
-            return Name.ToString();
+            return Name ?? String.Empty;
         }
         public override bool Equals(object obj)
         {
-            if(obj.GetType()==typeof(ProductCatalog))
+            if(obj != null && obj.GetType()==typeof(ProductCatalog))
             {
                 ProductCatalog compare=(ProductCatalog)obj;
                 return compare.KeyValue().Equals(this.KeyValue());
@@ -561,6 +561,7 @@ namespace ZenvaLix.Entities {
             ModifiedOn = DateTime.Now;
             ModifiedBy = new ZenvaLix.Content.ContentService().GetCurrentUser().Name;
             SetKeyValue(_repo.Add(this, provider));
+            _isNew = false;
         }
         
         public void Add(string username)
