@@ -90,7 +90,7 @@ namespace ZenvaLix.Entities{
         
 		public ProductCatalogAccess(string connectionString, string providerName)
 		{
-			_db=ZenvaLixDB.Instance;
+			_db=String.IsNullOrEmpty(connectionString) ? ZenvaLixDB.Instance : new ZenvaLixDB(connectionString, providerName);
 			Init();
 		}
 		void Init(){
@@ -248,7 +248,7 @@ namespace ZenvaLix.Entities{
         /// </summary>
 		public override bool Equals(object obj) 
 		{
-			if (obj.GetType() == typeof(ProductCatalogAccess)) 
+			if (obj != null && obj.GetType() == typeof(ProductCatalogAccess)) 
 			{
 				ProductCatalogAccess compareTo=(ProductCatalogAccess)obj;
 				if (object.Equals(compareTo.KeyValue(), this.KeyValue()))
@@ -400,6 +400,7 @@ namespace ZenvaLix.Entities{
         public void Add(IDataProvider provider)
 	    {
 		     this.SetKeyValue(_repo.Add(this,provider));   
+		     _isNew=false;
         }
         
         /// <summary>
