@@ -108,7 +108,7 @@ namespace ZenvaLix.Entities {
         /// </summary>
         public ProductCatalogGroup(string connectionString, string providerName) 
         {
-            _db = ZenvaLixDB.Instance;
+            _db = String.IsNullOrEmpty(connectionString) ? ZenvaLixDB.Instance : new ZenvaLixDB(connectionString, providerName);
             Init();
         }
 
@@ -281,12 +281,12 @@ namespace ZenvaLix.Entities {
         }
         public override string ToString()
         {
-            return this.Name.ToString();
+            return this.Name ?? String.Empty;
         }
 
         public override bool Equals(object obj)
         {
-            if(obj.GetType()==typeof(ProductCatalogGroup))
+            if(obj != null && obj.GetType()==typeof(ProductCatalogGroup))
             {
                 ProductCatalogGroup compare=(ProductCatalogGroup)obj;
                 return object.Equals(compare.KeyValue(), this.KeyValue());
@@ -669,6 +669,7 @@ namespace ZenvaLix.Entities {
         {
 
             SetKeyValue(_repo.Add(this, provider));
+            _isNew=false;
         }
 
         public void Save() 
