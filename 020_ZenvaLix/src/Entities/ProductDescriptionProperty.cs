@@ -85,7 +85,7 @@ namespace ZenvaLix.Entities {
         }
 
 		public ProductDescriptionProperty(string connectionString, string providerName){
-            _db = ZenvaLixDB.Instance;
+            _db = String.IsNullOrEmpty(connectionString) ? ZenvaLixDB.Instance : new ZenvaLixDB(connectionString, providerName);
             Init();
         }
 
@@ -219,11 +219,11 @@ namespace ZenvaLix.Entities {
         }
 
 		public override string ToString(){
-			return this.Value.ToString();
+			return this.Value ?? String.Empty;
 		}
 
 		public override bool Equals(object obj){
-			if(obj.GetType() == typeof(ProductDescriptionProperty)){
+			if(obj != null && obj.GetType() == typeof(ProductDescriptionProperty)){
 				ProductDescriptionProperty compare = (ProductDescriptionProperty)obj;
 				return compare.KeyValue().Equals(this.KeyValue());
 			}
@@ -345,6 +345,7 @@ namespace ZenvaLix.Entities {
 
 		public void Add(IDataProvider provider) {
             SetKeyValue(_repo.Add(this, provider));
+            _isNew = false;
         }
 
 		public void Save() {
