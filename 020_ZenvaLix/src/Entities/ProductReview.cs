@@ -111,7 +111,7 @@ namespace ZenvaLix.Entities
         }
         public ProductReview(string connectionString, string providerName) 
         {
-            _db = ZenvaLixDB.Instance;
+            _db = String.IsNullOrEmpty(connectionString) ? ZenvaLixDB.Instance : new ZenvaLixDB(connectionString, providerName);
             Init();
         }
 
@@ -273,12 +273,12 @@ namespace ZenvaLix.Entities
         }
         public override string ToString() 
         {
-            return ModifiedBy.ToString();
+            return ModifiedBy ?? String.Empty;
         }
         public override bool Equals(object obj) 
         {
  
-            if(obj.GetType()==typeof(ProductReview))
+            if(obj != null && obj.GetType()==typeof(ProductReview))
             {
                 ProductReview compare = (ProductReview)obj;
                 return object.Equals(compare.KeyValue(), this.KeyValue());
@@ -632,6 +632,7 @@ namespace ZenvaLix.Entities
             ModifiedOn = DateTime.Now;
             ModifiedBy = new ZenvaLix.Content.ContentService().GetCurrentUser().Name;
             SetKeyValue(_repo.Add(this, provider));
+            _isNew = false;
             
         }
         
