@@ -96,7 +96,7 @@ namespace ZenvaLix.Entities {
         #region Constructors
 
         public PurchaseOrder(string connectionString, string providerName) {
-            _db = ZenvaLixDB.Instance;
+            _db = String.IsNullOrEmpty(connectionString) ? ZenvaLixDB.Instance : new ZenvaLixDB(connectionString, providerName);
             Init();
         }
 
@@ -334,8 +334,8 @@ namespace ZenvaLix.Entities {
 
         public override string ToString()
         {
-            // A null OrderNumber makes ToString throw.
-            return OrderNumber.ToString();
+            // A null OrderNumber gives an empty string.
+            return OrderNumber ?? string.Empty;
         }
         /// <summary>
         /// Two different PurchaseOrder instances are equal when their OrderId matches, so all
@@ -842,6 +842,7 @@ namespace ZenvaLix.Entities {
 	    {
 		    // Writes the generated key back, so child rows created after Add can use OrderId.
 		    SetKeyValue(_repo.Add(this, provider));
+		    _isNew = false;
 	    }
 
 	    public void Save()
