@@ -232,11 +232,11 @@ namespace ZenvaLix.Entities {
 		}
 
 		/// <summary>
-		/// The connection string and provider arguments are not used; the shared database instance
-		/// is taken as in the parameterless constructor.
+		/// A null or empty connection string takes the shared database instance as in the
+		/// parameterless constructor; otherwise both arguments are used.
 		/// </summary>
 		public ShippingMethod(string connectionString, string providerName) {
-			_db = ZenvaLixDB.Instance;
+			_db = String.IsNullOrEmpty(connectionString) ? ZenvaLixDB.Instance : new ZenvaLixDB(connectionString, providerName);
 			Init();
 		}
 		void Init() {
@@ -552,6 +552,7 @@ namespace ZenvaLix.Entities {
         public void Add(IDataProvider provider) {
             // The key produced by the insert is copied back into ShippingMethodId.
             SetKeyValue(_repo.Add(this, provider));
+            _isNew = false;
         }
 
         public void Save() {
@@ -666,13 +667,13 @@ namespace ZenvaLix.Entities {
             }
         }
 		public override string ToString() {
-			return this.Name.ToString();
+			return this.Name ?? String.Empty;
 		}
 
 		public override bool Equals(object obj) {
             // Two shipping methods are equal when their ids match, so two unsaved ones with the
             // default id 0 compare equal.
-            if(obj.GetType() == typeof(ShippingMethod)) {
+            if(obj != null && obj.GetType() == typeof(ShippingMethod)) {
                 ShippingMethod compare = (ShippingMethod)obj;
                 return compare.KeyValue().Equals(this.KeyValue());
             }
