@@ -218,6 +218,7 @@ namespace ZenvaLix.Entities{
 
     public void Add(IDataProvider provider) {
        SetKeyValue(_repo.Add(this, provider));
+       _isNew=false;
     }
 
     public void Save() {
