@@ -207,6 +207,7 @@ namespace ZenvaLix.Entities{
 
     public void Add(IDataProvider provider) {
        SetKeyValue(_repo.Add(this, provider));
+       _isNew=false;
     }
 
     public void Save() {
