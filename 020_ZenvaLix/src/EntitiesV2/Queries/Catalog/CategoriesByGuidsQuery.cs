@@ -19,7 +19,10 @@ namespace ZenvaLix.EntitiesV2.Queries.Catalog
 
         public IEnumerable<Category> Execute(ISession session)
         {
-            // An empty guid list gives an invalid "in ()"; callers must pass at least one.
+            // An empty guid list would give an invalid "in ()", so it yields no categories.
+            if (_categoryGuids.Count == 0)
+                return Enumerable.Empty<Category>();
+
             return session.CreateQuery(
 				@"
 					select category from Category category 
