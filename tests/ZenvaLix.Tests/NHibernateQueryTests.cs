@@ -1,6 +1,10 @@
+using System;
+using System.Collections.Generic;
 using System.Linq;
 using ZenvaLix.Catalog.Models;
 using ZenvaLix.EntitiesV2;
+using ZenvaLix.EntitiesV2.Queries;
+using ZenvaLix.EntitiesV2.Queries.Catalog;
 using ZenvaLix.Infrastructure;
 using Xunit;
 
@@ -70,6 +74,21 @@ namespace ZenvaLix.Tests
                 .Execute(new ProductPropertiesQueryArgs { ProductGuid = shop.Product.Guid, CultureCode = "en-US", Limit = int.MaxValue });
 
             Assert.Equal(new[] { "Colour=Red" }, result.Items.Select(x => x.Name + "=" + x.Value));
+        }
+
+        private static List<T> Select<T>(ICannedQuery<T> query) where T : class => ObjectFactory.Instance.Resolve<IRepository<T>>().Select(query).ToList();
+
+        [Fact]
+        public void The_catalog_queries_by_lists_of_ids_find_nothing_for_an_empty_list()
+        {
+            new Request("/");
+            var shop = Shop.Create("Empty lists");
+
+            Assert.Empty(Select(new ProductsByGuidsQuery(new List<Guid>())));
+            Assert.Empty(Select(new ProductPricesQueryForProductsAndPriceGroups(new[] { shop.Product.Guid }, new List<Guid>())));
+            Assert.Empty(Select(new ProductSearchQuery { ProductCatalogGroups = new[] { shop.Store }, ProductCatalogs = new List<ProductCatalog>() }));
+            Assert.Empty(Select(new CategoriesByGuidsQuery(new List<Guid>())));
+            Assert.Empty(Select(new AllCategoriesForCatalogsQuery(new List<int>())));
         }
     }
 }

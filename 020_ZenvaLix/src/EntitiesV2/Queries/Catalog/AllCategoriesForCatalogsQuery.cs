@@ -32,7 +32,10 @@ namespace ZenvaLix.EntitiesV2.Queries.Catalog
 				WHERE category.Deleted=0 AND category.ProductCatalogId in (:catalogIds)
 				ORDER BY category.ParentCategoryId, category.SortOrder";
 
-            // The catalogIds list must not be empty, since "in ()" is rejected.
+            // An empty catalogIds list would give "in ()", which is rejected, so it yields no rows.
+            if (_catalogIds.Count == 0)
+                return new List<CategoryTreeView>();
+
             return session.CreateSQLQuery(categorySql).SetParameterList("catalogIds", _catalogIds).SetResultTransformer(Transformers.AliasToBean(typeof (CategoryTreeView))).List<CategoryTreeView>();
         }
     }
