@@ -17,10 +17,9 @@ namespace ZenvaLix.Tree.Impl.Providers
 		readonly IUserService _userService;
 		readonly ISecurityService _securityService;
 		/// <summary>
-		/// Static, so the culture read in a constructor is shared by every instance and is replaced
-		/// each time a new provider is constructed.
+		/// Held per instance; each instance keeps the culture of the user it was constructed for.
 		/// </summary>
-		static CultureInfo _userCulture;
+		CultureInfo _userCulture;
 
 		CultureInfo UserCulture
 		{
