@@ -21,11 +21,10 @@ namespace ZenvaLix.Tree.Impl.Providers
         private readonly ISecurityService _securityService;
 
         /// <summary>
-        /// The culture is static, so it is shared by every instance and every user; the constructor
-        /// overwrites it each time one is created, and the getter only fills it when it is still
-        /// null.
+        /// Held per instance: the constructor sets it to the culture of the user the instance was
+        /// built for, and the getter only fills it when it is still null.
         /// </summary>
-        private static CultureInfo _userCulture;
+        private CultureInfo _userCulture;
 
         private CultureInfo UserCulture
         {
