@@ -17,10 +17,9 @@ namespace ZenvaLix.Tree.Impl.Providers
         IUserService _userService;
 
         /// <summary>
-        /// The field is static, so the first culture resolved is shared by every instance and every
-        /// later user for the life of the process. It is never refreshed.
+        /// Held per instance, so each instance keeps the culture of the user it first resolved.
         /// </summary>
-        static CultureInfo _userCulture;
+        CultureInfo _userCulture;
         private CultureInfo UserCulture
         {
             get
