@@ -17,10 +17,9 @@ namespace ZenvaLix.Tree.Impl.Providers
         private readonly IUserService _userService;
         private readonly ISecurityService _securityService;
         /// <summary>
-        /// Static, so the culture read at the first or latest construction is shared by every
-        /// instance and every later request until another instance is built.
+        /// Held per instance, so each instance keeps the culture of the user it was built for.
         /// </summary>
-        private static CultureInfo _userCulture = null;
+        private CultureInfo _userCulture = null;
 
         protected CultureInfo UserCulture
         {
@@ -39,8 +38,7 @@ namespace ZenvaLix.Tree.Impl.Providers
         {
             _userService = userService;
             _securityService = securityService;
-            // Overwrites the shared culture on each construction, so the lazy check in UserCulture
-            // only matters if this call returned null.
+            // The lazy check in UserCulture only matters if this call returned null.
             _userCulture = _userService.GetCurrentUserCulture();
         }
         
@@ -86,8 +84,8 @@ namespace ZenvaLix.Tree.Impl.Providers
         
         private TreeNodeContent BuildStoreNode()
         {
-            // The node name uses the culture fetched now, while its option labels use the cached
-            // UserCulture, so the two can differ.
+            // The node name uses the culture fetched now and its option labels the instance's
+            // UserCulture, both the current user's.
             var userCulture = _userService.GetCurrentUserCulture();
 
             // The id -1 and the fixed Guid identify this single root node; it has no database row.
