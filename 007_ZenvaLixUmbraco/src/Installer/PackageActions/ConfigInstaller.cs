@@ -32,8 +32,7 @@ namespace ZenvaLix.Umbraco.Installer.PackageActions
 
         /// <summary>
         /// Recursive merge: elements missing from the target are copied in whole, while matching
-        /// ones are merged child by child. Only the first target element with that name is
-        /// descended into.
+        /// ones are merged child by child, into the target element that matched.
         /// </summary>
         public void Merge(XElement target, XElement source)
         {
@@ -47,7 +46,7 @@ namespace ZenvaLix.Umbraco.Installer.PackageActions
                 }
                 else
                 {
-                    Merge(target.Element(sourceChild.Name), sourceChild);
+                    Merge(target.Elements().First(e => comparer.Equals(e, sourceChild)), sourceChild);
                 }
             }
         }
