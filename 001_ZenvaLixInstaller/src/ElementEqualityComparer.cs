@@ -24,11 +24,10 @@ namespace ZenvaLix.Installer {
         }
 
         /// <summary>
-        /// Hashes the whole node, so elements this Equals matches can hash differently.
+        /// Hashes the name only, which elements this Equals matches share.
         /// </summary>
         public int GetHashCode(XElement obj) {
-            return new XNodeEqualityComparer()
-                .GetHashCode(obj);
+            return obj.Name.GetHashCode();
         }
     }
 }
