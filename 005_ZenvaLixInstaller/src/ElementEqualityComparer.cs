@@ -29,9 +29,8 @@ namespace ZenvaLix.Installer {
 
         public int GetHashCode(XElement obj)
         {
-            // The hash covers the whole node, so elements that Equals treats as equal can hash
-            // differently. This makes the comparer unsuited to hash-based lookups.
-            return new XNodeEqualityComparer().GetHashCode(obj);
+            // The hash covers the name only, which elements that Equals treats as equal share.
+            return obj.Name.GetHashCode();
         }
     }
 }
