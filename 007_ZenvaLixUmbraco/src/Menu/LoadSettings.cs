@@ -193,8 +193,7 @@ namespace ZenvaLix.Umbraco.Menu
 
             Javascript.Append(openProductRelationType.GetScript());
 
-            // RenderUsers and RenderGroups pass a quoted user name or group name as "id", not a
-            // number.
+            // RenderUsers and RenderGroups pass a quoted user name or group ExternalId as "id".
             JavaScriptMethod openUserSecurity = new JavaScriptMethod("openUserSecurity", new[] { "id" });
 
             openUserSecurity.AppendToBody(this.GetFrameUrlWithId("/settings/security/EditUserAccess.aspx"));
@@ -1186,8 +1185,8 @@ namespace ZenvaLix.Umbraco.Menu
         }
 
         /// <summary>
-        /// Each user group gets a leaf node. The group is identified by name, both in the click
-        /// action and on the edit page.
+        /// Each user group gets a leaf node, shown by name. The click action passes the group's
+        /// ExternalId, which the edit page looks the group up by.
         /// </summary>
         private void RenderGroups(umbraco.cms.presentation.Trees.XmlTree tree)
         {
@@ -1203,8 +1202,8 @@ namespace ZenvaLix.Umbraco.Menu
                 // Every group node gets the same id, GroupSecurityRoot_-1.
                 groupNode.NodeID = GetNodeIdentifier(SettingsNodeType.GroupSecurityRoot, -1);
                 groupNode.Text = group.Name;
-                // The group name is escaped and placed inside single quotes in the script.
-                groupNode.Action = string.Format("javascript:openUserGroupSecurity('{0}')", EscapeForScriptString(group.Name));
+                // The group's ExternalId is escaped and placed inside single quotes in the script.
+                groupNode.Action = string.Format("javascript:openUserGroupSecurity('{0}')", EscapeForScriptString(group.ExternalId));
                 groupNode.Icon = this.GetIconUrl("users4.png");
                 groupNode.OpenIcon = this.GetIconUrl("users4.png");
                 groupNode.NodeType = "menu_settings_groupSecurity_root";
