@@ -1,3 +1,4 @@
+using System.Web;
 using umbraco.cms.presentation.Trees;
 using ZenvaLix.Tree;
 using ZenvaLix.Umbraco7.Menu.OptionHandlers;
@@ -24,9 +25,10 @@ namespace ZenvaLix.Umbraco7.Menu.TreeNodeConverter.Impl
             // The base conversion runs first, so the action and node type below override it.
             node = base.Convert(tree, node, treeNodeContent);
 
-            // The name is placed inside single quotes without escaping, so a quote in the name
-            // ends the string early. For example, "bob" gives openUserSecurity('bob').
-            node.Action = string.Format("javascript:openUserSecurity('{0}')", treeNodeContent.Name);
+            // The name is placed inside single quotes, escaped as a script string, with percent
+            // signs escaped as well so they are not decoded in the script URL. For example, "bob"
+            // gives openUserSecurity('bob').
+            node.Action = string.Format("javascript:openUserSecurity('{0}')", HttpUtility.JavaScriptStringEncode(treeNodeContent.Name ?? string.Empty).Replace("%", "\\u0025"));
             node.NodeType = "menu_settings_userSecurity_root";
             return node;
         }
