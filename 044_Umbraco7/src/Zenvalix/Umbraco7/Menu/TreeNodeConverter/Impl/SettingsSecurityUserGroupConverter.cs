@@ -1,3 +1,4 @@
+using System.Web;
 using umbraco.cms.presentation.Trees;
 using ZenvaLix.Tree;
 using ZenvaLix.Umbraco7.Menu.OptionHandlers;
@@ -25,9 +26,9 @@ namespace ZenvaLix.Umbraco7.Menu.TreeNodeConverter.Impl
             // whatever it assigned.
             node = base.Convert(tree, node, treeNodeContent);
             node.NodeID = treeNodeContent.Name;
-            // The name is placed inside single quotes unescaped, so a name containing a quote ends
-            // the script string early.
-            node.Action = string.Format("javascript:openUserGroupSecurity('{0}')", treeNodeContent.Name);
+            // The name is placed inside single quotes, escaped as a script string, with percent
+            // signs escaped as well so they are not decoded in the script URL.
+            node.Action = string.Format("javascript:openUserGroupSecurity('{0}')", HttpUtility.JavaScriptStringEncode(treeNodeContent.Name ?? string.Empty).Replace("%", "\\u0025"));
             node.NodeType = "menu_settings_groupSecurity_root";
             return node;
         }
