@@ -1179,9 +1179,9 @@ namespace ZenvaLix.Umbraco7.Menu
                 // so user nodes are never expanded.
                 userNode.NodeID = GetNodeIdentifier(SettingsNodeType.UserSecurityRoot, user.UserId);
                 userNode.Text = user.UserName;
-                // The user name is quoted as a JavaScript string argument. A name containing a
-                // single quote would end the literal early.
-                userNode.Action = string.Format("javascript:openUserSecurity('{0}')", user.UserName);
+                // The user name is quoted as a JavaScript string argument, escaped as a script
+                // string, with percent signs escaped so they are not decoded in the script URL.
+                userNode.Action = string.Format("javascript:openUserSecurity('{0}')", HttpUtility.JavaScriptStringEncode(user.UserName ?? string.Empty).Replace("%", "\\u0025"));
                 userNode.Icon = this.GetIconUrl("user.png");
                 userNode.OpenIcon = this.GetIconUrl("user.png");
                 userNode.Menu = new System.Collections.Generic.List<IAction>();
