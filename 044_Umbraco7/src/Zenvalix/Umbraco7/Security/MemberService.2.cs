@@ -69,14 +69,19 @@ namespace ZenvaLix.Umbraco7.Security
         {
             var umbracoMember = umbraco.cms.businesslogic.member.Member.GetMemberFromEmail(email);
 
-            // No null check here, unlike GetCurrentMember, so an unknown email makes the
-            // conversion throw.
+            // Like GetCurrentMember, an unknown email returns null.
+            if (umbracoMember == null)
+                return null;
+
             return ConvertUmbracoMemberToZenvalixMember(umbracoMember);
         }
 
         public virtual Member GetMemberFromLoginName(string loginName)
         {
             var umbracoMember = umbraco.cms.businesslogic.member.Member.GetMemberFromLoginName(loginName);
+
+            if (umbracoMember == null)
+                return null;
 
             return ConvertUmbracoMemberToZenvalixMember(umbracoMember);
         }
