@@ -54,16 +54,21 @@ namespace ZenvaLix.Umbraco7.Security {
         }
 
         /// <summary>
-        /// No null check here, so a lookup that finds no member is passed straight to the
-        /// converter.
+        /// A lookup that finds no member returns null.
         /// </summary>
         public virtual Member GetMemberFromEmail(string email) {
             var umbracoMember = umbraco.cms.businesslogic.member.Member.GetMemberFromEmail(email);
+            if (umbracoMember == null) {
+                return null;
+            }
             return ConvertUmbracoMemberToZenvalixMember(umbracoMember);
         }
 
         public virtual Member GetMemberFromLoginName(string loginName) {
             var umbracoMember = umbraco.cms.businesslogic.member.Member.GetMemberFromLoginName(loginName);
+            if (umbracoMember == null) {
+                return null;
+            }
             return ConvertUmbracoMemberToZenvalixMember(umbracoMember);
         }
 
