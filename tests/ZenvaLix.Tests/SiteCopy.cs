@@ -19,6 +19,9 @@ namespace ZenvaLix.Tests
     {
         private readonly AppDomain _domain;
 
+        /// <summary>Mono's first domain made from a domain other than the default one may fail when another is made at the same moment.</summary>
+        private static readonly object _lock = new object();
+
         public SiteCopy(string name)
         {
             var bin = AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/');
@@ -28,14 +31,14 @@ namespace ZenvaLix.Tests
             Shell("rm -rf '{0}' && mkdir -p '{0}' && cp -r '{1}/config' '{1}/umbraco' '{0}' && cd '{0}' && ln -s '{1}' bin && ln -s config Config && ln -s umbraco Umbraco && ln -s zenvalix umbraco/Zenvalix", Root, bin);
             File.WriteAllText(Root + "web.config", File.ReadAllText(bin + "/site/web.config").Replace("Database=zenvalix;", "Database=" + Database + ";"));
             Execute("DROP DATABASE IF EXISTS " + Database + "; CREATE DATABASE " + Database);
-            _domain = AppDomain.CreateDomain(name, null, new AppDomainSetup { ApplicationBase = Root, PrivateBinPath = "bin", ConfigurationFile = Root + "web.config" });
+            lock (_lock) _domain = AppDomain.CreateDomain(name, null, new AppDomainSetup { ApplicationBase = Root, PrivateBinPath = "bin", ConfigurationFile = Root + "web.config" });
         }
 
         private SiteCopy(SiteCopy site)
         {
             Root = site.Root;
             Database = site.Database;
-            _domain = AppDomain.CreateDomain(site._domain.FriendlyName, null, site._domain.SetupInformation);
+            lock (_lock) _domain = AppDomain.CreateDomain(site._domain.FriendlyName, null, site._domain.SetupInformation);
         }
 
         /// <summary>The same site started again (in a new application domain).</summary>
