@@ -1546,7 +1546,7 @@ UPDATE zenvaLix_OrderStatus SET NextOrderStatusId = 6 WHERE OrderStatusId = 5;
 UPDATE zenvaLix_OrderStatus SET AllowOrderEdit = 1, AlwaysAvailable = 1 WHERE OrderStatusId = 1000000;
 UPDATE zenvaLix_OrderStatus SET AllowUpdate = 0, AlwaysAvailable = 1 WHERE OrderStatusId IN (7, 1000001);
 
--- The Settings, Security, Apps and Analytics screens' pages and tabs (issue 11); the apps pages' tabs come from the page
+-- The Settings, Security, Apps and Analytics screens' pages and tabs; the apps pages' tabs come from the page
 -- builder (Presentation.config), the data type value and definition screens build on the host's tab view and are named
 -- by their full class names.
 INSERT INTO zenvaLix_AdminPage (FullName, ActiveTab, Guid) VALUES
