@@ -1,8 +1,0 @@
-using System.Web.Http;
-
-namespace ZenvaLix.SystemHttp.Controllers.v2
-{
-    public partial class ProductController : ApiController
-    {
-    }
-}
