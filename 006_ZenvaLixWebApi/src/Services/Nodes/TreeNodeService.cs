@@ -25,8 +25,7 @@ namespace ZenvaLix.Web.Api.Services.Nodes
         public NodeItem Get(RootNode request)
         {
             var treeNodeContent = _TreeContentService.GetRoot();
-            var result = _Converter.Convert(treeNodeContent);
-            return result;
+            return _Converter.Convert(treeNodeContent);
         }
 
         public List<NodeItem> Get(Children request)
@@ -36,8 +35,7 @@ namespace ZenvaLix.Web.Api.Services.Nodes
             var children = _TreeContentService.GetChildren(request.NodeType, request.NodeId.ToString());
             // Each child is converted separately, and the list keeps the order returned by
             // GetChildren.
-            var nodes = children.Select(_Converter.Convert).ToList();
-            return nodes;
+            return children.Select(_Converter.Convert).ToList();
         }
     }
 }
