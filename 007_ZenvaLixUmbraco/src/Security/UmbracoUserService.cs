@@ -74,8 +74,7 @@ namespace ZenvaLix.Umbraco.Security
             }
             // Falls back to the process environment user name when there is no CMS user or the
             // membership provider is missing.
-            string userName = membershipUser == null ? Environment.UserName : membershipUser.UserName;
-            return userName;
+            return membershipUser == null ? Environment.UserName : membershipUser.UserName;
                 
         }
 
