@@ -41,8 +41,7 @@ namespace ZenvaLix.Search.ElasticSearch
                 // The document id comes from the serialized field named by IdFieldName, so each
                 // document must carry that field or the lookup throws.
                 request.IndexMany(successful, (bd, q) => bd.Id(q[_index.Definition.IdFieldName].ToString()).Index(writeAlias));
-                var result = _client.Bulk(request);
-                return result;
+                return _client.Bulk(request);
             }).Concat(partialExceptionsFromSerialization);
         }
 
