@@ -152,8 +152,7 @@ namespace ZenvaLix.Presentation.Web.Controls
 
                 case DataTypeDefinition.Mediapicker:
                     var mediaPicker = new umbraco.controls.ContentPicker { TreeAlias = "media", AppAlias = "media", ID = definitionField.Name, Text = value };
-                    var widePicker = new ContentPickerZenvaLix(mediaPicker);
-                    return widePicker;
+                    return new ContentPickerZenvaLix(mediaPicker);
 
                 case DataTypeDefinition.DateTime:
                     var dateTimeTextBox = new TextBox

@@ -55,8 +55,7 @@ namespace ZenvaLix.Presentation.Web.Controls
         {
             // Strips brackets and quotes from a JSON-like array, e.g. ["12","7"] gives 12 and 7;
             // empty entries are dropped. Throws when the form field is absent.
-            var splitValues = HttpContext.Current.Request.Form[_formName].Replace("[", "").Replace("]", "").Replace("\"", "").Split(",".ToCharArray(), System.StringSplitOptions.RemoveEmptyEntries);
-            return splitValues;
+            return HttpContext.Current.Request.Form[_formName].Replace("[", "").Replace("]", "").Replace("\"", "").Split(",".ToCharArray(), System.StringSplitOptions.RemoveEmptyEntries);
         }
 
         protected override void CreateChildControls()

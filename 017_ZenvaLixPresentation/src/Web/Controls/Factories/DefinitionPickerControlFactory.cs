@@ -76,8 +76,7 @@ namespace ZenvaLix.Presentation.Web.Controls.Factories
             // Falls back to the key itself, "definition_type_product", when no text exists.
             var resx = resourceText != null ? resourceText.ToString() : key;
 
-            var listItem = new ListItem(TextSanitizer.SanitizeOutput(resx), "ProductDefinition");
-            return listItem;
+            return new ListItem(TextSanitizer.SanitizeOutput(resx), "ProductDefinition");
         }
 
 
