@@ -359,8 +359,7 @@ namespace ZenvaLix.Entities
             if (obj != null && obj.GetType() == typeof(AmountOffUnitAward))
                 {
                     AmountOffUnitAward compare = (AmountOffUnitAward)obj;
-                    bool result = Equals(compare.KeyValue(), this.KeyValue());
-                    return result;
+                    return Equals(compare.KeyValue(), this.KeyValue());
                 }
             return base.Equals(obj);
         }

@@ -158,12 +158,10 @@ namespace ZenvaLix.Entities {
             return single;
         }
         public static bool Exists(Expression<Func<CategoryProperty, bool>> expression, string connectionString, string providerName) {
-            var results = All(connectionString, providerName).Any(expression);
-            return results;
+            return All(connectionString, providerName).Any(expression);
         } 
         public static bool Exists(Expression<Func<CategoryProperty, bool>> expression) {
-            var results = All().Any(expression);
-            return results;
+            return All().Any(expression);
         }  
 
         public static IList<CategoryProperty> Find(Expression<Func<CategoryProperty, bool>> expression) {

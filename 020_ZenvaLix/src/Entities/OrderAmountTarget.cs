@@ -243,13 +243,11 @@ namespace ZenvaLix.Entities{
         }
         public static IQueryable<OrderAmountTarget> All(string connectionString, string providerName) {
 			var repo = GetRepo(connectionString, providerName);            
-            var results = repo.GetAll();
-            return results;
+            return repo.GetAll();
 		}
         public static IQueryable<OrderAmountTarget> All() {
             var repo = GetRepo();
-            var results = repo.GetAll();
-            return results;
+            return repo.GetAll();
 		}
         public static PagedList<OrderAmountTarget> GetPaged(string sortBy, int pageIndex, int pageSize, string connectionString, string providerName) {
 			var repo = GetRepo(connectionString, providerName);            

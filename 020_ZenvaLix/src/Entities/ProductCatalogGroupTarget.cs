@@ -245,13 +245,11 @@ namespace ZenvaLix.Entities{
         }
         public static IQueryable<ProductCatalogGroupTarget> All(string connectionString, string providerName) {
 			var repo = GetRepo(connectionString, providerName);            
-            var results = repo.GetAll();
-            return results;
+            return repo.GetAll();
 		}
         public static IQueryable<ProductCatalogGroupTarget> All() {
             var repo = GetRepo();
-            var results = repo.GetAll();
-            return results;
+            return repo.GetAll();
 		}
         public static PagedList<ProductCatalogGroupTarget> GetPaged(string sortBy, int pageIndex, int pageSize, string connectionString, string providerName) {
 			var repo = GetRepo(connectionString, providerName);            

@@ -363,8 +363,7 @@ namespace ZenvaLix.Entities
             if (obj != null && obj.GetType() == typeof(ProductCatalogTarget))
                 {
                     ProductCatalogTarget compare = (ProductCatalogTarget)obj;
-                    bool result = Equals(compare.KeyValue(), this.KeyValue());
-                    return result;
+                    return Equals(compare.KeyValue(), this.KeyValue());
                 }
             return base.Equals(obj);
         }

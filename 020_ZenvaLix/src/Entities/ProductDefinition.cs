@@ -432,8 +432,7 @@ namespace ZenvaLix.Entities {
                     if (TestMode)
                         return _db.DataProvider.CreateCommand();
                     
-                    var result = this.ToUpdateQuery(_db.Provider).GetCommand().ToDbCommand();
-                    return result;
+                    return this.ToUpdateQuery(_db.Provider).GetCommand().ToDbCommand();
                 }
 
                 [Obsolete("Please use Save() instead.", true)]
@@ -441,8 +440,7 @@ namespace ZenvaLix.Entities {
                     if (TestMode)
                         return _db.DataProvider.CreateCommand();
                     
-                    var result = this.ToInsertQuery(_db.Provider).GetCommand().ToDbCommand();
-                    return result;
+                    return this.ToInsertQuery(_db.Provider).GetCommand().ToDbCommand();
                 }
 
                 [Obsolete("Please use Delete() instead.", true)]
@@ -450,8 +448,7 @@ namespace ZenvaLix.Entities {
                     if (TestMode)
                         return _db.DataProvider.CreateCommand();
                     
-                    var result = this.ToDeleteQuery(_db.Provider).GetCommand().ToDbCommand();
-                    return result;
+                    return this.ToDeleteQuery(_db.Provider).GetCommand().ToDbCommand();
                 }
 
                 [Obsolete("Please use Save() instead.", true)]

@@ -510,8 +510,7 @@ namespace ZenvaLix.Entities{
 
         public DbCommand GetInsertCommand(){            
             if(TestMode){
-                var cmd =  _db.DataProvider.CreateCommand();
-                return cmd;
+                return _db.DataProvider.CreateCommand();
             }
             return this.ToInsertQuery(_db.Provider).GetCommand().ToDbCommand();
         }

@@ -172,8 +172,7 @@ namespace ZenvaLix.Entities{
 		        return _testRepo;
 		    }
 
-			IRepository<ProductProperty> repo = new SubSonicRepository<ProductProperty>(db);
-			return repo;
+			return new SubSonicRepository<ProductProperty>(db);
         }
         internal static IRepository<ProductProperty> GetRepo()
         {

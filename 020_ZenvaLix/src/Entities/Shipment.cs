@@ -318,8 +318,7 @@ namespace ZenvaLix.Entities{
             var repo=PurchaseOrder.GetRepo();
             // The filter captures this instance, so the query reads the foreign key at the moment
             // it runs, not when the property was read.
-            var foreignItems = repo.GetAll().Where(items => items.OrderId==this._OrderId);
-            return foreignItems;
+            return repo.GetAll().Where(items => items.OrderId==this._OrderId);
         }
     }
     
@@ -333,8 +332,7 @@ namespace ZenvaLix.Entities{
             var repo=OrderAddress.GetRepo();
             // A null ShipmentAddressId gives a comparison with null, so the query matches no
             // address.
-            var foreignItems = repo.GetAll().Where(items => items.OrderAddressId==this._ShipmentAddressId);
-            return foreignItems;
+            return repo.GetAll().Where(items => items.OrderAddressId==this._ShipmentAddressId);
         }
     }
     
@@ -346,8 +344,7 @@ namespace ZenvaLix.Entities{
     public IQueryable<OrderLine> OrderLines {
         get {
             var repo=OrderLine.GetRepo();
-            var foreignItems = repo.GetAll().Where(items => items.OrderLineId==this._OrderLineId);
-            return foreignItems;
+            return repo.GetAll().Where(items => items.OrderLineId==this._OrderLineId);
         }
     }
     
@@ -359,8 +356,7 @@ namespace ZenvaLix.Entities{
     public IQueryable<ShippingMethod> ShippingMethods {
         get {
             var repo=ShippingMethod.GetRepo();
-            var foreignItems = repo.GetAll().Where(items => items.ShippingMethodId==this._ShippingMethodId);
-            return foreignItems;
+            return repo.GetAll().Where(items => items.ShippingMethodId==this._ShippingMethodId);
         }
     }
 	

@@ -108,8 +108,7 @@ namespace ZenvaLix.EntitiesV2{
 
         public static DefinitionField Get(object id){
             var repo = GetRepo();
-            var entity = repo.Get(id);
-                    return entity;
+            return repo.Get(id);
         }
 
         #endregion
@@ -118,8 +117,7 @@ namespace ZenvaLix.EntitiesV2{
 
         public static DefinitionField SingleOrDefault(Expression<Func<DefinitionField, bool>> expression){
             var repo = GetRepo();
-            var entity = repo.SingleOrDefault(expression);
-                    return entity;
+            return repo.SingleOrDefault(expression);
         }
 
         public static DefinitionField FirstOrDefault(Expression<Func<DefinitionField, bool>> expression){
@@ -148,8 +146,7 @@ namespace ZenvaLix.EntitiesV2{
             var repo = GetRepo();
 
             
-            var entity = repo.Select(expression).ToList();
-                    return entity;
+            return repo.Select(expression).ToList();
         }
 
         #endregion

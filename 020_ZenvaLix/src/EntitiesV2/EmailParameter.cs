@@ -96,8 +96,7 @@ namespace ZenvaLix.EntitiesV2{
 
         public static EmailParameter Get(object id){
             var repo = GetRepo();
-            var entity = repo.Get(id);
-                    return entity;
+            return repo.Get(id);
         }
 
         #endregion
@@ -106,8 +105,7 @@ namespace ZenvaLix.EntitiesV2{
 
         public static EmailParameter SingleOrDefault(Expression<Func<EmailParameter, bool>> expression){
             var repo = GetRepo();
-            var entity = repo.SingleOrDefault(expression);
-                    return entity;
+            return repo.SingleOrDefault(expression);
         }
 
         public static EmailParameter FirstOrDefault(Expression<Func<EmailParameter, bool>> expression){
@@ -115,8 +113,7 @@ namespace ZenvaLix.EntitiesV2{
             
             // Takes the first match rather than requiring exactly one, so duplicates do not throw
             // here.
-            var entity = repo.Select(expression).FirstOrDefault();
-                return entity;
+            return repo.Select(expression).FirstOrDefault();
         }
 
         public static bool Exists(Expression<Func<EmailParameter, bool>> expression){
@@ -132,8 +129,7 @@ namespace ZenvaLix.EntitiesV2{
             var repo = GetRepo();
 
             
-            var entity = repo.Select(expression).ToList();
-                    return entity;
+            return repo.Select(expression).ToList();
         }
 
         #endregion

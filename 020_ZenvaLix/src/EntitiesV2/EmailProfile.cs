@@ -103,8 +103,7 @@ namespace ZenvaLix.EntitiesV2{
 
         public static EmailProfile Get(object id){
             var repo = GetRepo();
-            var entity = repo.Get(id);
-                    return entity;
+            return repo.Get(id);
         }
 
         #endregion
@@ -113,8 +112,7 @@ namespace ZenvaLix.EntitiesV2{
 
         public static EmailProfile SingleOrDefault(Expression<Func<EmailProfile, bool>> expression){
             var repo = GetRepo();
-            var entity = repo.SingleOrDefault(expression);
-                    return entity;
+            return repo.SingleOrDefault(expression);
         }
 
         public static EmailProfile FirstOrDefault(Expression<Func<EmailProfile, bool>> expression){
@@ -139,8 +137,7 @@ namespace ZenvaLix.EntitiesV2{
             var repo = GetRepo();
 
             
-            var entity = repo.Select(expression).ToList();
-                    return entity;
+            return repo.Select(expression).ToList();
         }
 
         #endregion
@@ -181,20 +178,17 @@ namespace ZenvaLix.EntitiesV2{
         public virtual EmailProfileInformation GetProfileInformation(EmailType type) {
           // This queries the repository rather than the loaded EmailProfileInformations
           // collection, so for an unsaved profile (id 0) it finds nothing.
-          var information = EmailProfileInformation.Find(x => x.EmailProfile.EmailProfileId == EmailProfileId && x.EmailType == type).FirstOrDefault();
-          return information;
+          return EmailProfileInformation.Find(x => x.EmailProfile.EmailProfileId == EmailProfileId && x.EmailType == type).FirstOrDefault();
         }
 
         public virtual EmailContent GetContent(string emailTypeName, string cultureCode) {
           // Unlike the overload that takes an EmailType, this returns null when nothing matches,
           // and it throws when there is more than one match.
-          var content = EmailContents.SingleOrDefault(x => string.Compare(x.CultureCode, cultureCode, true) == 0 && x.EmailType.Name == emailTypeName);
-          return content;
+          return EmailContents.SingleOrDefault(x => string.Compare(x.CultureCode, cultureCode, true) == 0 && x.EmailType.Name == emailTypeName);
         }
 
         private EmailContent GetNewContent(string cultureCode, EmailType emailType) {
-          var emailContent = new EmailContent {CultureCode = cultureCode, EmailProfile = this, EmailType = emailType};
-          return emailContent;
+          return new EmailContent {CultureCode = cultureCode, EmailProfile = this, EmailType = emailType};
         }
 
         #region Navigation properties / Associations

@@ -120,8 +120,7 @@ namespace ZenvaLix.EntitiesV2
             IRepository<PriceGroupPrice> repo = GetRepo();
             // Unlike SingleOrDefault, several matches do not throw. No order is given, so which
             // match comes back is up to the store.
-            PriceGroupPrice result = repo.Select(expression).FirstOrDefault();
-            return result;
+            return repo.Select(expression).FirstOrDefault();
 		}
 
 

@@ -96,8 +96,7 @@ namespace ZenvaLix.EntitiesV2{
 
         public static ProductCatalogPriceGroupRelation Get(object id){
             var repo = GetRepo();
-            var entity = repo.Get(id);
-                    return entity;
+            return repo.Get(id);
         }
 
         #endregion
@@ -106,8 +105,7 @@ namespace ZenvaLix.EntitiesV2{
 
         public static ProductCatalogPriceGroupRelation SingleOrDefault(Expression<Func<ProductCatalogPriceGroupRelation, bool>> expression){
             var repo = GetRepo();
-            var entity = repo.SingleOrDefault(expression);
-                    return entity;
+            return repo.SingleOrDefault(expression);
         }
 
         public static ProductCatalogPriceGroupRelation FirstOrDefault(Expression<Func<ProductCatalogPriceGroupRelation, bool>> expression){
@@ -115,8 +113,7 @@ namespace ZenvaLix.EntitiesV2{
             
             // Unlike SingleOrDefault, this does not fail when several rows match; it returns
             // whichever one the query yields first.
-            var entity = repo.Select(expression).FirstOrDefault();
-                return entity;
+            return repo.Select(expression).FirstOrDefault();
         }
 
         public static bool Exists(Expression<Func<ProductCatalogPriceGroupRelation, bool>> expression){
@@ -134,8 +131,7 @@ namespace ZenvaLix.EntitiesV2{
             var repo = GetRepo();
 
             
-            var entity = repo.Select(expression).ToList();
-                    return entity;
+            return repo.Select(expression).ToList();
         }
 
         #endregion

@@ -32,8 +32,7 @@ namespace ZenvaLix.Xslt
 
         public Basket GetBasket(bool create)
         {
-            Basket basket = SiteContext.OrderContext.GetBasket(create);
-            return basket;
+            return SiteContext.OrderContext.GetBasket(create);
         }
 
         public bool IsLoggedIn

@@ -25,8 +25,7 @@ namespace ZenvaLix.Catalog.Impl
         public virtual ProductPriceCalculationResult GetPrices(ProductPriceCalculationArgs args)
         {
             var productPriceResult = ProductPriceQueryResult(args);
-            var productPriceCalculationResult = MapResult(productPriceResult);
-            return productPriceCalculationResult;
+            return MapResult(productPriceResult);
         }
 
         protected virtual ProductPriceQueryResult ProductPriceQueryResult(ProductPriceCalculationArgs args)

@@ -62,15 +62,13 @@ namespace ZenvaLix.Api.Web.Services
         public NodeItem Get(ImageRootNode request)
         {
             ITreeNodeContent root = _TreeImageService.GetRoot();
-            NodeItem rootNode = _TreeImageNodeConverter.Convert(root);
-            return rootNode;
+            return _TreeImageNodeConverter.Convert(root);
         }
 
         public NodeItem Get(ContentRootNode request)
         {
             ITreeNodeContent root = _TreeContentService.GetRoot();
-            NodeItem rootNode = _TreeContentNodeConverter.Convert(root);
-            return rootNode;
+            return _TreeContentNodeConverter.Convert(root);
         }
 
         public List<NodeItem> Get(ImageChildren request)

@@ -41,8 +41,7 @@ namespace ZenvaLix.Api.Web.Services.Tree
         public NodeItem Get(RootNode request)
         {
             ITreeNodeContent treeNode = _TreeContentService.GetRoot();
-            NodeItem result = _Converter.Convert(treeNode);
-            return result;
+            return _Converter.Convert(treeNode);
         }
 
         public List<NodeItem> Get(Children request)
@@ -50,8 +49,7 @@ namespace ZenvaLix.Api.Web.Services.Tree
             var childrenContent = _TreeContentService.GetChildren(request.NodeType, request.NodeId);
             // Each child is converted separately, so the result keeps the order and count returned
             // by the content service.
-            var result = childrenContent.Select(_Converter.Convert).ToList();
-            return result;
+            return childrenContent.Select(_Converter.Convert).ToList();
         }
 
     }
