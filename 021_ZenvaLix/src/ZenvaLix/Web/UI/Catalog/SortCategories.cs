@@ -30,8 +30,7 @@ namespace ZenvaLix.Web.UI.Catalog
 			{
 				if(Mode == "Category")
 				{
-					var categories = Category.All().Where(x => x.ParentCategory.CategoryId == Id && x.Deleted == false).ToList();
-					return categories;
+					return Category.All().Where(x => x.ParentCategory.CategoryId == Id && x.Deleted == false).ToList();
 				}
 				return ProductCatalog.Get(Id).GetRootCategories().Where(x => x.Deleted == false);
 			}

@@ -75,8 +75,7 @@ namespace ZenvaLix.Web.UI.Controls
             // Before data binding there is no child control, so the value is null.
             if (this.Controls.Count == 0) return null;
 			var factory = ObjectFactory.Instance.Resolve<IPropertyControlFactory>();
-            object value = factory.GetValue(this.Controls[0]);
-			return value;
+            return factory.GetValue(this.Controls[0]);
 		}
 
 		public string Text

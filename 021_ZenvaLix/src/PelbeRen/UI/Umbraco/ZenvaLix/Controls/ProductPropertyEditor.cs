@@ -75,8 +75,7 @@ namespace PelbeRen.UI.Umbraco.ZenvaLix.Controls
                 return null;
             }
             DataTypeControlFactory controlFactory = new DataTypeControlFactory(Page);
-            object controlValue = controlFactory.GetValueFromControl(Controls[0]);
-            return controlValue;
+            return controlFactory.GetValueFromControl(Controls[0]);
         }
 
         /// <summary>

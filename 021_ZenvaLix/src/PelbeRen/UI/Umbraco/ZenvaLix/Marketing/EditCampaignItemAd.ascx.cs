@@ -25,8 +25,7 @@ namespace PelbeRen.UI.Umbraco.ZenvaLix.Marketing
 
         public ICollection<IProperty> GetProperties() {
             // Keeps only properties shown in the editor and not multilingual.
-            var result = View.CampaignItem.GetProperties(null).Where(x => x.GetDefinitionField().RenderInEditor && !x.GetDefinitionField().Multilingual).ToList();
-            return result;
+            return View.CampaignItem.GetProperties(null).Where(x => x.GetDefinitionField().RenderInEditor && !x.GetDefinitionField().Multilingual).ToList();
         }
     }
 }

@@ -28,8 +28,7 @@ namespace PelbeRen.Umbraco.ZenvaLix.Settings.Email
 
         private bool ValidateProfileName()
         {
-            var result = !EmailProfile.Exists(e => e.Name.Equals(NameTextBox.Text));
-            return result;
+            return !EmailProfile.Exists(e => e.Name.Equals(NameTextBox.Text));
         }
 
         private void RedirectToCreatePage(EmailProfile emailProfile)

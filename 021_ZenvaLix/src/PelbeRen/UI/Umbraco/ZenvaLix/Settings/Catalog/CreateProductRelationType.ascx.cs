@@ -42,8 +42,7 @@ namespace PelbeRen.UI.Umbraco.ZenvaLix.Settings.Catalog
 
         private bool ValidateProductRelationTypeName()
         {
-            var result = !ProductRelationType.Exists(g => g.Name.Equals(NameTextBox.Text));
-            return result;
+            return !ProductRelationType.Exists(g => g.Name.Equals(NameTextBox.Text));
         }
 
         protected void NameValidator_ServerValidate(object source, ServerValidateEventArgs args)

@@ -203,8 +203,7 @@ namespace ZenvaLix.Web.UI.ZenvaLix.Marketing.Targets
                 }
             }
 
-            var result = string.Join(";", shippingMethodIds.Select(x => x.ToString(CultureInfo.InvariantCulture)).ToArray());
-            return result;
+            return string.Join(";", shippingMethodIds.Select(x => x.ToString(CultureInfo.InvariantCulture)).ToArray());
         }
     }
 }
