@@ -19,8 +19,7 @@ namespace ZenvaLix.NHibernate.Impl
         /// </summary>
         protected virtual string MutateForPriceGroupGuidsAndProductGuids(IList<Guid> productGuids, IList<Guid> priceGroupGuids, string queryToMutate)
         {
-            var mutatedString = string.Format(queryToMutate, string.Join(",", productGuids.Select(x => string.Format("'{0}'", x))), string.Join(",", priceGroupGuids.Select(x => string.Format("'{0}'", x))));
-            return mutatedString;
+            return string.Format(queryToMutate, string.Join(",", productGuids.Select(x => string.Format("'{0}'", x))), string.Join(",", priceGroupGuids.Select(x => string.Format("'{0}'", x))));
         }
 
         public override ProductPriceQueryResult Execute(ProductPriceQueryArgs args)
