@@ -108,8 +108,7 @@ namespace ZenvaLix.Sitecore.Raven
 
             using (var session = store.OpenSession())
             {
-                var itemToPopulate = session.Load<UcItem>(id);
-                return itemToPopulate;
+                return session.Load<UcItem>(id);
             }
         }
 

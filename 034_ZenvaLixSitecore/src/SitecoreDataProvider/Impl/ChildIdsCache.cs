@@ -44,8 +44,7 @@ namespace ZenvaLix.Sitecore.SitecoreDataProvider.Impl {
 
         private bool IsPublishingOrIndexingInProgress()
         {
-            var res = ObjectFactory.Instance.Resolve<IDetectFullCategoryScan>().FullCatalogScanInProgress;
-            return res;
+            return ObjectFactory.Instance.Resolve<IDetectFullCategoryScan>().FullCatalogScanInProgress;
         }
     }
 }
