@@ -60,8 +60,7 @@ namespace ZenvaLix.Sitecore.CommerceConnect.Pipelines.ZenvaLix.RunSitecoreCommer
             // The cart is mapped from the order as it stands now, so later order changes are not
             // reflected in these args.
             var result = new CartResult { Cart = _mapPurchaseOrderToCart.Map(subject.Response.PurchaseOrder) };
-            var args = new ServicePipelineArgs(request, result);
-            return args;
+            return new ServicePipelineArgs(request, result);
         }
     }
 }
