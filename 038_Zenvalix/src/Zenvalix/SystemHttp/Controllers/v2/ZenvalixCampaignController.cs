@@ -57,16 +57,14 @@ namespace ZenvaLix.SystemHttp.Controllers.v2
 	{
 		get
 		{
-			IQuery<CampaignItemBuiltInPropertiesQueryArgs, CampaignItemBuiltInPropertiesQueryResult> query = ObjectFactory.Instance.Resolve<global::ZenvaLix.IQuery<CampaignItemBuiltInPropertiesQueryArgs, CampaignItemBuiltInPropertiesQueryResult>>();
-			return query;
+			return ObjectFactory.Instance.Resolve<global::ZenvaLix.IQuery<CampaignItemBuiltInPropertiesQueryArgs, CampaignItemBuiltInPropertiesQueryResult>>();
 		}
 	}
 	public IQuery<CampaignItemsPropertiesQueryArgs, CampaignItemsPropertiesQueryResult> CampaignItemsPropertiesQuery
 	{
 		get
 		{
-			IQuery<CampaignItemsPropertiesQueryArgs, CampaignItemsPropertiesQueryResult> query = ObjectFactory.Instance.Resolve<global::ZenvaLix.IQuery<CampaignItemsPropertiesQueryArgs, CampaignItemsPropertiesQueryResult>>();
-			return query;
+			return ObjectFactory.Instance.Resolve<global::ZenvaLix.IQuery<CampaignItemsPropertiesQueryArgs, CampaignItemsPropertiesQueryResult>>();
 		}
 	}
 	public IRepository<Campaign> CampaignRepository

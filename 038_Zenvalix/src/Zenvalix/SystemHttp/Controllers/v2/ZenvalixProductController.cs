@@ -562,8 +562,7 @@ namespace ZenvaLix.SystemHttp.Controllers.v2
         {
             var validator = product.IsVariant ? this.VariantValidator : this.ProductValidator;
             var result = validator.Validate(product);
-            var errors = MapValidationErrors(cultureCode, result);
-            return errors;
+            return MapValidationErrors(cultureCode, result);
         }
 
         protected virtual Dictionary<string, List<string>> MapValidationErrors(string cultureCode, FluentValidation.Results.ValidationResult result)
