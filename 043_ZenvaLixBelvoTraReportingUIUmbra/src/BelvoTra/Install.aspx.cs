@@ -21,8 +21,7 @@ namespace ZenvaLix.BelvoTra.Reporting.UI.Umbraco.ZenvaLix.BelvoTra
         private static string GetBelvoTraDataLoadUrl()
         {
             var currentHostRoot = UrlHelper.GetCurrentHostRoot();
-            var url = currentHostRoot + "/umbraco/zenvalix/belvotra/senddatatobelvotra.ashx";
-            return url;
+            return currentHostRoot + "/umbraco/zenvalix/belvotra/senddatatobelvotra.ashx";
         }
 
         private string retrieveAccountKeyFromQueryString()

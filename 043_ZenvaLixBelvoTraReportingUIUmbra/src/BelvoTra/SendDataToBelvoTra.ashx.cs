@@ -46,8 +46,7 @@ namespace ZenvaLix.BelvoTra.Reporting.UI.Umbraco.ZenvaLix.BelvoTra
             var numberOfOrdersSent = _helper.SendOrdersNotAlreadySentToBelvoTra();
             var numberOfOrders = _helper.CountOrdersNotSentToBelvoTra();
             
-            var data = new {numberSent = numberOfOrdersSent, numberRemaining = numberOfOrders};
-            return data;
+            return new {numberSent = numberOfOrdersSent, numberRemaining = numberOfOrders};
         }
 
         private object SendCustomers()
@@ -55,8 +54,7 @@ namespace ZenvaLix.BelvoTra.Reporting.UI.Umbraco.ZenvaLix.BelvoTra
             var numberOfCustomersSent = _helper.SendCustomersNotYetSentToBelvoTra();
             var numberOfCustomers = _helper.CountCustomersNotSentToBelvoTra();
             
-            var data = new { numberSent = numberOfCustomersSent, numberRemaining = numberOfCustomers };
-            return data;
+            return new { numberSent = numberOfCustomersSent, numberRemaining = numberOfCustomers };
         }
 
         private object SendProducts()
@@ -64,8 +62,7 @@ namespace ZenvaLix.BelvoTra.Reporting.UI.Umbraco.ZenvaLix.BelvoTra
             var numberOfProductsSent = _helper.SendProductsNotYetSentToBelvoTra();
             var numberOfProducts = _helper.CountProductsNotSentToBelvoTra();
 
-            var data = new { numberSent = numberOfProductsSent, numberRemaining = numberOfProducts };
-            return data;
+            return new { numberSent = numberOfProductsSent, numberRemaining = numberOfProducts };
         }
 
         public bool IsReusable
