@@ -64,8 +64,7 @@ namespace Raven.Client.Internal
             if (string.IsNullOrWhiteSpace(text))
                 return null;
             var parser = new Parser(Tokenize(text));
-            var result = parser.ParseOr();
-            return result;
+            return parser.ParseOr();
         }
 
         class Token
