@@ -41,7 +41,7 @@ namespace ZenvaLix.Transactions.Payments.Common
                 throw new NotSupportedException(string.Format("ISO code '{0}' is not supported.", isoCode.ToUpper()));
             }
 
-            return (int) isoNumber;
+            return isoNumber;
         }
 
         public string ToIsoCode(int number)
