@@ -56,7 +56,7 @@ namespace ZenvaLix.Presentation.Web.Controls.Factories
         {
             // Only a non-empty string value is turned into a date; null, empty or non-string
             // values show an empty box.
-            if (((property.GetValue() is string) && ((string) (object) property.GetValue() != string.Empty)))
+            if (((property.GetValue() is string) && ((string) property.GetValue() != string.Empty)))
             {
                 // Gets the value as DateTime; a string that cannot be converted fails here, not in
                 // the check above.

@@ -41,7 +41,7 @@ namespace ZenvaLix.Presentation.Web.Controls.Factories
             // that cannot be converted fails in GetValue<decimal>.
             if((property.GetValue() is string))
             {
-                if((string)(object)property.GetValue() == string.Empty)
+                if((string)property.GetValue() == string.Empty)
                 {
                     return string.Empty;
                 }
@@ -54,7 +54,7 @@ namespace ZenvaLix.Presentation.Web.Controls.Factories
             {
                 // decimal.ToString uses the current culture, so 1234.5 shows as "1234.5" in en-US
                 // and "1234,5" in de-DE.
-                return ((decimal)(object)property.GetValue()).ToString();
+                return ((decimal)property.GetValue()).ToString();
             }
 
             return string.Empty;
