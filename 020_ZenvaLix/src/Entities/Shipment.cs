@@ -563,7 +563,7 @@ namespace ZenvaLix.Entities{
             this.CreatedOn = DateTime.Now;
             // The key the repository returns is written back so the instance can be updated or
             // deleted afterwards.
-            this.SetKeyValue((object)_repo.Add(this,provider));
+            this.SetKeyValue(_repo.Add(this,provider));
             _isNew = false;
         }
     
