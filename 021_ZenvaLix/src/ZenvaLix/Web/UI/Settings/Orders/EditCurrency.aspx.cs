@@ -136,7 +136,7 @@ namespace ZenvaLix.Web.UI.Settings.Orders
         public void AddValidators(System.Web.UI.Control tabView)
         {
             var customValidator = new CustomValidator();
-            customValidator.ErrorMessage = ((object)GetGlobalResourceObject("Admin", "isoCodeValidator_error")).ToString();
+            customValidator.ErrorMessage = GetGlobalResourceObject("Admin", "isoCodeValidator_error").ToString();
             customValidator.ServerValidate += Validator_ServerValidate;
             // With Display set to None, the message appears only through a validation summary and
             // not inline.

@@ -160,7 +160,7 @@ namespace ZenvaLix.Web.UI.Settings.Orders
         public void AddValidators(System.Web.UI.Control tabView)
         {
             var customValidator = new CustomValidator();
-            customValidator.ErrorMessage = ((object)GetGlobalResourceObject("Admin", "nameValidator_error")).ToString();
+            customValidator.ErrorMessage = GetGlobalResourceObject("Admin", "nameValidator_error").ToString();
             customValidator.ServerValidate += Validator_ServerValidate;
             customValidator.Display = ValidatorDisplay.None;
             tabView.Controls.Add(customValidator);
