@@ -132,7 +132,7 @@ namespace ZenvaLix.SystemHttp.Controllers.v2
 		        // custom properties.
 		        AddProperties(productData, productsPropertiesQueryResult.Items.Where(x => x.Guid == product.Guid).ToList());
 
-                productsData.Add((object)productData);
+                productsData.Add(productData);
 		    }
 
 		    // This skips the security and price lookups when the page is empty.
@@ -345,7 +345,7 @@ namespace ZenvaLix.SystemHttp.Controllers.v2
                     {
                         // Each price group becomes a top-level key named after the group. The
                         // value pairs the unit price with the price group Guid.
-                        dict[pricegroup.PriceGroupName] = (object)new {Value = pricegroup.UnitPrice, Guid = pricegroup.PriceGroupGuid};
+                        dict[pricegroup.PriceGroupName] = new {Value = pricegroup.UnitPrice, Guid = pricegroup.PriceGroupGuid};
                     }
                 }
             }
