@@ -29,7 +29,7 @@ namespace ZenvaLix.Transactions.Payments.Common
         {
             // Only this exact status id counts as pending authorization. Every other status
             // throws, and the message names the status found.
-            if (payment.PaymentStatus.PaymentStatusId != 10000001)
+            if (payment.PaymentStatus.PaymentStatusId != (int)PaymentStatusCode.PendingAuthorization)
             {
                 throw new InvalidOperationException(string.Format("Payment with id: {0} is not of state pending authorization. Status is: {1}", payment.PaymentId, payment.PaymentStatus.Name));
             }
