@@ -799,10 +799,10 @@ namespace ZenvaLix.Api
 		{
 			var amount = basket.OrderTotal.GetValueOrDefault( 0 ) - basket.PaymentTotal.GetValueOrDefault( 0 );
 
-			var settledAmount = basket.Payments.Where( x => x.PaymentStatus.PaymentStatusId == 1 ||
-											x.PaymentStatus.PaymentStatusId == 10000001 ||
-											x.PaymentStatus.PaymentStatusId == 10000002 ||
-											x.PaymentStatus.PaymentStatusId == 10000003 ).Sum( x => x.Amount );
+			var settledAmount = basket.Payments.Where( x => x.PaymentStatus.PaymentStatusId == (int)PaymentStatusCode.New ||
+											x.PaymentStatus.PaymentStatusId == (int)PaymentStatusCode.PendingAuthorization ||
+											x.PaymentStatus.PaymentStatusId == (int)PaymentStatusCode.Authorized ||
+											x.PaymentStatus.PaymentStatusId == (int)PaymentStatusCode.Acquired ).Sum( x => x.Amount );
 
 			if( settledAmount > 0 )
 				amount -= settledAmount;
