@@ -36,10 +36,10 @@ namespace ZenvaLix.EntitiesV2.Queries.Orders
                     .Where(x => _allowedStoreIds.Contains(x.ProductCatalogGroup.ProductCatalogGroupId) &&
                                     ((x.CompletedDate > _completedAfter && x.CompletedDate < _completedBefore && _orderStatuses.Contains(x.OrderStatus) &&
                                         !x.ProductCatalogGroup.Deleted) ||
-                                    (x.OrderStatus.OrderStatusId == 1 &&
+                                    (x.OrderStatus.OrderStatusId == (int)PurchaseOrder.StatusCode.Basket &&
                                      !x.ProductCatalogGroup.Deleted && _allowedStoreIds.Contains(
                                          x.ProductCatalogGroup.ProductCatalogGroupId))))
-                    .Where(x => x.OrderStatus.OrderStatusId != 1 || (x.CreatedDate > _completedAfter && x.CreatedDate < _completedBefore && _orderStatuses.Contains(x.OrderStatus)))
+                    .Where(x => x.OrderStatus.OrderStatusId != (int)PurchaseOrder.StatusCode.Basket || (x.CreatedDate > _completedAfter && x.CreatedDate < _completedBefore && _orderStatuses.Contains(x.OrderStatus)))
                     .GroupBy(x => x.ProductCatalogGroup).ToList()
                     .Select(x => new ProductCatalogGroupCount
                                      {

@@ -35,8 +35,8 @@ namespace ZenvaLix.EntitiesV2.Queries.Orders
             return
                 session
                 .Query<PurchaseOrder>()
-                .Where(x => (x.CompletedDate > _startDateTime && x.CompletedDate < _endDateTime && _orderStatuses.Contains(x.OrderStatus) && !x.ProductCatalogGroup.Deleted) || (x.OrderStatus.OrderStatusId == 1 && !x.ProductCatalogGroup.Deleted))
-                .Where(x => x.OrderStatus.OrderStatusId != 1 || (x.CreatedDate > _startDateTime && x.CreatedDate < _endDateTime && _orderStatuses.Contains(x.OrderStatus)))
+                .Where(x => (x.CompletedDate > _startDateTime && x.CompletedDate < _endDateTime && _orderStatuses.Contains(x.OrderStatus) && !x.ProductCatalogGroup.Deleted) || (x.OrderStatus.OrderStatusId == (int)PurchaseOrder.StatusCode.Basket && !x.ProductCatalogGroup.Deleted))
+                .Where(x => x.OrderStatus.OrderStatusId != (int)PurchaseOrder.StatusCode.Basket || (x.CreatedDate > _startDateTime && x.CreatedDate < _endDateTime && _orderStatuses.Contains(x.OrderStatus)))
                 .Select(x => new PurchaseOrderWidgetSummary
                                  {
                                      OrderId = x.OrderId,
