@@ -39,7 +39,7 @@ namespace ZenvaLix.BelvoTra.Reporting.UI.Umbraco.ZenvaLix.Reporting
                 .SelectMany(g => g.Categories)
                 .SelectMany(c => c.Products);
 
-            _orderStatuses = OrderStatus.Find(s => s.OrderStatusId != 1).ToList();
+            _orderStatuses = OrderStatus.Find(s => s.OrderStatusId != (int)PurchaseOrder.StatusCode.Basket).ToList();
 
             var count = Convert.ToInt32(txtCount.Text);
             for (var i = 0; i < count; i++)
