@@ -1,5 +1,5 @@
 #!/usr/bin/env python3
-"""Stands in for the BelvoTra reporting service that the reporting add-on (042, 043) talks to.
+"""Stands in for the BelvoTra reporting service that the reporting add-on (ZenvaLix.BelvoTra.Reporting, ZenvaLix.BelvoTra.Reporting.UI.Umbraco) talks to.
 
 A small working replacement on 127.0.0.1, reached through the add-on's settings (BelvoTra.Url, BelvoTra.ApiUrl):
 - GET/POST partner/landing/zenvalix: the sign-up page; posting it registers the shop (an account key and a retailer key)

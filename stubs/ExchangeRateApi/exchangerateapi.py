@@ -1,5 +1,5 @@
 #!/usr/bin/env python3
-# Stands in for the outside exchange-rate web API that 018's ExchangeRateAPICurrencyExchangeRateService
+# Stands in for the outside exchange-rate web API that ZenvaLix.ExchangeRateAPICurrencyConversion's ExchangeRateAPICurrencyExchangeRateService
 # asks: GET <url>?base=X&symbols=Y answers {"base":X,"rates":{"Y":rate}}, and a code it does not hold
 # gets 400 with {"error":...}. The rates come from rates.txt beside this file (each currency against
 # one base); the rate between any two of them is computed from those.

@@ -1,4 +1,4 @@
-// Stand-in for the Umbraco 4/6 host's businesslogic members that its integration (007) and installers (001, 007) call
+// Stand-in for the Umbraco 4/6 host's businesslogic members that its integration (ZenvaLix.Umbraco) and installers (ZenvaLix.Installer, ZenvaLix.Umbraco) call
 // (a CMS host, not rebuilt): the legacy start contract's base class (the host makes one of each subclass at start, see
 // UmbracoApplicationBase), the host's action registry (named only), and the making of a back-office section, which
 // the host keeps in config/applications.config.

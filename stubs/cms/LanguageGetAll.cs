@@ -1,5 +1,5 @@
 // Stand-in for Umbraco 7's umbraco.cms.businesslogic.language.Language (a CMS host, not rebuilt): every language of the
-// host, as the older back-office pages of the presentation layer (017) read them.
+// host, as the older back-office pages of the presentation layer (ZenvaLix.Presentation) read them.
 using System.Collections.Generic;
 
 namespace umbraco.cms.businesslogic.language

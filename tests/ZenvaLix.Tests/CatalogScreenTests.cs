@@ -26,7 +26,7 @@ using Xunit;
 namespace ZenvaLix.Tests
 {
     /// <summary>
-    /// The Catalog screens (021) on their code-behind, presenters and the site's wiring: what a screen saves is what its
+    /// The Catalog screens (ZenvaLix.Admin) on their code-behind, presenters and the site's wiring: what a screen saves is what its
     /// form's handlers raise (Saving, Save, Saved), with the values its tabs copy onto the entity; the create dialogs are
     /// clicked as posted, the tree's delete tasks called as the host calls them.
     /// </summary>

@@ -22,7 +22,7 @@ using Xunit;
 
 namespace ZenvaLix.Tests
 {
-    /// <summary>The Marketing screens (021) on their presenters, the site's wiring and the database, and the rules of their targets and awards.</summary>
+    /// <summary>The Marketing screens (ZenvaLix.Admin) on their presenters, the site's wiring and the database, and the rules of their targets and awards.</summary>
     [Collection("database")]
     public class MarketingScreenTests
     {

@@ -16,7 +16,7 @@ using Xunit;
 
 namespace ZenvaLix.Tests
 {
-    /// <summary>The Orders screens (021) on their presenters and code-behind, the site's wiring and the database.</summary>
+    /// <summary>The Orders screens (ZenvaLix.Admin) on their presenters and code-behind, the site's wiring and the database.</summary>
     [Collection("database")]
     public class OrderScreenTests
     {

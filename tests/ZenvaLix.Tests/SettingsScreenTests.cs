@@ -36,7 +36,7 @@ using static ZenvaLix.Tests.CatalogScreenTests;
 namespace ZenvaLix.Tests
 {
     /// <summary>
-    /// The Settings, Security, Apps, Analytics and shell screens (021, 013) on their code-behinds and presenters, the site's
+    /// The Settings, Security, Apps, Analytics and shell screens (ZenvaLix.Admin, ZenvaLix.Web.Shell) on their code-behinds and presenters, the site's
     /// wiring and the database, and the rules they rest on.
     /// </summary>
     [Collection("database")]

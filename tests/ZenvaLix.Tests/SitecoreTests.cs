@@ -27,7 +27,7 @@ using ZenvaLix.Sitecore.CommerceConnect.Models;
 namespace ZenvaLix.Tests
 {
     /// <summary>
-    /// The Sitecore integration (034, 035, 036) as the Sitecore host's stand-in calls it, configured by the site's
+    /// The Sitecore integration (ZenvaLix.Sitecore, ZenvaLix.Sitecore.CommerceConnect, ZenvaLix.Sitecore93) as the Sitecore host's stand-in calls it, configured by the site's
     /// App_Config/Sitecore.config, with the components of the site's Sitecore.config.
     /// </summary>
     [Collection("database")]

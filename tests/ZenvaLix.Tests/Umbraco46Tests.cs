@@ -170,7 +170,7 @@ namespace ZenvaLix.Tests
         [Fact]
         public void The_Umbraco_4_6_package_s_actions_merge_once_its_install_page_installs_the_database_and_uninstall_takes_out_what_they_added()
         {
-            var site = Site("install46", new[] { "007" }, "ZenvaLix.Umbraco", "ZenvaLix.Umbraco.Installer");
+            var site = Site("install46", new[] { "ZenvaLix.Umbraco" }, "ZenvaLix.Umbraco", "ZenvaLix.Umbraco.Installer");
             Assert.DoesNotContain("Error (", Run(site, InstallUmbraco46Package));
             Assert.Equal("1.0.0.0", site.Query("SELECT AssemblyVersion FROM zenvaLix_SystemVersion"));
             Assert.NotEqual("0", site.Query("SELECT COUNT(*) FROM zenvaLix_Permission"));
@@ -216,7 +216,7 @@ namespace ZenvaLix.Tests
         [Fact]
         public void The_Umbraco_4_package_s_actions_merge_once_giving_ZenvaLix_the_host_s_connection_string_and_uninstall_takes_out_what_they_added()
         {
-            var site = Site("install4", new[] { "007", "001" }, "ZenvaLix.Installer");
+            var site = Site("install4", new[] { "ZenvaLix.Umbraco", "ZenvaLix.Installer" }, "ZenvaLix.Installer");
             site.Query(File.ReadAllText(TestBin + "/schema.sql"));
             Assert.DoesNotContain("Error (", Run(site, InstallUmbraco4Package));
         }
@@ -274,7 +274,7 @@ namespace ZenvaLix.Tests
         [Fact]
         public void The_host_s_tree_request_renders_LoadzenvaLixTree_s_nodes_from_the_database_with_each_node_s_menu()
         {
-            var site = Site("tree46", new[] { "007" }, "ZenvaLix.Umbraco");
+            var site = Site("tree46", new[] { "ZenvaLix.Umbraco" }, "ZenvaLix.Umbraco");
             site.Query(File.ReadAllText(TestBin + "/schema.sql"));
             var trees = site.Root + "config/trees.config";
             // The tree as the package registers it (reinstallableAddApplicationTree) in place of the Umbraco 7 host's.
@@ -310,7 +310,7 @@ namespace ZenvaLix.Tests
         public void The_store_package_s_install_control_gives_each_page_of_the_store_its_template_or_the_default_one()
         {
             var site = Site("store46", new string[0], "zenvaLix_Store");
-            site["package"] = TestBin + "/umbraco46/037";
+            site["package"] = TestBin + "/umbraco46/zenvaLix_Store";
             Run(site, InstallTheStore);
         }
             private static XDocument Config(string xml) => XDocument.Parse("<configuration>" + xml + "</configuration>");

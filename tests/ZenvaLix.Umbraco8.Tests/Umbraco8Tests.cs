@@ -33,8 +33,8 @@ using ZenvaLix.Umbraco8;
 namespace ZenvaLix.Tests
 {
     /// <summary>
-    /// The Umbraco 8 integration (045) as the Umbraco 8 host's stand-in starts and calls it, and the System.Web
-    /// sanitizers (046), through the Umbraco 8 example site's Windsor configuration.
+    /// The Umbraco 8 integration (ZenvaLix.Umbraco8) as the Umbraco 8 host's stand-in starts and calls it, and the System.Web
+    /// sanitizers (ZenvaLix.SystemWeb), through the Umbraco 8 example site's Windsor configuration.
     /// </summary>
     [Collection("database")]
     public class Umbraco8Tests
@@ -124,7 +124,7 @@ namespace ZenvaLix.Tests
             Assert.True(members.IsMember("anna@shop.example"));
             Assert.Equal(Current.Services.MemberService.GetByEmail("anna@shop.example").Id.ToString(), members.GetMemberFromEmail("anna@shop.example").MemberId);
 
-            // The site's members' provider (045_Zenvalix/site/web.config), which Mono's System.Web reads only in a hosted site.
+            // The site's members' provider (ZenvaLix.Umbraco8/site/web.config), which Mono's System.Web reads only in a hosted site.
             var provider = new MembersMembershipProvider();
             provider.Initialize("UmbracoMembershipProvider", new NameValueCollection());
             var providers = new MembershipProviderCollection { provider };

@@ -1,1 +1,0 @@
-../../../../../020_ZenvaLix/sql/schema.sql

@@ -1,0 +1,1 @@
+../../../../../ZenvaLix/sql/schema.sql
