@@ -37,7 +37,7 @@ namespace PelbeRen.Umbraco.ZenvaLix.Settings.Catalog
             BuildAndRegisterCreatedScript("/umbraco/zenvalix/settings/catalog/editdatatype.aspx?id=" + dataType.DataTypeId);
         }
 
-        private bool ValidateDataTypeName()
+        private bool DataTypeNameIsTaken()
         {
             // True when a live type already uses this name; the compare is exact and
             // case-sensitive.
@@ -46,7 +46,7 @@ namespace PelbeRen.Umbraco.ZenvaLix.Settings.Catalog
 
         protected void NameValidator_ServerValidate(object source, System.Web.UI.WebControls.ServerValidateEventArgs args)
         {
-            args.IsValid = !ValidateDataTypeName();
+            args.IsValid = !DataTypeNameIsTaken();
         }
     }
 }

@@ -31,7 +31,7 @@ namespace PelbeRen.Umbraco.ZenvaLix.Settings.Definitions
               "/umbraco/zenvalix/settings/definitions/editdatatype.aspx?id=" + dataType.DataTypeId);
         }
 
-        private bool ValidateDataTypeName()
+        private bool DataTypeNameIsTaken()
         {
             // Returns true when the name is taken by a live data type, so the validator negates
             // it.
@@ -40,7 +40,7 @@ namespace PelbeRen.Umbraco.ZenvaLix.Settings.Definitions
 
         protected void NameValidator_ServerValidate(object source, ServerValidateEventArgs args)
         {
-            args.IsValid = !ValidateDataTypeName();
+            args.IsValid = !DataTypeNameIsTaken();
         }
     }
 }

@@ -61,14 +61,14 @@ namespace ZenvaLix.Web.UI.Settings.Definitions
         /// Returns true when a data type that is not deleted already has this name, which is the
         /// case where the name should be rejected.
         /// </summary>
-        private bool ValidateDataTypeName()
+        private bool DataTypeNameIsTaken()
         {
             return DataType.Exists(x => x.TypeName.Equals(NameTextBox.Text) && x.Deleted == false);
         }
 
         protected void NameValidator_ServerValidate(object source, ServerValidateEventArgs args)
         {
-            args.IsValid = !ValidateDataTypeName();
+            args.IsValid = !DataTypeNameIsTaken();
         }
 
         private void BindDefinitions()

@@ -18,7 +18,7 @@ namespace ZenvaLix.Web.UI.Settings.Orders
         /// </summary>
         protected void CreateButton_Clicked(object sender, EventArgs e)
         {
-            if (ValidateName())
+            if (NameIsTaken())
                 return;
 
             var orderNumberSeries = OrderNumberSerie.SingleOrDefault(on => on.OrderNumberName == NameTextBox.Text);
@@ -39,7 +39,7 @@ namespace ZenvaLix.Web.UI.Settings.Orders
             BuildAndRegisterCreatedScript("/settings/orders/editordernumberserie.aspx?id=" + orderNumberSeries.OrderNumberId);
         }
 
-        private bool ValidateName()
+        private bool NameIsTaken()
         {
             // Unlike the other screens this check does not exclude deleted series.
             return OrderNumberSerie.Exists(s => s.OrderNumberName.Equals(NameTextBox.Text));
@@ -47,7 +47,7 @@ namespace ZenvaLix.Web.UI.Settings.Orders
 
         protected void NameValidator_ServerValidate(object source, ServerValidateEventArgs args)
         {
-            args.IsValid = !ValidateName();
+            args.IsValid = !NameIsTaken();
         }
     }
 }

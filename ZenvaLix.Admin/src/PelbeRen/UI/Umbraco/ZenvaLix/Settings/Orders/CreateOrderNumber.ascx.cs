@@ -16,9 +16,8 @@ namespace PelbeRen.UI.Umbraco.ZenvaLix.Settings.Orders
 
 		protected void CreateButton_Clicked(object sender, EventArgs e)
 		{
-			// ValidateName is true when the name is already taken, so a series is only written for
-			// an unused name.
-			if (!ValidateName())
+			// A series is only written for an unused name.
+			if (!NameIsTaken())
 			{
 				var orderNumberSerie = OrderNumberSerie.SingleOrDefault(on => on.OrderNumberName == NameTextBox.Text);
 				// A new series starts at 1 and counts up by 1, with no prefix or postfix.
@@ -40,14 +39,14 @@ namespace PelbeRen.UI.Umbraco.ZenvaLix.Settings.Orders
 		}
 
 		// The user is trying to create a new order number serie, that already exist.
-		private bool ValidateName()
+		private bool NameIsTaken()
 		{
 			return OrderNumberSerie.Exists(s => s.OrderNumberName.Equals(NameTextBox.Text));
 		}
 
 		protected void NameValidator_ServerValidate(object source, ServerValidateEventArgs args)
 		{
-			args.IsValid = !ValidateName();
+			args.IsValid = !NameIsTaken();
 		}
 	}
 }
