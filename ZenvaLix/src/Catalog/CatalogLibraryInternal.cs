@@ -721,17 +721,16 @@ namespace ZenvaLix.Catalog
         /// <exception cref="ArgumentException">An exception will be thrown if the product review comment cannot be loaded.</exception>
         public virtual void ReportProductReviewCommentAsAbuse(int productReviewCommentId)
         {
-            ProductReviewComment productReview = ProductReviewComment.SingleOrDefault(x => x.ProductReviewCommentId == productReviewCommentId);
+            ProductReviewComment productReviewComment = ProductReviewComment.SingleOrDefault(x => x.ProductReviewCommentId == productReviewCommentId);
 
-            if (productReview == null)
+            if (productReviewComment == null)
             {
                 throw new ArgumentException(string.Format(ErrorMessages.ProductReviewCommentDoesNotExist, productReviewCommentId));
             }
 
-            // The variable holds a review comment, despite its name. It is saved straight after it
-            // is flagged.
-            productReview.ReportAsAbuse();
-            productReview.Save();
+            // The comment is saved straight after it is flagged.
+            productReviewComment.ReportAsAbuse();
+            productReviewComment.Save();
         }
 
         /// <summary>
