@@ -296,10 +296,10 @@ namespace ZenvaLix.Headless.Infrastructure.Services
             var campaignHasStarted =
                 DateTime.Compare(campaign.StartsOn, _systemClock.UtcNow.UtcDateTime) < 0;
 
-            var campaignHasNotEnded =
+            var campaignHasEnded =
                 DateTime.Compare(campaign.EndsOn, _systemClock.UtcNow.UtcDateTime) < 0;
 
-            return campaignHasStarted && !campaignHasNotEnded;
+            return campaignHasStarted && !campaignHasEnded;
         }
     }
 }
