@@ -11,11 +11,11 @@ namespace ZenvaLix.Tree.Impl.Providers
     /// </summary>
     public class CategoriesTreeNodesListProvider : ITreeNodesListProvider
     {
-        private readonly IRepository<CategoryTreeView> _categoryTreeViewTrepositRepository;
+        private readonly IRepository<CategoryTreeView> _categoryTreeViewRepository;
 
-        public CategoriesTreeNodesListProvider(IRepository<CategoryTreeView> categoryTreeViewTrepositRepository)
+        public CategoriesTreeNodesListProvider(IRepository<CategoryTreeView> categoryTreeViewRepository)
         {
-            _categoryTreeViewTrepositRepository = categoryTreeViewTrepositRepository;
+            _categoryTreeViewRepository = categoryTreeViewRepository;
         }
 
         public bool Supports(string nodeType)
@@ -29,7 +29,7 @@ namespace ZenvaLix.Tree.Impl.Providers
             var query = new CategoryTreeViewByCategoryIdsQuery(nodeIds.Select(x => Convert.ToInt32(x))
                                                                                  .ToList());
 
-            return _categoryTreeViewTrepositRepository.Select(query)
+            return _categoryTreeViewRepository.Select(query)
                                                        .Select(ConvertToNodeContent)
                                                        .ToList();
         }

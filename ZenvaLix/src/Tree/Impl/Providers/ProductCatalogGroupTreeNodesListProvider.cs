@@ -11,11 +11,11 @@ namespace ZenvaLix.Tree.Impl.Providers
     /// </summary>
     public class ProductCatalogGroupTreeNodesListProvider : ITreeNodesListProvider
     {
-        private readonly IRepository<ProductCatalogGroupView> _categoryTreeViewTrepositRepository;
+        private readonly IRepository<ProductCatalogGroupView> _productCatalogGroupViewRepository;
 
-        public ProductCatalogGroupTreeNodesListProvider(IRepository<ProductCatalogGroupView> categoryTreeViewTrepositRepository)
+        public ProductCatalogGroupTreeNodesListProvider(IRepository<ProductCatalogGroupView> productCatalogGroupViewRepository)
         {
-            _categoryTreeViewTrepositRepository = categoryTreeViewTrepositRepository;
+            _productCatalogGroupViewRepository = productCatalogGroupViewRepository;
         }
 
         public bool Supports(string nodeType)
@@ -30,16 +30,16 @@ namespace ZenvaLix.Tree.Impl.Providers
             var query = new ProductCatalogGroupTargetCatalogGroupsQuery(nodeIds.Select(x => Convert.ToInt32(x))
                                                                                  .ToList());
 
-            return _categoryTreeViewTrepositRepository.Select(query)
+            return _productCatalogGroupViewRepository.Select(query)
                                                        .Select(ConvertToNodeContent)
                                                        .ToList();
         }
 
-        private ITreeNodeContent ConvertToNodeContent(ProductCatalogGroupView productProductCatalogGroupView)
+        private ITreeNodeContent ConvertToNodeContent(ProductCatalogGroupView productCatalogGroupView)
         {
-            return new TreeNodeContent("productCatalogGroup", productProductCatalogGroupView.ProductCatalogGroupId)
+            return new TreeNodeContent("productCatalogGroup", productCatalogGroupView.ProductCatalogGroupId)
             {
-                Name = productProductCatalogGroupView.Name,
+                Name = productCatalogGroupView.Name,
                 Icon = "cart.png"
             };
         }
