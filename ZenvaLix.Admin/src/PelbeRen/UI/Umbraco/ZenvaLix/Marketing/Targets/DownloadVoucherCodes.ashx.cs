@@ -32,8 +32,8 @@ namespace PelbeRen.UI.Umbraco.ZenvaLix.Marketing.Targets
 
             filename = filename.Replace(" ", "-");
 
-            Repository<string> repri = new Repository<string>(new SessionProvider());
-            var queryable = repri.Select(new global::ZenvaLix.EntitiesV2.Queries.Marketing.AllVoucherCodesForVoucherTargetQuery(targetId));
+            Repository<string> voucherCodeRepository = new Repository<string>(new SessionProvider());
+            var queryable = voucherCodeRepository.Select(new global::ZenvaLix.EntitiesV2.Queries.Marketing.AllVoucherCodesForVoucherTargetQuery(targetId));
             var voucherCodes = queryable.ToList();
 
             var sb = new StringBuilder();
