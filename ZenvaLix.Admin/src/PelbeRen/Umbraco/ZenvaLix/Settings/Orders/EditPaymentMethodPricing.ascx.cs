@@ -112,8 +112,8 @@ namespace PelbeRen.Umbraco.ZenvaLix.Settings.Orders
             {
                 // SingleOrDefault throws if two stored fees share a currency, so at most one fee
                 // per currency is expected.
-                PaymentMethodFee priceGroup = this.PaymentMethodFees.SingleOrDefault(p => p.Currency == currency);
-                if(priceGroup == null)
+                PaymentMethodFee existingFee = this.PaymentMethodFees.SingleOrDefault(p => p.Currency == currency);
+                if(existingFee == null)
                 {
                     var paymentMethodFee = new PaymentMethodFee()
                                           {
