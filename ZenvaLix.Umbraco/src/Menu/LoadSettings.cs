@@ -778,36 +778,35 @@ namespace ZenvaLix.Umbraco.Menu
         }
 
         /// <summary>
-        /// The catalog node holds two containers: price groups and product relation types. Despite
-        /// their variable names, these two nodes are not product definitions or data types.
+        /// The catalog node holds two containers: price groups and product relation types.
         /// </summary>
         private void RenderProductCatalogRoot(umbraco.cms.presentation.Trees.XmlTree tree)
         {
-            umbraco.cms.presentation.Trees.XmlTreeNode productDefinitionsNode = umbraco.cms.presentation.Trees.XmlTreeNode.Create(this);
+            umbraco.cms.presentation.Trees.XmlTreeNode priceGroupsNode = umbraco.cms.presentation.Trees.XmlTreeNode.Create(this);
 
-            productDefinitionsNode.NodeID = GetNodeIdentifier(SettingsNodeType.PriceGroupRoot, -1);
+            priceGroupsNode.NodeID = GetNodeIdentifier(SettingsNodeType.PriceGroupRoot, -1);
 
-            productDefinitionsNode.Text = GetLocalizedText("menu_settings_catalog_pricegroups");
-            productDefinitionsNode.Icon = this.GetIconUrl("money-coin.png");
-            productDefinitionsNode.OpenIcon = this.GetIconUrl("money-coin.png");
-            productDefinitionsNode.Menu = new List<IAction> { UmbracoActions.ActionNew.Instance, UmbracoActions.ContextMenuSeperator.Instance, UmbracoActions.ActionRefresh.Instance };
-            productDefinitionsNode.NodeType = "settings_catalog_pricegroups_root";
-            productDefinitionsNode.Source = GetVersionSafeTreeServiceUrl(GetNodeIdentifier(SettingsNodeType.PriceGroupRoot, -1));
-            productDefinitionsNode.HasChildren = true;
-            tree.Add(productDefinitionsNode);
+            priceGroupsNode.Text = GetLocalizedText("menu_settings_catalog_pricegroups");
+            priceGroupsNode.Icon = this.GetIconUrl("money-coin.png");
+            priceGroupsNode.OpenIcon = this.GetIconUrl("money-coin.png");
+            priceGroupsNode.Menu = new List<IAction> { UmbracoActions.ActionNew.Instance, UmbracoActions.ContextMenuSeperator.Instance, UmbracoActions.ActionRefresh.Instance };
+            priceGroupsNode.NodeType = "settings_catalog_pricegroups_root";
+            priceGroupsNode.Source = GetVersionSafeTreeServiceUrl(GetNodeIdentifier(SettingsNodeType.PriceGroupRoot, -1));
+            priceGroupsNode.HasChildren = true;
+            tree.Add(priceGroupsNode);
 
-            umbraco.cms.presentation.Trees.XmlTreeNode dataTypesNode = umbraco.cms.presentation.Trees.XmlTreeNode.Create(this);
+            umbraco.cms.presentation.Trees.XmlTreeNode productRelationTypesNode = umbraco.cms.presentation.Trees.XmlTreeNode.Create(this);
 
-            dataTypesNode.NodeID = GetNodeIdentifier(SettingsNodeType.ProductRelationTypesRoot, -1);
+            productRelationTypesNode.NodeID = GetNodeIdentifier(SettingsNodeType.ProductRelationTypesRoot, -1);
 
-            dataTypesNode.Text = GetLocalizedText("menu_settings_catalog_productrelationtypes");
-            dataTypesNode.Icon = this.GetIconUrl("product_relation_root.png");
-            dataTypesNode.OpenIcon = this.GetIconUrl("product_relation_root.png");
-            dataTypesNode.Menu = new List<IAction> { UmbracoActions.ActionNew.Instance, UmbracoActions.ContextMenuSeperator.Instance, UmbracoActions.ActionRefresh.Instance };
-            dataTypesNode.NodeType = "settings_catalog_productrelationtypes_root";
-            dataTypesNode.Source = GetVersionSafeTreeServiceUrl(GetNodeIdentifier(SettingsNodeType.ProductRelationTypesRoot, -1));
-            dataTypesNode.HasChildren = true;
-            tree.Add(dataTypesNode);
+            productRelationTypesNode.Text = GetLocalizedText("menu_settings_catalog_productrelationtypes");
+            productRelationTypesNode.Icon = this.GetIconUrl("product_relation_root.png");
+            productRelationTypesNode.OpenIcon = this.GetIconUrl("product_relation_root.png");
+            productRelationTypesNode.Menu = new List<IAction> { UmbracoActions.ActionNew.Instance, UmbracoActions.ContextMenuSeperator.Instance, UmbracoActions.ActionRefresh.Instance };
+            productRelationTypesNode.NodeType = "settings_catalog_productrelationtypes_root";
+            productRelationTypesNode.Source = GetVersionSafeTreeServiceUrl(GetNodeIdentifier(SettingsNodeType.ProductRelationTypesRoot, -1));
+            productRelationTypesNode.HasChildren = true;
+            tree.Add(productRelationTypesNode);
         }
 
         private void RenderPriceGroups(umbraco.cms.presentation.Trees.XmlTree tree)
@@ -815,19 +814,19 @@ namespace ZenvaLix.Umbraco.Menu
             // Price groups that are not deleted, ordered by name.
             var priceGroups = PriceGroup.All().Where(p=>!p.Deleted).OrderBy(p=>p.Name);
 
-            umbraco.cms.presentation.Trees.XmlTreeNode dataTypeNode;
+            umbraco.cms.presentation.Trees.XmlTreeNode priceGroupNode;
 
             foreach (var priceGroup in priceGroups)
             {
-                dataTypeNode = umbraco.cms.presentation.Trees.XmlTreeNode.Create(this);
-                dataTypeNode.NodeID = GetNodeIdentifier(SettingsNodeType.PriceGroup, priceGroup.PriceGroupId);
-                dataTypeNode.Text = priceGroup.Name;
-                dataTypeNode.Action = string.Format("javascript:openPriceGroup({0})", priceGroup.PriceGroupId);
-                dataTypeNode.Icon = this.GetIconUrl("money.png");
-                dataTypeNode.OpenIcon = this.GetIconUrl("money.png");
-                dataTypeNode.NodeType = "settings_catalog_pricegroups_pricegroup";
-                dataTypeNode.Menu = new List<IAction> { UmbracoActions.ActionDelete.Instance };
-                tree.Add(dataTypeNode);
+                priceGroupNode = umbraco.cms.presentation.Trees.XmlTreeNode.Create(this);
+                priceGroupNode.NodeID = GetNodeIdentifier(SettingsNodeType.PriceGroup, priceGroup.PriceGroupId);
+                priceGroupNode.Text = priceGroup.Name;
+                priceGroupNode.Action = string.Format("javascript:openPriceGroup({0})", priceGroup.PriceGroupId);
+                priceGroupNode.Icon = this.GetIconUrl("money.png");
+                priceGroupNode.OpenIcon = this.GetIconUrl("money.png");
+                priceGroupNode.NodeType = "settings_catalog_pricegroups_pricegroup";
+                priceGroupNode.Menu = new List<IAction> { UmbracoActions.ActionDelete.Instance };
+                tree.Add(priceGroupNode);
             }
         }
 
