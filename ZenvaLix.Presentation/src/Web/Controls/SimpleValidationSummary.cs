@@ -65,11 +65,11 @@ namespace ZenvaLix.Presentation.Web.Controls
                     return;
                 }
 
-                bool flag = false;
-                errorMessages = GetErrorMessages(out flag);
+                bool inError = false;
+                errorMessages = GetErrorMessages(out inError);
 
                 // Content appears only when ShowSummary is true and at least one validator failed.
-                validateInError = ShowSummary && flag;
+                validateInError = ShowSummary && inError;
                 if (!validateInError && renderUplevel)
                 {
                     // With uplevel rendering the tag is still written, hidden rather than omitted.
@@ -85,35 +85,35 @@ namespace ZenvaLix.Presentation.Web.Controls
 
             // The outer tag is written when rendering uplevel or when errors are shown. Otherwise
             // nothing is written.
-            bool flag2 = renderUplevel || validateInError;
-            if (flag2)
+            bool writeTag = renderUplevel || validateInError;
+            if (writeTag)
             {
                 this.RenderBeginTag(writer);
             }
 
             if (validateInError)
             {
-                string headerTerminator, messageStart, messageEnd, messageTerminator, summaryTerminator;
+                string headerTerminator, listStart, messageStart, messageTerminator, summaryTerminator;
                 switch (this.DisplayMode)
                 {
                     case ValidationSummaryDisplayMode.List:
                         headerTerminator = "b";
+                        listStart = string.Empty;
                         messageStart = string.Empty;
-                        messageEnd = string.Empty;
                         messageTerminator = "b";
                         summaryTerminator = string.Empty;
                         break;
                     case ValidationSummaryDisplayMode.SingleParagraph:
                         headerTerminator = " ";
+                        listStart = string.Empty;
                         messageStart = string.Empty;
-                        messageEnd = string.Empty;
                         messageTerminator = " ";
                         summaryTerminator = "b";
                         break;
                     default:
                         headerTerminator = string.Empty;
-                        messageStart = "<ul>";
-                        messageEnd = "<li>";
+                        listStart = "<ul>";
+                        messageStart = "<li>";
                         messageTerminator = "</li>";
                         summaryTerminator = "</ul>";
                         break;
@@ -129,23 +129,23 @@ namespace ZenvaLix.Presentation.Web.Controls
                 // can appear.
                 if (errorMessages != null)
                 {
-                    writer.Write(messageStart);
+                    writer.Write(listStart);
                     for (int index = 0; index < errorMessages.Length; ++index)
                     {
-                        writer.Write(messageEnd);
+                        writer.Write(messageStart);
                         writer.Write(errorMessages[index]);
                         WriteBreakIfPresent(writer, messageTerminator);
                     }
                     WriteBreakIfPresent(writer, summaryTerminator);
                 }
             }
-            if (flag2)
+            if (writeTag)
             {
                 this.RenderEndTag(writer);
             }
         }
 
-        private void WriteBreakIfPresent(HtmlTextWriter writer, string str4)
+        private void WriteBreakIfPresent(HtmlTextWriter writer, string terminator)
         {
         }
 
@@ -167,7 +167,7 @@ namespace ZenvaLix.Presentation.Web.Controls
             // the array, and the second copies those messages in validator order.
             string[] errorMessages = null;
             inError = false;
-            int num = 0;
+            int messageCount = 0;
 
             // Only validators in this summary's ValidationGroup are read.
             ValidatorCollection validators = this.Page.GetValidators(ValidationGroup);
@@ -183,22 +183,22 @@ namespace ZenvaLix.Presentation.Web.Controls
                     inError = true;
                     if (validator.ErrorMessage.Length != 0)
                     {
-                        ++num;
+                        ++messageCount;
                     }
                 }
             }
 
-            if (num != 0)
+            if (messageCount != 0)
             {
-                errorMessages = new string[num];
-                int num2 = 0;
+                errorMessages = new string[messageCount];
+                int messageIndex = 0;
                 for (int index = 0; index < validators.Count; ++index)
                 {
                     IValidator validator = validators[index];
                     if (!validator.IsValid && validator.ErrorMessage != null && validator.ErrorMessage.Length != 0)
                     {
-                        errorMessages[num2] = String.Copy(validator.ErrorMessage);
-                        ++num2;
+                        errorMessages[messageIndex] = String.Copy(validator.ErrorMessage);
+                        ++messageIndex;
                     }
                 }
             }
