@@ -13,21 +13,20 @@ namespace ZenvaLix.NHibernate.Impl{
             var query = SessionProvider.GetSession().Query<EntityVoucherCode>().Where(x => x.VoucherTarget.Guid == args.CriteriaGuid)
                 .WithOptions(f => f.SetCacheable(false));
 
-            // Despite its name, this sums MaxUses; an empty campaign yields a null sum, which the
-            // result maps to 0.
-            var totalUnused = query.ToFutureValue(x => x.Sum(f => (int?)f.MaxUses));
+            // An empty campaign yields a null sum, which the result maps to 0.
+            var totalMaxUses = query.ToFutureValue(x => x.Sum(f => (int?)f.MaxUses));
 
             var totalUsed = query.ToFutureValue(x => x.Sum(f => (int?)f.NumberUsed));
 
             // Futures are batched, so both sums and this page go to the database in one round trip
             // when the first value is read.
-            var testFutureQuery = query.Skip(args.StartIndex).Take(args.Limit).ToFuture();
+            var pageQuery = query.Skip(args.StartIndex).Take(args.Limit).ToFuture();
 
             return new PromoCodesQueryResult {
                 TotalUsedCodes = totalUsed.Value ?? 0,
-                TotalUnusedCodes = totalUnused.Value ?? 0,
+                TotalUnusedCodes = totalMaxUses.Value ?? 0,
                 TotalCount = query.ToFuture().Count(),
-                Items = testFutureQuery.Select(x => new PromoCodesQueryResult.Item {
+                Items = pageQuery.Select(x => new PromoCodesQueryResult.Item {
                     Code = x.Code,
                     Guid = x.Guid,
                     Used = x.NumberUsed,
