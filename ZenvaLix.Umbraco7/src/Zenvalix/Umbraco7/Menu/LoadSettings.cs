@@ -485,23 +485,23 @@ namespace ZenvaLix.Umbraco7.Menu
                 // When the current culture has an empty display name, the type's internal Name is
                 // shown instead.
                 var name = type.GetDescription(LocalizationContext.CurrentCultureCode).DisplayName;
-                var newDefinition = XmlTreeNode.Create(this);
-                newDefinition.NodeID = GetNodeIdentifier(SettingsNodeType.DefinitionType, type.DefinitionTypeId);
-                newDefinition.Text = string.IsNullOrEmpty(name) ? type.Name : name;
-                newDefinition.Icon = this.GetIconUrl("map.png");
-                newDefinition.OpenIcon = this.GetIconUrl("map.png");
-                newDefinition.Action = "javascript:openDefaultPage()";
-                newDefinition.Menu = new System.Collections.Generic.List<IAction>
+                var definitionTypeNode = XmlTreeNode.Create(this);
+                definitionTypeNode.NodeID = GetNodeIdentifier(SettingsNodeType.DefinitionType, type.DefinitionTypeId);
+                definitionTypeNode.Text = string.IsNullOrEmpty(name) ? type.Name : name;
+                definitionTypeNode.Icon = this.GetIconUrl("map.png");
+                definitionTypeNode.OpenIcon = this.GetIconUrl("map.png");
+                definitionTypeNode.Action = "javascript:openDefaultPage()";
+                definitionTypeNode.Menu = new System.Collections.Generic.List<IAction>
                                      {
                                          ActionNew.Instance,
                                          ContextMenuSeperator.Instance,
                                          ActionRefresh.Instance
                                      };
-                newDefinition.NodeType = "settings_definitions_definitionType";
-                newDefinition.Source = 
+                definitionTypeNode.NodeType = "settings_definitions_definitionType";
+                definitionTypeNode.Source = 
                     GetVersionSafeTreeServiceUrl(GetNodeIdentifier(SettingsNodeType.DefinitionType, type.DefinitionTypeId));
-                newDefinition.HasChildren = true;
-                tree.Add(newDefinition);
+                definitionTypeNode.HasChildren = true;
+                tree.Add(definitionTypeNode);
             }
 
             var dataTypeRoot = XmlTreeNode.Create(this);
@@ -742,22 +742,22 @@ namespace ZenvaLix.Umbraco7.Menu
         /// </summary>
         private void RenderProductCatalogRoot(XmlTree tree)
         {
-            XmlTreeNode props = XmlTreeNode.Create(this);
-            props.NodeID = GetNodeIdentifier(SettingsNodeType.PriceGroupRoot, -1);
-            props.Text = GetLocalizedText("menu_settings_catalog_pricegroups");
-            props.Icon = this.GetIconUrl("money-coin.png");
-            props.OpenIcon = this.GetIconUrl("money-coin.png");
-            props.Action = "javascript:openDefaultPage()";
-            props.Menu = new System.Collections.Generic.List<IAction>
+            XmlTreeNode priceGroupsRoot = XmlTreeNode.Create(this);
+            priceGroupsRoot.NodeID = GetNodeIdentifier(SettingsNodeType.PriceGroupRoot, -1);
+            priceGroupsRoot.Text = GetLocalizedText("menu_settings_catalog_pricegroups");
+            priceGroupsRoot.Icon = this.GetIconUrl("money-coin.png");
+            priceGroupsRoot.OpenIcon = this.GetIconUrl("money-coin.png");
+            priceGroupsRoot.Action = "javascript:openDefaultPage()";
+            priceGroupsRoot.Menu = new System.Collections.Generic.List<IAction>
                              {
                                  ActionNew.Instance,
                                  ContextMenuSeperator.Instance,
                                  ActionRefresh.Instance
                              };
-            props.NodeType = "settings_catalog_pricegroups_root";
-            props.Source = GetVersionSafeTreeServiceUrl(GetNodeIdentifier(SettingsNodeType.PriceGroupRoot, -1));
-            props.HasChildren = true;
-            tree.Add(props);
+            priceGroupsRoot.NodeType = "settings_catalog_pricegroups_root";
+            priceGroupsRoot.Source = GetVersionSafeTreeServiceUrl(GetNodeIdentifier(SettingsNodeType.PriceGroupRoot, -1));
+            priceGroupsRoot.HasChildren = true;
+            tree.Add(priceGroupsRoot);
 
             var productRelationTypesRoot = XmlTreeNode.Create(this);
             productRelationTypesRoot.NodeID = GetNodeIdentifier(SettingsNodeType.ProductRelationTypesRoot, -1);
@@ -783,22 +783,22 @@ namespace ZenvaLix.Umbraco7.Menu
         /// </summary>
         private void RenderPriceGroups(XmlTree tree)
         {
-            var props = from p in PriceGroup.All() where p.Deleted == false orderby p.Name select p;
+            var priceGroups = from p in PriceGroup.All() where p.Deleted == false orderby p.Name select p;
 
-            foreach (var prop in props)
+            foreach (var priceGroup in priceGroups)
             {
-                XmlTreeNode pg = XmlTreeNode.Create(this);
-                pg.NodeID = GetNodeIdentifier(SettingsNodeType.PriceGroup, prop.PriceGroupId);
-                pg.Text = prop.Name;
-                pg.Action = string.Format("javascript:openPriceGroup({0})", prop.PriceGroupId);
-                pg.Icon = this.GetIconUrl("money.png");
-                pg.OpenIcon = this.GetIconUrl("money.png");
-                pg.NodeType = "settings_catalog_pricegroups_pricegroup";
-                pg.Menu = new System.Collections.Generic.List<IAction>
+                XmlTreeNode priceGroupNode = XmlTreeNode.Create(this);
+                priceGroupNode.NodeID = GetNodeIdentifier(SettingsNodeType.PriceGroup, priceGroup.PriceGroupId);
+                priceGroupNode.Text = priceGroup.Name;
+                priceGroupNode.Action = string.Format("javascript:openPriceGroup({0})", priceGroup.PriceGroupId);
+                priceGroupNode.Icon = this.GetIconUrl("money.png");
+                priceGroupNode.OpenIcon = this.GetIconUrl("money.png");
+                priceGroupNode.NodeType = "settings_catalog_pricegroups_pricegroup";
+                priceGroupNode.Menu = new System.Collections.Generic.List<IAction>
                               {
                                   ActionDelete.Instance
                               };
-                tree.Add(pg);
+                tree.Add(priceGroupNode);
             }
         }
 
@@ -811,18 +811,18 @@ namespace ZenvaLix.Umbraco7.Menu
 
             foreach (var type in types)
             {
-                XmlTreeNode pg = XmlTreeNode.Create(this);
-                pg.NodeID = GetNodeIdentifier(SettingsNodeType.ProductRelationType, type.ProductRelationTypeId);
-                pg.Text = type.Name;
-                pg.Action = string.Format("javascript:openProductRelationType({0})", type.ProductRelationTypeId);
-                pg.Icon = this.GetIconUrl("product_relation.png");
-                pg.OpenIcon = this.GetIconUrl("product_relation.png");
-                pg.NodeType = "settings_catalog_productrelationtype";
-                pg.Menu = new System.Collections.Generic.List<IAction>
+                XmlTreeNode productRelationTypeNode = XmlTreeNode.Create(this);
+                productRelationTypeNode.NodeID = GetNodeIdentifier(SettingsNodeType.ProductRelationType, type.ProductRelationTypeId);
+                productRelationTypeNode.Text = type.Name;
+                productRelationTypeNode.Action = string.Format("javascript:openProductRelationType({0})", type.ProductRelationTypeId);
+                productRelationTypeNode.Icon = this.GetIconUrl("product_relation.png");
+                productRelationTypeNode.OpenIcon = this.GetIconUrl("product_relation.png");
+                productRelationTypeNode.NodeType = "settings_catalog_productrelationtype";
+                productRelationTypeNode.Menu = new System.Collections.Generic.List<IAction>
                               {
                                   ActionDelete.Instance
                               };
-                tree.Add(pg);
+                tree.Add(productRelationTypeNode);
             }
         }
 
