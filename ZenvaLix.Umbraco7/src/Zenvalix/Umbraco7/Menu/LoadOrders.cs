@@ -177,16 +177,16 @@ namespace ZenvaLix.Umbraco7.Menu
 
             // The search entry is always appended after all status nodes, regardless of how many
             // statuses were shown.
-            XmlTreeNode node2 = XmlTreeNode.Create(this);
-            node2.NodeID = GetNodeIdentifier(OrderNodeType.Search, -1);
-            node2.Text = GetLocalizedText("menu_order_search");
-            node2.Action = string.Format("javascript:openSearch({0});", -1);
-            node2.Icon = "settingsScript.gif";
-            node2.OpenIcon = "settingsScript.gif";
-            node2.NodeType = "order_search";
-            node2.Menu = new List<IAction>();
+            XmlTreeNode searchNode = XmlTreeNode.Create(this);
+            searchNode.NodeID = GetNodeIdentifier(OrderNodeType.Search, -1);
+            searchNode.Text = GetLocalizedText("menu_order_search");
+            searchNode.Action = string.Format("javascript:openSearch({0});", -1);
+            searchNode.Icon = "settingsScript.gif";
+            searchNode.OpenIcon = "settingsScript.gif";
+            searchNode.NodeType = "order_search";
+            searchNode.Menu = new List<IAction>();
 
-            tree.Add(node2);
+            tree.Add(searchNode);
         }
 
         private void RenderOrders(ref XmlTree tree)
