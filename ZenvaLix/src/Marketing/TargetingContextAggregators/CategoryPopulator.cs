@@ -7,9 +7,9 @@ namespace ZenvaLix.Marketing.TargetingContextAggregators{
     ICatalogContext CatalogContext { get; set; }
     public IRepository<Category> CategoryRepository { get; set; }
 
-    public CategoryPopulator(ICatalogContext catalogContext, IRepository<Category> catagoryRepository) {
+    public CategoryPopulator(ICatalogContext catalogContext, IRepository<Category> categoryRepository) {
       CatalogContext = catalogContext;
-      CategoryRepository = catagoryRepository;
+      CategoryRepository = categoryRepository;
     }
 
     /// <summary>
