@@ -33,7 +33,7 @@ namespace ZenvaLix.Headless.Infrastructure.Services
 
         public BasketService(IAuthorizer authorizer, IBasketRepository basketRepository,
             IGetBasketPipeline getBasketPipeline, IMapper mapper,
-            IRepository<VoucherCode> voucerCodeRepository,
+            IRepository<VoucherCode> voucherCodeRepository,
             IPipeline<IPipelineArgs<BasketRequest, BasketResponse>> basketPipeline,
             IRepository<PriceGroup> priceGroupRepository,
             ISystemClock systemClock)
@@ -42,7 +42,7 @@ namespace ZenvaLix.Headless.Infrastructure.Services
             _basketRepository = basketRepository;
             _getBasketPipeline = getBasketPipeline;
             _mapper = mapper;
-            _voucherCodeRepository = voucerCodeRepository ?? throw new ArgumentNullException(nameof(voucerCodeRepository));
+            _voucherCodeRepository = voucherCodeRepository ?? throw new ArgumentNullException(nameof(voucherCodeRepository));
             _basketPipeline = basketPipeline ?? throw new ArgumentNullException(nameof(basketPipeline));
             _priceGroupRepository = priceGroupRepository ?? throw new ArgumentNullException(nameof(priceGroupRepository));
             _systemClock = systemClock ?? throw new ArgumentNullException(nameof(systemClock));
