@@ -21,13 +21,13 @@ namespace ZenvaLix.Pipelines.Transactions.Baskets.Basket
       {
         // Tax is set only when the payment method's fee for the billing currency has a price
         // group; otherwise TaxRate and Tax keep their earlier values.
-        var priceGrouo = payment.PaymentMethod.GetFeeForCurrency(purchaseOrder.BillingCurrency).PriceGroup;
-        if (priceGrouo != null)
+        var priceGroup = payment.PaymentMethod.GetFeeForCurrency(purchaseOrder.BillingCurrency).PriceGroup;
+        if (priceGroup != null)
         {
-          payment.TaxRate = priceGrouo.VATRate;
+          payment.TaxRate = priceGroup.VATRate;
           // Tax is charged on the fee total only, not on the gross amount, so the fee task must
           // run first.
-          payment.Tax = _roundingService.Round(_taxService.CalculateTax(priceGrouo, new Money(payment.FeeTotal.GetValueOrDefault(), purchaseOrder.BillingCurrency.ISOCode)).Value);
+          payment.Tax = _roundingService.Round(_taxService.CalculateTax(priceGroup, new Money(payment.FeeTotal.GetValueOrDefault(), purchaseOrder.BillingCurrency.ISOCode)).Value);
         }
       }
       return PipelineExecutionResult.Success;
