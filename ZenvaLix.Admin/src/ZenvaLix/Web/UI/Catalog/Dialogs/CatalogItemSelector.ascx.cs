@@ -94,18 +94,18 @@ namespace ZenvaLix.Web.UI.Catalog.Dialogs
 
                 // Rows read "SKU - Name", and text is sanitized before it is rendered into the
                 // list.
-                var products = productsInCatalog.Select(x => new ViewObejct { Text = string.Format("{0} - {1}", TextSanitizer.SanitizeOutput(x.Sku), TextSanitizer.SanitizeOutput(x.Name)), Value = x.ProductId })
+                var products = productsInCatalog.Select(x => new ViewObject { Text = string.Format("{0} - {1}", TextSanitizer.SanitizeOutput(x.Sku), TextSanitizer.SanitizeOutput(x.Name)), Value = x.ProductId })
                                                 .ToList();
 
-                var productsAndVariants = new List<ViewObejct>();
-                foreach (var productViewObejct in products)
+                var productsAndVariants = new List<ViewObject>();
+                foreach (var productViewObject in products)
                 {
-                    productsAndVariants.Add(productViewObejct);
+                    productsAndVariants.Add(productViewObject);
                     // Each variant row comes straight after its parent and is indented with "-- ",
                     // so the list reads as a tree.
                     productsAndVariants.AddRange(allVariantsFromProductsInCatalog
-                                                        .Where(x => x.ParentProductId == productViewObejct.Value)
-                                                        .Select(x => new ViewObejct { Text = string.Format("-- {0} - {1}", TextSanitizer.SanitizeOutput(x.VariantSku), TextSanitizer.SanitizeOutput(x.Name)), Value = x.ProductId }));
+                                                        .Where(x => x.ParentProductId == productViewObject.Value)
+                                                        .Select(x => new ViewObject { Text = string.Format("-- {0} - {1}", TextSanitizer.SanitizeOutput(x.VariantSku), TextSanitizer.SanitizeOutput(x.Name)), Value = x.ProductId }));
 
                 }
 
@@ -118,7 +118,7 @@ namespace ZenvaLix.Web.UI.Catalog.Dialogs
             public void PopulateRelatedProductList()
             {
                 _catalogItemSelector.SelectedCatalogItemListBox.DataSource = ProductRelation.All().Where(x => x.Product.ProductId == QueryString.Common.Id)
-                                .Select(x => new ViewObejct
+                                .Select(x => new ViewObject
                                 {
                                     Text = string.Format("{0} - {1}", TextSanitizer.SanitizeOutput(x.Product.Sku), TextSanitizer.SanitizeOutput(x.Product.Name)),
                                     Value = x.Product.ProductId
@@ -162,7 +162,7 @@ namespace ZenvaLix.Web.UI.Catalog.Dialogs
 
                 listBox.Enabled = true;
                 listBox.Items.Clear();
-                listBox.DataSource = productsInCategory.Select(relation => new ViewObejct { Text = string.Format("{0} - {1}", TextSanitizer.SanitizeOutput(relation.Product.Sku), TextSanitizer.SanitizeOutput(relation.Product.Name)), Value = relation.Product.ProductId });
+                listBox.DataSource = productsInCategory.Select(relation => new ViewObject { Text = string.Format("{0} - {1}", TextSanitizer.SanitizeOutput(relation.Product.Sku), TextSanitizer.SanitizeOutput(relation.Product.Name)), Value = relation.Product.ProductId });
                 listBox.DataBind();
             }
 
@@ -171,7 +171,7 @@ namespace ZenvaLix.Web.UI.Catalog.Dialogs
                 // Fills the selected list with the products already related to the product in the
                 // query string, shown as "SKU - Name".
                 _catalogItemSelector.SelectedCatalogItemListBox.DataSource = ProductRelation.All().Where(x => x.Product.ProductId == QueryString.Common.Id)
-                                .Select(x => new ViewObejct
+                                .Select(x => new ViewObject
                                 {
                                     Text = string.Format("{0} - {1}", TextSanitizer.SanitizeOutput(x.RelatedProduct.Sku), TextSanitizer.SanitizeOutput(x.RelatedProduct.Name)),
                                     Value = x.RelatedProduct.ProductId
@@ -217,7 +217,7 @@ namespace ZenvaLix.Web.UI.Catalog.Dialogs
 
                 listBox.Enabled = true;
                 listBox.Items.Clear();
-                listBox.DataSource = productsInCategory.Select(x => new ViewObejct { Text = TextSanitizer.SanitizeOutput(x.Name), Value = x.CategoryId}).ToList();
+                listBox.DataSource = productsInCategory.Select(x => new ViewObject { Text = TextSanitizer.SanitizeOutput(x.Name), Value = x.CategoryId}).ToList();
                 listBox.DataBind();
             }
 
@@ -259,7 +259,7 @@ namespace ZenvaLix.Web.UI.Catalog.Dialogs
 
                 listBox.Enabled = true;
                 listBox.Items.Clear();
-                listBox.DataSource = categories.Select(x => new ViewObejct { Text = TextSanitizer.SanitizeOutput(x.Name), Value = x.ProductCatalogId }).ToList();
+                listBox.DataSource = categories.Select(x => new ViewObject { Text = TextSanitizer.SanitizeOutput(x.Name), Value = x.ProductCatalogId }).ToList();
                 listBox.DataBind();
             }
 
@@ -298,7 +298,7 @@ namespace ZenvaLix.Web.UI.Catalog.Dialogs
 
                 listBox.Enabled = true;
                 listBox.Items.Clear();
-                listBox.DataSource = catalogGroups.Select(x => new ViewObejct { Text = TextSanitizer.SanitizeOutput(x.Name), Value = x.ProductCatalogGroupId }).ToList();
+                listBox.DataSource = catalogGroups.Select(x => new ViewObject { Text = TextSanitizer.SanitizeOutput(x.Name), Value = x.ProductCatalogGroupId }).ToList();
                 listBox.DataBind();
             }
 
@@ -338,25 +338,25 @@ namespace ZenvaLix.Web.UI.Catalog.Dialogs
                     productsInCategory = productsInCategory.Where(x => !selectedIds.Contains(x.Product.ProductId));
                 }
 
-                var products = productsInCategory.Select(relation => new ViewObejct
+                var products = productsInCategory.Select(relation => new ViewObject
                                                  {
                                                      Text = string.Format("{0} - {1}", TextSanitizer.SanitizeOutput(relation.Product.Sku), TextSanitizer.SanitizeOutput(relation.Product.Name)),
                                                      Value = relation.Product.ProductId
                                                  }).ToList();
 
-                var productsAndVariants = new List<ViewObejct>();
-                foreach (var productViewObejct in products)
+                var productsAndVariants = new List<ViewObject>();
+                foreach (var productViewObject in products)
                 {
                     // Any product with at least one variant is disabled and cannot be picked as a
                     // sellable; its variants follow it as selectable "-- " rows. This runs one
                     // variant query per product in the category.
-                    var variants = Product.All().Where(x => x.ParentProduct.ProductId == productViewObejct.Value);
+                    var variants = Product.All().Where(x => x.ParentProduct.ProductId == productViewObject.Value);
                     if (variants.Any())
-                        productViewObejct.Disabled = true;
+                        productViewObject.Disabled = true;
 
-                    productsAndVariants.Add(productViewObejct);
+                    productsAndVariants.Add(productViewObject);
                     productsAndVariants.AddRange(variants
-                                                        .Select(x => new ViewObejct { Text = string.Format("-- {0} - {1}", TextSanitizer.SanitizeOutput(x.VariantSku), TextSanitizer.SanitizeOutput(x.Name)), Value = x.ProductId }));
+                                                        .Select(x => new ViewObject { Text = string.Format("-- {0} - {1}", TextSanitizer.SanitizeOutput(x.VariantSku), TextSanitizer.SanitizeOutput(x.Name)), Value = x.ProductId }));
                 }
                 // Items are built by hand instead of through DataSource so that per-item
                 // attributes can be set, because data binding gives no access to each ListItem.
@@ -395,7 +395,7 @@ namespace ZenvaLix.Web.UI.Catalog.Dialogs
         /// <summary>
         /// Disabled is set only by the sellable selector, for parents that have variants.
         /// </summary>
-        class ViewObejct
+        class ViewObject
         {
             public string Text { get; set; }
             public int Value { get; set; }

@@ -289,22 +289,22 @@ namespace ZenvaLix.Web.UI.Umbraco.ZenvaLix.Catalog.Dialogs {
 					query = query.Where(x => !list.Contains(x.ProductId));
 				}
 
-				var productViewObejcts = query.Select(relation => new ViewObejct {
+				var productViewObjects = query.Select(relation => new ViewObject {
 					Text = String.Format("{0} - {1}", relation.Product.Sku, relation.Product.Name),
 					Value = (int)relation.Product.ProductId
 				});
 
 
-				var viewObjects = new List<ViewObejct>();
+				var viewObjects = new List<ViewObject>();
 
 				// Each product is followed by its variants, marked with a "--" prefix; this runs
 				// one extra query per product.
-				foreach (ViewObejct productViewObejct in productViewObejcts) {
-					viewObjects.Add(productViewObejct);
+				foreach (ViewObject productViewObject in productViewObjects) {
+					viewObjects.Add(productViewObject);
 
 					//Add related variants to the list
 					viewObjects.AddRange(
-						Product.All().Where(x => x.ParentProductId == productViewObejct.Value).Select(x => new ViewObejct {
+						Product.All().Where(x => x.ParentProductId == productViewObject.Value).Select(x => new ViewObject {
 								Text = String.Format("-- {0} - {1}", x.VariantSku, x.Name),
 								Value = (int)x.ProductId
 							}));
@@ -321,7 +321,7 @@ namespace ZenvaLix.Web.UI.Umbraco.ZenvaLix.Catalog.Dialogs {
 			public void PopulateRelatedProductList() {
 				var productRelationList = ProductRelation.All().Where(a => a.ProductId == QueryString.Common.Id);
 
-				var dataSource = productRelationList.Select(a => new ViewObejct {
+				var dataSource = productRelationList.Select(a => new ViewObject {
 							Text = String.Format("{0} - {1}", a.Product.Sku, a.Product.Name),
 							Value = (int)a.Product.ProductId
 						});
@@ -353,7 +353,7 @@ namespace ZenvaLix.Web.UI.Umbraco.ZenvaLix.Catalog.Dialogs {
 				listBox.Enabled = true;
 				listBox.Items.Clear();
 				// The query is bound without ToList, so it runs when DataBind enumerates it.
-				listBox.DataSource = query.Select(relation => new ViewObejct { Text = String.Format("{0} - {1}", relation.Product.Sku, relation.Product.Name), Value = (int)relation.Product.ProductId });
+				listBox.DataSource = query.Select(relation => new ViewObject { Text = String.Format("{0} - {1}", relation.Product.Sku, relation.Product.Name), Value = (int)relation.Product.ProductId });
 				listBox.DataBind();
 			}
 
@@ -362,7 +362,7 @@ namespace ZenvaLix.Web.UI.Umbraco.ZenvaLix.Catalog.Dialogs {
 				// the text and value.
 				var productRelationList = ProductRelation.All().Where(a => a.ProductId == QueryString.Common.Id);
 
-				var dataSource = productRelationList.Select(a => new ViewObejct {
+				var dataSource = productRelationList.Select(a => new ViewObject {
 					Text = String.Format("{0} - {1}", a.RelatedProduct.Sku, a.RelatedProduct.Name), 
 					Value = (int)a.RelatedProduct.ProductId 
 				});
@@ -395,7 +395,7 @@ namespace ZenvaLix.Web.UI.Umbraco.ZenvaLix.Catalog.Dialogs {
 
 				listBox.Enabled = true;
 				listBox.Items.Clear();
-				listBox.DataSource = query.Select(x => new ViewObejct { Text = x.Name, Value = x.CategoryId }).ToList();
+				listBox.DataSource = query.Select(x => new ViewObject { Text = x.Name, Value = x.CategoryId }).ToList();
 				listBox.DataBind();
 			}
 
@@ -424,7 +424,7 @@ namespace ZenvaLix.Web.UI.Umbraco.ZenvaLix.Catalog.Dialogs {
 
 				listBox.Enabled = true;
 				listBox.Items.Clear();
-				listBox.DataSource = query.Select(x => new ViewObejct { Text = x.Name, Value = x.ProductCatalogId }).ToList();
+				listBox.DataSource = query.Select(x => new ViewObject { Text = x.Name, Value = x.ProductCatalogId }).ToList();
 				listBox.DataBind();
 			}
 
@@ -453,7 +453,7 @@ namespace ZenvaLix.Web.UI.Umbraco.ZenvaLix.Catalog.Dialogs {
 
 				listBox.Enabled = true;
 				listBox.Items.Clear();
-				listBox.DataSource = query.Select(x => new ViewObejct { Text = x.Name, Value = x.ProductCatalogGroupId }).ToList();
+				listBox.DataSource = query.Select(x => new ViewObject { Text = x.Name, Value = x.ProductCatalogGroupId }).ToList();
 				listBox.DataBind();
 			}
 
@@ -466,7 +466,7 @@ namespace ZenvaLix.Web.UI.Umbraco.ZenvaLix.Catalog.Dialogs {
 		/// Row shape for data binding: Text is shown, Value carries the integer id read back by
 		/// GetIdList.
 		/// </summary>
-		private class ViewObejct {
+		private class ViewObject {
 			public string Text { get; set; }
 			public int Value { get; set; }
 		}
