@@ -64,8 +64,7 @@ namespace ZenvaLix.Catalog.Validation
         }
 
         /// <summary>
-        /// Despite the name, only fields returned by GetDefinitionFields on the definition are
-        /// checked.
+        /// GetDefinitionFields includes the fields inherited from ancestors.
         /// </summary>
         private bool AncestorOrSelfContainsFieldWithName(string name, IDefinition definition)
         {
