@@ -29,16 +29,22 @@ namespace ZenvaLix.RavenDB25.Search
 
         public void EnsureExistenceOfIndexes()
         {
-            // Double-checked: the flag is cleared before the work runs, so a failure in the
-            // pipeline is not retried on later calls.
+            // Double-checked: the flag is cleared once the work has ended, so concurrent calls wait
+            // on the lock until the indexes exist, and a failure in the pipeline is not retried on later calls.
             if (_notYetRun)
             {
                 lock (Lock)
                 {
                     if (_notYetRun)
                     {
-                        _notYetRun = false;
-                        CreateIndexesIfNecessary();
+                        try
+                        {
+                            CreateIndexesIfNecessary();
+                        }
+                        finally
+                        {
+                            _notYetRun = false;
+                        }
                     }
                 }
             }

@@ -22,10 +22,11 @@ namespace ZenvaLix.RavenDB30.Search
         public void EnsureExistenceOfIndexes()
         {
             // Double-checked so that only the first caller ever saves the languages; the flag is
-            // static, so this runs once per process.
+            // static, so this runs once per process. It is cleared once the work has ended, so
+            // concurrent callers wait on the lock until the indexes exist.
             if (_notYetRun)
                 lock (Lock)
-                    if (_notYetRun) { _notYetRun = false; CreateIndexesIfNecessary(); }
+                    if (_notYetRun) { try { CreateIndexesIfNecessary(); } finally { _notYetRun = false; } }
         }
 
         /// <summary>

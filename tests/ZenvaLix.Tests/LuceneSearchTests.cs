@@ -156,6 +156,48 @@ namespace ZenvaLix.Tests
                 Assert.Null(session.Load<ZenvaLix.Documents.SearchRecord>("searchRecords/" + variant.Guid));
         }
 
+        /// <summary>Languages whose save runs what it is given while the first language is saved.</summary>
+        private class LanguagesSavedSlowly : IPipeline<Infrastructure.Globalization.Language>, Infrastructure.Globalization.ILanguageService
+        {
+            public Action WhileSaving;
+
+            public IList<Infrastructure.Globalization.Language> GetAllLanguages() => new[] { new Infrastructure.Globalization.Language("English", "en-US") };
+
+            public PipelineExecutionResult Execute(Infrastructure.Globalization.Language subject)
+            {
+                WhileSaving();
+                return PipelineExecutionResult.Success;
+            }
+        }
+
+        [Fact]
+        public void A_RavenDB_search_begun_while_another_makes_the_indexes_waits_until_they_are_made()
+        {
+            var notYetRun = typeof(ZenvaLix.Search.RavenDB.EnsureTheExistenceOfRavenIndexes).GetField("_notYetRun", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+            var before = notYetRun.GetValue(null);
+            notYetRun.SetValue(null, true);
+            try
+            {
+                var languages = new LanguagesSavedSlowly();
+                var indexes = new ZenvaLix.Search.RavenDB.EnsureTheExistenceOfRavenIndexes(languages, languages);
+                var second = new System.Threading.Thread(indexes.EnsureExistenceOfIndexes);
+                var secondReturned = false;
+                languages.WhileSaving = () =>
+                {
+                    second.Start();
+                    secondReturned = second.Join(500);
+                };
+
+                indexes.EnsureExistenceOfIndexes();
+                second.Join();
+                Assert.False(secondReturned);
+            }
+            finally
+            {
+                notYetRun.SetValue(null, before);
+            }
+        }
+
         [Fact]
         public void Where_clauses_on_enums_lists_nulls_and_numbers_become_queries_and_an_empty_search_finds_everything()
         {

@@ -33,10 +33,16 @@ namespace ZenvaLix.Search.RavenDB
                 {
                     if (_notYetRun)
                     {
-                        // The flag is cleared before the work runs, so if creation throws, no
-                        // later call retries it.
-                        _notYetRun = false;
-                        CreateIndexesIfNecessary();
+                        // The flag is cleared once the work has ended, so concurrent calls wait on
+                        // the lock until the indexes exist; if creation throws, no later call retries it.
+                        try
+                        {
+                            CreateIndexesIfNecessary();
+                        }
+                        finally
+                        {
+                            _notYetRun = false;
+                        }
                     }
                 }
             }
