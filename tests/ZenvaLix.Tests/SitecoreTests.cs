@@ -66,7 +66,7 @@ namespace ZenvaLix.Tests
         }
 
         [Fact]
-        public void The_content_picker_edits_a_content_field_and_the_media_picker_and_data_type_factories_claim_no_field()
+        public void The_content_and_media_pickers_edit_content_and_media_fields_and_the_data_type_factory_claims_no_field()
         {
             new Request("/");
             var field = new ProductDefinitionField { Name = "Manual", DataType = new DataType { DefinitionName = "Content" } };
@@ -75,6 +75,8 @@ namespace ZenvaLix.Tests
 
             Assert.Equal(typeof(Control), controls.GetControl(property).GetType());
             field.DataType.DefinitionName = "Media";
+            Assert.Equal(typeof(Control), controls.GetControl(property).GetType());
+            field.DataType.DefinitionName = "ShortText";
             Assert.Throws<NotSupportedException>(() => controls.GetControl(property));
             Assert.Equal(new[] { "Content", "Media" }, new[] { "Sitecore.ContentPickerControlFactory", "Sitecore.MediaPickerControlFactory", "Sitecore.DataTypeControlFactory" }
                 .SelectMany(x => Resolve<IEnumerable<DataTypeDefinition>>(x)).Select(x => x.Name));

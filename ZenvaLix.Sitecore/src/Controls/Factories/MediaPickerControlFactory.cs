@@ -28,9 +28,8 @@ namespace ZenvaLix.Sitecore.Controls.Factories
         /// </returns>
         public bool Supports(DataType dataType)
         {
-            // Always false, so selection by Supports never picks this factory even though it
-            // enumerates a definition.
-            return false;
+            // Matches by definition name only, like the content picker's factory.
+            return dataType.DefinitionName == Definition.Name;
         }
 
         /// <summary>
