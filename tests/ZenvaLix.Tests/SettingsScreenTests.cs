@@ -375,6 +375,13 @@ namespace ZenvaLix.Tests
         }
 
         [Fact]
+        public void A_product_top_ten_made_without_stores_lists_nothing()
+        {
+            new Request("/");
+            Assert.Empty(ObjectFactory.Instance.Resolve<IRepository<ProductSalesSummary>>().Select(new ProductTop10Query()));
+        }
+
+        [Fact]
         public void A_shell_page_hosts_one_loader_of_the_back_office_s_scripts_for_all_its_shell_controls()
         {
             new Request("/umbraco/zenvalix/Shell/Sitecore/CatalogManager.aspx");

@@ -13,7 +13,7 @@ namespace ZenvaLix.EntitiesV2.Queries.Transactions
     {
 	    private List<ProductCatalogGroup> ProductCatalogGroups { get; set; }
 
-        public ProductTop10Query() : this(null)
+        public ProductTop10Query() : this(new List<ProductCatalogGroup>())
         {
         }
 
