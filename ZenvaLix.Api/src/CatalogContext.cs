@@ -244,13 +244,13 @@ namespace ZenvaLix.Api
                 }
                 return new List<Category>();
             });
-            // Matched by slug alone, not limited to the current catalog.
+            // Matched by slug within the current catalog.
             LazyCurrentCategory = new OverridableLazy<Category>(() =>
             {
                 var queryParameter = HttpContext.Current.Request["category"];
                 if (queryParameter.HasValue())
                 {
-                    return CategoryIndex.Find().Where(c => c.Slug == queryParameter).FirstOrDefault();
+                    return CategoryIndex.Find().Where(c => c.Slug == queryParameter && c.ProductCatalog == CurrentCatalog.Guid).FirstOrDefault();
                 }
                 return null;
             });

@@ -115,6 +115,20 @@ namespace ZenvaLix.Tests
         }
 
         [Fact]
+        public void The_request_s_category_is_the_current_catalog_s_of_that_name()
+        {
+            var shop = NewShop("Category named");
+            var elsewhere = Shop.Create("Category named elsewhere");
+            elsewhere.Category.Name = shop.Category.Name;
+            elsewhere.Category.Save();
+
+            new Request("/?catalog=" + shop.Catalog.Name + "&category=" + shop.Category.Name);
+            SiteContext.Current.CatalogContext.CurrentCatalogGroup = shop.Store;
+
+            Assert.Equal(shop.Category.CategoryId, SiteContext.Current.CatalogContext.CurrentCategory.CategoryId);
+        }
+
+        [Fact]
         public void An_unknown_sku_a_variant_outside_a_family_and_a_product_without_a_price_are_not_added()
         {
             var shop = NewShop("Refused");

@@ -111,7 +111,7 @@ namespace ZenvaLix.Runtime
                     } 
                     else
                     {
-                        _currentCategory = Category.SingleOrDefault(x=>x.Name == CurrentCategoryName);
+                        _currentCategory = Category.SingleOrDefault(x=>x.Name == CurrentCategoryName && x.ProductCatalog == CurrentCatalog);
                     }
                 }
                 return _currentCategory;
