@@ -156,6 +156,20 @@ namespace ZenvaLix.Tests
         }
 
         [Fact]
+        public void A_campaign_s_definition_carries_the_field_id_of_the_definition_editor()
+        {
+            new Request("/");
+            var campaign = new Campaign { Name = "Web API campaign", StartsOn = DateTime.Today, EndsOn = DateTime.Today.AddDays(1) };
+            campaign.Save();
+
+            var editors = JArray.Parse(Get("/Zenvalixapi/v2/campaigns/definitions/full", "admin").Content.ReadAsStringAsync().Result).Single();
+            var response = Get("/Zenvalixapi/v2/campaigns/" + campaign.Guid + "/en-US", "admin");
+
+            Assert.Equal(HttpStatusCode.OK, response.StatusCode);
+            Assert.Equal((Guid)editors["definition"]["guid"], (Guid)JObject.Parse(response.Content.ReadAsStringAsync().Result)["definition"]["guid"]);
+        }
+
+        [Fact]
         public void The_currencies_are_refused_to_a_visitor_and_to_a_page_of_no_size()
         {
             Assert.Equal(HttpStatusCode.Unauthorized, Get("/Zenvalixapi/v2/currencies").StatusCode);

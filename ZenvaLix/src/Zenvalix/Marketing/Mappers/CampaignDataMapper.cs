@@ -25,7 +25,7 @@ namespace ZenvaLix.Marketing.Mappers
             campaign.Guid = new { Value = item.Guid, Guid = new Guid("56043079-96DC-46D9-B83D-E1BDD8B2CB04") };
             // Value carries the definition's name, while EnumOptions carries its Guid as the
             // single option.
-            campaign.Definition = new { Value = item.Definition.Name, EnumOptions = new object[] { item.Definition.Guid }, Guid = new Guid("80fb4e6d-bd21-46dd-ab8b-6c20891126d8") };
+            campaign.Definition = new { Value = item.Definition.Name, EnumOptions = new object[] { item.Definition.Guid }, Guid = new Guid("044B3896-BE2F-4B94-A800-4D7BE832548E") };
             // SpecifyKind only relabels the kind as Utc; the clock value is not converted, so a
             // local time stays the same digits.
             campaign.StartDate = new { Value = DateTime.SpecifyKind(item.StartDate, DateTimeKind.Utc), Guid = new Guid("BB452CB0-5791-4993-9057-F07E8BD2C69F") };
