@@ -255,6 +255,19 @@ namespace ZenvaLix.Tests
         }
 
         [Fact]
+        public void A_user_removes_or_moves_none_of_another_user_s_widgets()
+        {
+            var id = (string)Json(Send("POST", "/Widgets/user/AddWidget", new { Section = "WebApiOwner", WidgetName = "OrderCount" }, "editor"));
+            var widget = Json(Send("GET", "/Widgets/user/WebApiOwner", userName: "editor")).Single();
+            widget["userWidgetSettings"]["userPositionX"] = "3";
+
+            Send("POST", "/Widgets/user/UpdateWidget", new { Widget = widget });
+            Send("GET", "/Widgets/user/RemoveWidget/" + id);
+            widget = Json(Send("GET", "/Widgets/user/WebApiOwner", userName: "editor")).Single();
+            Assert.Equal("1", (string)widget["userWidgetSettings"]["userPositionX"]);
+        }
+
+        [Fact]
         public void The_order_widgets_count_list_and_sum_the_orders_completed_in_the_stores()
         {
             new Request("/");

@@ -123,6 +123,10 @@ namespace ZenvaLix.Web.Api.Services.Widgets
         public void Get(RemoveWidgetRequest request)
         {
             var userWidgetSetting = UserWidgetSetting.Get(Convert.ToInt32(request.Id));
+            if (userWidgetSetting.User != _userService.GetCurrentUser())
+            {
+                throw new UnauthorizedAccessException("The widget setting " + request.Id + " is not the current user's.");
+            }
             _userWidgetSettingsRepository.Delete(userWidgetSetting);
         }
 
@@ -184,6 +188,10 @@ namespace ZenvaLix.Web.Api.Services.Widgets
             var userWidgetSettings = request.Widget.UserWidgetSettings;
 
             UserWidgetSetting userWidgetSetting = _userWidgetSettingsRepository.Get(Convert.ToInt32(userWidgetSettings.UserWidgetSettingId));
+            if (userWidgetSetting.User != _userService.GetCurrentUser())
+            {
+                throw new UnauthorizedAccessException("The widget setting " + userWidgetSettings.UserWidgetSettingId + " is not the current user's.");
+            }
 
             userWidgetSetting.PositionX = userWidgetSettings.UserPositionX;
             userWidgetSetting.PositionY = userWidgetSettings.UserPositionY;

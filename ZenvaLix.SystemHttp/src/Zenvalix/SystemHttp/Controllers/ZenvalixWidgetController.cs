@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net;
 using System.Net.Http;
 using System.Web;
 using System.Web.Http;
@@ -98,7 +99,13 @@ namespace ZenvaLix.SystemHttp.Controllers
         [Route("user/RemoveWidget/{id}")]
         public IHttpActionResult Get(int id)
         {
-            ObjectFactory.Instance.Resolve<IRepository<UserWidgetSetting>>().Delete(UserWidgetSetting.Get(id));
+            var userWidgetSetting = UserWidgetSetting.Get(id);
+            if (userWidgetSetting.User != ObjectFactory.Instance.Resolve<IUserService>().GetCurrentUser())
+            {
+                return StatusCode(HttpStatusCode.Forbidden);
+            }
+
+            ObjectFactory.Instance.Resolve<IRepository<UserWidgetSetting>>().Delete(userWidgetSetting);
 
             return Ok();
         }
@@ -109,6 +116,10 @@ namespace ZenvaLix.SystemHttp.Controllers
             var userWidgetSettingRepository = ObjectFactory.Instance.Resolve<IRepository<UserWidgetSetting>>();
 
             var userWidgetSetting = userWidgetSettingRepository.Get(Convert.ToInt32(widgetRequest.Widget.UserWidgetSetting.UserWidgetSettingId));
+            if (userWidgetSetting.User != ObjectFactory.Instance.Resolve<IUserService>().GetCurrentUser())
+            {
+                return StatusCode(HttpStatusCode.Forbidden);
+            }
 
             userWidgetSetting.PositionX = widgetRequest.Widget.UserWidgetSetting.UserPositionX;
             userWidgetSetting.PositionY = widgetRequest.Widget.UserWidgetSetting.UserPositionY;
