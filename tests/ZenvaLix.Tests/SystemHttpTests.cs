@@ -170,6 +170,37 @@ namespace ZenvaLix.Tests
         }
 
         [Fact]
+        public void A_promotion_lists_adds_and_deletes_the_promo_codes_of_its_own_criteria_only()
+        {
+            new Request("/");
+            var campaign = new Campaign { Name = "Web API codes", StartsOn = DateTime.Today, EndsOn = DateTime.Today.AddDays(1) };
+            campaign.Save();
+            VoucherTarget Voucher(string name)
+            {
+                var voucher = new VoucherTarget { CampaignItem = new CampaignItem { Campaign = campaign, Name = name }, Name = name };
+                voucher.CampaignItem.Save();
+                voucher.AddVoucherCode(new VoucherCode { Code = name, MaxUses = 1 });
+                voucher.Save();
+                return voucher;
+            }
+            var own = Voucher("Web API own code");
+            var other = Voucher("Web API other code");
+            string Codes(VoucherTarget target) => "/Zenvalixapi/v2/promotions/" + own.CampaignItem.Guid + "/criteria/" + target.Guid + "/promocodes";
+            string Code(VoucherTarget target) => "[\"" + target.VoucherCodes.Single().Guid + "\"]";
+
+            Assert.Equal(HttpStatusCode.OK, Get(Codes(own), "admin").StatusCode);
+            Assert.Equal(HttpStatusCode.NotFound, Get(Codes(other), "admin").StatusCode);
+            Assert.Equal(HttpStatusCode.NotFound, Send(HttpMethod.Post, Codes(other), "admin", "[{\"Code\":\"Web API added code\",\"MaxUses\":1}]").StatusCode);
+            Assert.Equal(HttpStatusCode.NotFound, Send(HttpMethod.Delete, Codes(other), "admin", Code(other)).StatusCode);
+            Assert.Equal(HttpStatusCode.OK, Send(HttpMethod.Delete, Codes(own), "admin", Code(other)).StatusCode);
+            Assert.Equal(HttpStatusCode.OK, Send(HttpMethod.Delete, Codes(own), "admin", Code(own)).StatusCode);
+
+            new Request("/");
+            Assert.False(VoucherCode.Exists(x => x.Code == "Web API own code"));
+            Assert.True(VoucherCode.Exists(x => x.Code == "Web API other code"));
+        }
+
+        [Fact]
         public void The_currencies_are_refused_to_a_visitor_and_to_a_page_of_no_size()
         {
             Assert.Equal(HttpStatusCode.Unauthorized, Get("/Zenvalixapi/v2/currencies").StatusCode);

@@ -294,7 +294,7 @@ namespace ZenvaLix.SystemHttp.Controllers.v2
                     throw new UnauthorizedException("Current user does not have sufficient permissions to update criterion in promotion: " + promotion.Name + ".");
                 }
 
-                var criterion = CriteriaRepository.SingleOrDefault(ct => ct.Guid == criterionGuid)
+                var criterion = CriteriaRepository.SingleOrDefault(ct => ct.Guid == criterionGuid && ct.CampaignItem == promotion)
                     ?? throw new NotFoundException($"A criterion with Guid {criterionGuid} does not exist in the database.");
 
                 var adapter = CriteriaAdapterFactory.GetAdapterForCriterion(criterion);
@@ -491,6 +491,10 @@ namespace ZenvaLix.SystemHttp.Controllers.v2
             return await TranslatingExceptionToHttpStatusAsync(async () =>
             {
                 LoadAndAuthorizePromotion(promotionGuid);
+                if (CriteriaRepository.SingleOrDefault(x => x.Guid == criteriaGuid && x.CampaignItem.Guid == promotionGuid) == null)
+                {
+                    throw new NotFoundException($"Criterion with GUID {criteriaGuid} not found.");
+                }
 
                 PromoCodesQueryResult result = PromoCodesQuery.Execute(new PromoCodesQueryArgs
                 {
@@ -524,7 +528,7 @@ namespace ZenvaLix.SystemHttp.Controllers.v2
             {
                 LoadAndAuthorizePromotion(promotionGuid);
 
-                var voucherTarget = CriteriaRepository.SingleOrDefault(x => x.Guid == criteriaGuid);
+                var voucherTarget = CriteriaRepository.SingleOrDefault(x => x.Guid == criteriaGuid && x.CampaignItem.Guid == promotionGuid);
                 if (voucherTarget == null)
                 {
                     throw new NotFoundException($"Criterion with GUID {criteriaGuid} not found.");
@@ -564,6 +568,10 @@ namespace ZenvaLix.SystemHttp.Controllers.v2
             return base.TranslatingExceptionToHttpStatus(() =>
             {
                 LoadAndAuthorizePromotion(promotionGuid);
+                if (CriteriaRepository.SingleOrDefault(x => x.Guid == criteriaGuid && x.CampaignItem.Guid == promotionGuid) == null)
+                {
+                    throw new NotFoundException($"Criterion with GUID {criteriaGuid} not found.");
+                }
 
                 var newPromoCodeGuids = PromoCodeCreator.CreateNewPromoCodes(criteriaGuid, request);
 
@@ -591,7 +599,7 @@ namespace ZenvaLix.SystemHttp.Controllers.v2
                 var promotion = PromotionRepository.SingleOrDefault(p => p.Guid == promotionGuid)
                     ?? throw new NotFoundException(string.Format("Promotion with GUID {0} not found.", promotionGuid));
 
-                if (CriteriaRepository.SingleOrDefault(p => p.Guid == criteriaGuid) == null)
+                if (CriteriaRepository.SingleOrDefault(p => p.Guid == criteriaGuid && p.CampaignItem == promotion) == null)
                 {
                     throw new NotFoundException(string.Format("Criteria with GUID {0} not found.", criteriaGuid));
                 }
@@ -603,7 +611,7 @@ namespace ZenvaLix.SystemHttp.Controllers.v2
 
                 DeletePromoCodesQuery.Execute(new DeletePromoCodesQueryArgs
                 {
-                    PromoCodeGuids = promoCodeGuids
+                    PromoCodeGuids = ObjectFactory.Instance.Resolve<IRepository<VoucherCode>>().Select(x => x.VoucherTarget.CampaignItem == promotion && promoCodeGuids.Contains(x.Guid)).Select(x => x.Guid).ToList()
                 });
 
                 return Ok();
