@@ -201,6 +201,14 @@ namespace ZenvaLix.Tests
         }
 
         [Fact]
+        public void The_payment_and_audit_definitions_of_orders_carry_their_own_guids()
+        {
+            Guid Definition(string path) => (Guid)JArray.Parse(Get("/Zenvalixapi/v2/orders/" + path + "/definitions/full", "admin").Content.ReadAsStringAsync().Result).Single()["definition"]["guid"];
+
+            Assert.NotEqual(Definition("audits"), Definition("payments"));
+        }
+
+        [Fact]
         public void The_currencies_are_refused_to_a_visitor_and_to_a_page_of_no_size()
         {
             Assert.Equal(HttpStatusCode.Unauthorized, Get("/Zenvalixapi/v2/currencies").StatusCode);

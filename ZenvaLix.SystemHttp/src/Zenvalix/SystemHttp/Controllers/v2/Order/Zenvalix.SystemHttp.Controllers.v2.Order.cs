@@ -804,7 +804,7 @@ namespace ZenvaLix.SystemHttp.Controllers.v2.Order
                 definitionQuery.Items.Add(new ZenvaLix.Catalog.Models.EntityDefinitionsAndDefinitionFieldsQueryResult.Item
                 {
                     DefinitionName = "PaymentDefinition",
-                    DefinitionGuid = new System.Guid("76D2AE95-E141-4327-BE3B-26F703427E7E")
+                    DefinitionGuid = new System.Guid("9C7338B0-9594-45CF-82D6-892C1AC45075")
                 });
                 var mappedDefinitions = new ZenvaLix.Mappers.PaymentMetaMapper().MapDefinitions(definitionQuery);
                 dataItems.AddRange(mappedDefinitions);
