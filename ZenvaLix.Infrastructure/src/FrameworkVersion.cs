@@ -175,10 +175,9 @@ namespace ZenvaLix.Infrastructure
                 return frameworkVersions.First(x => x.CompareTo(this) == 0);
             }
 
-            // This instance is added to the caller's list, so the list passed in is changed.
-            frameworkVersions.Add(this);
-
+            // This instance is added to a copy, so the list passed in is left as it was.
             var versions = frameworkVersions.ToList();
+            versions.Add(this);
 
             versions.Sort();
 

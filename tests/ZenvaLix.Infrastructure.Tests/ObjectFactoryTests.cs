@@ -40,5 +40,13 @@ namespace ZenvaLix.Infrastructure.Tests
         {
             Assert.Equal("discovered", ResolveGreeter(""));
         }
+
+        [Fact]
+        public void A_framework_version_without_an_exact_match_takes_the_nearest_lower_one_and_leaves_the_list_as_given()
+        {
+            var versions = new[] { FrameworkVersion.FromString("20"), FrameworkVersion.FromString("40") };
+            Assert.Same(versions[0], FrameworkVersion.FromString("35").FindTheBestVersionMatch(versions));
+            Assert.Equal(2, versions.Length);
+        }
     }
 }
