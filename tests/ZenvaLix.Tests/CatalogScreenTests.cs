@@ -313,6 +313,24 @@ namespace ZenvaLix.Tests
         }
 
         [Fact]
+        public void A_store_made_on_its_screen_under_the_name_of_a_deleted_store_brings_that_store_back_with_the_values_entered()
+        {
+            var store = NewStore("Revived store");
+            Assert.True(new ProductCatalogGroupTask { Alias = "productCatalogGroup_" + store.ProductCatalogGroupId }.Delete());
+
+            var page = Open<umbraco_zenvalix_catalog_editproductcataloggroup_aspx>("/umbraco/zenvalix/catalog/editproductcataloggroup.aspx");
+            typeof(Page).GetMethod("SetContext", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(page, new object[] { HttpContext.Current });
+            page.ProductCatalogGroup.Name = "Revived store";
+            page.ProductCatalogGroup.Description = "Entered on its screen";
+            Saves(page, page.ProductCatalogGroup);
+
+            new Request("/");
+            var saved = ProductCatalogGroup.Get(store.ProductCatalogGroupId);
+            Assert.False(saved.Deleted);
+            Assert.Equal("Entered on its screen", saved.Description);
+        }
+
+        [Fact]
         public void A_store_screen_refuses_an_empty_name_or_one_a_live_store_has_and_a_category_one_its_catalog_has()
         {
             NewStore("Named store");

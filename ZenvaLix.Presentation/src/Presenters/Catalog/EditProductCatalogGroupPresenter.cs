@@ -70,7 +70,18 @@ namespace ZenvaLix.Presentation.Presenters.Catalog
                 if(existingCatalogGroup != null)
                 {
                     // From here on the revived entity is saved and refreshed, not the one the view
-                    // sent; fields entered on the form for the new group are not copied onto it.
+                    // sent, so the fields entered on the form for the new group are copied onto it.
+                    existingCatalogGroup.Name = savingCatalogGroup.Name;
+                    existingCatalogGroup.Description = savingCatalogGroup.Description;
+                    existingCatalogGroup.Currency = savingCatalogGroup.Currency;
+                    existingCatalogGroup.EmailProfile = savingCatalogGroup.EmailProfile;
+                    existingCatalogGroup.CreateCustomersAsMembers = savingCatalogGroup.CreateCustomersAsMembers;
+                    existingCatalogGroup.ProductReviewsRequireApproval = savingCatalogGroup.ProductReviewsRequireApproval;
+                    existingCatalogGroup.Definition = savingCatalogGroup.Definition;
+                    existingCatalogGroup.DomainId = savingCatalogGroup.DomainId;
+                    existingCatalogGroup.OrderNumberSerie = savingCatalogGroup.OrderNumberSerie;
+                    existingCatalogGroup.MemberGroupId = savingCatalogGroup.MemberGroupId;
+                    existingCatalogGroup.MemberTypeId = savingCatalogGroup.MemberTypeId;
                     savingCatalogGroup = existingCatalogGroup;
                     savingCatalogGroup.Deleted = false;
                 }
