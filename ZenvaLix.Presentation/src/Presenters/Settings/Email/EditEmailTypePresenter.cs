@@ -46,8 +46,10 @@ namespace ZenvaLix.Presentation.Presenters.Settings.Email
                 var recordToResurrect = EmailType.SingleOrDefault(x => x.Name.Equals(savingEntity.Name) && x.Deleted);
                 if (recordToResurrect != null)
                 {
-                    // The reused record is saved as it was loaded; the entered values and its
-                    // deleted flag are not copied onto it here.
+                    // The reused record takes the entered values and is no longer deleted.
+                    recordToResurrect.Name = savingEntity.Name;
+                    recordToResurrect.Description = savingEntity.Description;
+                    recordToResurrect.Deleted = false;
                     savingEntity = recordToResurrect;
                 }
             }
