@@ -175,6 +175,14 @@ namespace ZenvaLix.Tests
         }
 
         [Fact]
+        public void The_host_s_section_group_factory_called_on_its_own_type_shows_the_button_it_is_given_a_handler_for()
+        {
+            BackOfficeRequest("admin");
+            var html = Render(new ZenvaLix.Umbraco8.Web.SectionGroupFactory().CreateSectionGroup(new Page(), null, (sender, e) => { }, null));
+            Assert.Contains("<button class=\"save-button\" onclick=\"hitSaveButton(); return false;\" style=\"\">", html);
+        }
+
+        [Fact]
         public void The_dependency_loader_writes_the_back_offices_scripts_then_styles_from_the_shops_folder()
         {
             BackOfficeRequest("admin");

@@ -15,6 +15,8 @@ namespace ZenvaLix.Umbraco8.Web
             var sectionGroup = new SectionGroup();
             sectionGroup.Page = page;
             sectionGroup.View = view;
+            sectionGroup.HasSaveButton = saveMethod != null;
+            sectionGroup.HasDeleteButton = deleteMethod != null;
             return sectionGroup;
         }
 
