@@ -5,6 +5,7 @@ using System.Reflection;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Web;
+using System.Web.Security;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using ZenvaLix.Catalog.Status;
@@ -21,6 +22,7 @@ using ZenvaLix.Umbraco7.Menu;
 using ZenvaLix.Umbraco7.Menu.Tasks;
 using ZenvaLix.Web.UI.Catalog;
 using ZenvaLix.Web.UI.Controls;
+using Umbraco.Web;
 using Xunit;
 
 namespace ZenvaLix.Tests
@@ -301,8 +303,7 @@ namespace ZenvaLix.Tests
 
             var review = new ProductReview { Product = saved, ProductCatalogGroup = catalog.ProductCatalogGroup, Ip = "127.0.0.1", ReviewHeadline = "Good", ProductReviewStatus = ProductReviewStatus.Get((int)ProductReviewStatusCode.New) };
             review.Save();
-            SignedIn(string.Format("/umbraco/zenvalix/catalog/ProductReviewHandler.ashx?id={0}&action=Approved", review.ProductReviewId));
-            new ProductReviewHandler().ProcessRequest(HttpContext.Current);
+            new ProductReviewHandler().ProcessRequest(new Posted(string.Format("/umbraco/zenvalix/catalog/ProductReviewHandler.ashx?id={0}&action=Approved", review.ProductReviewId)).Context);
             new Request("/");
             Assert.Equal((int)ProductReviewStatusCode.Approved, ProductReview.Get(review.ProductReviewId).ProductReviewStatus.ProductReviewStatusId);
 
@@ -387,6 +388,43 @@ namespace ZenvaLix.Tests
             Assert.Equal("image-7", factory.GetValue(image));
             foreach (var picker in pickers)
                 Assert.Equal("", ((HiddenField)factory.GetControl(new ZenvaLix.EntitiesV2.Definitions.DataTypeDefinition(picker), picker, null).Controls[1]).Value);
+        }
+
+        /// <summary>The signed-in administrator's form posted to the url, as the review list's buttons post it.</summary>
+        private class Posted : Request
+        {
+            public Posted(string url) : base(url)
+            {
+                Context.Request.Cookies.Add(new HttpCookie("UMB_UCONTEXT", FormsAuthentication.Encrypt(new FormsAuthenticationTicket(1, "admin", DateTime.Now, DateTime.Now.AddHours(1), false, ""))));
+                typeof(UmbracoModule).GetMethod("Authenticate", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { Context });
+            }
+
+            public override string GetHttpVerbName() => "POST";
+        }
+
+        [Fact]
+        public void A_review_and_its_comment_are_approved_by_the_review_list_s_posted_buttons_and_not_by_a_link_to_them()
+        {
+            var shop = BasketTests.NewShop("Moderated");
+            var review = new ProductReview { Product = shop.Product, ProductCatalogGroup = shop.Store, Ip = "127.0.0.1", ReviewHeadline = "Good", ProductReviewStatus = ProductReviewStatus.Get((int)ProductReviewStatusCode.New) };
+            review.Save();
+            var comment = new ProductReviewComment { ProductReview = review, Ip = "127.0.0.1", Comment = "Agreed", ProductReviewStatus = review.ProductReviewStatus };
+            comment.Save();
+            var reviewUrl = "/umbraco/zenvalix/catalog/ProductReviewHandler.ashx?action=Approved&id=" + review.ProductReviewId;
+            var commentUrl = "/umbraco/zenvalix/catalog/ProductReviewCommentHandler.ashx?action=Approved&id=" + comment.ProductReviewCommentId;
+            SignedIn(reviewUrl);
+            new ProductReviewHandler().ProcessRequest(HttpContext.Current);
+            SignedIn(commentUrl);
+            new ProductReviewCommentHandler().ProcessRequest(HttpContext.Current);
+            new Request("/");
+            Assert.Equal((int)ProductReviewStatusCode.New, ProductReview.Get(review.ProductReviewId).ProductReviewStatus.ProductReviewStatusId);
+            Assert.Equal((int)ProductReviewStatusCode.New, ProductReviewComment.Get(comment.ProductReviewCommentId).ProductReviewStatus.ProductReviewStatusId);
+
+            new ProductReviewHandler().ProcessRequest(new Posted(reviewUrl).Context);
+            new ProductReviewCommentHandler().ProcessRequest(new Posted(commentUrl).Context);
+            new Request("/");
+            Assert.Equal((int)ProductReviewStatusCode.Approved, ProductReview.Get(review.ProductReviewId).ProductReviewStatus.ProductReviewStatusId);
+            Assert.Equal((int)ProductReviewStatusCode.Approved, ProductReviewComment.Get(comment.ProductReviewCommentId).ProductReviewStatus.ProductReviewStatusId);
         }
 
         private class Reviews : ProductReviewList

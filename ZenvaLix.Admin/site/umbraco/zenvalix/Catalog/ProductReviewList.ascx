@@ -5,8 +5,8 @@
             <asp:PlaceHolder runat="server" Visible="<%# DisplayProductName %>"><h3 class="<%# ClassForProductName(AsProductReview(Container.DataItem)) %>"><%# ProductName(AsProductReview(Container.DataItem)) %></h3></asp:PlaceHolder>
             <p><%# RatingImages(AsProductReview(Container.DataItem)) %> <%# GetFullName(AsProductReview(Container.DataItem)) %>
                 <span class="status"><%# AsProductReview(Container.DataItem).ProductReviewStatus.Name %></span>
-                <a class="<%# SetImageClass(AsProductReview(Container.DataItem).ProductReviewStatus.Name, "Approve") %>" href="ProductReviewHandler.ashx?id=<%# AsProductReview(Container.DataItem).ProductReviewId %>&amp;action=Approved"><img src="<%# SetImageSrc(AsProductReview(Container.DataItem).ProductReviewStatus.Name, "Approve") %>" alt="<%# GetResourceKey("Approve") %>" /></a>
-                <a class="<%# SetImageClass(AsProductReview(Container.DataItem).ProductReviewStatus.Name, "Unapprove") %>" href="ProductReviewHandler.ashx?id=<%# AsProductReview(Container.DataItem).ProductReviewId %>&amp;action=Unapproved"><img src="<%# SetImageSrc(AsProductReview(Container.DataItem).ProductReviewStatus.Name, "Unapprove") %>" alt="<%# GetResourceKey("Unapprove") %>" /></a></p>
+                <asp:ImageButton runat="server" CausesValidation="false" CssClass='<%# SetImageClass(AsProductReview(Container.DataItem).ProductReviewStatus.Name, "Approve") %>' PostBackUrl='<%# "ProductReviewHandler.ashx?id=" + AsProductReview(Container.DataItem).ProductReviewId + "&action=Approved" %>' ImageUrl='<%# SetImageSrc(AsProductReview(Container.DataItem).ProductReviewStatus.Name, "Approve") %>' AlternateText='<%# GetResourceKey("Approve") %>' />
+                <asp:ImageButton runat="server" CausesValidation="false" CssClass='<%# SetImageClass(AsProductReview(Container.DataItem).ProductReviewStatus.Name, "Unapprove") %>' PostBackUrl='<%# "ProductReviewHandler.ashx?id=" + AsProductReview(Container.DataItem).ProductReviewId + "&action=Unapproved" %>' ImageUrl='<%# SetImageSrc(AsProductReview(Container.DataItem).ProductReviewStatus.Name, "Unapprove") %>' AlternateText='<%# GetResourceKey("Unapprove") %>' /></p>
             <h4><%# TextSanitizer.SanitizeOutput(AsProductReview(Container.DataItem).ReviewHeadline) %></h4>
             <p><%# TextSanitizer.SanitizeOutput(AsProductReview(Container.DataItem).ReviewText) %></p>
             <p><%# HelpfulVotesVsTotalVotes(AsProductReview(Container.DataItem)) %></p>
@@ -15,8 +15,8 @@
                     <div class="productReviewComment" data-id="<%# AsProductReviewComment(Container.DataItem).ProductReviewCommentId %>">
                         <img src="<%# GetHelpfulImage(AsProductReviewComment(Container.DataItem)) %>" alt="" /> <%# GetFullName(AsProductReviewComment(Container.DataItem)) %>
                         <span class="status"><%# AsProductReviewComment(Container.DataItem).ProductReviewStatus.Name %></span>
-                        <a href="ProductReviewCommentHandler.ashx?id=<%# AsProductReviewComment(Container.DataItem).ProductReviewCommentId %>&amp;action=Approved"><%# GetResourceKey("Approve") %></a>
-                        <a href="ProductReviewCommentHandler.ashx?id=<%# AsProductReviewComment(Container.DataItem).ProductReviewCommentId %>&amp;action=Unapproved"><%# GetResourceKey("Unapprove") %></a>
+                        <asp:LinkButton runat="server" CausesValidation="false" PostBackUrl='<%# "ProductReviewCommentHandler.ashx?id=" + AsProductReviewComment(Container.DataItem).ProductReviewCommentId + "&action=Approved" %>' Text='<%# GetResourceKey("Approve") %>' />
+                        <asp:LinkButton runat="server" CausesValidation="false" PostBackUrl='<%# "ProductReviewCommentHandler.ashx?id=" + AsProductReviewComment(Container.DataItem).ProductReviewCommentId + "&action=Unapproved" %>' Text='<%# GetResourceKey("Unapprove") %>' />
                         <p><%# TextSanitizer.SanitizeOutput(AsProductReviewComment(Container.DataItem).Comment) %></p>
                     </div>
                 </ItemTemplate>

@@ -12,7 +12,7 @@ namespace ZenvaLix.Web.UI.Catalog
 {
     /// <summary>
     /// Sets a review comment's approval from the query string (id, action) and then runs the
-    /// comment pipeline.
+    /// comment pipeline; only a POST (the review list's buttons) changes it.
     /// </summary>
     public class ProductReviewCommentHandler : IHttpHandler
     {
@@ -27,8 +27,8 @@ namespace ZenvaLix.Web.UI.Catalog
             // Convert.ToInt32 return 0 or throw.
             ProductReviewComment productReviewComment = ProductReviewComment.Get(Convert.ToInt32(productReviewCommentId));
 
-            // Moderation is gated on the product-delete permission for the current catalog.
-            if (CanEditProduct())
+            // Moderation is gated on a POST and the product-delete permission for the current catalog.
+            if (context.Request.HttpMethod == "POST" && CanEditProduct())
             {
                 if (action == ProductReviewStatusCode.Approved.ToString())
                 {

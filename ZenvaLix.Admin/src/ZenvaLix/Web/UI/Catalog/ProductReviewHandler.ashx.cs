@@ -11,8 +11,8 @@ using ZenvaLix.Security.Default;
 namespace ZenvaLix.Web.UI.Catalog
 {
     /// <summary>
-    /// Sets a product review's approval from the query string (id, action). Unlike the comment
-    /// handler, no pipeline runs afterward.
+    /// Sets a product review's approval from the query string (id, action); only a POST (the review
+    /// list's buttons) changes it. Unlike the comment handler, no pipeline runs afterward.
     /// </summary>
     public class ProductReviewHandler : IHttpHandler
     {
@@ -25,7 +25,7 @@ namespace ZenvaLix.Web.UI.Catalog
 
             int reviewId = Convert.ToInt32(productReviewId);
 
-            if(CanEditProduct())
+            if(context.Request.HttpMethod == "POST" && CanEditProduct())
             {
                 var productReview = ProductReview.Get(reviewId);
 

@@ -10,6 +10,10 @@ namespace PelbeRen.UI.Umbraco.ZenvaLix.Catalog
     {
         public void ProcessRequest(HttpContext context)
         {
+            // Only a POST (the review list's buttons) changes the approval.
+            if (context.Request.HttpMethod != "POST")
+                return;
+
             string id = context.Request.QueryString["id"];
             string action = context.Request.QueryString["action"];
 
