@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Security;
 using System.Text.RegularExpressions;
 using System.Web;
 using System.Web.Security;
@@ -16,7 +17,9 @@ using ZenvaLix.Marketing.Targets;
 using ZenvaLix.Presentation.Views;
 using ZenvaLix.Presentation.Views.Catalog;
 using ZenvaLix.Presentation.Web;
+using ZenvaLix.Security;
 using ZenvaLix.Web.UI.Controls;
+using ZenvaLix.Web.UI.Marketing.Targets;
 using ZenvaLix.Web.UI.ZenvaLix.Marketing;
 using Xunit;
 
@@ -26,13 +29,14 @@ namespace ZenvaLix.Tests
     [Collection("database")]
     public class MarketingScreenTests
     {
-        /// <summary>A back-office request of the signed-in administrator, as the screens' pages check it.</summary>
-        internal static void SignedIn(string url)
+        /// <summary>A back-office request of the signed-in administrator (or another user), as the screens' pages check it.</summary>
+        internal static Request SignedIn(string url, string userName = "admin")
         {
             var request = new Request(url);
             SystemHttpTests.AddBackOfficeUsers();
-            var ticket = new FormsAuthenticationTicket(1, "admin", DateTime.Now, DateTime.Now.AddHours(1), false, "");
+            var ticket = new FormsAuthenticationTicket(1, userName, DateTime.Now, DateTime.Now.AddHours(1), false, "");
             request.Context.Request.Cookies.Add(new HttpCookie("UMB_UCONTEXT", FormsAuthentication.Encrypt(ticket)));
+            return request;
         }
 
         /// <summary>The campaign screen as ASP.NET compiles it from Marketing/editcampaign.aspx; its tabs stand as literals.</summary>
@@ -124,6 +128,37 @@ namespace ZenvaLix.Tests
             var summary = ObjectFactory.Instance.Resolve<IRepository<VoucherSummary>>().Select(new VoucherSummaryQuery(voucher.TargetId)).Single();
             Assert.Equal(5, summary.TotalCodes);
             Assert.All(summary.UnusedSampleCodes, x => Assert.StartsWith("W-", x.Code));
+        }
+
+        /// <summary>A campaign of the store with an item whose voucher target holds five codes of the prefix.</summary>
+        private static VoucherTarget Vouchers(ProductCatalogGroup store, string prefix)
+        {
+            var campaign = new Campaign { Name = prefix, StartsOn = DateTime.Now, EndsOn = DateTime.Now.AddDays(1), ProductCatalogGroups = { store } };
+            campaign.Save();
+            var item = new CampaignItem { Campaign = campaign, Name = prefix, Definition = Definition.Find(x => x.DefinitionType.Name == "Campaign Item Definitions").First() };
+            item.Save();
+            var voucher = new VoucherTarget { CampaignItem = item, Name = "", EnabledForApply = true };
+            voucher.Save();
+            ObjectFactory.Instance.Resolve<IRepository<VoucherCode>>().Execute(ObjectFactory.Instance.Resolve<IVoucherCodeBulkInsertQuery>().GetQuery(voucher, 1, ObjectFactory.Instance.Resolve<IVoucherCodeGenerator>().GenerateCodes(5, 8, prefix, "")));
+            return voucher;
+        }
+
+        [Fact]
+        public void A_user_downloads_the_voucher_codes_of_the_campaigns_of_the_stores_they_market_only()
+        {
+            var ours = Vouchers(BasketTests.NewShop("Marketed").Store, "OURS-");
+            var theirs = Vouchers(BasketTests.NewShop("Not marketed").Store, "THEIRS-");
+            ObjectFactory.Instance.Resolve<IEnsureRolesAreUpToDateService>().EnsureRolesAreUpToDate();
+            SignedIn("/umbraco/zenvalix/marketing/editcampaign.aspx", "editor");
+            var marketing = Role.All().ToList().OfType<MarketingRole>().Where(x => x.ProductCatalogGroup == ours.CampaignItem.Campaign.ProductCatalogGroups.Single());
+            ObjectFactory.Instance.Resolve<IRoleService>().AddUserToRoles(ObjectFactory.Instance.Resolve<ISecurityService>().GetCurrentUser(), marketing.ToList<Role>());
+
+            var url = "/umbraco/zenvalix/marketing/targets/DownloadVoucherCodes.ashx?TargetId={0}&CampaignId={1}&CampaignItemId={2}";
+            var request = SignedIn(string.Format(url, ours.TargetId, ours.CampaignItem.Campaign.CampaignId, ours.CampaignItem.CampaignItemId), "editor");
+            new DownloadVoucherCodes().ProcessRequest(request.Context);
+            Assert.Contains("OURS-", request.ResponseBody);
+            SignedIn(string.Format(url, theirs.TargetId, ours.CampaignItem.Campaign.CampaignId, ours.CampaignItem.CampaignItemId), "editor");
+            Assert.Throws<SecurityException>(() => new DownloadVoucherCodes().ProcessRequest(HttpContext.Current));
         }
 
         [Fact]

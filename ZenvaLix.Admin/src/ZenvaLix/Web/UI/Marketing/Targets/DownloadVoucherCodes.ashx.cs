@@ -36,6 +36,8 @@ namespace ZenvaLix.Web.UI.Marketing.Targets
             Campaign campaign = Campaign.Get(CampaignId);
             string CampaignName = campaign.Name;
             _securityService.EnsurePermission(campaign);
+            // The target's own campaign too, which the campaign id in the query need not be.
+            _securityService.EnsurePermission(VoucherTarget.Get(TargetId).CampaignItem.Campaign);
 
             string voucherCode = "";
             if (VoucherCode.All().Any(x => x.VoucherTarget.TargetId == TargetId)) 
