@@ -1,10 +1,14 @@
 using System;
+using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.IO.Packaging;
 using System.Linq;
 using System.Reflection;
+using System.Resources;
 using System.Security;
 using System.Web;
+using System.Web.Compilation;
 using System.Web.Security;
 using System.Web.UI;
 using System.Web.UI.WebControls;
@@ -106,6 +110,31 @@ namespace ZenvaLix.Tests
             Control IView.LoadControl(string path) => new Literal { Text = path };
         }
 
+        private class umbraco_zenvalix_settings_orders_editshippingmethod_aspx : EditShippingMethod, IView
+        {
+            Control IView.LoadControl(string path) => new Literal { Text = path };
+        }
+
+        /// <summary>The shipping method's common tab with the controls of its markup and its local resources (which ASP.NET compiles where the site runs) by their keys.</summary>
+        private class ShippingMethodTab : EditShippingMethodBaseProperties, IResourceProvider
+        {
+            public ShippingMethodTab()
+            {
+                AppRelativeVirtualPath = "~/umbraco/zenvalix/Settings/orders/EditShippingMethodBaseProperties.ascx";
+                typeof(HttpContext).GetMethod("EnsureProviderFactory", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+                ((Dictionary<string, IResourceProvider>)typeof(HttpContext).GetField("resource_providers", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null))[VirtualPathUtility.ToAbsolute(AppRelativeVirtualPath)] = this;
+                PaymentMethodDropDown = new DropDownList { AppendDataBoundItems = true };
+                ShippingMethodCalculatorDropDown = new DropDownList();
+                ImagePicker = new PlaceHolder();
+            }
+
+            public string[] PaymentMethods => PaymentMethodDropDown.Items.Cast<ListItem>().Select(x => x.Text).ToArray();
+
+            public object GetObject(string resourceKey, CultureInfo culture) => resourceKey;
+
+            public IResourceReader ResourceReader => null;
+        }
+
         private class umbraco_zenvalix_settings_email_editemailtype_aspx : EditEmailType, IView
         {
             Control IView.LoadControl(string path) => new Literal { Text = path };
@@ -183,6 +212,21 @@ namespace ZenvaLix.Tests
             Assert.Equal(2.5m, saved.FeePercent);
             Assert.Equal(29m, saved.GetFeeForPriceGroup(PriceGroup.Get(priceGroup.PriceGroupId)).Fee);
             Assert.Equal("Norway", saved.EligibleCountries.Single().Name);
+        }
+
+        [Fact]
+        public void The_default_payment_method_list_of_a_shipping_method_offers_no_payment_method_once_on_a_postback()
+        {
+            var page = Open<umbraco_zenvalix_settings_orders_editshippingmethod_aspx>("/umbraco/zenvalix/settings/orders/editshippingmethod.aspx");
+            var tab = new ShippingMethodTab();
+            page.Controls.Add(tab);
+            Call(tab, "Page_Load", null, EventArgs.Empty);
+            Assert.Equal(new[] { "NoPaymentMethod.Text" }, tab.PaymentMethods);
+
+            // The postback finds the list as the first load left it, from view state.
+            typeof(Page).GetField("isPostBack", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(page, true);
+            Call(tab, "Page_Load", null, EventArgs.Empty);
+            Assert.Equal(new[] { "NoPaymentMethod.Text" }, tab.PaymentMethods);
         }
 
         [Fact]

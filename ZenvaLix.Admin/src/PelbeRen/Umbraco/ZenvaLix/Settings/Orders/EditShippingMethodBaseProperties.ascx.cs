@@ -16,8 +16,9 @@ namespace PelbeRen.Umbraco.ZenvaLix.Settings.Orders
             View.Saved += View_Saved;
 
             // The blank-valued first entry means no default payment method; View_Saving maps any
-            // value that is not an integer to null.
-            PaymentMethodDropDown.Items.Insert(0, new ListItem((string)GetLocalResourceObject("NoPaymentMethod.Text"), ""));
+            // value that is not an integer to null. A postback gets it back from view state.
+            if (!Page.IsPostBack)
+                PaymentMethodDropDown.Items.Insert(0, new ListItem((string)GetLocalResourceObject("NoPaymentMethod.Text"), ""));
 
             // Only the first request copies the entity into the lists, so a postback keeps the
             // user's choices.

@@ -22,8 +22,9 @@ namespace ZenvaLix.Web.UI.Settings.Orders
             View.Saved += View_Saved;
 
             // The empty-value entry stands for "no default payment method"; in Saving it fails
-            // int.TryParse and clears the default.
-            PaymentMethodDropDown.Items.Insert(0, new System.Web.UI.WebControls.ListItem((string)GetLocalResourceObject("NoPaymentMethod.Text"), ""));
+            // int.TryParse and clears the default. A postback gets it back from view state.
+            if (!Page.IsPostBack)
+                PaymentMethodDropDown.Items.Insert(0, new System.Web.UI.WebControls.ListItem((string)GetLocalResourceObject("NoPaymentMethod.Text"), ""));
 
             ControlFactory = ObjectFactory.Instance.Resolve<IPropertyControlFactory>();
             ControlFactory.Page = Page;
