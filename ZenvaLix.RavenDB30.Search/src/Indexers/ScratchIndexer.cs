@@ -342,8 +342,8 @@ namespace ZenvaLix.RavenDB30.Search.Indexers
             var tries = 1;
 
             _loggingService.Log<ScratchIndexer>(string.Format("Started deleting old entries. {0}", DateTime.UtcNow.ToString("G")));
-            // Retries with no upper limit, so if the delete keeps failing this never returns and
-            // holds the indexing lock.
+            // Retries while the index is stale; after ten failed tries the error goes up to Index,
+            // which logs it and releases the indexing lock.
             while (isDefinitionDocumentsDeleted == false)
             {
                 // Each attempt, including the first, waits ten seconds first, giving the
@@ -365,6 +365,7 @@ namespace ZenvaLix.RavenDB30.Search.Indexers
                 {
                     isDefinitionDocumentsDeleted = false;
                     _loggingService.Log<ScratchIndexer>(string.Format("{0} tries for deleting old entries - index are stale. - {1}", tries, DateTime.UtcNow.ToString("G")));
+                    if (tries == 10) throw;
                     tries++;
                 }
             }
