@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using System.Linq.Expressions;
+using System.Threading;
 using ZenvaLix.Extensions;
 using Lucene.Net.Analysis;
 using Lucene.Net.Facet;
@@ -132,6 +133,9 @@ namespace ZenvaLix.Search.Lucene
             var searcherAndTaxonomy = _manager.Acquire();
             return _log.Measure(timedLog =>
             {
+                // The price ranges below are set on the index's shared facet options, so searches on
+                // one index take turns until their facets are counted.
+                Monitor.Enter(_indexReader.GetFacetsOptions());
                 try
                 {
                     timedLog.Log($"Running ToFacets() query on index at: {_indexReader.Location}");
@@ -189,6 +193,7 @@ namespace ZenvaLix.Search.Lucene
                 }
                 finally
                 {
+                    Monitor.Exit(_indexReader.GetFacetsOptions());
                     _manager.Release(searcherAndTaxonomy);
                 }
             }
@@ -406,6 +411,8 @@ namespace ZenvaLix.Search.Lucene
             var searcherAndTaxonomy = _manager.Acquire();
             return _log.Measure(timedLog =>
             {
+                // As in ToFacets, the shared price ranges are set and read by one search at a time.
+                Monitor.Enter(_indexReader.GetFacetsOptions());
                 try
                 {
                     Sort sort = new Sort();
@@ -453,6 +460,7 @@ namespace ZenvaLix.Search.Lucene
                 }
                 finally
                 {
+                    Monitor.Exit(_indexReader.GetFacetsOptions());
                     _manager.Release(searcherAndTaxonomy);
                 }
             }
