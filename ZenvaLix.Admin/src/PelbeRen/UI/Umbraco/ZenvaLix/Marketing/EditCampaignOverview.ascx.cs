@@ -18,14 +18,14 @@ namespace PelbeRen.UI.Umbraco.ZenvaLix.Marketing
 		}
 
         /// <summary>
-        /// DateTime.Parse uses the current culture and throws FormatException on empty or
-        /// unparseable text. No check is made here before the values are assigned.
+        /// Dates are read in the current culture; an empty or unreadable start date saves as now, and
+        /// such an end date as a month after the start, as the ZenvaLix.Web.UI.Marketing screen does.
         /// </summary>
         private void View_Saving(object sender, global::ZenvaLix.Presentation.Views.Catalog.EntityCommandEventArgs<global::ZenvaLix.EntitiesV2.Campaign> e)
         {
             e.Entity.Name = NameTextBox.Text;
-            e.Entity.StartsOn = DateTime.Parse(StartsOnTextBox.Text);
-            e.Entity.EndsOn = DateTime.Parse(EndsOnTextBox.Text);
+            e.Entity.StartsOn = DateTime.TryParse(StartsOnTextBox.Text, out var startsOn) ? startsOn : DateTime.Now;
+            e.Entity.EndsOn = DateTime.TryParse(EndsOnTextBox.Text, out var endsOn) ? endsOn : e.Entity.StartsOn.AddMonths(1);
             e.Entity.Enabled = EnabledCheckBox.Checked;
         }
 
