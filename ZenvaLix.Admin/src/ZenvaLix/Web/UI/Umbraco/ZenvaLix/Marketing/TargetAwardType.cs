@@ -6,8 +6,8 @@ namespace ZenvaLix.Web.UI.Umbraco.ZenvaLix.Marketing
     /// </summary>
     internal enum TargetAwardType
     {
-        Act = 0,
-        Advertise = 1,
+        Display = 0,
+        Apply = 1,
         Award = 2
     }
 }
