@@ -7,6 +7,11 @@ namespace ZenvaLix.Pipelines.Checkout
 {
     public class DecrementInventoryOnHandTask : InventoryTask
     {
+        public DecrementInventoryOnHandTask(IRepository<Product> productRepository)
+            : base(productRepository)
+        {
+        }
+
         public override PipelineExecutionResult Execute(PurchaseOrder purchaseOrder)
         {
             // Passing true selects the decrementing direction of the shared inventory update.

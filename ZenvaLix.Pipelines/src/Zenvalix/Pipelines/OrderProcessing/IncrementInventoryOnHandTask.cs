@@ -5,6 +5,11 @@ namespace ZenvaLix.Pipelines.OrderProcessing
 {
     public class IncrementInventoryOnHandTask : InventoryTask
     {
+        public IncrementInventoryOnHandTask(IRepository<Product> productRepository)
+            : base(productRepository)
+        {
+        }
+
         public override PipelineExecutionResult Execute(PurchaseOrder purchaseOrder)
         {
             // Passes false to the shared inventory routine, which applies to every line of the
