@@ -1,10 +1,15 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Resources;
 using System.Security;
 using System.Text.RegularExpressions;
 using System.Web;
+using System.Web.Compilation;
 using System.Web.Security;
 using System.Web.UI;
 using System.Web.UI.WebControls;
@@ -159,6 +164,58 @@ namespace ZenvaLix.Tests
             Assert.Contains("OURS-", request.ResponseBody);
             SignedIn(string.Format(url, theirs.TargetId, ours.CampaignItem.Campaign.CampaignId, ours.CampaignItem.CampaignItemId), "editor");
             Assert.Throws<SecurityException>(() => new DownloadVoucherCodes().ProcessRequest(HttpContext.Current));
+        }
+
+        /// <summary>The catalog target's dialog with the controls of its markup and its local resources (which ASP.NET compiles where the site runs) by their keys.</summary>
+        private class umbraco_zenvalix_catalog_dialogs_selectproductcatalogtarget_aspx : Web.UI.Catalog.Dialogs.SelectProductCatalogTarget, IResourceProvider
+        {
+            public umbraco_zenvalix_catalog_dialogs_selectproductcatalogtarget_aspx()
+            {
+                AppRelativeVirtualPath = "~/umbraco/zenvalix/Catalog/Dialogs/SelectProductCatalogTarget.aspx";
+                typeof(HttpContext).GetMethod("EnsureProviderFactory", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+                ((Dictionary<string, IResourceProvider>)typeof(HttpContext).GetField("resource_providers", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null))[VirtualPathUtility.ToAbsolute(AppRelativeVirtualPath)] = this;
+                SaveButton = new Button();
+                CatalogSelectorPlaceHolder = new PlaceHolder();
+            }
+
+            /// <summary>Posts the dialog's form with the picker's field as its script posts it and clicks Save; true when the dialog closes.</summary>
+            public bool Saves(string catalogId)
+            {
+                typeof(Page).GetMethod("SetContext", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(this, new object[] { HttpContext.Current });
+                Page_Load(this, EventArgs.Empty);
+                var form = Request.Form;
+                typeof(NameObjectCollectionBase).GetProperty("IsReadOnly", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(form, false);
+                form["SelectedProductCatalog"] = catalogId;
+                SaveButton_Clicked(this, EventArgs.Empty);
+                return ClientScript.IsClientScriptBlockRegistered(GetType(), "refresh");
+            }
+
+            public object GetObject(string resourceKey, CultureInfo culture) => resourceKey;
+
+            public IResourceReader ResourceReader => null;
+        }
+
+        [Fact]
+        public void The_catalog_target_dialog_saved_with_no_catalog_picked_closes_leaving_the_target_and_saves_a_picked_one()
+        {
+            var shop = BasketTests.NewShop("Catalog target");
+            var campaign = new Campaign { Name = "Catalog target", StartsOn = DateTime.Now, EndsOn = DateTime.Now.AddDays(1) };
+            campaign.Save();
+            var item = new CampaignItem { Campaign = campaign, Name = "Catalog target", Definition = Definition.Find(x => x.DefinitionType.Name == "Campaign Item Definitions").First() };
+            item.Save();
+            var target = new ProductCatalogTarget { CampaignItem = item, Name = "Before", EnabledForDisplay = true };
+            target.Save();
+            var url = string.Format("/umbraco/zenvalix/catalog/dialogs/SelectProductCatalogTarget.aspx?id={0}&parent={1}&TargetId={2}", item.CampaignItemId, campaign.CampaignId, target.TargetId);
+
+            SignedIn(url);
+            Assert.True(new umbraco_zenvalix_catalog_dialogs_selectproductcatalogtarget_aspx().Saves(""));
+            new Request("/");
+            Assert.Equal("Before", ProductCatalogTarget.Get(target.TargetId).Name);
+
+            SignedIn(url);
+            Assert.True(new umbraco_zenvalix_catalog_dialogs_selectproductcatalogtarget_aspx().Saves(shop.Catalog.ProductCatalogId.ToString()));
+            new Request("/");
+            Assert.Equal("Catalog target", ProductCatalogTarget.Get(target.TargetId).Name);
         }
 
         [Fact]

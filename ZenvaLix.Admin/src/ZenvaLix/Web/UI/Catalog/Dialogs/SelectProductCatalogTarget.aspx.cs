@@ -34,8 +34,7 @@ namespace ZenvaLix.Web.UI.Catalog.Dialogs
 		}
 
 		/// <summary>
-		/// The selected value goes through Convert.ToInt32, which throws on a non-numeric value; an
-		/// empty selection is not checked before the conversion.
+		/// An empty, non-numeric or non-positive selection closes the dialog without saving.
 		/// </summary>
 		protected void SaveButton_Clicked(object sender, EventArgs e)
 		{
@@ -44,7 +43,14 @@ namespace ZenvaLix.Web.UI.Catalog.Dialogs
 			// IT CAN BE ACCESSED WHEN YOU EDIT CAMPAIGN ITEMS
 			// WE TREAT IT AS A STAND-ALONE PAGE
 
-			var productCatalog = ProductCatalog.Get(Convert.ToInt32((CatalogSelectorPlaceHolder.Controls[0] as ZenvaLixSinglePicker).GetSelectedValue()));
+			int productCatalogId;
+			if (!int.TryParse((CatalogSelectorPlaceHolder.Controls[0] as ZenvaLixSinglePicker).GetSelectedValue(), out productCatalogId) || productCatalogId <= 0)
+			{
+				Page.ClientScript.RegisterClientScriptBlock(GetType(), "refresh",
+					JavaScriptFactory.CreateJavascript(JavaScriptFactory.CloseModalWindowFunction()));
+				return;
+			}
+			var productCatalog = ProductCatalog.Get(productCatalogId);
 
 			int targetId;
 			int.TryParse(Request.QueryString["TargetId"], out targetId);
