@@ -297,11 +297,11 @@ namespace ZenvaLix.Tests
             var shop = Shop.Create("Bounds");
             var from = new DateTime(2025, 2, 1);
             var to = new DateTime(2025, 2, 28);
-            Order(shop, "a@example.com", 10m, from, from);
+            Order(shop, "a@example.com", 10m, from, from, ("P", null, 1, 10m));
             Order(shop, "a@example.com", 20m, to, to);
             Order(shop, "a@example.com", 40m, to, to.AddSeconds(1));
             Order(shop, "b@example.com", 5m, from.AddDays(1), null);
-            var dollars = Order(shop, "a@example.com", 80m, from, from);
+            var dollars = Order(shop, "a@example.com", 80m, from, from, ("P", null, 1, 80m));
             var usd = Currency.SingleOrDefault(x => x.ISOCode == "USD") ?? new Currency { ISOCode = "USD" };
             usd.Save();
             dollars.BillingCurrency = usd;
@@ -311,8 +311,10 @@ namespace ZenvaLix.Tests
 
             Assert.Equal("/2025-02-01/1/10 /2025-02-28/1/20", Rows(service.OrdersByDay(filter)));
             Assert.Equal("/2025-02-02/1/5", Rows(service.AbandonedBasketsValueByDay(filter)));
+            Assert.Equal("P/2025-02-01/1/10", Rows(service.ProductsMostSold(filter)));
             filter.Currency = "USD";
             Assert.Equal("/2025-02-01/1/80", Rows(service.OrdersByDay(filter)));
+            Assert.Equal("P/2025-02-01/1/80", Rows(service.ProductsMostSold(filter)));
         }
 
         [Fact]

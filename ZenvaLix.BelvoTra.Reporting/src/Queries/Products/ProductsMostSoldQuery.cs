@@ -10,7 +10,7 @@ namespace ZenvaLix.BelvoTra.Reporting.Queries.Products
 {
 	/// <summary>
 	/// Finds the ten SKU labels with the highest summed line total among completed orders in the
-	/// range, then breaks them down by completion day.
+	/// range and currency, then breaks them down by completion day.
 	/// </summary>
 	public class ProductsMostSoldQuery: ICannedQuery<DateAggregate>
 	{
@@ -32,7 +32,7 @@ CASE
 	ELSE l.Sku + '(' + ISNULL(l.VariantSku, '') + ')'
 END As Narrative
 FROM OrderLine l
-WHERE l.PurchaseOrder.CompletedDate IS NOT NULL AND l.PurchaseOrder.CompletedDate BETWEEN :StartDate AND :EndDate
+WHERE l.PurchaseOrder.CompletedDate IS NOT NULL AND l.PurchaseOrder.CompletedDate BETWEEN :StartDate AND :EndDate AND l.PurchaseOrder.BillingCurrency.ISOCode = :Currency
 GROUP BY 
 CASE
 	WHEN l.VariantSku IS NULL THEN l.Sku
@@ -41,6 +41,7 @@ END
 ORDER BY SUM(l.Total) DESC")
 				.SetParameter("StartDate", _dateRange.StartDate)
 				.SetParameter("EndDate", _dateRange.EndDate)
+				.SetParameter("Currency", _dateRange.Currency)
 				.SetResultTransformer(Transformers.AliasToBean<DateAggregate>())
 				.SetMaxResults(10)
 				.Enumerable<DateAggregate>();
@@ -60,7 +61,7 @@ END As Narrative
 , CAST(l.PurchaseOrder.CompletedDate AS date) as Date, COUNT(l.PurchaseOrder.OrderId) AS Count, SUM(l.Total) AS Value
 FROM OrderLine l
 WHERE
-    l.PurchaseOrder.CompletedDate IS NOT NULL AND l.PurchaseOrder.CompletedDate BETWEEN :StartDate AND :EndDate
+    l.PurchaseOrder.CompletedDate IS NOT NULL AND l.PurchaseOrder.CompletedDate BETWEEN :StartDate AND :EndDate AND l.PurchaseOrder.BillingCurrency.ISOCode = :Currency
     AND CASE
 	    WHEN l.VariantSku IS NULL THEN l.Sku
 	    ELSE l.Sku + '(' + ISNULL(l.VariantSku, '') + ')'
@@ -73,6 +74,7 @@ END, CAST(l.PurchaseOrder.CompletedDate AS date)"
 			)
 				.SetParameter("StartDate", _dateRange.StartDate)
 				.SetParameter("EndDate", _dateRange.EndDate)
+				.SetParameter("Currency", _dateRange.Currency)
 				.SetParameterList("Skus", skus)
 				.SetResultTransformer(Transformers.AliasToBean<DateAggregate>())
 				.Enumerable<DateAggregate>();
