@@ -300,21 +300,25 @@ namespace ZenvaLix.Tests
             Order(shop, "a@example.com", 10m, from, from, ("P", null, 1, 10m));
             Order(shop, "a@example.com", 20m, to, to);
             Order(shop, "a@example.com", 40m, to, to.AddSeconds(1));
-            Order(shop, "b@example.com", 5m, from.AddDays(1), null);
+            Order(shop, "b@example.com", 5m, from.AddDays(1), null, ("P", null, 1, 5m));
             var dollars = Order(shop, "a@example.com", 80m, from, from, ("P", null, 1, 80m));
+            var dollarBasket = Order(shop, "b@example.com", 7m, from.AddDays(1), null, ("P", null, 1, 7m));
             var usd = Currency.SingleOrDefault(x => x.ISOCode == "USD") ?? new Currency { ISOCode = "USD" };
             usd.Save();
-            dollars.BillingCurrency = usd;
+            dollars.BillingCurrency = dollarBasket.BillingCurrency = usd;
             dollars.Save();
+            dollarBasket.Save();
             var service = ObjectFactory.Instance.Resolve<IReportingService>();
             var filter = new DateFilter { StartDate = from, EndDate = to, Currency = "EUR" };
 
             Assert.Equal("/2025-02-01/1/10 /2025-02-28/1/20", Rows(service.OrdersByDay(filter)));
             Assert.Equal("/2025-02-02/1/5", Rows(service.AbandonedBasketsValueByDay(filter)));
             Assert.Equal("P/2025-02-01/1/10", Rows(service.ProductsMostSold(filter)));
+            Assert.Equal("P/2025-02-02/1/5", Rows(service.MostPopularProductsInCart(filter)));
             filter.Currency = "USD";
             Assert.Equal("/2025-02-01/1/80", Rows(service.OrdersByDay(filter)));
             Assert.Equal("P/2025-02-01/1/80", Rows(service.ProductsMostSold(filter)));
+            Assert.Equal("P/2025-02-02/1/7", Rows(service.MostPopularProductsInCart(filter)));
         }
 
         [Fact]

@@ -9,8 +9,8 @@ using ZenvaLix.BelvoTra.Reporting.Interfaces;
 namespace ZenvaLix.BelvoTra.Reporting.Queries.ShoppingCart
 {
 	/// <summary>
-	/// Lists the ten SKUs found in the most open carts in the range, then breaks them down by
-	/// creation day.
+	/// Lists the ten SKUs found in the most open carts in the range and currency, then breaks
+	/// them down by creation day.
 	/// </summary>
 	public class MostPopularProductsInCartQuery: ICannedQuery<DateAggregate>
 	{
@@ -33,7 +33,7 @@ CASE
 	ELSE l.Sku + '(' + ISNULL(l.VariantSku, '') + ')'
 END As Narrative
 FROM OrderLine l
-WHERE l.PurchaseOrder.CompletedDate IS NULL AND l.PurchaseOrder.CreatedDate BETWEEN :StartDate AND :EndDate
+WHERE l.PurchaseOrder.CompletedDate IS NULL AND l.PurchaseOrder.CreatedDate BETWEEN :StartDate AND :EndDate AND l.PurchaseOrder.BillingCurrency.ISOCode = :Currency
 GROUP BY 
 CASE
 	WHEN l.VariantSku IS NULL THEN l.Sku
@@ -42,6 +42,7 @@ END
 ORDER BY COUNT(DISTINCT l.PurchaseOrder.OrderId) DESC")
 				.SetParameter("StartDate", _dateRange.StartDate)
 				.SetParameter("EndDate", _dateRange.EndDate)
+				.SetParameter("Currency", _dateRange.Currency)
 				.SetResultTransformer(Transformers.AliasToBean<DateAggregate>())
 				.SetMaxResults(10)
 				.Enumerable<DateAggregate>();
@@ -64,7 +65,7 @@ END As Narrative
 , CAST(l.PurchaseOrder.CreatedDate AS date) as Date, COUNT(DISTINCT l.PurchaseOrder.OrderId) AS Count, SUM(l.Total) AS Value
 FROM OrderLine l
 WHERE
-    l.PurchaseOrder.CompletedDate IS NULL AND l.PurchaseOrder.CreatedDate BETWEEN :StartDate AND :EndDate
+    l.PurchaseOrder.CompletedDate IS NULL AND l.PurchaseOrder.CreatedDate BETWEEN :StartDate AND :EndDate AND l.PurchaseOrder.BillingCurrency.ISOCode = :Currency
     AND CASE
 	    WHEN l.VariantSku IS NULL THEN l.Sku
 	    ELSE l.Sku + '(' + ISNULL(l.VariantSku, '') + ')'
@@ -77,6 +78,7 @@ END, CAST(l.PurchaseOrder.CreatedDate AS date)"
 			)
 				.SetParameter("StartDate", _dateRange.StartDate)
 				.SetParameter("EndDate", _dateRange.EndDate)
+				.SetParameter("Currency", _dateRange.Currency)
 				.SetParameterList("Skus", skus)
 				.SetResultTransformer(Transformers.AliasToBean<DateAggregate>())
 				.Enumerable<DateAggregate>();
