@@ -201,6 +201,19 @@ namespace ZenvaLix.Tests
         }
 
         [Fact]
+        public void The_selected_definitions_are_listed_with_the_definition_type_asked_for_as_their_node_type()
+        {
+            new Request("/");
+            var definition = Definition.Find(x => x.DefinitionType.Name == "Category Definitions").First();
+
+            var response = Send(HttpMethod.Post, "/Zenvalixapi/Content/Nodes", "admin",
+                "{\"PreSelectedValues\":\"" + definition.DefinitionId + "\",\"NodeTypes\":\"Category Definitions\"}");
+
+            Assert.Equal(HttpStatusCode.OK, response.StatusCode);
+            Assert.Equal("Category Definitions", (string)JArray.Parse(response.Content.ReadAsStringAsync().Result).Single()["nodeType"]);
+        }
+
+        [Fact]
         public void The_payment_and_audit_definitions_of_orders_carry_their_own_guids()
         {
             Guid Definition(string path) => (Guid)JArray.Parse(Get("/Zenvalixapi/v2/orders/" + path + "/definitions/full", "admin").Content.ReadAsStringAsync().Result).Single()["definition"]["guid"];

@@ -33,13 +33,13 @@ namespace ZenvaLix.Tree.Impl.Providers
             var query = new DefinitionTreeViewByCategoryIdsQuery(nodeIds.Select(x => Convert.ToInt32(x)).ToList());
             
             return _definitionRepository.Select(query)
-                .Select(ConvertToNodeContent)
+                .Select(x => ConvertToNodeContent(nodeType, x))
                 .ToList();
         }
 
-        private ITreeNodeContent ConvertToNodeContent(Definition definition)
+        private ITreeNodeContent ConvertToNodeContent(string nodeType, Definition definition)
         {
-            return new TreeNodeContent("paymentMethod", definition.DefinitionId)
+            return new TreeNodeContent(nodeType, definition.DefinitionId)
             {
                 Name = definition.Name,
                 Icon = "map.png",
