@@ -107,6 +107,21 @@ namespace ZenvaLix.Tests
         }
 
         [Fact]
+        public void An_api_access_patch_refused_for_a_store_name_in_use_saves_no_secret()
+        {
+            new Request("/");
+            var shop = Shop.Create("Web API secret");
+            new ProductCatalogGroup { Name = "Web API secret", Currency = shop.Currency, EmailProfile = shop.Store.EmailProfile }.Save();
+
+            var response = Send(new HttpMethod("PATCH"), "/Zenvalixapi/v2/settings/api-access/" + shop.Store.Guid + "/en-US", "admin",
+                "{\"name\":{\"value\":\"Web API secret\"},\"secret\":{\"value\":\"Web API refused secret\"}}");
+
+            Assert.Equal(HttpStatusCode.BadRequest, response.StatusCode);
+            new Request("/");
+            Assert.False(ProductCatalogGroup.Exists(x => x.Secret == "Web API refused secret"));
+        }
+
+        [Fact]
         public void A_product_search_answers_the_page_from_startAt_of_limit_rows()
         {
             new Request("/");

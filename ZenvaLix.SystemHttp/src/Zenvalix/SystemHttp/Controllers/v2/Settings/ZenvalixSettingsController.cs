@@ -10,6 +10,7 @@ using System.Web.Http;
 using System.Web.Http.Results;
 using ZenvaLix.Catalog.Models;
 using ZenvaLix.EntitiesV2;
+using ZenvaLix.Exceptions;
 using ZenvaLix.Extensions;
 using ZenvaLix.Infrastructure.Configuration;
 using ZenvaLix.Marketing.Models;
@@ -78,22 +79,23 @@ namespace ZenvaLix.SystemHttp.Controllers.v2.Settings
                 var recievedProperties = request.Keys.ToArray();
                 var currentEntity = ProductCatalogGroupRepository.Select(x => x.Guid == storeGuid).FirstOrDefault();
 
-                var updateApiAccessRequest = new UpdateApiAccessRequest(storeGuid, request);
-                SettingsService.Update(updateApiAccessRequest);
-
-                // Validation runs after the update, on the entity loaded before it; it relies on
-                // that instance reflecting the saved change. If no store matches the guid, a null
-                // entity is passed to the validator.
+                // Validation runs before the update, on the entity as loaded.
+                if (currentEntity == null)
+                {
+                    throw new NotFoundException($"Store {storeGuid} could not be found");
+                }
                 var errors = ValidateBuiltInProperties(currentEntity, cultureCode);
                 // Only errors on properties named in the request body fail the call (keys compared
                 // case-insensitively); errors on fields the caller did not send are ignored, so
                 // existing invalid data does not block an unrelated edit.
                 if (errors.Keys.Intersect(recievedProperties, StringComparer.OrdinalIgnoreCase).Any())
                 {
-                    // The update has already been applied when this is thrown, so a rejected
-                    // request does not roll back the change within this method.
+                    // Thrown before the update, so a rejected request changes nothing.
                     throw new DetailedValidationException(errors);
                 }
+
+                var updateApiAccessRequest = new UpdateApiAccessRequest(storeGuid, request);
+                SettingsService.Update(updateApiAccessRequest);
 
                 return Ok();
             });
