@@ -1,15 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
-using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Resources;
 using System.Security;
 using System.Text.RegularExpressions;
 using System.Web;
-using System.Web.Compilation;
 using System.Web.Security;
 using System.Web.UI;
 using System.Web.UI.WebControls;
@@ -114,10 +111,7 @@ namespace ZenvaLix.Tests
             }
             Assert.Equal(18, EntityUi.All().Count());
 
-            var campaign = new Campaign { Name = "Item screen", StartsOn = DateTime.Now, EndsOn = DateTime.Now.AddDays(1) };
-            campaign.Save();
-            var item = new CampaignItem { Campaign = campaign, Name = "Voucher", Definition = Definition.Find(x => x.DefinitionType.Name == "Campaign Item Definitions").First() };
-            item.Save();
+            var item = Item("Item screen");
             var voucher = new VoucherTarget { CampaignItem = item, Name = "", EnabledForApply = true };
             voucher.Save();
             new ProductTarget { CampaignItem = item, Skus = "A|", EnabledForDisplay = true }.Save();
@@ -125,7 +119,7 @@ namespace ZenvaLix.Tests
             var codes = ObjectFactory.Instance.Resolve<IVoucherCodeGenerator>().GenerateCodes(5, 8, "W-", "");
             ObjectFactory.Instance.Resolve<IRepository<VoucherCode>>().Execute(ObjectFactory.Instance.Resolve<IVoucherCodeBulkInsertQuery>().GetQuery(voucher, 1, codes));
 
-            SignedIn(string.Format("/umbraco/zenvalix/marketing/editcampaignitem.aspx?id={0}&parent={1}", item.CampaignItemId, campaign.CampaignId));
+            SignedIn(string.Format("/umbraco/zenvalix/marketing/editcampaignitem.aspx?id={0}&parent={1}", item.CampaignItemId, item.Campaign.CampaignId));
             var page = new umbraco_zenvalix_marketing_editcampaignitem_aspx();
             Assert.IsType<VoucherTarget>(Assert.Single(page.ApplyTargets));
             Assert.IsType<ProductTarget>(Assert.Single(page.DisplayTargets));
@@ -135,14 +129,22 @@ namespace ZenvaLix.Tests
             Assert.All(summary.UnusedSampleCodes, x => Assert.StartsWith("W-", x.Code));
         }
 
+        /// <summary>A campaign running today, of the stores given, with one item.</summary>
+        private static CampaignItem Item(string name, params ProductCatalogGroup[] stores)
+        {
+            var campaign = new Campaign { Name = name, StartsOn = DateTime.Now, EndsOn = DateTime.Now.AddDays(1) };
+            foreach (var store in stores)
+                campaign.ProductCatalogGroups.Add(store);
+            campaign.Save();
+            var item = new CampaignItem { Campaign = campaign, Name = name, Definition = Definition.Find(x => x.DefinitionType.Name == "Campaign Item Definitions").First() };
+            item.Save();
+            return item;
+        }
+
         /// <summary>A campaign of the store with an item whose voucher target holds five codes of the prefix.</summary>
         private static VoucherTarget Vouchers(ProductCatalogGroup store, string prefix)
         {
-            var campaign = new Campaign { Name = prefix, StartsOn = DateTime.Now, EndsOn = DateTime.Now.AddDays(1), ProductCatalogGroups = { store } };
-            campaign.Save();
-            var item = new CampaignItem { Campaign = campaign, Name = prefix, Definition = Definition.Find(x => x.DefinitionType.Name == "Campaign Item Definitions").First() };
-            item.Save();
-            var voucher = new VoucherTarget { CampaignItem = item, Name = "", EnabledForApply = true };
+            var voucher = new VoucherTarget { CampaignItem = Item(prefix, store), Name = "", EnabledForApply = true };
             voucher.Save();
             ObjectFactory.Instance.Resolve<IRepository<VoucherCode>>().Execute(ObjectFactory.Instance.Resolve<IVoucherCodeBulkInsertQuery>().GetQuery(voucher, 1, ObjectFactory.Instance.Resolve<IVoucherCodeGenerator>().GenerateCodes(5, 8, prefix, "")));
             return voucher;
@@ -166,14 +168,13 @@ namespace ZenvaLix.Tests
             Assert.Throws<SecurityException>(() => new DownloadVoucherCodes().ProcessRequest(HttpContext.Current));
         }
 
-        /// <summary>The catalog target's dialog with the controls of its markup and its local resources (which ASP.NET compiles where the site runs) by their keys.</summary>
-        private class umbraco_zenvalix_catalog_dialogs_selectproductcatalogtarget_aspx : Web.UI.Catalog.Dialogs.SelectProductCatalogTarget, IResourceProvider
+        /// <summary>The catalog target's dialog with the controls of its markup and its local resources by their keys.</summary>
+        private class umbraco_zenvalix_catalog_dialogs_selectproductcatalogtarget_aspx : Web.UI.Catalog.Dialogs.SelectProductCatalogTarget
         {
             public umbraco_zenvalix_catalog_dialogs_selectproductcatalogtarget_aspx()
             {
                 AppRelativeVirtualPath = "~/umbraco/zenvalix/Catalog/Dialogs/SelectProductCatalogTarget.aspx";
-                typeof(HttpContext).GetMethod("EnsureProviderFactory", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
-                ((Dictionary<string, IResourceProvider>)typeof(HttpContext).GetField("resource_providers", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null))[VirtualPathUtility.ToAbsolute(AppRelativeVirtualPath)] = this;
+                ResourceKeys.For(AppRelativeVirtualPath);
                 SaveButton = new Button();
                 CatalogSelectorPlaceHolder = new PlaceHolder();
             }
@@ -189,23 +190,16 @@ namespace ZenvaLix.Tests
                 SaveButton_Clicked(this, EventArgs.Empty);
                 return ClientScript.IsClientScriptBlockRegistered(GetType(), "refresh");
             }
-
-            public object GetObject(string resourceKey, CultureInfo culture) => resourceKey;
-
-            public IResourceReader ResourceReader => null;
         }
 
         [Fact]
         public void The_catalog_target_dialog_saved_with_no_catalog_picked_closes_leaving_the_target_and_saves_a_picked_one()
         {
             var shop = BasketTests.NewShop("Catalog target");
-            var campaign = new Campaign { Name = "Catalog target", StartsOn = DateTime.Now, EndsOn = DateTime.Now.AddDays(1) };
-            campaign.Save();
-            var item = new CampaignItem { Campaign = campaign, Name = "Catalog target", Definition = Definition.Find(x => x.DefinitionType.Name == "Campaign Item Definitions").First() };
-            item.Save();
+            var item = Item("Catalog target");
             var target = new ProductCatalogTarget { CampaignItem = item, Name = "Before", EnabledForDisplay = true };
             target.Save();
-            var url = string.Format("/umbraco/zenvalix/catalog/dialogs/SelectProductCatalogTarget.aspx?id={0}&parent={1}&TargetId={2}", item.CampaignItemId, campaign.CampaignId, target.TargetId);
+            var url = string.Format("/umbraco/zenvalix/catalog/dialogs/SelectProductCatalogTarget.aspx?id={0}&parent={1}&TargetId={2}", item.CampaignItemId, item.Campaign.CampaignId, target.TargetId);
 
             SignedIn(url);
             Assert.True(new umbraco_zenvalix_catalog_dialogs_selectproductcatalogtarget_aspx().Saves(""));

@@ -1,9 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Configuration;
+using System.Globalization;
 using System.Reflection;
+using System.Resources;
 using System.Text;
 using System.Web;
+using System.Web.Compilation;
 
 namespace ZenvaLix.Tests
 {
@@ -76,5 +79,19 @@ namespace ZenvaLix.Tests
         public override void SendResponseFromFile(IntPtr handle, long offset, long length) { }
         public override void FlushResponse(bool finalFlush) { }
         public override void EndOfRequest() { }
+    }
+
+    /// <summary>The local resources of a screen's markup (which ASP.NET compiles where the site runs), answered by their keys.</summary>
+    internal class ResourceKeys : IResourceProvider
+    {
+        public static void For(string appRelativeVirtualPath)
+        {
+            typeof(HttpContext).GetMethod("EnsureProviderFactory", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+            ((Dictionary<string, IResourceProvider>)typeof(HttpContext).GetField("resource_providers", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null))[VirtualPathUtility.ToAbsolute(appRelativeVirtualPath)] = new ResourceKeys();
+        }
+
+        public object GetObject(string resourceKey, CultureInfo culture) => resourceKey;
+
+        public IResourceReader ResourceReader => null;
     }
 }

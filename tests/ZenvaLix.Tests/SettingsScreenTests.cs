@@ -1,14 +1,10 @@
 using System;
-using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
 using System.IO.Packaging;
 using System.Linq;
 using System.Reflection;
-using System.Resources;
 using System.Security;
 using System.Web;
-using System.Web.Compilation;
 using System.Web.Security;
 using System.Web.UI;
 using System.Web.UI.WebControls;
@@ -115,24 +111,19 @@ namespace ZenvaLix.Tests
             Control IView.LoadControl(string path) => new Literal { Text = path };
         }
 
-        /// <summary>The shipping method's common tab with the controls of its markup and its local resources (which ASP.NET compiles where the site runs) by their keys.</summary>
-        private class ShippingMethodTab : EditShippingMethodBaseProperties, IResourceProvider
+        /// <summary>The shipping method's common tab with the controls of its markup and its local resources by their keys.</summary>
+        private class ShippingMethodTab : EditShippingMethodBaseProperties
         {
             public ShippingMethodTab()
             {
                 AppRelativeVirtualPath = "~/umbraco/zenvalix/Settings/orders/EditShippingMethodBaseProperties.ascx";
-                typeof(HttpContext).GetMethod("EnsureProviderFactory", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
-                ((Dictionary<string, IResourceProvider>)typeof(HttpContext).GetField("resource_providers", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null))[VirtualPathUtility.ToAbsolute(AppRelativeVirtualPath)] = this;
+                ResourceKeys.For(AppRelativeVirtualPath);
                 PaymentMethodDropDown = new DropDownList { AppendDataBoundItems = true };
                 ShippingMethodCalculatorDropDown = new DropDownList();
                 ImagePicker = new PlaceHolder();
             }
 
             public string[] PaymentMethods => PaymentMethodDropDown.Items.Cast<ListItem>().Select(x => x.Text).ToArray();
-
-            public object GetObject(string resourceKey, CultureInfo culture) => resourceKey;
-
-            public IResourceReader ResourceReader => null;
         }
 
         private class umbraco_zenvalix_settings_email_editemailtype_aspx : EditEmailType, IView
