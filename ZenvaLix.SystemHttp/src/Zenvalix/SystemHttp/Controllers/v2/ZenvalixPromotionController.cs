@@ -491,10 +491,7 @@ namespace ZenvaLix.SystemHttp.Controllers.v2
             return await TranslatingExceptionToHttpStatusAsync(async () =>
             {
                 LoadAndAuthorizePromotion(promotionGuid);
-                if (CriteriaRepository.SingleOrDefault(x => x.Guid == criteriaGuid && x.CampaignItem.Guid == promotionGuid) == null)
-                {
-                    throw new NotFoundException($"Criterion with GUID {criteriaGuid} not found.");
-                }
+                LoadCriterionOfPromotion(criteriaGuid, promotionGuid);
 
                 PromoCodesQueryResult result = PromoCodesQuery.Execute(new PromoCodesQueryArgs
                 {
@@ -528,11 +525,7 @@ namespace ZenvaLix.SystemHttp.Controllers.v2
             {
                 LoadAndAuthorizePromotion(promotionGuid);
 
-                var voucherTarget = CriteriaRepository.SingleOrDefault(x => x.Guid == criteriaGuid && x.CampaignItem.Guid == promotionGuid);
-                if (voucherTarget == null)
-                {
-                    throw new NotFoundException($"Criterion with GUID {criteriaGuid} not found.");
-                }
+                LoadCriterionOfPromotion(criteriaGuid, promotionGuid);
 
                 var fileResult = VoucherCodeFileBuilder.Build(new VoucherCodeFileBuilderRequest
                 {
@@ -568,10 +561,7 @@ namespace ZenvaLix.SystemHttp.Controllers.v2
             return base.TranslatingExceptionToHttpStatus(() =>
             {
                 LoadAndAuthorizePromotion(promotionGuid);
-                if (CriteriaRepository.SingleOrDefault(x => x.Guid == criteriaGuid && x.CampaignItem.Guid == promotionGuid) == null)
-                {
-                    throw new NotFoundException($"Criterion with GUID {criteriaGuid} not found.");
-                }
+                LoadCriterionOfPromotion(criteriaGuid, promotionGuid);
 
                 var newPromoCodeGuids = PromoCodeCreator.CreateNewPromoCodes(criteriaGuid, request);
 
@@ -1169,6 +1159,18 @@ namespace ZenvaLix.SystemHttp.Controllers.v2
             }
 
             return campaignItem;
+        }
+
+        /// <summary>
+        /// Load a criterion of the promotion.
+        /// </summary>
+        /// <param name="criteriaGuid">Criterion Guid.</param>
+        /// <param name="promotionGuid">Guid of the promotion it must belong to.</param>
+        /// <returns>Target.</returns>
+        protected virtual Target LoadCriterionOfPromotion(Guid criteriaGuid, Guid promotionGuid)
+        {
+            return CriteriaRepository.SingleOrDefault(x => x.Guid == criteriaGuid && x.CampaignItem.Guid == promotionGuid)
+                ?? throw new NotFoundException($"Criterion with GUID {criteriaGuid} not found.");
         }
     }
 }
