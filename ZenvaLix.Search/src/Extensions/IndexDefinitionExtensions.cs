@@ -182,7 +182,7 @@ namespace ZenvaLix.Search.Extensions
         /// Turns a selector into a field name; the order of cases matters because ToString and
         /// dictionary calls must be caught before the general method case.
         /// </summary>
-        private static string GetPropertyName(Expression selector)
+        internal static string GetPropertyName(Expression selector)
         {
             switch (selector)
             {

@@ -4,7 +4,7 @@ namespace ZenvaLix.Web.UI.Umbraco.ZenvaLix.Marketing
     /// Each member has an explicit value, so renaming or reordering members leaves the stored
     /// numbers unchanged.
     /// </summary>
-    internal enum TargetAwardType
+    public enum TargetAwardType
     {
         Display = 0,
         Apply = 1,
